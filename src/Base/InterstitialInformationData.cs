@@ -1,0 +1,13 @@
+namespace DRATEREX.Base
+{
+    using System;
+
+    [Serializable]
+    public class InterstitialInformationData : ModuleInformationData
+    {
+        public override string ModuleKey
+        {
+            get { return "DPInterstitial"; }
+        }
+    }
+}

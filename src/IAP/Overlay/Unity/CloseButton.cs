@@ -1,0 +1,6 @@
+namespace DRATEREX.IAP.Overlay.Unity
+{
+    public class CloseButton : UnityButton
+    {
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using UnityEngine;
+
+namespace DRATEREX.Permissions.Platform.Android
+{
+    public class DPPermissionCallBackAndroid : AndroidJavaProxy
+    {
+		#region Fields
+
+		const string PermissionReceiver = "com.zenletix.permissionhelper.PermissionReceiver";
+
+		string result;
+		readonly string permission;
+		DPPermissionHelperAndroid.PermissionResult callBack;
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// The base name is the Java interface that this proxy implements.
+		/// </summary>
+		public DPPermissionCallBackAndroid(string permission, DPPermissionHelperAndroid.PermissionResult callBack) : 
+				base(PermissionReceiver)
+		{ 
+			result = null;
+			this.permission = permission;
+			this.callBack = callBack;
+		}
+
+		// Recepcion del resultado desde la actividad de android
+		public void OnRequestPermissionResult (String result)
+		{
+			this.result = result;
+			// Called from Java, so the callback is handed to the dispatcher instead of being run
+			// here.
+			DPPermissionDispatcherAndroid.Instance.ExecuteOnMainThread(this.ExecuteCallBack);
+		}
+
+		void ExecuteCallBack()
+		{
+			if (callBack != null)
+			{
+				// callBack is cleared after the first call, so any later result for this proxy is
+				// dropped.
+				callBack(permission, result);
+				callBack = null;
+			}
+		}
+		#endregion
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+namespace DRATEREX.Town.Core
+{
+	/// <summary>
+	/// Receiver that places incoming items at a random point inside its collider and keeps itself
+	/// inactive.
+	/// </summary>
+	public class ActionAreaAttachPortalReceiver : ActionAreaAttach
+	{
+
+
+		public override bool ForceTriggerAction(ItemDraggable item, Vector2? desiredPosition)
+		{
+			// The caller's desiredPosition is always ignored.
+			return base.ForceTriggerAction(item, GetDesiredPositionToInsideRandom());
+		}
+
+		protected Vector2 GetDesiredPositionToInsideRandom()
+		{
+			Vector2 vector = (Vector2)areaCollider.bounds.min;
+			Vector2 vector2 = (Vector2)areaCollider.bounds.max;
+			return new Vector2(UnityEngine.Random.Range(vector.x, vector2.x), UnityEngine.Random.Range(vector.y, vector2.y));
+		}
+
+		/// <summary>
+		/// Always forces InActive without children, whatever state is requested.
+		/// </summary>
+		public override void ToggleArea(ObjectState state, bool withChildren)
+		{
+			base.ToggleArea(ObjectState.InActive, false);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace DRATEREX.Town.Core
+{
+	public class ActionAreaDiving : ActionAreaDivingBase { }
+}

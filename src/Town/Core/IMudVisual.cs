@@ -1,0 +1,11 @@
+namespace DRATEREX.Town.Core
+{
+    public interface IMudVisual
+    {
+        /// <summary>
+        /// Switch the item between its muddy and clean looks.
+        /// </summary>
+        void LetItemMud();
+        void CleanItemMud();
+    }
+}

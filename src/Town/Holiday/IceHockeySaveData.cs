@@ -1,0 +1,20 @@
+using DRATEREX.Town.Core;
+using UnityEngine;
+namespace DRATEREX.Town.Holiday
+{
+	public class IceHockeySaveData : ItemSaveData
+	{
+		public int SVGIndex;
+		/// <summary>
+		/// Copies the base item fields so the saved record also holds the puck's graphic index.
+		/// </summary>
+		public IceHockeySaveData(ItemSaveData baseData) : base(baseData)
+		{
+			this.UniqueId = baseData.UniqueId;
+			this.ItemId = baseData.ItemId;
+			this.LocationId = baseData.LocationId;
+			this.Position = baseData.Position;
+			this.EffectSaveData = baseData.EffectSaveData;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using DRATEREX.Town.Core;
+
+namespace DRATEREX.Town.Mall
+{
+    public class MallPlayGroundDrumstickItem : ItemDraggable
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+using DRATEREX.Town.Core;
+using DRATEREX.Town.EventSystems;
+
+namespace DRATEREX.Town.Mall
+{
+/// <summary>
+/// Only the unique id is copied from the base data.
+/// </summary>
+public class ToyStoreTrainSaveData : SaveData
+{
+    public Vector3 LocalPosition;
+    public bool Driving;
+
+    public ToyStoreTrainSaveData(SaveData baseData)
+    {
+        UniqueId = baseData.UniqueId;
+    }
+}
+}

@@ -1,0 +1,10 @@
+using DRATEREX.Town.Core;
+using DRATEREX.Town.EventSystems;
+
+namespace DRATEREX.Town.Mall
+{
+	/// <summary>
+	/// Slot type the tube item checks for to decide its sorting.
+	/// </summary>
+	public class ToyStoreTubeAttachPoint : ActionAreaAttachSlot {}
+}

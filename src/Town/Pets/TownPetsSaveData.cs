@@ -1,0 +1,10 @@
+namespace DRATEREX.Town.Pets
+{
+	/// <summary>
+	/// Holds no fields.
+	/// </summary>
+	public class TownPetsSaveData
+	{
+
+	}
+}

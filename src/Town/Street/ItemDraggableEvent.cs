@@ -1,0 +1,14 @@
+using DRATEREX.Town.Core;
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace DRATEREX.Town.Street {
+	/// <summary>
+	/// Serializable so the event can be wired in the inspector.
+	/// </summary>
+	[Serializable]
+	public class ItemDraggableEvent : UnityEvent<ItemDraggable> {
+
+	}
+}
