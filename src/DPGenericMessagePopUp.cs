@@ -85,14 +85,14 @@ public class DPGenericMessagePopUp : MonoBehaviour
 	
 	void OneButtonPopUpBtnPressed ()
 	{
-		genericMessagePopUpUI.OnTwoButtonsPopUpBtnOnePressed -= TwoButtonsPopUpBtnOnePressed;
+		genericMessagePopUpUI.OnOneButtonPopUpBtnPressed -= OneButtonPopUpBtnPressed;
 
 		CloseMessagePopUp();
 	}
 
 	void TwoButtonsPopUpBtnOnePressed(bool isButtonOnePressed)
 	{
-		genericMessagePopUpUI.OnOneButtonPopUpBtnPressed -= OneButtonPopUpBtnPressed;
+		genericMessagePopUpUI.OnTwoButtonsPopUpBtnOnePressed -= TwoButtonsPopUpBtnOnePressed;
 
 		CloseMessagePopUp(isButtonOnePressed);
 	}

@@ -2,7 +2,6 @@ using DRATEREX.Base;
 using DRATEREX.WeChat;
 using UnityEngine;
 using UnityEngine.UI;
-using WellFired;
 using DRATEREX.Base.TestMode;
 using DRATEREX.Analytics;
 

@@ -13,6 +13,7 @@ namespace DRATEREX.IAP
 	public static class IAP
 	{
 		public const string IAPModuleKey = "DPIAP";
+		public const string KeyName = IAPModuleKey;
 		public const int BackendVersion = 1;
 		public const string SplashscreenAccessPoint = "Start";
 		

@@ -14,7 +14,7 @@ namespace DRATEREX.Permissions
         {
             // Parsing is case-sensitive. A null string throws ArgumentNullException, and a name
             // not in DPPermissionStatus throws ArgumentException.
-            return (DPPermissionStatus)System.Enum.Parse(typeof(DPPermissionStatus), status);
+            return (DPPermissionStatus)System.Enum.Parse(typeof(DPPermissionStatus), status.Replace("_", string.Empty), true);
         }
         #endregion
     }

@@ -29,7 +29,8 @@ namespace ZenvoRix
         Began = 1,
         FailedOrEnded = 2,
         RecognizedAndStillRecognizing = 3,
-        Recognized = 4
+        Recognized = 4,
+        Ready = 5
     }
 
     public struct DPPinchResult

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Base.EventAggregator;
+using FullSerializer = DRATEREX.Deploy.FullSerializer;
 
 namespace DRATEREX.Base.ModulesDataServicers
 {

@@ -55,11 +55,11 @@ namespace DRATEREX.Starter2.AndroidNative
             // treated as Deny.
             if (num == 0)
             {
-                state= DPAndroidNativePopUpManager.UserResponse.Allow;
+                state= DPAndroidNativePopUpManager.UserResponse.YES;
             }
             else
             {
-                state= DPAndroidNativePopUpManager.UserResponse.Deny;
+                state= DPAndroidNativePopUpManager.UserResponse.NO;
             }
 
             RaiseOnPopupComplete(state);

@@ -192,7 +192,7 @@ namespace DRATEREX.Starter2.Core
         {
             _popUpManager._userResponseValue -= UserResponse;
             DPLogger.Log("User response is " + response);
-            if (response == DPAndroidNativePopUpManager.UserResponse.Yes)
+            if (response == DPAndroidNativePopUpManager.UserResponse.YES)
             {
                 Debug.Log("yes clicked, calling CheckForExternalStoragePermission");
                 CheckForExternalStoragePermission();

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DRATEREX.Base.FullSerializer;
+using DRATEREX.Deploy.FullSerializer;
 using UnityEngine;
 
 namespace DRATEREX.Base.Caching.Services

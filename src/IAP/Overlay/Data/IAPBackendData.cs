@@ -11,6 +11,7 @@ namespace DRATEREX.IAP.Overlay.Data
 	[Serializable]
 	public class IAPBackendData
 	{
+		public const int Version = IAP.BackendVersion;
 		public int BackendVersion;
 		public string ABTestingID;
 		public bool ExclamationPointDisplayed;

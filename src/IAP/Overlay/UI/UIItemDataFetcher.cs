@@ -34,7 +34,7 @@ namespace DRATEREX.IAP.Overlay.UI
                     items[i].Show();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Logger.Log("An error happened when trying to fetch IAP data in one of the ui item. \n" + e.Message + "\n" + e.StackTrace);
                 throw new Exceptions.DataFetchingException();

@@ -22,7 +22,7 @@ namespace DRATEREX.IAP.Overlay.Unity
         {
             // The scene load is held back until the module's language is loaded, so the screens
             // exist only after their text is available.
-            _promise = new UnityPromise<IAPViews>(LoadSceneEnumerator(), startImmediately:false);
+            _promise = new UnityPromise<IAPViews>(LoadSceneEnumerator(), autostart:false);
             DPBaseLanguageManager.Instance.LoadModuleLanguage(IAP.KeyName, LoadUICoroutine);
 
             return _promise;

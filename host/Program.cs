@@ -1,0 +1,111 @@
+// Host: the start. Plays the engine's part: registers the scenes, runs the player loop, feeds input from
+// standard input and prints the engine log.
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace TownHost
+{
+    public static class Program
+    {
+        private const string Usage =
+            "usage: dotnet run --project host [-- --scene NAME]\n" +
+            "  --scene NAME  start at a named scene instead of the splash (behind the licence check)\n" +
+            "input lines: touch X Y | move X Y | release | key NAME down|up | wait SECONDS | quit";
+
+        public static int Main(string[] args)
+        {
+            string scene = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+                else if (args[i] == "--help")
+                {
+                    Console.WriteLine(Usage);
+                    return 0;
+                }
+            }
+
+            Engine.Reset();
+            Scenes.RegisterAll();
+            if (scene == null) SceneManager.LoadScene(0);
+            else SceneManager.LoadScene(scene);
+
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) lines.Add(line);
+                lines.CompleteAdding();
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            bool realTime = !Console.IsInputRedirected;
+            float waitUntil = 0f;
+            float endAt = float.MaxValue;
+            while (!Engine.QuitRequested && Time.unscaledTime < endAt)
+            {
+                string line;
+                while (Time.unscaledTime >= waitUntil && lines.TryTake(out line))
+                {
+                    waitUntil = Command(line);
+                }
+                if (lines.IsCompleted && Time.unscaledTime >= waitUntil && endAt == float.MaxValue)
+                {
+                    endAt = Time.unscaledTime + 10f;
+                }
+                Engine.Frame();
+                if (realTime) Thread.Sleep((int)(Engine.FrameStep * 1000));
+            }
+            Console.WriteLine("Host: the run ended" + (Engine.QuitRequested ? " (Application.Quit)." : "."));
+            return 0;
+        }
+
+        // Runs one input line; returns the game time until which the next lines wait.
+        private static float Command(string line)
+        {
+            string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return 0f;
+            try
+            {
+                switch (parts[0])
+                {
+                    case "touch":
+                        Input.SimulateTouch(new Vector2(Number(parts[1]), Number(parts[2])));
+                        break;
+                    case "move":
+                        Input.SimulateMove(new Vector2(Number(parts[1]), Number(parts[2])));
+                        break;
+                    case "release":
+                        Input.SimulateRelease();
+                        break;
+                    case "key":
+                        Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]), parts.Length < 3 || parts[2] == "down");
+                        break;
+                    case "wait":
+                        return Time.unscaledTime + Number(parts[1]);
+                    case "quit":
+                        Application.Quit();
+                        break;
+                    default:
+                        Console.WriteLine("Host: unknown input '" + line + "'.\n" + Usage);
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine("Host: bad input '" + line + "'.\n" + Usage);
+            }
+            return 0f;
+        }
+
+        private static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Host: registers the scenes and assets the game loads, as the build settings and Resources folder hold them.
+using UnityEngine.SceneManagement;
+
+namespace TownHost
+{
+    public static class Scenes
+    {
+        /// <summary>The Town's start scene, right after the splash.</summary>
+        public const string StartScene = "start";
+
+        /// <summary>Registers every scene by name and build index.</summary>
+        public static void RegisterAll()
+        {
+            SceneManager.Register(StarterScene.Name, 0, StarterScene.Build);
+            SceneManager.Register(StartScene, 1, () => { });
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace UnityEngine.Purchasing.Security
+{
+    /// <summary>
+    /// Receipt validation key data for the GooglePlay store. The engine's obfuscator generates this class
+    /// per project from the store's key; this build holds no key, so Data() is empty and the
+    /// receipt validator accepts no receipt.
+    /// </summary>
+    public class GooglePlayTangle
+    {
+        private static readonly byte[] KeyData = new byte[0];
+
+        public static byte[] Data()
+        {
+            return (byte[]) KeyData.Clone();
+        }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for the Java class com.zenletix.weChathelper.WeChatHelper: WeChat is not installed; what the game
+// asked for is recorded, and no answer comes back (a user who did nothing).
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AndroidStandIns
+{
+    [JavaClass("com.zenletix.weChathelper.WeChatHelper")]
+    public class WeChatHelper
+    {
+        public static string AppId;
+        public static string CallbackGameObject;
+        public static string ConfirmCallback;
+        public static string CancelCallback;
+        public static bool Registered;
+
+        /// <summary>Every call the game made, by method name, in order.</summary>
+        public static readonly List<string> Calls = new List<string>();
+
+        public static void InitializeWeChatAppIDAndCallBackGameObject(string appId, string callBackGameObject)
+        {
+            Calls.Add("InitializeWeChatAppIDAndCallBackGameObject");
+            AppId = appId;
+            CallbackGameObject = callBackGameObject;
+        }
+
+        public static void InitializeWeChatSubscriptionCallBack(string onConfirm, string onCancel)
+        {
+            Calls.Add("InitializeWeChatSubscriptionCallBack");
+            ConfirmCallback = onConfirm;
+            CancelCallback = onCancel;
+        }
+
+        public static void RegisterAppToWeChat()
+        {
+            Calls.Add("RegisterAppToWeChat");
+            Registered = true;
+        }
+
+        public static bool IsWeChatInstalled()
+        {
+            Calls.Add("IsWeChatInstalled");
+            return false;
+        }
+
+        public static void OpenWeChat()
+        {
+            Calls.Add("OpenWeChat");
+        }
+
+        public static void WeChatOneTimeSubscriptionMsg(int scene, string templateId, string reserved)
+        {
+            Calls.Add("WeChatOneTimeSubscriptionMsg");
+        }
+    }
+}

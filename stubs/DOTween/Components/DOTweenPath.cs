@@ -1,0 +1,135 @@
+// Stand-in for DOTween: the DOTweenPath component (waypoints set up in the inspector; moves its object
+// along them when autoPlay is on) with its controls.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    /// <summary>
+    /// A path drawn in the inspector: world (or local, when isLocal) waypoints, path type and mode.
+    /// On Awake it makes a path tween that moves this object through the waypoints; with autoPlay
+    /// off (set it so for a path that is only read as data) the tween waits paused for DOPlay.
+    /// </summary>
+    public class DOTweenPath : DG.Tweening.Core.ABSAnimationComponent
+    {
+        public float delay;
+        public float duration = 1f;
+        public Ease easeType = Ease.OutQuad;
+        public AnimationCurve easeCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+        public int loops = 1;
+        public string id = "";
+        public LoopType loopType = LoopType.Restart;
+        public bool isLocal;
+        public bool autoPlay = true;
+        public bool autoKill = true;
+        public bool relative;
+        public PathType pathType = PathType.Linear;
+        public PathMode pathMode = PathMode.Full3D;
+        public int pathResolution = 10;
+        public List<Vector3> wps = new List<Vector3>();
+
+        private void Awake()
+        {
+            if (wps == null || wps.Count == 0) return;
+            CreateTween();
+        }
+
+        private void OnDestroy()
+        {
+            if (tween != null && tween.IsActive()) tween.Kill();
+            tween = null;
+        }
+
+        /// <summary>Makes the path tween from the fields (killing a previous one).</summary>
+        public void CreateTween()
+        {
+            if (tween != null && tween.IsActive()) tween.Kill();
+            Vector3[] points = wps.ToArray();
+            Tween t = isLocal
+                ? (Tween)transform.DOLocalPath(points, duration, pathType, pathMode, pathResolution)
+                : transform.DOPath(points, duration, pathType, pathMode, pathResolution);
+            t.SetRelative(relative).SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(autoKill);
+            if (isSpeedBased) t.SetSpeedBased();
+            if (easeType == Ease.INTERNAL_Custom) t.SetEase(easeCurve);
+            else t.SetEase(easeType);
+            if (!string.IsNullOrEmpty(id)) t.SetId(id);
+            HookEvents(t);
+            tween = t;
+            if (!autoPlay) t.Pause();
+            if (onTweenCreated != null) onTweenCreated.Invoke();
+        }
+
+        /// <summary>The tween of this path (null if none was made).</summary>
+        public Tween GetTween()
+        {
+            return tween;
+        }
+
+        /// <summary>The waypoints, with the object's position as first point.</summary>
+        public Vector3[] GetDrawPoints()
+        {
+            List<Vector3> points = new List<Vector3> { isLocal ? transform.localPosition : transform.position };
+            points.AddRange(wps);
+            return points.ToArray();
+        }
+
+        private bool EnsureTween()
+        {
+            if (tween != null && tween.IsActive()) return true;
+            if (wps == null || wps.Count == 0) return false;
+            CreateTween();
+            return tween != null;
+        }
+
+        public override void DOPlay()
+        {
+            if (EnsureTween()) tween.Play();
+        }
+
+        public override void DOPlayBackwards()
+        {
+            if (EnsureTween()) tween.PlayBackwards();
+        }
+
+        public override void DOPlayForward()
+        {
+            if (EnsureTween()) tween.PlayForward();
+        }
+
+        public override void DOPause()
+        {
+            if (tween != null) tween.Pause();
+        }
+
+        public override void DOTogglePause()
+        {
+            if (tween != null) tween.TogglePause();
+        }
+
+        public override void DORewind()
+        {
+            if (tween != null) tween.Rewind();
+        }
+
+        public override void DORestart(bool fromHere = false)
+        {
+            if (fromHere && tween != null && tween.IsActive())
+            {
+                tween.Kill();
+                tween = null;
+            }
+            if (EnsureTween()) tween.Restart();
+        }
+
+        public override void DOComplete()
+        {
+            if (tween != null) tween.Complete();
+        }
+
+        public override void DOKill()
+        {
+            if (tween != null) tween.Kill();
+            tween = null;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the FullSerializer library: fsAotVersionInfo, which model members an ahead-of-time converter covers.
+using System;
+
+namespace DRATEREX.Deploy.FullSerializer
+{
+    public struct fsAotVersionInfo
+    {
+        public struct Member
+        {
+            public string MemberName;
+            public string JsonName;
+            public string StorageType;
+            public string OverrideConverterType;
+        }
+
+        public bool IsConstructorPublic;
+        public Member[] Members;
+    }
+}

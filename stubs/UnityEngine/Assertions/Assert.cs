@@ -1,0 +1,5 @@
+// Stand-in for the Unity engine: the UnityEngine.Assertions namespace. src/ only imports it (no member is
+// called), so it is declared empty.
+namespace UnityEngine.Assertions
+{
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: GradientAlphaKey.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct GradientAlphaKey
+    {
+        public float alpha;
+        public float time;
+
+        public GradientAlphaKey(float alpha, float time)
+        {
+            this.alpha = alpha;
+            this.time = time;
+        }
+    }
+}

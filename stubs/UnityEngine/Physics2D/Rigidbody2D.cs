@@ -1,0 +1,128 @@
+// Stand-in for the Unity engine: Rigidbody2D and the 2D joints. State is kept; the stand-in runs no physics
+// simulation, so a body moves only when told to (MovePosition, position, rotation).
+namespace UnityEngine
+{
+    public sealed class Rigidbody2D : Component
+    {
+        [SerializeField] private RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
+        [SerializeField] private bool m_Simulated = true;
+        [SerializeField] private float m_GravityScale = 1f;
+        [SerializeField] private float m_Mass = 1f;
+        [SerializeField] private Vector2 m_Velocity;
+        [SerializeField] private float m_AngularVelocity;
+
+        public RigidbodyType2D bodyType
+        {
+            get { return m_BodyType; }
+            set { m_BodyType = value; }
+        }
+
+        public bool isKinematic
+        {
+            get { return m_BodyType == RigidbodyType2D.Kinematic; }
+            set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        }
+
+        public bool simulated
+        {
+            get { return m_Simulated; }
+            set { m_Simulated = value; }
+        }
+
+        public float gravityScale
+        {
+            get { return m_GravityScale; }
+            set { m_GravityScale = value; }
+        }
+
+        public float mass
+        {
+            get { return m_Mass; }
+            set { m_Mass = value; }
+        }
+
+        public Vector2 velocity
+        {
+            get { return m_Velocity; }
+            set { m_Velocity = value; }
+        }
+
+        public float angularVelocity
+        {
+            get { return m_AngularVelocity; }
+            set { m_AngularVelocity = value; }
+        }
+
+        public Vector2 position
+        {
+            get { return transform.position; }
+            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        }
+
+        /// <summary>The body's angle around z, in degrees.</summary>
+        public float rotation
+        {
+            get { return transform.eulerAngles.z; }
+            set
+            {
+                Vector3 e = transform.eulerAngles;
+                transform.eulerAngles = new Vector3(e.x, e.y, value);
+            }
+        }
+
+        public void MovePosition(Vector2 position)
+        {
+            this.position = position;
+        }
+
+        public void MoveRotation(float angle)
+        {
+            rotation = angle;
+        }
+    }
+
+    public enum RigidbodyType2D
+    {
+        Dynamic = 0,
+        Kinematic = 1,
+        Static = 2
+    }
+
+    public class Joint2D : Behaviour
+    {
+        [SerializeField] private Rigidbody2D m_ConnectedRigidBody;
+
+        public Rigidbody2D connectedBody
+        {
+            get { return m_ConnectedRigidBody; }
+            set { m_ConnectedRigidBody = value; }
+        }
+
+        public Rigidbody2D attachedRigidbody
+        {
+            get { return GetComponent<Rigidbody2D>(); }
+        }
+    }
+
+    public class AnchoredJoint2D : Joint2D
+    {
+        [SerializeField] private Vector2 m_Anchor;
+        [SerializeField] private Vector2 m_ConnectedAnchor;
+
+        public Vector2 anchor
+        {
+            get { return m_Anchor; }
+            set { m_Anchor = value; }
+        }
+
+        public Vector2 connectedAnchor
+        {
+            get { return m_ConnectedAnchor; }
+            set { m_ConnectedAnchor = value; }
+        }
+    }
+
+    public sealed class HingeJoint2D : AnchoredJoint2D
+    {
+    }
+}

@@ -1,0 +1,62 @@
+// J10: the cross-promotion controllers fill their data from the backend sections and show, hide and
+// animate their panels.
+using DRATEREX.Base.EventAggregator;
+using DRATEREX.CrossPromotion;
+using DRATEREX.CrossPromotion3;
+using DRATEREX.CrossPromotion3.Core.Panel;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests.Modules
+{
+    [Collection("Engine")]
+    public class CrossPromotionTests
+    {
+        [Fact]
+        public void DataFromBackendAndPanelsShownAndHidden()
+        {
+            Engine.Reset();
+            using (new World())
+            {
+                new DPCrossPromotionProxy().LoadAndInitializeModule();
+                new DPCrossPromotion3Proxy().LoadAndInitializeModule();
+
+                DPBaseEventAggregator.GetEvent<OnCPReceiveDataEvent>().Publish(
+                    "{\"newsModule\":{\"newsPageURL\":\"http://127.0.0.1/news\",\"buttonText\":\"Read\"}," +
+                    "\"rateApp\":{\"title\":\"Rate us\",\"description\":\"Tell us\",\"buttonText\":\"Rate\",\"buttonUrl\":\"http://127.0.0.1/rate\"}," +
+                    "\"categories\":[{\"categoryId\":2,\"products\":[{\"gameId\":7,\"title\":\"Farm\",\"buttonUrl\":\"http://127.0.0.1/farm\",\"promoBar\":true}]}]}");
+                CPController cp = CPController.Instance;
+                Assert.Equal("http://127.0.0.1/news", cp.NewsPage.newsPageURL);
+                Assert.Equal("Rate us", cp.RateApp.title);
+                Assert.Single(cp.Categories);
+                Assert.Equal(2f, cp.Categories[0].categoryId);
+                Assert.Equal("Farm", cp.Categories[0].categoryProducts[0].title);
+                Assert.True(cp.Categories[0].categoryProducts[0].promoBar);
+
+                DPBaseEventAggregator.GetEvent<OnCP3ReceiveDataEvent>().Publish(
+                    "{\"icons\":[{\"bundleID\":\"com.other.farm\",\"featureType\":\"New\"}," +
+                    "{\"bundleID\":\"" + Application.identifier + "\",\"featureType\":\"New\"}]}");
+                Assert.Single(CP3Controller.Instance.ShownIcons);
+                Assert.Equal("com.other.farm", CP3Controller.Instance.ShownIcons[0].bundleID);
+
+                CPController.ShowCrossPromotionInstant();
+                CP3Controller.AnimateInInstantly();
+                Assert.Equal(CrossPromotionStatus.Show, CPController.Status);
+                Assert.Equal(CP3PanelIconState.Showing, CP3Controller.PanelState);
+
+                CPController.AnimateCrossPromotionOut();
+                CP3Controller.AnimateOut();
+                Engine.RunFor(1f);
+                Assert.Equal(CrossPromotionStatus.Hide, CPController.Status);
+                Assert.Equal(CP3PanelIconState.Hidden, CP3Controller.PanelState);
+
+                CPController.AnimateCrossPromotionIn();
+                Engine.RunFor(1f);
+                Assert.Equal(CrossPromotionStatus.Show, CPController.Status);
+                Assert.Equal(Vector3.one, cp.transform.localScale);
+                CPController.HideCrossPromotionInstant();
+                Assert.Equal(CrossPromotionStatus.Hide, CPController.Status);
+            }
+        }
+    }
+}

@@ -1,0 +1,121 @@
+// Modules: the prefabs the framework modules load from Resources, built with just the parts their
+// code looks up (as the editor would have saved them).
+using DPParentsLock;
+using DPParentsLock.UI;
+using DRATEREX.Permissions.Platform.Editor;
+using TownHost;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TownTests.Modules
+{
+    public static class ModulePrefabs
+    {
+        public static readonly string[] DigitNames =
+        {
+            "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine"
+        };
+
+        /// <summary>The parents lock view: question, close button, ten digit buttons, three slots.</summary>
+        public static void RegisterParentsLock()
+        {
+            Resources.Register("DPParentsLock", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("DPParentsLock");
+                DPParentsLockManager manager = go.AddComponent<DPParentsLockManager>();
+                Button[] digits = new Button[10];
+                for (int i = 0; i < 10; i++)
+                {
+                    digits[i] = go.Child("Digit" + i).AddComponent<Button>();
+                }
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject slot = go.Child("Slot" + i);
+                    slot.AddComponent<DPParentsLockUIEnteredDigit>().digitPlace = i;
+                    slot.AddComponent<Text>();
+                }
+                manager.Set("txt_Question", go.Child("Question").AddComponent<Text>())
+                    .Set("btn_Close", go.Child("Close").AddComponent<Button>())
+                    .Set("btn_Digits", digits);
+                return go;
+            }));
+        }
+
+        /// <summary>The lock on screen, found in the world.</summary>
+        public static DPParentsLockManager FindParentsLock()
+        {
+            return Object.FindObjectOfType<DPParentsLockManager>();
+        }
+
+        /// <summary>Reads the digits the parents lock asks for from its question text.</summary>
+        public static int[] ParentsLockAnswer(DPParentsLockManager manager)
+        {
+            string[] words = ((Text)manager.Get("txt_Question")).text.Split(',');
+            int[] answer = new int[words.Length];
+            for (int i = 0; i < words.Length; i++)
+            {
+                answer[i] = System.Array.IndexOf(DigitNames, words[i].Trim());
+            }
+            return answer;
+        }
+
+        /// <summary>Presses the digit buttons of the lock.</summary>
+        public static void EnterDigits(DPParentsLockManager manager, int[] digits)
+        {
+            Button[] buttons = (Button[])manager.Get("btn_Digits");
+            foreach (int digit in digits)
+            {
+                buttons[digit].Press();
+            }
+        }
+
+        /// <summary>Passes the parents lock on screen with its right answer.</summary>
+        public static void PassParentsLock()
+        {
+            DPParentsLockManager manager = FindParentsLock();
+            EnterDigits(manager, ParentsLockAnswer(manager));
+        }
+
+        /// <summary>The generic pop-ups: message, caption(s), button(s).</summary>
+        public static void RegisterGenericPopups()
+        {
+            Resources.Register("DPGenericOneButtonMessagePopUp", Engine.BuildAsset(() => BuildGenericPopup("DPGenericOneButtonMessagePopUp", false)));
+            Resources.Register("DPGenericTwoButtonsMessagePopUp", Engine.BuildAsset(() => BuildGenericPopup("DPGenericTwoButtonsMessagePopUp", true)));
+        }
+
+        private static GameObject BuildGenericPopup(string name, bool twoButtons)
+        {
+            GameObject go = new GameObject(name);
+            DPGenericMessagePopUpUI ui = go.AddComponent<DPGenericMessagePopUpUI>();
+            ui.messageText = go.Child("Message").AddComponent<Text>();
+            ui.buttonText = go.Child("Button1Label").AddComponent<Text>();
+            ui.Set("button1", go.Child("Button1").AddComponent<Button>());
+            if (twoButtons)
+            {
+                ui.button2Text = go.Child("Button2Label").AddComponent<Text>();
+                ui.Set("button2", go.Child("Button2").AddComponent<Button>());
+            }
+            go.AddComponent<DPGenericMessagePopUp>();
+            return go;
+        }
+
+        /// <summary>The editor permission pop-ups (request and app settings).</summary>
+        public static void RegisterPermissionPopups()
+        {
+            Resources.Register("DPPermissionEditorRequestPopUp", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("DPPermissionEditorRequestPopUp");
+                go.AddComponent<DPPermissionEditorRequestPopUp>().Set("txt_Permission", go.Child("Permission").AddComponent<Text>());
+                return go;
+            }));
+            Resources.Register("DPPermissionEditorAppSettingsPopUp", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("DPPermissionEditorAppSettingsPopUp");
+                go.AddComponent<DPPermissionEditorAppSettingsPopUp>()
+                    .Set("go_CameraCheckMark", go.Child("CameraCheckMark"))
+                    .Set("go_MicrophoneCheckMark", go.Child("MicrophoneCheckMark"));
+                return go;
+            }));
+        }
+    }
+}
