@@ -1,8 +1,8 @@
 using DG.Tweening;
 using ZenvoRix;
-using ZenvoRix.Bundle;
 using System.Collections.Generic;
 using UnityEngine;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

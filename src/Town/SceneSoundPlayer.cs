@@ -1,5 +1,6 @@
 using UnityEngine;
 using ZenvoRix;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

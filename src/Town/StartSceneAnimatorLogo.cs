@@ -1,6 +1,7 @@
 using UnityEngine;
 using ZenvoRix;
 using DG.Tweening;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using ZenvoRix;
 using DG.Tweening;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

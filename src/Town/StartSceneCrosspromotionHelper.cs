@@ -1,5 +1,6 @@
 using UnityEngine;
 using DRATEREX.CrossPromotion;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

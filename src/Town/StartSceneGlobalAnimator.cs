@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using ZenvoRix;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

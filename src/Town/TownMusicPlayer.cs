@@ -1,6 +1,7 @@
 using ZenvoRix;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town
 {

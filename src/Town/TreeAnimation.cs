@@ -1,6 +1,5 @@
 using DRATEREX.Town.Core;
 using ZenvoRix;
-using ZenvoRix.Tools;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

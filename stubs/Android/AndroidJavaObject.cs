@@ -41,19 +41,27 @@ namespace UnityEngine
         internal object instance;
 
         /// <summary>Creates an instance of the Java class: its stand-in's constructor taking the arguments.</summary>
-        public AndroidJavaObject(string className, params object[] args) : this(className, true, args)
+        public AndroidJavaObject(string className, params object[] args) : this(Marker.Construct, className, args)
         {
         }
 
-        internal AndroidJavaObject(string className, bool construct, object[] args)
+        /// <summary>Tells the non-public constructors apart from the public one, which takes any arguments.</summary>
+        internal enum Marker
         {
+            Construct,
+            ClassOnly
+        }
+
+        internal AndroidJavaObject(Marker marker, string className, object[] args)
+        {
+            bool construct = marker == Marker.Construct;
             javaClassName = className;
             standInType = Lookup(className);
             if (construct) instance = Construct(standInType, className, args ?? new object[0]);
         }
 
         /// <summary>Wraps a stand-in object handed back from a call.</summary>
-        internal AndroidJavaObject(object wrapped)
+        internal AndroidJavaObject(Marker marker, object wrapped)
         {
             instance = wrapped;
             standInType = wrapped.GetType();
@@ -264,7 +272,7 @@ namespace UnityEngine
             if (value is T t) return t;
             if (typeof(T) == typeof(AndroidJavaObject) || typeof(T) == typeof(AndroidJavaClass))
             {
-                return (T)(object)new AndroidJavaObject(value);
+                return (T)(object)new AndroidJavaObject(Marker.ClassOnly, value);
             }
             if (typeof(T) == typeof(string)) return (T)(object)value.ToString();
             return (T)Convert.ChangeType(value, typeof(T));
@@ -274,7 +282,7 @@ namespace UnityEngine
     /// <summary>A Java class: its static methods and fields.</summary>
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, false, null)
+        public AndroidJavaClass(string className) : base(Marker.ClassOnly, className, null)
         {
         }
     }
@@ -297,7 +305,7 @@ namespace UnityEngine
                 .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
             if (m == null) throw new AndroidJavaException("No such proxy method: " + javaInterfaceName + "." + methodName);
             object result = m.Invoke(this, args);
-            return result == null ? null : result as AndroidJavaObject ?? new AndroidJavaObject(result);
+            return result == null ? null : result as AndroidJavaObject ?? new AndroidJavaObject(AndroidJavaObject.Marker.ClassOnly, result);
         }
 
         public virtual bool equals(AndroidJavaObject obj)

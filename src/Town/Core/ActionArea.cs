@@ -28,7 +28,9 @@ namespace DRATEREX.Town.Core
         {
             Absolute = 0,
             SortingRenderer = 10,
-            ExternalSortingProxy = 20
+            ExternalSortingProxy = 20,
+            // Sorted by hand: the area adds no sorting group of its own.
+            Manual = 30
         }
 
         [Serializable]

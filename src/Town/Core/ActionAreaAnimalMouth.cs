@@ -226,7 +226,7 @@ namespace DRATEREX.Town.Core
 			// Never overrides a sleeping face.
 			if (parentAnimal.AnimalVisual.GetAnimalFaceType() != AnimalFaceType.Sleeping)
 			{
-				parentAnimal.AnimalVisual.SetFace(isHappy ? AnimalFaceType.Happy : AnimalFaceType.Idle, time);
+				parentAnimal.AnimalVisual.SetFace(isHappy ? AnimalFaceType.Happy : AnimalFaceType.Normal, time);
 			}
 		}
 

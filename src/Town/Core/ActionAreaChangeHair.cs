@@ -42,10 +42,10 @@ namespace DRATEREX.Town.Core
             AnimalHairColorType colorType = animalVisual.GetHairColor();
             // With no colour set, the default colour of the current hair type is used, or of the
             // animal's default hair type when that is unset too.
-            if(colorType == AnimalHairColorType.Unset)
+            if(colorType == AnimalHairColorType.Default)
             {
                 var animalType = animalVisual.GetAnimalType();
-                AnimalHairType hairType = animalVisual.GetHairType() == AnimalHairType.Unset ? AnimalPartsManager.GetSVG(animalType).DefaultHairType : animalVisual.GetHairType();
+                AnimalHairType hairType = animalVisual.GetHairType() == AnimalHairType.Default ? AnimalPartsManager.GetSVG(animalType).DefaultHairType : animalVisual.GetHairType();
                 AnimalHairData hairData = AnimalPartsManager.Instance.GetHairData(hairType);
                 colorType = hairData.DefaultColor;
             }

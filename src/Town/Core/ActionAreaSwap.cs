@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using ZenvoRix;
+using EasyEditor;
 
 namespace DRATEREX.Town.Core
 {
@@ -267,7 +268,7 @@ namespace DRATEREX.Town.Core
                 var targetArea = this.activeItemRedirections[item];
                 success = targetArea.TriggerAction(item, true);
             }
-            if(!success) item.TryToAttach(this.ignoreList, forceAttach: true); //When activeItemRedirections do not contain any area, do force respawn to current loc;
+            if(!success) item.TryToAttach(this.ignoreList); //When activeItemRedirections do not contain any area, do force respawn to current loc;
             // Undoes the scale-down that ran alongside the move.
             item.transform.localScale = Vector3.one;
             item.OnItemDragStart -= OnFallingItemGrabbed;

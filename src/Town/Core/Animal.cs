@@ -209,8 +209,8 @@ namespace DRATEREX.Town.Core{
 			visual.SetIsSecretAnimal (animalData.IsSecretAnimal);
 			visual.SetAnimalType (animalData.animalType);
 			visual.SetHairType (animalData.hairType);
-			visual.SetHairColor (animalData.hairColorType, animate: true);
-			visual.SetCostumeType (animalData.costumeType, animate: false);
+			visual.SetHairColor (animalData.hairColorType, instant: false);
+			visual.SetCostumeType (animalData.costumeType, fake: false);
 
 			if (animalData.HaveMud) {
 				visual.LetItemMud ();

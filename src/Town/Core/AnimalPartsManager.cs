@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZenvoRix;
 using EasyEditor;
-using SVGDrawer;
 using SVGImporter;
 using UnityEngine;
 using DRATEREX.Town.Core;

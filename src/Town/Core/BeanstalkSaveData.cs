@@ -1,4 +1,3 @@
-using DRATEREX.Core;
 using DRATEREX.Town.Core;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using ZenvoRix;
-using DPUnity;
 using UnityEngine;
 using UnityEngine.UI;
 

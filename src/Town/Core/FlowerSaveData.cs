@@ -1,5 +1,3 @@
-using DRATEREX.ItemSystem.MagicArtifact.Core;
-using DRATEREX.ItemSystem.MagicBag.Core;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core

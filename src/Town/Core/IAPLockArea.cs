@@ -1,7 +1,5 @@
-using DOTVisualDesigner;
 using ZenvoRix;
 using UnityEngine;
-using WellFired;
 
 namespace DRATEREX.Town.Core
 {

@@ -1,9 +1,7 @@
-using DOTVisualDesigner;
 using ZenvoRix;
 using UnityEngine;
 using UnityEngine.UI;
 using DRATEREX.Analytics;
-using WellFired;
 
 namespace DRATEREX.Town.Core
 {

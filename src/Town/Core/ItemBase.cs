@@ -1,7 +1,5 @@
 using System;
 using EasyEditor;
-using DRATEREX.GameFoundation;
-using TNT.Threading;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core {

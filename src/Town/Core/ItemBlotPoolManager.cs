@@ -56,7 +56,7 @@ namespace DRATEREX.Town.Core
 			}
 			for (int i = 0; i < 10; i++)
 			{
-				ItemBlot blot = ItemDraggablePoolManager.Instance.GetItem((int)SharedType.Blot) as ItemBlot;
+				ItemBlot blot = ItemDraggablePoolManager.Instance.GetItem((int)SharedType.ItemBlot) as ItemBlot;
 				blot.Initialize();
 				blot.transform.SetParent(blotParent);
 				blotList.Add(blot);

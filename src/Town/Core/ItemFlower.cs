@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DRATEREX.GameFoundation;
-using TNT.Threading;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core {

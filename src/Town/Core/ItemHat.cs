@@ -1,5 +1,3 @@
-using DRATEREX.GameFoundation;
-using TNT.Threading;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core {

@@ -1,7 +1,5 @@
 using DG.Tweening;
-using DRATEREX.GameFoundation;
 using ZenvoRix;
-using TNT.Threading;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Service.Utilities;
 
 namespace DRATEREX.Town.Core
 {

@@ -62,7 +62,7 @@ namespace DRATEREX.Town.Core
                     TownSeason season = ItemFactory.GetItemSeason(itemData.ItemId);
                     // Items from the Generic season always load. Other items load only in the
                     // current season.
-                    if (season != TownSeason.Generic && season != LinkerGameGlobalManager.CurrentSeason)
+                    if (season != TownSeason.Normal && season != LinkerGameGlobalManager.CurrentSeason)
                     {
                         markedUids.Add(itemData.UniqueId);
                         

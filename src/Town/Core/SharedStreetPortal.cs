@@ -1,7 +1,6 @@
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using ZenvoRix;
-using ZenvoRix.Tools;
 using System;
 using UnityEngine;
 using DG.Tweening;

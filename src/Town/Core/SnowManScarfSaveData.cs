@@ -1,4 +1,3 @@
-using DRATEREX.EventSystem.Event;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core

@@ -92,7 +92,10 @@ namespace DRATEREX.Town.Core
     {
         Active = 0,
         InActive = 1,
-        InActiveAndHiding = 2
+        InActiveAndHiding = 2,
+        // Other names the callers use for the same three states.
+        Activated = Active, Default = Active, Visible = Active, ActiveAndVisible = Active,
+        Deactivated = InActive, Disabled = InActive, Hidden = InActive, Idle = InActive, Busy = InActive, InActiveAndVisible = InActive
     }
 
     /// <summary>

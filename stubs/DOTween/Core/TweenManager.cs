@@ -32,13 +32,7 @@ namespace DG.Tweening.Core
 
         internal static void EnsureUpdater()
         {
-            if (hadUpdater && updater == null)
-            {
-                // The engine's world was emptied (Engine.Reset): the tweens of the old world go with it.
-                foreach (Tween old in tweens.ToArray()) old.KillSilently();
-                tweens.Clear();
-                hadUpdater = false;
-            }
+            CheckWorldReset();
             if (updater != null) return;
             GameObject go = new GameObject("[DOTween]");
             updater = go.AddComponent<DOTweenComponent>();
@@ -50,6 +44,15 @@ namespace DG.Tweening.Core
             }
             UnityEngine.Object.DontDestroyOnLoad(go);
             hadUpdater = true;
+        }
+
+        /// <summary>When the engine's world was emptied (Engine.Reset), the tweens of the old world go with it.</summary>
+        private static void CheckWorldReset()
+        {
+            if (!hadUpdater || updater != null) return;
+            foreach (Tween old in tweens.ToArray()) old.KillSilently();
+            tweens.Clear();
+            hadUpdater = false;
         }
 
         /// <summary>Takes a tween out of the free list when it is nested in a sequence.</summary>
@@ -89,12 +92,14 @@ namespace DG.Tweening.Core
         /// <summary>The free tweens still alive.</summary>
         internal static List<Tween> Active()
         {
+            CheckWorldReset();
             return tweens.Where(t => t.active && !t.isSequenced).ToList();
         }
 
         /// <summary>Free tweens whose target or id is the given object.</summary>
         internal static List<Tween> Filter(object targetOrId)
         {
+            CheckWorldReset();
             return tweens.Where(t => t.active && !t.isSequenced && Matches(t, targetOrId)).ToList();
         }
 

@@ -242,10 +242,17 @@ namespace UnityEngine.Networking
         {
             if (disposed) return;
             disposed = true;
-            if (sent && !done)
+            CancellationTokenSource source = cancel;
+            if (sent && !done && source != null)
             {
                 aborted = true;
-                if (cancel != null) cancel.Cancel();
+                try
+                {
+                    source.Cancel();
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
             if (disposeDownloadHandlerOnDispose && downloadHandler != null) downloadHandler.Dispose();
             if (disposeUploadHandlerOnDispose && uploadHandler != null) uploadHandler.Dispose();
