@@ -30,6 +30,7 @@ namespace TownHost
             }
 
             Engine.Reset();
+            Backend.BackendServer.Start();
             Scenes.RegisterAll();
             if (scene == null) SceneManager.LoadScene(0);
             else SceneManager.LoadScene(scene);
@@ -61,6 +62,7 @@ namespace TownHost
                 Engine.Frame();
                 if (realTime) Thread.Sleep((int)(Engine.FrameStep * 1000));
             }
+            Backend.BackendServer.Stop();
             Console.WriteLine("Host: the run ended" + (Engine.QuitRequested ? " (Application.Quit)." : "."));
             return 0;
         }

@@ -8,11 +8,12 @@ namespace TownHost
         /// <summary>The Town's start scene, right after the splash.</summary>
         public const string StartScene = "start";
 
-        /// <summary>Registers every scene by name and build index.</summary>
+        /// <summary>Registers every scene by name and build index, and the prefabs loaded from Resources.</summary>
         public static void RegisterAll()
         {
             SceneManager.Register(StarterScene.Name, 0, StarterScene.Build);
             SceneManager.Register(StartScene, 1, () => { });
+            ModulePrefabs.RegisterAll();
         }
     }
 }

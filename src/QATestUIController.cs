@@ -584,7 +584,7 @@ public class QATestUIController : MonoBehaviour
         
         var allItemIDs = ItemTypeHelper.GetItemIDByGame(game);
 
-        for (int i = 0; i < allItemIDs.Length; i++)
+        for (int i = 0; i < allItemIDs.Count; i++)
         {
             int itemType = allItemIDs[i];
 

@@ -1,5 +1,6 @@
 // Stand-in for the Java class com.zenletix.weChathelper.WeChatHelper: WeChat is not installed; what the game
-// asked for is recorded, and no answer comes back (a user who did nothing).
+// asked for is recorded, and no answer comes back (a user who did nothing) unless a test makes the user
+// confirm or cancel the subscription.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,6 +52,18 @@ namespace AndroidStandIns
         public static void WeChatOneTimeSubscriptionMsg(int scene, string templateId, string reserved)
         {
             Calls.Add("WeChatOneTimeSubscriptionMsg");
+        }
+
+        /// <summary>Test hook: the user authorizes the subscription; the confirm callback gets the open id on the next frame.</summary>
+        public static void TestUserConfirms(string openId)
+        {
+            if (CallbackGameObject != null && ConfirmCallback != null) UnityPlayer.UnitySendMessage(CallbackGameObject, ConfirmCallback, openId);
+        }
+
+        /// <summary>Test hook: the user cancels the subscription; the cancel callback runs on the next frame.</summary>
+        public static void TestUserCancels()
+        {
+            if (CallbackGameObject != null && CancelCallback != null) UnityPlayer.UnitySendMessage(CallbackGameObject, CancelCallback, null);
         }
     }
 }

@@ -7,6 +7,7 @@ using DRATEREX.Base.EventAggregator;
 using DRATEREX.IAP;
 using DRATEREX.IAP.Base;
 using DRATEREX.IAP.Overlay.Unity;
+using TownHost;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;

@@ -24,12 +24,12 @@ namespace TownTests.Modules
                 DPParentsLockManager.Show(outcomes.Add);
                 Engine.Frame();
                 Assert.True(DPParentsLockManager.IsActiveAndVisible);
-                DPParentsLockManager manager = ModulePrefabs.FindParentsLock();
+                DPParentsLockManager manager = ParentsLockDriver.FindParentsLock();
 
                 // Wrong answer: nothing is called back, the slots are cleared, the lock stays.
-                int[] answer = ModulePrefabs.ParentsLockAnswer(manager);
+                int[] answer = ParentsLockDriver.ParentsLockAnswer(manager);
                 int[] wrong = { (answer[0] + 1) % 10, answer[1], answer[2] };
-                ModulePrefabs.EnterDigits(manager, wrong);
+                ParentsLockDriver.EnterDigits(manager, wrong);
                 Assert.Empty(outcomes);
                 Assert.True(DPParentsLockManager.IsActiveAndVisible);
                 foreach (DPParentsLockUIEnteredDigit slot in manager.GetComponentsInChildren<DPParentsLockUIEnteredDigit>(true))
@@ -38,13 +38,13 @@ namespace TownTests.Modules
                 }
 
                 // Right answer: true, and the lock closes.
-                ModulePrefabs.PassParentsLock();
+                ParentsLockDriver.PassParentsLock();
                 Assert.Equal(new List<bool> { true }, outcomes);
                 Assert.False(DPParentsLockManager.IsActiveAndVisible);
 
                 // Close: false.
                 DPParentsLockManager.Show(outcomes.Add);
-                ((Button)ModulePrefabs.FindParentsLock().Get("btn_Close")).Press();
+                ((Button)ParentsLockDriver.FindParentsLock().Get("btn_Close")).Press();
                 Assert.Equal(new List<bool> { true, false }, outcomes);
                 Assert.False(DPParentsLockManager.IsActiveAndVisible);
             }

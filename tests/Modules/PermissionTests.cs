@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Permissions;
 using DRATEREX.Permissions.Platform.Editor;
+using TownHost;
 using UnityEngine;
 using Xunit;
 

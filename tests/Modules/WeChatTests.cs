@@ -85,7 +85,7 @@ namespace TownTests.Modules
                 DPWeChatPopup popup = Object.FindObjectOfType<DPWeChatPopup>();
                 ((Button)popup.Get("btn_PopupRawImage")).Press();
                 Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
-                ModulePrefabs.PassParentsLock();
+                ParentsLockDriver.PassParentsLock();
                 Engine.RunFor(1f);
 
                 // The helper was asked whether WeChat is there; it is not, so the module says so.

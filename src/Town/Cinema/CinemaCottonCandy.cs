@@ -1,7 +1,6 @@
 namespace DRATEREX.Town.Cinema {
     using DRATEREX.Town.Core;
     using UnityEngine;
-    using DRATEREX.Town.Farm.Items;
 
     public class CinemaCottonCandy : ItemConsumable {
         public void CreateCottonCandy() {

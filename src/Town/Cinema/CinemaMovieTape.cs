@@ -1,5 +1,6 @@
 namespace DRATEREX.Town.Cinema {
     using DRATEREX.Town.Core;
+    using DRATEREX.Town.Mall;
     using UnityEngine;
 
     public class CinemaMovieTapeSaveData : ItemSaveData {

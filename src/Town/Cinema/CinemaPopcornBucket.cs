@@ -1,6 +1,5 @@
 namespace DRATEREX.Town.Cinema {
     using DRATEREX.Town.Core;
-    using DRATEREX.Town.Farm.Items;
     using System.Collections.Generic;
     using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using ZenvoRix;
-using ItemCategory = DRATEREX.Town.Core.AnimalPartsManager.ItemCategory;
 
 namespace DRATEREX.Town.Core
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ItemCategory = DRATEREX.Town.Core.AnimalPartsManager.ItemCategory;
 
 namespace DRATEREX.Town.Core
 {

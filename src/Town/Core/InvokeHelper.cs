@@ -20,7 +20,7 @@ namespace DRATEREX.Town.Core
                 if (runner == null)
                 {
                     GameObject runnerObject = new GameObject("InvokeHelper");
-                    Object.DontDestroyOnLoad(runnerObject);
+                    UnityEngine.Object.DontDestroyOnLoad(runnerObject);
                     runner = runnerObject.AddComponent<InvokeHelperRunner>();
                 }
                 return runner;

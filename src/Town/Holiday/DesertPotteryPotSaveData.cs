@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using ZenvoRix;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Farm;
 using SVGImporter;
 using UnityEngine;
 

@@ -145,7 +145,7 @@ namespace DRATEREX.Town.Holiday
             if (IsWrapped())
             {
                 effectManager.UnWrapItem(false);
-                Core.ItemSoundManager.Instance.PlayGeneralWrapping(transform);
+                ItemSoundManager.Instance.PlayGeneralWrapping(transform);
             }
             else
             {
@@ -357,7 +357,7 @@ namespace DRATEREX.Town.Holiday
 
         private void PlaySound(string soundName)
         {
-            Core.ItemSoundManager.Instance.PlayCustomItemSound(soundName, this.transform, true);
+            ItemSoundManager.Instance.PlayCustomItemSound(soundName, this.transform, true);
         }
     }
 }

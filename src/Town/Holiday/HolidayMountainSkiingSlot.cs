@@ -1,5 +1,4 @@
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Habitat;
 using DRATEREX.Town.Mall;
 using UnityEngine;
 namespace DRATEREX.Town.Holiday

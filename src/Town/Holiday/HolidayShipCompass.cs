@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Pathfinding;
 using DG.Tweening;
 using SVGImporter;
 using DRATEREX.Town.Core;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using DRATEREX.Town.Core;
-using PathologicalGames;
 
 namespace DRATEREX.Town.Holiday
 {

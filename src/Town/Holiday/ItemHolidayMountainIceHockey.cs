@@ -39,7 +39,7 @@ namespace DRATEREX.Town.Holiday
 		}
 		public override SaveData GetSaveData()
 		{
-			IceHockeySaveData data = new IceHockeySaveData(base.GetSaveData());
+			IceHockeySaveData data = new IceHockeySaveData((ItemSaveData)base.GetSaveData());
 			data.SVGIndex = svgIndex;
 			return data;
 		}

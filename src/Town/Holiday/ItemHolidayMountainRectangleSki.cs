@@ -58,7 +58,7 @@ namespace DRATEREX.Town.Holiday
 				isTakenByAnimal = true;
 				// Owned areas are switched off while held so nothing attaches mid-carry; a wrapped
 				// ski is left unchanged.
-				ToggleOwnedAreas(ObjectState.InActive);
+				ToggleOwnedAreas(ObjectState.InActive, true);
 			}
 		}
 		protected override void HandleOnDetachedFromAnimalHand()
@@ -67,7 +67,7 @@ namespace DRATEREX.Town.Holiday
 			if (!IsWrapped())
 			{
 				isTakenByAnimal = false;
-				ToggleOwnedAreas(ObjectState.Active);
+				ToggleOwnedAreas(ObjectState.Active, true);
 			}
 		}
 		public override void ToggleObject(ObjectState state, bool withChildren = true)
@@ -101,7 +101,7 @@ namespace DRATEREX.Town.Holiday
 		}
 		public override SaveData GetSaveData()
 		{
-			SkiSaveData data = new SkiSaveData(base.GetSaveData());
+			SkiSaveData data = new SkiSaveData((ItemSaveData)base.GetSaveData());
 			data.SVGIndex = svgIndex;
 			return data;
 		}

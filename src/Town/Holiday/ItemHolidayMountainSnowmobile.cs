@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Pathfinding;
 using DG.Tweening;
 using SVGImporter;
 using DRATEREX.Town.Core;

@@ -6,6 +6,7 @@ using DRATEREX.Town.Core;
 using SVGImporter;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using WrapMode = DRATEREX.Town.Core.WrapMode;
 namespace DRATEREX.Town.Holiday
 {
 	/// <summary>
@@ -129,7 +130,7 @@ namespace DRATEREX.Town.Holiday
 		}
 		public override SaveData GetSaveData()
 		{
-			WildAnimalSaveData data = new WildAnimalSaveData(base.GetSaveData());
+			WildAnimalSaveData data = new WildAnimalSaveData((ItemSaveData)base.GetSaveData());
 			data.wildAnimalType = wildAnimalType;
 			return data;
 		}

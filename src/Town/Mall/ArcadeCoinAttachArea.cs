@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Pathfinding;
 using SVGImporter;
 using DG.Tweening;
 using DRATEREX.Town.Core;

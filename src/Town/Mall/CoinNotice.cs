@@ -1,8 +1,6 @@
 using DG.Tweening;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Core.Tutorial;
 using ZenvoRix;
-using I2.Loc;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using DG.Tweening;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.EventSystems;
 using DRATEREX.Town.Pets;
 
 namespace DRATEREX.Town.Mall

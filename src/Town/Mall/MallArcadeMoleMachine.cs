@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Pathfinding;
 using SVGImporter;
 using DG.Tweening;
 using ZenvoRix;
@@ -133,7 +132,7 @@ namespace DRATEREX.Town.Mall
             foreach (MallArcadeMoleMachineItemMole _itemMole in moleList)
             {
                 // All moles are scanned, so the transition fires only on the last mole to rest.
-                if (_itemMole.CurrentState != MallArcadeMoleMachineItemState.Static)
+                if (_itemMole.CurrentState != ItemMoleState.Idle)
                 {
                     _isAllMoleRested = false;
                 }

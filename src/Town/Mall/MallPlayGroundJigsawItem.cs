@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SVGImporter;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.EventSystems;
 
 namespace DRATEREX.Town.Mall
 {

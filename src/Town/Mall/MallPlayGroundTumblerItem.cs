@@ -1,7 +1,5 @@
 using UnityEngine;
-using Spine.Unity;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.EventSystems;
 
 namespace DRATEREX.Town.Mall
 {

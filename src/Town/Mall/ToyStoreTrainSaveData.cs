@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using DRATEREX.Town.Core;
-using DRATEREX.Town.EventSystems;
 
 namespace DRATEREX.Town.Mall
 {

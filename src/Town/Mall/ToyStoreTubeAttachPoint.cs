@@ -1,5 +1,4 @@
 using DRATEREX.Town.Core;
-using DRATEREX.Town.EventSystems;
 
 namespace DRATEREX.Town.Mall
 {

@@ -4,22 +4,6 @@ using DRATEREX.Town.Core;
 
 namespace DRATEREX.Town.Pets
 {
-	public enum SyrupFlavor
-	{
-		Chocolate,
-		Strawberry,
-		Blueberry,
-		Pistachio,
-		Mango,
-		Orange,
-		Lemon,
-		Grape,
-		/// <summary>
-		/// Count marker after the real flavors, not a flavor itself.
-		/// </summary>
-		MaxValue,
-	}
-
 
 	public class CafeIcecreamBallSaveData : ConsumeableSaveData
 	{

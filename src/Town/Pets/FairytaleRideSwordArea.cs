@@ -1,6 +1,5 @@
 using UnityEngine;
 using DRATEREX.Town.Core;
-using OBVATO.Core.Time;
 
 namespace DRATEREX.Town.Pets
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
-using OBVATO.Core.Time;
 
 namespace DRATEREX.Town.Pets
 {

@@ -59,7 +59,7 @@ namespace DRATEREX.Town.Pets
             // Puts the animal to sleep unless it is already in the sleep pose.
             if(mouthArea.ParentAnimal.AnimalLimpManager.CurrentPose != AnimalLimpManager.AnimalPose.Sleep)
             {
-                mouthArea.ParentAnimal.ToogleAnimalStandSleep(true);
+                mouthArea.ParentAnimal.ToogleAnimalStandSleep(true, 2f);
             }
         }
 

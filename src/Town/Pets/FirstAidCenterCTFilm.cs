@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DRATEREX.Town.Core;
 using SVGImporter;
-using OBVATO.Core.Time;
 
 namespace DRATEREX.Town.Pets
 {

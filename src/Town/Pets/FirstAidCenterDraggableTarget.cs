@@ -1,5 +1,4 @@
 using UnityEngine;
-using DPUIView;
 using DG.Tweening;
 using ZenvoRix;
 using DRATEREX.Town.Core;

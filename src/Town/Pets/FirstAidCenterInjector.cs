@@ -71,7 +71,7 @@ namespace DRATEREX.Town.Pets
 
         public override SaveData GetSaveData()
         {
-            FirstAidCenterInjectorSaveData data = new FirstAidCenterInjectorSaveData(base.GetSaveData());
+            FirstAidCenterInjectorSaveData data = new FirstAidCenterInjectorSaveData((ItemSaveData)base.GetSaveData());
             data.color=currentColor;
             data.pistonLocalPosition = piston.localPosition;
             return data;

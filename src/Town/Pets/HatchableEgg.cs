@@ -130,7 +130,7 @@ namespace DRATEREX.Town.Pets
                     petHideArea.transform.localScale = Vector3.zero;
                     pet.SetVisualSettings(visualSettings);
                     // While progress is below 1 the pet is kept hidden. At 1 it is left as it is.
-                    if (CanHatch()) { pet.ToggleObject(ObjectState.InActiveAndHiding); }
+                    if (CanHatch()) { pet.ToggleObject(ObjectState.InActiveAndHiding, true); }
                 }
                 else
                 {

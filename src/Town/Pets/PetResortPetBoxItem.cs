@@ -50,7 +50,7 @@ namespace DRATEREX.Town.Pets
 
 		public override SaveData GetSaveData()
 		{
-			PetResortPetBoxSaveData saveData = new PetResortPetBoxSaveData(base.GetSaveData());
+			PetResortPetBoxSaveData saveData = new PetResortPetBoxSaveData((ItemSaveData)base.GetSaveData());
 			saveData.isOpen = isOpen;
 			return saveData;
 		}

@@ -51,7 +51,7 @@ namespace DRATEREX.Town.Pets
 
 		public override SaveData GetSaveData()
 		{
-			PoopBagSaveData bagData = new PoopBagSaveData(base.GetSaveData());
+			PoopBagSaveData bagData = new PoopBagSaveData((ItemSaveData)base.GetSaveData());
 			bagData.Packed = Packed;
 			return bagData;
 		}

@@ -655,7 +655,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
         {
-            GameObject go = new GameObject(source.name, source.transform.GetType());
+            GameObject go = new GameObject(source.transform.GetType(), source.name);
             go.SetActiveSilently(source.activeSelf);
             go.tag = source.tag;
             go.layer = source.layer;

@@ -36,7 +36,7 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(string name, Type transformType)
+        internal GameObject(Type transformType, string name)
         {
             this.name = name;
             Engine.RegisterGameObject(this);

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         [SerializeField] private Shader m_Shader;
         [SerializeField] private Color m_Color = Color.white;
-        private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
         public Material(Shader shader)
@@ -21,7 +20,6 @@ namespace UnityEngine
             if (source == null) return;
             m_Shader = source.m_Shader;
             m_Color = source.m_Color;
-            floats = new Dictionary<string, float>(source.floats);
             m_Floats = new Dictionary<string, float>(source.m_Floats);
             name = source.name;
         }

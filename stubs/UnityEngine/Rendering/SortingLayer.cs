@@ -30,11 +30,18 @@ namespace UnityEngine
             defined.Clear();
             for (int i = 0; i < names.Length; i++)
             {
-                // Default keeps id 0 as in the engine; the others get stable ids from their names.
-                int id = names[i] == "Default" ? 0 : (names[i].GetHashCode() & 0x7fffffff) | 1;
+                // Default keeps id 0 as in the engine; the others get ids that follow from their names alone.
+                int id = names[i] == "Default" ? 0 : StableId(names[i]);
                 defined.Add(new KeyValuePair<int, string>(id, names[i]));
             }
             cache = null;
+        }
+
+        private static int StableId(string text)
+        {
+            uint h = 2166136261u;
+            foreach (char c in text) h = (h ^ c) * 16777619u;
+            return (int)(h & 0x7fffffff) | 1;
         }
 
         public int id { get { return layerId; } }

@@ -1,13 +1,12 @@
-// IAP: the additive scene "IAPOverlay" that UILoader loads, built with just the views the overlay
+// Host: the additive scene "IAPOverlay" that UILoader loads, built with just the views the overlay
 // code looks up (as the editor would have saved them), and the one-button popup prefab.
 using DRATEREX.IAP.Overlay.Data;
 using DRATEREX.IAP.Overlay.Unity;
-using TownHost;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-namespace TownTests.IAP
+namespace TownHost
 {
     /// <summary>
     /// The views are active when the scene loads, as the overlay's Initialize calls look their

@@ -1,20 +1,23 @@
-// Modules: the prefabs the framework modules load from Resources, built with just the parts their
+// Host: the prefabs the framework modules load from Resources, built with just the parts their
 // code looks up (as the editor would have saved them).
 using DPParentsLock;
 using DPParentsLock.UI;
 using DRATEREX.Permissions.Platform.Editor;
-using TownHost;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace TownTests.Modules
+namespace TownHost
 {
     public static class ModulePrefabs
     {
-        public static readonly string[] DigitNames =
+        /// <summary>Registers every module prefab.</summary>
+        public static void RegisterAll()
         {
-            "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine"
-        };
+            RegisterParentsLock();
+            RegisterGenericPopups();
+            RegisterPermissionPopups();
+            IAPOverlayScene.Register();
+        }
 
         /// <summary>The parents lock view: question, close button, ten digit buttons, three slots.</summary>
         public static void RegisterParentsLock()
@@ -39,41 +42,6 @@ namespace TownTests.Modules
                     .Set("btn_Digits", digits);
                 return go;
             }));
-        }
-
-        /// <summary>The lock on screen, found in the world.</summary>
-        public static DPParentsLockManager FindParentsLock()
-        {
-            return Object.FindObjectOfType<DPParentsLockManager>();
-        }
-
-        /// <summary>Reads the digits the parents lock asks for from its question text.</summary>
-        public static int[] ParentsLockAnswer(DPParentsLockManager manager)
-        {
-            string[] words = ((Text)manager.Get("txt_Question")).text.Split(',');
-            int[] answer = new int[words.Length];
-            for (int i = 0; i < words.Length; i++)
-            {
-                answer[i] = System.Array.IndexOf(DigitNames, words[i].Trim());
-            }
-            return answer;
-        }
-
-        /// <summary>Presses the digit buttons of the lock.</summary>
-        public static void EnterDigits(DPParentsLockManager manager, int[] digits)
-        {
-            Button[] buttons = (Button[])manager.Get("btn_Digits");
-            foreach (int digit in digits)
-            {
-                buttons[digit].Press();
-            }
-        }
-
-        /// <summary>Passes the parents lock on screen with its right answer.</summary>
-        public static void PassParentsLock()
-        {
-            DPParentsLockManager manager = FindParentsLock();
-            EnterDigits(manager, ParentsLockAnswer(manager));
         }
 
         /// <summary>The generic pop-ups: message, caption(s), button(s).</summary>
