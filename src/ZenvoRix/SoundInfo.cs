@@ -13,6 +13,15 @@ namespace ZenvoRix
         /// </summary>
         public AudioClip clip;
 
+        /// <summary>
+        /// The clips of this sound, as callers index them (e.g. a clip's length); this sound has
+        /// the one <see cref="clip"/>.
+        /// </summary>
+        public AudioClip[] audioClips
+        {
+            get { return new AudioClip[] { clip }; }
+        }
+
         [Range(0.0f, 1.0f)]
         public float volume = 1.0f;
 

@@ -124,7 +124,7 @@ namespace DRATEREX.Town.Mall
 
         public override SaveData GetSaveData()
         {
-            PetSaveData petSaveData = new PetSaveData(base.GetSaveData());
+            PetSaveData petSaveData = new PetSaveData((ItemSaveData)base.GetSaveData());
             petSaveData.petType = petVisual.GetPetType();
 
             // A pet saved without visual settings gets defaults so the save data never holds null

@@ -38,7 +38,7 @@ namespace DRATEREX.Town.Mall
         private void TogglePetFoodWrap(bool wrapped)
         {
             // Changing the food type swaps the sprite, so UpdateVisual must follow.
-            foodType = (wrapped ? FoodItemTypes.PetFoodWrapped : FoodItemTypes.PetFoodWrappedOff);
+            foodType = (wrapped ? FoodItemTypes.PetFoodWrapped : FoodItemTypes.PetFoodUnWrapped);
             UpdateVisual();
         }
     }

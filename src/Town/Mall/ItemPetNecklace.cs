@@ -91,7 +91,7 @@ namespace DRATEREX.Town.Mall
 
         public override SaveData GetSaveData()
         {
-            PetNecklaceSaveData petNecklaceSaveData = new PetNecklaceSaveData(base.GetSaveData());
+            PetNecklaceSaveData petNecklaceSaveData = new PetNecklaceSaveData((ItemSaveData)base.GetSaveData());
             petNecklaceSaveData.necklaceType = necklaceType;
             return petNecklaceSaveData;
         }

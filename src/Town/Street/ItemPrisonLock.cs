@@ -138,7 +138,7 @@ namespace DRATEREX.Town.Street
 
         public override SaveData GetSaveData()
         {
-            var saveData = new LockSaveData(base.GetSaveData());
+            var saveData = new LockSaveData((ItemSaveData)base.GetSaveData());
             saveData.isUnlocked = isUnlocked;
             return saveData;
         }

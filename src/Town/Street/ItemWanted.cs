@@ -101,7 +101,7 @@ namespace DRATEREX.Town.Street
 
         public override SaveData GetSaveData()
         {
-            var fullData = new CameraPictureSaveData(base.GetSaveData());
+            var fullData = new CameraPictureSaveData((ItemSaveData)base.GetSaveData());
             //如果没运行直接返回默认图片
             if (!Application.isPlaying && saveDefaultPicture)
             {

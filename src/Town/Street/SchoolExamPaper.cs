@@ -67,7 +67,7 @@ namespace DRATEREX.Town.Street
 
         public override SaveData GetSaveData()
         {
-            var savedata = new ExamPaperSaveData(base.GetSaveData());
+            var savedata = new ExamPaperSaveData((ItemSaveData)base.GetSaveData());
             savedata.paperIndex = paperIndex;
             return savedata;
         }

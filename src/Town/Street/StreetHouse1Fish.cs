@@ -106,7 +106,7 @@ namespace DRATEREX.Town.Street
 				var bubbleImg = bubbleSVG[i];
 				bubbleImg.enabled = true;
 				// Bubble i follows the first i+1 path points, so later bubbles travel further.
-				bubbleImg.transform.DOLocalPath(bubblePath.SubArray<Vector3>(0, i + 1), 1f, this.path.pathType, this.path.pathMode, 10);
+				bubbleImg.transform.DOLocalPath(StreetUtils.SubArray<Vector3>(bubblePath, 0, i + 1), 1f, this.path.pathType, this.path.pathMode, 10);
 				bubbleColorTween[i] = DOTween.ToAlpha(() => bubbleImg.color, delegate (Color v)
 				{
 					bubbleImg.color = v;

@@ -113,7 +113,7 @@ namespace DRATEREX.Town.Street {
 
 					// Half-second move to a random point on the edge collider; on completion the
 					// animal is re-attached.
-					swapTween = preAnimal.transform.DOPath(StreetUtils.Get3PointPathFrom2Point(preAnimalPosition, point2d), 0.5f, PathType.CatmullRom)
+					swapTween = preAnimal.transform.DOPath(StreetUtils.Get3PointPathFrom2Point(preAnimalPosition, point2d, 1f), 0.5f, PathType.CatmullRom)
 						.SetEase(Ease.Linear)
 						.OnComplete(() => OnSwapAnimalMoveComplete(preAnimal));
 				}
