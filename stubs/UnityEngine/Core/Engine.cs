@@ -462,6 +462,8 @@ namespace UnityEngine
                     c.Finish();
                     return;
                 }
+                // A coroutine may stop itself while it runs (StopCoroutine on its own handle).
+                if (c.Done) return;
                 if (!moved)
                 {
                     c.Stack.Pop();

@@ -29,6 +29,19 @@ namespace TownTests
                 Assert.True(unpacked.enabled);
                 ItemPackableSaveData data = (ItemPackableSaveData)item.GetSaveData();
                 Assert.False(data.Packed);
+
+                // Loading the record into a fresh (packed) copy shows it unpacked where it was.
+                item.transform.position = new Vector3(2f, 1f, 0f);
+                data = (ItemPackableSaveData)item.GetSaveData();
+                ItemPackable copy = MallWorld.MakeDraggable<ItemPackable>("PresentCopy", new Vector3(-3f, 0f, 0f));
+                SVGRenderer copyPacked = copy.gameObject.Child("Packed").AddComponent<SVGRenderer>();
+                SVGRenderer copyUnpacked = copy.gameObject.Child("Unpacked").AddComponent<SVGRenderer>();
+                copy.Set("packedRender", copyPacked).Set("unpackedRender", copyUnpacked);
+                copy.Initialize();
+                copy.ApplySaveData(data);
+                Assert.False(copyPacked.enabled);
+                Assert.True(copyUnpacked.enabled);
+                Assert.Equal(2f, copy.transform.position.x, 3);
             }
         }
     
