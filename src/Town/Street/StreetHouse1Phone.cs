@@ -38,8 +38,9 @@ namespace DRATEREX.Town.Street
         /// <summary>
         /// Turn off phone.
         /// </summary>
-        private void OnWrapEffectToggled(bool isWrapped)
+        protected override void OnWrapEffectToggled(bool isWrapped, bool bySaveData)
         {
+            base.OnWrapEffectToggled(isWrapped, bySaveData);
             // Wrapping always turns the phone off; unwrapping does not turn it back on.
             if (isWrapped)
             {

@@ -1,4 +1,5 @@
-// Tests: J25 Street household gadgets (the phone rings on a tap, and wrapping it as a present turns it off).
+// Tests: J25 Street household gadgets (the phone rings on a tap, and wrapping it as a present turns it off;
+// the alarm clock rings when picked up, for as long as its ring sound lasts).
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using TownHost;
@@ -23,7 +24,7 @@ namespace TownTests
                     p.Set("onScreenEffect", screen).Set("particleEffect", StreetTestWorld.MakeEffect(go, "Ring", go.GetComponent<SortedRendererController>()));
                 });
 
-                Application.logMessageReceived += (c, st, ty) => System.Console.WriteLine("DBG " + c + "\n" + st); Input.SimulateTouch(world.Screen(new Vector2(1f, 0f))); Engine.Frame(); System.Console.WriteLine("STATE " + phone.Drag.State + " log: " + string.Join(" / ", world.World.Log)); Input.SimulateRelease(); Engine.Frame(); Engine.Frame(); System.Console.WriteLine("LOG " + string.Join(" / ", world.World.Log));
+                world.Tap(new Vector2(1f, 0f));
                 Assert.True(screen.activeSelf);
                 Assert.True(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("Phone"));
 
@@ -35,6 +36,39 @@ namespace TownTests
                 Assert.True(phone.IsWrapped());
                 Assert.False(screen.activeSelf);
                 Assert.False(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("Phone"));
+            }
+        }
+
+        [Fact]
+        public void AlarmClockRingsWhenPickedUpForTheLengthOfItsSound()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem", "AlarmClock"))
+            {
+                ZenvoRix.SoundInfo ring = StreetTestWorld.MakeSounds("AlarmClock")[0];
+                Animation shake = null;
+                world.MakeItem<StreetHouse1AlramClock>("AlarmClock", new Vector2(0f, 0f), (go, clock) =>
+                {
+                    AnimationClip clip = new AnimationClip();
+                    clip.name = "Shake";
+                    clip.length = 0.2f;
+                    clip.isLooping = true;
+                    shake = go.Child("Body").AddComponent<Animation>();
+                    shake.playAutomatically = false;
+                    shake.clip = clip;
+                    clock.Set("animation", shake).Set("particle", StreetTestWorld.MakeEffect(go, "Notes", go.GetComponent<SortedRendererController>()))
+                        .Set("customSounds", new System.Collections.Generic.List<ZenvoRix.SoundInfo> { ring });
+                });
+
+                // Picked up and held still.
+                Input.SimulateTouch(world.Screen(new Vector2(0f, 0f)));
+                Engine.RunFor(0.3f);
+                Assert.True(shake.isPlaying);
+                Assert.True(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("AlarmClock"));
+                Input.SimulateRelease();
+
+                // The ring sound is one second long: then the clock stops shaking.
+                Engine.RunFor(1.2f);
+                Assert.False(shake.isPlaying);
             }
         }
     }

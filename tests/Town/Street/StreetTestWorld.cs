@@ -50,6 +50,18 @@ namespace TownTests
             Scene = sceneObject.AddComponent<LocalSceneManager>();
             CameraController cameraController = sceneObject.Child("CameraController").AddComponent<CameraController>();
             cameraController.MainCamera = Camera;
+            // One floor level the camera shows, which the sorting of items in areas looks up.
+            GameObject floorObject = sceneObject.Child("FloorLevel0");
+            BoxCollider2D floorCollider = floorObject.AddComponent<BoxCollider2D>();
+            floorCollider.size = new Vector2(16f, 10f);
+            floorCollider.enabled = false;
+            CameraFloorLevel floorLevel = Serialized(floorObject.AddComponent<CameraFloorLevel>())
+                .Set("floorRelativeRenderer", floorObject.AddComponent<SpriteRenderer>())
+                .Set("floorCollider", floorCollider);
+            floorLevel.OnValidate();
+            CameraFloorLevelContainer floors = Serialized(sceneObject.Child("FloorLevels").AddComponent<CameraFloorLevelContainer>());
+            ((List<CameraFloorLevel>)floors.Get("floorLevels")).Add(floorLevel);
+            cameraController.Set("currentFloorLevel", floorLevel).Set("floorLevelContainer", floors);
             ItemDraggableFrontPlan frontPlan = sceneObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
             Serialized(frontPlan);
             SceneSounds = MakeSoundPlayer(sceneObject.Child("SceneSounds"), soundNames);
@@ -66,6 +78,8 @@ namespace TownTests
             ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", Any).GetValue(null)).Clear();
             typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, null);
             typeof(DRATEREX.Town.ItemSoundManager).GetField("_instance", Any).SetValue(null, null);
+            typeof(FoodManager).GetField("instance", Any).SetValue(null, null);
+            typeof(ItemBlotPoolManager).GetField("instance", Any).SetValue(null, null);
         }
 
         /// <summary>Sounds for a player: each name a looping one-second clip.</summary>
@@ -108,44 +122,27 @@ namespace TownTests
 
         private static ItemDraggableVisualEffects MakeVisualEffectsPrefab()
         {
-            return Engine.BuildAsset(() =>
-            {
-                GameObject go = new GameObject("VisualEffectsManager");
-                ItemDraggableVisualEffects effects = go.AddComponent<ItemDraggableVisualEffects>();
-                Serialized(effects);
-                effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
-                    .Set("steamEffect", MakeEffect(go, "Steam")).Set("drippingEffect", MakeEffect(go, "Dripping"))
-                    .Set("sparkleEffect", MakeEffect(go, "Sparkle")).Set("wrapEffect", MakeEffect(go, "Wrap"));
-                return effects;
-            });
+            return Engine.BuildAsset(() => MakeVisualEffects<ItemDraggableVisualEffects>(new GameObject("VisualEffectsManager")));
         }
 
         /// <summary>
-        /// Fills the serialized lists, arrays and plain serializable objects left null, as the
-        /// engine does when it loads a component from a scene or prefab.
+        /// The visual effects of an item (steam, dripping, sparkle, wrap, and the combine effect of
+        /// food), as the shared prefab or an item's own effects object holds them.
         /// </summary>
+        public static T MakeVisualEffects<T>(GameObject go) where T : ItemDraggableVisualEffects
+        {
+            T effects = Serialized(go.AddComponent<T>());
+            effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
+                .Set("steamEffect", MakeEffect(go, "Steam")).Set("drippingEffect", MakeEffect(go, "Dripping"))
+                .Set("sparkleEffect", MakeEffect(go, "Sparkle")).Set("wrapEffect", MakeEffect(go, "Wrap"));
+            if (effects is ItemFoodVisualEffects) effects.Set("combineEffect", MakeEffect(go, "Combine"));
+            return effects;
+        }
+
+        /// <summary>What the editor gives a saved script: serialized collections and field classes never null.</summary>
         public static T Serialized<T>(T component) where T : Component
         {
-            for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.GetValue(component) != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft.IsArray)
-                        f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-                        f.SetValue(component, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && ft != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(ft)
-                             && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(component, Activator.CreateInstance(ft));
-                    else if (ft == typeof(string))
-                        f.SetValue(component, "");
-                }
-            }
-            return component;
+            return TownHost.Town.TownEditor.Serialize(component);
         }
 
         /// <summary>

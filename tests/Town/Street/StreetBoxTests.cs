@@ -1,0 +1,60 @@
+// Tests: J25 Street food boxes and bags (the lucky bag stands open, closes over an item dropped in, and a tap
+// opens it again).
+using System.Collections.Generic;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Street;
+using SVGImporter;
+using TownHost;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class StreetBoxTests
+    {
+        [Fact]
+        public void LuckyBagClosesOverADroppedItemAndOpensOnATap()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
+            {
+                GameObject closed = null;
+                GameObject opened = null;
+                ActionAreaAttachSlot inside = null;
+                StreetLuckyBag bag = world.MakeItem<StreetLuckyBag>("LuckyBag", new Vector2(-2f, 0f), (go, item) =>
+                {
+                    go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+                    closed = go.Child("Closed");
+                    closed.AddComponent<SVGRenderer>();
+                    opened = go.Child("Opened");
+                    opened.AddComponent<SVGRenderer>();
+                    GameObject slotObject = go.Child("Inside");
+                    slotObject.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+                    slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+                    inside = StreetTestWorld.Serialized(slotObject.AddComponent<ActionAreaAttachSlot>());
+                    inside.Set("slotAttachPoint", slotObject.transform);
+                    item.Set("ownedAreas", new List<ActionArea> { inside }).Set("insideSlotArea", inside)
+                        .Set("closedSVGList", new List<SVGRenderer> { closed.GetComponent<SVGRenderer>() })
+                        .Set("openedSVGList", new List<SVGRenderer> { opened.GetComponent<SVGRenderer>() });
+                });
+                ItemDraggable gift = world.MakeItem<ItemDraggable>("Gift", new Vector2(2f, 0f));
+                // The scene finishes loading: the empty bag stands open.
+                world.Scene.OnSceneInitialized();
+                Assert.True(opened.activeSelf);
+                Assert.False(closed.activeSelf);
+
+                world.Drag(new Vector2(2f, 0f), new Vector2(-2f, 0.5f), 10);
+                Engine.RunFor(1f);
+                Assert.Contains(gift, inside.PossessedObjects);
+                Assert.True(closed.activeSelf);
+                Assert.False(opened.activeSelf);
+
+                // A tap on the bag below the item opens it again.
+                world.Tap(new Vector2(-2f, -0.8f));
+                Assert.True(opened.activeSelf);
+                Assert.False(closed.activeSelf);
+                Assert.Contains(gift, inside.PossessedObjects);
+            }
+        }
+    }
+}

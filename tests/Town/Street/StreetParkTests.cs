@@ -1,0 +1,91 @@
+// Tests: J25 Street school globe and park vending machine (a touch spins the globe; the machine keeps what
+// is dropped into it and slides it out to its tray).
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Street;
+using SVGImporter;
+using TownHost;
+using UnityEngine;
+using Xunit;
+using ZenvoRix;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class StreetParkTests
+    {
+        [Fact]
+        public void TouchingTheGlobeSpinsItWithItsSound()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem", "Globe"))
+            {
+                StreetSVGAnimator spin = null;
+                world.MakeItem<SchoolWorldGlobe>("Globe", new Vector2(0f, 0f), (go, globe) =>
+                {
+                    GameObject art = go.Child("GlobeArt");
+                    art.AddComponent<SVGRenderer>();
+                    spin = StreetTestWorld.Serialized(art.AddComponent<StreetSVGAnimator>());
+                    spin.playOnAwake = false;
+                    spin.loops = 1;
+                    spin.Set("frames", new[] { SVGAsset.CreatePlaceholder("Globe0"), SVGAsset.CreatePlaceholder("Globe1"), SVGAsset.CreatePlaceholder("Globe2") });
+                    globe.Set("mAnimator", spin).Set("mReceiver", go.GetComponent<DPRaycastReceiver>()).Set("tapSound", "Globe");
+                });
+                Engine.Frame();
+                Assert.False(spin.isPlaying);
+
+                Input.SimulateTouch(world.Screen(new Vector2(0f, 0f)));
+                Engine.Frame();
+                Assert.True(spin.isPlaying);
+                Assert.True(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("Globe"));
+                Input.SimulateRelease();
+                Engine.RunFor(1f);
+                Assert.False(spin.isPlaying);
+            }
+        }
+
+        [Fact]
+        public void VendingMachineKeepsADroppedItemAndSlidesItOutToTheTray()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem", "VendingMachine"))
+            {
+                StreetParkVendingMachineArea machine = null;
+                ActionAreaAttachSlot tray = null;
+                Engine.Build(() =>
+                {
+                    GameObject machineObject = new GameObject("VendingMachine");
+                    machineObject.transform.position = new Vector3(-3f, 0f, 0f);
+                    machineObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+                    GameObject trayObject = machineObject.Child("Tray");
+                    trayObject.transform.localPosition = new Vector3(0f, -2.5f, 0f);
+                    trayObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
+                    tray = StreetTestWorld.Serialized(trayObject.AddComponent<ActionAreaAttachSlot>());
+                    tray.Set("slotAttachPoint", trayObject.transform);
+                    GameObject shelf = machineObject.Child("Shelf0");
+                    shelf.transform.localPosition = new Vector3(0f, 1f, 0f);
+                    GameObject exit = machineObject.Child("Exit");
+                    exit.transform.localPosition = new Vector3(0f, -2.5f, 0f);
+                    machine = StreetTestWorld.Serialized(machineObject.AddComponent<StreetParkVendingMachineArea>());
+                    machine.Set("duration", 0.5f).Set("targetActionArea", tray).Set("exitPoint", exit.transform)
+                        .Set("positionPoints", new[] { shelf.transform });
+                });
+                // As the scene's initializer does.
+                machine.Initialize();
+                tray.Initialize();
+                ItemDraggable can = world.MakeItem<ItemDraggable>("Can", new Vector2(2f, 0f));
+
+                world.Drag(new Vector2(2f, 0f), new Vector2(-3f, 0f), 10);
+                Engine.RunFor(1f);
+                Assert.Contains(can, machine.PossessedObjects);
+                Assert.Equal(ObjectState.InActive, can.CurrentState);
+                Assert.Equal(1f, can.transform.position.y, 2);
+
+                // The machine's button (wired in the scene) drops the item out.
+                machine.DropItem();
+                Assert.True(world.SceneSounds.IsSoundPlaying("VendingMachine"));
+                Engine.RunFor(2f);
+                Assert.DoesNotContain(can, machine.PossessedObjects);
+                Assert.Contains(can, tray.PossessedObjects);
+                Assert.Equal(ObjectState.Active, can.CurrentState);
+            }
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Tests: J25 Street valuables and police (the prison lock is opened by a key dropped into its slot, and saves it;
+// the wanted poster prints a picture and keeps it as PNG bytes).
+using System.Collections.Generic;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Street;
+using SVGImporter;
+using TownHost;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class StreetValuablesTests
+    {
+        [Fact]
+        public void PrisonLockOpensWhenItsKeyIsDroppedIntoTheSlot()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("SFX_Prison_Lock_Falls", "SFX_Prison_Lock_Attach", "PickUpItem", "DropItem"))
+            {
+                SVGAsset locked = SVGAsset.CreatePlaceholder("LockClosed");
+                SVGAsset open = SVGAsset.CreatePlaceholder("LockOpen");
+                ItemPrisonLock prisonLock = world.MakeItem<ItemPrisonLock>("PrisonLock", new Vector2(-2f, 0f), (go, item) =>
+                {
+                    GameObject art = go.Child("LockArt");
+                    SVGRenderer svg = art.AddComponent<SVGRenderer>();
+                    svg.vectorGraphics = locked;
+                    StreetSVGAnimator animator = StreetTestWorld.Serialized(art.AddComponent<StreetSVGAnimator>());
+                    animator.playOnAwake = false;
+                    animator.loops = 1;
+                    animator.Set("frames", new[] { locked, open });
+                    // As the prefab wires it in the inspector: the animation end reports to the lock.
+                    animator.OnComplete.AddListener(item.OnAnimationFinished);
+
+                    GameObject slotObject = go.Child("KeySlot");
+                    slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+                    ActionAreaAttachSlot slot = StreetTestWorld.Serialized(slotObject.AddComponent<ActionAreaAttachSlot>());
+                    slot.Set("slotAttachPoint", slotObject.transform);
+                    item.Set("ownedAreas", new List<ActionArea> { slot });
+                    item.Set("svgRender", svg).Set("animator", animator).Set("keySlot", slot).Set("shakePivot", go.transform);
+                });
+                ItemDraggable key = world.MakeItem<ItemDraggable>("Key", new Vector2(2f, 0f));
+
+                world.Drag(new Vector2(2f, 0f), new Vector2(-2f, 0f), 15);
+                Engine.RunFor(3f);
+
+                Assert.True(((LockSaveData)prisonLock.GetSaveData()).isUnlocked);
+                Assert.Equal(open, ((SVGRenderer)prisonLock.Get("svgRender")).vectorGraphics);
+                Assert.True(world.SceneSounds.IsSoundPlaying("SFX_Prison_Lock_Falls"));
+            }
+        }
+
+        private static ItemWanted MakePoster(StreetTestWorld world, Vector2 position)
+        {
+            return world.MakeItem<ItemWanted>("WantedPoster", position, (go, poster) =>
+            {
+                GameObject printer = go.Child("PrintEffect");
+                printer.AddComponent<SpriteRenderer>();
+                poster.Set("pictureSprite", go.Child("Picture").AddComponent<SpriteRenderer>()).Set("printEffectSprite", printer.transform);
+            });
+        }
+
+        [Fact]
+        public void WantedPosterPrintsAPictureAndSavesItAsPng()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
+            {
+                ItemWanted poster = MakePoster(world, new Vector2(0f, 0f));
+                SpriteRenderer picture = (SpriteRenderer)poster.Get("pictureSprite");
+                Transform printer = (Transform)poster.Get("printEffectSprite");
+                Assert.Null(picture.sprite);
+
+                Texture2D photo = new Texture2D(4, 3);
+                byte[] png = photo.EncodeToPNG();
+                poster.Print(png, 0.5f);
+                Assert.Equal(4, picture.sprite.texture.width);
+                Assert.Equal(3, picture.sprite.texture.height);
+                Assert.True(printer.gameObject.activeSelf);
+                Engine.RunFor(1f);
+                Assert.False(printer.gameObject.activeSelf);
+
+                CameraPictureSaveData saved = Assert.IsType<CameraPictureSaveData>(poster.GetSaveData());
+                Assert.Equal(png, saved.picture);
+
+                ItemWanted loaded = MakePoster(world, new Vector2(3f, 0f));
+                loaded.ApplySaveData(saved);
+                Assert.Equal(4, ((SpriteRenderer)loaded.Get("pictureSprite")).sprite.texture.width);
+            }
+        }
+    }
+}
