@@ -12,7 +12,7 @@ namespace TownHost
         public static void RegisterAll()
         {
             SceneManager.Register(StarterScene.Name, 0, StarterScene.Build);
-            SceneManager.Register(StartScene, 1, () => { });
+            Town.TownScenes.RegisterAll();
             ModulePrefabs.RegisterAll();
         }
     }

@@ -20,6 +20,9 @@ namespace TownTests
         public World()
         {
             Engine.Reset();
+            // The event aggregator keeps its events, and so their subscribers, for the process's life.
+            ((System.Collections.IDictionary)typeof(DRATEREX.Base.EventAggregator.DPBaseEventAggregator)
+                .GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "town-tests-" + Guid.NewGuid().ToString("N"));
             Application.LogToConsole = false;
             Application.logMessageReceived += OnLog;

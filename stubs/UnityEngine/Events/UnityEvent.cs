@@ -19,9 +19,12 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
+        /// <summary>Listeners wired in the inspector (saved with the scene); see UnityEditor.Events.UnityEventTools.</summary>
+        [NonSerialized] internal int persistentCount;
+
         public int GetPersistentEventCount()
         {
-            return 0;
+            return persistentCount;
         }
 
         protected void InvokeAll(params object[] args)

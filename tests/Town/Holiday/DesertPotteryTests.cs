@@ -45,25 +45,34 @@ namespace TownTests
             using (World world = new World())
             {
                 HolidayTestScene scene = new HolidayTestScene();
-                HolidayDesertPotteryPot pot = scene.Item<HolidayDesertPotteryPot>("Pot", Vector2.zero, new Vector2(2f, 3f));
-                GameObject go = pot.gameObject;
-
+                HolidayDesertPotteryPot pot = null;
                 List<SVGRenderer> renderers = new List<SVGRenderer>();
-                foreach (string part in new[] { "Body", "Top", "Middle", "Bottom" })
-                    renderers.Add(go.Child(part).AddComponent<SVGRenderer>());
-                StreetSVGAnimatorHolder(go, out DRATEREX.Town.Core.StreetSVGAnimator animator);
-                BoxCollider2D checking = go.Child("Checking").AddComponent<BoxCollider2D>();
+                List<HolidayDesertPotteryPotSVGData> shapes = new List<HolidayDesertPotteryPotSVGData> { Shape("vase"), Shape("jar") };
+                // Built as a scene loads: the objects wake once all their fields are set.
+                Engine.Build(() =>
+                {
+                    pot = scene.Item<HolidayDesertPotteryPot>("Pot", Vector2.zero, new Vector2(2f, 3f));
+                    GameObject body = pot.gameObject;
+                    foreach (string part in new[] { "Body", "Top", "Middle", "Bottom" })
+                        renderers.Add(body.Child(part).AddComponent<SVGRenderer>());
+                    // The shaping animation plays on the body renderer; it waits for the wheel.
+                    var animator = HolidayTestScene.Editor(renderers[0].gameObject.AddComponent<DRATEREX.Town.Core.StreetSVGAnimator>());
+                    animator.playOnAwake = false;
+                    animator.Set("frames", shapes[0].creatingSVGList.ToArray());
 
-                pot.Set("pivot", go.Child("Pivot").transform)
-                    .Set("creatingAnimator", animator)
-                    .Set("dragCollider", go.GetComponent<BoxCollider2D>())
-                    .Set("checkingCollider", checking)
-                    .Set("renderList", renderers)
-                    .Set("mudSVGList", HolidayTestScene.Art("mud", 2, 1.5f, 1f))
-                    .Set("svgDataList", new List<HolidayDesertPotteryPotSVGData> { Shape("vase"), Shape("jar") });
+                    pot.Set("pivot", body.Child("Pivot").transform)
+                        .Set("creatingAnimator", animator)
+                        .Set("dragCollider", body.GetComponent<BoxCollider2D>())
+                        .Set("checkingCollider", body.Child("Checking").AddComponent<BoxCollider2D>())
+                        .Set("renderList", renderers)
+                        .Set("mudSVGList", HolidayTestScene.Art("mud", 2, 1.5f, 1f))
+                        .Set("svgDataList", shapes);
+                });
+                GameObject go = pot.gameObject;
                 // The editor validates the object once its fields are set (raw clay art is picked).
                 Engine.CallMessage(pot, "OnValidate");
-                HolidayTestScene.HookDrag(pot);
+                HolidayTestScene.Initialize(pot);
+                scene.SceneInitialized();
                 Engine.Frame();
 
                 // Raw clay: no shape, nothing can be brushed.
@@ -112,6 +121,7 @@ namespace TownTests
                 // The hammer's tap breaks the baked pot: broken art in its colour, prints cleared.
                 scene.Tap(pot.transform.position + new Vector3(0f, 1f, 0f));
                 Assert.Contains("-broken2-", renderers[0].vectorGraphics.name);
+                Assert.True(world.Logged("Desert_Pot_Break"));
                 Assert.Null(renderers[1].vectorGraphics);
                 saved = (DesertPotteryPotSaveData)HolidayTestScene.RoundTrip(pot.GetSaveData());
                 Assert.True(saved.broken);
@@ -123,12 +133,9 @@ namespace TownTests
                 copy.ApplySaveData(saved);
                 Assert.False(copy.IsInClayState);
                 Assert.Contains("-broken2-", copy.GetComponentsInChildren<SVGRenderer>()[0].vectorGraphics.name);
+                // No handler threw on the way (the engine logs what a handler throws).
+                Assert.DoesNotContain(world.Log, line => line.StartsWith("System."));
             }
-        }
-
-        private static void StreetSVGAnimatorHolder(GameObject pot, out DRATEREX.Town.Core.StreetSVGAnimator animator)
-        {
-            animator = HolidayTestScene.Editor(pot.Child("Creating").AddComponent<DRATEREX.Town.Core.StreetSVGAnimator>());
         }
     }
 }

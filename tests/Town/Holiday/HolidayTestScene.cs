@@ -1,4 +1,4 @@
-// Tests: a small holiday place for the J26 item tests (camera, local scene manager, item sounds, a drag plane),
+// Tests: a small holiday place for the J26 item tests (camera, local scene manager, item prefabs, a drag plane),
 // and helpers to build items as the editor would and to touch them.
 using System;
 using System.Collections;
@@ -14,9 +14,10 @@ using ZenvoRix;
 namespace TownTests
 {
     /// <summary>
-    /// The place every holiday item test starts from: a camera 10 units high, a LocalSceneManager with its
-    /// CameraController (the drag handlers report to it), the item sound manager prefab under its Resources
-    /// path, and a drag plane covering the view.
+    /// The place every holiday item test starts from: a camera 10 units high that does not see the "Area"
+    /// layer, a drag plane covering the view, a LocalSceneManager with its CameraController (one floor), sound
+    /// player and front plan, and the item sound manager and per-item visual-effects prefabs under their
+    /// Resources paths.
     /// </summary>
     public sealed class HolidayTestScene
     {
@@ -39,7 +40,23 @@ namespace TownTests
             });
             Resources.Register("Managers/ItemSoundManager", soundPrefab.gameObject);
 
+            // The per-item visual-effects prefab: steam, dripping, sparkle, dragging and wrap effects, and the
+            // renderer that shows the wrapping paper.
+            ItemDraggableVisualEffects effectsPrefab = Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("VisualEffectsManager");
+                ItemDraggableVisualEffects effects = Editor(go.AddComponent<ItemDraggableVisualEffects>());
+                effects.Set("steamEffect", Effect(go, "Steam")).Set("drippingEffect", Effect(go, "Dripping"))
+                    .Set("sparkleEffect", Effect(go, "Sparkle")).Set("draggingEffect", Effect(go, "Dragging"))
+                    .Set("wrapEffect", Effect(go, "Wrap"))
+                    .Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGRenderer>());
+                return effects;
+            });
+            Resources.Register("Managers/VisualEffectsManager", effectsPrefab.gameObject);
+
             Camera = TouchTestScene.MakeCamera();
+            // Action areas live on the "Area" layer, which the main camera does not draw, so touches pass them.
+            Camera.cullingMask = ~LayerMask.GetMask("Area");
 
             GameObject planeObject = new GameObject("DragPlane");
             Plane = planeObject.AddComponent<DPPlane>();
@@ -49,12 +66,23 @@ namespace TownTests
             GameObject managerObject = new GameObject("LocalSceneManager");
             SceneManager = Editor(managerObject.AddComponent<LocalSceneManager>());
             CameraController cameraController = Editor(managerObject.AddComponent<CameraController>());
-            SceneManager.Set("cameraController", cameraController);
+            cameraController.MainCamera = Camera;
+            // One floor as big as the view: the drop sorting reads positions relative to it.
+            GameObject floorObject = managerObject.Child("Floor");
+            CameraFloorLevel floor = Editor(floorObject.AddComponent<CameraFloorLevel>());
+            floor.Set("floorBounds", new Bounds(Vector3.zero, new Vector3(16f, 10f, 0f)));
+            CameraFloorLevelContainer floors = Editor(managerObject.AddComponent<CameraFloorLevelContainer>());
+            floors.Set("floorLevels", new List<CameraFloorLevel> { floor });
+            cameraController.Set("floorLevelContainer", floors).Set("currentFloorLevel", floor);
+            SceneManager.Set("cameraController", cameraController)
+                .Set("soundPlayer", managerObject.AddComponent<SoundPlayer>())
+                .Set("dragPlane", Plane)
+                .Set("frontPlan", Editor(managerObject.AddComponent<ItemDraggableFrontPlan>()));
         }
 
         /// <summary>
-        /// Gives a component what the editor gives a freshly added script: empty lists and arrays for its
-        /// serialized collections (never null in a saved scene).
+        /// Gives a component what the editor gives a freshly added script: empty strings, lists and arrays for
+        /// its serialized fields of those kinds (never null in a saved scene).
         /// </summary>
         public static T Editor<T>(T component) where T : Component
         {
@@ -64,7 +92,9 @@ namespace TownTests
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.GetValue(component) != null) continue;
-                    if (f.FieldType.IsArray)
+                    if (f.FieldType == typeof(string))
+                        f.SetValue(component, string.Empty);
+                    else if (f.FieldType.IsArray)
                         f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
                         f.SetValue(component, Activator.CreateInstance(f.FieldType));
@@ -74,7 +104,7 @@ namespace TownTests
         }
 
         /// <summary>
-        /// A draggable item as placed in a scene: a box collider of the size given, a raycast receiver and
+        /// A draggable item as placed in a scene: a box collider of the size given, a sorted raycast receiver and
         /// a DPDrag2D on the drag plane, then the item script itself.
         /// </summary>
         public T Item<T>(string name, Vector2 position, Vector2 size) where T : ItemDraggable
@@ -82,19 +112,68 @@ namespace TownTests
             GameObject go = new GameObject(name);
             go.transform.position = position;
             go.AddComponent<BoxCollider2D>().size = size;
-            go.AddComponent<DPRaycastReceiver>();
+            // Town items take the touch when drawn on top of what else is under the finger.
+            go.AddComponent<DPRaycastReceiver>().Set("raycastMode", DPRaycastMode.Raycast2DSorted);
             DPDrag2D drag = go.AddComponent<DPDrag2D>();
             drag.DragAreaController.fallbackPlane = Plane;
-            return Editor(go.AddComponent<T>());
+            SortedRendererController sorting = Editor(go.AddComponent<SortedRendererController>());
+            T item = Editor(go.AddComponent<T>());
+            item.Set("sortedRendererController", sorting);
+            return item;
         }
 
         /// <summary>
-        /// Hooks the item to its drag script, the part of ItemDraggable.Initialize that input needs (the
-        /// rest builds the visual-effects prefab, art that is not here).
+        /// An effect point under a parent: an EffectController whose prefab is one particle system (kept
+        /// playing or stopped by the stand-in, nothing drawn).
         /// </summary>
-        public static void HookDrag(ItemDraggable item)
+        public static EffectController Effect(GameObject parent, string name, SortedRendererController sorting = null)
         {
-            typeof(ItemDraggable).GetMethod("InitializeDrag", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fx = new GameObject(name + "FX");
+                ParticleSystem particles = fx.AddComponent<ParticleSystem>();
+                fx.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fx.AddComponent<EffectData>();
+                data.Set("fx", new FX { particles = new[] { particles } });
+                return data;
+            });
+            GameObject point = parent.Child(name);
+            EffectController controller = Editor(point.AddComponent<EffectController>());
+            controller.fxPrefab = prefab;
+            controller.Set("attachFXpoint", point.transform);
+            if (sorting != null)
+                controller.Set("sortingRenderer", sorting);
+            return controller;
+        }
+
+        /// <summary>
+        /// Lists the item's renderers in its SortedRendererController, as the editor does (an item with no
+        /// art of its own gets a plain mesh renderer), then runs the item's own Initialize.
+        /// </summary>
+        public static void Initialize(ItemDraggable item)
+        {
+            List<Renderer> renderers = new List<Renderer>();
+            foreach (Renderer r in item.GetComponentsInChildren<Renderer>(true))
+            {
+                if (r is ParticleSystemRenderer) continue;
+                renderers.Add(r);
+                if (r.GetComponent<SortedRendererData>() == null)
+                    r.gameObject.AddComponent<SortedRendererData>();
+            }
+            if (renderers.Count == 0)
+            {
+                renderers.Add(item.gameObject.AddComponent<MeshRenderer>());
+                item.gameObject.AddComponent<SortedRendererData>();
+            }
+            ((SortedRendererController)item.Get("sortedRendererController")).Set("renderers", renderers);
+            item.Initialize();
+        }
+
+        /// <summary>The end of the scene's initialisation, which items wait for (LocalSceneManager.OnSceneInitialized).</summary>
+        public void SceneInitialized()
+        {
+            if (SceneManager.OnSceneInitialized != null)
+                SceneManager.OnSceneInitialized();
         }
 
         public Vector2 Screen(Vector3 world)

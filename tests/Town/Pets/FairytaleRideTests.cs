@@ -1,5 +1,6 @@
 // Tests: J28 fairytale ride, the spell book opened by a touch gating the cauldron and sending the fly book off.
 using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
@@ -71,6 +72,53 @@ namespace TownTests
             Vector3 stopped = flyBook.transform.position;
             PetsKit.Run(0.5f);
             Assert.Equal(stopped, flyBook.transform.position);
+        }
+            [Fact]
+        public void APetDroppedOnTheThroneShowsTheMirrorFaceUntilItIsTakenOff()
+        {
+            PetsKit kit = new PetsKit("FairyTailRide_Throne_GloriousRejoice");
+            FairytaleRideThroneSeatArea throne = kit.Make<FairytaleRideThroneSeatArea>("Throne");
+            throne.transform.position = new Vector3(3f, 0f, 0f);
+            throne.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            throne.gameObject.layer = PetsKit.AreaLayer;
+            FairytaleRideMagicMirror mirror = null;
+            SVGRenderer mirrorFace = null;
+            FairytaleRideGuard guard = null;
+            // Built as a scene loads: Awake runs once the fields are set.
+            Engine.Build(() =>
+            {
+                mirror = kit.Make<FairytaleRideMagicMirror>("Mirror");
+                mirrorFace = mirror.gameObject.AddComponent<SVGRenderer>();
+                mirror.Set("faceRenderer", mirrorFace).Set("fadeTime", 0.2f);
+                guard = kit.Make<FairytaleRideGuard>("Guard");
+                guard.Set("movePosition", guard.gameObject.Child("Salute").transform);
+            });
+            EffectController sunray = PetsKit.Effect(throne.gameObject, "Sunray");
+            throne.Set("magicMirror", mirror).Set("sunrayEffect", sunray).Set("guardsAnimation", new[] { guard });
+            throne.Initialize();
+
+            ItemPet pet = kit.Pet("Cat", new Vector3(-3f, 0f, 0f));
+            pet.Initialize();
+            Engine.Frame();
+            Assert.False(mirrorFace.enabled);
+
+            kit.Drag(new Vector3(-3f, 0f, 0f), new Vector3(3f, 0f, 0f));
+            PetsKit.Run(1f);
+            Assert.Contains(pet, throne.PossessedObjects);
+            Assert.True(mirror.IsShowingFace);
+            Assert.True(mirrorFace.enabled);
+            Assert.Equal(1f, mirrorFace.color.a, 3);
+            Assert.True(sunray.isPlaying());
+            Assert.True(kit.Playing("FairyTailRide_Throne_GloriousRejoice"));
+            Assert.False(guard.IsMoved);
+
+            kit.Drag(new Vector3(3f, 0f, 0f), new Vector3(-2f, 3f, 0f));
+            PetsKit.Run(1f);
+            Assert.DoesNotContain(pet, throne.PossessedObjects);
+            Assert.False(mirror.IsShowingFace);
+            Assert.False(mirrorFace.enabled);
+            Assert.False(sunray.isPlaying());
+            Assert.False(kit.Playing("FairyTailRide_Throne_GloriousRejoice"));
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Reflection;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
 using TownHost;
 using UnityEngine;
 using ZenvoRix;
@@ -20,6 +21,10 @@ namespace TownTests
         public readonly LocalSceneManager SceneManager;
 
         public readonly SoundPlayer SceneSounds;
+        public readonly SoundPlayer ItemSounds;
+
+        /// <summary>The layer of drop areas: items raycast it, the camera's touches do not.</summary>
+        public const int AreaLayer = 8;
 
         public PetsKit(params string[] soundNames)
         {
@@ -27,7 +32,11 @@ namespace TownTests
             SetStatic(typeof(InvokeHelper), "runner", null);
             SetStatic(typeof(LocalSceneManager), "_instance", null);
             SetStatic(typeof(ItemSoundManager), "_instance", null);
+            ResourceManager.ClearLoadedAssets();
+            SetStatic(typeof(FoodManager), "instance", null);
+            Resources.Register("Managers/FoodManager", ScriptableObject.CreateInstance<FoodManager>());
             Camera = TouchTestScene.MakeCamera();
+            Camera.cullingMask = ~(1 << AreaLayer);
 
             GameObject managerObject = new GameObject("LocalSceneManager");
             SceneSounds = MakePlayer(managerObject, soundNames);
@@ -44,7 +53,7 @@ namespace TownTests
             SetStatic(typeof(LocalSceneManager), "_instance", SceneManager);
 
             GameObject itemSoundObject = new GameObject("ItemSoundManager");
-            MakePlayer(itemSoundObject, soundNames);
+            ItemSounds = MakePlayer(itemSoundObject, soundNames);
             ItemSoundManager itemSoundManager = itemSoundObject.AddComponent<ItemSoundManager>();
             itemSoundManager.Initialize();
             SetStatic(typeof(ItemSoundManager), "_instance", itemSoundManager);
@@ -73,10 +82,10 @@ namespace TownTests
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
-        /// <summary>True while the scene's sound player plays the sound of that name.</summary>
+        /// <summary>True while the scene's or the item sound manager's player plays the sound of that name.</summary>
         public bool Playing(string soundName)
         {
-            return SceneSounds.IsSoundPlaying(soundName);
+            return SceneSounds.IsSoundPlaying(soundName) || ItemSounds.IsSoundPlaying(soundName);
         }
 
         /// <summary>
@@ -107,6 +116,88 @@ namespace TownTests
             item.Set("sortedRendererController", renderers);
             item.Set("effectManager", effects);
             return item;
+        }
+
+        /// <summary>An effect controller under a parent, with a one-particle effect prefab as the art holds it.</summary>
+        public static EffectController Effect(GameObject parent, string name)
+        {
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fxObject = new GameObject(name + "FX");
+                ParticleSystem particles = fxObject.AddComponent<ParticleSystem>();
+                if (fxObject.GetComponent<ParticleSystemRenderer>() == null) fxObject.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fxObject.AddComponent<EffectData>();
+                FX fx = new FX();
+                fx.particles = new[] { particles };
+                data.Set("fx", fx);
+                return data;
+            });
+            GameObject go = parent.Child(name);
+            EffectController effect = go.AddComponent<EffectController>();
+            effect.fxPrefab = prefab;
+            effect.Set("attachFXpoint", go.transform);
+            effect.Set("sortingMode", EffectController.EffectSortingMode.Renderer);
+            effect.Set("renderer", go.AddComponent<SpriteRenderer>());
+            return effect;
+        }
+
+        /// <summary>
+        /// A pet as its prefab holds it: the visual with its parts and attach points, the mouth area and the
+        /// art of its species (plain placeholders) under the PetVisualManager's Resources path.
+        /// </summary>
+        public ItemPet Pet(string name, Vector3 position, GameObject parent = null)
+        {
+            PetSVGs svgs = ScriptableObject.CreateInstance<PetSVGs>();
+            System.Collections.Generic.List<PetSVGs.PetFace> faces = new System.Collections.Generic.List<PetSVGs.PetFace>();
+            foreach (ItemPetFaceType faceType in Enum.GetValues(typeof(ItemPetFaceType)))
+            {
+                PetSVGs.PetFace face = new PetSVGs.PetFace();
+                face.type = faceType;
+                face.SVG = SVGImporter.SVGAsset.CreatePlaceholder("Face" + faceType);
+                faces.Add(face);
+            }
+            svgs.Set("face", faces).Set("head", SVGImporter.SVGAsset.CreatePlaceholder("Head")).Set("body", SVGImporter.SVGAsset.CreatePlaceholder("Body"));
+            PetVisualManager manager = ScriptableObject.CreateInstance<PetVisualManager>();
+            manager.Set("petSVGs", new[] { svgs }).Set("petNecklaces", new System.Collections.Generic.List<SVGImporter.SVGAsset>())
+                   .Set("hatchableAssets", new System.Collections.Generic.List<HatchablePetAssetHolder>());
+            SetStatic(typeof(PetVisualManager), "instance", null);
+            Resources.Register("Managers/PetVisualManager", manager);
+
+            ItemPet pet = Item<ItemPet>(name, position, parent);
+            GameObject go = pet.gameObject;
+            PetVisual visual = go.Child("Visual").AddComponent<PetVisual>();
+            Transform headTransform = visual.gameObject.Child("HeadTransform").transform;
+            visual.Set("head", headTransform.gameObject.AddComponent<SVGImporter.SVGRenderer>())
+                  .Set("extraHead", visual.gameObject.Child("ExtraHead").AddComponent<SVGImporter.SVGRenderer>())
+                  .Set("body", visual.gameObject.Child("Body").AddComponent<SVGImporter.SVGRenderer>())
+                  .Set("extraBody", visual.gameObject.Child("ExtraBody").AddComponent<SVGImporter.SVGRenderer>())
+                  .Set("face", visual.gameObject.Child("Face").AddComponent<SVGImporter.SVGRenderer>())
+                  .Set("mudMask", visual.gameObject.Child("Mud").AddComponent<SVGImporter.SVGRenderer>())
+                  .Set("headTransform", headTransform)
+                  .Set("sleepParticle", Effect(visual.gameObject, "SleepParticle"));
+            foreach (string point in new[] { "hatAttachPointTransform", "glassAttachPointTransform", "neckAttachPointTransform", "mouthAttachPointTransform", "poopAttachPointTransform" })
+            {
+                visual.Set(point, visual.gameObject.Child(point).transform);
+            }
+            ActionAreaPetMouth mouth = Make<ActionAreaPetMouth>("Mouth", go);
+            pet.Set("petVisual", visual).Set("petMouth", mouth).Set("poopHole", go.Child("PoopHole").transform)
+               .Set("treatPoint", go.Child("TreatPoint").transform);
+            return pet;
+        }
+
+        /// <summary>Touches a world point, carries the finger to another over a few frames, and lets go.</summary>
+        public void Drag(Vector3 from, Vector3 to, int steps = 8)
+        {
+            Input.SimulateTouch(TouchTestScene.ScreenPoint(Camera, from.x, from.y));
+            Engine.Frame();
+            for (int i = 1; i <= steps; i++)
+            {
+                Vector3 p = Vector3.Lerp(from, to, i / (float)steps);
+                Input.SimulateMove(TouchTestScene.ScreenPoint(Camera, p.x, p.y));
+                Engine.Frame();
+            }
+            Input.SimulateRelease();
+            Engine.Frame();
         }
 
         /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>

@@ -1,0 +1,170 @@
+// Host: the Town's prefabs and assets loaded from Resources, built with just the parts their code
+// looks up (as the editor would have saved them): the main UI with its five buttons, the Street's
+// music player, the item sound manager, the instrument music player, the item visual effects, the
+// IAP item table and the Street items the default save data names.
+using DRATEREX.Town;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Street;
+using UnityEngine;
+using ZenvoRix;
+
+namespace TownHost.Town
+{
+    public static class TownPrefabs
+    {
+        /// <summary>Where the main UI's own camera looks (far from any scene, so touches never mix).</summary>
+        public static readonly Vector3 UIOrigin = new Vector3(1000f, 0f, 0f);
+
+        /// <summary>Button places on the main UI (local to it): back, home and reset share the top left corner.</summary>
+        public static readonly Vector3 TopLeft = new Vector3(-7.5f, 3.8f, 0f);
+        public static readonly Vector3 TopRight = new Vector3(7.5f, 3.8f, 0f);
+        public static readonly Vector3 BottomRight = new Vector3(7.5f, -3.8f, 0f);
+
+        /// <summary>
+        /// The Street items of the default save data, by item id: a basketball and a (Halloween)
+        /// scooter in the street, a book in House1.
+        /// </summary>
+        public static readonly int[] StreetItems =
+        {
+            (int)Games.Street + (int)StreetScenes.Street1 + (int)Street1Items.BasketBall,
+            (int)Games.Street + (int)StreetScenes.Street1 + (int)Street1Items.Scooter,
+            (int)Games.Street + (int)StreetScenes.House1 + (int)House1Items.Book,
+        };
+
+        public static void RegisterAll()
+        {
+            Resources.Register("UI/MainUI", Engine.BuildAsset(BuildMainUI));
+            Resources.Register("StreetMusicPlayer", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("StreetMusicPlayer");
+                TownEditor.Sounds(go, "BGM_Day", "BGM_Night", "BGM_SplashScreen", "BGM_SharedStreet");
+                go.AddComponent<StreetMusicPlayer>();
+                return go;
+            }));
+            Resources.Register("Managers/ItemSoundManager", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("ItemSoundManager");
+                TownEditor.Sounds(go, "PickUpItem", "DropItem", "DropItemBounce", "FillDrinkable", "Cooking", "Wrapping");
+                go.Child("CustomItemSounds").AddComponent<SoundList>();
+                go.AddComponent<ItemSoundManager>();
+                return go;
+            }));
+            Resources.Register("InstrumentMusicPlayer", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("InstrumentMusicPlayer");
+                go.AddComponent<SoundPlayer>();
+                go.AddComponent<InstrumentMusicPlayer>();
+                return go;
+            }));
+            Resources.Register("Managers/VisualEffectsManager", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("ItemDraggableVisualEffects");
+                ItemDraggableVisualEffects effects = TownEditor.Serialize(go.AddComponent<ItemDraggableVisualEffects>());
+                effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
+                    .Set("steamEffect", Effect(go, "Steam"))
+                    .Set("drippingEffect", Effect(go, "Dripping"))
+                    .Set("sparkleEffect", Effect(go, "Sparkle"))
+                    .Set("wrapEffect", Effect(go, "Wrap"));
+                return go;
+            }));
+            Resources.Register("IAP/IAPItemDictionary", ScriptableObject.CreateInstance<IAPItemDictionary>()
+                .Set("iapItemGroups", new IAPItemGroup[0]));
+            foreach (int id in StreetItems)
+            {
+                int itemId = id;
+                // The scooter is a Halloween item: it is only in the town in that season.
+                TownSeason season = itemId % 100 == (int)Street1Items.Scooter ? TownSeason.Halloween : TownSeason.Normal;
+                Resources.Register(ItemPath(itemId), Engine.BuildAsset(() => BuildItem(itemId, season)));
+            }
+        }
+
+        /// <summary>An effect controller with its effect prefab (a particle system).</summary>
+        private static EffectController Effect(GameObject parent, string name)
+        {
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fx = new GameObject(name + "FX");
+                GameObject particleObject = fx.Child("Particle");
+                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
+                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fx.AddComponent<EffectData>();
+                FX set = new FX();
+                set.particles = new[] { particle };
+                data.Set("fx", set);
+                return data;
+            });
+            GameObject go = parent.Child(name);
+            EffectController controller = TownEditor.Serialize(go.AddComponent<EffectController>());
+            controller.fxPrefab = prefab;
+            controller.Set("attachFXpoint", go.transform);
+            return controller;
+        }
+
+        /// <summary>The Resources path of an item prefab, as ItemFactory builds it.</summary>
+        public static string ItemPath(int itemId)
+        {
+            return "GameItems/" + ItemTypeHelper.GetGameName(itemId) + "/" + ItemTypeHelper.GetSceneName(itemId) + "/" + ItemTypeHelper.GetItemName(itemId);
+        }
+
+        /// <summary>
+        /// A draggable item: placeholder art sorted by its renderer controller, a touch box, a drag
+        /// script, and the item script with its id and season.
+        /// </summary>
+        public static GameObject BuildItem(int itemId, TownSeason season)
+        {
+            GameObject go = new GameObject(ItemTypeHelper.GetItemName(itemId));
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            // The item under the finger is the one drawn on top (the Town's objects are sorting proxies).
+            go.AddComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            go.AddComponent<DPDrag2D>();
+            GameObject artObject = go.Child("Art");
+            SpriteRenderer art = artObject.AddComponent<SpriteRenderer>();
+            // The editor records each renderer's own order as its base order.
+            artObject.AddComponent<SortedRendererData>().BaseSortingOrder = art.sortingOrder;
+            SortedRendererController sorting = go.AddComponent<SortedRendererController>();
+            ItemDraggable item = go.AddComponent<ItemDraggable>();
+            TownEditor.Serialize(go);
+            sorting.Renderers.Add(art);
+            item.ItemId = itemId;
+            item.Set("sortedRendererController", sorting).Set("season", season);
+            return go;
+        }
+
+        /// <summary>
+        /// The main UI: its own camera and five buttons, each a touch box with a raycast receiver
+        /// through that camera, a wobble animator and a sound player.
+        /// </summary>
+        private static GameObject BuildMainUI()
+        {
+            GameObject root = new GameObject("MainUI");
+            root.transform.position = UIOrigin;
+            Camera uiCamera = TownEditor.OrthoCamera(root.Child("UICamera"), false);
+            uiCamera.depth = 10f;
+            MainUI mainUI = root.AddComponent<MainUI>();
+            mainUI.Set("backButton", Button(root, "BackButton", TopLeft, uiCamera))
+                .Set("homeButton", Button(root, "HomeButton", TopLeft, uiCamera))
+                .Set("resetButton", Button(root, "ResetButton", TopLeft, uiCamera))
+                .Set("sharedStreetButton", Button(root, "SharedStreetButton", TopRight, uiCamera))
+                .Set("iapButton", Button(root, "IAPButton", BottomRight, uiCamera));
+            return TownEditor.Serialize(root);
+        }
+
+        private static MainUIButton Button(GameObject root, string name, Vector3 inPoint, Camera uiCamera)
+        {
+            GameObject go = root.Child(name);
+            TownEditor.Touchable(go, new Vector2(1.5f, 1.5f)).Set("raycastCamera", uiCamera);
+            UITransformAnimator animator = go.Child("Art").AddComponent<UITransformAnimator>();
+            SoundPlayer sounds = TownEditor.Sounds(go.Child("Sound"), "UI_ButtonPress", "UI_ButtonConfirm");
+            return go.AddComponent<MainUIButton>()
+                .Set("button", animator)
+                .Set("soundPlayer", sounds)
+                .Set("soundNamePress", "UI_ButtonPress")
+                .Set("soundNameConfirm", "UI_ButtonConfirm")
+                .Set("camera", uiCamera)
+                .Set("moveType", System.Enum.Parse(typeof(MainUIButton).GetNestedType("CheckPositionType", System.Reflection.BindingFlags.NonPublic), "LocalPosition"))
+                .Set("moveInPoint", inPoint)
+                .Set("moveOutPoint", inPoint + new Vector3(0f, 4f, 0f))
+                .Set("answerBackButton", name == "BackButton");
+        }
+    }
+}

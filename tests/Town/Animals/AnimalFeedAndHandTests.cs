@@ -1,0 +1,127 @@
+// Tests: J20 feeding an animal (food dropped at its mouth is eaten), items in its hand (a book opens, an
+// instrument plays), and its limbs swinging while it is dragged.
+using System.Collections.Generic;
+using DRATEREX.Town;
+using DRATEREX.Town.Core;
+using SVGImporter;
+using TownHost;
+using UnityEngine;
+using Xunit;
+using ZenvoRix;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class AnimalFeedAndHandTests
+    {
+        [Fact]
+        public void FoodDroppedAtTheMouthIsEatenWithAHappyFace()
+        {
+            using (AnimalWorld world = new AnimalWorld())
+            {
+                world.MakeFloor();
+                Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
+                Vector3 mouth = animal.AnimalVisual.transform.Find("Body/Head/MouthPoint").position;
+                ItemConsumable apple = world.Core.MakeItem<ItemConsumable>("Apple", new Vector2(-5f, 0f), (go, c) =>
+                    c.Set("visual", go.Child("AppleArt").AddComponent<SVGRenderer>()));
+                List<SVGAsset> faces = new List<SVGAsset>();
+                SVGRenderer face = (SVGRenderer)animal.AnimalVisual.Get("face");
+                animal.AnimalVisual.OnFaceTypeChanged += f => faces.Add(face.vectorGraphics);
+
+                world.Core.DragTo(new Vector2(-5f, 0f), mouth);
+                world.Core.Release(0.3f);
+                // Being eaten: it shrinks at the mouth while the animal munches.
+                Assert.Contains(world.Faces[AnimalFaceType.Happy], faces);
+                Assert.True(apple.transform.localScale.x < 1f, "apple scale " + apple.transform.localScale.x);
+                Engine.RunFor(1.5f);
+
+                // Eaten: gone from the scene, and no longer in any area.
+                Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
+                Assert.False(apple.gameObject.activeSelf && apple.GetComponentInChildren<SVGRenderer>().enabled && apple.transform.localScale.x > 0.01f);
+                Assert.Null(apple.transform.parent);
+                Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
+            }
+        }
+
+        [Fact]
+        public void BookOpensAndInstrumentPlaysInTheAnimalsHand()
+        {
+            using (AnimalWorld world = new AnimalWorld())
+            {
+                SVGAsset closed = SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f);
+                SVGAsset open = SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f);
+                BookManager books = ScriptableObject.CreateInstance<BookManager>();
+                books.Set("listBookItemData", new List<BookManager.BookItemData> { new BookManager.BookItemData { bookType = BookItemTypes.Books01, svgNormal = closed, svgInHand = open } });
+                Resources.Register("Managers/BookManager", books);
+                typeof(InstrumentMusicPlayer).GetField("_instance", CoreWorld.Any).SetValue(null, null);
+                Resources.Register("InstrumentMusicPlayer", Engine.BuildAsset(() =>
+                {
+                    GameObject go = new GameObject("InstrumentMusicPlayer");
+                    SoundList general = go.Child("General").AddComponent<SoundList>();
+                    general.sounds = CoreWorld.MakeSounds("BGM_Instrument_Violin");
+                    go.Child("Custom").AddComponent<SoundList>();
+                    go.AddComponent<SoundPlayer>();
+                    return go.AddComponent<InstrumentMusicPlayer>();
+                }));
+
+                world.MakeFloor();
+                Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
+                ItemBook book = world.Core.MakeItem<ItemBook>("Book", new Vector2(-6f, 0f), (go, b) =>
+                    b.Set("bookType", BookItemTypes.Books01).Set("visual", go.Child("BookArt").AddComponent<SVGRenderer>()));
+                SVGRenderer bookArt = (SVGRenderer)book.Get("visual");
+
+                // The book in the left hand is opened; taken out of the hand it is closed again.
+                Vector3 leftHand = animal.LeftHandArea.transform.position;
+                world.Core.Drag(new Vector2(-6f, 0f), leftHand);
+                Assert.Contains(book, animal.LeftHandArea.PossessedObjects);
+                Assert.Same(open, bookArt.vectorGraphics);
+                Assert.Equal(1.2f, book.GetComponent<BoxCollider2D>().size.x, 2);
+                world.Core.Drag(book.transform.position + new Vector3(0f, 0.3f, 0f), new Vector3(-6f, 0f, 0f));
+                Assert.DoesNotContain(book, animal.LeftHandArea.PossessedObjects);
+                Assert.Same(closed, bookArt.vectorGraphics);
+
+                // An instrument in the right hand plays its music while held.
+                ItemInstrument violin = world.Core.MakeItem<ItemInstrument>("Violin", new Vector2(6f, 0f));
+                world.Core.Drag(new Vector2(6f, 0f), animal.RightHandArea.transform.position);
+                Assert.Contains(violin, animal.RightHandArea.PossessedObjects);
+                SoundPlayer music = InstrumentMusicPlayer.Instance.GetComponent<SoundPlayer>();
+                Assert.True(music.IsPlaying("BGM_Instrument_Violin"));
+                world.Core.Drag(violin.transform.position + new Vector3(0f, 0.3f, 0f), new Vector3(6f, 0f, 0f));
+                Assert.False(music.IsPlaying("BGM_Instrument_Violin"));
+                Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
+            }
+        }
+
+        [Fact]
+        public void ArmsSwingAgainstTheDragAndSettleWhenStill()
+        {
+            using (AnimalWorld world = new AnimalWorld())
+            {
+                world.MakeFloor();
+                Animal animal = world.MakeAnimal("Animal", new Vector2(-6f, -0.5f));
+                Transform arm = animal.transform.Find("Body/LeftArm");
+                Vector2 from = new Vector2(-6f, 0.5f);
+                Input.SimulateTouch(world.Core.Screen(from));
+                Engine.Frame();
+                float maxAngle = 0f;
+                // Dragged to the right: the arm trails behind, toward 180 degrees.
+                for (int i = 1; i <= 20; i++)
+                {
+                    Input.SimulateMove(world.Core.Screen(from + new Vector2(0.6f * i, 0f)));
+                    Engine.Frame();
+                    maxAngle = Mathf.Max(maxAngle, arm.localEulerAngles.z);
+                }
+                Assert.InRange(maxAngle, 60f, 200f);
+                // Held still, the arm eases back to its default angle.
+                for (int i = 0; i < 90; i++)
+                {
+                    Engine.Frame();
+                }
+                float settled = arm.localEulerAngles.z;
+                Assert.True(settled < 5f || settled > 355f, "arm at " + settled);
+                world.Core.Release();
+                Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
+            }
+        }
+    }
+}

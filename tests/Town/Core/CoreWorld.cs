@@ -1,0 +1,326 @@
+// Tests: a minimal town scene for the Town Core interaction tests (camera, drag plane, the scene manager's
+// parts an item uses, the item sound and visual-effect prefabs), builders for items and action areas, and
+// touch helpers that go through DPInput like a finger.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using DRATEREX.Town.Core;
+using TownHost;
+using TypeReferences;
+using UnityEngine;
+using ZenvoRix;
+
+namespace TownTests
+{
+    /// <summary>
+    /// One Core test's world: an empty engine with the objects every town item relies on.
+    /// </summary>
+    public sealed class CoreWorld : IDisposable
+    {
+        public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public readonly World World;
+        public readonly Camera Camera;
+        public readonly DPPlane Plane;
+        public readonly LocalSceneManager Scene;
+        public readonly SoundPlayer SceneSounds;
+        public readonly CameraController CameraController;
+
+        public CoreWorld(params string[] soundNames)
+        {
+            World = new World();
+            ForgetStatics();
+
+            GameObject camObject = new GameObject("Main Camera");
+            camObject.tag = "MainCamera";
+            camObject.transform.position = new Vector3(0f, 0f, -10f);
+            Camera = camObject.AddComponent<Camera>();
+            Camera.orthographic = true;
+            Camera.orthographicSize = 5f;
+            // Action areas are invisible colliders on the "Area" layer: the camera does not see
+            // that layer, so a touch over an item lying in an area reaches the item.
+            Camera.cullingMask = ~(1 << LayerMask.NameToLayer("Area"));
+
+            GameObject planeObject = new GameObject("DragPlane");
+            Plane = planeObject.AddComponent<DPPlane>();
+            Plane.width = 40f;
+            Plane.height = 10f;
+
+            List<string> sounds = new List<string>(soundNames);
+            sounds.AddRange(new[] { "PickUpItem", "DropItem", "DropItemBounce", "Wrapping" });
+            string[] allSounds = sounds.ToArray();
+            Resources.Register("Managers/ItemSoundManager", MakeItemSoundManagerPrefab(allSounds));
+            Resources.Register("Managers/VisualEffectsManager", MakeVisualEffectsPrefab());
+
+            // The scene manager as the scene holds it; the parts its Initialize would make ready
+            // are made ready here, since an interaction test needs no save data, dock or UI.
+            GameObject sceneObject = new GameObject("LocalSceneManager");
+            Scene = sceneObject.AddComponent<LocalSceneManager>();
+            CameraController = camObject.AddComponent<CameraController>();
+            CameraController.MainCamera = Camera;
+            ItemDraggableFrontPlan frontPlan = sceneObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
+            Serialized(frontPlan);
+            SceneSounds = MakeSoundPlayer(sceneObject.Child("SceneSounds"), allSounds);
+            Serialized(Scene);
+            Scene.Set("cameraController", CameraController).Set("frontPlan", frontPlan).Set("dragPlane", Plane).Set("soundPlayer", SceneSounds);
+            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, Scene);
+        }
+
+        /// <summary>Static singletons of the last test's world point at destroyed objects: forget them.</summary>
+        public static void ForgetStatics()
+        {
+            typeof(DPInput).GetField("initialized", Any).SetValue(null, false);
+            typeof(DPInput).GetField("instance", Any).SetValue(null, null);
+            ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", Any).GetValue(null)).Clear();
+            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, null);
+            typeof(DRATEREX.Town.ItemSoundManager).GetField("_instance", Any).SetValue(null, null);
+            CameraControllerNavigationItem.ItemQueue.Clear();
+            typeof(IAPManager).GetField("_instance", Any).SetValue(null, null);
+            typeof(IAPItemDictionary).GetField("instance", Any).SetValue(null, null);
+            TownGameSettings.DPBaseLaunched = false;
+        }
+
+        /// <summary>Sounds for a player: each name a looping one-second clip.</summary>
+        public static SoundPlayer MakeSoundPlayer(GameObject go, params string[] soundNames)
+        {
+            SoundList general = go.Child("General").AddComponent<SoundList>();
+            general.sounds = MakeSounds(soundNames);
+            go.Child("Custom").AddComponent<SoundList>();
+            SoundPlayer player = go.AddComponent<SoundPlayer>();
+            player.Initialize();
+            return player;
+        }
+
+        public static SoundInfo[] MakeSounds(params string[] soundNames)
+        {
+            List<SoundInfo> sounds = new List<SoundInfo>();
+            foreach (string soundName in soundNames)
+            {
+                SoundInfo info = ScriptableObject.CreateInstance<SoundInfo>();
+                info.name = soundName;
+                info.clip = AudioClip.Create(soundName, 44100, 1, 44100, false);
+                info.loop = true;
+                sounds.Add(info);
+            }
+            return sounds.ToArray();
+        }
+
+        private static DRATEREX.Town.ItemSoundManager MakeItemSoundManagerPrefab(string[] soundNames)
+        {
+            return Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("ItemSoundManager");
+                SoundList general = go.Child("General").AddComponent<SoundList>();
+                general.sounds = MakeSounds(soundNames);
+                go.Child("Custom").AddComponent<SoundList>();
+                go.AddComponent<SoundPlayer>();
+                return go.AddComponent<DRATEREX.Town.ItemSoundManager>();
+            });
+        }
+
+        private static ItemDraggableVisualEffects MakeVisualEffectsPrefab()
+        {
+            return Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("VisualEffectsManager");
+                ItemDraggableVisualEffects effects = go.AddComponent<ItemDraggableVisualEffects>();
+                Serialized(effects);
+                effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
+                    .Set("steamEffect", MakeEffect(go, "Steam")).Set("drippingEffect", MakeEffect(go, "Dripping"))
+                    .Set("sparkleEffect", MakeEffect(go, "Sparkle")).Set("wrapEffect", MakeEffect(go, "Wrap"));
+                return effects;
+            });
+        }
+
+        /// <summary>
+        /// Fills the serialized lists, arrays and plain serializable objects left null, as the
+        /// engine does when it loads a component from a scene or prefab.
+        /// </summary>
+        public static T Serialized<T>(T component) where T : Component
+        {
+            for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.GetValue(component) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft.IsArray)
+                        f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(component, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(ft)
+                             && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(component, Activator.CreateInstance(ft));
+                    else if (ft == typeof(string))
+                        f.SetValue(component, "");
+                }
+            }
+            return component;
+        }
+
+        /// <summary>
+        /// A draggable item as a prefab holds it: box collider, raycast receiver, drag, sorted
+        /// renderers with one SVG renderer, and the item component of type T.
+        /// </summary>
+        public T MakeItem<T>(string name, Vector2 position, Action<GameObject, T> setUp = null) where T : ItemDraggable
+        {
+            T item = null;
+            Engine.Build(() =>
+            {
+                GameObject go = new GameObject(name);
+                go.transform.position = position;
+                go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+                go.AddComponent<DPRaycastReceiver>();
+                go.AddComponent<DPDrag2D>().DragAreaController.fallbackPlane = Plane;
+                SortedRendererController sorted = MakeSorted(go);
+                item = Serialized(go.AddComponent<T>());
+                item.Set("sortedRendererController", sorted);
+                if (setUp != null) setUp(go, item);
+            });
+            item.Initialize();
+            return item;
+        }
+
+        /// <summary>Sorted renderers for an object: a controller with one SVG renderer on a child "Art".</summary>
+        public static SortedRendererController MakeSorted(GameObject go)
+        {
+            SortedRendererController sorted = go.AddComponent<SortedRendererController>();
+            Serialized(sorted);
+            GameObject art = go.Child("Art");
+            SVGImporter.SVGRenderer svg = art.AddComponent<SVGImporter.SVGRenderer>();
+            art.AddComponent<SortedRendererData>();
+            sorted.Renderers.Add(svg.meshRenderer != null ? (Renderer)svg.meshRenderer : art.GetComponent<Renderer>());
+            return sorted;
+        }
+
+        /// <summary>
+        /// An action area of kind T placed in the scene with a box collider of the given size; the
+        /// filter accepts every size unless set otherwise in setUp.
+        /// </summary>
+        public T MakeArea<T>(string name, Vector2 position, Vector2 size, Action<GameObject, T> setUp = null) where T : ActionArea
+        {
+            T area = null;
+            Engine.Build(() =>
+            {
+                GameObject go = new GameObject(name);
+                go.transform.position = position;
+                go.AddComponent<BoxCollider2D>().size = size;
+                area = Serialized(go.AddComponent<T>());
+                AcceptSizes(area, (ItemDraggableSize)(-1));
+                area.Set("itemsSortingMode", Enum.ToObject(NestedEnum("ActionAreaSortingMode"), 30));
+                if (setUp != null) setUp(go, area);
+            });
+            area.Initialize();
+            return area;
+        }
+
+        private static Type NestedEnum(string name)
+        {
+            return typeof(ActionArea).GetNestedType(name, Any);
+        }
+
+        /// <summary>The area's filter: by size, accepting the sizes given.</summary>
+        public static void AcceptSizes(ActionArea area, ItemDraggableSize sizes)
+        {
+            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum("AcceptedItemFilterType"), 1));
+            area.Set("acceptedItemSizes", sizes);
+        }
+
+        /// <summary>The area's filter: by item class (subclasses included).</summary>
+        public static void AcceptTypes(ActionArea area, params Type[] types)
+        {
+            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum("AcceptedItemFilterType"), 2));
+            List<ClassTypeReference> refs = new List<ClassTypeReference>();
+            foreach (Type t in types) refs.Add(new ClassTypeReference(t));
+            area.Set("acceptedItemTypes", refs);
+        }
+
+        /// <summary>The area's filter: by item id, with items whose ids are listed.</summary>
+        public static void AcceptIds(ActionArea area, List<ItemDraggable> accepted, List<ItemDraggable> excluded = null)
+        {
+            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum("AcceptedItemFilterType"), 4));
+            area.Set("acceptedItems", accepted);
+            area.Set("excludeItems", excluded ?? new List<ItemDraggable>());
+        }
+
+        /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
+        public static EffectController MakeEffect(GameObject parent, string name, SortedRendererController sorting = null)
+        {
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fx = new GameObject(name + "FX");
+                GameObject particleObject = fx.Child("Particle");
+                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
+                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fx.AddComponent<EffectData>();
+                FX set = new FX();
+                set.particles = new[] { particle };
+                data.Set("fx", set);
+                return data;
+            });
+            GameObject go = parent.Child(name);
+            EffectController controller = Serialized(go.AddComponent<EffectController>());
+            controller.fxPrefab = prefab;
+            controller.Set("attachFXpoint", go.transform).Set("sortingRenderer", sorting);
+            return controller;
+        }
+
+        public Vector2 Screen(Vector2 world)
+        {
+            Vector3 p = Camera.WorldToScreenPoint(new Vector3(world.x, world.y, 0f));
+            return new Vector2(p.x, p.y);
+        }
+
+        /// <summary>A quick touch and release on a world point: an item takes it as a tap.</summary>
+        public void Tap(Vector2 world)
+        {
+            Input.SimulateTouch(Screen(world));
+            Engine.Frame();
+            Input.SimulateRelease();
+            Engine.Frame();
+            Engine.Frame();
+        }
+
+        /// <summary>Touches a world point and drags in steps to another, still holding.</summary>
+        public void DragTo(Vector2 from, Vector2 to, int steps = 10)
+        {
+            Input.SimulateTouch(Screen(from));
+            Engine.Frame();
+            for (int i = 1; i <= steps; i++)
+            {
+                Input.SimulateMove(Screen(Vector2.Lerp(from, to, i / (float)steps)));
+                Engine.Frame();
+            }
+            // The drag follows the finger eased (DPDrag2D moveSpeed): hold still until it arrives.
+            for (int i = 0; i < 30; i++)
+            {
+                Input.SimulateMove(Screen(to));
+                Engine.Frame();
+            }
+        }
+
+        /// <summary>Lifts the finger and lets the drop settle (tweens included).</summary>
+        public void Release(float settle = 2f)
+        {
+            Input.SimulateRelease();
+            Engine.Frame();
+            Engine.RunFor(settle);
+        }
+
+        /// <summary>Touches a world point, drags in steps to another and releases there.</summary>
+        public void Drag(Vector2 from, Vector2 to, int steps = 10)
+        {
+            DragTo(from, to, steps);
+            Release();
+        }
+
+        public void Dispose()
+        {
+            World.Dispose();
+            ForgetStatics();
+        }
+    }
+}

@@ -1,0 +1,123 @@
+// Tests: J26 wild animals, idle and active animations from the WildAnimalManager data; a tap makes one active,
+// a caught animal (in the butterfly net's area) only idles.
+using System.Collections.Generic;
+using System.Reflection;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Holiday;
+using SVGImporter;
+using TownHost;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    /// <summary>The WildAnimalManager asset and wild animals built as their prefabs are.</summary>
+    public static class WildAnimalTestData
+    {
+        /// <summary>
+        /// Registers the manager asset under its Resources path: per kind two idle frames (played once) and
+        /// three active frames (looped twice), art named Kind-idle0, Kind-active0...
+        /// </summary>
+        public static WildAnimalManager Register(params WildAnimalTypes[] types)
+        {
+            // The manager asset of an earlier world is forgotten, as a fresh start would.
+            typeof(WildAnimalManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            WildAnimalManager manager = ScriptableObject.CreateInstance<WildAnimalManager>();
+            List<WildAnimalManager.WildAnimalData> list = new List<WildAnimalManager.WildAnimalData>();
+            foreach (WildAnimalTypes type in types)
+            {
+                list.Add(new WildAnimalManager.WildAnimalData
+                {
+                    type = type,
+                    idleAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
+                    {
+                        new WildAnimalManager.WildAnimalAnimationData { SVGList = HolidayTestScene.Art(type + "-idle", 2), loopTimes = 1 }
+                    },
+                    activeAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
+                    {
+                        new WildAnimalManager.WildAnimalAnimationData { SVGList = HolidayTestScene.Art(type + "-active", 3, 1.5f, 1f), loopTimes = 2 }
+                    },
+                    treatPosition = new Vector3(0f, 0.5f, 0f)
+                });
+            }
+            manager.Set("listWildAnimalData", list);
+            Resources.Register("Managers/WildAnimalManager", manager);
+            return manager;
+        }
+
+        /// <summary>A wild animal: its visual with the frame animator on it, catch collider, kind; validated.</summary>
+        public static ItemWildAnimal Build(HolidayTestScene scene, string name, WildAnimalTypes type)
+        {
+            ItemWildAnimal animal = null;
+            Engine.Build(() =>
+            {
+                animal = scene.Item<ItemWildAnimal>(name, Vector2.zero, Vector2.one);
+                GameObject visual = animal.gameObject.Child("Visual");
+                SVGRenderer renderer = visual.AddComponent<SVGRenderer>();
+                StreetSVGAnimator animator = HolidayTestScene.Editor(visual.AddComponent<StreetSVGAnimator>());
+                animator.playOnAwake = false;
+                animator.Set("frames", new[] { SVGAsset.CreatePlaceholder("unset") });
+                animal.Set("wildAnimalType", type)
+                    .Set("visual", renderer)
+                    .Set("svgAnimation", animator)
+                    .Set("catchingCheckCollider", animal.gameObject.Child("Catch").AddComponent<BoxCollider2D>())
+                    .Set("treatPoint", animal.gameObject.Child("Treat").transform);
+                Engine.CallMessage(animal, "OnValidate");
+            });
+            return animal;
+        }
+    }
+
+    [Collection("Engine")]
+    public class WildAnimalTests
+    {
+        [Fact]
+        public void TappedAnimalPlaysItsActiveAnimationThenRestsAndCaughtOneOnlyIdles()
+        {
+            using (World world = new World())
+            {
+                HolidayTestScene scene = new HolidayTestScene();
+                WildAnimalTestData.Register(WildAnimalTypes.Bee);
+                ItemWildAnimal bee = WildAnimalTestData.Build(scene, "Bee", WildAnimalTypes.Bee);
+                SVGRenderer visual = bee.GetComponentInChildren<SVGRenderer>();
+                StreetSVGAnimator animator = (StreetSVGAnimator)bee.Get("svgAnimation");
+                HolidayTestScene.Initialize(bee);
+
+                // Validated from the manager's data: resting art, collider sized to it, treat point placed.
+                Assert.Equal("Bee-idle0", visual.vectorGraphics.name);
+                Assert.Equal(0.5f, bee.transform.Find("Treat").localPosition.y, 3);
+
+                int started = 0, finished = 0;
+                bee.OnActiveAnimationStart += a => started++;
+                bee.OnActiveAnimationFinished += a => finished++;
+                scene.SceneInitialized();
+
+                // A tap: the active animation starts at once, looped, with the bee's buzz.
+                scene.Tap(bee.transform.position);
+                Engine.Frame();
+                Assert.Equal(1, started);
+                Assert.True(bee.IsPlayingActiveAnimation);
+                Assert.True(animator.isPlaying);
+                Assert.Equal(DRATEREX.Town.Core.WrapMode.LOOP, animator.wrapMode);
+                Assert.StartsWith("Bee-active", visual.vectorGraphics.name);
+                Assert.True(world.Logged("Woods_Bee"));
+
+                // Two loops of three frames later it is done, and the next animation is only scheduled.
+                Assert.True(Engine.RunUntil(() => finished == 1, 5f));
+                Assert.False(bee.IsPlayingActiveAnimation);
+                Assert.False(animator.isPlaying);
+
+                // Caught in the net's area: from now on only idle animations, every 2 to 3 seconds.
+                GameObject net = new GameObject("Net");
+                HolidayButterflyArea netArea = HolidayTestScene.Editor(net.AddComponent<HolidayButterflyArea>());
+                bee.OnAttachedToArea(netArea);
+                // (an animation already scheduled before the catch still plays)
+                Engine.RunFor(3.5f);
+                started = 0;
+                Engine.RunFor(12f);
+                Assert.Equal(0, started);
+                Assert.DoesNotContain(world.Log, line => line.StartsWith("System."));
+            }
+        }
+    }
+}

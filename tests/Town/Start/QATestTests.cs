@@ -1,0 +1,60 @@
+// Tests: J14 the QA test panel's tapper: QATest (as QATestUIController starts it) drags and taps random
+// items of the area through DPInput.HandleFakeTouch, chain after chain, and stops when the area saves.
+using System;
+using System.IO;
+using System.Linq;
+using DRATEREX.Town.Core;
+using TownHost.Town;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class QATestTests
+    {
+        [Fact]
+        public void RandomDragsRunThroughFakeTouchesUntilTheAreaSaves()
+        {
+            // The tapper writes its session log to a folder of the working directory.
+            string workingDirectory = Directory.GetCurrentDirectory();
+            string qaFolder = Path.Combine(Path.GetTempPath(), "town-qa-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(qaFolder);
+            Directory.SetCurrentDirectory(qaFolder);
+            try
+            {
+                using (TownStartWorld town = new TownStartWorld())
+                {
+                    TownStartWorld.PlayFromStart();
+                    ItemDraggable ball = TownStartWorld.FindItem(TownPrefabs.StreetItems[0]);
+                    Vector3 start = ball.transform.position;
+
+                    QATest qaTest = new GameObject("QATest").AddComponent<QATest>();
+                    qaTest.StartTest();
+                    Assert.True(qaTest.IsRunning);
+                    bool moved = false;
+                    for (int i = 0; i < 300 && !moved; i++)
+                    {
+                        Engine.Frame();
+                        moved = ball.transform.position != start;
+                    }
+                    Engine.RunFor(6f);
+
+                    Assert.True(moved, "the tapper moved no item");
+                    Assert.True(town.World.Log.Count(l => l.StartsWith("Drag ") || l.StartsWith("Tap ")) >= 2);
+
+                    // The game losing focus saves the area, which stops the tapper.
+                    int logged = town.World.Log.Count;
+                    Engine.SendApplicationMessage("OnApplicationFocus", false);
+                    Assert.False(qaTest.IsRunning, string.Join("\n", town.World.Log.Skip(logged)));
+                    Assert.True(File.Exists(TownStartWorld.SaveFile));
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(workingDirectory);
+                try { Directory.Delete(qaFolder, true); } catch (IOException) { }
+            }
+        }
+    }
+}

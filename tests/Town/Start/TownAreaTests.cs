@@ -1,0 +1,75 @@
+// Tests: J17 moving between areas: the main area's door takes you to the second area, MainUI's back
+// button brings you home to the main area, and both areas are as they were left (saved on the switch).
+using DRATEREX.Town.Core;
+using TownHost;
+using TownHost.Town;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class TownAreaTests
+    {
+        [Fact]
+        public void DoorLeadsToTheSecondAreaAndBackRestoresTheMainArea()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                int ballId = TownPrefabs.StreetItems[0];
+                TownStartWorld.PlayFromStart();
+                ItemDraggable ball = TownStartWorld.FindItem(ballId);
+                TownStartWorld.DragWorld(ball.transform.position, new Vector3(2f, TownScenes.FloorPosition.y, 0f));
+                float movedTo = ball.transform.position.x;
+
+                // Through the open door's entrance to House1.
+                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+                Assert.Equal((int)Games.Street + (int)StreetScenes.House1, LocationTypeHelper.GetCurrentLocationId());
+                Assert.True(((MainUIButton)MainUI.Instance.Get("backButton")).InScreen());
+                Assert.False(((MainUIButton)MainUI.Instance.Get("homeButton")).InScreen());
+
+                // MainUI's back button: to the main area, where the ball is where it was left.
+                TownStartWorld.PressMainUI(TownPrefabs.TopLeft);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
+                Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
+
+                // And by the doors: there and back again.
+                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+                // The camera glides to the door you came in by; then its entrance leads back.
+                Engine.RunFor(2f);
+                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
+                Assert.Equal(TownScenes.SecondArea, TownLoader.PreviousSceneName);
+                Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
+            }
+        }
+
+        [Fact]
+        public void SharedStreetMapLeadsIntoAnAreaAndBack()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownStartWorld.PlayFromStart();
+
+                // MainUI's shared street button opens the map.
+                TownStartWorld.PressMainUI(TownPrefabs.TopRight);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownLoader.SHARED_STREET_SCENE_NAME)));
+                Engine.RunFor(0.5f);
+
+                // Back from the map: to the area you came from.
+                TownStartWorld.PressMainUI(TownPrefabs.TopLeft);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
+
+                // The map's House1 portal: the camera zooms in and House1 loads.
+                TownStartWorld.PressMainUI(TownPrefabs.TopRight);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownLoader.SHARED_STREET_SCENE_NAME)));
+                Engine.RunFor(0.5f);
+                TownStartWorld.TapWorld(TownScenes.SharedStreetPortalPosition);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+            }
+        }
+    }
+}
