@@ -12,7 +12,8 @@ namespace TownHost
     public static class Program
     {
         private const string Usage =
-            "usage: dotnet run --project host [-- --scene NAME]\n" +
+            "usage: dotnet run --project host [-- [--game Street|Mall|Holiday|Pets] [--scene NAME]]\n" +
+            "  --game NAME   which of the Town's sister games this run is (default Street)\n" +
             "  --scene NAME  start at a named scene instead of the splash (behind the licence check)\n" +
             "input lines: touch X Y | move X Y | release | key NAME down|up | wait SECONDS | quit";
 
@@ -22,6 +23,10 @@ namespace TownHost
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+                else if (args[i] == "--game" && i + 1 < args.Length)
+                {
+                    DRATEREX.Town.Core.TownGameName.GameName = (DRATEREX.Town.Core.Games)Enum.Parse(typeof(DRATEREX.Town.Core.Games), args[++i]);
+                }
                 else if (args[i] == "--help")
                 {
                     Console.WriteLine(Usage);
