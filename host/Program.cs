@@ -37,7 +37,9 @@ namespace TownHost
             Engine.Reset();
             Backend.BackendServer.Start();
             Scenes.RegisterAll();
+            int areaId = AreaId(scene);
             if (scene == null) SceneManager.LoadScene(0);
+            else if (areaId != 0) DRATEREX.Town.Core.TownLoader.LoadSceneWithId(areaId);
             else SceneManager.LoadScene(scene);
 
             BlockingCollection<string> lines = new BlockingCollection<string>();
@@ -69,6 +71,18 @@ namespace TownHost
             }
             Backend.BackendServer.Stop();
             Console.WriteLine("Host: the run ended" + (Engine.QuitRequested ? " (Application.Quit)." : "."));
+            return 0;
+        }
+
+        // The scene id of a Town area of this run's game by its scene name, 0 for other scenes. An area is
+        // entered through TownLoader, as the game enters it, so that its LocalSceneManager is initialized.
+        private static int AreaId(string scene)
+        {
+            int game = (int)DRATEREX.Town.Core.TownGameName.GameName;
+            for (int value = 100; value < 10000 && scene != null; value += 100)
+            {
+                if (DRATEREX.Town.Core.TownLoader.GetSceneName(game + value) == scene) return game + value;
+            }
             return 0;
         }
 

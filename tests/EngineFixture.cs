@@ -1,7 +1,9 @@
 // Tests: every test class that runs the engine stand-in joins this collection, since the engine is static.
 using System;
 using System.Collections.Generic;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,13 +22,36 @@ namespace TownTests
         public World()
         {
             Engine.Reset();
-            // The event aggregator keeps its events, and so their subscribers, for the process's life.
-            ((System.Collections.IDictionary)typeof(DRATEREX.Base.EventAggregator.DPBaseEventAggregator)
-                .GetField("_events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+            ForgetProcessState();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "town-tests-" + Guid.NewGuid().ToString("N"));
             Application.LogToConsole = false;
             Application.logMessageReceived += OnLog;
             TownHost.Scenes.RegisterAll();
+        }
+
+        /// <summary>
+        /// A test stands for a fresh start of the game, but the game keeps some state for the process's life:
+        /// its singletons, the event aggregator's events (and their subscribers), the loaded-resource cache
+        /// and the input's set-up flag. Forgets them.
+        /// </summary>
+        private static void ForgetProcessState()
+        {
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (Type type in typeof(DRATEREX.Town.Core.TownLoader).Assembly.GetTypes())
+            {
+                string ns = type.Namespace ?? "";
+                if (type.ContainsGenericParameters || !(ns.StartsWith("DRATEREX") || ns.StartsWith("ZenvoRix") || ns.StartsWith("DPParentsLock") || ns == "")) continue;
+                foreach (FieldInfo field in type.GetFields(statics))
+                {
+                    if (!field.IsInitOnly && !field.IsLiteral && field.FieldType == type && field.Name.TrimStart('_').ToLowerInvariant() == "instance")
+                    {
+                        field.SetValue(null, null);
+                    }
+                }
+            }
+            ((IDictionary)typeof(DRATEREX.Base.EventAggregator.DPBaseEventAggregator).GetField("_events", statics).GetValue(null)).Clear();
+            ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", statics).GetValue(null)).Clear();
+            typeof(ZenvoRix.DPInput).GetField("initialized", statics).SetValue(null, false);
         }
 
         private void OnLog(string condition, string stackTrace, LogType type)

@@ -47,7 +47,11 @@ namespace TownHost.Town
             SceneManager.Register(MainArea, 2, () => BuildArea(MainArea, (int)Games.Street + (int)StreetScenes.House1));
             SceneManager.Register(SecondArea, 3, () => BuildArea(SecondArea, (int)Games.Street + (int)StreetScenes.Street1));
             SceneManager.Register(TownLoader.SHARED_STREET_SCENE_NAME, 4, BuildSharedStreet);
+            HolidayAreas.Register();
+            PetsAreas.Register();
+            StreetPurposes.Register();
             TownPrefabs.RegisterAll();
+            MallAreas.Register();
         }
 
         /// <summary>
@@ -210,6 +214,7 @@ namespace TownHost.Town
             ((System.Collections.Generic.List<ActionArea>)dock.Get("ownedAreas")).Add(dockArea);
             dockArea.Set("acceptedItemFilterType", System.Enum.ToObject(typeof(ActionArea).GetNestedType("AcceptedItemFilterType", System.Reflection.BindingFlags.NonPublic), 2));
             ((System.Collections.Generic.List<TypeReferences.ClassTypeReference>)dockArea.Get("acceptedItemTypes")).Add(new TypeReferences.ClassTypeReference(typeof(Animal)));
+            if (sceneName == MainArea) CorePurposes.BuildStreet1(root);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Events, UnityAction and UnityEvent with runtime listeners.
+// Stand-in for the Unity engine: UnityEngine.Events, UnityAction and UnityEvent with runtime listeners and the
+// persistent (inspector-wired) calls that are saved with a scene or prefab and copied by Instantiate.
 using System;
 using System.Collections.Generic;
 
@@ -9,27 +10,49 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+    /// <summary>
+    /// A call wired in the inspector: a method of an object, found by name when invoked. A builder may wire a
+    /// delegate that is no object's method; that one is kept as it is and not copied.
+    /// </summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        [NonSerialized] public Delegate call;
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners()
         {
             listeners.Clear();
         }
 
-        /// <summary>Listeners wired in the inspector (saved with the scene); see UnityEditor.Events.UnityEventTools.</summary>
-        [NonSerialized] internal int persistentCount;
-
         public int GetPersistentEventCount()
         {
-            return persistentCount;
+            return persistentCalls.Count;
         }
 
-        protected void InvokeAll(params object[] args)
+        internal void AddPersistent(Delegate call)
         {
-            foreach (Delegate d in listeners.ToArray()) d.DynamicInvoke(args);
+            Object target = call.Target as Object;
+            persistentCalls.Add(target != null
+                ? new PersistentCall { target = target, methodName = call.Method.Name }
+                : new PersistentCall { call = call });
+        }
+
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (PersistentCall call in persistentCalls.ToArray())
+            {
+                if (call.call != null) call.call.DynamicInvoke(args);
+                else if (call.target != null) Engine.CallMessage(call.target, call.methodName, args);
+            }
         }
     }
 
@@ -38,7 +61,12 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)(); }
+
+        public void Invoke()
+        {
+            InvokePersistent();
+            foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)();
+        }
     }
 
     [Serializable]
@@ -46,7 +74,12 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg0) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0); }
+
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(arg0);
+            foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
+        }
     }
 
     [Serializable]
@@ -54,6 +87,11 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            InvokePersistent(arg0, arg1);
+            foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
+        }
     }
 }

@@ -37,7 +37,7 @@ namespace TownTests
 
                 // Eaten: gone from the scene, and no longer in any area.
                 Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
-                Assert.False(apple.gameObject.activeSelf && apple.GetComponentInChildren<SVGRenderer>().enabled && apple.transform.localScale.x > 0.01f);
+                Assert.True(apple.transform.localScale.x < 0.01f);
                 Assert.Null(apple.transform.parent);
                 Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
             }

@@ -25,6 +25,9 @@ namespace TownTests
         public readonly Dictionary<AnimalHairType, AnimalHairData> Hair = new Dictionary<AnimalHairType, AnimalHairData>();
         public readonly List<SVGAsset> Hats = new List<SVGAsset>();
         public ActionAreaAttach Floor;
+        /// <summary>The dock's category buttons (when made with categories): each button's touch receiver and art.</summary>
+        public readonly Dictionary<AnimalCategory, DPRaycastReceiver> CategoryButtons = new Dictionary<AnimalCategory, DPRaycastReceiver>();
+        public readonly Dictionary<AnimalCategory, SVGRenderer> CategoryArt = new Dictionary<AnimalCategory, SVGRenderer>();
 
         public AnimalWorld()
         {
@@ -40,6 +43,7 @@ namespace TownTests
             typeof(AnimalPartsManager).GetField("instance", CoreWorld.Any).SetValue(null, null);
             typeof(BookManager).GetField("instance", CoreWorld.Any).SetValue(null, null);
             typeof(FocusOnObjectHelper).GetField("instance", CoreWorld.Any).SetValue(null, null);
+            typeof(DRATEREX.Town.InstrumentMusicPlayer).GetField("_instance", CoreWorld.Any).SetValue(null, null);
         }
 
         private static T Asset<T>(string name) where T : ScriptableObject
@@ -50,7 +54,7 @@ namespace TownTests
         }
 
         /// <summary>
-        /// The part data: one adult type (ZenleTix) and one child type (ChildCow), a face per face
+        /// The part data: an adult (ZenleTix), a child (ChildCow) and a monster (Monster01), a face per face
         /// type, default hair and a bald look, hair colours, two costumes, two hats and one glasses.
         /// </summary>
         private AnimalPartsManager MakeParts()
@@ -62,7 +66,7 @@ namespace TownTests
                 faces.Add(new AnimalSVGs.AnimalFace { type = type, SVG = Faces[type] });
             }
             List<AnimalSVGs> bodies = new List<AnimalSVGs>();
-            foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow })
+            foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow, AnimalType.Monster01 })
             {
                 bodies.Add(Asset<AnimalSVGs>(type + "SVGs").Set("animalType", type).Set("face", faces)
                     .Set("head", SVGAsset.CreatePlaceholder(type + "Head", 2f, 2f)).Set("arm", SVGAsset.CreatePlaceholder(type + "Arm"))
@@ -150,6 +154,8 @@ namespace TownTests
                 drag.DragAreaController.fallbackPlane = Core.Plane;
                 drag.Settings.raycastReceivers = new[] { receiver };
                 SortedRendererController sorted = CoreWorld.MakeSorted(go);
+                // The base order the editor stores on the renderer's data (the editor's refresh).
+                go.transform.Find("Art").GetComponent<SortedRendererData>().BaseSortingOrder = 0;
 
                 GameObject bodyObject = go.Child("Body");
                 GameObject torso = bodyObject.Child("Torso");
@@ -175,8 +181,8 @@ namespace TownTests
                 AnimalLimpManager limp = CoreWorld.Serialized(go.AddComponent<AnimalLimpManager>());
                 limp.Set("bodyTransform", bodyObject.transform).Set("torsoTransform", torso.transform).Set("headTransform", head.transform)
                     .Set("limps", new List<AnimalLimpMovement> { leftArm, rightArm }).Set("leftArm", leftArm).Set("rightArm", rightArm)
-                    .Set("sleepParticleLeft", CoreWorld.MakeEffect(go, "SleepLeft")).Set("sleepParticleRight", CoreWorld.MakeEffect(go, "SleepRight"))
-                    .Set("sleepParticleStand", CoreWorld.MakeEffect(go, "SleepStand"));
+                    .Set("sleepParticleLeft", CoreWorld.MakeEffect(go, "SleepLeft", sorted)).Set("sleepParticleRight", CoreWorld.MakeEffect(go, "SleepRight", sorted))
+                    .Set("sleepParticleStand", CoreWorld.MakeEffect(go, "SleepStand", sorted));
 
                 AnimalVisual visual = go.AddComponent<AnimalVisual>();
                 visual.Set("animalType", type).Set("limpManager", limp)
@@ -203,13 +209,13 @@ namespace TownTests
                 ActionAreaGlasses glasses = Area<ActionAreaGlasses>(glassesPoint, "GlassesArea", Vector3.zero, new Vector2(1.5f, 0.4f)).Set("slotAttachPoint", glassesPoint.transform);
                 CoreWorld.AcceptTypes(glasses, typeof(ItemGlasses));
                 ActionAreaWear clothes = Area<ActionAreaWear>(torso, "ClothesArea", Vector3.zero, new Vector2(2f, 1.5f))
-                    .Set("parentAnimal", null).Set("changeClothEffect", CoreWorld.MakeEffect(torso, "ChangeCloth"))
+                    .Set("parentAnimal", null).Set("changeClothEffect", CoreWorld.MakeEffect(torso, "ChangeCloth", sorted))
                     .Set("fallDownPosition", torso.transform);
                 CoreWorld.AcceptTypes(clothes, typeof(ItemWearable));
                 ActionAreaAnimalMouth mouth = Area<ActionAreaAnimalMouth>(mouthPoint, "MouthArea", Vector3.zero, new Vector2(1f, 0.6f))
                     .Set("animalHandSlots", new ActionAreaAttach[] { leftHand, rightHand })
-                    .Set("eatEffect", CoreWorld.MakeEffect(mouthPoint, "Eat")).Set("drinkEffect", CoreWorld.MakeEffect(mouthPoint, "Drink"))
-                    .Set("toothBrushEffect", CoreWorld.MakeEffect(mouthPoint, "ToothBrush"));
+                    .Set("eatEffect", CoreWorld.MakeEffect(mouthPoint, "Eat", sorted)).Set("drinkEffect", CoreWorld.MakeEffect(mouthPoint, "Drink", sorted))
+                    .Set("toothBrushEffect", CoreWorld.MakeEffect(mouthPoint, "ToothBrush", sorted));
                 ActionAreaChangeHair hair = Area<ActionAreaChangeHair>(head, "HairArea", new Vector3(0f, 0.8f, 0f), new Vector2(2f, 0.8f))
                     .Set("animalVisual", visual);
                 CoreWorld.AcceptTypes(hair, typeof(ItemHairCutter), typeof(ItemHairColorChanger));
@@ -218,7 +224,7 @@ namespace TownTests
                 animal.Set("sortedRendererController", sorted).Set("size", ItemDraggableSize.Animal)
                     .Set("leftHandArea", leftHand).Set("rightHandArea", rightHand).Set("hatArea", hat).Set("glassesArea", glasses)
                     .Set("clothesArea", clothes).Set("FallOnFloorPoint", go.Child("FallOnFloorPoint").transform)
-                    .Set("foundSecretAnimalParticle", CoreWorld.MakeEffect(go, "FoundSecret")).Set("isSecretAnimal", secret)
+                    .Set("foundSecretAnimalParticle", CoreWorld.MakeEffect(go, "FoundSecret", sorted)).Set("isSecretAnimal", secret)
                     .Set("ownedAreas", new List<ActionArea> { leftHand, rightHand, hat, glasses, clothes, mouth, hair });
                 clothes.Set("parentAnimal", animal);
                 mouth.Set("parentAnimal", animal);
@@ -263,7 +269,34 @@ namespace TownTests
                 // The prefab's touch event on the button calls AnimalDockButton.OnTouch.
                 buttonReceiver.OnTouch += hit => dockButton.OnTouch();
 
+                AnimalCategoryButton categories = null;
+                if (withCategories)
+                {
+                    // One button a category, each sliding in beside the shelf when it opens.
+                    categories = go.Child("CategoryButton").AddComponent<AnimalCategoryButton>();
+                    List<CategoryButtonVisual> visuals = new List<CategoryButtonVisual>();
+                    float x = -6f;
+                    foreach (AnimalCategory category in new[] { AnimalCategory.Child, AnimalCategory.AnimalAdult })
+                    {
+                        GameObject visualObject = categories.gameObject.Child(category + "Button");
+                        GameObject touch = visualObject.Child("Touch");
+                        touch.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+                        CategoryButtons[category] = touch.AddComponent<DPRaycastReceiver>();
+                        CategoryArt[category] = visualObject.AddComponent<SVGRenderer>();
+                        GameObject show = categories.gameObject.Child(category + "Show");
+                        show.transform.localPosition = new Vector3(x, -2f, 0f);
+                        GameObject hide = categories.gameObject.Child(category + "Hide");
+                        hide.transform.localPosition = new Vector3(x, -6f, 0f);
+                        visuals.Add(new CategoryButtonVisual().Set("category", category).Set("buttonVisual", visualObject.transform)
+                            .Set("showReference", show.transform).Set("hideReference", hide.transform).Set("render", CategoryArt[category])
+                            .Set("selectedVisual", SVGAsset.CreatePlaceholder(category + "Selected")).Set("unselectedVisual", SVGAsset.CreatePlaceholder(category + "Unselected")));
+                        x += 2f;
+                    }
+                    categories.Set("visuals", visuals.ToArray());
+                }
+
                 dock = CoreWorld.Serialized(go.AddComponent<AnimalDock>());
+                dock.Set("animalCategoryButton", categories);
                 dock.Set("staticDataID", "S-DOCK").Set("cameraController", Core.CameraController).Set("targetCamera", Core.Camera)
                     .Set("soundPlayer", Core.SceneSounds).Set("animalDockArea", dockArea).Set("animalDockButton", dockButton)
                     .Set("ownedAreas", new List<ActionArea> { dockArea });

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEditor.Events;
 using UnityEngine;
 using Xunit;
@@ -120,13 +121,7 @@ namespace TownTests
                             .Set("lightingControllers", new[] { lighting }).Set("cameraController", world.CameraController).Set("daySound", "DayBGM").Set("nightSound", "NightBGM");
 
                         // The sun button: a tappable whose tap is wired to the controller in the inspector.
-                        GameObject sun = new GameObject("Sun");
-                        sun.transform.position = new Vector3(5f, 3f, 0f);
-                        sun.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                        sun.AddComponent<DPRaycastReceiver>();
-                        ObjectTappable button = CoreWorld.Serialized(sun.AddComponent<ObjectTappable>());
-                        button.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", CoreWorld.Any), 0));
-                        UnityEventTools.AddPersistentListener((DPRaycastHitEvent)button.Get("TouchAndReleaseAction"), h => dayNight.OnTouch());
+                        CorePurposes.SunButton(null, new Vector3(5f, 3f, 0f), dayNight);
                     });
                     dayNight.SetTimeState(TimeState.Day);
                     GameObject.Find("Sun").GetComponent<ObjectTappable>().Initialize();

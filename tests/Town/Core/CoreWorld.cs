@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Town.Core;
 using TownHost;
+using TownHost.Town;
 using TypeReferences;
 using UnityEngine;
 using ZenvoRix;
@@ -161,111 +162,47 @@ namespace TownTests
             return component;
         }
 
-        /// <summary>
-        /// A draggable item as a prefab holds it: box collider, raycast receiver, drag, sorted
-        /// renderers with one SVG renderer, and the item component of type T.
-        /// </summary>
+        /// <summary>A draggable item of type T built by the host's builder (CorePurposes.Item), initialized.</summary>
         public T MakeItem<T>(string name, Vector2 position, Action<GameObject, T> setUp = null) where T : ItemDraggable
         {
             T item = null;
-            Engine.Build(() =>
-            {
-                GameObject go = new GameObject(name);
-                go.transform.position = position;
-                go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                go.AddComponent<DPRaycastReceiver>();
-                go.AddComponent<DPDrag2D>().DragAreaController.fallbackPlane = Plane;
-                SortedRendererController sorted = MakeSorted(go);
-                item = Serialized(go.AddComponent<T>());
-                item.Set("sortedRendererController", sorted);
-                if (setUp != null) setUp(go, item);
-            });
+            Engine.Build(() => item = CorePurposes.Item<T>(null, name, position, Plane, setUp));
             item.Initialize();
             return item;
         }
 
-        /// <summary>Sorted renderers for an object: a controller with one SVG renderer on a child "Art".</summary>
         public static SortedRendererController MakeSorted(GameObject go)
         {
-            SortedRendererController sorted = go.AddComponent<SortedRendererController>();
-            Serialized(sorted);
-            GameObject art = go.Child("Art");
-            SVGImporter.SVGRenderer svg = art.AddComponent<SVGImporter.SVGRenderer>();
-            art.AddComponent<SortedRendererData>();
-            sorted.Renderers.Add(svg.meshRenderer != null ? (Renderer)svg.meshRenderer : art.GetComponent<Renderer>());
-            return sorted;
+            return CorePurposes.Sorted(go);
         }
 
-        /// <summary>
-        /// An action area of kind T placed in the scene with a box collider of the given size; the
-        /// filter accepts every size unless set otherwise in setUp.
-        /// </summary>
+        /// <summary>An action area of kind T built by the host's builder (CorePurposes.Area), initialized.</summary>
         public T MakeArea<T>(string name, Vector2 position, Vector2 size, Action<GameObject, T> setUp = null) where T : ActionArea
         {
             T area = null;
-            Engine.Build(() =>
-            {
-                GameObject go = new GameObject(name);
-                go.transform.position = position;
-                go.AddComponent<BoxCollider2D>().size = size;
-                area = Serialized(go.AddComponent<T>());
-                AcceptSizes(area, (ItemDraggableSize)(-1));
-                area.Set("itemsSortingMode", Enum.ToObject(NestedEnum("ActionAreaSortingMode"), 30));
-                if (setUp != null) setUp(go, area);
-            });
+            Engine.Build(() => area = CorePurposes.Area<T>(null, name, position, size, setUp));
             area.Initialize();
             return area;
         }
 
-        private static Type NestedEnum(string name)
-        {
-            return typeof(ActionArea).GetNestedType(name, Any);
-        }
-
-        /// <summary>The area's filter: by size, accepting the sizes given.</summary>
         public static void AcceptSizes(ActionArea area, ItemDraggableSize sizes)
         {
-            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum("AcceptedItemFilterType"), 1));
-            area.Set("acceptedItemSizes", sizes);
+            CorePurposes.AcceptSizes(area, sizes);
         }
 
-        /// <summary>The area's filter: by item class (subclasses included).</summary>
         public static void AcceptTypes(ActionArea area, params Type[] types)
         {
-            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum("AcceptedItemFilterType"), 2));
-            List<ClassTypeReference> refs = new List<ClassTypeReference>();
-            foreach (Type t in types) refs.Add(new ClassTypeReference(t));
-            area.Set("acceptedItemTypes", refs);
+            CorePurposes.AcceptTypes(area, types);
         }
 
-        /// <summary>The area's filter: by item id, with items whose ids are listed.</summary>
         public static void AcceptIds(ActionArea area, List<ItemDraggable> accepted, List<ItemDraggable> excluded = null)
         {
-            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum("AcceptedItemFilterType"), 4));
-            area.Set("acceptedItems", accepted);
-            area.Set("excludeItems", excluded ?? new List<ItemDraggable>());
+            CorePurposes.AcceptIds(area, accepted, excluded);
         }
 
-        /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
         public static EffectController MakeEffect(GameObject parent, string name, SortedRendererController sorting = null)
         {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fx = new GameObject(name + "FX");
-                GameObject particleObject = fx.Child("Particle");
-                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
-                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fx.AddComponent<EffectData>();
-                FX set = new FX();
-                set.particles = new[] { particle };
-                data.Set("fx", set);
-                return data;
-            });
-            GameObject go = parent.Child(name);
-            EffectController controller = Serialized(go.AddComponent<EffectController>());
-            controller.fxPrefab = prefab;
-            controller.Set("attachFXpoint", go.transform).Set("sortingRenderer", sorting);
-            return controller;
+            return CorePurposes.Effect(parent, name, sorting);
         }
 
         public Vector2 Screen(Vector2 world)

@@ -8,6 +8,7 @@ using DRATEREX.IAP;
 using DRATEREX.IAP.Overlay.Unity;
 using DRATEREX.Town.Core;
 using TownHost;
+using TownHost.Town;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -90,23 +91,11 @@ namespace TownTests
                     GameObject button = null;
                     Engine.Build(() =>
                     {
-                        GameObject park = new GameObject("Park");
-                        SaveableObjectStatic parkObject = CoreWorld.Serialized(park.AddComponent<SaveableObjectStatic>());
-                        parkObject.Set("staticDataID", "park-1").Set("ownedAreas", new List<ActionArea> { parkArea });
+                        SaveableObjectStatic parkObject = CorePurposes.Owner(null, "Park", "park-1", parkArea);
                         parkObject.Initialize();
-
-                        GameObject lockObject = new GameObject("ParkLock");
-                        lockObject.transform.position = new Vector3(-3f, 2f, 0f);
-                        lockObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                        lockObject.AddComponent<DPRaycastReceiver>();
-                        button = lockObject.Child("Button");
-                        parkLock = CoreWorld.Serialized(lockObject.AddComponent<IAPLockArea>());
-                        parkLock.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", CoreWorld.Any), 0))
-                            .Set("iapItemType", IAPItemType.StreetPark).Set("buttonTweenTransform", button.transform)
-                            .Set("unlockEffect", CoreWorld.MakeEffect(lockObject, "Unlock", CoreWorld.MakeSorted(lockObject)))
-                            .Set("saveableObject", parkObject);
                         // The lock's tap is wired to its button handler in the inspector.
-                        UnityEventTools.AddPersistentListener((DPRaycastHitEvent)parkLock.Get("TouchAndReleaseAction"), parkLock.OnButtonPressed);
+                        parkLock = CorePurposes.Lock<IAPLockArea>(null, "ParkLock", new Vector3(-3f, 2f, 0f), IAPItemType.StreetPark, parkObject);
+                        button = ((Transform)parkLock.Get("buttonTweenTransform")).gameObject;
                     });
                     parkLock.Initialize();
                     world.Scene.OnSceneInitialized();

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using TownHost;
+using TownHost.Town;
 using UnityEditor.Events;
 using UnityEngine;
 using Xunit;
@@ -100,12 +101,9 @@ namespace TownTests
                 Transform hour = null, minute = null;
                 Engine.Build(() =>
                 {
-                    GameObject go = new GameObject("Clock");
-                    DPRaycastReceiver receiver = Touchable(go, new Vector2(2f, 2f));
-                    hour = go.Child("Hour").transform;
-                    minute = go.Child("Minute").transform;
-                    clock = go.AddComponent<TownClock>();
-                    clock.Set("hourHand", hour).Set("minuteHand", minute).Set("touchReceiver", receiver).Set("autoSetup", true);
+                    clock = CorePurposes.Clock(null, Vector3.zero);
+                    hour = (Transform)clock.Get("hourHand");
+                    minute = (Transform)clock.Get("minuteHand");
                 });
                 Engine.Frame();
                 float hourBefore = hour.localEulerAngles.z;
@@ -135,23 +133,7 @@ namespace TownTests
                 ActionAreaAttach scanArea = world.MakeArea<ActionAreaAttach>("ScanArea", new Vector2(-3f, -3f), new Vector2(2f, 1f));
                 TownCashRegister register = null;
                 Transform drawer = null;
-                Engine.Build(() =>
-                {
-                    GameObject go = new GameObject("CashRegister");
-                    GameObject drawerObject = go.Child("Drawer");
-                    drawer = drawerObject.transform;
-                    Touchable(drawerObject, new Vector2(2f, 1f));
-                    DPTapChecker tap = drawerObject.AddComponent<DPTapChecker>();
-                    register = go.AddComponent<TownCashRegister>();
-                    Type displayType = typeof(TownCashRegister).GetNestedType("Display", CoreWorld.Any);
-                    object display = Activator.CreateInstance(displayType, true);
-                    SVGImporter.SVGAsset[] digits = new SVGImporter.SVGAsset[10];
-                    for (int i = 0; i < 10; i++) digits[i] = SVGImporter.SVGAsset.CreatePlaceholder("Digit" + i);
-                    SVGImporter.SVGRenderer[] renders = { go.Child("D0").AddComponent<SVGImporter.SVGRenderer>(), go.Child("D1").AddComponent<SVGImporter.SVGRenderer>() };
-                    display.Set("numberAssets", digits).Set("numberRenders", renders);
-                    register.Set("display", display).Set("coinArea", coinArea).Set("scanArea", scanArea).Set("drawerTapCollider", tap)
-                        .Set("drawer", drawer).Set("drawerOpenOffset", 1f).Set("scanEffect", CoreWorld.MakeEffect(go, "Scan", CoreWorld.MakeSorted(go)));
-                });
+                Engine.Build(() => register = CorePurposes.CashRegister(null, Vector3.zero, coinArea, scanArea, out drawer));
                 register.Initialize();
                 Engine.Frame();
 
@@ -191,14 +173,9 @@ namespace TownTests
             using (CoreWorld world = new CoreWorld("OpenLid", "CloseLid", "Destroy"))
             {
                 Transform lid = null;
-                TownTrashbin bin = world.MakeArea<TownTrashbin>("Trashbin", new Vector2(0f, 0f), new Vector2(2f, 2f), (go, b) =>
-                {
-                    lid = go.Child("Lid").transform;
-                    DPRaycastReceiver receiver = go.Child("LidButton").AddComponent<DPRaycastReceiver>();
-                    receiver.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-                    b.Set("type", TownTrashbin.TrashbinType.ToggleLid).Set("animationTarget", lid).Set("touchReceiver", receiver)
-                     .Set("openLidSound", "OpenLid").Set("closeLidSound", "CloseLid").Set("destroySound", "Destroy");
-                });
+                TownTrashbin bin = null;
+                Engine.Build(() => bin = CorePurposes.Trashbin(null, Vector3.zero, new Vector2(2f, 2f), out lid));
+                bin.Initialize();
 
                 world.Tap(Vector2.zero);
                 Engine.RunFor(1f);

@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,22 +13,15 @@ namespace TownTests
     [Collection("Engine")]
     public class BeachCoconutTests
     {
-        private static readonly Color Milk = new Color(0.95f, 0.93f, 0.85f, 1f);
+        private static readonly Color Milk = HolidayAreas.CoconutMilk;
 
         private static BeachCoconutItem Coconut(HolidayTestScene scene, string name, Vector2 position)
         {
             BeachCoconutItem coconut = null;
             Engine.Build(() =>
             {
-                coconut = scene.Item<BeachCoconutItem>(name, position, new Vector2(1f, 1f));
-                GameObject packed = coconut.gameObject.Child("Packed");
-                packed.Child("Shell").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("coconut");
-                GameObject unpacked = coconut.gameObject.Child("Unpacked");
-                unpacked.Child("Halves").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("coconut-open");
-                SVGRenderer liquid = unpacked.Child("Milk").AddComponent<SVGRenderer>();
-                unpacked.SetActive(false);
-                coconut.Set("packedObj", packed).Set("unpackedObj", unpacked)
-                    .Set("liquidSVG", liquid).Set("liquidColor", Milk).Set("isEmpty", true);
+                coconut = scene.Place(HolidayAreas.Coconut(), position);
+                coconut.name = name;
             });
             HolidayTestScene.Initialize(coconut);
             return coconut;

@@ -5,6 +5,7 @@ using DRATEREX.Town.Cinema;
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -24,18 +25,11 @@ namespace TownTests
                 List<ItemDraggable> popcorns = new List<ItemDraggable>();
                 Engine.Build(() =>
                 {
-                    bucket = scene.Item<CinemaPopcornBucket>("PopcornBucket", new Vector2(0f, -2f), new Vector2(2f, 2f));
-                    for (int i = 0; i < 3; i++)
-                    {
-                        GameObject slotObject = bucket.gameObject.Child("Slot" + i);
-                        slotObject.layer = LayerMask.NameToLayer("Area");
-                        slotObject.transform.localPosition = new Vector3(-0.6f + 0.6f * i, 1f, 0f);
-                        slotObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
-                        slots.Add(HolidayTestScene.Editor(slotObject.AddComponent<ActionAreaAttachSlot>()));
-                    }
-                    bucket.Set("ownedAreas", new List<ActionArea>(slots));
+                    bucket = scene.Place(HolidayAreas.PopcornBucket(), new Vector2(0f, -2f));
+                    foreach (ActionArea area in (List<ActionArea>)bucket.Get("ownedAreas"))
+                        slots.Add((ActionAreaAttachSlot)area);
                     for (int i = 0; i < 2; i++)
-                        popcorns.Add(scene.Item<ItemDraggable>("Popcorn" + i, new Vector2(3f + i, 3f), new Vector2(0.4f, 0.4f)));
+                        popcorns.Add(scene.Place(HolidayAreas.Popcorn("Popcorn" + i), new Vector2(3f + i, 3f)));
                 });
                 HolidayTestScene.Initialize(bucket);
                 foreach (ItemDraggable popcorn in popcorns)
@@ -70,26 +64,12 @@ namespace TownTests
                 HolidayTestScene scene = new HolidayTestScene();
                 // The food data asset: the candy's looks, whole first, then bitten, then the bare stick.
                 List<SVGAsset> looks = HolidayTestScene.Art("cotton", 3, 1f, 2f);
-                FoodManager food = ScriptableObject.CreateInstance<FoodManager>();
-                List<FoodManager.BaseFoodSVGData> svgs = new List<FoodManager.BaseFoodSVGData>();
-                for (int i = 0; i < looks.Count; i++)
-                    svgs.Add(new FoodManager.BaseFoodSVGData { id = i, foodSVG = looks[i], foodColor = Color.white });
-                food.Set("foodItemData", new List<FoodManager.FoodItemData>
-                {
-                    new FoodManager.FoodItemData { foodType = FoodItemTypes.Candy, foodSVGs = svgs }
-                });
-                typeof(FoodManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-                Resources.Register("Managers/FoodManager", food);
+                HolidayAreas.RegisterCottonCandyFood(looks);
 
                 CinemaCottonCandy candy = null;
                 Engine.Build(() =>
                 {
-                    candy = scene.Item<CinemaCottonCandy>("CottonCandy", Vector2.zero, new Vector2(1f, 2f));
-                    SVGRenderer visual = candy.gameObject.Child("Candy").AddComponent<SVGRenderer>();
-                    visual.vectorGraphics = looks[2];
-                    candy.Set("visual", visual);
-                    candy.SetFoodType(FoodItemTypes.Candy);
-                    candy.FoodSVGIndex = 2;
+                    candy = scene.Place(HolidayAreas.CottonCandy(looks[2], 2), Vector2.zero);
                 });
                 HolidayTestScene.Initialize(candy);
                 scene.SceneInitialized();

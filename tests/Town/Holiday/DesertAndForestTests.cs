@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,15 +13,6 @@ namespace TownTests
     [Collection("Engine")]
     public class DesertAndForestTests
     {
-        private static GameObject AreaObject(GameObject owner, string name, Vector2 localPosition, Vector2 size)
-        {
-            GameObject go = owner.Child(name);
-            go.layer = LayerMask.NameToLayer("Area");
-            go.transform.localPosition = localPosition;
-            go.AddComponent<BoxCollider2D>().size = size;
-            return go;
-        }
-
         [Fact]
         public void LidOnTheWoodChestShutsTheTreasureInAndTakingItOffOpensIt()
         {
@@ -33,13 +25,10 @@ namespace TownTests
                 ItemDraggable treasure = null, lid = null;
                 Engine.Build(() =>
                 {
-                    chest = scene.Item<HolidayDesertWoodChest>("WoodChest", new Vector2(0f, -2f), new Vector2(3f, 1.4f));
-                    inside = HolidayTestScene.Editor(AreaObject(chest.gameObject, "Inside", Vector2.zero, new Vector2(2.4f, 1f)).AddComponent<ActionAreaAttach>());
-                    lidSlot = HolidayTestScene.Editor(AreaObject(chest.gameObject, "LidSlot", new Vector2(0f, 1.5f), new Vector2(2f, 0.8f)).AddComponent<ActionAreaAttachSlot>());
-                    chest.Set("coverSlot", lidSlot).Set("itemArea", inside)
-                        .Set("ownedAreas", new List<ActionArea> { inside, lidSlot });
-                    treasure = scene.Item<HolidayDesertGoldCup>("GoldCup", new Vector2(-4f, 2f), new Vector2(0.6f, 0.6f));
-                    treasure.Set("liquidSVG", treasure.gameObject.Child("Liquid").AddComponent<SVGRenderer>()).Set("isEmpty", true);
+                    chest = scene.Place(HolidayAreas.WoodChest(), new Vector2(0f, -2f));
+                    inside = (ActionAreaAttach)chest.Get("itemArea");
+                    lidSlot = (ActionAreaAttachSlot)chest.Get("coverSlot");
+                    treasure = scene.Place(HolidayAreas.GoldCup(), new Vector2(-4f, 2f));
                     lid = scene.Item<ItemDraggable>("ChestLid", new Vector2(4f, 2f), new Vector2(2f, 0.4f));
                 });
                 HolidayTestScene.Initialize(chest);
@@ -83,13 +72,10 @@ namespace TownTests
                 EffectController spray = null;
                 Engine.Build(() =>
                 {
-                    extinguisher = scene.Item<ItemHolidayForestExtinguisher>("Extinguisher", new Vector2(-3f, 0f), new Vector2(0.6f, 1.2f));
-                    idle = extinguisher.gameObject.Child("Idle");
-                    idle.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("extinguisher");
-                    running = extinguisher.gameObject.Child("Running");
-                    running.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("extinguisher-spraying");
-                    spray = HolidayTestScene.Effect(extinguisher.gameObject, "Foam", (SortedRendererController)extinguisher.Get("sortedRendererController"));
-                    extinguisher.Set("svgIdle", idle).Set("svgRunning", running).Set("effect", spray);
+                    extinguisher = scene.Place(HolidayAreas.Extinguisher(), new Vector2(-3f, 0f));
+                    idle = (GameObject)extinguisher.Get("svgIdle");
+                    running = (GameObject)extinguisher.Get("svgRunning");
+                    spray = (EffectController)extinguisher.Get("effect");
                 });
                 HolidayTestScene.Initialize(extinguisher);
                 scene.SceneInitialized();

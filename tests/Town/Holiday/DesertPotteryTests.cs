@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -11,34 +12,6 @@ namespace TownTests
     [Collection("Engine")]
     public class DesertPotteryTests
     {
-        private static printData Prints(string prefix)
-        {
-            printData data = new printData { typeList = new List<printColor>() };
-            for (int type = 0; type < 3; type++)
-                data.typeList.Add(new printColor { colorList = HolidayTestScene.Art(prefix + "-t" + type + "-c", 3) });
-            return data;
-        }
-
-        private static HolidayDesertPotteryPotSVGData Shape(string name)
-        {
-            HolidayDesertPotteryPotSVGData shape = new HolidayDesertPotteryPotSVGData
-            {
-                basicColorList = HolidayTestScene.Art(name + "-colour", 3, 2f, 3f),
-                bakedBasicColorList = HolidayTestScene.Art(name + "-baked", 3, 2f, 3f),
-                topPrint = Prints(name + "-top"),
-                middlePrint = Prints(name + "-mid"),
-                bottomPrint = Prints(name + "-bottom"),
-                bakedTopPrint = Prints(name + "-bakedtop"),
-                bakedMiddlePrint = Prints(name + "-bakedmid"),
-                bakedBottomPrint = Prints(name + "-bakedbottom"),
-                creatingSVGList = HolidayTestScene.Art(name + "-creating", 4, 2f, 3f),
-                brokenSVGList = new List<printColor>()
-            };
-            for (int c = 0; c < 3; c++)
-                shape.brokenSVGList.Add(new printColor { colorList = HolidayTestScene.Art(name + "-broken" + c + "-", 2, 2f, 1f) });
-            return shape;
-        }
-
         [Fact]
         public void PotIsShapedColouredPaintedBakedAndBrokenAndItsDataIsSaved()
         {
@@ -46,27 +19,12 @@ namespace TownTests
             {
                 HolidayTestScene scene = new HolidayTestScene();
                 HolidayDesertPotteryPot pot = null;
-                List<SVGRenderer> renderers = new List<SVGRenderer>();
-                List<HolidayDesertPotteryPotSVGData> shapes = new List<HolidayDesertPotteryPotSVGData> { Shape("vase"), Shape("jar") };
+                List<SVGRenderer> renderers = null;
                 // Built as a scene loads: the objects wake once all their fields are set.
                 Engine.Build(() =>
                 {
-                    pot = scene.Item<HolidayDesertPotteryPot>("Pot", Vector2.zero, new Vector2(2f, 3f));
-                    GameObject body = pot.gameObject;
-                    foreach (string part in new[] { "Body", "Top", "Middle", "Bottom" })
-                        renderers.Add(body.Child(part).AddComponent<SVGRenderer>());
-                    // The shaping animation plays on the body renderer; it waits for the wheel.
-                    var animator = HolidayTestScene.Editor(renderers[0].gameObject.AddComponent<DRATEREX.Town.Core.StreetSVGAnimator>());
-                    animator.playOnAwake = false;
-                    animator.Set("frames", shapes[0].creatingSVGList.ToArray());
-
-                    pot.Set("pivot", body.Child("Pivot").transform)
-                        .Set("creatingAnimator", animator)
-                        .Set("dragCollider", body.GetComponent<BoxCollider2D>())
-                        .Set("checkingCollider", body.Child("Checking").AddComponent<BoxCollider2D>())
-                        .Set("renderList", renderers)
-                        .Set("mudSVGList", HolidayTestScene.Art("mud", 2, 1.5f, 1f))
-                        .Set("svgDataList", shapes);
+                    pot = scene.Place(HolidayAreas.PotteryPot(), Vector2.zero);
+                    renderers = (List<SVGRenderer>)pot.Get("renderList");
                 });
                 GameObject go = pot.gameObject;
                 // The editor validates the object once its fields are set (raw clay art is picked).

@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,16 +13,6 @@ namespace TownTests
     [Collection("Engine")]
     public class FrozenCubeTests
     {
-        private static StreetSVGAnimator Animation(GameObject parent, string name, int frames)
-        {
-            GameObject go = parent.Child(name);
-            go.AddComponent<SVGRenderer>();
-            StreetSVGAnimator animator = HolidayTestScene.Editor(go.AddComponent<StreetSVGAnimator>());
-            animator.playOnAwake = false;
-            animator.Set("frames", HolidayTestScene.Art(name, frames, 2f, 2f).ToArray());
-            return animator;
-        }
-
         [Fact]
         public void AnimalDroppedInTheCubeIsFrozenUntilTheIceIsBroken()
         {
@@ -38,18 +29,10 @@ namespace TownTests
                 Engine.Build(() =>
                 {
                     // The ice block stands in the scene (a static owner holds its slot).
-                    GameObject block = new GameObject("IceBlock");
-                    block.transform.position = new Vector3(-2f, -1f, 0f);
-                    GameObject cubeObject = block.Child("FrozenCube");
-                    cubeObject.layer = LayerMask.NameToLayer("Area");
-                    cubeObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-                    cube = HolidayTestScene.Editor(cubeObject.AddComponent<HolidayMountainFrozenCube>());
-                    idle = Animation(cubeObject, "Ice", 3);
-                    idle.gameObject.SetActive(false);
-                    breaking = Animation(cubeObject, "IceBreak", 8);
-                    touchArea = cubeObject.Child("TouchArea");
-                    touchArea.SetActive(false);
-                    cube.Set("idleAnimation", idle).Set("breakAnimation", breaking).Set("TouchArea", touchArea);
+                    cube = HolidayAreas.FrozenCube(null);
+                    idle = (StreetSVGAnimator)cube.Get("idleAnimation");
+                    breaking = (StreetSVGAnimator)cube.Get("breakAnimation");
+                    touchArea = (GameObject)cube.Get("TouchArea");
                 });
                 cube.Initialize();
                 HolidayTestScene.Initialize(penguin);

@@ -7,6 +7,7 @@ using DRATEREX.Town.Holiday;
 using DRATEREX.Town.Mall;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -82,13 +83,12 @@ namespace TownTests
                 CinemaMovieTape tape = null;
                 Engine.Build(() =>
                 {
-                    tape = scene.Item<CinemaMovieTape>("Tape", Vector2.zero, Vector2.one);
-                    tape.Set("type", MovieType.None);
+                    tape = scene.Place(HolidayAreas.MovieTape("Tape", MovieType.None), Vector2.zero);
                 });
                 CinemaMovieTapeSaveData tapeData = Assert.IsType<CinemaMovieTapeSaveData>(HolidayTestScene.RoundTrip(tape.GetSaveData()));
                 Assert.Equal(MovieType.None, tapeData.Type);
                 CinemaMovieTape otherTape = null;
-                Engine.Build(() => otherTape = scene.Item<CinemaMovieTape>("Tape2", Vector2.zero, Vector2.one));
+                Engine.Build(() => otherTape = scene.Place(HolidayAreas.MovieTape("Tape2", MovieType.None), Vector2.zero));
                 otherTape.ApplySaveData(tapeData);
                 Assert.Equal(MovieType.None, otherTape.Type);
                 Assert.DoesNotContain(world.Log, line => line.StartsWith("System."));

@@ -8,6 +8,7 @@ using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using ZenvoRix;
 
@@ -104,68 +105,35 @@ namespace TownTests
         }
 
         /// <summary>
-        /// A draggable item as placed in a scene: a box collider of the size given, a sorted raycast receiver and
-        /// a DPDrag2D on the drag plane, then the item script itself.
+        /// A draggable item as the host builds it (HolidayAreas.Item), put at a position in this place, on its
+        /// drag plane.
         /// </summary>
         public T Item<T>(string name, Vector2 position, Vector2 size) where T : ItemDraggable
         {
-            GameObject go = new GameObject(name);
-            go.transform.position = position;
-            go.AddComponent<BoxCollider2D>().size = size;
-            // Town items take the touch when drawn on top of what else is under the finger.
-            go.AddComponent<DPRaycastReceiver>().Set("raycastMode", DPRaycastMode.Raycast2DSorted);
-            DPDrag2D drag = go.AddComponent<DPDrag2D>();
-            drag.DragAreaController.fallbackPlane = Plane;
-            SortedRendererController sorting = Editor(go.AddComponent<SortedRendererController>());
-            T item = Editor(go.AddComponent<T>());
-            item.Set("sortedRendererController", sorting);
+            return Place(HolidayAreas.Item<T>(name, size), position);
+        }
+
+        /// <summary>An item built by the host's builders, put at a position in this place, on its drag plane.</summary>
+        public T Place<T>(T item, Vector2 position) where T : ItemDraggable
+        {
+            item.transform.position = position;
+            item.GetComponent<DPDrag2D>().DragAreaController.fallbackPlane = Plane;
             return item;
         }
 
-        /// <summary>
-        /// An effect point under a parent: an EffectController whose prefab is one particle system (kept
-        /// playing or stopped by the stand-in, nothing drawn).
-        /// </summary>
+        /// <summary>An effect point under a parent, as the host builds it.</summary>
         public static EffectController Effect(GameObject parent, string name, SortedRendererController sorting = null)
         {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fx = new GameObject(name + "FX");
-                ParticleSystem particles = fx.AddComponent<ParticleSystem>();
-                fx.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fx.AddComponent<EffectData>();
-                data.Set("fx", new FX { particles = new[] { particles } });
-                return data;
-            });
-            GameObject point = parent.Child(name);
-            EffectController controller = Editor(point.AddComponent<EffectController>());
-            controller.fxPrefab = prefab;
-            controller.Set("attachFXpoint", point.transform);
-            if (sorting != null)
-                controller.Set("sortingRenderer", sorting);
-            return controller;
+            return HolidayAreas.Effect(parent, name, sorting);
         }
 
         /// <summary>
-        /// Lists the item's renderers in its SortedRendererController, as the editor does (an item with no
-        /// art of its own gets a plain mesh renderer), then runs the item's own Initialize.
+        /// Lists the item's renderers in its SortedRendererController, as the editor does, then runs the item's
+        /// own Initialize.
         /// </summary>
         public static void Initialize(ItemDraggable item)
         {
-            List<Renderer> renderers = new List<Renderer>();
-            foreach (Renderer r in item.GetComponentsInChildren<Renderer>(true))
-            {
-                if (r is ParticleSystemRenderer) continue;
-                renderers.Add(r);
-                if (r.GetComponent<SortedRendererData>() == null)
-                    r.gameObject.AddComponent<SortedRendererData>();
-            }
-            if (renderers.Count == 0)
-            {
-                renderers.Add(item.gameObject.AddComponent<MeshRenderer>());
-                item.gameObject.AddComponent<SortedRendererData>();
-            }
-            ((SortedRendererController)item.Get("sortedRendererController")).Set("renderers", renderers);
+            HolidayAreas.ListRenderers(item);
             item.Initialize();
         }
 
@@ -207,10 +175,7 @@ namespace TownTests
         /// <summary>A list of placeholder art named prefix0, prefix1...</summary>
         public static List<SVGAsset> Art(string prefix, int count, float width = 1f, float height = 1f)
         {
-            List<SVGAsset> list = new List<SVGAsset>();
-            for (int i = 0; i < count; i++)
-                list.Add(SVGAsset.CreatePlaceholder(prefix + i, width, height));
-            return list;
+            return HolidayAreas.Art(prefix, count, width, height);
         }
 
         /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>

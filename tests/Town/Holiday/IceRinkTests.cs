@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -24,25 +25,11 @@ namespace TownTests
                 ItemHolidayMountainIceHockeyStick stick = null;
                 Engine.Build(() =>
                 {
-                    GameObject rinkObject = new GameObject("HockeyRink");
-                    rinkObject.layer = areaLayer;
-                    rinkObject.transform.position = new Vector3(0f, -1f, 0f);
-                    rinkObject.AddComponent<BoxCollider2D>().size = new Vector2(12f, 4f);
-                    rink = HolidayTestScene.Editor(rinkObject.AddComponent<HolidayMountainSkateArea>());
-
-                    puck = scene.Item<ItemHolidayMountainIceHockey>("Puck", new Vector2(-4f, -1f), new Vector2(0.6f, 0.4f));
-                    List<SVGAsset> pucks = HolidayTestScene.Art("puck", 2, 0.6f, 0.4f);
-                    puck.Set("svgRender", puck.gameObject.Child("Graphic").AddComponent<SVGRenderer>()).Set("svgList", pucks);
-                    GameObject check = puck.gameObject.Child("StickCheck");
-                    check.layer = areaLayer;
-                    check.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                    IceHockeyStickCheckArea checkArea = HolidayTestScene.Editor(check.AddComponent<IceHockeyStickCheckArea>());
-                    checkArea.Set("parent", puck);
-                    puck.Set("ownedAreas", new List<ActionArea> { checkArea });
-                    Engine.CallMessage(puck, "OnValidate");
-
-                    stick = scene.Item<ItemHolidayMountainIceHockeyStick>("HockeyStick", new Vector2(5f, 3f), new Vector2(0.5f, 1.5f));
+                    rink = HolidayAreas.HockeyRink(new GameObject("Place"));
+                    puck = scene.Place(HolidayAreas.Puck(), new Vector2(-4f, -1f));
+                    stick = scene.Place(HolidayAreas.HockeyStick(), new Vector2(5f, 3f));
                 });
+                Engine.CallMessage(puck, "OnValidate");
                 rink.Initialize();
                 HolidayTestScene.Initialize(puck);
                 HolidayTestScene.Initialize(stick);

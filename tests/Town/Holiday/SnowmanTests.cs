@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,15 +13,6 @@ namespace TownTests
     [Collection("Engine")]
     public class SnowmanTests
     {
-        private static ActionAreaAttachSlot Slot(GameObject owner, string name, Vector2 localPosition)
-        {
-            GameObject go = owner.Child(name);
-            go.layer = LayerMask.NameToLayer("Area");
-            go.transform.localPosition = localPosition;
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
-            return HolidayTestScene.Editor(go.AddComponent<ActionAreaAttachSlot>());
-        }
-
         [Fact]
         public void HeadAndScarfDroppedOnTheBodyAssembleTheSnowman()
         {
@@ -35,17 +27,12 @@ namespace TownTests
                 SVGAsset scarfNormal = SVGAsset.CreatePlaceholder("scarf"), scarfWorn = SVGAsset.CreatePlaceholder("scarf-worn");
                 Engine.Build(() =>
                 {
-                    body = scene.Item<ItemHolidayMountainSnowManBody>("SnowmanBody", new Vector2(0f, -2f), new Vector2(2f, 2f));
-                    headSlot = Slot(body.gameObject, "HeadSlot", new Vector2(0f, 2f));
-                    scarfSlot = Slot(body.gameObject, "ScarfSlot", new Vector2(0f, 1f));
-                    puff = HolidayTestScene.Effect(body.gameObject, "Puff", (SortedRendererController)body.Get("sortedRendererController"));
-                    body.Set("headSlot", headSlot).Set("scarfSlot", scarfSlot).Set("effect", puff)
-                        .Set("ownedAreas", new List<ActionArea> { headSlot, scarfSlot });
-
-                    head = scene.Item<ItemHolidayMountainSnowManHead>("SnowmanHead", new Vector2(4f, 2f), new Vector2(1f, 1f));
-                    scarf = scene.Item<ItemHolidayMountainSnowManScarf>("SnowmanScarf", new Vector2(-4f, 2f), new Vector2(1f, 0.5f));
-                    scarf.Set("render", scarf.gameObject.Child("Scarf").AddComponent<SVGRenderer>())
-                        .Set("svgNormal", scarfNormal).Set("svgWeared", scarfWorn);
+                    body = scene.Place(HolidayAreas.SnowmanBody(), new Vector2(0f, -2f));
+                    headSlot = (ActionAreaAttachSlot)body.Get("headSlot");
+                    scarfSlot = (ActionAreaAttachSlot)body.Get("scarfSlot");
+                    puff = (EffectController)body.Get("effect");
+                    head = scene.Place(HolidayAreas.Item<ItemHolidayMountainSnowManHead>("SnowmanHead", new Vector2(1f, 1f)), new Vector2(4f, 2f));
+                    scarf = scene.Place(HolidayAreas.SnowmanScarf(scarfNormal, scarfWorn), new Vector2(-4f, 2f));
                 });
                 HolidayTestScene.Initialize(body);
                 HolidayTestScene.Initialize(head);

@@ -5,6 +5,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -14,16 +15,6 @@ namespace TownTests
     [Collection("Engine")]
     public class TapItemsTests
     {
-        private static StreetSVGAnimator Animation(GameObject parent, string name, int frames)
-        {
-            GameObject go = parent.Child(name);
-            go.AddComponent<SVGRenderer>();
-            StreetSVGAnimator animator = HolidayTestScene.Editor(go.AddComponent<StreetSVGAnimator>());
-            animator.playOnAwake = false;
-            animator.Set("frames", HolidayTestScene.Art(name, frames).ToArray());
-            return animator;
-        }
-
         [Fact]
         public void CompassSpinsOnATap()
         {
@@ -34,9 +25,8 @@ namespace TownTests
                 StreetSVGAnimator spin = null;
                 Engine.Build(() =>
                 {
-                    compass = scene.Item<HolidayShipCompass>("Compass", new Vector2(1f, 1f), new Vector2(1f, 1f));
-                    spin = Animation(compass.gameObject, "CompassNeedle", 12);
-                    compass.Set("animator", spin);
+                    compass = scene.Place(HolidayAreas.Compass(), new Vector2(1f, 1f));
+                    spin = (StreetSVGAnimator)compass.Get("animator");
                 });
                 HolidayTestScene.Initialize(compass);
                 scene.SceneInitialized();
@@ -61,11 +51,9 @@ namespace TownTests
                 EffectController sparkle = null;
                 Engine.Build(() =>
                 {
-                    map = scene.Item<BeachDriftBottleMap>("TreasureMap", new Vector2(-1f, 0f), new Vector2(1f, 1.2f));
-                    unfold = Animation(map.gameObject, "MapUnfold", 6);
-                    sparkle = HolidayTestScene.Effect(map.gameObject, "MapSparkle", (SortedRendererController)map.Get("sortedRendererController"));
-                    map.Set("mapAnimation", unfold).Set("effect", sparkle)
-                        .Set("openSoundName", "Beach_Map_Open").Set("closeSoundName", "Beach_Map_Close");
+                    map = scene.Place(HolidayAreas.DriftBottleMap(), new Vector2(-1f, 0f));
+                    unfold = (StreetSVGAnimator)map.Get("mapAnimation");
+                    sparkle = (EffectController)map.Get("effect");
                 });
                 HolidayTestScene.Initialize(map);
                 scene.SceneInitialized();
@@ -99,9 +87,7 @@ namespace TownTests
             {
                 HolidayTestScene scene = new HolidayTestScene();
                 // The megaphone's own sound (a 1 second clip) is in the item sound manager's list.
-                SoundInfo shout = ScriptableObject.CreateInstance<SoundInfo>();
-                shout.name = "Beach_Megaphone";
-                shout.clip = AudioClip.Create("Beach_Megaphone", 44100, 1, 44100, false);
+                SoundInfo shout = HolidayAreas.MegaphoneSound();
                 GameObject sounds = DRATEREX.Town.ItemSoundManager.Instance.gameObject.Child("MegaphoneSounds");
                 sounds.AddComponent<SoundList>().sounds = new[] { shout };
                 sounds.transform.parent.GetComponent<SoundPlayer>().Initialize();
@@ -110,9 +96,8 @@ namespace TownTests
                 EffectController waves = null;
                 Engine.Build(() =>
                 {
-                    megaphone = scene.Item<BeachMegaphoneItem>("Megaphone", new Vector2(2f, -1f), new Vector2(1f, 0.8f));
-                    waves = HolidayTestScene.Effect(megaphone.gameObject, "Waves", (SortedRendererController)megaphone.Get("sortedRendererController"));
-                    megaphone.Set("effect", waves).Set("customSounds", new List<SoundInfo> { shout });
+                    megaphone = scene.Place(HolidayAreas.Megaphone(shout), new Vector2(2f, -1f));
+                    waves = (EffectController)megaphone.Get("effect");
                 });
                 HolidayTestScene.Initialize(megaphone);
                 scene.SceneInitialized();

@@ -6,6 +6,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -20,50 +21,16 @@ namespace TownTests
         /// </summary>
         public static WildAnimalManager Register(params WildAnimalTypes[] types)
         {
-            // The manager asset of an earlier world is forgotten, as a fresh start would.
-            typeof(WildAnimalManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            WildAnimalManager manager = ScriptableObject.CreateInstance<WildAnimalManager>();
-            List<WildAnimalManager.WildAnimalData> list = new List<WildAnimalManager.WildAnimalData>();
-            foreach (WildAnimalTypes type in types)
-            {
-                list.Add(new WildAnimalManager.WildAnimalData
-                {
-                    type = type,
-                    idleAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
-                    {
-                        new WildAnimalManager.WildAnimalAnimationData { SVGList = HolidayTestScene.Art(type + "-idle", 2), loopTimes = 1 }
-                    },
-                    activeAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
-                    {
-                        new WildAnimalManager.WildAnimalAnimationData { SVGList = HolidayTestScene.Art(type + "-active", 3, 1.5f, 1f), loopTimes = 2 }
-                    },
-                    treatPosition = new Vector3(0f, 0.5f, 0f)
-                });
-            }
-            manager.Set("listWildAnimalData", list);
-            Resources.Register("Managers/WildAnimalManager", manager);
-            return manager;
+            return HolidayAreas.RegisterWildAnimals(types);
         }
 
         /// <summary>A wild animal: its visual with the frame animator on it, catch collider, kind; validated.</summary>
         public static ItemWildAnimal Build(HolidayTestScene scene, string name, WildAnimalTypes type)
         {
             ItemWildAnimal animal = null;
-            Engine.Build(() =>
-            {
-                animal = scene.Item<ItemWildAnimal>(name, Vector2.zero, Vector2.one);
-                GameObject visual = animal.gameObject.Child("Visual");
-                SVGRenderer renderer = visual.AddComponent<SVGRenderer>();
-                StreetSVGAnimator animator = HolidayTestScene.Editor(visual.AddComponent<StreetSVGAnimator>());
-                animator.playOnAwake = false;
-                animator.Set("frames", new[] { SVGAsset.CreatePlaceholder("unset") });
-                animal.Set("wildAnimalType", type)
-                    .Set("visual", renderer)
-                    .Set("svgAnimation", animator)
-                    .Set("catchingCheckCollider", animal.gameObject.Child("Catch").AddComponent<BoxCollider2D>())
-                    .Set("treatPoint", animal.gameObject.Child("Treat").transform);
-                Engine.CallMessage(animal, "OnValidate");
-            });
+            Engine.Build(() => animal = scene.Place(HolidayAreas.WildAnimal(name, type), Vector2.zero));
+            // The editor validates the object once its fields are set.
+            Engine.CallMessage(animal, "OnValidate");
             return animal;
         }
     }

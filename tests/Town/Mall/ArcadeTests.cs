@@ -5,6 +5,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -28,27 +29,15 @@ namespace TownTests
             {
                 MallWorld world = new MallWorld("WhackAMole_Activate", "WhackAMole_Mole_Hit", "WhackAMole_Mole_Miss", "Tick", "Hurry");
 
-                GameObject machineObject = new GameObject("MoleMachine");
-                MallArcadeMoleMachine machine = machineObject.AddComponent<MallArcadeMoleMachine>();
-                MallArcadeTimer timer = machineObject.Child("Timer").AddComponent<MallArcadeTimer>();
-                timer.Set("countDownSound", Sound("Tick")).Set("lastFiveSecondsSound", Sound("Hurry"));
-                ArcadeCoinAttachArea coinArea = machineObject.Child("CoinSlot").AddComponent<ArcadeCoinAttachArea>();
-
-                List<MallArcadeMoleMachineItemMole> moles = new List<MallArcadeMoleMachineItemMole>();
-                for (int i = 0; i < 3; i++)
+                // The host's arcade machine (TownHost.Town.MallAreas), its moles initialized as the scene does.
+                MallArcadeMoleMachine machine = MallAreas.MakeMoleMachine(new GameObject("Arcade"), Vector3.zero, new Vector3(4f, 0f, 0f));
+                MallArcadeTimer timer = (MallArcadeTimer)machine.Get("timer");
+                ArcadeCoinAttachArea coinArea = (ArcadeCoinAttachArea)machine.Get("coinArea");
+                List<MallArcadeMoleMachineItemMole> moles = (List<MallArcadeMoleMachineItemMole>)machine.Get("moleList");
+                foreach (MallArcadeMoleMachineItemMole mole in moles)
                 {
-                    GameObject moleObject = machineObject.Child("Mole");
-                    moleObject.transform.position = new Vector3(i * 2f - 2f, 0f, 0f);
-                    MallArcadeMoleMachineItemMole mole = moleObject.AddComponent<MallArcadeMoleMachineItemMole>();
-                    mole.Set("parent", machine)
-                        .Set("frameAnimator", moleObject.AddComponent<SVGFrameAnimator>())
-                        .Set("effectList", new List<StreetSVGAnimator>())
-                        .Set("initializeableComponents", new List<Component>())
-                        .Set("childInitializers", new List<ObjectInitializer>());
                     mole.Initialize();
-                    moles.Add(mole);
                 }
-                machine.Set("timer", timer).Set("coinArea", coinArea).Set("moleList", moles);
                 // The machine's own Initialize hooks this; the scene's initialization then fires it.
                 MethodInfo onSceneInited = typeof(MallArcadeMoleMachine).GetMethod("OnSceneInited", BindingFlags.Instance | BindingFlags.NonPublic);
                 world.Scene.OnSceneInitialized += () => onSceneInited.Invoke(machine, null);

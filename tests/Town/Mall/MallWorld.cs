@@ -78,38 +78,6 @@ namespace TownTests
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
-        /// <summary>
-        /// Gives an item what an ItemDraggable takes from its prefab: a collider to be touched, the
-        /// drag script (on a plane around it) and the effect manager.
-        /// </summary>
-        public static T MakeDraggable<T>(string name, Vector3 position) where T : ItemDraggable
-        {
-            GameObject go = new GameObject(name);
-            go.transform.position = position;
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            go.AddComponent<DPRaycastReceiver>();
-            DPDrag2D drag = go.AddComponent<DPDrag2D>();
-            DPPlane plane = new GameObject(name + "Plane").AddComponent<DPPlane>();
-            plane.width = 20f;
-            plane.height = 20f;
-            drag.DragAreaController.fallbackPlane = plane;
-            GameObject effectsObject = go.Child("Effects");
-            ItemDraggableVisualEffects effects = effectsObject.AddComponent<ItemDraggableVisualEffects>();
-            effects.Set("steamEffect", effectsObject.Child("Steam").AddComponent<EffectController>());
-            effects.Set("drippingEffect", effectsObject.Child("Dripping").AddComponent<EffectController>());
-            effects.Set("wrappingSVG", effectsObject.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>());
-            SortedRendererController renderers = go.AddComponent<SortedRendererController>();
-            renderers.Set("renderers", new System.Collections.Generic.List<Renderer>());
-            T item = go.AddComponent<T>();
-            item.Set("sortedRendererController", renderers);
-            item.Set("effectManager", effects);
-            item.Set("initializeableComponents", new System.Collections.Generic.List<Component>());
-            item.Set("childInitializers", new System.Collections.Generic.List<ObjectInitializer>());
-            item.Set("ownedAreas", new System.Collections.Generic.List<ActionArea>());
-            item.Set("customSounds", new System.Collections.Generic.List<SoundInfo>());
-            return item;
-        }
-
         /// <summary>A quick touch and release on a world point: the item takes it as a tap.</summary>
         public void Tap(Vector3 world)
         {

@@ -3,6 +3,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -17,10 +18,9 @@ namespace TownTests
             using (new World())
             {
                 MallWorld world = new MallWorld();
-                ItemPackable item = MallWorld.MakeDraggable<ItemPackable>("Present", Vector3.zero);
-                SVGRenderer packed = item.gameObject.Child("Packed").AddComponent<SVGRenderer>();
-                SVGRenderer unpacked = item.gameObject.Child("Unpacked").AddComponent<SVGRenderer>();
-                item.Set("packedRender", packed).Set("unpackedRender", unpacked);
+                ItemPackable item = MallAreas.MakePackable(null, "Present", Vector3.zero);
+                SVGRenderer packed = (SVGRenderer)item.Get("packedRender");
+                SVGRenderer unpacked = (SVGRenderer)item.Get("unpackedRender");
                 item.Initialize();
 
                 world.Tap(Vector3.zero);
@@ -33,10 +33,9 @@ namespace TownTests
                 // Loading the record into a fresh (packed) copy shows it unpacked where it was.
                 item.transform.position = new Vector3(2f, 1f, 0f);
                 data = (ItemPackableSaveData)item.GetSaveData();
-                ItemPackable copy = MallWorld.MakeDraggable<ItemPackable>("PresentCopy", new Vector3(-3f, 0f, 0f));
-                SVGRenderer copyPacked = copy.gameObject.Child("Packed").AddComponent<SVGRenderer>();
-                SVGRenderer copyUnpacked = copy.gameObject.Child("Unpacked").AddComponent<SVGRenderer>();
-                copy.Set("packedRender", copyPacked).Set("unpackedRender", copyUnpacked);
+                ItemPackable copy = MallAreas.MakePackable(null, "PresentCopy", new Vector3(-3f, 0f, 0f));
+                SVGRenderer copyPacked = (SVGRenderer)copy.Get("packedRender");
+                SVGRenderer copyUnpacked = (SVGRenderer)copy.Get("unpackedRender");
                 copy.Initialize();
                 copy.ApplySaveData(data);
                 Assert.False(copyPacked.enabled);
@@ -51,16 +50,8 @@ namespace TownTests
             using (new World())
             {
                 MallWorld world = new MallWorld("Playground_Tumblr");
-                MallPlayGroundTumblerItem tumbler = MallWorld.MakeDraggable<MallPlayGroundTumblerItem>("Tumbler", new Vector3(1f, 1f, 0f));
-                Animation animation = tumbler.gameObject.AddComponent<Animation>();
-                foreach (string clipName in new[] { "PlayGroundTumblerIdle", "PlayGroundTumblerShake" })
-                {
-                    AnimationClip clip = new AnimationClip();
-                    clip.length = 1f;
-                    clip.isLooping = true;
-                    animation.AddClip(clip, clipName);
-                }
-                tumbler.Set("currentAnimation", animation);
+                MallPlayGroundTumblerItem tumbler = MallAreas.MakeTumbler(null, new Vector3(1f, 1f, 0f));
+                Animation animation = (Animation)tumbler.Get("currentAnimation");
                 tumbler.Initialize();
                 Assert.True(animation.IsPlaying("PlayGroundTumblerIdle"));
 

@@ -6,6 +6,7 @@ using DRATEREX.Town.Mall;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -18,27 +19,15 @@ namespace TownTests
         public void AnEggCracksWithItsProgressAndHatchesThePetInside()
         {
             PetsKit kit = new PetsKit();
-            SaveableObjectStatic nest = PetsKit.StaticId(kit.Make<SaveableObjectStatic>("Nest"), "nest");
-            nest.transform.position = new Vector3(2f, 0f, 0f);
-            ActionAreaAttach nestArea = kit.Make<ActionAreaAttach>("NestArea", nest.gameObject);
-            nestArea.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(3f, 2f);
-            nestArea.gameObject.layer = PetsKit.AreaLayer;
-            // Items in the nest keep the order they are given (the art's floor levels are not here).
-            nestArea.Set("itemsSortingMode", System.Enum.Parse(nestArea.Get("itemsSortingMode").GetType(), "Manual"));
-            nest.Set("ownedAreas", new List<ActionArea> { nestArea });
+            PetsAreas.EggNestParts parts = PetsAreas.EggNest(null, new Vector3(2f, 0f, 0f));
+            SaveableObjectStatic nest = parts.Nest;
+            ActionAreaAttach nestArea = parts.NestArea;
             nest.Initialize();
-
-            HatchableEgg egg = kit.Item<HatchableEgg>("Egg", new Vector3(2f, 0f, 0f));
-            StreetSVGAnimator crack = kit.Make<StreetSVGAnimator>("Crack", egg.gameObject);
-            SVGAsset[] frames = { SVGAsset.CreatePlaceholder("Crack0"), SVGAsset.CreatePlaceholder("Crack1"), SVGAsset.CreatePlaceholder("Crack2"), SVGAsset.CreatePlaceholder("Crack3") };
-            crack.Set("frames", frames).Set("svgRenderer", crack.gameObject.AddComponent<SVGRenderer>()).playOnAwake = false;
-            HatchableEggAssetHolder eggArt = ScriptableObject.CreateInstance<HatchableEggAssetHolder>();
-            eggArt.Set("assets", new List<HatchablePetColorAsset>());
-            egg.Set("baseRender", egg.gameObject.AddComponent<SVGRenderer>()).Set("assetHolder", eggArt).Set("crackAnimator", crack);
-            ActionAreaAttach hideArea = kit.Make<ActionAreaAttach>("PetHideArea", egg.gameObject);
-            hideArea.gameObject.layer = PetsKit.AreaLayer;
-            ItemPet pet = kit.Pet("Chick", egg.transform.position, hideArea.gameObject);
-            egg.Set("ownedAreas", new List<ActionArea> { hideArea });
+            HatchableEgg egg = parts.Egg;
+            StreetSVGAnimator crack = parts.Crack;
+            SVGAsset[] frames = parts.Frames;
+            ActionAreaAttach hideArea = parts.HideArea;
+            ItemPet pet = parts.Pet;
             egg.Initialize();
             egg.TryToAttach();
             Assert.Contains(egg, nestArea.PossessedObjects);

@@ -4,6 +4,7 @@ using DRATEREX.Town.Mall;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -13,39 +14,18 @@ namespace TownTests
     [Collection("Engine")]
     public class FairytaleRideTests
     {
-        private static StreetSVGAnimator Animator(PetsKit kit, string name, GameObject parent)
-        {
-            StreetSVGAnimator animator = kit.Make<StreetSVGAnimator>(name, parent);
-            SVGRenderer renderer = animator.gameObject.AddComponent<SVGRenderer>();
-            animator.Set("svgRenderer", renderer);
-            return animator;
-        }
-
         [Fact]
         public void TouchingTheSpellBookClosesTheCauldronAndMakesTheBookFly()
         {
             PetsKit kit = new PetsKit();
 
-            FairytaleRideSpellBook book = PetsKit.StaticId(kit.Make<FairytaleRideSpellBook>("SpellBook"), "spellbook");
-            book.transform.position = new Vector3(-2f, 0f, 0f);
-            book.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            book.Set("touchEvent", book.gameObject.AddComponent<DPRaycastReceiver>());
-            GameObject open = book.gameObject.Child("Open");
-            GameObject closed = book.gameObject.Child("Closed");
-            book.Set("openBook", open).Set("closedBook", closed);
-
-            FairytaleRideCauldron cauldron = PetsKit.StaticId(kit.Make<FairytaleRideCauldron>("Cauldron"), "cauldron");
-            FairytaleRideCauldronArea area = kit.Make<FairytaleRideCauldronArea>("CauldronArea", cauldron.gameObject);
-            area.gameObject.AddComponent<BoxCollider2D>();
-            cauldron.Set("attachArea", area).Set("spellBook", book);
-
-            FairytaleRideFlyBook flyBook = kit.Make<FairytaleRideFlyBook>("FlyBook");
-            BoxCollider2D flyArea = kit.Make<BoxCollider2D>("FlyArea");
-            flyArea.size = new Vector2(4f, 2f);
-            flyArea.transform.position = new Vector3(3f, 3f, 0f);
-            flyBook.Set("bookIdleAnimation", Animator(kit, "Idle", flyBook.gameObject))
-                   .Set("bookFlyAnimation", Animator(kit, "Fly", flyBook.gameObject))
-                   .Set("area", flyArea).Set("spellBook", book).Set("moveSpeed", 10f);
+            PetsAreas.SpellBookSet set = PetsAreas.SpellBook(null, new Vector3(-2f, 0f, 0f), Vector3.zero, new Vector3(3f, 3f, 0f));
+            FairytaleRideSpellBook book = set.Book;
+            GameObject open = set.Open;
+            GameObject closed = set.Closed;
+            FairytaleRideCauldron cauldron = set.Cauldron;
+            FairytaleRideCauldronArea area = set.Area;
+            FairytaleRideFlyBook flyBook = set.FlyBook;
 
             book.Initialize();
             area.Initialize();
@@ -77,24 +57,14 @@ namespace TownTests
         public void APetDroppedOnTheThroneShowsTheMirrorFaceUntilItIsTakenOff()
         {
             PetsKit kit = new PetsKit("FairyTailRide_Throne_GloriousRejoice");
-            FairytaleRideThroneSeatArea throne = kit.Make<FairytaleRideThroneSeatArea>("Throne");
-            throne.transform.position = new Vector3(3f, 0f, 0f);
-            throne.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-            throne.gameObject.layer = PetsKit.AreaLayer;
-            FairytaleRideMagicMirror mirror = null;
-            SVGRenderer mirrorFace = null;
-            FairytaleRideGuard guard = null;
+            PetsAreas.ThroneSet set = null;
             // Built as a scene loads: Awake runs once the fields are set.
-            Engine.Build(() =>
-            {
-                mirror = kit.Make<FairytaleRideMagicMirror>("Mirror");
-                mirrorFace = mirror.gameObject.AddComponent<SVGRenderer>();
-                mirror.Set("faceRenderer", mirrorFace).Set("fadeTime", 0.2f);
-                guard = kit.Make<FairytaleRideGuard>("Guard");
-                guard.Set("movePosition", guard.gameObject.Child("Salute").transform);
-            });
-            EffectController sunray = PetsKit.Effect(throne.gameObject, "Sunray");
-            throne.Set("magicMirror", mirror).Set("sunrayEffect", sunray).Set("guardsAnimation", new[] { guard });
+            Engine.Build(() => set = PetsAreas.Throne(null, new Vector3(3f, 0f, 0f)));
+            FairytaleRideThroneSeatArea throne = set.Throne;
+            FairytaleRideMagicMirror mirror = set.Mirror;
+            SVGRenderer mirrorFace = set.MirrorFace;
+            FairytaleRideGuard guard = set.Guard;
+            EffectController sunray = set.Sunray;
             throne.Initialize();
 
             ItemPet pet = kit.Pet("Cat", new Vector3(-3f, 0f, 0f));

@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -16,25 +17,14 @@ namespace TownTests
         public void HoldingTheTipOverABottleFillsTheSyringeWhichAnInjectionEmpties()
         {
             PetsKit kit = new PetsKit();
-            FirstAidCenterMedicineBottleSuckArea bottle = kit.Make<FirstAidCenterMedicineBottleSuckArea>("BottleSuckArea");
-            bottle.transform.position = new Vector3(3f, 0f, 0f);
-            bottle.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            bottle.Set("suckColor", Color.red);
+            FirstAidCenterMedicineBottleSuckArea bottle = PetsAreas.MedicineBottle(null, new Vector3(3f, 0f, 0f), Color.red);
             bottle.Initialize();
 
-            FirstAidCenterInjector injector = kit.Item<FirstAidCenterInjector>("Injector", new Vector3(-3f, 0f, 0f));
-            GameObject go = injector.gameObject;
-            Transform tip = go.Child("Tip").transform;
-            tip.localPosition = new Vector3(0.4f, 0f, 0f);
-            Transform left = go.Child("Left").transform;
-            left.localPosition = new Vector3(-1f, 0f, 0f);
-            Transform right = go.Child("Right").transform;
-            right.localPosition = new Vector3(0f, 0f, 0f);
-            Transform piston = go.Child("Piston").transform;
-            SVGRenderer water = go.Child("Water").AddComponent<SVGRenderer>();
-            EffectController effect = PetsKit.Effect(go, "Effect");
-            injector.Set("tipPoint", tip).Set("leftPoint", left).Set("rightPoint", right)
-                    .Set("piston", piston).Set("waterRender", water).Set("effect", effect);
+            PetsAreas.Syringe syringe = PetsAreas.Injector(null, new Vector3(-3f, 0f, 0f));
+            FirstAidCenterInjector injector = syringe.Injector;
+            Transform piston = syringe.Piston;
+            SVGRenderer water = syringe.Water;
+            EffectController effect = syringe.Effect;
             injector.Initialize();
 
             // Picked up and carried until the tip is over the bottle, then held there.

@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -13,48 +14,15 @@ namespace TownTests
     [Collection("Engine")]
     public class IcecreamCafeTests
     {
-        private static CafeIcecreamBall Ball(PetsKit kit, string name, ActionAreaAttach pool, SVGAsset[] syrups)
-        {
-            CafeIcecreamBall ball = kit.Item<CafeIcecreamBall>(name, pool.transform.position, pool.gameObject);
-            SVGRenderer visual = ball.gameObject.AddComponent<SVGRenderer>();
-            visual.vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art");
-            GameObject trigger = ball.gameObject.Child("Trigger");
-            trigger.AddComponent<CircleCollider2D>();
-            trigger.AddComponent<TownTrigger>();
-            ball.Set("visual", visual)
-                .Set("syrupRender", ball.gameObject.Child("Syrup").AddComponent<SVGRenderer>())
-                .Set("syrupAssets", syrups)
-                .Set("slotRotateParent", ball.gameObject.Child("Slot").transform)
-                .Set("slotRotateAngleLimit", 90f);
-            return ball;
-        }
-
         [Fact]
         public void TappingTheContainerHandsOutABallAndLowersTheFill()
         {
             PetsKit kit = new PetsKit();
-            TownIcecreamContainer container = PetsKit.StaticId(kit.Make<TownIcecreamContainer>("Container"), "icecream");
-            container.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-            container.gameObject.AddComponent<DPRaycastReceiver>();
-            DPTapChecker tap = container.gameObject.AddComponent<DPTapChecker>();
-
-            ActionAreaAttach pool = kit.Make<ActionAreaAttach>("Pool", container.gameObject);
-            pool.transform.position = new Vector3(20f, 20f, 0f);
-            SVGAsset[] syrups = { SVGAsset.CreatePlaceholder("Pink"), SVGAsset.CreatePlaceholder("Blue"), SVGAsset.CreatePlaceholder("Green") };
-            CafeIcecreamBall[] balls = { Ball(kit, "Ball0", pool, syrups), Ball(kit, "Ball1", pool, syrups), Ball(kit, "Ball2", pool, syrups) };
-
-            Transform fill = container.gameObject.Child("Fill").transform;
-            Transform full = container.gameObject.Child("Full").transform;
-            full.localPosition = new Vector3(0f, 1f, 0f);
-            Transform empty = container.gameObject.Child("Empty").transform;
-            empty.localScale = Vector3.zero;
-            Transform point = container.gameObject.Child("GeneratePoint").transform;
-            point.position = new Vector3(-3f, 0f, 0f);
-
-            container.Set("ownedAreas", new System.Collections.Generic.List<ActionArea> { pool })
-                     .Set("itemPool", pool).Set("tapChecker", tap).Set("generatePoint", point)
-                     .Set("maxCount", 3).Set("icecreamVisual", fill)
-                     .Set("icecreamMaxReference", full).Set("icecreamEmptyReference", empty);
+            PetsAreas.IcecreamCounterParts counter = PetsAreas.IcecreamCounter(null, Vector3.zero, new Vector3(20f, 20f, 0f), new Vector3(-3f, 0f, 0f), 3);
+            TownIcecreamContainer container = counter.Container;
+            ActionAreaAttach pool = counter.Pool;
+            CafeIcecreamBall[] balls = counter.Balls;
+            Transform fill = counter.Fill;
             container.Initialize();
             kit.SceneInitialized();
             PetsKit.Run(1.5f);
@@ -81,8 +49,8 @@ namespace TownTests
         {
             PetsKit kit = new PetsKit();
             ActionAreaAttach pool = kit.Make<ActionAreaAttach>("Counter");
-            SVGAsset[] syrups = { SVGAsset.CreatePlaceholder("Pink"), SVGAsset.CreatePlaceholder("Blue"), SVGAsset.CreatePlaceholder("Green") };
-            CafeIcecreamBall ball = Ball(kit, "Ball", pool, syrups);
+            SVGAsset[] syrups = PetsAreas.Syrups();
+            CafeIcecreamBall ball = PetsAreas.IcecreamBall("Ball", pool, syrups);
             ball.Initialize();
             SVGRenderer syrup = (SVGRenderer)ball.Get("syrupRender");
             Assert.Null(syrup.vectorGraphics);

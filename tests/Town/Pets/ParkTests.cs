@@ -1,6 +1,7 @@
 // Tests: J28 park, the fan tapped on spins up over a second and tapped off spins down to a stop.
 using DRATEREX.Town.Pets;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +14,9 @@ namespace TownTests
         public void TappingTheFanSpinsItUpAndTappingAgainStopsIt()
         {
             PetsKit kit = new PetsKit();
-            ParkFan fan = kit.Item<ParkFan>("Fan", new Vector3(0f, 0f, 0f));
-            Transform blades = fan.gameObject.Child("Blades").transform;
-            fan.Set("rotateTransform", blades);
+            PetsAreas.FanParts parts = PetsAreas.Fan(null, new Vector3(0f, 0f, 0f));
+            ParkFan fan = parts.Item;
+            Transform blades = parts.Blades;
             fan.Initialize();
 
             kit.Tap(0f, 0f);

@@ -5,6 +5,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -17,27 +18,15 @@ namespace TownTests
         public void HoldingCandyOverTheBigCakeSprinklesUpToFourCandies()
         {
             PetsKit kit = new PetsKit("Pepper", "PetResort_Cake_Decorate_Sprinkle");
-            PetResortBigCakeItem cake = kit.Item<PetResortBigCakeItem>("BigCake", new Vector3(3f, 0f, 0f));
-            SVGRenderer[] candies = new SVGRenderer[4];
-            for (int i = 0; i < candies.Length; i++)
-            {
-                candies[i] = cake.gameObject.Child("Candy" + i).AddComponent<SVGRenderer>();
-                candies[i].enabled = false;
-            }
-            SVGRenderer[] decorations = { cake.gameObject.Child("Decoration0").AddComponent<SVGRenderer>(), cake.gameObject.Child("Decoration1").AddComponent<SVGRenderer>() };
-            decorations[0].enabled = decorations[1].enabled = false;
-            PetResortBigCakeHoverArea hover = kit.Make<PetResortBigCakeHoverArea>("CakeHover", cake.gameObject);
-            hover.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-            hover.gameObject.layer = PetsKit.AreaLayer;
-            hover.Set("bigCakeItem", cake);
-            cake.Set("candySVG", candies).Set("cakeDecoration", decorations)
-                .Set("visual", cake.gameObject.AddComponent<SVGRenderer>())
-                .Set("ownedAreas", new List<ActionArea> { hover });
+            PetsAreas.BigCakeParts cakeParts = PetsAreas.BigCake("BigCake", new Vector3(3f, 0f, 0f));
+            PetResortBigCakeItem cake = cakeParts.Cake;
+            SVGRenderer[] candies = cakeParts.Candies;
+            SVGRenderer[] decorations = cakeParts.Decorations;
             cake.Initialize();
 
-            PetResortCakeCandyItem candy = kit.Item<PetResortCakeCandyItem>("CandyJar", new Vector3(-3f, 0f, 0f));
-            EffectController sprinkle = PetsKit.Effect(candy.gameObject, "Sprinkle");
-            candy.Set("model", candy.gameObject.Child("Model").transform).Set("effect", sprinkle);
+            PetsAreas.CandyJarParts jar = PetsAreas.CandyJar(null, new Vector3(-3f, 0f, 0f));
+            PetResortCakeCandyItem candy = jar.Candy;
+            EffectController sprinkle = jar.Sprinkle;
             candy.Initialize();
 
             // Picked up and held over the cake for a little over two seconds.
@@ -67,10 +56,10 @@ namespace TownTests
 
             saved.DecorateIndex = 1;
             saved.CandyCount = 2;
-            PetResortBigCakeItem loaded = kit.Item<PetResortBigCakeItem>("LoadedCake", new Vector3(0f, 3f, 0f));
-            SVGRenderer[] loadedCandies = { loaded.gameObject.Child("C0").AddComponent<SVGRenderer>(), loaded.gameObject.Child("C1").AddComponent<SVGRenderer>(), loaded.gameObject.Child("C2").AddComponent<SVGRenderer>(), loaded.gameObject.Child("C3").AddComponent<SVGRenderer>() };
-            SVGRenderer[] loadedDecorations = { loaded.gameObject.Child("D0").AddComponent<SVGRenderer>(), loaded.gameObject.Child("D1").AddComponent<SVGRenderer>() };
-            loaded.Set("candySVG", loadedCandies).Set("cakeDecoration", loadedDecorations).Set("visual", loaded.gameObject.AddComponent<SVGRenderer>());
+            PetsAreas.BigCakeParts loadedParts = PetsAreas.BigCake("LoadedCake", new Vector3(0f, 3f, 0f), null, false);
+            PetResortBigCakeItem loaded = loadedParts.Cake;
+            SVGRenderer[] loadedCandies = loadedParts.Candies;
+            SVGRenderer[] loadedDecorations = loadedParts.Decorations;
             loaded.Initialize();
             loaded.ApplySaveData(saved);
             Assert.False(loaded.HaveNotDecoration);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,26 +13,9 @@ namespace TownTests
     [Collection("Engine")]
     public class PetResortHotelTests
     {
-        private static PetResortHotelRoomAreaSlot Slot(PetsKit kit, PetResortHotelRoomNormal room, string name, DirectionTypeEnum direction, float side)
-        {
-            PetResortHotelRoomAreaSlot slot = kit.Make<PetResortHotelRoomAreaSlot>(name, room.gameObject);
-            slot.transform.position = room.transform.position + new Vector3(side * 3.5f, 0f, 0f);
-            slot.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-            slot.gameObject.layer = PetsKit.AreaLayer;
-            Transform point = slot.gameObject.Child("AttachPoint").transform;
-            point.position = room.transform.position + new Vector3(side * 5f, 0f, 0f);
-            slot.Set("directionType", direction).Set("slotAttachPoint", point);
-            return slot;
-        }
-
         private static PetResortHotelRoomNormal Room(PetsKit kit, string name, Vector3 position)
         {
-            PetResortHotelRoomNormal room = kit.Item<PetResortHotelRoomNormal>(name, position);
-            PetResortHotelRoomAreaSlot left = Slot(kit, room, name + "Left", DirectionTypeEnum.Left, -1f);
-            PetResortHotelRoomAreaSlot right = Slot(kit, room, name + "Right", DirectionTypeEnum.Right, 1f);
-            room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right)
-                .Set("roomLeftSlotArea", left).Set("roomRightSlotArea", right)
-                .Set("ownedAreas", new List<ActionArea> { left, right });
+            PetResortHotelRoomNormal room = PetsAreas.HotelRoom(name, position);
             room.Initialize();
             return room;
         }

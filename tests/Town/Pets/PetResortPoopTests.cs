@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -11,36 +12,22 @@ namespace TownTests
     [Collection("Engine")]
     public class PetResortPoopTests
     {
-        private static T Area<T>(PetsKit kit, string name, GameObject parent, Vector3 position, Vector2 size) where T : ActionAreaAttach
-        {
-            T area = kit.Make<T>(name, parent);
-            area.transform.position = position;
-            area.gameObject.AddComponent<BoxCollider2D>().size = size;
-            area.gameObject.layer = PetsKit.AreaLayer;
-            area.Set("itemsSortingMode", System.Enum.Parse(area.Get("itemsSortingMode").GetType(), "Manual"));
-            return area;
-        }
-
         [Fact]
         public void CarryingThePoopBagOverAPoopScoopsItAndWrapsTheBag()
         {
             PetsKit kit = new PetsKit("PetResort_Poop_Wrap");
-            SaveableObjectStatic lawn = PetsKit.StaticId(kit.Make<SaveableObjectStatic>("Lawn"), "lawn");
-            ActionAreaAttach floor = Area<ActionAreaAttach>(kit, "LawnFloor", lawn.gameObject, new Vector3(0f, 0f, 0f), new Vector2(12f, 6f));
-            lawn.Set("ownedAreas", new List<ActionArea> { floor });
-
-            ItemDraggable poop = kit.Item<ItemDraggable>("Poop", new Vector3(2f, 0f, 0f), floor.gameObject);
-            PetResortPoopBagHoverArea poopHover = Area<PetResortPoopBagHoverArea>(kit, "PoopBagHover", poop.gameObject, poop.transform.position, new Vector2(1f, 1f));
-            poop.Set("ownedAreas", new List<ActionArea> { poopHover });
+            PetsAreas.PoopLawnParts lawnParts = PetsAreas.PoopLawn(null, Vector3.zero, new Vector3(2f, 0f, 0f));
+            SaveableObjectStatic lawn = lawnParts.Lawn;
+            ActionAreaAttach floor = lawnParts.Floor;
+            ItemDraggable poop = lawnParts.Poop;
             lawn.Initialize();
             Assert.Contains(poop, floor.PossessedObjects);
 
-            PetResortPoopBagItem bag = kit.Item<PetResortPoopBagItem>("PoopBag", new Vector3(-3f, 0f, 0f));
-            GameObject unpacked = bag.gameObject.Child("Unpacked");
-            GameObject packed = bag.gameObject.Child("Packed");
-            ActionAreaAttach bagInside = Area<ActionAreaAttach>(kit, "BagInside", bag.gameObject, bag.transform.position, new Vector2(1f, 1f));
-            bag.Set("unpackObject", unpacked).Set("packObject", packed).Set("poopArea", bagInside)
-               .Set("ownedAreas", new List<ActionArea> { bagInside });
+            PetsAreas.PoopBagParts bagParts = PetsAreas.PoopBag(null, new Vector3(-3f, 0f, 0f));
+            PetResortPoopBagItem bag = bagParts.Bag;
+            GameObject unpacked = bagParts.Unpacked;
+            GameObject packed = bagParts.Packed;
+            ActionAreaAttach bagInside = bagParts.Inside;
             bag.Initialize();
             Assert.False(bag.Packed);
 

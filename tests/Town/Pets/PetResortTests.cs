@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
 using DRATEREX.Town.Pets;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +17,11 @@ namespace TownTests
         public void TappingThePetBoxClosesItAndTheSavedFlagComesBack()
         {
             PetsKit kit = new PetsKit();
-            PetResortPetBoxItem box = kit.Item<PetResortPetBoxItem>("PetBox", new Vector3(1f, 1f, 0f));
-            GameObject open = box.gameObject.Child("Open");
-            GameObject closed = box.gameObject.Child("Closed");
-            ActionAreaAttach petArea = kit.Make<ActionAreaAttach>("PetArea", box.gameObject);
-            box.Set("openObject", open).Set("closeObject", closed).Set("petArea", petArea);
+            PetsAreas.PetBoxParts parts = PetsAreas.PetBox(null, new Vector3(1f, 1f, 0f));
+            PetResortPetBoxItem box = parts.Box;
+            GameObject open = parts.Open;
+            GameObject closed = parts.Closed;
+            ActionAreaAttach petArea = parts.PetArea;
             box.Initialize();
             Assert.True(open.activeSelf);
             Assert.True(petArea.gameObject.activeSelf);
@@ -41,42 +42,19 @@ namespace TownTests
             Assert.False(open.activeSelf);
             Assert.True(closed.activeSelf);
         }
-            private static ActionAreaAttach PoolArea(PetsKit kit, SaveableObjectStatic owner, Vector3 position)
-        {
-            ActionAreaAttach area = kit.Make<ActionAreaAttach>(owner.name + "Area", owner.gameObject);
-            area.transform.position = position;
-            area.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-            area.gameObject.layer = PetsKit.AreaLayer;
-            area.Set("itemsSortingMode", System.Enum.Parse(area.Get("itemsSortingMode").GetType(), "Manual"));
-            owner.Set("ownedAreas", new System.Collections.Generic.List<ActionArea> { area });
-            return area;
-        }
-
         [Fact]
         public void APetDroppedInTheMudPoolGetsMuddyAndTheSwimmingPoolWashesItWithASplash()
         {
             PetsKit kit = new PetsKit("SwimmingPool_WaterSplash");
-            PetResortMudPool mudPool = PetsKit.StaticId(kit.Make<PetResortMudPool>("MudPool"), "mudpool");
-            ActionAreaAttach mudArea = PoolArea(kit, mudPool, new Vector3(-3f, 2f, 0f));
-            mudPool.Set("poolArea", mudArea);
-            mudPool.Initialize();
+            PetsAreas.Pool mud = PetsAreas.MudPool(null, new Vector3(-3f, 2f, 0f));
+            ActionAreaAttach mudArea = mud.Area;
+            mud.Owner.Initialize();
 
-            PetResortSwimmingPool swimmingPool = PetsKit.StaticId(kit.Make<PetResortSwimmingPool>("SwimmingPool"), "swimmingpool");
-            ActionAreaAttach water = PoolArea(kit, swimmingPool, new Vector3(3f, 2f, 0f));
-            DRATEREX.Town.Holiday.HolidaySplashEffect splash = null;
-            Engine.Build(() =>
-            {
-                splash = kit.Make<DRATEREX.Town.Holiday.HolidaySplashEffect>("Splash");
-                GameObject splashPrefab = Engine.BuildAsset(() =>
-                {
-                    GameObject fx = new GameObject("SplashFX");
-                    fx.AddComponent<ParticleSystem>();
-                    return fx;
-                });
-                splash.Set("effectPrefab", splashPrefab).Set("poolSize", 2);
-            });
-            swimmingPool.Set("swimmingArea", new[] { water }).Set("effect", splash);
-            swimmingPool.Initialize();
+            PetsAreas.Pool swimming = null;
+            // Built as a scene loads: the splash wakes once its fields are set.
+            Engine.Build(() => swimming = PetsAreas.SwimmingPool(null, new Vector3(3f, 2f, 0f)));
+            ActionAreaAttach water = swimming.Area;
+            swimming.Owner.Initialize();
 
             ItemPet pet = kit.Pet("Dog", new Vector3(0f, -2f, 0f));
             pet.Initialize();

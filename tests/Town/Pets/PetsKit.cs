@@ -7,6 +7,7 @@ using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using ZenvoRix;
 
@@ -24,7 +25,7 @@ namespace TownTests
         public readonly SoundPlayer ItemSounds;
 
         /// <summary>The layer of drop areas: items raycast it, the camera's touches do not.</summary>
-        public const int AreaLayer = 8;
+        public const int AreaLayer = PetsAreas.AreaLayer;
 
         public PetsKit(params string[] soundNames)
         {
@@ -35,6 +36,8 @@ namespace TownTests
             ResourceManager.ClearLoadedAssets();
             SetStatic(typeof(FoodManager), "instance", null);
             Resources.Register("Managers/FoodManager", ScriptableObject.CreateInstance<FoodManager>());
+            SetStatic(typeof(PetVisualManager), "instance", null);
+            Resources.Register("Managers/PetVisualManager", PetsAreas.PetVisuals());
             Camera = TouchTestScene.MakeCamera();
             Camera.cullingMask = ~(1 << AreaLayer);
 
@@ -62,17 +65,7 @@ namespace TownTests
         private static SoundPlayer MakePlayer(GameObject owner, string[] soundNames)
         {
             SoundPlayer player = owner.AddComponent<SoundPlayer>();
-            SoundList list = owner.Child("Sounds").AddComponent<SoundList>();
-            SoundInfo[] sounds = new SoundInfo[soundNames.Length];
-            for (int i = 0; i < soundNames.Length; i++)
-            {
-                sounds[i] = ScriptableObject.CreateInstance<SoundInfo>();
-                sounds[i].name = soundNames[i];
-                sounds[i].clip = AudioClip.Create(soundNames[i], 44100, 1, 44100, false);
-                sounds[i].loop = true;
-            }
-            list.sounds = sounds;
-            list.poolSize = 4;
+            PetsAreas.AddSounds(owner, "Sounds", soundNames);
             player.Initialize();
             return player;
         }
@@ -88,101 +81,22 @@ namespace TownTests
             return SceneSounds.IsSoundPlaying(soundName) || ItemSounds.IsSoundPlaying(soundName);
         }
 
-        /// <summary>
-        /// A draggable item as its prefab holds it: a collider to touch, the drag script on a plane, the
-        /// renderer controller and the effect manager; lists empty.
-        /// </summary>
+        /// <summary>A draggable item as its prefab holds it (the host's builder).</summary>
         public T Item<T>(string name, Vector3 position, GameObject parent = null) where T : ItemDraggable
         {
-            GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
-            go.transform.position = position;
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            go.AddComponent<DPRaycastReceiver>();
-            DPDrag2D drag = go.AddComponent<DPDrag2D>();
-            DPPlane plane = new GameObject(name + "Plane").AddComponent<DPPlane>();
-            plane.width = 20f;
-            plane.height = 20f;
-            drag.DragAreaController.fallbackPlane = plane;
-            GameObject effectsObject = go.Child("Effects");
-            ItemDraggableVisualEffects effects = effectsObject.AddComponent<ItemDraggableVisualEffects>();
-            Serialized(effects);
-            effects.Set("steamEffect", effectsObject.Child("Steam").AddComponent<EffectController>());
-            effects.Set("drippingEffect", effectsObject.Child("Dripping").AddComponent<EffectController>());
-            effects.Set("wrappingSVG", effectsObject.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>());
-            SortedRendererController renderers = go.AddComponent<SortedRendererController>();
-            Serialized(renderers);
-            T item = go.AddComponent<T>();
-            Serialized(item);
-            item.Set("sortedRendererController", renderers);
-            item.Set("effectManager", effects);
-            return item;
+            return PetsAreas.Item<T>(name, position, parent);
         }
 
-        /// <summary>An effect controller under a parent, with a one-particle effect prefab as the art holds it.</summary>
+        /// <summary>An effect controller with a one-particle effect prefab (the host's builder).</summary>
         public static EffectController Effect(GameObject parent, string name)
         {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fxObject = new GameObject(name + "FX");
-                ParticleSystem particles = fxObject.AddComponent<ParticleSystem>();
-                if (fxObject.GetComponent<ParticleSystemRenderer>() == null) fxObject.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fxObject.AddComponent<EffectData>();
-                FX fx = new FX();
-                fx.particles = new[] { particles };
-                data.Set("fx", fx);
-                return data;
-            });
-            GameObject go = parent.Child(name);
-            EffectController effect = go.AddComponent<EffectController>();
-            effect.fxPrefab = prefab;
-            effect.Set("attachFXpoint", go.transform);
-            effect.Set("sortingMode", EffectController.EffectSortingMode.Renderer);
-            effect.Set("renderer", go.AddComponent<SpriteRenderer>());
-            return effect;
+            return PetsAreas.Effect(parent, name);
         }
 
-        /// <summary>
-        /// A pet as its prefab holds it: the visual with its parts and attach points, the mouth area and the
-        /// art of its species (plain placeholders) under the PetVisualManager's Resources path.
-        /// </summary>
+        /// <summary>A pet as its prefab holds it (the host's builder).</summary>
         public ItemPet Pet(string name, Vector3 position, GameObject parent = null)
         {
-            PetSVGs svgs = ScriptableObject.CreateInstance<PetSVGs>();
-            System.Collections.Generic.List<PetSVGs.PetFace> faces = new System.Collections.Generic.List<PetSVGs.PetFace>();
-            foreach (ItemPetFaceType faceType in Enum.GetValues(typeof(ItemPetFaceType)))
-            {
-                PetSVGs.PetFace face = new PetSVGs.PetFace();
-                face.type = faceType;
-                face.SVG = SVGImporter.SVGAsset.CreatePlaceholder("Face" + faceType);
-                faces.Add(face);
-            }
-            svgs.Set("face", faces).Set("head", SVGImporter.SVGAsset.CreatePlaceholder("Head")).Set("body", SVGImporter.SVGAsset.CreatePlaceholder("Body"));
-            PetVisualManager manager = ScriptableObject.CreateInstance<PetVisualManager>();
-            manager.Set("petSVGs", new[] { svgs }).Set("petNecklaces", new System.Collections.Generic.List<SVGImporter.SVGAsset>())
-                   .Set("hatchableAssets", new System.Collections.Generic.List<HatchablePetAssetHolder>());
-            SetStatic(typeof(PetVisualManager), "instance", null);
-            Resources.Register("Managers/PetVisualManager", manager);
-
-            ItemPet pet = Item<ItemPet>(name, position, parent);
-            GameObject go = pet.gameObject;
-            PetVisual visual = go.Child("Visual").AddComponent<PetVisual>();
-            Transform headTransform = visual.gameObject.Child("HeadTransform").transform;
-            visual.Set("head", headTransform.gameObject.AddComponent<SVGImporter.SVGRenderer>())
-                  .Set("extraHead", visual.gameObject.Child("ExtraHead").AddComponent<SVGImporter.SVGRenderer>())
-                  .Set("body", visual.gameObject.Child("Body").AddComponent<SVGImporter.SVGRenderer>())
-                  .Set("extraBody", visual.gameObject.Child("ExtraBody").AddComponent<SVGImporter.SVGRenderer>())
-                  .Set("face", visual.gameObject.Child("Face").AddComponent<SVGImporter.SVGRenderer>())
-                  .Set("mudMask", visual.gameObject.Child("Mud").AddComponent<SVGImporter.SVGRenderer>())
-                  .Set("headTransform", headTransform)
-                  .Set("sleepParticle", Effect(visual.gameObject, "SleepParticle"));
-            foreach (string point in new[] { "hatAttachPointTransform", "glassAttachPointTransform", "neckAttachPointTransform", "mouthAttachPointTransform", "poopAttachPointTransform" })
-            {
-                visual.Set(point, visual.gameObject.Child(point).transform);
-            }
-            ActionAreaPetMouth mouth = Make<ActionAreaPetMouth>("Mouth", go);
-            pet.Set("petVisual", visual).Set("petMouth", mouth).Set("poopHole", go.Child("PoopHole").transform)
-               .Set("treatPoint", go.Child("TreatPoint").transform);
-            return pet;
+            return PetsAreas.Pet(name, position, parent);
         }
 
         /// <summary>Touches a world point, carries the finger to another over a few frames, and lets go.</summary>
@@ -210,40 +124,22 @@ namespace TownTests
             return ((System.Collections.Generic.List<SaveData>)read)[0];
         }
 
-        /// <summary>A component on a new object (under a parent when given), its lists made empty as Unity's serializer does.</summary>
+        /// <summary>A component on a new object, its lists made empty (the host's builder).</summary>
         public T Make<T>(string name, GameObject parent = null) where T : Component
         {
-            GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
-            T component = go.AddComponent<T>();
-            Serialized(component);
-            return component;
+            return PetsAreas.Make<T>(name, parent);
         }
 
         /// <summary>Gives a static object its id, as the scene's uid helper would.</summary>
         public static T StaticId<T>(T target, string id) where T : SaveableObjectStatic
         {
-            target.Set("staticDataID", id);
-            return target;
+            return PetsAreas.StaticId(target, id);
         }
 
         /// <summary>Null serialized lists and arrays become empty ones, as after a load in Unity.</summary>
         public static void Serialized(object target)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.GetValue(target) != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    if (f.FieldType.IsArray)
-                    {
-                        f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                    }
-                    else if (f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType))
-                    {
-                        f.SetValue(target, Activator.CreateInstance(f.FieldType));
-                    }
-                }
-            }
+            PetsAreas.Serialized(target);
         }
 
         /// <summary>Raises the scene manager's "scene initialized" as the end of a scene load does.</summary>

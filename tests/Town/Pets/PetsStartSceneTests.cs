@@ -5,6 +5,7 @@ using DRATEREX.Town;
 using DRATEREX.Town.Pets;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -16,6 +17,7 @@ namespace TownTests
     {
         private sealed class Intro
         {
+            public PetsAreas.Intro Parts;
             public PetsStartSceneAnimator Animator;
             public Transform Camera, CameraFinal, Dragon, Seat, Logo, LogoFinal, PlayButton;
             public Animation Slide, Giant, Train;
@@ -24,74 +26,16 @@ namespace TownTests
             public bool Completed;
         }
 
-        private static Animation Clip(GameObject parent, string name, float length)
-        {
-            Animation animation = parent.Child(name).AddComponent<Animation>();
-            AnimationClip clip = new AnimationClip();
-            clip.name = name;
-            clip.length = length;
-            animation.clip = clip;
-            animation.playAutomatically = false;
-            return animation;
-        }
-
         private static Intro Build(PetsKit kit)
         {
             typeof(StartSceneSoundHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Intro intro = new Intro();
-            GameObject root = new GameObject("PetsStartScene");
-            GameObject soundObject = root.Child("Sounds");
-            intro.Sounds = soundObject.AddComponent<SoundPlayer>();
-            SoundList list = soundObject.Child("List").AddComponent<SoundList>();
-            string[] names = { "Playground_DinoSlide", "AmusementPark_Train_Out", StartSceneGlobalValues.SoundLogo };
-            list.sounds = new SoundInfo[names.Length];
-            for (int i = 0; i < names.Length; i++)
+            PetsAreas.Intro parts = PetsAreas.PetsIntro(new GameObject("PetsStartScene"), kit.Camera.transform);
+            Intro intro = new Intro
             {
-                list.sounds[i] = ScriptableObject.CreateInstance<SoundInfo>();
-                list.sounds[i].name = names[i];
-                list.sounds[i].clip = AudioClip.Create(names[i], 44100 * 10, 1, 44100, false);
-            }
-            list.poolSize = 3;
-            soundObject.AddComponent<StartSceneSoundHelper>().Set("soundPlayer", intro.Sounds);
-
-            StartSceneAnimatorLogo logo = root.Child("LogoAnimator").AddComponent<StartSceneAnimatorLogo>();
-            intro.Logo = root.Child("Logo").transform;
-            Transform logoStart = root.Child("LogoStart").transform;
-            logoStart.position = new Vector3(0f, 10f, 0f);
-            intro.LogoFinal = root.Child("LogoFinal").transform;
-            intro.LogoFinal.position = new Vector3(0f, 3f, 0f);
-            logo.Set("logo", intro.Logo).Set("logoStarPoint", logoStart).Set("logoFinalPoint", intro.LogoFinal);
-            StartSceneAnimatorPlayButton play = root.Child("PlayAnimator").AddComponent<StartSceneAnimatorPlayButton>();
-            intro.PlayButton = root.Child("PlayButton").transform;
-            play.Set("playButton", intro.PlayButton);
-            StartSceneFlash flash = root.Child("Flash").AddComponent<StartSceneFlash>();
-            flash.gameObject.AddComponent<SVGRenderer>();
-
-            intro.Camera = kit.Camera.transform;
-            Transform cameraStart = root.Child("CameraStart").transform;
-            cameraStart.position = new Vector3(0f, 8f, -10f);
-            intro.CameraFinal = root.Child("CameraFinal").transform;
-            intro.CameraFinal.position = new Vector3(0f, 0f, -10f);
-            intro.Dragon = root.Child("Dragon").transform;
-            intro.Dragon.position = new Vector3(-4f, 6f, 0f);
-            intro.Seat = root.Child("TrainSeat").transform;
-            intro.Seat.position = new Vector3(2f, -3f, 0f);
-            intro.Slide = Clip(root, "DragonSlide", 2.5f);
-            intro.Giant = Clip(root, "Giant", 1f);
-            intro.Train = Clip(root, "Train", 1f);
-
-            PetsStartSceneAnimal animal = root.Child("Animal").AddComponent<PetsStartSceneAnimal>();
-            intro.NormalFace = animal.gameObject.Child("Normal").AddComponent<SVGRenderer>();
-            intro.HappyFace = animal.gameObject.Child("Happy").AddComponent<SVGRenderer>();
-            intro.HappyFace.enabled = false;
-            animal.Set("normalFace", intro.NormalFace).Set("happyFace", intro.HappyFace);
-
-            intro.Animator = root.AddComponent<PetsStartSceneAnimator>();
-            intro.Animator.Set("animatorLogo", logo).Set("animatorPlayButton", play).Set("flash", flash)
-                .Set("dragon", intro.Dragon).Set("camera", intro.Camera)
-                .Set("cameraStartPosition", cameraStart).Set("cameraFinalPosition", intro.CameraFinal)
-                .Set("dragonSlideAnimation", intro.Slide).Set("trainAnimation", intro.Train).Set("giantAnimation", intro.Giant)
-                .Set("animals", new[] { animal }).Set("dragonTrainSeat", intro.Seat);
+                Parts = parts, Animator = parts.Animator, Camera = parts.Camera, CameraFinal = parts.CameraFinal, Dragon = parts.Dragon,
+                Seat = parts.Seat, Logo = parts.Logo, LogoFinal = parts.LogoFinal, PlayButton = parts.PlayButton, Slide = parts.Slide,
+                Giant = parts.Giant, Train = parts.Train, NormalFace = parts.NormalFace, HappyFace = parts.HappyFace, Sounds = parts.Sounds,
+            };
             intro.Animator.OnAnimationComplete += () => intro.Completed = true;
             intro.Animator.Initialize();
             return intro;

@@ -26,9 +26,12 @@ namespace TownTests
                 using (TownStartWorld town = new TownStartWorld())
                 {
                     TownStartWorld.PlayFromStart();
-                    ItemDraggable ball = TownStartWorld.FindItem(TownPrefabs.StreetItems[0]);
-                    Vector3 start = ball.transform.position;
+                    // Any of the area's items may be the one the tapper picks.
+                    ItemBase[] items = LocalSceneManager.Instance.ActiveItems.ToArray();
+                    Vector3[] starts = items.Select(i => i.transform.position).ToArray();
 
+                    // The tapper's picks are random; a fixed seed makes each run the same.
+                    UnityEngine.Random.InitState(7);
                     QATest qaTest = new GameObject("QATest").AddComponent<QATest>();
                     qaTest.StartTest();
                     Assert.True(qaTest.IsRunning);
@@ -36,7 +39,7 @@ namespace TownTests
                     for (int i = 0; i < 300 && !moved; i++)
                     {
                         Engine.Frame();
-                        moved = ball.transform.position != start;
+                        moved = items.Where((item, n) => item.transform.position != starts[n]).Any();
                     }
                     Engine.RunFor(6f);
 

@@ -5,6 +5,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -18,25 +19,10 @@ namespace TownTests
         {
             using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
             {
-                GameObject closed = null;
-                GameObject opened = null;
-                ActionAreaAttachSlot inside = null;
-                StreetLuckyBag bag = world.MakeItem<StreetLuckyBag>("LuckyBag", new Vector2(-2f, 0f), (go, item) =>
-                {
-                    go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-                    closed = go.Child("Closed");
-                    closed.AddComponent<SVGRenderer>();
-                    opened = go.Child("Opened");
-                    opened.AddComponent<SVGRenderer>();
-                    GameObject slotObject = go.Child("Inside");
-                    slotObject.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-                    slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                    inside = StreetTestWorld.Serialized(slotObject.AddComponent<ActionAreaAttachSlot>());
-                    inside.Set("slotAttachPoint", slotObject.transform);
-                    item.Set("ownedAreas", new List<ActionArea> { inside }).Set("insideSlotArea", inside)
-                        .Set("closedSVGList", new List<SVGRenderer> { closed.GetComponent<SVGRenderer>() })
-                        .Set("openedSVGList", new List<SVGRenderer> { opened.GetComponent<SVGRenderer>() });
-                });
+                StreetLuckyBag bag = world.MakeItem<StreetLuckyBag>("LuckyBag", new Vector2(-2f, 0f), StreetPurposes.SetUpLuckyBag);
+                GameObject closed = bag.transform.Find("Closed").gameObject;
+                GameObject opened = bag.transform.Find("Opened").gameObject;
+                ActionAreaAttachSlot inside = (ActionAreaAttachSlot)bag.Get("insideSlotArea");
                 ItemDraggable gift = world.MakeItem<ItemDraggable>("Gift", new Vector2(2f, 0f));
                 // The scene finishes loading: the empty bag stands open.
                 world.Scene.OnSceneInitialized();

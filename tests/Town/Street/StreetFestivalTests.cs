@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,21 +13,12 @@ namespace TownTests
     [Collection("Engine")]
     public class StreetFestivalTests
     {
-        private static readonly SVGAsset Dark = SVGAsset.CreatePlaceholder("LanternDark");
-        private static readonly SVGAsset Lit = SVGAsset.CreatePlaceholder("LanternLit");
+        private static readonly SVGAsset Dark = StreetPurposes.LanternDark;
+        private static readonly SVGAsset Lit = StreetPurposes.LanternLit;
 
         private static StreetLantern MakeLantern(StreetTestWorld world, Vector2 position)
         {
-            ZenvoRix.SoundInfo[] sounds = StreetTestWorld.MakeSounds("LanternOn", "LanternOff");
-            return world.MakeItem<StreetLantern>("Lantern", position, (go, lantern) =>
-            {
-                GameObject root = go.Child("LightRoot");
-                SVGRenderer light = root.AddComponent<SVGRenderer>();
-                light.vectorGraphics = Dark;
-                lantern.Set("lightRender", light).Set("pivot", go.Child("Pivot").transform).Set("lightRoot", root.transform)
-                    .Set("lightOnSound", sounds[0]).Set("lightOffSound", sounds[1])
-                    .Set("svgDataList", new List<StreetLanternSVGData> { new StreetLanternSVGData { normal = Dark, lighten = Lit } });
-            });
+            return world.MakeItem<StreetLantern>("Lantern", position, StreetPurposes.SetUpLantern);
         }
 
         [Fact]

@@ -3,6 +3,7 @@
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -16,13 +17,8 @@ namespace TownTests
         {
             using (StreetTestWorld world = new StreetTestWorld("Phone", "PickUpItem", "DropItem", "Wrapping"))
             {
-                GameObject screen = null;
-                StreetHouse1Phone phone = world.MakeItem<StreetHouse1Phone>("Phone", new Vector2(1f, 0f), (go, p) =>
-                {
-                    screen = go.Child("Screen");
-                    screen.SetActive(false);
-                    p.Set("onScreenEffect", screen).Set("particleEffect", StreetTestWorld.MakeEffect(go, "Ring", go.GetComponent<SortedRendererController>()));
-                });
+                StreetHouse1Phone phone = world.MakeItem<StreetHouse1Phone>("Phone", new Vector2(1f, 0f), StreetPurposes.SetUpPhone);
+                GameObject screen = (GameObject)phone.Get("onScreenEffect");
 
                 world.Tap(new Vector2(1f, 0f));
                 Assert.True(screen.activeSelf);
@@ -44,20 +40,8 @@ namespace TownTests
         {
             using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem", "AlarmClock"))
             {
-                ZenvoRix.SoundInfo ring = StreetTestWorld.MakeSounds("AlarmClock")[0];
-                Animation shake = null;
-                world.MakeItem<StreetHouse1AlramClock>("AlarmClock", new Vector2(0f, 0f), (go, clock) =>
-                {
-                    AnimationClip clip = new AnimationClip();
-                    clip.name = "Shake";
-                    clip.length = 0.2f;
-                    clip.isLooping = true;
-                    shake = go.Child("Body").AddComponent<Animation>();
-                    shake.playAutomatically = false;
-                    shake.clip = clip;
-                    clock.Set("animation", shake).Set("particle", StreetTestWorld.MakeEffect(go, "Notes", go.GetComponent<SortedRendererController>()))
-                        .Set("customSounds", new System.Collections.Generic.List<ZenvoRix.SoundInfo> { ring });
-                });
+                StreetHouse1AlramClock clock = world.MakeItem<StreetHouse1AlramClock>("AlarmClock", new Vector2(0f, 0f), StreetPurposes.SetUpAlarmClock);
+                Animation shake = (Animation)clock.Get("animation");
 
                 // Picked up and held still.
                 Input.SimulateTouch(world.Screen(new Vector2(0f, 0f)));

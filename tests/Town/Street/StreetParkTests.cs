@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -18,17 +19,8 @@ namespace TownTests
         {
             using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem", "Globe"))
             {
-                StreetSVGAnimator spin = null;
-                world.MakeItem<SchoolWorldGlobe>("Globe", new Vector2(0f, 0f), (go, globe) =>
-                {
-                    GameObject art = go.Child("GlobeArt");
-                    art.AddComponent<SVGRenderer>();
-                    spin = StreetTestWorld.Serialized(art.AddComponent<StreetSVGAnimator>());
-                    spin.playOnAwake = false;
-                    spin.loops = 1;
-                    spin.Set("frames", new[] { SVGAsset.CreatePlaceholder("Globe0"), SVGAsset.CreatePlaceholder("Globe1"), SVGAsset.CreatePlaceholder("Globe2") });
-                    globe.Set("mAnimator", spin).Set("mReceiver", go.GetComponent<DPRaycastReceiver>()).Set("tapSound", "Globe");
-                });
+                SchoolWorldGlobe globe = world.MakeItem<SchoolWorldGlobe>("Globe", new Vector2(0f, 0f), StreetPurposes.SetUpGlobe);
+                StreetSVGAnimator spin = (StreetSVGAnimator)globe.Get("mAnimator");
                 Engine.Frame();
                 Assert.False(spin.isPlaying);
 

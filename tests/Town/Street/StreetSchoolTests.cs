@@ -4,6 +4,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -12,22 +13,12 @@ namespace TownTests
     [Collection("Engine")]
     public class StreetSchoolTests
     {
-        private static readonly SVGAsset Blank = SVGAsset.CreatePlaceholder("PaperBlank");
-        private static readonly SVGAsset[] Written = { SVGAsset.CreatePlaceholder("PaperA"), SVGAsset.CreatePlaceholder("PaperB") };
+        private static readonly SVGAsset Blank = StreetPurposes.PaperBlank;
+        private static readonly SVGAsset[] Written = StreetPurposes.PaperWritten;
 
         private static SchoolExamPaper MakePaper(StreetTestWorld world, Vector2 position)
         {
-            return world.MakeItem<SchoolExamPaper>("ExamPaper", position, (go, paper) =>
-            {
-                SVGRenderer art = go.Child("PaperArt").AddComponent<SVGRenderer>();
-                GameObject areaObject = go.Child("WritingArea");
-                areaObject.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
-                SchoolExamPaperArea area = StreetTestWorld.Serialized(areaObject.AddComponent<SchoolExamPaperArea>());
-                area.mSchoolExamPaper = paper;
-                paper.Set("ownedAreas", new List<ActionArea> { area });
-                paper.Set("currentSVGRender", art).Set("originalPapersSVG", Blank).Set("papersSVG", Written)
-                    .Set("mRaycastReceiver", go.GetComponent<ZenvoRix.DPRaycastReceiver>());
-            });
+            return world.MakeItem<SchoolExamPaper>("ExamPaper", position, StreetPurposes.SetUpExamPaper);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Town.Core;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using ZenvoRix;
 
@@ -95,16 +96,7 @@ namespace TownTests
 
         public static SoundInfo[] MakeSounds(params string[] soundNames)
         {
-            List<SoundInfo> sounds = new List<SoundInfo>();
-            foreach (string soundName in soundNames)
-            {
-                SoundInfo info = ScriptableObject.CreateInstance<SoundInfo>();
-                info.name = soundName;
-                info.clip = AudioClip.Create(soundName, 44100, 1, 44100, false);
-                info.loop = true;
-                sounds.Add(info);
-            }
-            return sounds.ToArray();
+            return StreetPurposes.Sounds(soundNames);
         }
 
         private static DRATEREX.Town.ItemSoundManager MakeItemSoundManagerPrefab(string[] soundNames)
@@ -125,18 +117,10 @@ namespace TownTests
             return Engine.BuildAsset(() => MakeVisualEffects<ItemDraggableVisualEffects>(new GameObject("VisualEffectsManager")));
         }
 
-        /// <summary>
-        /// The visual effects of an item (steam, dripping, sparkle, wrap, and the combine effect of
-        /// food), as the shared prefab or an item's own effects object holds them.
-        /// </summary>
+        /// <summary>The visual effects of an item, as the host's Street builders make them.</summary>
         public static T MakeVisualEffects<T>(GameObject go) where T : ItemDraggableVisualEffects
         {
-            T effects = Serialized(go.AddComponent<T>());
-            effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
-                .Set("steamEffect", MakeEffect(go, "Steam")).Set("drippingEffect", MakeEffect(go, "Dripping"))
-                .Set("sparkleEffect", MakeEffect(go, "Sparkle")).Set("wrapEffect", MakeEffect(go, "Wrap"));
-            if (effects is ItemFoodVisualEffects) effects.Set("combineEffect", MakeEffect(go, "Combine"));
-            return effects;
+            return StreetPurposes.VisualEffects<T>(go);
         }
 
         /// <summary>What the editor gives a saved script: serialized collections and field classes never null.</summary>
@@ -146,28 +130,16 @@ namespace TownTests
         }
 
         /// <summary>
-        /// A draggable item as a prefab holds it: box collider, raycast receiver, drag, sorted
-        /// renderers with one SVG renderer, and the item component of type T.
+        /// A draggable item as the host's Street prefabs hold it (StreetPurposes.Item), set up by
+        /// setUp, at a world position and initialized.
         /// </summary>
         public T MakeItem<T>(string name, Vector2 position, Action<GameObject, T> setUp = null) where T : ItemDraggable
         {
             T item = null;
             Engine.Build(() =>
             {
-                GameObject go = new GameObject(name);
-                go.transform.position = position;
-                go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                go.AddComponent<DPRaycastReceiver>();
-                go.AddComponent<DPDrag2D>();
-                SortedRendererController sorted = go.AddComponent<SortedRendererController>();
-                Serialized(sorted);
-                GameObject art = go.Child("Art");
-                SVGImporter.SVGRenderer svg = art.AddComponent<SVGImporter.SVGRenderer>();
-                art.AddComponent<SortedRendererData>();
-                sorted.Renderers.Add(svg.meshRenderer != null ? (Renderer)svg.meshRenderer : art.GetComponent<Renderer>());
-                item = Serialized(go.AddComponent<T>());
-                item.Set("sortedRendererController", sorted);
-                if (setUp != null) setUp(go, item);
+                item = StreetPurposes.Item<T>(name, setUp);
+                item.transform.position = position;
             });
             item.Initialize();
             return item;
@@ -176,23 +148,7 @@ namespace TownTests
         /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
         public static EffectController MakeEffect(GameObject parent, string name, SortedRendererController sorting = null)
         {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fx = new GameObject(name + "FX");
-                GameObject particleObject = fx.Child("Particle");
-                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
-                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fx.AddComponent<EffectData>();
-                FX set = new FX();
-                set.particles = new[] { particle };
-                data.Set("fx", set);
-                return data;
-            });
-            GameObject go = parent.Child(name);
-            EffectController controller = Serialized(go.AddComponent<EffectController>());
-            controller.fxPrefab = prefab;
-            controller.Set("attachFXpoint", go.transform).Set("sortingRenderer", sorting);
-            return controller;
+            return StreetPurposes.Effect(parent, name, sorting);
         }
 
         public Vector2 Screen(Vector2 world)

@@ -5,6 +5,7 @@ using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -18,27 +19,8 @@ namespace TownTests
         {
             using (StreetTestWorld world = new StreetTestWorld("SFX_Prison_Lock_Falls", "SFX_Prison_Lock_Attach", "PickUpItem", "DropItem"))
             {
-                SVGAsset locked = SVGAsset.CreatePlaceholder("LockClosed");
-                SVGAsset open = SVGAsset.CreatePlaceholder("LockOpen");
-                ItemPrisonLock prisonLock = world.MakeItem<ItemPrisonLock>("PrisonLock", new Vector2(-2f, 0f), (go, item) =>
-                {
-                    GameObject art = go.Child("LockArt");
-                    SVGRenderer svg = art.AddComponent<SVGRenderer>();
-                    svg.vectorGraphics = locked;
-                    StreetSVGAnimator animator = StreetTestWorld.Serialized(art.AddComponent<StreetSVGAnimator>());
-                    animator.playOnAwake = false;
-                    animator.loops = 1;
-                    animator.Set("frames", new[] { locked, open });
-                    // As the prefab wires it in the inspector: the animation end reports to the lock.
-                    animator.OnComplete.AddListener(item.OnAnimationFinished);
-
-                    GameObject slotObject = go.Child("KeySlot");
-                    slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-                    ActionAreaAttachSlot slot = StreetTestWorld.Serialized(slotObject.AddComponent<ActionAreaAttachSlot>());
-                    slot.Set("slotAttachPoint", slotObject.transform);
-                    item.Set("ownedAreas", new List<ActionArea> { slot });
-                    item.Set("svgRender", svg).Set("animator", animator).Set("keySlot", slot).Set("shakePivot", go.transform);
-                });
+                SVGAsset open = StreetPurposes.LockOpen;
+                ItemPrisonLock prisonLock = world.MakeItem<ItemPrisonLock>("PrisonLock", new Vector2(-2f, 0f), StreetPurposes.SetUpPrisonLock);
                 ItemDraggable key = world.MakeItem<ItemDraggable>("Key", new Vector2(2f, 0f));
 
                 world.Drag(new Vector2(2f, 0f), new Vector2(-2f, 0f), 15);
@@ -52,12 +34,7 @@ namespace TownTests
 
         private static ItemWanted MakePoster(StreetTestWorld world, Vector2 position)
         {
-            return world.MakeItem<ItemWanted>("WantedPoster", position, (go, poster) =>
-            {
-                GameObject printer = go.Child("PrintEffect");
-                printer.AddComponent<SpriteRenderer>();
-                poster.Set("pictureSprite", go.Child("Picture").AddComponent<SpriteRenderer>()).Set("printEffectSprite", printer.transform);
-            });
+            return world.MakeItem<ItemWanted>("WantedPoster", position, StreetPurposes.SetUpWanted);
         }
 
         [Fact]

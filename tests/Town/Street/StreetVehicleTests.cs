@@ -2,6 +2,7 @@
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -15,19 +16,9 @@ namespace TownTests
         {
             using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
             {
-                Transform front = null;
-                Transform back = null;
-                StreetStreet1CarTire tyres = null;
-                ItemCar car = world.MakeItem<ItemCar>("Car", new Vector2(-2f, 0f), (go, item) =>
-                {
-                    go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
-                    front = go.Child("FrontTyre").transform;
-                    back = go.Child("BackTyre").transform;
-                    tyres = go.AddComponent<StreetStreet1CarTire>()
-                        .Set("tires", new[] { front, back }).Set("itemDraggable", item).Set("tireRadius", -30f);
-                });
-                // As the scene's initializer does.
-                tyres.Initialize();
+                ItemCar car = world.MakeItem<ItemCar>("Car", new Vector2(-2f, 0f), StreetPurposes.SetUpCar);
+                Transform front = car.transform.Find("FrontTyre");
+                Transform back = car.transform.Find("BackTyre");
 
                 Input.SimulateTouch(world.Screen(new Vector2(-2f, 0f)));
                 Engine.Frame();

@@ -1,0 +1,457 @@
+// Host: the Town Core's interactions (jobs J18 to J22) as the Street's main area "Street1" holds them: draggable
+// items, one action area of each kind the drops use, tap objects (sun for day and night, clock, tap animations,
+// cash register, trash bin), a second camera floor reached by stairs, and IAP locks on a park bench and a door.
+// The builders here are the ones the Core tests use, so tests and host share one layout.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using DRATEREX.Town;
+using DRATEREX.Town.Core;
+using SVGImporter;
+using TypeReferences;
+using UnityEditor.Events;
+using UnityEngine;
+using ZenvoRix;
+
+namespace TownHost.Town
+{
+    public static class CorePurposes
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>Sounds the Core's objects play through the scene's sound player.</summary>
+        public static readonly string[] SceneSoundNames =
+        {
+            "Clock", "OpenLid", "CloseLid", "Destroy", "BBQ", "Bird", "Fan",
+            "General_CashRegister_Open", "General_CashRegister_Close", "General_Scanner",
+        };
+
+        // Where Street1's objects stand (world). The camera starts at the origin: a world point (x, y)
+        // is the screen point (960 + 108 x, 540 + 108 y). The kitchen lies left of the start view and
+        // the locks and stairs right of it: pan the camera to the floor's left or right end first
+        // (camera x = -6.11 or +6.11). Floor 1 lies 10 above floor 0.
+        public static readonly Vector3 SunPosition = new Vector3(-6f, 3.5f, 0f);
+        public static readonly Vector3 ClockPosition = new Vector3(-4f, 3.5f, 0f);
+        public static readonly Vector3 BirdPosition = new Vector3(-2f, 3.5f, 0f);
+        public static readonly Vector3 FanPosition = new Vector3(0f, 3.5f, 0f);
+        public static readonly Vector3 SlotPosition = new Vector3(-7.5f, 1f, 0f);
+        public static readonly Vector3 MultiPointPosition = new Vector3(-5.5f, 1f, 0f);
+        public static readonly Vector3 SwapPosition = new Vector3(-3.5f, 1f, 0f);
+        public static readonly Vector3 RedirectPosition = new Vector3(-1.5f, 1f, 0f);
+        public static readonly Vector3 LinkPosition = new Vector3(0f, 1f, 0f);
+        public static readonly Vector3 ShelfPosition = new Vector3(1.5f, 1f, 0f);
+        public static readonly Vector3 TrashbinPosition = new Vector3(3f, 1f, 0f);
+        public static readonly Vector3 SwapOutPoint = new Vector3(0f, -2.5f, 0f);
+        public static readonly Vector3 BallPosition = new Vector3(-7f, -2f, 0f);
+        public static readonly Vector3 GiftPosition = new Vector3(-5f, -2f, 0f);
+        public static readonly Vector3 BoxPosition = new Vector3(-3f, -2f, 0f);
+        public static readonly Vector3 GrillPosition = new Vector3(-14f, 1f, 0f);
+        public static readonly Vector3 SausagePosition = new Vector3(-14f, -2f, 0f);
+        public static readonly Vector3 CashRegisterPosition = new Vector3(-11f, 1f, 0f);
+        public static readonly Vector3 CoinPosition = new Vector3(-11f, -2f, 0f);
+        public static readonly Vector3 BenchPosition = new Vector3(10f, 1f, 0f);
+        public static readonly Vector3 BenchLockPosition = new Vector3(10f, 3f, 0f);
+        public static readonly Vector3 LockedDoorPosition = new Vector3(12.5f, 2.5f, 0f);
+        public static readonly Vector3 LockedDoorEntrancePosition = new Vector3(12.5f, 0f, 0f);
+        public static readonly Vector3 DoorLockPosition = new Vector3(12.5f, 4f, 0f);
+        public static readonly Vector3 StairsUpPosition = new Vector3(14f, 1f, 0f);
+        public static readonly Vector3 UpperFloorPosition = new Vector3(0f, 10f, 0f);
+        public static readonly Vector3 StairsDownPosition = new Vector3(14f, 8f, 0f);
+
+        #region Builders shared with the tests
+
+        /// <summary>
+        /// A draggable item as a prefab holds it: box collider, raycast receiver, drag (falling back
+        /// to the drag plane), sorted renderers with one SVG renderer, and the item component of type T.
+        /// Not initialized: the scene (or the test) initializes it.
+        /// </summary>
+        public static T Item<T>(GameObject parent, string name, Vector3 position, DPPlane plane, Action<GameObject, T> setUp = null) where T : ItemDraggable
+        {
+            GameObject go = Make(parent, name);
+            go.transform.position = position;
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            // The item under the finger is the one drawn on top (areas and items are sorting proxies).
+            go.AddComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            DPDrag2D drag = go.AddComponent<DPDrag2D>();
+            if (plane != null) drag.DragAreaController.fallbackPlane = plane;
+            SortedRendererController sorted = Sorted(go);
+            // Drawn above the areas it stands in front of (they sort at order 0).
+            Renderer art = sorted.Renderers[0];
+            art.sortingOrder = 1;
+            art.GetComponent<SortedRendererData>().BaseSortingOrder = 1;
+            T item = TownEditor.Serialize(go.AddComponent<T>());
+            item.Set("sortedRendererController", sorted);
+            if (setUp != null) setUp(go, item);
+            return item;
+        }
+
+        /// <summary>Sorted renderers for an object: a controller with one SVG renderer on a child "Art".</summary>
+        public static SortedRendererController Sorted(GameObject go)
+        {
+            SortedRendererController sorted = TownEditor.Serialize(go.AddComponent<SortedRendererController>());
+            GameObject art = go.Child("Art");
+            SVGRenderer svg = art.AddComponent<SVGRenderer>();
+            art.AddComponent<SortedRendererData>();
+            sorted.Renderers.Add(svg.meshRenderer != null ? (Renderer)svg.meshRenderer : art.GetComponent<Renderer>());
+            return sorted;
+        }
+
+        /// <summary>
+        /// An action area of kind T with a box collider of the given size on the "Area" layer; its
+        /// filter accepts every size until set otherwise. Not initialized.
+        /// </summary>
+        public static T Area<T>(GameObject parent, string name, Vector3 position, Vector2 size, Action<GameObject, T> setUp = null) where T : ActionArea
+        {
+            GameObject go = Make(parent, name);
+            go.transform.position = position;
+            go.layer = LayerMask.NameToLayer("Area");
+            go.AddComponent<BoxCollider2D>().size = size;
+            T area = TownEditor.Serialize(go.AddComponent<T>());
+            AcceptSizes(area, (ItemDraggableSize)(-1));
+            area.Set("itemsSortingMode", Enum.ToObject(NestedEnum(typeof(ActionArea), "ActionAreaSortingMode"), 30));
+            if (setUp != null) setUp(go, area);
+            return area;
+        }
+
+        /// <summary>A child of the parent, or a root object when there is none (as a test builds it).</summary>
+        private static GameObject Make(GameObject parent, string name)
+        {
+            return parent != null ? parent.Child(name) : new GameObject(name);
+        }
+
+        private static Type NestedEnum(Type owner, string name)
+        {
+            return owner.GetNestedType(name, Any);
+        }
+
+        /// <summary>The area's filter: by size, accepting the sizes given.</summary>
+        public static void AcceptSizes(ActionArea area, ItemDraggableSize sizes)
+        {
+            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum(typeof(ActionArea), "AcceptedItemFilterType"), 1));
+            area.Set("acceptedItemSizes", sizes);
+        }
+
+        /// <summary>The area's filter: by item class (subclasses included).</summary>
+        public static void AcceptTypes(ActionArea area, params Type[] types)
+        {
+            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum(typeof(ActionArea), "AcceptedItemFilterType"), 2));
+            List<ClassTypeReference> refs = new List<ClassTypeReference>();
+            foreach (Type t in types) refs.Add(new ClassTypeReference(t));
+            area.Set("acceptedItemTypes", refs);
+        }
+
+        /// <summary>The area's filter: by item id, with the items whose ids are listed.</summary>
+        public static void AcceptIds(ActionArea area, List<ItemDraggable> accepted, List<ItemDraggable> excluded = null)
+        {
+            area.Set("acceptedItemFilterType", Enum.ToObject(NestedEnum(typeof(ActionArea), "AcceptedItemFilterType"), 4));
+            area.Set("acceptedItems", accepted);
+            area.Set("excludeItems", excluded ?? new List<ItemDraggable>());
+        }
+
+        /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
+        public static EffectController Effect(GameObject parent, string name, SortedRendererController sorting = null)
+        {
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fx = new GameObject(name + "FX");
+                GameObject particleObject = fx.Child("Particle");
+                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
+                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fx.AddComponent<EffectData>();
+                FX set = new FX();
+                set.particles = new[] { particle };
+                data.Set("fx", set);
+                return data;
+            });
+            GameObject go = parent.Child(name);
+            EffectController controller = TownEditor.Serialize(go.AddComponent<EffectController>());
+            controller.fxPrefab = prefab;
+            controller.Set("attachFXpoint", go.transform).Set("sortingRenderer", sorting);
+            return controller;
+        }
+
+        /// <summary>A tappable on a touch box, sorted by its own renderer; its events are set in the inspector.</summary>
+        public static T Tappable<T>(GameObject go, Vector2 size) where T : ObjectTappable
+        {
+            TownEditor.Touchable(go, size);
+            T tappable = TownEditor.Serialize(go.AddComponent<T>());
+            tappable.Set("sortingMode", Enum.ToObject(NestedEnum(typeof(ObjectTappable), "ObjectTappableSortingMode"), 0));
+            return tappable;
+        }
+
+        /// <summary>The sun: a tappable whose tap is wired (as in the inspector) to the day/night controller.</summary>
+        public static ObjectTappable SunButton(GameObject parent, Vector3 position, DayNightController dayNight)
+        {
+            GameObject sun = Make(parent, "Sun");
+            sun.transform.position = position;
+            sun.AddComponent<SVGRenderer>();
+            ObjectTappable button = Tappable<ObjectTappable>(sun, new Vector2(1.2f, 1.2f));
+            UnityEventTools.AddPersistentListener((DPRaycastHitEvent)button.Get("TouchAndReleaseAction"), h => dayNight.OnTouch());
+            return button;
+        }
+
+        /// <summary>A clock whose hands turn while it is held.</summary>
+        public static TownClock Clock(GameObject parent, Vector3 position)
+        {
+            GameObject go = Make(parent, "Clock");
+            go.transform.position = position;
+            DPRaycastReceiver receiver = TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
+            return go.AddComponent<TownClock>()
+                .Set("hourHand", go.Child("Hour").transform)
+                .Set("minuteHand", go.Child("Minute").transform)
+                .Set("touchReceiver", receiver)
+                .Set("autoSetup", true);
+        }
+
+        /// <summary>An SVG frame animation of four placeholder frames on its own renderer.</summary>
+        public static StreetSVGAnimator Animator(GameObject go, string name)
+        {
+            go.AddComponent<SVGRenderer>();
+            SVGAsset[] frames = new SVGAsset[4];
+            for (int i = 0; i < frames.Length; i++) frames[i] = SVGAsset.CreatePlaceholder(name + i);
+            return TownEditor.Serialize(go.AddComponent<StreetSVGAnimator>()).Set("frames", frames);
+        }
+
+        /// <summary>A bird that plays its animation and sound once when tapped.</summary>
+        public static TownTapPlayAnimation TapPlayAnimation(GameObject parent, Vector3 position)
+        {
+            GameObject go = Make(parent, "Bird");
+            go.transform.position = position;
+            DPRaycastReceiver receiver = TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
+            StreetSVGAnimator animator = Animator(go.Child("BirdArt"), "Bird");
+            return go.AddComponent<TownTapPlayAnimation>()
+                .Set("touchReceiver", receiver)
+                .Set("animator", animator)
+                .Set("touchSoundName", "Bird");
+        }
+
+        /// <summary>A fan that a tap switches on (its animated art shown, its sound looping) and off.</summary>
+        public static TownTapToggleAnimation TapToggleAnimation(GameObject parent, Vector3 position)
+        {
+            GameObject go = Make(parent, "Fan");
+            go.transform.position = position;
+            DPRaycastReceiver receiver = TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
+            StreetSVGAnimator animator = Animator(go.Child("FanPlaying"), "Fan");
+            SVGRenderer still = go.Child("FanStill").AddComponent<SVGRenderer>();
+            TownTapToggleAnimation toggle = go.AddComponent<TownTapToggleAnimation>()
+                .Set("touchReceiver", receiver)
+                .Set("animator", animator)
+                .Set("normalRender", still)
+                .Set("soundName", "Fan")
+                .Set("inverseSoundName", string.Empty);
+            toggle.Set("animationType", Enum.ToObject(NestedEnum(typeof(TownTapToggleAnimation), "AnimationType"), 1));
+            return toggle;
+        }
+
+        /// <summary>
+        /// A toy cash register: a drawer opened by a tap (DPTapChecker), a two-digit display, the
+        /// scan and coin areas given.
+        /// </summary>
+        public static TownCashRegister CashRegister(GameObject parent, Vector3 position, ActionAreaAttach coinArea, ActionAreaAttach scanArea, out Transform drawer)
+        {
+            GameObject go = Make(parent, "CashRegister");
+            go.transform.position = position;
+            GameObject drawerObject = go.Child("Drawer");
+            drawer = drawerObject.transform;
+            TownEditor.Touchable(drawerObject, new Vector2(2f, 1f));
+            DPTapChecker tap = drawerObject.AddComponent<DPTapChecker>();
+            TownCashRegister register = go.AddComponent<TownCashRegister>();
+            Type displayType = typeof(TownCashRegister).GetNestedType("Display", Any);
+            object display = Activator.CreateInstance(displayType, true);
+            SVGAsset[] digits = new SVGAsset[10];
+            for (int i = 0; i < 10; i++) digits[i] = SVGAsset.CreatePlaceholder("Digit" + i);
+            SVGRenderer[] renders = { go.Child("D0").AddComponent<SVGRenderer>(), go.Child("D1").AddComponent<SVGRenderer>() };
+            display.Set("numberAssets", digits).Set("numberRenders", renders);
+            register.Set("display", display).Set("coinArea", coinArea).Set("scanArea", scanArea).Set("drawerTapCollider", tap)
+                .Set("drawer", drawer).Set("drawerOpenOffset", 1f).Set("scanEffect", Effect(go, "Scan", Sorted(go)));
+            return register;
+        }
+
+        /// <summary>A trash bin whose lid a tap opens and closes, and that opens while an item hovers over it.</summary>
+        public static TownTrashbin Trashbin(GameObject parent, Vector3 position, Vector2 size, out Transform lid)
+        {
+            Transform lidTransform = null;
+            TownTrashbin bin = Area<TownTrashbin>(parent, "Trashbin", position, size, (go, b) =>
+            {
+                lidTransform = go.Child("Lid").transform;
+                GameObject button = go.Child("LidButton");
+                button.layer = 0;
+                DPRaycastReceiver receiver = TownEditor.Touchable(button, size);
+                b.Set("type", TownTrashbin.TrashbinType.ToggleLid).Set("animationTarget", lidTransform).Set("touchReceiver", receiver)
+                 .Set("openLidSound", "OpenLid").Set("closeLidSound", "CloseLid").Set("destroySound", "Destroy");
+            });
+            lid = lidTransform;
+            return bin;
+        }
+
+        /// <summary>
+        /// A lock of kind T (IAPLockArea, IAPLockDoor...) for an IAP item type: a touch box whose tap opens the
+        /// store at its access point, its pulsing button and its unlock effect.
+        /// </summary>
+        public static T Lock<T>(GameObject parent, string name, Vector3 position, IAPItemType type, SaveableObjectStatic owner) where T : IAPLock
+        {
+            GameObject go = Make(parent, name);
+            go.transform.position = position;
+            GameObject button = go.Child("Button");
+            button.AddComponent<SVGRenderer>();
+            T iapLock = Tappable<T>(go, new Vector2(1f, 1f));
+            iapLock.Set("iapItemType", type).Set("buttonTweenTransform", button.transform)
+                .Set("unlockEffect", Effect(go, "Unlock", Sorted(go)));
+            if (owner != null) iapLock.Set("saveableObject", owner);
+            UnityEventTools.AddPersistentListener((DPRaycastHitEvent)iapLock.Get("TouchAndReleaseAction"), iapLock.OnButtonPressed);
+            return iapLock;
+        }
+
+        /// <summary>A scene object (static save id given by the editor) that owns the areas given.</summary>
+        public static SaveableObjectStatic Owner(GameObject parent, string name, string staticId, params ActionArea[] areas)
+        {
+            SaveableObjectStatic owner = TownEditor.Serialize(Make(parent, name).AddComponent<SaveableObjectStatic>());
+            owner.Set("staticDataID", staticId).Set("ownedAreas", new List<ActionArea>(areas));
+            return owner;
+        }
+
+        #endregion
+
+        #region Street1
+
+        /// <summary>
+        /// Adds the Core's objects to a built Street1 (called at the end of TownScenes.BuildArea): each
+        /// object is initialized by the scene's LocalSceneManager with its other components.
+        /// </summary>
+        public static void BuildStreet1(GameObject root)
+        {
+            LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
+            DPPlane plane = root.GetComponentInChildren<DPPlane>();
+            CameraController cameraController = root.GetComponentInChildren<CameraController>();
+            DayNightController dayNight = root.GetComponentInChildren<DayNightController>();
+            CameraFloorLevelContainer floors = root.GetComponentInChildren<CameraFloorLevelContainer>();
+            SceneUidHelper uidHelper = root.GetComponentInChildren<SceneUidHelper>();
+            SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
+            ActionAreaAttach floorArea = (ActionAreaAttach)((List<ActionArea>)manager.Get("ownedAreas"))[0];
+            TownEditor.Sounds(sceneSounds.gameObject.Child("CoreSounds"), SceneSoundNames);
+
+            GameObject core = root.Child("CorePurposes");
+            List<Component> init = new List<Component>();
+
+            // J19 and J21: taps.
+            init.Add(SunButton(core, SunPosition, dayNight));
+            init.Add(Clock(core, ClockPosition));
+            init.Add(TapPlayAnimation(core, BirdPosition));
+            init.Add(TapToggleAnimation(core, FanPosition));
+
+            // J18: one area of each kind, and items to drop on them.
+            init.Add(Area<ActionAreaAttachSlot>(core, "Slot", SlotPosition, new Vector2(1.2f, 1.2f)));
+            Transform smallPoint = core.Child("MultiPointSmall", MultiPointPosition + new Vector3(-0.3f, 0.3f, 0f)).transform;
+            Transform bigPoint = core.Child("MultiPointBig", MultiPointPosition + new Vector3(0.3f, -0.2f, 0f)).transform;
+            init.Add(MultiPointSlot(core, "MultiPointSlot", MultiPointPosition, new Vector2(1.4f, 1.4f), smallPoint, bigPoint));
+            Transform swapOut = core.Child("SwapOutPoint", SwapOutPoint).transform;
+            init.Add(Area<ActionAreaSwap>(core, "Swap", SwapPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+                a.Set("swappingAreas", new[] { new ActionAreaSwap.SwappingAreaSetting { swapArea = floorArea, targetPositionInArea = swapOut } })
+                 .Set("backupFallingPoint", swapOut)));
+            ActionAreaAttach shelf = Area<ActionAreaAttach>(core, "Shelf", ShelfPosition, new Vector2(1.2f, 1.2f));
+            init.Add(shelf);
+            Transform redirectPoint = core.Child("RedirectPoint", ShelfPosition).transform;
+            init.Add(Area<ActionAreaRedirect>(core, "Redirect", RedirectPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("redirectPoint", redirectPoint)));
+            init.Add(Area<ActionAreaLink>(core, "Link", LinkPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("linkedArea", shelf)));
+            Transform lid;
+            init.Add(Trashbin(core, TrashbinPosition, new Vector2(1.2f, 1.2f), out lid));
+
+            init.Add(Item<ItemDraggable>(core, "Ball", BallPosition, plane));
+            ItemDraggable gift = Item<ItemDraggable>(core, "Gift", GiftPosition, plane);
+            init.Add(gift);
+            init.Add(Item<ItemDraggable>(core, "Box", BoxPosition, plane, (go, i) => i.Set("size", ItemDraggableSize.ItemBig)));
+
+            // The kitchen (left of the start view): a grill that cooks, a cash register with its areas.
+            init.Add(Area<ActionAreaCook>(core, "Grill", GrillPosition, new Vector2(1.6f, 1f), (go, a) => a.Set("canCook", true)));
+            init.Add(Item<ItemDraggable>(core, "Sausage", SausagePosition, plane));
+            ActionAreaAttach coinArea = Area<ActionAreaAttach>(core, "CoinArea", CashRegisterPosition + new Vector3(1.5f, -0.5f, 0f), new Vector2(1f, 1f));
+            ActionAreaAttach scanArea = Area<ActionAreaAttach>(core, "ScanArea", CashRegisterPosition + new Vector3(-1.5f, -0.5f, 0f), new Vector2(1f, 1f));
+            init.Add(coinArea);
+            init.Add(scanArea);
+            Transform drawer;
+            init.Add(CashRegister(core, CashRegisterPosition, coinArea, scanArea, out drawer));
+            init.Add(Item<ItemDraggable>(core, "Coin", CoinPosition, plane));
+
+            // J22 (right of the start view): a park bench behind a lock, a door to House1 behind a lock.
+            ActionAreaAttach bench = Area<ActionAreaAttach>(core, "ParkBench", BenchPosition, new Vector2(2f, 1f));
+            init.Add(bench);
+            SaveableObjectStatic park = Owner(core, "Park", "S-CORE-PARK", bench);
+            init.Add(park);
+            init.Add(Lock<IAPLockArea>(core, "ParkLock", BenchLockPosition, IAPItemType.StreetPark, park));
+            SceneDoorByTweener lockedDoor = LockedDoor(core, uidHelper);
+            init.Add(lockedDoor);
+            init.Add(Lock<IAPLockDoor>(core, "DoorLock", DoorLockPosition, IAPItemType.StreetSchool, null).Set("sceneDoor", lockedDoor));
+
+            // J21: a second camera floor above, reached by the stairs right of the start view.
+            ActionAreaAttach upperFloorArea = Area<ActionAreaAttach>(core, "UpperFloorArea", UpperFloorPosition + new Vector3(0f, -3f, 0f), new Vector2(30f, 4f));
+            init.Add(upperFloorArea);
+            CameraFloorLevel upper = FloorLevel(core, "FloorLevel1", UpperFloorPosition, upperFloorArea);
+            init.Add(Area<ActionAreaChangeFloor>(core, "StairsUp", StairsUpPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("direction", 1)));
+            init.Add(Area<ActionAreaChangeFloor>(core, "StairsDown", StairsDownPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("direction", -1)));
+
+            TownEditor.Serialize(core);
+            ((List<CameraFloorLevel>)floors.Get("floorLevels")).Add(upper);
+            ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
+            // The gift comes wrapped: once the scene is up, it is wrapped without the animation.
+            manager.OnSceneInitialized += () => WrapGift(gift);
+        }
+
+        /// <summary>A slot with a point for small items and one for big items.</summary>
+        public static ActionAreaAttachSlotMultiPoint MultiPointSlot(GameObject parent, string name, Vector3 position, Vector2 size, Transform smallPoint, Transform bigPoint)
+        {
+            return Area<ActionAreaAttachSlotMultiPoint>(parent, name, position, size, (go, a) =>
+            {
+                Type settingType = typeof(ActionAreaAttachSlotMultiPoint).GetNestedType("ActionAreaAttachSlotMultiPointSettings", Any);
+                Type listType = typeof(List<>).MakeGenericType(settingType);
+                System.Collections.IList settings = (System.Collections.IList)Activator.CreateInstance(listType);
+                settings.Add(Activator.CreateInstance(settingType, true).Set("acceptedItemSizes", ItemDraggableSize.ItemSmall).Set("slotAttachPoint", smallPoint));
+                settings.Add(Activator.CreateInstance(settingType, true).Set("acceptedItemSizes", ItemDraggableSize.ItemBig).Set("slotAttachPoint", bigPoint));
+                a.Set("attachPointSettings", settings).Set("slotAttachPoint", go.transform);
+            });
+        }
+
+        /// <summary>A camera floor level: its extent (a disabled box), its art and its floor area.</summary>
+        public static CameraFloorLevel FloorLevel(GameObject parent, string name, Vector3 position, ActionAreaAttach floorArea)
+        {
+            GameObject go = parent.Child(name, position);
+            BoxCollider2D collider = go.AddComponent<BoxCollider2D>();
+            collider.size = new Vector2(30f, 10f);
+            collider.enabled = false;
+            CameraFloorLevel level = TownEditor.Serialize(go.AddComponent<CameraFloorLevel>())
+                .Set("floorRelativeRenderer", go.AddComponent<SpriteRenderer>())
+                .Set("floorCollider", collider);
+            level.floorActionAreaAttach = floorArea;
+            level.OnValidate();
+            return level;
+        }
+
+        /// <summary>A second door to House1, as BuildArea builds its door, for the door lock.</summary>
+        private static SceneDoorByTweener LockedDoor(GameObject parent, SceneUidHelper uidHelper)
+        {
+            GameObject doorObject = parent.Child("LockedDoor", LockedDoorPosition);
+            GameObject doorOpen = doorObject.Child("DoorOpen", new Vector3(1.5f, 0f, 0f));
+            GameObject doorClosed = doorObject.Child("DoorClosed");
+            GameObject entrance = parent.Child("LockedDoorEntrance", LockedDoorEntrancePosition);
+            return TownEditor.Serialize(doorObject.AddComponent<SceneDoorByTweener>())
+                .Set("staticDataID", "S-CORE-DOOR").Set("uidHelper", uidHelper)
+                .Set("targetSceneID", (int)Games.Street + (int)StreetScenes.House1)
+                .Set("isOpen", true)
+                .Set("soundOpening", "Door_Open")
+                .Set("soundClosing", "Door_Close")
+                .Set("receiverDoorOpen", TownEditor.Touchable(doorOpen, new Vector2(1f, 1f)))
+                .Set("receiverDoorClosed", TownEditor.Touchable(doorClosed, new Vector2(1f, 1f)))
+                .Set("receiverEntrance", TownEditor.Touchable(entrance, new Vector2(1.5f, 2f)));
+        }
+
+        /// <summary>Wraps an item as a shop's gift: a short touch unwraps it.</summary>
+        public static void WrapGift(ItemDraggable gift)
+        {
+            ItemDraggableVisualEffects effects = gift.EffectManager;
+            if (effects == null) return;
+            effects.Set("wrapEffectTypes", new[] { new ItemDraggableVisualEffects.WrapEffectData { type = WrapEffectType.ShoppingMallGiftBlue, svg = new List<SVGAsset> { SVGAsset.CreatePlaceholder("Gift") } } });
+            effects.WrapItem(WrapEffectType.ShoppingMallGiftBlue, true);
+        }
+
+        #endregion
+    }
+}

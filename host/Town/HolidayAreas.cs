@@ -1,0 +1,623 @@
+// Host: the Holiday game's places with one of each item purpose the Holiday code holds, and the cinema snacks'
+// builders. Items are prefabs under GameItems/Holiday/<Scene>/<Item>, placed by the Holiday's default save data
+// (Resources/defaultsavedataHoliday.json); a place's own objects (the ice rink, the frozen cube) stand in its
+// scene. The item builders make the object tree at the origin, with the fields the item's code uses; the Holiday
+// tests build their items with them too.
+using System.Collections.Generic;
+using DRATEREX.Town;
+using DRATEREX.Town.Cinema;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Holiday;
+using SVGImporter;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ZenvoRix;
+
+namespace TownHost.Town
+{
+    public static class HolidayAreas
+    {
+        /// <summary>The places, by build index (Ship is the Holiday's main area).</summary>
+        public static readonly HolidayScenes[] Places =
+        {
+            HolidayScenes.Ship, HolidayScenes.Desert, HolidayScenes.Beach, HolidayScenes.Mountain, HolidayScenes.Forest
+        };
+
+        /// <summary>The Holiday items of the default save data, by item id, each placed on its place's floor.</summary>
+        public static readonly int[] HolidayItems =
+        {
+            Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin),
+            Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal),
+            Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher),
+        };
+
+        /// <summary>Where the mountain's ice rink and frozen cube stand (world).</summary>
+        public static readonly Vector3 RinkPosition = new Vector3(2f, 1.5f, 0f);
+        public static readonly Vector2 RinkSize = new Vector2(10f, 3f);
+        public static readonly Vector3 FrozenCubePosition = new Vector3(-6f, 1.5f, 0f);
+
+        /// <summary>Static ids the editor gave the mountain's own objects.</summary>
+        public const string FrozenCubeId = "S-FROZENCUBE";
+        public const string RinkId = "S-ICERINK01";
+
+        /// <summary>The wild animal kinds in the places (the forest's bee, the mountain's penguin).</summary>
+        public static readonly WildAnimalTypes[] WildAnimals = { WildAnimalTypes.Bee, WildAnimalTypes.Penguin };
+
+        public static int Id(HolidayScenes scene, int item)
+        {
+            return (int)Games.Holiday + (int)scene + item;
+        }
+
+        public static void Register()
+        {
+            for (int i = 0; i < Places.Length; i++)
+            {
+                HolidayScenes scene = Places[i];
+                HolidayScenes next = Places[(i + 1) % Places.Length];
+                Place(scene, 20 + i, () => BuildPlace(scene, next));
+            }
+            RegisterWildAnimals(WildAnimals);
+            // The Holiday's music player prefab (src holds no Holiday subclass of TownMusicPlayer; the plain
+            // day/night player is the Street's).
+            Resources.Register("HolidayMusicPlayer", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("HolidayMusicPlayer");
+                TownEditor.Sounds(go, "BGM_Day", "BGM_Night", "BGM_SplashScreen", "BGM_SharedStreet");
+                go.AddComponent<DRATEREX.Town.Street.StreetMusicPlayer>();
+                return go;
+            }));
+            foreach (int id in HolidayItems)
+            {
+                int itemId = id;
+                Resources.Register(TownPrefabs.ItemPath(itemId), Engine.BuildAsset(() => BuildHolidayItem(itemId).gameObject));
+            }
+        }
+
+        /// <summary>
+        /// Registers a place. A place is entered through the TownLoader, which saves the scene left and
+        /// initializes the new one; started by name (--scene) it is handed to the TownLoader the same way.
+        /// </summary>
+        private static void Place(HolidayScenes scene, int buildIndex, System.Action build)
+        {
+            int sceneId = (int)Games.Holiday + (int)scene;
+            SceneManager.Register(scene.ToString(), buildIndex, () =>
+            {
+                if (TownLoader.IsLoading()) build();
+                else TownLoader.LoadSceneWithId(sceneId);
+            });
+        }
+
+        /// <summary>A place: a Town area with a door to the next place; the mountain also has its rink and frozen cube.</summary>
+        public static void BuildPlace(HolidayScenes scene, HolidayScenes next)
+        {
+            TownScenes.BuildArea(scene.ToString(), (int)Games.Holiday + (int)next);
+            if (scene != HolidayScenes.Mountain) return;
+
+            GameObject root = GameObject.Find(scene.ToString());
+            LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
+            HolidayMountainSkateArea rink = HockeyRink(root);
+            rink.transform.position = RinkPosition;
+            rink.GetComponent<BoxCollider2D>().size = RinkSize;
+            HolidayMountainFrozenCube cube = FrozenCube(root);
+            cube.transform.parent.position = FrozenCubePosition;
+            // The ice is touched through a tappable wired to the cube in the inspector.
+            GameObject touchArea = (GameObject)cube.Get("TouchArea");
+            touchArea.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            touchArea.AddComponent<DPRaycastReceiver>();
+            ObjectTappable tappable = TownEditor.Serialize(touchArea.AddComponent<ObjectTappable>());
+            tappable.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
+            UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchAndReleaseAction"), h => cube.OnTouch());
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(rink);
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(cube);
+            ObjectInitializer initializer = Editor(touchArea.AddComponent<ObjectInitializer>());
+            ((List<Component>)initializer.Get("initializeableComponents")).Add(tappable);
+            ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
+        }
+
+        /// <summary>The Holiday item prefab of an item id.</summary>
+        public static ItemDraggable BuildHolidayItem(int itemId)
+        {
+            ItemDraggable item;
+            if (itemId == Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass)) item = Compass();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot)) item = PotteryPot();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup)) item = GoldCup();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest)) item = WoodChest();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover)) item = Item<ItemDraggable>("ChestLid", new Vector2(2f, 0.4f));
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco)) item = Coconut();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap)) item = DriftBottleMap();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone)) item = Megaphone(MegaphoneSound());
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody)) item = SnowmanBody();
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead)) item = Item<ItemHolidayMountainSnowManHead>("SnowmanHead", new Vector2(1f, 1f));
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf))
+                item = SnowmanScarf(SVGAsset.CreatePlaceholder("scarf"), SVGAsset.CreatePlaceholder("scarf-worn"));
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey)) item = Puck();
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick)) item = HockeyStick();
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin)) item = WildAnimal("Penguin", WildAnimalTypes.Penguin);
+            else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal)) item = WildAnimal("Bee", WildAnimalTypes.Bee);
+            else item = Extinguisher();
+            item.ItemId = itemId;
+            ListRenderers(item);
+            return item;
+        }
+
+        #region Editor helpers
+
+        /// <summary>
+        /// Gives a component what the editor gives a freshly added script: empty strings, lists and arrays for
+        /// its serialized fields of those kinds (never null in a saved scene).
+        /// </summary>
+        public static T Editor<T>(T component) where T : Component
+        {
+            for (System.Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsPublic && !System.Attribute.IsDefined(f, typeof(SerializeField))) continue;
+                    if (f.GetValue(component) != null) continue;
+                    if (f.FieldType == typeof(string))
+                        f.SetValue(component, string.Empty);
+                    else if (f.FieldType.IsArray)
+                        f.SetValue(component, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(component, System.Activator.CreateInstance(f.FieldType));
+                }
+            }
+            return component;
+        }
+
+        /// <summary>A list of placeholder art named prefix0, prefix1...</summary>
+        public static List<SVGAsset> Art(string prefix, int count, float width = 1f, float height = 1f)
+        {
+            List<SVGAsset> list = new List<SVGAsset>();
+            for (int i = 0; i < count; i++)
+                list.Add(SVGAsset.CreatePlaceholder(prefix + i, width, height));
+            return list;
+        }
+
+        /// <summary>
+        /// A draggable item as placed in a scene: a box collider of the size given, a sorted raycast receiver and
+        /// a DPDrag2D, a SortedRendererController, then the item script itself.
+        /// </summary>
+        public static T Item<T>(string name, Vector2 size) where T : ItemDraggable
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<BoxCollider2D>().size = size;
+            // Town items take the touch when drawn on top of what else is under the finger.
+            go.AddComponent<DPRaycastReceiver>().Set("raycastMode", DPRaycastMode.Raycast2DSorted);
+            go.AddComponent<DPDrag2D>();
+            SortedRendererController sorting = Editor(go.AddComponent<SortedRendererController>());
+            T item = Editor(go.AddComponent<T>());
+            item.Set("sortedRendererController", sorting);
+            return item;
+        }
+
+        /// <summary>
+        /// Lists the item's renderers in its SortedRendererController, as the editor does (an item with no
+        /// art of its own gets a plain mesh renderer).
+        /// </summary>
+        public static void ListRenderers(ItemDraggable item)
+        {
+            List<Renderer> renderers = new List<Renderer>();
+            foreach (Renderer r in item.GetComponentsInChildren<Renderer>(true))
+            {
+                if (r is ParticleSystemRenderer) continue;
+                renderers.Add(r);
+                if (r.GetComponent<SortedRendererData>() == null)
+                    r.gameObject.AddComponent<SortedRendererData>();
+            }
+            if (renderers.Count == 0)
+            {
+                renderers.Add(item.gameObject.AddComponent<MeshRenderer>());
+                item.gameObject.AddComponent<SortedRendererData>();
+            }
+            ((SortedRendererController)item.Get("sortedRendererController")).Set("renderers", renderers);
+        }
+
+        /// <summary>
+        /// An effect point under a parent: an EffectController whose prefab is one particle system (kept
+        /// playing or stopped by the stand-in, nothing drawn).
+        /// </summary>
+        public static EffectController Effect(GameObject parent, string name, SortedRendererController sorting = null)
+        {
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fx = new GameObject(name + "FX");
+                ParticleSystem particles = fx.AddComponent<ParticleSystem>();
+                if (fx.GetComponent<ParticleSystemRenderer>() == null) fx.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fx.AddComponent<EffectData>();
+                data.Set("fx", new FX { particles = new[] { particles } });
+                return data;
+            });
+            GameObject point = parent.Child(name);
+            EffectController controller = Editor(point.AddComponent<EffectController>());
+            controller.fxPrefab = prefab;
+            controller.Set("attachFXpoint", point.transform);
+            if (sorting != null)
+                controller.Set("sortingRenderer", sorting);
+            return controller;
+        }
+
+        /// <summary>A frame animation (not playing on awake) on a renderer under a parent.</summary>
+        public static StreetSVGAnimator Animation(GameObject parent, string name, int frames, float width = 1f, float height = 1f)
+        {
+            GameObject go = parent.Child(name);
+            go.AddComponent<SVGRenderer>();
+            StreetSVGAnimator animator = Editor(go.AddComponent<StreetSVGAnimator>());
+            animator.playOnAwake = false;
+            animator.Set("frames", Art(name, frames, width, height).ToArray());
+            return animator;
+        }
+
+        /// <summary>An action area on the "Area" layer under an owner.</summary>
+        public static T Area<T>(GameObject owner, string name, Vector2 localPosition, Vector2 size) where T : ActionArea
+        {
+            GameObject go = owner.Child(name);
+            go.layer = LayerMask.NameToLayer("Area");
+            go.transform.localPosition = localPosition;
+            go.AddComponent<BoxCollider2D>().size = size;
+            return Editor(go.AddComponent<T>());
+        }
+
+        private static SortedRendererController Sorting(ItemDraggable item)
+        {
+            return (SortedRendererController)item.Get("sortedRendererController");
+        }
+
+        #endregion
+
+        #region Desert
+
+        /// <summary>The pottery prints: three pattern types of three colours each.</summary>
+        public static printData Prints(string prefix)
+        {
+            printData data = new printData { typeList = new List<printColor>() };
+            for (int type = 0; type < 3; type++)
+                data.typeList.Add(new printColor { colorList = Art(prefix + "-t" + type + "-c", 3) });
+            return data;
+        }
+
+        /// <summary>A pot shape's art: base colours, baked colours, prints, the shaping animation, broken pieces.</summary>
+        public static HolidayDesertPotteryPotSVGData PotShape(string name)
+        {
+            HolidayDesertPotteryPotSVGData shape = new HolidayDesertPotteryPotSVGData
+            {
+                basicColorList = Art(name + "-colour", 3, 2f, 3f),
+                bakedBasicColorList = Art(name + "-baked", 3, 2f, 3f),
+                topPrint = Prints(name + "-top"),
+                middlePrint = Prints(name + "-mid"),
+                bottomPrint = Prints(name + "-bottom"),
+                bakedTopPrint = Prints(name + "-bakedtop"),
+                bakedMiddlePrint = Prints(name + "-bakedmid"),
+                bakedBottomPrint = Prints(name + "-bakedbottom"),
+                creatingSVGList = Art(name + "-creating", 4, 2f, 3f),
+                brokenSVGList = new List<printColor>()
+            };
+            for (int c = 0; c < 3; c++)
+                shape.brokenSVGList.Add(new printColor { colorList = Art(name + "-broken" + c + "-", 2, 2f, 1f) });
+            return shape;
+        }
+
+        /// <summary>
+        /// The clay pot: body, top, middle and bottom renderers, the shaping animation on the body, a pivot, the
+        /// drag and checking colliders, the raw clay art and two shapes (vase, jar).
+        /// </summary>
+        public static HolidayDesertPotteryPot PotteryPot()
+        {
+            HolidayDesertPotteryPot pot = Item<HolidayDesertPotteryPot>("Pot", new Vector2(2f, 3f));
+            GameObject body = pot.gameObject;
+            List<HolidayDesertPotteryPotSVGData> shapes = new List<HolidayDesertPotteryPotSVGData> { PotShape("vase"), PotShape("jar") };
+            List<SVGRenderer> renderers = new List<SVGRenderer>();
+            foreach (string part in new[] { "Body", "Top", "Middle", "Bottom" })
+                renderers.Add(body.Child(part).AddComponent<SVGRenderer>());
+            // The shaping animation plays on the body renderer; it waits for the wheel.
+            StreetSVGAnimator animator = Editor(renderers[0].gameObject.AddComponent<StreetSVGAnimator>());
+            animator.playOnAwake = false;
+            animator.Set("frames", shapes[0].creatingSVGList.ToArray());
+            pot.Set("pivot", body.Child("Pivot").transform)
+                .Set("creatingAnimator", animator)
+                .Set("dragCollider", body.GetComponent<BoxCollider2D>())
+                .Set("checkingCollider", body.Child("Checking").AddComponent<BoxCollider2D>())
+                .Set("renderList", renderers)
+                .Set("mudSVGList", Art("mud", 2, 1.5f, 1f))
+                .Set("svgDataList", shapes);
+            return pot;
+        }
+
+        /// <summary>The wood chest: an inside area for treasure and a slot for its lid, which shuts the inside away.</summary>
+        public static HolidayDesertWoodChest WoodChest()
+        {
+            HolidayDesertWoodChest chest = Item<HolidayDesertWoodChest>("WoodChest", new Vector2(3f, 1.4f));
+            ActionAreaAttach inside = Area<ActionAreaAttach>(chest.gameObject, "Inside", Vector2.zero, new Vector2(2.4f, 1f));
+            ActionAreaAttachSlot lidSlot = Area<ActionAreaAttachSlot>(chest.gameObject, "LidSlot", new Vector2(0f, 1.5f), new Vector2(2f, 0.8f));
+            chest.Set("coverSlot", lidSlot).Set("itemArea", inside)
+                .Set("ownedAreas", new List<ActionArea> { inside, lidSlot });
+            return chest;
+        }
+
+        /// <summary>The gold cup: a drinkable with its liquid renderer, empty.</summary>
+        public static HolidayDesertGoldCup GoldCup()
+        {
+            HolidayDesertGoldCup cup = Item<HolidayDesertGoldCup>("GoldCup", new Vector2(0.6f, 0.6f));
+            cup.Set("liquidSVG", cup.gameObject.Child("Liquid").AddComponent<SVGRenderer>()).Set("isEmpty", true);
+            return cup;
+        }
+
+        #endregion
+
+        #region Beach
+
+        /// <summary>Coconut milk's colour.</summary>
+        public static readonly Color CoconutMilk = new Color(0.95f, 0.93f, 0.85f, 1f);
+
+        /// <summary>The coconut: closed shell (Packed), open halves with the milk (Unpacked), empty until opened.</summary>
+        public static BeachCoconutItem Coconut()
+        {
+            BeachCoconutItem coconut = Item<BeachCoconutItem>("Coconut", new Vector2(1f, 1f));
+            GameObject packed = coconut.gameObject.Child("Packed");
+            packed.Child("Shell").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("coconut");
+            GameObject unpacked = coconut.gameObject.Child("Unpacked");
+            unpacked.Child("Halves").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("coconut-open");
+            SVGRenderer liquid = unpacked.Child("Milk").AddComponent<SVGRenderer>();
+            unpacked.SetActive(false);
+            coconut.Set("packedObj", packed).Set("unpackedObj", unpacked)
+                .Set("liquidSVG", liquid).Set("liquidColor", CoconutMilk).Set("isEmpty", true);
+            return coconut;
+        }
+
+        /// <summary>The drift-bottle map: its unfold animation, a sparkle, open and close sounds.</summary>
+        public static BeachDriftBottleMap DriftBottleMap()
+        {
+            BeachDriftBottleMap map = Item<BeachDriftBottleMap>("TreasureMap", new Vector2(1f, 1.2f));
+            StreetSVGAnimator unfold = Animation(map.gameObject, "MapUnfold", 6);
+            EffectController sparkle = Effect(map.gameObject, "MapSparkle", Sorting(map));
+            map.Set("mapAnimation", unfold).Set("effect", sparkle)
+                .Set("openSoundName", "Beach_Map_Open").Set("closeSoundName", "Beach_Map_Close");
+            return map;
+        }
+
+        /// <summary>The megaphone's own sound, a one second clip.</summary>
+        public static SoundInfo MegaphoneSound()
+        {
+            SoundInfo shout = ScriptableObject.CreateInstance<SoundInfo>();
+            shout.name = "Beach_Megaphone";
+            shout.clip = AudioClip.Create("Beach_Megaphone", 44100, 1, 44100, false);
+            return shout;
+        }
+
+        /// <summary>The megaphone: its sound waves effect and its own sound.</summary>
+        public static BeachMegaphoneItem Megaphone(SoundInfo shout)
+        {
+            BeachMegaphoneItem megaphone = Item<BeachMegaphoneItem>("Megaphone", new Vector2(1f, 0.8f));
+            EffectController waves = Effect(megaphone.gameObject, "Waves", Sorting(megaphone));
+            megaphone.Set("effect", waves).Set("customSounds", new List<SoundInfo> { shout });
+            return megaphone;
+        }
+
+        #endregion
+
+        #region Mountain
+
+        /// <summary>The snowman's body: a head slot on top, a scarf slot at the neck, a puff of snow.</summary>
+        public static ItemHolidayMountainSnowManBody SnowmanBody()
+        {
+            ItemHolidayMountainSnowManBody body = Item<ItemHolidayMountainSnowManBody>("SnowmanBody", new Vector2(2f, 2f));
+            ActionAreaAttachSlot headSlot = Area<ActionAreaAttachSlot>(body.gameObject, "HeadSlot", new Vector2(0f, 2f), new Vector2(1.5f, 1.5f));
+            ActionAreaAttachSlot scarfSlot = Area<ActionAreaAttachSlot>(body.gameObject, "ScarfSlot", new Vector2(0f, 1f), new Vector2(1.5f, 1.5f));
+            EffectController puff = Effect(body.gameObject, "Puff", Sorting(body));
+            body.Set("headSlot", headSlot).Set("scarfSlot", scarfSlot).Set("effect", puff)
+                .Set("ownedAreas", new List<ActionArea> { headSlot, scarfSlot });
+            return body;
+        }
+
+        /// <summary>The scarf: hanging loose or worn.</summary>
+        public static ItemHolidayMountainSnowManScarf SnowmanScarf(SVGAsset normal, SVGAsset worn)
+        {
+            ItemHolidayMountainSnowManScarf scarf = Item<ItemHolidayMountainSnowManScarf>("SnowmanScarf", new Vector2(1f, 0.5f));
+            scarf.Set("render", scarf.gameObject.Child("Scarf").AddComponent<SVGRenderer>())
+                .Set("svgNormal", normal).Set("svgWeared", worn);
+            return scarf;
+        }
+
+        /// <summary>The ice rink, an area items glide on.</summary>
+        public static HolidayMountainSkateArea HockeyRink(GameObject parent)
+        {
+            GameObject rinkObject = parent.Child("HockeyRink");
+            rinkObject.layer = LayerMask.NameToLayer("Area");
+            rinkObject.transform.position = new Vector3(0f, -1f, 0f);
+            rinkObject.AddComponent<BoxCollider2D>().size = new Vector2(12f, 4f);
+            return Editor(rinkObject.AddComponent<HolidayMountainSkateArea>());
+        }
+
+        /// <summary>The puck: two looks, and an area around it that a swung stick enters.</summary>
+        public static ItemHolidayMountainIceHockey Puck()
+        {
+            ItemHolidayMountainIceHockey puck = Item<ItemHolidayMountainIceHockey>("Puck", new Vector2(0.6f, 0.4f));
+            puck.Set("svgRender", puck.gameObject.Child("Graphic").AddComponent<SVGRenderer>()).Set("svgList", Art("puck", 2, 0.6f, 0.4f));
+            IceHockeyStickCheckArea checkArea = Area<IceHockeyStickCheckArea>(puck.gameObject, "StickCheck", Vector2.zero, new Vector2(1f, 1f));
+            checkArea.Set("parent", puck);
+            puck.Set("ownedAreas", new List<ActionArea> { checkArea });
+            return puck;
+        }
+
+        public static ItemHolidayMountainIceHockeyStick HockeyStick()
+        {
+            return Item<ItemHolidayMountainIceHockeyStick>("HockeyStick", new Vector2(0.5f, 1.5f));
+        }
+
+        /// <summary>
+        /// The frozen cube in its ice block: a slot that freezes what is dropped in, its idle and break
+        /// animations and the touch area shown while something is frozen.
+        /// </summary>
+        public static HolidayMountainFrozenCube FrozenCube(GameObject parent)
+        {
+            GameObject block = parent == null ? new GameObject("IceBlock") : parent.Child("IceBlock");
+            block.transform.position = new Vector3(-2f, -1f, 0f);
+            GameObject cubeObject = block.Child("FrozenCube");
+            cubeObject.layer = LayerMask.NameToLayer("Area");
+            cubeObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            HolidayMountainFrozenCube cube = Editor(cubeObject.AddComponent<HolidayMountainFrozenCube>());
+            StreetSVGAnimator idle = Animation(cubeObject, "Ice", 3, 2f, 2f);
+            idle.gameObject.SetActive(false);
+            StreetSVGAnimator breaking = Animation(cubeObject, "IceBreak", 8, 2f, 2f);
+            GameObject touchArea = cubeObject.Child("TouchArea");
+            touchArea.SetActive(false);
+            cube.Set("idleAnimation", idle).Set("breakAnimation", breaking).Set("TouchArea", touchArea);
+            return cube;
+        }
+
+        #endregion
+
+        #region Forest and wild animals
+
+        /// <summary>
+        /// Registers the WildAnimalManager asset under its Resources path: per kind two idle frames (played once)
+        /// and three active frames (looped twice), art named Kind-idle0, Kind-active0...
+        /// </summary>
+        public static WildAnimalManager RegisterWildAnimals(params WildAnimalTypes[] types)
+        {
+            // The manager asset of an earlier world is forgotten, as a fresh start would.
+            typeof(WildAnimalManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            WildAnimalManager manager = ScriptableObject.CreateInstance<WildAnimalManager>();
+            List<WildAnimalManager.WildAnimalData> list = new List<WildAnimalManager.WildAnimalData>();
+            foreach (WildAnimalTypes type in types)
+            {
+                list.Add(new WildAnimalManager.WildAnimalData
+                {
+                    type = type,
+                    idleAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
+                    {
+                        new WildAnimalManager.WildAnimalAnimationData { SVGList = Art(type + "-idle", 2), loopTimes = 1 }
+                    },
+                    activeAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
+                    {
+                        new WildAnimalManager.WildAnimalAnimationData { SVGList = Art(type + "-active", 3, 1.5f, 1f), loopTimes = 2 }
+                    },
+                    treatPosition = new Vector3(0f, 0.5f, 0f)
+                });
+            }
+            manager.Set("listWildAnimalData", list);
+            Resources.Register("Managers/WildAnimalManager", manager);
+            return manager;
+        }
+
+        /// <summary>
+        /// A wild animal: its visual with the frame animator on it, catch collider, treat point, kind. (Its art is
+        /// picked by its own OnValidate, or when its save data is applied.)
+        /// </summary>
+        public static ItemWildAnimal WildAnimal(string name, WildAnimalTypes type)
+        {
+            ItemWildAnimal animal = Item<ItemWildAnimal>(name, Vector2.one);
+            GameObject visual = animal.gameObject.Child("Visual");
+            SVGRenderer renderer = visual.AddComponent<SVGRenderer>();
+            StreetSVGAnimator animator = Editor(visual.AddComponent<StreetSVGAnimator>());
+            animator.playOnAwake = false;
+            animator.Set("frames", new[] { SVGAsset.CreatePlaceholder("unset") });
+            animal.Set("wildAnimalType", type)
+                .Set("visual", renderer)
+                .Set("svgAnimation", animator)
+                .Set("catchingCheckCollider", animal.gameObject.Child("Catch").AddComponent<BoxCollider2D>())
+                .Set("treatPoint", animal.gameObject.Child("Treat").transform);
+            return animal;
+        }
+
+        /// <summary>The fire extinguisher: idle and spraying looks and the foam effect.</summary>
+        public static ItemHolidayForestExtinguisher Extinguisher()
+        {
+            ItemHolidayForestExtinguisher extinguisher = Item<ItemHolidayForestExtinguisher>("Extinguisher", new Vector2(0.6f, 1.2f));
+            GameObject idle = extinguisher.gameObject.Child("Idle");
+            idle.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("extinguisher");
+            GameObject running = extinguisher.gameObject.Child("Running");
+            running.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("extinguisher-spraying");
+            EffectController spray = Effect(extinguisher.gameObject, "Foam", Sorting(extinguisher));
+            extinguisher.Set("svgIdle", idle).Set("svgRunning", running).Set("effect", spray);
+            return extinguisher;
+        }
+
+        #endregion
+
+        #region Ship
+
+        /// <summary>The ship's compass: its needle's spin animation.</summary>
+        public static HolidayShipCompass Compass()
+        {
+            HolidayShipCompass compass = Item<HolidayShipCompass>("Compass", new Vector2(1f, 1f));
+            compass.Set("animator", Animation(compass.gameObject, "CompassNeedle", 12));
+            return compass;
+        }
+
+        #endregion
+
+        #region Cinema snacks (the Mall's cinema: MallScenes.Cinema, MallCinemaItems)
+
+        /// <summary>The popcorn bucket: three slots along its rim that popcorns fill.</summary>
+        public static CinemaPopcornBucket PopcornBucket()
+        {
+            CinemaPopcornBucket bucket = Item<CinemaPopcornBucket>("PopcornBucket", new Vector2(2f, 2f));
+            List<ActionArea> slots = new List<ActionArea>();
+            for (int i = 0; i < 3; i++)
+                slots.Add(Area<ActionAreaAttachSlot>(bucket.gameObject, "Slot" + i, new Vector2(-0.6f + 0.6f * i, 1f), new Vector2(0.5f, 0.5f)));
+            bucket.Set("ownedAreas", slots);
+            return bucket;
+        }
+
+        public static ItemDraggable Popcorn(string name)
+        {
+            return Item<ItemDraggable>(name, new Vector2(0.4f, 0.4f));
+        }
+
+        /// <summary>
+        /// Registers the FoodManager asset with the cotton candy's looks (whole first, then bitten, then the bare
+        /// stick) under its Resources path.
+        /// </summary>
+        public static FoodManager RegisterCottonCandyFood(List<SVGAsset> looks)
+        {
+            FoodManager food = ScriptableObject.CreateInstance<FoodManager>();
+            List<FoodManager.BaseFoodSVGData> svgs = new List<FoodManager.BaseFoodSVGData>();
+            for (int i = 0; i < looks.Count; i++)
+                svgs.Add(new FoodManager.BaseFoodSVGData { id = i, foodSVG = looks[i], foodColor = Color.white });
+            food.Set("foodItemData", new List<FoodManager.FoodItemData>
+            {
+                new FoodManager.FoodItemData { foodType = FoodItemTypes.Candy, foodSVGs = svgs }
+            });
+            typeof(FoodManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            Resources.Register("Managers/FoodManager", food);
+            return food;
+        }
+
+        /// <summary>The cotton candy: a candy food whose look is one of the food data's, here the bare stick.</summary>
+        public static CinemaCottonCandy CottonCandy(SVGAsset look, int lookIndex)
+        {
+            CinemaCottonCandy candy = Item<CinemaCottonCandy>("CottonCandy", new Vector2(1f, 2f));
+            SVGRenderer visual = candy.gameObject.Child("Candy").AddComponent<SVGRenderer>();
+            visual.vectorGraphics = look;
+            candy.Set("visual", visual);
+            candy.SetFoodType(FoodItemTypes.Candy);
+            candy.FoodSVGIndex = lookIndex;
+            return candy;
+        }
+
+        /// <summary>A movie tape of a movie kind.</summary>
+        public static CinemaMovieTape MovieTape(string name, DRATEREX.Town.Mall.MovieType type)
+        {
+            CinemaMovieTape tape = Item<CinemaMovieTape>(name, Vector2.one);
+            tape.Set("type", type);
+            return tape;
+        }
+
+        #endregion
+    }
+}

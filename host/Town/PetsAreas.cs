@@ -1,0 +1,886 @@
+// Host: the Pets game's places, each a Town area (TownScenes.BuildArea) holding one instance of each purpose
+// the Pets code offers, built with the components and fields its code uses: the amusement park (fan), the
+// enchanted cafe (ice-cream container with balls, egg hatching in a nest), the fairytale ride (spell book,
+// cauldron and fly book; throne seat with the magic mirror and a guard), the first-aid centre (syringe and
+// medicine bottle), the pet resort (pet box, mud pool and swimming pool with a pet, hotel rooms, big cake and
+// candy jar, poop bag and a poop on the lawn), and the Pets start scene (PetsStartSceneAnimator). The tests of
+// tests/Town/Pets build the same purposes with these builders. Missing art is a blank placeholder.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using DRATEREX.Town;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
+using DRATEREX.Town.Pets;
+using SVGImporter;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ZenvoRix;
+
+namespace TownHost.Town
+{
+    public static class PetsAreas
+    {
+        /// <summary>The layer of drop areas: items raycast it, the camera's touches do not.</summary>
+        public const int AreaLayer = 8;
+
+        public static readonly string AmusementPark = PetsScenes.AmusementPark.ToString();
+        public static readonly string PetResort = PetsScenes.PetResort.ToString();
+        public static readonly string FirstAidCenter = PetsScenes.FirstAidCenter.ToString();
+        public static readonly string EnchantedCafe = PetsScenes.EnchantedCafe.ToString();
+        public static readonly string FairytaleRide = PetsScenes.FairytaleRide.ToString();
+        /// <summary>The Pets start scene by its PetsScenes member (TownLoader maps Pets + Start to "start").</summary>
+        public static readonly string StartScene = PetsScenes.Start.ToString();
+
+        /// <summary>Sounds the Pets purposes play through the scene's sound player or the item sound manager.</summary>
+        public static readonly string[] SoundNames =
+        {
+            "FairyTailRide_Throne_GloriousRejoice", "FairyTailRide_Cauldron", "Item_Sound", "PetResort_PetHouse_Attach",
+            "PetResort_Poop_Wrap", "PetResort_Cake_Decorate_Sprinkle", "PetResort_Cake_Decorate_Bag", "SwimmingPool_WaterSplash", "Pepper",
+        };
+
+        #region Layout (world points; the area camera looks at the origin, 108 screen pixels a unit, origin at 960 540)
+        public static readonly Vector3 FanPosition = new Vector3(-4f, 1f, 0f);
+
+        public static readonly Vector3 IcecreamContainerPosition = new Vector3(-5f, 2f, 0f);
+        public static readonly Vector3 IcecreamPoolPosition = new Vector3(-5f, 3.5f, 0f);
+        public static readonly Vector3 IcecreamGeneratePoint = new Vector3(-2f, 2f, 0f);
+        public static readonly Vector3 NestPosition = new Vector3(2f, 1f, 0f);
+
+        public static readonly Vector3 SpellBookPosition = new Vector3(-6f, 3f, 0f);
+        public static readonly Vector3 CauldronPosition = new Vector3(-6f, 0f, 0f);
+        public static readonly Vector3 FlyAreaPosition = new Vector3(-1f, 3.5f, 0f);
+        public static readonly Vector3 ThronePosition = new Vector3(2f, 1f, 0f);
+        public static readonly Vector3 FairytalePetPosition = new Vector3(-2f, 0f, 0f);
+
+        public static readonly Vector3 InjectorPosition = new Vector3(-4f, 1f, 0f);
+        public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
+
+        public static readonly Vector3 PetBoxPosition = new Vector3(-7f, 3.5f, 0f);
+        public static readonly Vector3 MudPoolPosition = new Vector3(-4f, 3.5f, 0f);
+        public static readonly Vector3 SwimmingPoolPosition = new Vector3(0f, 3.5f, 0f);
+        public static readonly Vector3 ResortPetPosition = new Vector3(-2f, 1.5f, 0f);
+        public static readonly Vector3 RoomAPosition = new Vector3(-4f, 0f, 0f);
+        public static readonly Vector3 RoomBPosition = new Vector3(3f, 0.5f, 0f);
+        public static readonly Vector3 CakePosition = new Vector3(-7f, -0.5f, 0f);
+        public static readonly Vector3 CandyPosition = new Vector3(-7f, 1.5f, 0f);
+        public static readonly Vector3 LawnPosition = new Vector3(6f, -0.5f, 0f);
+        public static readonly Vector3 PoopPosition = new Vector3(7f, -0.5f, 0f);
+        public static readonly Vector3 PoopBagPosition = new Vector3(5f, 1.5f, 0f);
+        #endregion
+
+        /// <summary>Registers the Pets scenes (build indexes 50 on), the Pets start scene and the Pets resources.</summary>
+        public static void Register()
+        {
+            int main = (int)Games.Pets + (int)PetsScenes.AmusementPark;
+            SceneManager.Register(AmusementPark, 50, () => BuildPlace(AmusementPark, (int)Games.Pets + (int)PetsScenes.EnchantedCafe, BuildPark));
+            SceneManager.Register(EnchantedCafe, 51, () => BuildPlace(EnchantedCafe, main, BuildCafe));
+            SceneManager.Register(FairytaleRide, 52, () => BuildPlace(FairytaleRide, main, BuildFairytaleRide));
+            SceneManager.Register(FirstAidCenter, 53, () => BuildPlace(FirstAidCenter, main, BuildFirstAidCenter));
+            SceneManager.Register(PetResort, 54, () => BuildPlace(PetResort, main, BuildPetResort));
+            SceneManager.Register(StartScene, 55, BuildStartScene);
+            if (TownGameName.GameName == Games.Pets)
+            {
+                // The Pets game's own start scene stands right after the splash, where the splash goes on to.
+                SceneManager.Register(TownLoader.START_SCENE_NAME, 1, BuildStartScene);
+            }
+
+            Resources.Register("PetsMusicPlayer", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("PetsMusicPlayer");
+                List<string> music = new List<string> { "BGM_Fairytale_Harp", "BGM_" + TownLoader.START_SCENE_NAME, "BGM_" + TownLoader.SHARED_STREET_SCENE_NAME };
+                foreach (PetsScenes scene in Enum.GetValues(typeof(PetsScenes))) music.Add("BGM_" + scene);
+                TownEditor.Sounds(go, music.ToArray());
+                go.AddComponent<PetsMusicPlayer>();
+                return go;
+            }));
+            if (Resources.Load<FoodManager>("Managers/FoodManager") == null)
+            {
+                Resources.Register("Managers/FoodManager", ScriptableObject.CreateInstance<FoodManager>());
+            }
+            Resources.Register("Managers/PetVisualManager", PetVisuals());
+        }
+
+        #region Places
+        /// <summary>
+        /// A Pets area: the Town area (scene manager, camera, dock, floor, door) with the Pets sounds, and the
+        /// place's purposes under one initializer the scene manager initializes.
+        /// </summary>
+        private static void BuildPlace(string sceneName, int doorTarget, Action<GameObject> purposes)
+        {
+            TownScenes.BuildArea(sceneName, doorTarget);
+            GameObject root = GameObject.Find(sceneName);
+            LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
+            // Touches pass through drop areas, as the kit's camera does.
+            manager.CameraController.MainCamera.cullingMask = ~(1 << AreaLayer);
+            AddSounds(manager.SoundPlayer.gameObject, "PetsSounds", SoundNames);
+
+            GameObject holder = root.Child("Purposes");
+            ObjectInitializer initializer = holder.AddComponent<ObjectInitializer>();
+            Serialized(initializer);
+            purposes(holder);
+            ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
+        }
+
+        /// <summary>Adds what a purpose initializes (in the order given) to the place's initializer.</summary>
+        private static void Initialize(GameObject holder, params Component[] components)
+        {
+            ((List<Component>)holder.GetComponent<ObjectInitializer>().Get("initializeableComponents")).AddRange(components);
+        }
+
+        private static void BuildPark(GameObject holder)
+        {
+            FanParts fan = Fan(holder, FanPosition);
+            Initialize(holder, fan.Item);
+        }
+
+        private static void BuildCafe(GameObject holder)
+        {
+            IcecreamCounterParts counter = IcecreamCounter(holder, IcecreamContainerPosition, IcecreamPoolPosition, IcecreamGeneratePoint, 3);
+            EggNestParts nest = EggNest(holder, NestPosition);
+            Initialize(holder, counter.Container, nest.Nest, nest.Egg);
+        }
+
+        private static void BuildFairytaleRide(GameObject holder)
+        {
+            SpellBookSet books = SpellBook(holder, SpellBookPosition, CauldronPosition, FlyAreaPosition);
+            ThroneSet throne = Throne(holder, ThronePosition);
+            ItemPet pet = Pet("Cat", FairytalePetPosition, holder);
+            Initialize(holder, books.Book, books.Area, books.Cauldron, throne.Throne, pet);
+        }
+
+        private static void BuildFirstAidCenter(GameObject holder)
+        {
+            FirstAidCenterMedicineBottleSuckArea bottle = MedicineBottle(holder, BottlePosition, Color.red);
+            Syringe syringe = Injector(holder, InjectorPosition);
+            Initialize(holder, bottle, syringe.Injector);
+        }
+
+        private static void BuildPetResort(GameObject holder)
+        {
+            PetBoxParts box = PetBox(holder, PetBoxPosition);
+            Pool mud = MudPool(holder, MudPoolPosition);
+            Pool swimming = SwimmingPool(holder, SwimmingPoolPosition);
+            ItemPet pet = Pet("Dog", ResortPetPosition, holder);
+            PetResortHotelRoomNormal roomA = HotelRoom("RoomA", RoomAPosition, holder);
+            PetResortHotelRoomNormal roomB = HotelRoom("RoomB", RoomBPosition, holder);
+            BigCakeParts cake = BigCake("BigCake", CakePosition, holder);
+            CandyJarParts candy = CandyJar(holder, CandyPosition);
+            PoopLawnParts lawn = PoopLawn(holder, LawnPosition, PoopPosition);
+            PoopBagParts bag = PoopBag(holder, PoopBagPosition);
+            Initialize(holder, box.Box, mud.Owner, swimming.Owner, pet, roomA, roomB, cake.Cake, candy.Candy, lawn.Lawn, bag.Bag);
+        }
+        #endregion
+
+        #region Common builders
+        /// <summary>Null serialized lists and arrays become empty ones, as after a load in Unity.</summary>
+        public static void Serialized(object target)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.GetValue(target) != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.FieldType.IsArray)
+                    {
+                        f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    }
+                    else if (f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType))
+                    {
+                        f.SetValue(target, Activator.CreateInstance(f.FieldType));
+                    }
+                }
+            }
+        }
+
+        /// <summary>A component on a new object (under a parent when given), its lists made empty as Unity's serializer does.</summary>
+        public static T Make<T>(string name, GameObject parent = null) where T : Component
+        {
+            GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
+            T component = go.AddComponent<T>();
+            Serialized(component);
+            return component;
+        }
+
+        /// <summary>Gives a static object its id, as the scene's uid helper would.</summary>
+        public static T StaticId<T>(T target, string id) where T : SaveableObjectStatic
+        {
+            target.Set("staticDataID", id);
+            return target;
+        }
+
+        /// <summary>A sound list of placeholder clips added under a sound player (read when the player initializes).</summary>
+        public static SoundList AddSounds(GameObject owner, string listName, string[] soundNames)
+        {
+            SoundList list = owner.Child(listName).AddComponent<SoundList>();
+            SoundInfo[] sounds = new SoundInfo[soundNames.Length];
+            for (int i = 0; i < soundNames.Length; i++)
+            {
+                sounds[i] = ScriptableObject.CreateInstance<SoundInfo>();
+                sounds[i].name = soundNames[i];
+                sounds[i].clip = AudioClip.Create(soundNames[i], 44100, 1, 44100, false);
+                sounds[i].loop = true;
+            }
+            list.sounds = sounds;
+            list.poolSize = 4;
+            return list;
+        }
+
+        /// <summary>
+        /// A draggable item as its prefab holds it: a collider to touch, the drag script on a plane, the
+        /// renderer controller and the effect manager; lists empty.
+        /// </summary>
+        public static T Item<T>(string name, Vector3 position, GameObject parent = null) where T : ItemDraggable
+        {
+            GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
+            go.transform.position = position;
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            go.AddComponent<DPRaycastReceiver>();
+            DPDrag2D drag = go.AddComponent<DPDrag2D>();
+            DPPlane plane = new GameObject(name + "Plane").AddComponent<DPPlane>();
+            plane.width = 20f;
+            plane.height = 20f;
+            drag.DragAreaController.fallbackPlane = plane;
+            GameObject effectsObject = go.Child("Effects");
+            ItemDraggableVisualEffects effects = effectsObject.AddComponent<ItemDraggableVisualEffects>();
+            Serialized(effects);
+            effects.Set("steamEffect", effectsObject.Child("Steam").AddComponent<EffectController>());
+            effects.Set("drippingEffect", effectsObject.Child("Dripping").AddComponent<EffectController>());
+            effects.Set("wrappingSVG", effectsObject.Child("Wrapping").AddComponent<SVGRenderer>());
+            SortedRendererController renderers = go.AddComponent<SortedRendererController>();
+            Serialized(renderers);
+            T item = go.AddComponent<T>();
+            Serialized(item);
+            item.Set("sortedRendererController", renderers);
+            item.Set("effectManager", effects);
+            return item;
+        }
+
+        /// <summary>An effect controller under a parent, with a one-particle effect prefab as the art holds it.</summary>
+        public static EffectController Effect(GameObject parent, string name)
+        {
+            EffectData prefab = Engine.BuildAsset(() =>
+            {
+                GameObject fxObject = new GameObject(name + "FX");
+                ParticleSystem particles = fxObject.AddComponent<ParticleSystem>();
+                if (fxObject.GetComponent<ParticleSystemRenderer>() == null) fxObject.AddComponent<ParticleSystemRenderer>();
+                EffectData data = fxObject.AddComponent<EffectData>();
+                FX fx = new FX();
+                fx.particles = new[] { particles };
+                data.Set("fx", fx);
+                return data;
+            });
+            GameObject go = parent.Child(name);
+            EffectController effect = go.AddComponent<EffectController>();
+            effect.fxPrefab = prefab;
+            effect.Set("attachFXpoint", go.transform);
+            effect.Set("sortingMode", EffectController.EffectSortingMode.Renderer);
+            effect.Set("renderer", go.AddComponent<SpriteRenderer>());
+            return effect;
+        }
+
+        /// <summary>The pets' art (Resources "Managers/PetVisualManager"): one placeholder face of each type, head and body.</summary>
+        public static PetVisualManager PetVisuals()
+        {
+            PetSVGs svgs = ScriptableObject.CreateInstance<PetSVGs>();
+            List<PetSVGs.PetFace> faces = new List<PetSVGs.PetFace>();
+            foreach (ItemPetFaceType faceType in Enum.GetValues(typeof(ItemPetFaceType)))
+            {
+                PetSVGs.PetFace face = new PetSVGs.PetFace();
+                face.type = faceType;
+                face.SVG = SVGAsset.CreatePlaceholder("Face" + faceType);
+                faces.Add(face);
+            }
+            svgs.Set("face", faces).Set("head", SVGAsset.CreatePlaceholder("Head")).Set("body", SVGAsset.CreatePlaceholder("Body"));
+            PetVisualManager manager = ScriptableObject.CreateInstance<PetVisualManager>();
+            manager.Set("petSVGs", new[] { svgs }).Set("petNecklaces", new List<SVGAsset>())
+                   .Set("hatchableAssets", new List<HatchablePetAssetHolder>());
+            return manager;
+        }
+
+        /// <summary>
+        /// A pet as its prefab holds it: the visual with its parts and attach points and the mouth area (its
+        /// species' art comes from the PetVisualManager).
+        /// </summary>
+        public static ItemPet Pet(string name, Vector3 position, GameObject parent = null)
+        {
+            ItemPet pet = Item<ItemPet>(name, position, parent);
+            GameObject go = pet.gameObject;
+            PetVisual visual = go.Child("Visual").AddComponent<PetVisual>();
+            Transform headTransform = visual.gameObject.Child("HeadTransform").transform;
+            visual.Set("head", headTransform.gameObject.AddComponent<SVGRenderer>())
+                  .Set("extraHead", visual.gameObject.Child("ExtraHead").AddComponent<SVGRenderer>())
+                  .Set("body", visual.gameObject.Child("Body").AddComponent<SVGRenderer>())
+                  .Set("extraBody", visual.gameObject.Child("ExtraBody").AddComponent<SVGRenderer>())
+                  .Set("face", visual.gameObject.Child("Face").AddComponent<SVGRenderer>())
+                  .Set("mudMask", visual.gameObject.Child("Mud").AddComponent<SVGRenderer>())
+                  .Set("headTransform", headTransform)
+                  .Set("sleepParticle", Effect(visual.gameObject, "SleepParticle"));
+            foreach (string point in new[] { "hatAttachPointTransform", "glassAttachPointTransform", "neckAttachPointTransform", "mouthAttachPointTransform", "poopAttachPointTransform" })
+            {
+                visual.Set(point, visual.gameObject.Child(point).transform);
+            }
+            ActionAreaPetMouth mouth = Make<ActionAreaPetMouth>("Mouth", go);
+            pet.Set("petVisual", visual).Set("petMouth", mouth).Set("poopHole", go.Child("PoopHole").transform)
+               .Set("treatPoint", go.Child("TreatPoint").transform);
+            return pet;
+        }
+
+        /// <summary>A drop area under a parent: a box on the area layer whose items keep the order they are given.</summary>
+        public static T Area<T>(string name, GameObject parent, Vector3 position, Vector2 size) where T : ActionAreaAttach
+        {
+            T area = Make<T>(name, parent);
+            area.transform.position = position;
+            area.gameObject.AddComponent<BoxCollider2D>().size = size;
+            area.gameObject.layer = AreaLayer;
+            area.Set("itemsSortingMode", Enum.Parse(area.Get("itemsSortingMode").GetType(), "Manual"));
+            return area;
+        }
+
+        private static StreetSVGAnimator SvgAnimator(string name, GameObject parent)
+        {
+            StreetSVGAnimator animator = Make<StreetSVGAnimator>(name, parent);
+            animator.Set("svgRenderer", animator.gameObject.AddComponent<SVGRenderer>())
+                    .Set("frames", new[] { SVGAsset.CreatePlaceholder(name + "Frame") });
+            return animator;
+        }
+        #endregion
+
+        #region Park
+        public sealed class FanParts
+        {
+            public ParkFan Item;
+            public Transform Blades;
+        }
+
+        /// <summary>The park fan: tapped on it spins its blades up, tapped again it spins down.</summary>
+        public static FanParts Fan(GameObject parent, Vector3 position)
+        {
+            FanParts fan = new FanParts();
+            fan.Item = Item<ParkFan>("Fan", position, parent);
+            fan.Blades = fan.Item.gameObject.Child("Blades").transform;
+            fan.Item.Set("rotateTransform", fan.Blades);
+            return fan;
+        }
+        #endregion
+
+        #region Enchanted cafe
+        /// <summary>An ice-cream ball in the pool: its art, the trigger it sticks with, the syrup it shows.</summary>
+        public static CafeIcecreamBall IcecreamBall(string name, ActionAreaAttach pool, SVGAsset[] syrups)
+        {
+            CafeIcecreamBall ball = Item<CafeIcecreamBall>(name, pool.transform.position, pool.gameObject);
+            SVGRenderer visual = ball.gameObject.AddComponent<SVGRenderer>();
+            visual.vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art");
+            GameObject trigger = ball.gameObject.Child("Trigger");
+            trigger.AddComponent<CircleCollider2D>();
+            trigger.AddComponent<TownTrigger>();
+            ball.Set("visual", visual)
+                .Set("syrupRender", ball.gameObject.Child("Syrup").AddComponent<SVGRenderer>())
+                .Set("syrupAssets", syrups)
+                .Set("slotRotateParent", ball.gameObject.Child("Slot").transform)
+                .Set("slotRotateAngleLimit", 90f);
+            return ball;
+        }
+
+        /// <summary>The three syrup flavours' art (pink, blue, green).</summary>
+        public static SVGAsset[] Syrups()
+        {
+            return new[] { SVGAsset.CreatePlaceholder("Pink"), SVGAsset.CreatePlaceholder("Blue"), SVGAsset.CreatePlaceholder("Green") };
+        }
+
+        public sealed class IcecreamCounterParts
+        {
+            public TownIcecreamContainer Container;
+            public ActionAreaAttach Pool;
+            public CafeIcecreamBall[] Balls;
+            public SVGAsset[] Syrups;
+            public Transform Fill;
+        }
+
+        /// <summary>
+        /// The ice-cream container: tapped, it hands out a ball from its pool at its generate point; its fill
+        /// follows the balls left (full at one unit up, empty at scale 0).
+        /// </summary>
+        public static IcecreamCounterParts IcecreamCounter(GameObject parent, Vector3 position, Vector3 poolPosition, Vector3 generatePoint, int balls)
+        {
+            IcecreamCounterParts counter = new IcecreamCounterParts();
+            TownIcecreamContainer container = StaticId(Make<TownIcecreamContainer>("IcecreamContainer", parent), "S-ICECREAM");
+            container.transform.position = position;
+            container.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            container.gameObject.AddComponent<DPRaycastReceiver>();
+            DPTapChecker tap = container.gameObject.AddComponent<DPTapChecker>();
+
+            ActionAreaAttach pool = Make<ActionAreaAttach>("Pool", container.gameObject);
+            pool.transform.position = poolPosition;
+            counter.Syrups = Syrups();
+            counter.Balls = new CafeIcecreamBall[balls];
+            for (int i = 0; i < balls; i++) counter.Balls[i] = IcecreamBall("Ball" + i, pool, counter.Syrups);
+
+            Transform fill = container.gameObject.Child("Fill").transform;
+            Transform full = container.gameObject.Child("Full").transform;
+            full.localPosition = new Vector3(0f, 1f, 0f);
+            Transform empty = container.gameObject.Child("Empty").transform;
+            empty.localScale = Vector3.zero;
+            Transform point = container.gameObject.Child("GeneratePoint").transform;
+            point.position = generatePoint;
+
+            container.Set("ownedAreas", new List<ActionArea> { pool })
+                     .Set("itemPool", pool).Set("tapChecker", tap).Set("generatePoint", point)
+                     .Set("maxCount", balls).Set("icecreamVisual", fill)
+                     .Set("icecreamMaxReference", full).Set("icecreamEmptyReference", empty);
+            counter.Container = container;
+            counter.Pool = pool;
+            counter.Fill = fill;
+            return counter;
+        }
+
+        public sealed class EggNestParts
+        {
+            public SaveableObjectStatic Nest;
+            public ActionAreaAttach NestArea;
+            public HatchableEgg Egg;
+            public StreetSVGAnimator Crack;
+            public SVGAsset[] Frames;
+            public ActionAreaAttach HideArea;
+            public ItemPet Pet;
+        }
+
+        /// <summary>A nest holding an egg with a chick hidden inside; the egg's crack follows its hatch progress.</summary>
+        public static EggNestParts EggNest(GameObject parent, Vector3 position)
+        {
+            EggNestParts nest = new EggNestParts();
+            nest.Nest = StaticId(Make<SaveableObjectStatic>("Nest", parent), "S-NEST");
+            nest.Nest.transform.position = position;
+            nest.NestArea = Area<ActionAreaAttach>("NestArea", nest.Nest.gameObject, position, new Vector2(3f, 2f));
+            nest.Nest.Set("ownedAreas", new List<ActionArea> { nest.NestArea });
+
+            HatchableEgg egg = Item<HatchableEgg>("Egg", position, nest.NestArea.gameObject);
+            nest.Crack = Make<StreetSVGAnimator>("Crack", egg.gameObject);
+            nest.Frames = new[] { SVGAsset.CreatePlaceholder("Crack0"), SVGAsset.CreatePlaceholder("Crack1"), SVGAsset.CreatePlaceholder("Crack2"), SVGAsset.CreatePlaceholder("Crack3") };
+            nest.Crack.Set("frames", nest.Frames).Set("svgRenderer", nest.Crack.gameObject.AddComponent<SVGRenderer>()).playOnAwake = false;
+            HatchableEggAssetHolder eggArt = ScriptableObject.CreateInstance<HatchableEggAssetHolder>();
+            eggArt.Set("assets", new List<HatchablePetColorAsset>());
+            egg.Set("baseRender", egg.gameObject.AddComponent<SVGRenderer>()).Set("assetHolder", eggArt).Set("crackAnimator", nest.Crack);
+            nest.HideArea = Make<ActionAreaAttach>("PetHideArea", egg.gameObject);
+            nest.HideArea.gameObject.layer = AreaLayer;
+            nest.Pet = Pet("Chick", position, nest.HideArea.gameObject);
+            egg.Set("ownedAreas", new List<ActionArea> { nest.HideArea });
+            nest.Egg = egg;
+            return nest;
+        }
+        #endregion
+
+        #region Fairytale ride
+        public sealed class SpellBookSet
+        {
+            public FairytaleRideSpellBook Book;
+            public GameObject Open, Closed;
+            public FairytaleRideCauldron Cauldron;
+            public FairytaleRideCauldronArea Area;
+            public FairytaleRideFlyBook FlyBook;
+        }
+
+        /// <summary>
+        /// The spell book (a touch opens or closes it), the cauldron whose area it gates, and the fly book that
+        /// flies about its area while the spell book is open.
+        /// </summary>
+        public static SpellBookSet SpellBook(GameObject parent, Vector3 bookPosition, Vector3 cauldronPosition, Vector3 flyAreaPosition)
+        {
+            SpellBookSet set = new SpellBookSet();
+            FairytaleRideSpellBook book = StaticId(Make<FairytaleRideSpellBook>("SpellBook", parent), "S-SPELLBOOK");
+            book.transform.position = bookPosition;
+            book.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            book.Set("touchEvent", book.gameObject.AddComponent<DPRaycastReceiver>());
+            set.Open = book.gameObject.Child("Open");
+            set.Closed = book.gameObject.Child("Closed");
+            book.Set("openBook", set.Open).Set("closedBook", set.Closed);
+
+            FairytaleRideCauldron cauldron = StaticId(Make<FairytaleRideCauldron>("Cauldron", parent), "S-CAULDRON");
+            cauldron.transform.position = cauldronPosition;
+            FairytaleRideCauldronArea area = Make<FairytaleRideCauldronArea>("CauldronArea", cauldron.gameObject);
+            area.gameObject.AddComponent<BoxCollider2D>();
+            area.gameObject.layer = AreaLayer;
+            cauldron.Set("attachArea", area).Set("spellBook", book);
+
+            FairytaleRideFlyBook flyBook = Make<FairytaleRideFlyBook>("FlyBook", parent);
+            BoxCollider2D flyArea = Make<BoxCollider2D>("FlyArea", parent);
+            flyArea.size = new Vector2(4f, 2f);
+            flyArea.transform.position = flyAreaPosition;
+            flyArea.gameObject.layer = AreaLayer;
+            flyBook.Set("bookIdleAnimation", SvgAnimator("Idle", flyBook.gameObject))
+                   .Set("bookFlyAnimation", SvgAnimator("Fly", flyBook.gameObject))
+                   .Set("area", flyArea).Set("spellBook", book).Set("moveSpeed", 10f);
+            set.Book = book;
+            set.Cauldron = cauldron;
+            set.Area = area;
+            set.FlyBook = flyBook;
+            return set;
+        }
+
+        public sealed class ThroneSet
+        {
+            public FairytaleRideThroneSeatArea Throne;
+            public FairytaleRideMagicMirror Mirror;
+            public SVGRenderer MirrorFace;
+            public FairytaleRideGuard Guard;
+            public EffectController Sunray;
+        }
+
+        /// <summary>
+        /// The throne seat: a pet put on it makes the magic mirror show its face, the sunray shine and the
+        /// glorious sound play, with a guard beside it. (The mirror and guard wake as a scene load wakes them.)
+        /// </summary>
+        public static ThroneSet Throne(GameObject parent, Vector3 position)
+        {
+            ThroneSet set = new ThroneSet();
+            set.Throne = Make<FairytaleRideThroneSeatArea>("Throne", parent);
+            set.Throne.transform.position = position;
+            set.Throne.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            set.Throne.gameObject.layer = AreaLayer;
+            set.Mirror = Make<FairytaleRideMagicMirror>("Mirror", parent);
+            set.Mirror.transform.position = position + new Vector3(0f, 3f, 0f);
+            set.MirrorFace = set.Mirror.gameObject.AddComponent<SVGRenderer>();
+            set.Mirror.Set("faceRenderer", set.MirrorFace).Set("fadeTime", 0.2f);
+            set.Guard = Make<FairytaleRideGuard>("Guard", parent);
+            set.Guard.transform.position = position + new Vector3(2f, 0f, 0f);
+            set.Guard.Set("movePosition", set.Guard.gameObject.Child("Salute").transform);
+            set.Sunray = Effect(set.Throne.gameObject, "Sunray");
+            set.Throne.Set("magicMirror", set.Mirror).Set("sunrayEffect", set.Sunray).Set("guardsAnimation", new[] { set.Guard });
+            return set;
+        }
+        #endregion
+
+        #region First-aid centre
+        /// <summary>A medicine bottle's suck area: a syringe tip held over it draws its colour.</summary>
+        public static FirstAidCenterMedicineBottleSuckArea MedicineBottle(GameObject parent, Vector3 position, Color color)
+        {
+            FirstAidCenterMedicineBottleSuckArea bottle = Make<FirstAidCenterMedicineBottleSuckArea>("BottleSuckArea", parent);
+            bottle.transform.position = position;
+            bottle.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            bottle.Set("suckColor", color);
+            return bottle;
+        }
+
+        public sealed class Syringe
+        {
+            public FirstAidCenterInjector Injector;
+            public Transform Piston;
+            public SVGRenderer Water;
+            public EffectController Effect;
+        }
+
+        /// <summary>The syringe: its tip 0.4 right of its centre, the piston between -1 (full) and 0 (empty), the water art.</summary>
+        public static Syringe Injector(GameObject parent, Vector3 position)
+        {
+            Syringe syringe = new Syringe();
+            FirstAidCenterInjector injector = Item<FirstAidCenterInjector>("Injector", position, parent);
+            GameObject go = injector.gameObject;
+            Transform tip = go.Child("Tip").transform;
+            tip.localPosition = new Vector3(0.4f, 0f, 0f);
+            Transform left = go.Child("Left").transform;
+            left.localPosition = new Vector3(-1f, 0f, 0f);
+            Transform right = go.Child("Right").transform;
+            right.localPosition = new Vector3(0f, 0f, 0f);
+            syringe.Piston = go.Child("Piston").transform;
+            syringe.Water = go.Child("Water").AddComponent<SVGRenderer>();
+            syringe.Effect = Effect(go, "Effect");
+            injector.Set("tipPoint", tip).Set("leftPoint", left).Set("rightPoint", right)
+                    .Set("piston", syringe.Piston).Set("waterRender", syringe.Water).Set("effect", syringe.Effect);
+            syringe.Injector = injector;
+            return syringe;
+        }
+        #endregion
+
+        #region Pet resort
+        public sealed class PetBoxParts
+        {
+            public PetResortPetBoxItem Box;
+            public GameObject Open, Closed;
+            public ActionAreaAttach PetArea;
+        }
+
+        /// <summary>The pet carrier: a tap closes or opens it (and its pet area).</summary>
+        public static PetBoxParts PetBox(GameObject parent, Vector3 position)
+        {
+            PetBoxParts box = new PetBoxParts();
+            box.Box = Item<PetResortPetBoxItem>("PetBox", position, parent);
+            box.Open = box.Box.gameObject.Child("Open");
+            box.Closed = box.Box.gameObject.Child("Closed");
+            box.PetArea = Make<ActionAreaAttach>("PetArea", box.Box.gameObject);
+            box.Box.Set("openObject", box.Open).Set("closeObject", box.Closed).Set("petArea", box.PetArea);
+            return box;
+        }
+
+        public sealed class Pool
+        {
+            public SaveableObjectStatic Owner;
+            public ActionAreaAttach Area;
+            public DRATEREX.Town.Holiday.HolidaySplashEffect Splash;
+        }
+
+        private static ActionAreaAttach PoolArea(SaveableObjectStatic owner, Vector3 position)
+        {
+            ActionAreaAttach area = Area<ActionAreaAttach>(owner.name + "Area", owner.gameObject, position, new Vector2(2f, 2f));
+            owner.Set("ownedAreas", new List<ActionArea> { area });
+            return area;
+        }
+
+        /// <summary>The mud pool: a pet dropped in gets muddy.</summary>
+        public static Pool MudPool(GameObject parent, Vector3 position)
+        {
+            Pool pool = new Pool();
+            PetResortMudPool mudPool = StaticId(Make<PetResortMudPool>("MudPool", parent), "S-MUDPOOL");
+            pool.Area = PoolArea(mudPool, position);
+            mudPool.Set("poolArea", pool.Area);
+            pool.Owner = mudPool;
+            return pool;
+        }
+
+        /// <summary>The swimming pool: a pet dropped in is washed, with a splash. (The splash wakes as a scene load wakes it.)</summary>
+        public static Pool SwimmingPool(GameObject parent, Vector3 position)
+        {
+            Pool pool = new Pool();
+            PetResortSwimmingPool swimmingPool = StaticId(Make<PetResortSwimmingPool>("SwimmingPool", parent), "S-SWIMMINGPOOL");
+            pool.Area = PoolArea(swimmingPool, position);
+            pool.Splash = Make<DRATEREX.Town.Holiday.HolidaySplashEffect>("Splash", parent);
+            GameObject splashPrefab = Engine.BuildAsset(() =>
+            {
+                GameObject fx = new GameObject("SplashFX");
+                fx.AddComponent<ParticleSystem>();
+                return fx;
+            });
+            pool.Splash.Set("effectPrefab", splashPrefab).Set("poolSize", 2);
+            swimmingPool.Set("swimmingArea", new[] { pool.Area }).Set("effect", pool.Splash);
+            pool.Owner = swimmingPool;
+            return pool;
+        }
+
+        private static PetResortHotelRoomAreaSlot RoomSlot(PetResortHotelRoomNormal room, string name, DirectionTypeEnum direction, float side)
+        {
+            PetResortHotelRoomAreaSlot slot = Make<PetResortHotelRoomAreaSlot>(name, room.gameObject);
+            slot.transform.position = room.transform.position + new Vector3(side * 3.5f, 0f, 0f);
+            slot.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            slot.gameObject.layer = AreaLayer;
+            Transform point = slot.gameObject.Child("AttachPoint").transform;
+            point.position = room.transform.position + new Vector3(side * 5f, 0f, 0f);
+            slot.Set("directionType", direction).Set("slotAttachPoint", point);
+            return slot;
+        }
+
+        /// <summary>A hotel room with a slot on each side (3.5 out) where another room joins (5 out).</summary>
+        public static PetResortHotelRoomNormal HotelRoom(string name, Vector3 position, GameObject parent = null)
+        {
+            PetResortHotelRoomNormal room = Item<PetResortHotelRoomNormal>(name, position, parent);
+            PetResortHotelRoomAreaSlot left = RoomSlot(room, name + "Left", DirectionTypeEnum.Left, -1f);
+            PetResortHotelRoomAreaSlot right = RoomSlot(room, name + "Right", DirectionTypeEnum.Right, 1f);
+            room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right)
+                .Set("roomLeftSlotArea", left).Set("roomRightSlotArea", right)
+                .Set("ownedAreas", new List<ActionArea> { left, right });
+            return room;
+        }
+
+        public sealed class BigCakeParts
+        {
+            public PetResortBigCakeItem Cake;
+            public SVGRenderer[] Candies;
+            public SVGRenderer[] Decorations;
+        }
+
+        /// <summary>The big cake: four candy places and two decorations, hidden; a hover area over it when asked.</summary>
+        public static BigCakeParts BigCake(string name, Vector3 position, GameObject parent = null, bool hover = true)
+        {
+            BigCakeParts cake = new BigCakeParts();
+            cake.Cake = Item<PetResortBigCakeItem>(name, position, parent);
+            cake.Candies = new SVGRenderer[4];
+            for (int i = 0; i < cake.Candies.Length; i++)
+            {
+                cake.Candies[i] = cake.Cake.gameObject.Child("Candy" + i).AddComponent<SVGRenderer>();
+                cake.Candies[i].enabled = false;
+            }
+            cake.Decorations = new[] { cake.Cake.gameObject.Child("Decoration0").AddComponent<SVGRenderer>(), cake.Cake.gameObject.Child("Decoration1").AddComponent<SVGRenderer>() };
+            cake.Decorations[0].enabled = cake.Decorations[1].enabled = false;
+            SVGRenderer visual = cake.Cake.gameObject.AddComponent<SVGRenderer>();
+            visual.vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art");
+            cake.Cake.Set("candySVG", cake.Candies).Set("cakeDecoration", cake.Decorations).Set("visual", visual);
+            if (hover)
+            {
+                PetResortBigCakeHoverArea hoverArea = Make<PetResortBigCakeHoverArea>("CakeHover", cake.Cake.gameObject);
+                hoverArea.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+                hoverArea.gameObject.layer = AreaLayer;
+                hoverArea.Set("bigCakeItem", cake.Cake);
+                cake.Cake.Set("ownedAreas", new List<ActionArea> { hoverArea });
+            }
+            return cake;
+        }
+
+        public sealed class CandyJarParts
+        {
+            public PetResortCakeCandyItem Candy;
+            public EffectController Sprinkle;
+        }
+
+        /// <summary>The candy jar: held over the big cake it sprinkles candy.</summary>
+        public static CandyJarParts CandyJar(GameObject parent, Vector3 position)
+        {
+            CandyJarParts jar = new CandyJarParts();
+            jar.Candy = Item<PetResortCakeCandyItem>("CandyJar", position, parent);
+            jar.Sprinkle = Effect(jar.Candy.gameObject, "Sprinkle");
+            jar.Candy.Set("model", jar.Candy.gameObject.Child("Model").transform).Set("effect", jar.Sprinkle);
+            return jar;
+        }
+
+        public sealed class PoopLawnParts
+        {
+            public SaveableObjectStatic Lawn;
+            public ActionAreaAttach Floor;
+            public ItemDraggable Poop;
+        }
+
+        /// <summary>A lawn (12 by 6) with a poop lying on it; the poop has the "PoopBagHover" area a bag scoops it by.</summary>
+        public static PoopLawnParts PoopLawn(GameObject parent, Vector3 lawnPosition, Vector3 poopPosition, Vector2? lawnSize = null)
+        {
+            PoopLawnParts lawn = new PoopLawnParts();
+            lawn.Lawn = StaticId(Make<SaveableObjectStatic>("Lawn", parent), "S-LAWN");
+            lawn.Floor = Area<ActionAreaAttach>("LawnFloor", lawn.Lawn.gameObject, lawnPosition, lawnSize ?? new Vector2(12f, 6f));
+            lawn.Lawn.Set("ownedAreas", new List<ActionArea> { lawn.Floor });
+            lawn.Poop = Item<ItemDraggable>("Poop", poopPosition, lawn.Floor.gameObject);
+            PetResortPoopBagHoverArea poopHover = Area<PetResortPoopBagHoverArea>("PoopBagHover", lawn.Poop.gameObject, poopPosition, new Vector2(1f, 1f));
+            lawn.Poop.Set("ownedAreas", new List<ActionArea> { poopHover });
+            return lawn;
+        }
+
+        public sealed class PoopBagParts
+        {
+            public PetResortPoopBagItem Bag;
+            public GameObject Unpacked, Packed;
+            public ActionAreaAttach Inside;
+        }
+
+        /// <summary>The poop bag: carried over a poop it scoops it up and wraps itself.</summary>
+        public static PoopBagParts PoopBag(GameObject parent, Vector3 position)
+        {
+            PoopBagParts bag = new PoopBagParts();
+            bag.Bag = Item<PetResortPoopBagItem>("PoopBag", position, parent);
+            bag.Unpacked = bag.Bag.gameObject.Child("Unpacked");
+            bag.Packed = bag.Bag.gameObject.Child("Packed");
+            bag.Inside = Area<ActionAreaAttach>("BagInside", bag.Bag.gameObject, position, new Vector2(1f, 1f));
+            bag.Bag.Set("unpackObject", bag.Unpacked).Set("packObject", bag.Packed).Set("poopArea", bag.Inside)
+               .Set("ownedAreas", new List<ActionArea> { bag.Inside });
+            return bag;
+        }
+        #endregion
+
+        #region Start scene
+        public sealed class Intro
+        {
+            public PetsStartSceneAnimator Animator;
+            public Transform Camera, CameraFinal, Dragon, Seat, Logo, LogoFinal, PlayButton;
+            public Animation Slide, Giant, Train;
+            public SVGRenderer NormalFace, HappyFace;
+            public SoundPlayer Sounds;
+            public StartSceneFlash Flash;
+        }
+
+        private static Animation Clip(GameObject parent, string name, float length)
+        {
+            Animation animation = parent.Child(name).AddComponent<Animation>();
+            AnimationClip clip = new AnimationClip();
+            clip.name = name;
+            clip.length = length;
+            animation.clip = clip;
+            animation.playAutomatically = false;
+            return animation;
+        }
+
+        /// <summary>
+        /// The Pets intro under a root: the dragon slides down with the giant while the camera pans down from
+        /// 8 up, then sits in the train; the animals turn happy, the logo drops in and the play button grows.
+        /// </summary>
+        public static Intro PetsIntro(GameObject root, Transform camera)
+        {
+            Intro intro = new Intro();
+            GameObject soundObject = root.Child("Sounds");
+            intro.Sounds = soundObject.AddComponent<SoundPlayer>();
+            SoundList list = soundObject.Child("List").AddComponent<SoundList>();
+            string[] names = { "Playground_DinoSlide", "AmusementPark_Train_Out", StartSceneGlobalValues.SoundLogo, StartSceneGlobalValues.SoundPlayButton };
+            list.sounds = new SoundInfo[names.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                list.sounds[i] = ScriptableObject.CreateInstance<SoundInfo>();
+                list.sounds[i].name = names[i];
+                list.sounds[i].clip = AudioClip.Create(names[i], 44100 * 10, 1, 44100, false);
+            }
+            list.poolSize = 3;
+            soundObject.AddComponent<StartSceneSoundHelper>().Set("soundPlayer", intro.Sounds);
+
+            StartSceneAnimatorLogo logo = root.Child("LogoAnimator").AddComponent<StartSceneAnimatorLogo>();
+            intro.Logo = root.Child("Logo").transform;
+            Transform logoStart = root.Child("LogoStart").transform;
+            logoStart.position = new Vector3(0f, 10f, 0f);
+            intro.LogoFinal = root.Child("LogoFinal").transform;
+            intro.LogoFinal.position = new Vector3(0f, 3f, 0f);
+            logo.Set("logo", intro.Logo).Set("logoStarPoint", logoStart).Set("logoFinalPoint", intro.LogoFinal);
+            StartSceneAnimatorPlayButton play = root.Child("PlayAnimator").AddComponent<StartSceneAnimatorPlayButton>();
+            intro.PlayButton = root.Child("PlayButton").transform;
+            play.Set("playButton", intro.PlayButton);
+            intro.Flash = root.Child("Flash").AddComponent<StartSceneFlash>();
+            intro.Flash.gameObject.AddComponent<SVGRenderer>();
+
+            intro.Camera = camera;
+            Transform cameraStart = root.Child("CameraStart").transform;
+            cameraStart.position = new Vector3(0f, 8f, -10f);
+            intro.CameraFinal = root.Child("CameraFinal").transform;
+            intro.CameraFinal.position = new Vector3(0f, 0f, -10f);
+            intro.Dragon = root.Child("Dragon").transform;
+            intro.Dragon.position = new Vector3(-4f, 6f, 0f);
+            intro.Seat = root.Child("TrainSeat").transform;
+            intro.Seat.position = new Vector3(2f, -3f, 0f);
+            intro.Slide = Clip(root, "DragonSlide", 2.5f);
+            intro.Giant = Clip(root, "Giant", 1f);
+            intro.Train = Clip(root, "Train", 1f);
+
+            PetsStartSceneAnimal animal = root.Child("Animal").AddComponent<PetsStartSceneAnimal>();
+            intro.NormalFace = animal.gameObject.Child("Normal").AddComponent<SVGRenderer>();
+            intro.HappyFace = animal.gameObject.Child("Happy").AddComponent<SVGRenderer>();
+            intro.HappyFace.enabled = false;
+            animal.Set("normalFace", intro.NormalFace).Set("happyFace", intro.HappyFace);
+
+            intro.Animator = root.AddComponent<PetsStartSceneAnimator>();
+            intro.Animator.Set("animatorLogo", logo).Set("animatorPlayButton", play).Set("flash", intro.Flash)
+                .Set("dragon", intro.Dragon).Set("camera", intro.Camera)
+                .Set("cameraStartPosition", cameraStart).Set("cameraFinalPosition", intro.CameraFinal)
+                .Set("dragonSlideAnimation", intro.Slide).Set("trainAnimation", intro.Train).Set("giantAnimation", intro.Giant)
+                .Set("animals", new[] { animal }).Set("dragonTrainSeat", intro.Seat);
+            return intro;
+        }
+
+        /// <summary>Where the Pets start scene's play button sits once the intro is over (world).</summary>
+        public static readonly Vector3 PlayButtonPosition = new Vector3(0f, -2f, 0f);
+
+        /// <summary>
+        /// The Pets start scene: its flow (StartSceneManager) with the Pets intro as its animator, the play
+        /// button (a touch box) and a skip area behind it, and the camera the intro pans.
+        /// </summary>
+        public static void BuildStartScene()
+        {
+            GameObject root = new GameObject("PetsStartScene");
+            Camera camera = TownEditor.OrthoCamera(root.Child("Main Camera"), true);
+            Intro intro = PetsIntro(root, camera.transform);
+            intro.PlayButton.position = PlayButtonPosition;
+            intro.PlayButton.gameObject.AddComponent<SpriteRenderer>();
+            DPRaycastReceiver playReceiver = TownEditor.Touchable(intro.PlayButton.gameObject, new Vector2(3f, 3f));
+            DPRaycastReceiver skipReceiver = TownEditor.Touchable(root.Child("SkipArea", new Vector3(0f, 0f, 1f)), new Vector2(18f, 10f));
+            // The skip area goes with the camera, so a tap anywhere meets it while the camera pans.
+            skipReceiver.transform.SetParent(camera.transform, false);
+            skipReceiver.transform.localPosition = new Vector3(0f, 0f, 11f);
+            root.AddComponent<StartSceneManager>()
+                .Set("globalAnimator", intro.Animator)
+                .Set("flash", intro.Flash)
+                .Set("playButton", playReceiver)
+                .Set("skipArea", skipReceiver);
+            TownEditor.Serialize(root);
+        }
+        #endregion
+    }
+}
