@@ -3,6 +3,8 @@
 using DPParentsLock;
 using DPParentsLock.UI;
 using DRATEREX.Permissions.Platform.Editor;
+using DRATEREX.WeChat.Core.Popup;
+using DRATEREX.WeChat.Core.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +18,7 @@ namespace TownHost
             RegisterParentsLock();
             RegisterGenericPopups();
             RegisterPermissionPopups();
+            RegisterWeChatPopups();
             IAPOverlayScene.Register();
         }
 
@@ -82,6 +85,36 @@ namespace TownHost
                 go.AddComponent<DPPermissionEditorAppSettingsPopUp>()
                     .Set("go_CameraCheckMark", go.Child("CameraCheckMark"))
                     .Set("go_MicrophoneCheckMark", go.Child("MicrophoneCheckMark"));
+                return go;
+            }));
+        }
+
+        /// <summary>The WeChat follow popup and its one-button message popup.</summary>
+        public static void RegisterWeChatPopups()
+        {
+            Resources.Register("DPWeChatPopup", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("DPWeChatPopup");
+                go.AddComponent<DPWeChatPopup>()
+                    .Set("popupRawImage", go.Child("Image").AddComponent<RawImage>())
+                    .Set("btn_PopupRawImage", go.Child("ImageButton").AddComponent<Button>())
+                    .Set("btn_Close", go.Child("Close").AddComponent<Button>())
+                    .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
+                    .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
+                    .Set("popupTransform", go.Child("Panel").transform);
+                return go;
+            }));
+            Resources.Register("DPWeChatCustomOneButtonPopup", Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("DPWeChatCustomOneButtonPopup");
+                go.AddComponent<DPWeChatCustomPopup>();
+                DPWeChatCustomPopupUI ui = go.AddComponent<DPWeChatCustomPopupUI>();
+                ui.txt_Message = go.Child("Message").AddComponent<Text>();
+                ui.txt_OK = go.Child("OK").AddComponent<Text>();
+                ui.Set("btn_OK", go.Child("OKButton").AddComponent<Button>())
+                    .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
+                    .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
+                    .Set("tr_Panel", go.Child("Panel").transform);
                 return go;
             }));
         }

@@ -6,7 +6,7 @@ using ZenvoRix;
 namespace DRATEREX.Town
 {
     /// <summary>
-    /// The start scene's flow, placed once in the start scene. It releases the splash
+    /// The start scene's flow, placed once in the start scene. It launches the framework, releases the splash
     /// (<see cref="DPStarter"/> loads this scene additively and waits), shows the main UI of the
     /// start scene (the reset button), runs the intro of the <see cref="StartSceneGlobalAnimator"/>,
     /// lets a tap skip the intro (with the <see cref="StartSceneFlash"/>), and on a tap on the play
@@ -35,6 +35,8 @@ namespace DRATEREX.Town
         void Start()
         {
             TownGameSettings.Setup();
+            // The game's framework (store, analytics, updater, WeChat...) starts with the start scene.
+            LinkerGameGlobalManager.Instance.FrameworkInitializer.LoadFramework(null);
             MainUI.Instance.Show();
 
             globalAnimator.Initialize();

@@ -18,35 +18,6 @@ namespace TownTests.Modules
     [Collection("Engine")]
     public class WeChatTests
     {
-        private static void RegisterPrefabs()
-        {
-            Resources.Register("DPWeChatPopup", Engine.BuildAsset(() =>
-            {
-                GameObject go = new GameObject("DPWeChatPopup");
-                go.AddComponent<DPWeChatPopup>()
-                    .Set("popupRawImage", go.Child("Image").AddComponent<RawImage>())
-                    .Set("btn_PopupRawImage", go.Child("ImageButton").AddComponent<Button>())
-                    .Set("btn_Close", go.Child("Close").AddComponent<Button>())
-                    .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
-                    .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
-                    .Set("popupTransform", go.Child("Panel").transform);
-                return go;
-            }));
-            Resources.Register("DPWeChatCustomOneButtonPopup", Engine.BuildAsset(() =>
-            {
-                GameObject go = new GameObject("DPWeChatCustomOneButtonPopup");
-                go.AddComponent<DPWeChatCustomPopup>();
-                DPWeChatCustomPopupUI ui = go.AddComponent<DPWeChatCustomPopupUI>();
-                ui.txt_Message = go.Child("Message").AddComponent<Text>();
-                ui.txt_OK = go.Child("OK").AddComponent<Text>();
-                ui.Set("btn_OK", go.Child("OKButton").AddComponent<Button>())
-                    .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
-                    .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
-                    .Set("tr_Panel", go.Child("Panel").transform);
-                return go;
-            }));
-        }
-
         [Fact]
         public void PopupGoesThroughParentsLockToSubscription()
         {
@@ -54,7 +25,6 @@ namespace TownTests.Modules
             using (new World())
             {
                 Application.platform = RuntimePlatform.Android;
-                RegisterPrefabs();
                 ModulePrefabs.RegisterParentsLock();
                 PlayerPrefs.DeleteKey("DPWeChatDataCache");
                 PlayerPrefs.DeleteKey("DPWeChatUserDataCache");
