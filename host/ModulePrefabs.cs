@@ -43,6 +43,7 @@ namespace TownHost
                 manager.Set("txt_Question", go.Child("Question").AddComponent<Text>())
                     .Set("btn_Close", go.Child("Close").AddComponent<Button>())
                     .Set("btn_Digits", digits);
+                IAPOverlayScene.LayOutParentsLock(go);
                 return go;
             }));
         }
@@ -89,7 +90,7 @@ namespace TownHost
             }));
         }
 
-        /// <summary>The WeChat follow popup and its one-button message popup.</summary>
+        /// <summary>The WeChat follow popup and its one- and two-button message popups.</summary>
         public static void RegisterWeChatPopups()
         {
             Resources.Register("DPWeChatPopup", Engine.BuildAsset(() =>
@@ -104,19 +105,27 @@ namespace TownHost
                     .Set("popupTransform", go.Child("Panel").transform);
                 return go;
             }));
-            Resources.Register("DPWeChatCustomOneButtonPopup", Engine.BuildAsset(() =>
+            Resources.Register("DPWeChatCustomOneButtonPopup", Engine.BuildAsset(() => BuildWeChatCustomPopup("DPWeChatCustomOneButtonPopup", false)));
+            Resources.Register("DPWeChatCustomTwoButtonPopup", Engine.BuildAsset(() => BuildWeChatCustomPopup("DPWeChatCustomTwoButtonPopup", true)));
+        }
+
+        private static GameObject BuildWeChatCustomPopup(string name, bool twoButtons)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<DPWeChatCustomPopup>();
+            DPWeChatCustomPopupUI ui = go.AddComponent<DPWeChatCustomPopupUI>();
+            ui.txt_Message = go.Child("Message").AddComponent<Text>();
+            ui.txt_OK = go.Child("OK").AddComponent<Text>();
+            ui.Set("btn_OK", go.Child("OKButton").AddComponent<Button>())
+                .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
+                .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
+                .Set("tr_Panel", go.Child("Panel").transform);
+            if (twoButtons)
             {
-                GameObject go = new GameObject("DPWeChatCustomOneButtonPopup");
-                go.AddComponent<DPWeChatCustomPopup>();
-                DPWeChatCustomPopupUI ui = go.AddComponent<DPWeChatCustomPopupUI>();
-                ui.txt_Message = go.Child("Message").AddComponent<Text>();
-                ui.txt_OK = go.Child("OK").AddComponent<Text>();
-                ui.Set("btn_OK", go.Child("OKButton").AddComponent<Button>())
-                    .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
-                    .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
-                    .Set("tr_Panel", go.Child("Panel").transform);
-                return go;
-            }));
+                ui.txt_Cancel = go.Child("Cancel").AddComponent<Text>();
+                ui.Set("btn_Cancel", go.Child("CancelButton").AddComponent<Button>());
+            }
+            return go;
         }
     }
 }

@@ -3,6 +3,10 @@
 // per-module sections, read from the data files in stubs/Backend/data (one file a section, named after its
 // key: gameData.json, iapData.json, ...). Files under data/static are served at /static/<name> (item images).
 // Start maps the backend hosts the URL manager names to this server in UnityWebRequest's host map.
+// It also answers the WeChat module's two user requests (DPWeChatDataRequestProcessor), keeping a small
+// in-memory state per open id: POST /wechat/subscribe/oneTimeMessage registers the user's one-time
+// subscription, GET /wechat/user?openId=..&bundleId=.. answers the follow state. A user follows the
+// official account only inside WeChat, so the follow state changes only through SetWeChatFollowing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +29,31 @@ namespace Backend
         private static HttpListener listener;
         private static Thread listenThread;
         private static int failNextDataRequests;
+
+        /// <summary>Where the WeChat section's userBackendURL points, and the register endpoint beside it.</summary>
+        public const string WeChatUserPath = "/wechat/user";
+        public const string WeChatSubscribePath = "/wechat/subscribe/oneTimeMessage";
+
+        /// <summary>What the backend knows of one WeChat user.</summary>
+        public class WeChatUser
+        {
+            public string OpenId;
+            public string BundleId;
+            public bool Subscribed;
+            public string TemplateId;
+            public string H5Url;
+            public string Platform;
+            public bool Following;
+            /// <summary>UTC, "yyyy-MM-dd HH:mm:ss"; empty until the first follow.</summary>
+            public string InitialFollowDate = string.Empty;
+
+            public WeChatUser Copy()
+            {
+                return (WeChatUser)MemberwiseClone();
+            }
+        }
+
+        private static readonly Dictionary<string, WeChatUser> weChatUsers = new Dictionary<string, WeChatUser>();
 
         /// <summary>
         /// Sections sent whatever the query asks; every other section is sent only when the query names its
@@ -124,6 +153,98 @@ namespace Backend
         public static void ClearRequests()
         {
             lock (gate) { requests.Clear(); }
+        }
+
+        /// <summary>A copy of what the backend knows of the WeChat user, or null for one it never heard of.</summary>
+        public static WeChatUser GetWeChatUser(string openId)
+        {
+            lock (gate)
+            {
+                WeChatUser user;
+                return openId != null && weChatUsers.TryGetValue(openId, out user) ? user.Copy() : null;
+            }
+        }
+
+        /// <summary>The user follows (or unfollows) the official account in WeChat; the first follow sets the follow date to now.</summary>
+        public static void SetWeChatFollowing(string openId, bool following)
+        {
+            lock (gate)
+            {
+                WeChatUser user = WeChatUserFor(openId);
+                user.Following = following;
+                if (following && string.IsNullOrEmpty(user.InitialFollowDate))
+                {
+                    user.InitialFollowDate = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        /// <summary>Forgets every WeChat user.</summary>
+        public static void ClearWeChatUsers()
+        {
+            lock (gate) { weChatUsers.Clear(); }
+        }
+
+        private static WeChatUser WeChatUserFor(string openId)
+        {
+            WeChatUser user;
+            if (!weChatUsers.TryGetValue(openId, out user))
+            {
+                user = new WeChatUser { OpenId = openId };
+                weChatUsers[openId] = user;
+            }
+            return user;
+        }
+
+        /// <summary>Registers the one-time subscription; answers code 0 and data true, or code 1 when the open id or bundle id is missing.</summary>
+        private static string AnswerWeChatSubscribe(string body)
+        {
+            string openId = null, bundleId = null, templateId = null, h5Url = null, platform = null;
+            try
+            {
+                using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(body))
+                {
+                    System.Text.Json.JsonElement root = doc.RootElement;
+                    openId = JsonString(root, "openId");
+                    bundleId = JsonString(root, "bundleId");
+                    templateId = JsonString(root, "templateId");
+                    h5Url = JsonString(root, "url");
+                    platform = JsonString(root, "platform");
+                }
+            }
+            catch (System.Text.Json.JsonException)
+            {
+            }
+            if (string.IsNullOrEmpty(openId) || string.IsNullOrEmpty(bundleId))
+            {
+                return "{\"data\":false,\"code\":1,\"message\":\"openId and bundleId are required\"}";
+            }
+            lock (gate)
+            {
+                WeChatUser user = WeChatUserFor(openId);
+                user.BundleId = bundleId;
+                user.Subscribed = true;
+                user.TemplateId = templateId;
+                user.H5Url = h5Url;
+                user.Platform = platform;
+            }
+            return "{\"data\":true,\"code\":0,\"message\":\"ok\"}";
+        }
+
+        /// <summary>The follow state as DPWeChatUserData reads it; a user never heard of does not follow.</summary>
+        private static string AnswerWeChatUser(string openId)
+        {
+            WeChatUser user = GetWeChatUser(openId) ?? new WeChatUser { OpenId = openId };
+            return "{\"openID\":" + System.Text.Json.JsonSerializer.Serialize(user.OpenId)
+                   + ",\"isFollowing\":" + (user.Following ? "true" : "false")
+                   + ",\"initialFollowDate\":" + System.Text.Json.JsonSerializer.Serialize(user.InitialFollowDate ?? string.Empty) + "}";
+        }
+
+        private static string JsonString(System.Text.Json.JsonElement root, string name)
+        {
+            System.Text.Json.JsonElement value;
+            return root.ValueKind == System.Text.Json.JsonValueKind.Object && root.TryGetProperty(name, out value)
+                   && value.ValueKind == System.Text.Json.JsonValueKind.String ? value.GetString() : null;
         }
 
         /// <summary>The hosts of the backend base URLs that DPBaseDataFetcherUrlManager holds (one for each tier).</summary>
@@ -263,6 +384,31 @@ namespace Backend
                 else
                 {
                     Send(context, 200, "application/json", Encoding.UTF8.GetBytes(BuildAnswer(query)));
+                }
+                return;
+            }
+
+            if (path == WeChatSubscribePath && context.Request.HttpMethod == "POST")
+            {
+                string body;
+                using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                {
+                    body = reader.ReadToEnd();
+                }
+                Send(context, 200, "application/json", Encoding.UTF8.GetBytes(AnswerWeChatSubscribe(body)));
+                return;
+            }
+
+            if (path == WeChatUserPath)
+            {
+                string openId;
+                if (!ParseQuery(query).TryGetValue("openId", out openId) || openId.Length == 0)
+                {
+                    Send(context, 400, "application/json", Encoding.UTF8.GetBytes("{\"error\":\"openId missing\"}"));
+                }
+                else
+                {
+                    Send(context, 200, "application/json", Encoding.UTF8.GetBytes(AnswerWeChatUser(openId)));
                 }
                 return;
             }

@@ -1,8 +1,11 @@
 // J6: events logged through DPAnalytics reach the Flurry plugin stand-in with their parameters; the
-// session tracker reports a session end with its length.
+// session tracker reports a session end with its length; Sensors Data starts only for country CN.
 using System.Collections.Generic;
 using DRATEREX.Analytics;
+using Backend;
 using DRATEREX.Analytics.Core;
+using DRATEREX.Base;
+using DRATEREX.Base.ModulesDataServicers;
 using DRATEREX.Updater;
 using UnityEngine;
 using Xunit;
@@ -37,6 +40,30 @@ namespace TownTests.Modules
                 Engine.SendApplicationMessage("OnApplicationPause", true);
                 float minutes = Assert.Single(durations);
                 Assert.InRange(minutes, 1.9f, 2.1f);
+            }
+        }
+
+        [Fact]
+        public void SensorsDataStartsOnlyForCountryCN()
+        {
+            Engine.Reset();
+            using (new World())
+            {
+                Application.platform = RuntimePlatform.Android;
+                SensorsAnalytics.SensorsDataAPI.Reset();
+                DPAnalytics analytics = new DPAnalytics();
+                analytics.LoadAndInitializeModule();
+
+                // The backend stand-in's data says US: Sensors Data stays off.
+                DPModulesDataServices.ParseAndSendToModules(BackendServer.BuildAnswer("bundle-identifier=com.drraterex.town"));
+                Assert.Equal(DPBaseCountryCode.US, DPBase.Instance.RuntimeCoreData.gameInformationData.countryCode);
+                Assert.False(analytics.SensorsData.IsInitialized);
+                Assert.False(SensorsAnalytics.SensorsDataAPI.IsStarted);
+
+                DPModulesDataServices.ParseAndSendToModules("{\"gameData\":{\"countryCode\":\"CN\"}}");
+                Assert.True(analytics.SensorsData.IsInitialized);
+                Assert.True(SensorsAnalytics.SensorsDataAPI.IsStarted);
+                Assert.Contains("\"AppName\":\"town\"", SensorsAnalytics.SensorsDataAPI.SuperProperties);
             }
         }
     }

@@ -1,6 +1,9 @@
 // J8: the WeChat follow popup shows from the backend section, a tap goes through the parents lock, and
 // the platform helper is asked for the subscription (the stand-in device has no WeChat, so the module's
-// "not installed" popup answers).
+// "not installed" popup answers). Then the user authorizes the one-time subscription: the module registers
+// it with the backend stand-in, reads the follow state and reports the game reward.
+using System.IO;
+using Backend;
 using DRATEREX.Base;
 using DRATEREX.Base.Caching;
 using DRATEREX.Base.EventAggregator;
@@ -8,6 +11,7 @@ using DRATEREX.Updater;
 using DRATEREX.WeChat;
 using DRATEREX.WeChat.Core.Popup;
 using DRATEREX.WeChat.Core.Utils;
+using Tests.Base;
 using TownHost;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,6 +67,68 @@ namespace TownTests.Modules
                 DPWeChatCustomPopupUI notice = Object.FindObjectOfType<DPWeChatCustomPopupUI>();
                 Assert.NotNull(notice);
                 Assert.Equal("您的设备未安装微信", notice.txt_Message.text);
+            }
+        }
+
+        [Fact]
+        public void AuthorizedUserIsRegisteredAndFollowStateReportsTheReward()
+        {
+            Engine.Reset();
+            using (new World())
+            {
+                Application.platform = RuntimePlatform.Android;
+                ModulePrefabs.RegisterParentsLock();
+                BackendServer.Start();
+                BackendServer.ClearWeChatUsers();
+                PlayerPrefs.DeleteKey("DPWeChatDataCache");
+                PlayerPrefs.DeleteKey("DPWeChatUserDataCache");
+                PlayerPrefs.DeleteKey("DPWeChatPopupShowCount");
+                DPBase.Instance.RuntimeCoreData.weChatInformationData.weChatAppID = "wx-test";
+                DPBase.Instance.RuntimeCoreData.weChatInformationData.weChatTemplateID = "template-1";
+                DPBase.Instance.RuntimeCoreData.baseInformationData.killParentsLock = false;
+                DRATEREX.Analytics.DPAnalytics.Instance.Flurry.Initialize();
+                Prime31.FlurryAnalytics.Reset();
+                new DPUpdaterProxy().LoadAndInitializeModule();
+                DPWeChat weChat = new DPWeChat();
+                weChat.LoadAndInitializeModule();
+                bool? following = null;
+                string gameParameters = null;
+                DPWeChat.OnUserAndGameDataUpdated += (f, p) => { following = f; gameParameters = p; };
+
+                // The backend's WeChat section; the popup image comes from the backend stand-in.
+                DPBaseEventAggregator.GetEvent<OnWeChatReceiveDataEvent>().Publish(
+                    File.ReadAllText(Path.Combine(BackendServer.DataFolder, "wechatData.json")));
+                Assert.Contains(Prime31.FlurryAnalytics.Events, e => e.name == "WX_ActiveRewardTypes");
+                weChat.AnimateInWeChatPopup();
+                Assert.True(BaseTestSupport.RunUntil(() => weChat.IsModuleOnScreen()), "the popup did not show");
+                Engine.RunFor(1f);
+
+                // Through the parents lock to the helper; the notice that WeChat is missing is closed.
+                ((Button)Object.FindObjectOfType<DPWeChatPopup>().Get("btn_PopupRawImage")).Press();
+                ParentsLockDriver.PassParentsLock();
+                Engine.RunFor(1f);
+                Object.FindObjectOfType<DPWeChatCustomPopupUI>().OneButtonPopupButtonTapped();
+                Engine.RunFor(1f);
+
+                // The user already follows the account in WeChat and authorizes the subscription.
+                BackendServer.SetWeChatFollowing("o-user-1", true);
+                AndroidStandIns.WeChatHelper.TestUserConfirms("o-user-1");
+                Assert.True(BaseTestSupport.RunUntil(() => following != null), "no follow state arrived");
+
+                BackendServer.WeChatUser user = BackendServer.GetWeChatUser("o-user-1");
+                Assert.True(user.Subscribed);
+                Assert.Equal("template-1", user.TemplateId);
+                Assert.Equal("https://api.example/wechat/h5", user.H5Url);
+                Assert.True(following);
+                Assert.Equal("town", gameParameters);
+                Assert.True(weChat.IsUserFollowing());
+                Assert.Contains(Prime31.FlurryAnalytics.Events, e => e.name == "WX_UserFollowed");
+
+                // The module then offers to open WeChat; OK opens it.
+                DPWeChatCustomPopupUI offer = Object.FindObjectOfType<DPWeChatCustomPopupUI>();
+                Assert.Equal("Follow us on WeChat for a gift.", offer.txt_Message.text);
+                offer.TwoButtonPopupButtonTapped(true);
+                Assert.Contains("OpenWeChat", AndroidStandIns.WeChatHelper.Calls);
             }
         }
     }
