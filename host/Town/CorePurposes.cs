@@ -91,7 +91,7 @@ namespace TownHost.Town
             SortedRendererController sorted = TownEditor.Serialize(go.AddComponent<SortedRendererController>());
             GameObject art = go.Child("Art");
             SVGRenderer svg = art.AddComponent<SVGRenderer>();
-            art.AddComponent<SortedRendererData>();
+            art.AddComponent<SortedRendererData>().BaseSortingOrder = 0;
             sorted.Renderers.Add(svg.meshRenderer != null ? (Renderer)svg.meshRenderer : art.GetComponent<Renderer>());
             return sorted;
         }
@@ -394,6 +394,7 @@ namespace TownHost.Town
             ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
             // The gift comes wrapped: once the scene is up, it is wrapped without the animation.
             manager.OnSceneInitialized += () => WrapGift(gift);
+            AnimalPurposes.BuildStreet1(root);
         }
 
         /// <summary>A slot with a point for small items and one for big items.</summary>

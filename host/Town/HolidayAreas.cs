@@ -24,31 +24,73 @@ namespace TownHost.Town
             HolidayScenes.Ship, HolidayScenes.Desert, HolidayScenes.Beach, HolidayScenes.Mountain, HolidayScenes.Forest
         };
 
-        /// <summary>The Holiday items of the default save data, by item id, each placed on its place's floor.</summary>
-        public static readonly int[] HolidayItems =
+        /// <summary>
+        /// An item of the default save data: its id and where it stands on its place's floor (the floor reaches
+        /// from y = -5 to -1). The camera starts at the origin, so a world point (x, y) is the screen point
+        /// (960 + 108 x, 540 + 108 y); touching an item within |x| &lt; 5.3 keeps the camera still (beyond, the
+        /// camera follows a held item to the edge).
+        /// </summary>
+        public struct Placement
         {
-            Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass),
-            Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot),
-            Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup),
-            Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest),
-            Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover),
-            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco),
-            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap),
-            Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone),
-            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody),
-            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead),
-            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf),
-            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey),
-            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick),
-            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin),
-            Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal),
-            Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher),
+            public int ItemId;
+            public float X;
+            public float Y;
+            /// <summary>For a clay pot: shaped, coloured, painted and baked (else shaped only).</summary>
+            public bool Finished;
+
+            public Placement(int itemId, float x, float y = -3f, bool finished = false)
+            {
+                ItemId = itemId;
+                X = x;
+                Y = y;
+                Finished = finished;
+            }
+        }
+
+        /// <summary>The Holiday items of the default save data, each placed on its place's floor.</summary>
+        public static readonly Placement[] DefaultItems =
+        {
+            new Placement(Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass), -2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot), -5f, -3f, true),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot), -2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot2), 1f, -4.2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryBrush), 2.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.Hammer), 4f, -4.2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup), 1f, -2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest), 3.5f, -2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover), 5.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco), -4f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap), -1.5f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone), 1f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody), -4.5f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead), -2f, -4.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf), -0.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey), 1.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick), 3f, -4.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin), 4.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal), -3f),
+            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher), 0f),
+            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet), 2.5f),
         };
 
+        /// <summary>The Holiday item prefabs, by item id (each item of the default data once).</summary>
+        public static IEnumerable<int> HolidayItems
+        {
+            get
+            {
+                HashSet<int> seen = new HashSet<int>();
+                foreach (Placement p in DefaultItems)
+                    if (seen.Add(p.ItemId)) yield return p.ItemId;
+            }
+        }
+
+        /// <summary>Where the desert's brush holder pot stands (world).</summary>
+        public static readonly Vector3 BrushHolderPosition = new Vector3(0f, 1f, 0f);
+
         /// <summary>Where the mountain's ice rink and frozen cube stand (world).</summary>
-        public static readonly Vector3 RinkPosition = new Vector3(2f, 1.5f, 0f);
-        public static readonly Vector2 RinkSize = new Vector2(10f, 3f);
-        public static readonly Vector3 FrozenCubePosition = new Vector3(-6f, 1.5f, 0f);
+        public static readonly Vector3 RinkPosition = new Vector3(2.5f, 1.5f, 0f);
+        public static readonly Vector2 RinkSize = new Vector2(9f, 3f);
+        public static readonly Vector3 FrozenCubePosition = new Vector3(-4f, 1.5f, 0f);
 
         /// <summary>Static ids the editor gave the mountain's own objects.</summary>
         public const string FrozenCubeId = "S-FROZENCUBE";
@@ -87,28 +129,26 @@ namespace TownHost.Town
             }
         }
 
-        /// <summary>
-        /// Registers a place. A place is entered through the TownLoader, which saves the scene left and
-        /// initializes the new one; started by name (--scene) it is handed to the TownLoader the same way.
-        /// </summary>
+        /// <summary>Registers a place (entered through the TownLoader, as the game and the host's --scene enter it).</summary>
         private static void Place(HolidayScenes scene, int buildIndex, System.Action build)
         {
-            int sceneId = (int)Games.Holiday + (int)scene;
-            SceneManager.Register(scene.ToString(), buildIndex, () =>
-            {
-                if (TownLoader.IsLoading()) build();
-                else TownLoader.LoadSceneWithId(sceneId);
-            });
+            SceneManager.Register(scene.ToString(), buildIndex, build);
         }
 
         /// <summary>A place: a Town area with a door to the next place; the mountain also has its rink and frozen cube.</summary>
         public static void BuildPlace(HolidayScenes scene, HolidayScenes next)
         {
             TownScenes.BuildArea(scene.ToString(), (int)Games.Holiday + (int)next);
-            if (scene != HolidayScenes.Mountain) return;
-
             GameObject root = GameObject.Find(scene.ToString());
             LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
+            if (scene == HolidayScenes.Desert)
+            {
+                HolidayDesertPotteryBrushHolderPot holder = BrushHolder(root, 3);
+                holder.transform.position = BrushHolderPosition;
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(holder);
+            }
+            if (scene != HolidayScenes.Mountain) return;
+
             HolidayMountainSkateArea rink = HockeyRink(root);
             rink.transform.position = RinkPosition;
             rink.GetComponent<BoxCollider2D>().size = RinkSize;
@@ -134,6 +174,11 @@ namespace TownHost.Town
             ItemDraggable item;
             if (itemId == Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass)) item = Compass();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot)) item = PotteryPot();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot1)) item = ColorPot(1);
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot2)) item = ColorPot(2);
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot3)) item = ColorPot(3);
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryBrush)) item = PotteryBrush();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.Hammer)) item = Hammer();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup)) item = GoldCup();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest)) item = WoodChest();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover)) item = Item<ItemDraggable>("ChestLid", new Vector2(2f, 0.4f));
@@ -148,6 +193,7 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick)) item = HockeyStick();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin)) item = WildAnimal("Penguin", WildAnimalTypes.Penguin);
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal)) item = WildAnimal("Bee", WildAnimalTypes.Bee);
+            else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet)) item = ButterflyNet();
             else item = Extinguisher();
             item.ItemId = itemId;
             ListRenderers(item);
@@ -216,13 +262,20 @@ namespace TownHost.Town
             {
                 if (r is ParticleSystemRenderer) continue;
                 renderers.Add(r);
-                if (r.GetComponent<SortedRendererData>() == null)
-                    r.gameObject.AddComponent<SortedRendererData>();
             }
             if (renderers.Count == 0)
-            {
                 renderers.Add(item.gameObject.AddComponent<MeshRenderer>());
-                item.gameObject.AddComponent<SortedRendererData>();
+            // Each renderer draws above the areas it stands in (they sort at order 0), later parts above earlier
+            // ones; the editor records each renderer's own order as its base order.
+            for (int i = 0; i < renderers.Count; i++)
+            {
+                Renderer r = renderers[i];
+                SVGRenderer svg = r.GetComponent<SVGRenderer>();
+                // (An SVG renderer of an inactive part keeps its mesh renderer's order only once awake.)
+                if (svg != null) svg.sortingOrder = 1 + i;
+                r.sortingOrder = 1 + i;
+                SortedRendererData data = r.GetComponent<SortedRendererData>() ?? r.gameObject.AddComponent<SortedRendererData>();
+                data.BaseSortingOrder = 1 + i;
             }
             ((SortedRendererController)item.Get("sortedRendererController")).Set("renderers", renderers);
         }
@@ -281,12 +334,15 @@ namespace TownHost.Town
 
         #region Desert
 
-        /// <summary>The pottery prints: three pattern types of three colours each.</summary>
+        /// <summary>Colours a pot's art comes in: 0 is the plain clay, 1 to 3 the colour pots' and brush holders' paints.</summary>
+        public const int PotColours = 4;
+
+        /// <summary>The pottery prints: three pattern types in each colour.</summary>
         public static printData Prints(string prefix)
         {
             printData data = new printData { typeList = new List<printColor>() };
             for (int type = 0; type < 3; type++)
-                data.typeList.Add(new printColor { colorList = Art(prefix + "-t" + type + "-c", 3) });
+                data.typeList.Add(new printColor { colorList = Art(prefix + "-t" + type + "-c", PotColours) });
             return data;
         }
 
@@ -295,8 +351,8 @@ namespace TownHost.Town
         {
             HolidayDesertPotteryPotSVGData shape = new HolidayDesertPotteryPotSVGData
             {
-                basicColorList = Art(name + "-colour", 3, 2f, 3f),
-                bakedBasicColorList = Art(name + "-baked", 3, 2f, 3f),
+                basicColorList = Art(name + "-colour", PotColours, 2f, 3f),
+                bakedBasicColorList = Art(name + "-baked", PotColours, 2f, 3f),
                 topPrint = Prints(name + "-top"),
                 middlePrint = Prints(name + "-mid"),
                 bottomPrint = Prints(name + "-bottom"),
@@ -306,7 +362,7 @@ namespace TownHost.Town
                 creatingSVGList = Art(name + "-creating", 4, 2f, 3f),
                 brokenSVGList = new List<printColor>()
             };
-            for (int c = 0; c < 3; c++)
+            for (int c = 0; c < PotColours; c++)
                 shape.brokenSVGList.Add(new printColor { colorList = Art(name + "-broken" + c + "-", 2, 2f, 1f) });
             return shape;
         }
@@ -327,14 +383,63 @@ namespace TownHost.Town
             StreetSVGAnimator animator = Editor(renderers[0].gameObject.AddComponent<StreetSVGAnimator>());
             animator.playOnAwake = false;
             animator.Set("frames", shapes[0].creatingSVGList.ToArray());
+            // The checking area round the pot: colour pots and brushes hovering it colour and paint the pot, a
+            // hammer's hit on it breaks a baked pot. Only the colour pots and brushes (which go back home) drop in it.
+            HolidayDesertPotteryPotItemHoveringCheckingArea checking = Area<HolidayDesertPotteryPotItemHoveringCheckingArea>(body, "Checking", Vector2.zero, new Vector2(2.4f, 3.6f));
+            checking.Set("parent", pot);
+            CorePurposes.AcceptTypes(checking, typeof(HolidayDesertPotteryColorPot), typeof(HolidayDesertPotteryBrush));
             pot.Set("pivot", body.Child("Pivot").transform)
                 .Set("creatingAnimator", animator)
                 .Set("dragCollider", body.GetComponent<BoxCollider2D>())
-                .Set("checkingCollider", body.Child("Checking").AddComponent<BoxCollider2D>())
+                .Set("checkingCollider", checking.GetComponent<BoxCollider2D>())
                 .Set("renderList", renderers)
                 .Set("mudSVGList", Art("mud", 2, 1.5f, 1f))
-                .Set("svgDataList", shapes);
+                .Set("svgDataList", shapes)
+                .Set("ownedAreas", new List<ActionArea> { checking });
             return pot;
+        }
+
+        /// <summary>A colour pot of a colour (1 to 3): tipped over a shaped pot it gives the pot that base colour.</summary>
+        public static HolidayDesertPotteryColorPot ColorPot(int colorIndex)
+        {
+            HolidayDesertPotteryColorPot colorPot = Item<HolidayDesertPotteryColorPot>("ColorPot" + colorIndex, new Vector2(1f, 1f));
+            GameObject pivot = colorPot.gameObject.Child("Pivot");
+            pivot.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("colorpot" + colorIndex);
+            colorPot.Set("colorIndex", colorIndex).Set("rotatePivot", pivot.transform);
+            return colorPot;
+        }
+
+        /// <summary>The brush: dipped in a brush holder pot it takes its colour, then paints prints on a shaped pot.</summary>
+        public static HolidayDesertPotteryBrush PotteryBrush()
+        {
+            HolidayDesertPotteryBrush brush = Item<HolidayDesertPotteryBrush>("PotteryBrush", new Vector2(0.6f, 1.4f));
+            GameObject pivot = brush.gameObject.Child("Pivot");
+            SVGRenderer tip = pivot.AddComponent<SVGRenderer>();
+            brush.Set("svgList", Art("brush-c", 3, 0.6f, 1.4f)).Set("svgRender", tip)
+                .Set("rotatePivot", pivot.transform).Set("brushPoint", pivot.Child("BrushPoint").transform);
+            return brush;
+        }
+
+        /// <summary>A brush holder pot of a colour, where a brush dropped takes that colour (a place's own area).</summary>
+        public static HolidayDesertPotteryBrushHolderPot BrushHolder(GameObject parent, int colorIndex)
+        {
+            GameObject holderObject = parent.Child("BrushHolder" + colorIndex);
+            holderObject.layer = LayerMask.NameToLayer("Area");
+            holderObject.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 1.2f);
+            HolidayDesertPotteryBrushHolderPot holder = Editor(holderObject.AddComponent<HolidayDesertPotteryBrushHolderPot>());
+            holder.Set("colorIndex", colorIndex);
+            CorePurposes.AcceptTypes(holder, typeof(HolidayDesertPotteryBrush));
+            return holder;
+        }
+
+        /// <summary>The hammer: held, it swings; each swing that lands on a pot's checking area hits the pot.</summary>
+        public static HolidayDesertHammer Hammer()
+        {
+            HolidayDesertHammer hammer = Item<HolidayDesertHammer>("Hammer", new Vector2(0.8f, 1.2f));
+            GameObject pivot = hammer.gameObject.Child("Pivot");
+            pivot.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("hammer");
+            hammer.Set("hammerPivot", pivot.transform).Set("hitPoints", new[] { pivot.Child("HitPoint").transform });
+            return hammer;
         }
 
         /// <summary>The wood chest: an inside area for treasure and a slot for its lid, which shuts the inside away.</summary>
@@ -529,9 +634,29 @@ namespace TownHost.Town
             animal.Set("wildAnimalType", type)
                 .Set("visual", renderer)
                 .Set("svgAnimation", animator)
-                .Set("catchingCheckCollider", animal.gameObject.Child("Catch").AddComponent<BoxCollider2D>())
                 .Set("treatPoint", animal.gameObject.Child("Treat").transform);
+            // Its catch checking area (sized as the animal's own box): a butterfly net hovering it catches it.
+            WildAnimalCatchCheckingArea catching = Area<WildAnimalCatchCheckingArea>(animal.gameObject, "Catch", Vector2.zero, Vector2.one);
+            catching.Set("wildAnimal", animal);
+            animal.Set("catchingCheckCollider", catching.GetComponent<BoxCollider2D>())
+                .Set("ownedAreas", new List<ActionArea> { catching });
             return animal;
+        }
+
+        /// <summary>
+        /// The butterfly net: its catch point at the net's ring (up and right of the handle) and the net's bag, an
+        /// area the caught animals go in (three at most).
+        /// </summary>
+        public static ItemHolidayButterflyNet ButterflyNet()
+        {
+            ItemHolidayButterflyNet net = Item<ItemHolidayButterflyNet>("ButterflyNet", new Vector2(0.6f, 2f));
+            net.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("butterflynet", 0.6f, 2f);
+            GameObject catchPoint = net.gameObject.Child("CatchPoint");
+            catchPoint.transform.localPosition = new Vector3(0.3f, 0.6f, 0f);
+            HolidayButterflyArea bag = Area<HolidayButterflyArea>(net.gameObject, "Bag", new Vector2(0.3f, 0.6f), new Vector2(0.6f, 0.6f));
+            net.Set("catchPoint", catchPoint.transform).Set("catchArea", bag)
+                .Set("ownedAreas", new List<ActionArea> { bag });
+            return net;
         }
 
         /// <summary>The fire extinguisher: idle and spraying looks and the foam effect.</summary>

@@ -1,7 +1,8 @@
 // Host: the Mall game's areas (MallScenes members, build indexes 30-36), each a Town area (TownScenes.BuildArea)
 // with the mall objects its purposes use: the shopping mall's main area (a packed present), the toy store
 // (letter cubes to stack into a word), the arcade (the whack-a-mole machine with its coin slot, a coin and the
-// hammer), the playground (a tumbler), and the hair salon, pet store and cinema as bare areas. Every area's
+// hammer), the cinema (a folding seat and the popcorn machine with its lever), the playground (a tumbler), and
+// the hair salon and pet store as bare areas. The areas' camera lets touches pass through drop areas. Every area's
 // door leads to the shopping mall, the shopping mall's door to the arcade.
 using System.Collections.Generic;
 using DRATEREX.Town;
@@ -35,9 +36,32 @@ namespace TownHost.Town
         public static readonly Vector3 CoinSlotPosition = new Vector3(2f, 2f, 0f);
         public static readonly Vector3 CoinPosition = new Vector3(2f, -2f, 0f);
         public static readonly Vector3 HammerPosition = new Vector3(-6f, -2f, 0f);
+        /// <summary>Cinema: a seat (its tap box, and the place an animal sits above it) and the popcorn machine with its lever.</summary>
+        public static readonly Vector3 SeatPosition = new Vector3(4f, 0f, 0f);
+        public static readonly Vector3 PopCornMachinePosition = new Vector3(-3f, 0f, 0f);
+        public static readonly Vector3 LeverLocal = new Vector3(-2f, 2f, 0f);
         /// <summary>Letter cubes Z, O and R side by side; each cube takes another on its top (0.75 above it).</summary>
         public static readonly Vector3[] LetterCubePositions = { new Vector3(-3f, 0f, 0f), new Vector3(0f, 0f, 0f), new Vector3(3f, 0f, 0f) };
         public static readonly ToyStoreLetterCube.LetterID[] LetterCubeLetters = { ToyStoreLetterCube.LetterID.Z, ToyStoreLetterCube.LetterID.O, ToyStoreLetterCube.LetterID.R };
+
+        /// <summary>Sounds the mall's places play through the scene's sound player.</summary>
+        public static readonly string[] SceneSoundNames =
+        {
+            "Arcade_Coin_Insert", "Arcade_GameTicket_Give", "WhackAMole_Activate", "WhackAMole_Mole_Hit", "WhackAMole_Mole_Miss", "WhackAMole_Mole_Punch", "Tick", "Hurry",
+            "General_Door_Plastic_Swing_Open", "General_Door_Plastic_Swing_Close", "Theater_PopcornMachine", "Theater_PopcornPop",
+        };
+
+        // The input lines (screen points; screen = (960 + 108 x, 540 + 108 y) for a world point) that drive
+        // the areas' purposes, as the README gives them.
+        /// <summary>Arcade: the coin dragged into the coin slot; the slot slides it in and the round starts.</summary>
+        public const string CoinLines = "touch 1176 324\nwait 0.1\nmove 1176 540\nwait 0.1\nmove 1176 756\nwait 0.5\nrelease\nwait 5";
+        /// <summary>Arcade: the hammer held over the middle mole's hole for 6 s, swinging; a mole up there is hit.</summary>
+        public const string HammerLines = "touch 312 324\nwait 0.1\nmove 500 540\nwait 0.1\nmove 638 760\nwait 6\nrelease\nwait 1";
+
+        /// <summary>Cinema: the folded seat tapped (it folds down); a second tap folds it up again.</summary>
+        public const string SeatLines = "touch 1392 540\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Cinema: the popcorn machine's lever tapped; four popcorns pop from the pool into the container.</summary>
+        public const string PopCornLines = "touch 420 756\nwait 0.1\nrelease\nwait 3";
 
         /// <summary>Static id of the mole machine, as the editor gave it.</summary>
         public const string MoleMachineId = "S-MOLEMACH";
@@ -70,6 +94,10 @@ namespace TownHost.Town
             GameObject root = manager.transform.parent.gameObject;
             GameObject place = root.Child(name + "Objects");
             List<ObjectInitializer> initializers = (List<ObjectInitializer>)manager.Get("childInitializers");
+            // Touches pass through drop areas (layer "Area"), as the game's camera does: an item lying in
+            // the floor area is touched, not the floor behind it.
+            manager.CameraController.MainCamera.cullingMask = ~(1 << LayerMask.NameToLayer("Area"));
+            AddSounds(manager.SoundPlayer.gameObject, SceneSoundNames);
             switch (scene)
             {
                 case MallScenes.ShoppingMall:
@@ -86,6 +114,20 @@ namespace TownHost.Town
                         .Set("staticDataID", MoleMachineId).Set("uidHelper", manager.GetComponent<SceneUidHelper>()));
                     initializers.Add(MakeDraggable<ItemDraggable>("Coin", CoinPosition, place));
                     initializers.Add(MakeHammer(place, HammerPosition));
+                    break;
+                case MallScenes.Cinema:
+                    ObjectInitializer cinema = TownEditor.Serialize(place.AddComponent<ObjectInitializer>());
+                    List<Component> cinemaParts = (List<Component>)cinema.Get("initializeableComponents");
+                    List<ActionArea> sceneAreas = (List<ActionArea>)manager.Get("ownedAreas");
+                    CinemaToggleSeats seat = MakeCinemaSeat(place, SeatPosition);
+                    cinemaParts.AddRange(seat.GetComponentsInChildren<ObjectTappable>(true));
+                    cinemaParts.Add(seat);
+                    sceneAreas.Add((ActionArea)seat.Get("areaToDisable"));
+                    PopCornMachine popcorn = MakePopCornMachine(place, PopCornMachinePosition);
+                    cinemaParts.AddRange(popcorn.GetComponentsInChildren<ObjectTappable>(true));
+                    sceneAreas.Add((ActionArea)popcorn.Get("PopCornPool"));
+                    sceneAreas.Add((ActionArea)popcorn.Get("popcornContainer"));
+                    initializers.Add(cinema);
                     break;
                 case MallScenes.PlayGround:
                     initializers.Add(MakeTumbler(place, TumblerPosition));
@@ -185,7 +227,22 @@ namespace TownHost.Town
         {
             SoundInfo info = ScriptableObject.CreateInstance<SoundInfo>();
             info.name = name;
+            info.clip = AudioClip.Create(name, 44100, 1, 44100, false);
             return info;
+        }
+
+        /// <summary>A sound list of placeholder clips added under a sound player (read when the player initializes).</summary>
+        public static SoundList AddSounds(GameObject owner, string[] soundNames)
+        {
+            SoundList list = owner.Child("MallSounds").AddComponent<SoundList>();
+            SoundInfo[] sounds = new SoundInfo[soundNames.Length];
+            for (int i = 0; i < soundNames.Length; i++)
+            {
+                sounds[i] = Sound(soundNames[i]);
+            }
+            list.sounds = sounds;
+            list.poolSize = 4;
+            return list;
         }
 
         /// <summary>
@@ -199,7 +256,8 @@ namespace TownHost.Town
             MallArcadeMoleMachine machine = machineObject.AddComponent<MallArcadeMoleMachine>();
             machine.Set("initializeableComponents", new List<Component>()).Set("childInitializers", new List<ObjectInitializer>())
                 .Set("ownedAreas", new List<ActionArea>());
-            MallArcadeTimer timer = machineObject.Child("Timer").AddComponent<MallArcadeTimer>();
+            MallArcadeTimer timer = TownEditor.Serialize(machineObject.Child("Timer").AddComponent<MallArcadeTimer>());
+            timer.timeOverCallback = new UnityEngine.Events.UnityEvent();
             timer.Set("countDownSound", Sound("Tick")).Set("lastFiveSecondsSound", Sound("Hurry"));
 
             GameObject slotObject = machineObject.Child("CoinSlot");
@@ -208,6 +266,9 @@ namespace TownHost.Town
             slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
             ArcadeCoinAttachArea coinArea = TownEditor.Serialize(slotObject.AddComponent<ArcadeCoinAttachArea>());
             GameObject recycleObject = machineObject.Child("CoinBox", new Vector3(4f, -1.5f, 0f));
+            // The box the slot drops used coins into: an area, so a coin is placed inside its bounds.
+            recycleObject.layer = LayerMask.NameToLayer("Area");
+            recycleObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
             ActionAreaAttach recycleArea = TownEditor.Serialize(recycleObject.AddComponent<ActionAreaAttach>());
             GameObject noticeObject = slotObject.Child("CoinNotice");
             CoinNotice notice = TownEditor.Serialize(noticeObject.AddComponent<CoinNotice>())
@@ -240,6 +301,8 @@ namespace TownHost.Town
                     .Set("childInitializers", new List<ObjectInitializer>());
                 moles.Add(mole);
             }
+            // The timer's time-over event calls the machine (as the inspector links it).
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(timer.timeOverCallback, machine.OnTimeOver);
             machine.Set("timer", timer).Set("coinArea", coinArea).Set("ticketOutputer", outputer).Set("moleList", moles);
             List<ObjectInitializer> children = (List<ObjectInitializer>)machine.Get("childInitializers");
             foreach (MallArcadeMoleMachineItemMole mole in moles) children.Add(mole);
@@ -252,6 +315,83 @@ namespace TownHost.Town
             return machine;
         }
 
+        /// <summary>A frame animation of two placeholder frames, played once when asked.</summary>
+        private static StreetSVGAnimator Animator(GameObject parent, string name)
+        {
+            GameObject go = parent.Child(name);
+            go.AddComponent<SVGRenderer>();
+            StreetSVGAnimator animator = TownEditor.Serialize(go.AddComponent<StreetSVGAnimator>());
+            animator.playOnAwake = false;
+            animator.loops = 1;
+            animator.Set("frames", new[] { SVGAsset.CreatePlaceholder(name + "0"), SVGAsset.CreatePlaceholder(name + "1") });
+            return animator;
+        }
+
+        /// <summary>A tap box whose tap calls the action given (linked as in the inspector).</summary>
+        private static ObjectTappable TapBox(GameObject go, Vector2 size, System.Action onTap)
+        {
+            ObjectTappable tap = CorePurposes.Tappable<ObjectTappable>(go, size);
+            tap.Set("sortingRenderer", go.AddComponent<SpriteRenderer>());
+            UnityEditor.Events.UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tap.Get("TouchAndReleaseAction"), h => onTap());
+            return tap;
+        }
+
+        /// <summary>An area on the "Area" layer with a box of the size given.</summary>
+        private static T Area<T>(GameObject parent, string name, Vector3 localPosition, Vector2 size) where T : ActionArea
+        {
+            GameObject go = parent.Child(name, localPosition);
+            go.layer = LayerMask.NameToLayer("Area");
+            go.AddComponent<BoxCollider2D>().size = size;
+            return TownEditor.Serialize(go.AddComponent<T>());
+        }
+
+        /// <summary>
+        /// A cinema seat: folded up (closed) it shows its open animation's art and its "open" tap box; folded
+        /// down its closed tap box. Both taps toggle it; the seat area above it, when someone sits, keeps it down.
+        /// </summary>
+        public static CinemaToggleSeats MakeCinemaSeat(GameObject parent, Vector3 position)
+        {
+            GameObject seatObject = parent.Child("CinemaSeat", position);
+            CinemaToggleSeats seat = TownEditor.Serialize(seatObject.AddComponent<CinemaToggleSeats>());
+            GameObject openCollider = seatObject.Child("OpenCollider");
+            GameObject closedCollider = seatObject.Child("ClosedCollider");
+            TapBox(openCollider, new Vector2(1.5f, 1.5f), seat.Toggle);
+            TapBox(closedCollider, new Vector2(1.5f, 1.5f), seat.Toggle);
+            ActionAreaAttach sitArea = Area<ActionAreaAttach>(seatObject, "SitArea", new Vector3(0f, 1.2f, 0f), new Vector2(1.5f, 1f));
+            seat.Set("isClose", true).Set("openCollider", openCollider).Set("closedCollider", closedCollider)
+                .Set("openAnimation", Animator(seatObject, "OpenAnimation")).Set("closedAnimation", Animator(seatObject, "ClosedAnimation"))
+                .Set("areaToDisable", sitArea);
+            return seat;
+        }
+
+        /// <summary>
+        /// The popcorn machine: a pool of four popcorns (items), the container they pop into (the drop area),
+        /// the lever (a tap box with its pull and fail animations), the door and the popcorn background.
+        /// </summary>
+        public static PopCornMachine MakePopCornMachine(GameObject parent, Vector3 position)
+        {
+            GameObject machineObject = parent.Child("PopCornMachine", position);
+            PopCornMachine machine = TownEditor.Serialize(machineObject.AddComponent<PopCornMachine>());
+            ActionAreaAttach pool = Area<ActionAreaAttach>(machineObject, "PopCornPool", new Vector3(0f, 2.5f, 0f), new Vector2(2f, 1f));
+            for (int i = 0; i < 4; i++)
+            {
+                MakeDraggable<ItemDraggable>("PopCorn" + i, position + new Vector3(i * 0.4f - 0.6f, 2.5f, 0f), pool.gameObject);
+            }
+            PopCornArea container = Area<PopCornArea>(machineObject, "PopCornContainer", new Vector3(0f, 0.5f, 0f), new Vector2(2f, 1f));
+            container.Set("machine", machine);
+            GameObject door = machineObject.Child("Door");
+            BoxCollider2D doorOpen = door.AddComponent<BoxCollider2D>();
+            BoxCollider2D doorClosed = door.Child("Closed").AddComponent<BoxCollider2D>();
+            GameObject lever = machineObject.Child("Lever", LeverLocal);
+            TapBox(lever, new Vector2(1f, 1f), machine.toggleLever);
+            machine.Set("leverAnimation", Animator(lever, "LeverAnimation")).Set("leverFailAnimation", Animator(lever, "LeverFailAnimation"))
+                .Set("doorAnimation", Animator(door, "DoorAnimation")).Set("openCollider", doorOpen).Set("closedCollider", doorClosed)
+                .Set("dropArea", container.GetComponent<Collider2D>()).Set("popcornContainer", container).Set("PopCornPool", pool)
+                .Set("popCornBG", machineObject.Child("PopCornBG").transform)
+                .Set("popCornPositions", new[] { new Vector3(0f, 0f, 0f), new Vector3(0f, 0.2f, 0f), new Vector3(0f, 0.4f, 0f), new Vector3(0f, 0.6f, 0f) });
+            return machine;
+        }
+
         /// <summary>An area's filter: by size, every size.</summary>
         private static void AcceptAllSizes(ActionArea area)
         {
@@ -259,13 +399,17 @@ namespace TownHost.Town
             area.Set("acceptedItemFilterType", System.Enum.ToObject(filter, 1)).Set("acceptedItemSizes", (ItemDraggableSize)(-1));
         }
 
-        /// <summary>The hammer: it swings while dragged and hits a mole under one of its two hit points.</summary>
+        /// <summary>
+        /// The hammer: held by its grip (the touch box), it swings its head 70 degrees down towards the
+        /// machine while dragged and hits a mole under one of its two hit points, which lie past the grip
+        /// (at the swing's end about 1 right and 1.2 below the grip, and 0.5 right and 1.4 below).
+        /// </summary>
         public static ItemMoleMachineHammer MakeHammer(GameObject parent, Vector3 position)
         {
             ItemMoleMachineHammer hammer = MakeDraggable<ItemMoleMachineHammer>("Hammer", position, parent);
             GameObject head = hammer.gameObject.Child("HammerHead");
             hammer.Set("hammer", head.transform)
-                .Set("hitPoints", new[] { head.Child("HitPoint", new Vector3(0.5f, 0f, 0f)).transform, head.Child("HitPointLow", new Vector3(0.5f, -0.5f, 0f)).transform });
+                .Set("hitPoints", new[] { head.Child("HitPoint", new Vector3(1.5f, 0.5f, 0f)).transform, head.Child("HitPointLow", new Vector3(1.5f, 0f, 0f)).transform });
             return hammer;
         }
     }

@@ -3,8 +3,10 @@
 // enchanted cafe (ice-cream container with balls, egg hatching in a nest), the fairytale ride (spell book,
 // cauldron and fly book; throne seat with the magic mirror and a guard), the first-aid centre (syringe and
 // medicine bottle), the pet resort (pet box, mud pool and swimming pool with a pet, hotel rooms, big cake and
-// candy jar, poop bag and a poop on the lawn), and the Pets start scene (PetsStartSceneAnimator). The tests of
-// tests/Town/Pets build the same purposes with these builders. Missing art is a blank placeholder.
+// candy jar, poop bag and a poop on the lawn), and the Pets start scene (PetsStartSceneAnimator). The static
+// objects stand in each area's floor; the draggable items are prefabs under GameItems/<Game>/<Scene>/<Item>,
+// placed by Resources/defaultsavedataPets.json (written by the game's own default-data save from DefaultItems).
+// The tests of tests/Town/Pets build the same purposes with these builders. Missing art is a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,8 +42,9 @@ namespace TownHost.Town
             "PetResort_Poop_Wrap", "PetResort_Cake_Decorate_Sprinkle", "PetResort_Cake_Decorate_Bag", "SwimmingPool_WaterSplash", "Pepper",
         };
 
-        #region Layout (world points; the area camera looks at the origin, 108 screen pixels a unit, origin at 960 540)
-        public static readonly Vector3 FanPosition = new Vector3(-4f, 1f, 0f);
+        #region Layout (world points; the area camera looks at the origin, 108 screen pixels a unit, origin at 960 540;
+        // items stand in the floor band, y -5 to -1, within x -5 to 5, where a drag does not pan the camera)
+        public static readonly Vector3 FanPosition = new Vector3(-4f, -2f, 0f);
 
         public static readonly Vector3 IcecreamContainerPosition = new Vector3(-5f, 2f, 0f);
         public static readonly Vector3 IcecreamPoolPosition = new Vector3(-5f, 3.5f, 0f);
@@ -52,28 +55,30 @@ namespace TownHost.Town
         public static readonly Vector3 CauldronPosition = new Vector3(-6f, 0f, 0f);
         public static readonly Vector3 FlyAreaPosition = new Vector3(-1f, 3.5f, 0f);
         public static readonly Vector3 ThronePosition = new Vector3(2f, 1f, 0f);
-        public static readonly Vector3 FairytalePetPosition = new Vector3(-2f, 0f, 0f);
+        public static readonly Vector3 FairytalePetPosition = new Vector3(-2f, -2f, 0f);
 
-        public static readonly Vector3 InjectorPosition = new Vector3(-4f, 1f, 0f);
+        public static readonly Vector3 InjectorPosition = new Vector3(-4f, -2f, 0f);
         public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
 
-        public static readonly Vector3 PetBoxPosition = new Vector3(-7f, 3.5f, 0f);
+        public static readonly Vector3 PetBoxPosition = new Vector3(-5f, -3f, 0f);
         public static readonly Vector3 MudPoolPosition = new Vector3(-4f, 3.5f, 0f);
         public static readonly Vector3 SwimmingPoolPosition = new Vector3(0f, 3.5f, 0f);
-        public static readonly Vector3 ResortPetPosition = new Vector3(-2f, 1.5f, 0f);
-        public static readonly Vector3 RoomAPosition = new Vector3(-4f, 0f, 0f);
-        public static readonly Vector3 RoomBPosition = new Vector3(3f, 0.5f, 0f);
-        public static readonly Vector3 CakePosition = new Vector3(-7f, -0.5f, 0f);
-        public static readonly Vector3 CandyPosition = new Vector3(-7f, 1.5f, 0f);
-        public static readonly Vector3 LawnPosition = new Vector3(6f, -0.5f, 0f);
-        public static readonly Vector3 PoopPosition = new Vector3(7f, -0.5f, 0f);
-        public static readonly Vector3 PoopBagPosition = new Vector3(5f, 1.5f, 0f);
+        public static readonly Vector3 ResortPetPosition = new Vector3(1f, -3f, 0f);
+        public static readonly Vector3 RoomAPosition = new Vector3(-4.5f, -1.5f, 0f);
+        public static readonly Vector3 RoomBPosition = new Vector3(3f, -1.5f, 0f);
+        public static readonly Vector3 CakePosition = new Vector3(4f, -3f, 0f);
+        public static readonly Vector3 CandyPosition = new Vector3(-1.6f, -3f, 0f);
+        public static readonly Vector3 LawnPosition = new Vector3(3.5f, 1.5f, 0f);
+        public static readonly Vector3 PoopPosition = new Vector3(4f, 1.5f, 0f);
+        public static readonly Vector2 LawnSize = new Vector2(3f, 2f);
+        public static readonly Vector3 PoopBagPosition = new Vector3(-3.3f, -3f, 0f);
         #endregion
 
         /// <summary>Registers the Pets scenes (build indexes 50 on), the Pets start scene and the Pets resources.</summary>
         public static void Register()
         {
             int main = (int)Games.Pets + (int)PetsScenes.AmusementPark;
+            RegisterItems();
             SceneManager.Register(AmusementPark, 50, () => BuildPlace(AmusementPark, (int)Games.Pets + (int)PetsScenes.EnchantedCafe, BuildPark));
             SceneManager.Register(EnchantedCafe, 51, () => BuildPlace(EnchantedCafe, main, BuildCafe));
             SceneManager.Register(FairytaleRide, 52, () => BuildPlace(FairytaleRide, main, BuildFairytaleRide));
@@ -103,11 +108,105 @@ namespace TownHost.Town
         }
 
         #region Places
+        /// <summary>The Pets item ids (game + scene + item) of the host's items, and the Mall pet and poop they share.</summary>
+        public static int Id(PetsScenes scene, int item)
+        {
+            return (int)Games.Pets + (int)scene + item;
+        }
+
+        public static readonly int FanId = Id(PetsScenes.AmusementPark, (int)PetsAmusementParkItems.ParkFan);
+        public static readonly int EggId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.HatchableEgg);
+        public static readonly int IcecreamBallId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.CafeIcecreamBall);
+        public static readonly int InjectorId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Injector);
+        public static readonly int PetBoxId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.PetBlueBox);
+        public static readonly int HotelRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom01);
+        public static readonly int BigCakeId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.BigCake);
+        public static readonly int CandyJarId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CakeCandy);
+        public static readonly int PoopBagId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.PoopBag);
+        public static readonly int PetId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.Pet;
+        public static readonly int PoopId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.PetPoop;
+
+        /// <summary>Where an item of the default save data stands: its area, the object of the area it is in, its place and pet species.</summary>
+        public sealed class DefaultItem
+        {
+            public PetsScenes Scene;
+            public int ItemId;
+            /// <summary>The object whose area takes the item: null for the area's floor, else a static object's or an earlier item's name.</summary>
+            public string Holder;
+            public Vector3 Position;
+            public ItemPetType PetType;
+
+            public DefaultItem(PetsScenes scene, int itemId, string holder, Vector3 position, ItemPetType petType = ItemPetType.Dog01)
+            {
+                Scene = scene;
+                ItemId = itemId;
+                Holder = holder;
+                Position = position;
+                PetType = petType;
+            }
+        }
+
         /// <summary>
-        /// A Pets area: the Town area (scene manager, camera, dock, floor, door) with the Pets sounds, and the
-        /// place's purposes under one initializer the scene manager initializes.
+        /// The items of the Pets default save data (Resources/defaultsavedataPets.json, written by the game's own
+        /// default-data save from this table), in the order they are placed.
         /// </summary>
-        private static void BuildPlace(string sceneName, int doorTarget, Action<GameObject> purposes)
+        public static readonly DefaultItem[] DefaultItems =
+        {
+            new DefaultItem(PetsScenes.AmusementPark, FanId, null, FanPosition),
+            new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
+            new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
+            new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
+            new DefaultItem(PetsScenes.EnchantedCafe, EggId, "Nest", NestPosition),
+            new DefaultItem(PetsScenes.EnchantedCafe, PetId, "HatchableEgg", NestPosition, ItemPetType.Chicken01),
+            new DefaultItem(PetsScenes.FairytaleRide, PetId, null, FairytalePetPosition, ItemPetType.Cat01),
+            new DefaultItem(PetsScenes.FirstAidCenter, InjectorId, null, InjectorPosition),
+            new DefaultItem(PetsScenes.PetResort, PetBoxId, null, PetBoxPosition),
+            new DefaultItem(PetsScenes.PetResort, PetId, null, ResortPetPosition, ItemPetType.Dog01),
+            new DefaultItem(PetsScenes.PetResort, HotelRoomId, null, RoomAPosition),
+            new DefaultItem(PetsScenes.PetResort, HotelRoomId, null, RoomBPosition),
+            new DefaultItem(PetsScenes.PetResort, BigCakeId, null, CakePosition),
+            new DefaultItem(PetsScenes.PetResort, CandyJarId, null, CandyPosition),
+            new DefaultItem(PetsScenes.PetResort, PoopBagId, null, PoopBagPosition),
+            new DefaultItem(PetsScenes.PetResort, PoopId, "Lawn", PoopPosition),
+        };
+
+        /// <summary>
+        /// The item prefabs (Resources GameItems/&lt;Game&gt;/&lt;Scene&gt;/&lt;Item&gt;, as ItemFactory loads them), built
+        /// with the builders the tests use. The pet and its poop are the Mall pet store's items; they are
+        /// registered here only when the Mall has not registered them.
+        /// </summary>
+        private static void RegisterItems()
+        {
+            Prefab(FanId, () => Fan(null, Vector3.zero).Item);
+            Prefab(EggId, () => Egg(null, Vector3.zero).Egg);
+            Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
+            Prefab(InjectorId, () => Injector(null, Vector3.zero).Injector);
+            Prefab(PetBoxId, () => PetBox(null, Vector3.zero).Box);
+            Prefab(HotelRoomId, () => HotelRoom("HotleRoom01", Vector3.zero));
+            Prefab(BigCakeId, () => BigCake("BigCake", Vector3.zero).Cake);
+            Prefab(CandyJarId, () => CandyJar(null, Vector3.zero).Candy);
+            Prefab(PoopBagId, () => PoopBag(null, Vector3.zero).Bag);
+            if (Resources.Load<GameObject>(TownPrefabs.ItemPath(PetId)) == null) Prefab(PetId, () => Pet("Pet", Vector3.zero));
+            if (Resources.Load<GameObject>(TownPrefabs.ItemPath(PoopId)) == null) Prefab(PoopId, () => Poop(null, Vector3.zero));
+        }
+
+        private static void Prefab(int itemId, Func<ItemDraggable> build)
+        {
+            Resources.Register(TownPrefabs.ItemPath(itemId), Engine.BuildAsset(() =>
+            {
+                ItemDraggable item = build();
+                item.ItemId = itemId;
+                return item.gameObject;
+            }));
+        }
+
+        /// <summary>
+        /// A Pets area: the Town area (scene manager, camera, dock, floor, door) with the Pets sounds; the
+        /// place's static objects stand in the floor area (saved in the scene's hierarchy as a scene's objects
+        /// are), its other parts under one initializer the scene manager initializes. Its items come from the
+        /// default save data.
+        /// </summary>
+        private static void BuildPlace(string sceneName, int doorTarget, Action<GameObject, GameObject> purposes)
         {
             TownScenes.BuildArea(sceneName, doorTarget);
             GameObject root = GameObject.Find(sceneName);
@@ -116,10 +215,11 @@ namespace TownHost.Town
             manager.CameraController.MainCamera.cullingMask = ~(1 << AreaLayer);
             AddSounds(manager.SoundPlayer.gameObject, "PetsSounds", SoundNames);
 
+            GameObject floor = ((List<ActionArea>)manager.Get("ownedAreas"))[0].gameObject;
             GameObject holder = root.Child("Purposes");
             ObjectInitializer initializer = holder.AddComponent<ObjectInitializer>();
             Serialized(initializer);
-            purposes(holder);
+            purposes(floor, holder);
             ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
         }
 
@@ -129,52 +229,46 @@ namespace TownHost.Town
             ((List<Component>)holder.GetComponent<ObjectInitializer>().Get("initializeableComponents")).AddRange(components);
         }
 
-        private static void BuildPark(GameObject holder)
+        private static void BuildPark(GameObject floor, GameObject holder)
         {
-            FanParts fan = Fan(holder, FanPosition);
-            Initialize(holder, fan.Item);
         }
 
-        private static void BuildCafe(GameObject holder)
+        private static void BuildCafe(GameObject floor, GameObject holder)
         {
-            IcecreamCounterParts counter = IcecreamCounter(holder, IcecreamContainerPosition, IcecreamPoolPosition, IcecreamGeneratePoint, 3);
-            EggNestParts nest = EggNest(holder, NestPosition);
-            Initialize(holder, counter.Container, nest.Nest, nest.Egg);
+            IcecreamCounter(floor, IcecreamContainerPosition, IcecreamPoolPosition, IcecreamGeneratePoint, 0, 3);
+            EggNest(floor, NestPosition, false);
         }
 
-        private static void BuildFairytaleRide(GameObject holder)
+        private static void BuildFairytaleRide(GameObject floor, GameObject holder)
         {
-            SpellBookSet books = SpellBook(holder, SpellBookPosition, CauldronPosition, FlyAreaPosition);
+            SpellBookSet books = SpellBook(floor, SpellBookPosition, CauldronPosition, FlyAreaPosition);
+            books.FlyBook.transform.SetParent(holder.transform, true);
+            books.FlyArea.transform.SetParent(holder.transform, true);
             ThroneSet throne = Throne(holder, ThronePosition);
-            ItemPet pet = Pet("Cat", FairytalePetPosition, holder);
-            Initialize(holder, books.Book, books.Area, books.Cauldron, throne.Throne, pet);
+            // The throne seat stands in the floor, so a pet seated on it is saved with the scene.
+            SaveableObjectStatic seat = StaticId(Make<SaveableObjectStatic>("ThroneSeat", floor), "S-THRONE");
+            seat.transform.position = ThronePosition;
+            throne.Throne.transform.SetParent(seat.transform, true);
+            seat.Set("ownedAreas", new List<ActionArea> { throne.Throne });
+            Initialize(holder, books.Area);
         }
 
-        private static void BuildFirstAidCenter(GameObject holder)
+        private static void BuildFirstAidCenter(GameObject floor, GameObject holder)
         {
             FirstAidCenterMedicineBottleSuckArea bottle = MedicineBottle(holder, BottlePosition, Color.red);
-            Syringe syringe = Injector(holder, InjectorPosition);
-            Initialize(holder, bottle, syringe.Injector);
+            Initialize(holder, bottle);
         }
 
-        private static void BuildPetResort(GameObject holder)
+        private static void BuildPetResort(GameObject floor, GameObject holder)
         {
-            PetBoxParts box = PetBox(holder, PetBoxPosition);
-            Pool mud = MudPool(holder, MudPoolPosition);
-            Pool swimming = SwimmingPool(holder, SwimmingPoolPosition);
-            ItemPet pet = Pet("Dog", ResortPetPosition, holder);
-            PetResortHotelRoomNormal roomA = HotelRoom("RoomA", RoomAPosition, holder);
-            PetResortHotelRoomNormal roomB = HotelRoom("RoomB", RoomBPosition, holder);
-            BigCakeParts cake = BigCake("BigCake", CakePosition, holder);
-            CandyJarParts candy = CandyJar(holder, CandyPosition);
-            PoopLawnParts lawn = PoopLawn(holder, LawnPosition, PoopPosition);
-            PoopBagParts bag = PoopBag(holder, PoopBagPosition);
-            Initialize(holder, box.Box, mud.Owner, swimming.Owner, pet, roomA, roomB, cake.Cake, candy.Candy, lawn.Lawn, bag.Bag);
+            MudPool(floor, MudPoolPosition);
+            SwimmingPool(floor, SwimmingPoolPosition).Splash.transform.SetParent(holder.transform, true);
+            PoopLawn(floor, LawnPosition, PoopPosition, LawnSize, false);
         }
         #endregion
 
         #region Common builders
-        /// <summary>Null serialized lists and arrays become empty ones, as after a load in Unity.</summary>
+        /// <summary>Null serialized strings, lists and arrays become empty ones, as after a load in Unity.</summary>
         public static void Serialized(object target)
         {
             for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -182,7 +276,11 @@ namespace TownHost.Town
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.GetValue(target) != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    if (f.FieldType.IsArray)
+                    if (f.FieldType == typeof(string))
+                    {
+                        f.SetValue(target, string.Empty);
+                    }
+                    else if (f.FieldType.IsArray)
                     {
                         f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     }
@@ -248,8 +346,13 @@ namespace TownHost.Town
             effects.Set("steamEffect", effectsObject.Child("Steam").AddComponent<EffectController>());
             effects.Set("drippingEffect", effectsObject.Child("Dripping").AddComponent<EffectController>());
             effects.Set("wrappingSVG", effectsObject.Child("Wrapping").AddComponent<SVGRenderer>());
+            // Placeholder art the renderer controller sorts (the editor records each renderer's own order as its base).
+            GameObject artObject = go.Child("Art");
+            SpriteRenderer art = artObject.AddComponent<SpriteRenderer>();
+            artObject.AddComponent<SortedRendererData>().BaseSortingOrder = art.sortingOrder;
             SortedRendererController renderers = go.AddComponent<SortedRendererController>();
             Serialized(renderers);
+            renderers.Renderers.Add(art);
             T item = go.AddComponent<T>();
             Serialized(item);
             item.Set("sortedRendererController", renderers);
@@ -283,18 +386,25 @@ namespace TownHost.Town
         /// <summary>The pets' art (Resources "Managers/PetVisualManager"): one placeholder face of each type, head and body.</summary>
         public static PetVisualManager PetVisuals()
         {
-            PetSVGs svgs = ScriptableObject.CreateInstance<PetSVGs>();
-            List<PetSVGs.PetFace> faces = new List<PetSVGs.PetFace>();
-            foreach (ItemPetFaceType faceType in Enum.GetValues(typeof(ItemPetFaceType)))
+            // The unset species (a pet built without one) and the species of the host's pets.
+            ItemPetType[] species = { (ItemPetType)0, ItemPetType.Dog01, ItemPetType.Cat01, ItemPetType.Chicken01 };
+            PetSVGs[] all = new PetSVGs[species.Length];
+            for (int i = 0; i < species.Length; i++)
             {
-                PetSVGs.PetFace face = new PetSVGs.PetFace();
-                face.type = faceType;
-                face.SVG = SVGAsset.CreatePlaceholder("Face" + faceType);
-                faces.Add(face);
+                PetSVGs svgs = ScriptableObject.CreateInstance<PetSVGs>();
+                List<PetSVGs.PetFace> faces = new List<PetSVGs.PetFace>();
+                foreach (ItemPetFaceType faceType in Enum.GetValues(typeof(ItemPetFaceType)))
+                {
+                    PetSVGs.PetFace face = new PetSVGs.PetFace();
+                    face.type = faceType;
+                    face.SVG = SVGAsset.CreatePlaceholder("Face" + faceType);
+                    faces.Add(face);
+                }
+                svgs.Set("petType", species[i]).Set("face", faces).Set("head", SVGAsset.CreatePlaceholder("Head" + species[i])).Set("body", SVGAsset.CreatePlaceholder("Body" + species[i]));
+                all[i] = svgs;
             }
-            svgs.Set("face", faces).Set("head", SVGAsset.CreatePlaceholder("Head")).Set("body", SVGAsset.CreatePlaceholder("Body"));
             PetVisualManager manager = ScriptableObject.CreateInstance<PetVisualManager>();
-            manager.Set("petSVGs", new[] { svgs }).Set("petNecklaces", new List<SVGAsset>())
+            manager.Set("petSVGs", all).Set("petNecklaces", new List<SVGAsset>())
                    .Set("hatchableAssets", new List<HatchablePetAssetHolder>());
             return manager;
         }
@@ -369,7 +479,7 @@ namespace TownHost.Town
         /// <summary>An ice-cream ball in the pool: its art, the trigger it sticks with, the syrup it shows.</summary>
         public static CafeIcecreamBall IcecreamBall(string name, ActionAreaAttach pool, SVGAsset[] syrups)
         {
-            CafeIcecreamBall ball = Item<CafeIcecreamBall>(name, pool.transform.position, pool.gameObject);
+            CafeIcecreamBall ball = pool != null ? Item<CafeIcecreamBall>(name, pool.transform.position, pool.gameObject) : Item<CafeIcecreamBall>(name, Vector3.zero);
             SVGRenderer visual = ball.gameObject.AddComponent<SVGRenderer>();
             visual.vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art");
             GameObject trigger = ball.gameObject.Child("Trigger");
@@ -402,7 +512,7 @@ namespace TownHost.Town
         /// The ice-cream container: tapped, it hands out a ball from its pool at its generate point; its fill
         /// follows the balls left (full at one unit up, empty at scale 0).
         /// </summary>
-        public static IcecreamCounterParts IcecreamCounter(GameObject parent, Vector3 position, Vector3 poolPosition, Vector3 generatePoint, int balls)
+        public static IcecreamCounterParts IcecreamCounter(GameObject parent, Vector3 position, Vector3 poolPosition, Vector3 generatePoint, int balls, int maxCount = -1)
         {
             IcecreamCounterParts counter = new IcecreamCounterParts();
             TownIcecreamContainer container = StaticId(Make<TownIcecreamContainer>("IcecreamContainer", parent), "S-ICECREAM");
@@ -411,8 +521,7 @@ namespace TownHost.Town
             container.gameObject.AddComponent<DPRaycastReceiver>();
             DPTapChecker tap = container.gameObject.AddComponent<DPTapChecker>();
 
-            ActionAreaAttach pool = Make<ActionAreaAttach>("Pool", container.gameObject);
-            pool.transform.position = poolPosition;
+            ActionAreaAttach pool = Area<ActionAreaAttach>("Pool", container.gameObject, poolPosition, new Vector2(1f, 1f));
             counter.Syrups = Syrups();
             counter.Balls = new CafeIcecreamBall[balls];
             for (int i = 0; i < balls; i++) counter.Balls[i] = IcecreamBall("Ball" + i, pool, counter.Syrups);
@@ -427,7 +536,7 @@ namespace TownHost.Town
 
             container.Set("ownedAreas", new List<ActionArea> { pool })
                      .Set("itemPool", pool).Set("tapChecker", tap).Set("generatePoint", point)
-                     .Set("maxCount", balls).Set("icecreamVisual", fill)
+                     .Set("maxCount", maxCount < 0 ? balls : maxCount).Set("icecreamVisual", fill)
                      .Set("icecreamMaxReference", full).Set("icecreamEmptyReference", empty);
             counter.Container = container;
             counter.Pool = pool;
@@ -446,25 +555,34 @@ namespace TownHost.Town
             public ItemPet Pet;
         }
 
-        /// <summary>A nest holding an egg with a chick hidden inside; the egg's crack follows its hatch progress.</summary>
-        public static EggNestParts EggNest(GameObject parent, Vector3 position)
+        /// <summary>A nest holding an egg (with a chick hidden inside when asked); the egg's crack follows its hatch progress.</summary>
+        public static EggNestParts EggNest(GameObject parent, Vector3 position, bool withEgg = true)
         {
-            EggNestParts nest = new EggNestParts();
+            EggNestParts nest = withEgg ? Egg(null, position) : new EggNestParts();
             nest.Nest = StaticId(Make<SaveableObjectStatic>("Nest", parent), "S-NEST");
             nest.Nest.transform.position = position;
             nest.NestArea = Area<ActionAreaAttach>("NestArea", nest.Nest.gameObject, position, new Vector2(3f, 2f));
             nest.Nest.Set("ownedAreas", new List<ActionArea> { nest.NestArea });
+            if (withEgg)
+            {
+                nest.Egg.transform.SetParent(nest.NestArea.transform, true);
+                nest.Pet = Pet("Chick", position, nest.HideArea.gameObject);
+            }
+            return nest;
+        }
 
-            HatchableEgg egg = Item<HatchableEgg>("Egg", position, nest.NestArea.gameObject);
+        /// <summary>The hatchable egg (its prefab): the crack animator and the hidden area a pet waits in.</summary>
+        public static EggNestParts Egg(GameObject parent, Vector3 position)
+        {
+            EggNestParts nest = new EggNestParts();
+            HatchableEgg egg = Item<HatchableEgg>("HatchableEgg", position, parent);
             nest.Crack = Make<StreetSVGAnimator>("Crack", egg.gameObject);
             nest.Frames = new[] { SVGAsset.CreatePlaceholder("Crack0"), SVGAsset.CreatePlaceholder("Crack1"), SVGAsset.CreatePlaceholder("Crack2"), SVGAsset.CreatePlaceholder("Crack3") };
             nest.Crack.Set("frames", nest.Frames).Set("svgRenderer", nest.Crack.gameObject.AddComponent<SVGRenderer>()).playOnAwake = false;
             HatchableEggAssetHolder eggArt = ScriptableObject.CreateInstance<HatchableEggAssetHolder>();
             eggArt.Set("assets", new List<HatchablePetColorAsset>());
             egg.Set("baseRender", egg.gameObject.AddComponent<SVGRenderer>()).Set("assetHolder", eggArt).Set("crackAnimator", nest.Crack);
-            nest.HideArea = Make<ActionAreaAttach>("PetHideArea", egg.gameObject);
-            nest.HideArea.gameObject.layer = AreaLayer;
-            nest.Pet = Pet("Chick", position, nest.HideArea.gameObject);
+            nest.HideArea = Area<ActionAreaAttach>("PetHideArea", egg.gameObject, position, new Vector2(1f, 1f));
             egg.Set("ownedAreas", new List<ActionArea> { nest.HideArea });
             nest.Egg = egg;
             return nest;
@@ -479,6 +597,7 @@ namespace TownHost.Town
             public FairytaleRideCauldron Cauldron;
             public FairytaleRideCauldronArea Area;
             public FairytaleRideFlyBook FlyBook;
+            public BoxCollider2D FlyArea;
         }
 
         /// <summary>
@@ -515,6 +634,7 @@ namespace TownHost.Town
             set.Cauldron = cauldron;
             set.Area = area;
             set.FlyBook = flyBook;
+            set.FlyArea = flyArea;
             return set;
         }
 
@@ -738,16 +858,25 @@ namespace TownHost.Town
         }
 
         /// <summary>A lawn (12 by 6) with a poop lying on it; the poop has the "PoopBagHover" area a bag scoops it by.</summary>
-        public static PoopLawnParts PoopLawn(GameObject parent, Vector3 lawnPosition, Vector3 poopPosition, Vector2? lawnSize = null)
+        public static PoopLawnParts PoopLawn(GameObject parent, Vector3 lawnPosition, Vector3 poopPosition, Vector2? lawnSize = null, bool withPoop = true)
         {
             PoopLawnParts lawn = new PoopLawnParts();
             lawn.Lawn = StaticId(Make<SaveableObjectStatic>("Lawn", parent), "S-LAWN");
             lawn.Floor = Area<ActionAreaAttach>("LawnFloor", lawn.Lawn.gameObject, lawnPosition, lawnSize ?? new Vector2(12f, 6f));
             lawn.Lawn.Set("ownedAreas", new List<ActionArea> { lawn.Floor });
-            lawn.Poop = Item<ItemDraggable>("Poop", poopPosition, lawn.Floor.gameObject);
-            PetResortPoopBagHoverArea poopHover = Area<PetResortPoopBagHoverArea>("PoopBagHover", lawn.Poop.gameObject, poopPosition, new Vector2(1f, 1f));
-            lawn.Poop.Set("ownedAreas", new List<ActionArea> { poopHover });
+            if (withPoop) lawn.Poop = Poop(lawn.Floor.gameObject, poopPosition);
             return lawn;
+        }
+
+        /// <summary>A pet's poop (the Mall pet store's poop item) with the "PoopBagHover" area a bag scoops it by.</summary>
+        public static ItemDraggable Poop(GameObject parent, Vector3 position)
+        {
+            ItemPetPoop poop = Item<ItemPetPoop>("Poop", position, parent);
+            poop.Set("poopSVG", poop.gameObject.Child("PoopArt").AddComponent<SVGRenderer>())
+                .Set("poofParticle", Effect(poop.gameObject, "Poof")).Set("smellyEffect", Effect(poop.gameObject, "Smelly"));
+            PetResortPoopBagHoverArea poopHover = Area<PetResortPoopBagHoverArea>("PoopBagHover", poop.gameObject, position, new Vector2(1f, 1f));
+            poop.Set("ownedAreas", new List<ActionArea> { poopHover });
+            return poop;
         }
 
         public sealed class PoopBagParts

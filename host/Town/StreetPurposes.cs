@@ -31,32 +31,90 @@ namespace TownHost.Town
         public static readonly SVGAsset[] GlobeFrames = { SVGAsset.CreatePlaceholder("Globe0"), SVGAsset.CreatePlaceholder("Globe1"), SVGAsset.CreatePlaceholder("Globe2") };
 
         /// <summary>The scene sounds the purposes play through the area's sound player.</summary>
-        public static readonly string[] SceneSoundNames = { "SFX_Prison_Lock_Falls", "SFX_Prison_Lock_Attach", "VendingMachine", "Goldfish" };
+        public static readonly string[] SceneSoundNames = { "SFX_Prison_Lock_Falls", "SFX_Prison_Lock_Attach", "VendingMachine", "Goldfish", "PizzaBoxOpen", "PizzaBoxClose" };
 
-        /// <summary>Where each item stands in its area by default (world; the floor is at y -3).</summary>
-        public static readonly Dictionary<int, Vector2> Places = new Dictionary<int, Vector2>
+        /// <summary>
+        /// The two rows items stand in (world y). The floor area spans -5..-1, but the lowest fifth
+        /// of the view (y below -3, the dock's band) sorts into a layer (Range_04) the project
+        /// does not have, below everything: items stand above it.
+        /// </summary>
+        public const float UpperRow = -1.5f;
+        public const float LowerRow = -2.7f;
+
+        /// <summary>
+        /// Where each item stands in its area by default (world). All stand within x -4.5..4.5: a
+        /// dragged item held beyond viewport 0.2..0.8 (x beyond about 5.3) pans the camera.
+        /// </summary>
+        public static readonly Dictionary<StreetScenes, Dictionary<int, Vector2>> Layout = new Dictionary<StreetScenes, Dictionary<int, Vector2>>
         {
-            { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingWrapper), new Vector2(-7f, -2f) },
-            { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffing), new Vector2(-5f, -2f) },
-            { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Lantern), new Vector2(-3f, -2f) },
-            { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.LuckyBag), new Vector2(-1f, -2f) },
-            { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.RedPacket), new Vector2(1f, -2f) },
-            { Id(StreetScenes.House1, (int)House1Items.Phone), new Vector2(3f, -2f) },
-            { Id(StreetScenes.House1, (int)House1Items.AlarmClock), new Vector2(7f, -2f) },
-            { Id(StreetScenes.School, (int)SchoolItems.ExamPaper), new Vector2(-7f, -2f) },
-            { Id(StreetScenes.School, (int)SchoolItems.AutoPencil), new Vector2(-5f, -2f) },
-            { Id(StreetScenes.School, (int)SchoolItems.SchoolWorldGlobe), new Vector2(-3f, -2f) },
-            { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock), new Vector2(-1f, -2f) },
-            { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey), new Vector2(1f, -2f) },
-            { Id(StreetScenes.Street1, (int)Street1Items.Car), new Vector2(3f, -2f) },
-            { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.Wanted), new Vector2(7f, -2f) },
+            {
+                StreetScenes.ChineseNewYear, new Dictionary<int, Vector2>
+                {
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingWrapper), new Vector2(-4.5f, UpperRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffing), new Vector2(-3f, UpperRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Lantern), new Vector2(-1.5f, UpperRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.LuckyBag), new Vector2(0.5f, UpperRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.RedPacket), new Vector2(2.5f, UpperRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.Phone), new Vector2(4f, UpperRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.AlarmClock), new Vector2(-4.5f, LowerRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Sparkler), new Vector2(-3f, LowerRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Fireworks), new Vector2(-1.5f, LowerRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.FirecrackersLantern), new Vector2(3f, LowerRow) },
+                }
+            },
+            {
+                StreetScenes.School, new Dictionary<int, Vector2>
+                {
+                    { Id(StreetScenes.School, (int)SchoolItems.ExamPaper), new Vector2(-4.5f, UpperRow) },
+                    { Id(StreetScenes.School, (int)SchoolItems.AutoPencil), new Vector2(-3f, UpperRow) },
+                    { Id(StreetScenes.School, (int)SchoolItems.SchoolWorldGlobe), new Vector2(-1.5f, UpperRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock), new Vector2(0f, UpperRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey), new Vector2(1.5f, UpperRow) },
+                    { Id(StreetScenes.Street1, (int)Street1Items.Car), new Vector2(3.5f, UpperRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.Wanted), new Vector2(-4.5f, LowerRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.GoldBar), new Vector2(-3f, LowerRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.MoneyBag), new Vector2(-1.5f, LowerRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.DiamondRing), new Vector2(0f, LowerRow) },
+                }
+            },
+            {
+                StreetScenes.Park, new Dictionary<int, Vector2>
+                {
+                    { Id(StreetScenes.House1, (int)House1Items.FishFood), new Vector2(-4.5f, UpperRow) },
+                    { Id(StreetScenes.Park, (int)ParkItems.DuckFood), new Vector2(-3f, UpperRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.Robot), new Vector2(-1.5f, UpperRow) },
+                    { Id(StreetScenes.Supermarket, (int)SupermarketItems.ToyBall), new Vector2(0f, UpperRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.Megaphone), new Vector2(1.5f, UpperRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.XmasTree), new Vector2(4f, UpperRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.WateringCan), new Vector2(-4.5f, LowerRow) },
+                    { Id(StreetScenes.Park, (int)ParkItems.PizzaBox), new Vector2(-2.5f, LowerRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.Star), new Vector2(0f, LowerRow) },
+                }
+            },
         };
 
-        /// <summary>The scene each item of <see cref="Places"/> stands in by default.</summary>
-        public static StreetScenes AreaOf(int itemId)
+        /// <summary>The Park's scene objects: the fish tank (water, feed area) and the vending machine with its tray and button (world).</summary>
+        public static readonly Vector3 FishTankPosition = new Vector3(-3f, 1.5f, 0f);
+        public static readonly Vector3 FishFeedAreaPosition = new Vector3(-3f, 3f, 0f);
+        public static readonly Vector3 VendingMachinePosition = new Vector3(2.5f, 1.5f, 0f);
+        public static readonly Vector3 VendingTrayPosition = new Vector3(2.5f, -0.5f, 0f);
+        public static readonly Vector3 VendingButtonPosition = new Vector3(4.5f, 2f, 0f);
+
+        /// <summary>The School's prison cell door and where its lock hangs (world).</summary>
+        public static readonly Vector3 CellDoorPosition = new Vector3(0f, 1.5f, 0f);
+        public static readonly Vector3 CellLockPosition = new Vector3(0f, 0.5f, 0f);
+        public const string CellLockHolder = "CellLockHolder";
+
+        /// <summary>The scene area an item hangs in by default instead of the floor (by name), or null.</summary>
+        public static string HolderOf(int itemId)
         {
-            StreetScenes scene = (StreetScenes)(itemId % 10000 / 100 * 100);
-            return scene == StreetScenes.ChineseNewYear || scene == StreetScenes.House1 ? StreetScenes.ChineseNewYear : StreetScenes.School;
+            return itemId == Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock) ? CellLockHolder : null;
+        }
+
+        /// <summary>Where an item stands by default: its holder, or its place on the floor.</summary>
+        public static Vector2 PlaceOf(StreetScenes scene, int itemId)
+        {
+            return HolderOf(itemId) != null ? (Vector2)CellLockPosition : Layout[scene][itemId];
         }
 
         public static int Id(StreetScenes scene, int item)
@@ -68,9 +126,12 @@ namespace TownHost.Town
 
         public static void Register()
         {
-            Area(StreetScenes.ChineseNewYear, 10);
-            Area(StreetScenes.School, 11);
+            Area(StreetScenes.ChineseNewYear, 10, null);
+            Area(StreetScenes.School, 11, BuildSchoolObjects);
+            Area(StreetScenes.Park, 12, BuildParkObjects);
             Resources.Register("Managers/FoodManager", DumplingFoodManager());
+            Resources.Register("Managers/DiamondRingManager", DiamondRings());
+            Resources.Register("Managers/ToyBallManager", ToyBalls());
             // The blot's path as ItemFactory builds it (a shared item has no item segment).
             Resources.Register(BlotPath, Engine.BuildAsset(() => Blot().gameObject));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingWrapper, () => Item<StreetDumplingWrapper>("DumplingWrapper", (go, food) => SetUpFood<StreetDumplingWrapperCombineArea>(go, food, FoodItemTypes.DumplingWrapper, WrapperArt)));
@@ -78,6 +139,9 @@ namespace TownHost.Town
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Lantern, () => Item<StreetLantern>("Lantern", SetUpLantern));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.LuckyBag, () => Item<StreetLuckyBag>("LuckyBag", SetUpLuckyBag));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.RedPacket, () => Item<ItemDraggable>("RedPacket", null));
+            Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Sparkler, () => Item<StreetSparkler>("Sparkler", SetUpSparkler));
+            Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Fireworks, () => Item<StreetFireworks>("Fireworks", SetUpSparkler));
+            Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.FirecrackersLantern, () => Item<StreetFirecrackersLantern>("FirecrackersLantern", SetUpFirecrackers));
             Prefab(StreetScenes.House1, (int)House1Items.Phone, () => Item<StreetHouse1Phone>("Phone", SetUpPhone));
             Prefab(StreetScenes.House1, (int)House1Items.AlarmClock, () => Item<StreetHouse1AlramClock>("AlarmClock", SetUpAlarmClock));
             Prefab(StreetScenes.School, (int)SchoolItems.ExamPaper, () => Item<SchoolExamPaper>("ExamPaper", SetUpExamPaper));
@@ -86,14 +150,26 @@ namespace TownHost.Town
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock, () => Item<ItemPrisonLock>("PrisonLock", SetUpPrisonLock));
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey, () => Item<ItemDraggable>("PrisonKey", null));
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.Wanted, () => Item<ItemWanted>("Wanted", SetUpWanted));
+            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.GoldBar, () => Item<ItemGoldBar>("GoldBar", SetUpGoldBar));
+            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.MoneyBag, () => Item<ItemMoneyBag>("MoneyBag", SetUpMoneyBag));
+            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.DiamondRing, () => Item<ItemDiamondRing>("DiamondRing", SetUpDiamondRing));
+            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.Megaphone, () => Item<ItemMegaphone>("Megaphone", SetUpMegaphone));
             Prefab(StreetScenes.Street1, (int)Street1Items.Car, () => Item<ItemCar>("Car", SetUpCar));
+            Prefab(StreetScenes.House1, (int)House1Items.FishFood, () => Item<StreetHouse1FishFood>("FishFood", SetUpFishFood));
+            Prefab(StreetScenes.House1, (int)House1Items.Robot, () => Item<StreetHouse1Robot>("Robot", SetUpRobot));
+            Prefab(StreetScenes.House1, (int)House1Items.XmasTree, () => Item<StreetHouse1XmasTree>("XmasTree", SetUpXmasTree));
+            Prefab(StreetScenes.House1, (int)House1Items.Star, () => Item<ItemDraggable>("Star", null));
+            Prefab(StreetScenes.House1, (int)House1Items.WateringCan, () => Item<WateringCan>("WateringCan", SetUpWateringCan));
+            Prefab(StreetScenes.Park, (int)ParkItems.DuckFood, () => Item<StreetParkDuckFood>("DuckFood", SetUpDuckFood));
+            Prefab(StreetScenes.Park, (int)ParkItems.PizzaBox, () => Item<StreetParkPizzaBox>("PizzaBox", SetUpPizzaBox));
+            Prefab(StreetScenes.Supermarket, (int)SupermarketItems.ToyBall, () => Item<ItemToyBall>("ToyBall", SetUpToyBall));
         }
 
         /// <summary>
         /// Registers an area; it is entered through the TownLoader, which saves the scene left and
-        /// initializes the new one.
+        /// initializes the new one. build adds the area's own scene objects.
         /// </summary>
-        private static void Area(StreetScenes scene, int buildIndex)
+        private static void Area(StreetScenes scene, int buildIndex, Action<GameObject, LocalSceneManager> build)
         {
             string name = scene.ToString();
             SceneManager.Register(name, buildIndex, () =>
@@ -102,6 +178,11 @@ namespace TownHost.Town
                 // The purposes' scene sounds beside the area's own.
                 GameObject sounds = GameObject.Find("SceneSounds");
                 TownEditor.Sounds(sounds, SceneSoundNames);
+                if (build != null)
+                {
+                    GameObject root = GameObject.Find(name);
+                    build(root, root.GetComponentInChildren<LocalSceneManager>());
+                }
             });
         }
 
@@ -391,6 +472,318 @@ namespace TownHost.Town
             StreetStreet1CarTire tyres = go.AddComponent<StreetStreet1CarTire>()
                 .Set("tires", new[] { front, back }).Set("itemDraggable", car).Set("tireRadius", -30f);
             ((List<Component>)car.Get("initializeableComponents")).Add(tyres);
+        }
+
+        /// <summary>An SVG frame animation (played once) of placeholder frames on its own renderer.</summary>
+        public static StreetSVGAnimator Frames(GameObject go, string name, int count)
+        {
+            go.AddComponent<SVGRenderer>();
+            SVGAsset[] frames = new SVGAsset[count];
+            for (int i = 0; i < count; i++) frames[i] = SVGAsset.CreatePlaceholder(name + i);
+            StreetSVGAnimator animator = TownEditor.Serialize(go.AddComponent<StreetSVGAnimator>());
+            animator.playOnAwake = false;
+            animator.loops = 1;
+            return animator.Set("frames", frames);
+        }
+
+        /// <summary>A sparkler or fireworks: its stick art, its burning effect and looping sound; the touch box lights it.</summary>
+        public static void SetUpSparkler(GameObject go, StreetSparkler sparkler)
+        {
+            SVGRenderer art = go.Child("Stick").AddComponent<SVGRenderer>();
+            SoundInfo[] sounds = CustomSounds(sparkler, sparkler is StreetFireworks ? "Fireworks" : "Sparkler");
+            sparkler.Set("svgRender", art).Set("svgList", new List<SVGAsset> { SVGAsset.CreatePlaceholder(go.name) })
+                .Set("effect", Effect(go, "Sparks", go.GetComponent<SortedRendererController>()))
+                .Set("sound", sounds[0]).Set("tapCollider", go.GetComponent<BoxCollider2D>());
+        }
+
+        /// <summary>A firecrackers lantern: a lantern whose light is a crackling effect and sound.</summary>
+        public static void SetUpFirecrackers(GameObject go, StreetFirecrackersLantern lantern)
+        {
+            SetUpLantern(go, lantern);
+            lantern.Set("effect", Effect(go, "Crackers", go.GetComponent<SortedRendererController>()));
+        }
+
+        /// <summary>A gold bar whose shine (three frames) replays by itself.</summary>
+        public static void SetUpGoldBar(GameObject go, ItemGoldBar bar)
+        {
+            bar.Set("animation", Frames(go.Child("Shine"), "GoldShine", 3));
+        }
+
+        /// <summary>A money bag with the effect it shows while dragged.</summary>
+        public static void SetUpMoneyBag(GameObject go, ItemMoneyBag bag)
+        {
+            bag.Set("effect", Effect(go, "Coins", go.GetComponent<SortedRendererController>()));
+        }
+
+        /// <summary>The looks of the diamond rings by type.</summary>
+        public static readonly SVGAsset[] RingArt = { SVGAsset.CreatePlaceholder("Diamond01"), SVGAsset.CreatePlaceholder("Diamond02") };
+
+        /// <summary>The diamond ring data asset: the picture of each ring type.</summary>
+        public static DiamondRingManager DiamondRings()
+        {
+            DiamondRingManager rings = ScriptableObject.CreateInstance<DiamondRingManager>();
+            List<DiamondRingManager.DiamondRingItemData> list = (List<DiamondRingManager.DiamondRingItemData>)rings.Get("listDiamondRingItemData");
+            list.Add(new DiamondRingManager.DiamondRingItemData { type = DiamondRingType.Diamond01, svg = RingArt[0] });
+            list.Add(new DiamondRingManager.DiamondRingItemData { type = DiamondRingType.Diamond02, svg = RingArt[1] });
+            return rings;
+        }
+
+        /// <summary>A diamond ring (type 01): its picture and the sparkle it shows while dragged.</summary>
+        public static void SetUpDiamondRing(GameObject go, ItemDiamondRing ring)
+        {
+            SVGRenderer visual = go.Child("Ring").AddComponent<SVGRenderer>();
+            visual.vectorGraphics = RingArt[0];
+            ring.Set("diamondRingType", DiamondRingType.Diamond01).Set("visual", visual)
+                .Set("effect", Effect(go, "Sparkle", go.GetComponent<SortedRendererController>()));
+        }
+
+        /// <summary>A megaphone: its two calls, played in turn on taps.</summary>
+        public static void SetUpMegaphone(GameObject go, ItemMegaphone megaphone)
+        {
+            // Calls, not loops: the next tap waits until the last call has ended.
+            foreach (SoundInfo call in CustomSounds(megaphone, "MegaphoneCall1", "MegaphoneCall2")) call.loop = false;
+        }
+
+        /// <summary>The fish food box: its model tips 120 degrees over the tank and pours flakes.</summary>
+        public static void SetUpFishFood(GameObject go, StreetHouse1FishFood food)
+        {
+            food.Set("itemmodel", go.Child("Model").transform).Set("pouringRotation", 120f)
+                .Set("particle", Effect(go, "Flakes", go.GetComponent<SortedRendererController>()));
+            CustomSounds(food, "FishFood");
+        }
+
+        /// <summary>A robot: two waving hands and its eyes (frame animator with a helper).</summary>
+        public static void SetUpRobot(GameObject go, StreetHouse1Robot robot)
+        {
+            GameObject eyes = go.Child("Eyes");
+            SVGFrameAnimator frames = eyes.AddComponent<SVGFrameAnimator>();
+            frames.frames = new[] { SVGAsset.CreatePlaceholder("EyesOpen"), SVGAsset.CreatePlaceholder("EyesLit") };
+            SVGFrameAnimatorHelper helper = eyes.AddComponent<SVGFrameAnimatorHelper>().Set("svgFrameAnimator", frames);
+            robot.Set("leftHand", Frames(go.Child("LeftHand"), "RobotLeftHand", 3)).Set("rightHand", Frames(go.Child("RightHand"), "RobotRightHand", 3))
+                .Set("eyes", helper);
+            CustomSounds(robot, "Robot");
+        }
+
+        /// <summary>Where the xmas tree's star slot sits on it (local; the tree is 2 x 3).</summary>
+        public static readonly Vector3 XmasStarSlot = new Vector3(0f, 1.1f, 0f);
+
+        /// <summary>
+        /// An xmas tree (2 x 3): a star slot at the top, four ball slots and, sixth, the bottom area;
+        /// the star and ball items it knows by item id.
+        /// </summary>
+        public static void SetUpXmasTree(GameObject go, StreetHouse1XmasTree tree)
+        {
+            go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+            Vector3[] places = { XmasStarSlot, new Vector3(-0.5f, 0.3f, 0f), new Vector3(0.5f, 0.3f, 0f), new Vector3(-0.6f, -0.5f, 0f), new Vector3(0.6f, -0.5f, 0f) };
+            List<ActionArea> areas = new List<ActionArea>();
+            for (int i = 0; i < places.Length; i++)
+            {
+                GameObject slotObject = go.Child(i == 0 ? "StarSlot" : "BallSlot" + i, places[i]);
+                slotObject.layer = LayerMask.NameToLayer("Area");
+                slotObject.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+                ActionAreaAttachSlot slot = TownEditor.Serialize(slotObject.AddComponent<ActionAreaAttachSlot>());
+                slot.Set("slotAttachPoint", slotObject.transform);
+                areas.Add(slot);
+            }
+            GameObject bottomObject = go.Child("Bottom", new Vector3(0f, -1.3f, 0f));
+            bottomObject.layer = LayerMask.NameToLayer("Area");
+            bottomObject.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.4f);
+            areas.Add(TownEditor.Serialize(bottomObject.AddComponent<ActionAreaAttach>()));
+            tree.Set("ownedAreas", areas)
+                .Set("stars", new[] { Ornament(Id(StreetScenes.House1, (int)House1Items.Star)) })
+                .Set("balls", new[] { Ornament(Id(StreetScenes.House1, (int)House1Items.Ball1)), Ornament(Id(StreetScenes.House1, (int)House1Items.Ball2)) });
+            CustomSounds(tree, "ChristmasStar", "ChristmasBall");
+        }
+
+        /// <summary>An ornament the tree refers to (only its item id counts).</summary>
+        private static ItemDraggable Ornament(int itemId)
+        {
+            return Engine.BuildAsset(() =>
+            {
+                ItemDraggable ornament = new GameObject("Ornament" + itemId).AddComponent<ItemDraggable>();
+                ornament.ItemId = itemId;
+                return ornament;
+            });
+        }
+
+        /// <summary>A watering can: its model tips 45 degrees and pours while dragged.</summary>
+        public static void SetUpWateringCan(GameObject go, WateringCan can)
+        {
+            can.Set("model", go.Child("Model").transform).Set("particle", Effect(go, "Water", go.GetComponent<SortedRendererController>()));
+        }
+
+        /// <summary>Duck food: tipped over (-60 degrees) while dragged.</summary>
+        public static void SetUpDuckFood(GameObject go, StreetParkDuckFood food)
+        {
+            food.OriginalRotation = Vector3.zero;
+            food.TargetRotation = new Vector3(0f, 0f, -60f);
+        }
+
+        /// <summary>
+        /// A pizza box (2 x 1): its lid (door mechanism, closed) with the open and close sounds,
+        /// and the slot inside, open only while the lid is.
+        /// </summary>
+        public static void SetUpPizzaBox(GameObject go, StreetParkPizzaBox box)
+        {
+            go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
+            GameObject slotObject = go.Child("Inside", new Vector3(0f, 0.2f, 0f));
+            slotObject.layer = LayerMask.NameToLayer("Area");
+            slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 0.6f);
+            ActionAreaAttachSlot inside = TownEditor.Serialize(slotObject.AddComponent<ActionAreaAttachSlot>());
+            inside.Set("slotAttachPoint", slotObject.transform);
+            DoorMechanism lid = TownEditor.Serialize(go.Child("Lid").AddComponent<DoorMechanism>())
+                .Set("disabledAreasWhenClosed", new ActionArea[] { inside })
+                .Set("openSound", "PizzaBoxOpen").Set("closeSound", "PizzaBoxClose");
+            box.Set("ownedAreas", new List<ActionArea> { inside }).Set("doorMechanism", lid);
+            ((List<Component>)box.Get("initializeableComponents")).Add(lid);
+        }
+
+        /// <summary>The toy ball looks by type (svg1 clicked, svg2 not).</summary>
+        public static readonly SVGAsset[] PandaBall = { SVGAsset.CreatePlaceholder("PandaBallClicked"), SVGAsset.CreatePlaceholder("PandaBall") };
+
+        /// <summary>The toy ball data asset.</summary>
+        public static ToyBallManager ToyBalls()
+        {
+            return ScriptableObject.CreateInstance<ToyBallManager>().Set("toyBallSVGs", new[]
+            {
+                new ToyBallManager.ToyBallSVG { toyBallType = ToyBallType.panda, svg1 = PandaBall[0], svg2 = PandaBall[1] },
+            });
+        }
+
+        /// <summary>A panda toy ball: its look changes on a tap.</summary>
+        public static void SetUpToyBall(GameObject go, ItemToyBall ball)
+        {
+            SVGRenderer visual = go.Child("Ball").AddComponent<SVGRenderer>();
+            visual.vectorGraphics = PandaBall[1];
+            ball.Set("toyBallType", ToyBallType.panda).Set("visual", visual);
+        }
+
+        #endregion
+
+        #region Scene objects (shared with the tests)
+
+        /// <summary>The School's scene objects: the prison cell door the lock hangs on.</summary>
+        public static void BuildSchoolObjects(GameObject root, LocalSceneManager manager)
+        {
+            ActionAreaAttachSlot holder;
+            DoorMechanism door = CellDoor(root, CellDoorPosition, CellLockPosition, out holder);
+            ((List<Component>)manager.Get("initializeableComponents")).Add(door);
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(holder);
+        }
+
+        /// <summary>
+        /// A prison cell door (closed) and the slot its lock hangs in: while the door is closed the
+        /// slot and the lock in it are inactive, which opens the lock's key slot.
+        /// </summary>
+        public static DoorMechanism CellDoor(GameObject parent, Vector3 position, Vector3 lockPosition, out ActionAreaAttachSlot holder)
+        {
+            GameObject doorObject = parent.Child("CellDoor");
+            doorObject.transform.position = position;
+            doorObject.AddComponent<SVGRenderer>();
+            GameObject holderObject = doorObject.Child(CellLockHolder);
+            holderObject.transform.position = lockPosition;
+            holderObject.layer = LayerMask.NameToLayer("Area");
+            holderObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            holder = TownEditor.Serialize(holderObject.AddComponent<ActionAreaAttachSlot>());
+            holder.Set("slotAttachPoint", holderObject.transform);
+            return TownEditor.Serialize(doorObject.AddComponent<DoorMechanism>())
+                .Set("isOpen", false)
+                .Set("disabledAreasWhenClosed", new ActionArea[] { holder })
+                .Set("openSound", "Door_Open").Set("closeSound", "Door_Close");
+        }
+
+        /// <summary>The Park's scene objects: the fish tank and the vending machine.</summary>
+        public static void BuildParkObjects(GameObject root, LocalSceneManager manager)
+        {
+            List<Component> initialize = (List<Component>)manager.Get("initializeableComponents");
+            StreetHouse1FishFeedArea feedArea;
+            ObjectTappable fishTap;
+            StreetHouse1Fish fish = FishTank(root, FishTankPosition, FishFeedAreaPosition, out feedArea, out fishTap);
+            initialize.Add(fish);
+            initialize.Add(fishTap);
+            ObjectTappable button;
+            ActionAreaAttachSlot tray;
+            StreetParkVendingMachineArea machine = VendingMachine(root, VendingMachinePosition, VendingTrayPosition, VendingButtonPosition, out tray, out button);
+            initialize.Add(button);
+            List<ActionArea> owned = (List<ActionArea>)manager.Get("ownedAreas");
+            owned.Add(feedArea);
+            owned.Add(machine);
+            owned.Add(tray);
+        }
+
+        /// <summary>
+        /// A fish tank: its water (the fish's bounds) with a tap box wired (as in the inspector)
+        /// to the fish, the goldfish (swim, tap and blink art, bubbles on a path) and the feed area
+        /// above the water.
+        /// </summary>
+        public static StreetHouse1Fish FishTank(GameObject parent, Vector3 position, Vector3 feedPosition, out StreetHouse1FishFeedArea feedArea, out ObjectTappable tap)
+        {
+            GameObject tank = parent.Child("FishTank");
+            tank.transform.position = position;
+            GameObject waterObject = tank.Child("Water");
+            BoxCollider2D water = waterObject.AddComponent<BoxCollider2D>();
+            water.size = new Vector2(3f, 2f);
+            GameObject fishObject = tank.Child("Goldfish");
+            SVGRenderer swim = fishObject.Child("Swim").AddComponent<SVGRenderer>();
+            SVGRenderer tapArt = fishObject.Child("Tap").AddComponent<SVGRenderer>();
+            StreetSVGAnimator blink = Frames(fishObject.Child("Blink"), "FishEye", 2);
+            List<SVGRenderer> bubbles = new List<SVGRenderer>();
+            for (int i = 0; i < 3; i++) bubbles.Add(tapArt.gameObject.Child("Bubble" + i).AddComponent<SVGRenderer>());
+            DG.Tweening.DOTweenPath path = fishObject.Child("BubblePath").AddComponent<DG.Tweening.DOTweenPath>();
+            path.wps = new List<Vector3> { position + new Vector3(0f, 0.5f, 0f), position + new Vector3(-0.1f, 1f, 0f), position + new Vector3(0.1f, 1.5f, 0f) };
+            path.pathType = DG.Tweening.PathType.CatmullRom;
+            StreetHouse1Fish fish = TownEditor.Serialize(fishObject.AddComponent<StreetHouse1Fish>());
+            fish.Set("boundaries", water).Set("blinkAnim", blink).Set("swimSVG", new[] { swim }).Set("tapSVG", tapArt)
+                .Set("bubbleSVG", bubbles.ToArray()).Set("path", path);
+
+            // The glass: a tap on the water (behind the items) is passed to the fish.
+            GameObject glass = tank.Child("Glass", new Vector3(0f, 0f, 1f));
+            tap = CorePurposes.Tappable<ObjectTappable>(glass, new Vector2(3f, 2f));
+            tap.Set("sortingRenderer", glass.AddComponent<SpriteRenderer>());
+            // The glass, not the water behind it, takes the touch (it is drawn above the water).
+            glass.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            StreetHouse1Fish target = fish;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tap.Get("TouchAndReleaseAction"), h => target.OnClick());
+
+            GameObject feedObject = tank.Child("FeedArea");
+            feedObject.transform.position = feedPosition;
+            feedObject.layer = LayerMask.NameToLayer("Area");
+            feedObject.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1f);
+            feedArea = TownEditor.Serialize(feedObject.AddComponent<StreetHouse1FishFeedArea>());
+            feedArea.Set("fish", fish);
+            return fish;
+        }
+
+        /// <summary>
+        /// A vending machine (2 x 3): it keeps items dropped on it on its shelf; its button (wired
+        /// as in the inspector) slides one out to the tray below.
+        /// </summary>
+        public static StreetParkVendingMachineArea VendingMachine(GameObject parent, Vector3 position, Vector3 trayPosition, Vector3 buttonPosition, out ActionAreaAttachSlot tray, out ObjectTappable button)
+        {
+            GameObject machineObject = parent.Child("VendingMachine");
+            machineObject.transform.position = position;
+            machineObject.layer = LayerMask.NameToLayer("Area");
+            machineObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+            GameObject trayObject = machineObject.Child("Tray");
+            trayObject.transform.position = trayPosition;
+            trayObject.layer = LayerMask.NameToLayer("Area");
+            trayObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
+            tray = TownEditor.Serialize(trayObject.AddComponent<ActionAreaAttachSlot>());
+            tray.Set("slotAttachPoint", trayObject.transform);
+            GameObject shelf = machineObject.Child("Shelf0", new Vector3(0f, 1f, 0f));
+            GameObject exit = machineObject.Child("Exit");
+            exit.transform.position = trayPosition;
+            StreetParkVendingMachineArea machine = TownEditor.Serialize(machineObject.AddComponent<StreetParkVendingMachineArea>());
+            machine.Set("duration", 0.5f).Set("targetActionArea", tray).Set("exitPoint", exit.transform)
+                .Set("positionPoints", new[] { shelf.transform });
+
+            GameObject buttonObject = parent.Child("VendingButton");
+            buttonObject.transform.position = buttonPosition;
+            button = CorePurposes.Tappable<ObjectTappable>(buttonObject, new Vector2(0.8f, 0.8f));
+            button.Set("sortingRenderer", buttonObject.AddComponent<SpriteRenderer>());
+            StreetParkVendingMachineArea target = machine;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener((DPRaycastHitEvent)button.Get("TouchAndReleaseAction"), h => target.DropItem());
+            return machine;
         }
 
         #endregion

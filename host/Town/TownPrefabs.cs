@@ -1,7 +1,7 @@
 // Host: the Town's prefabs and assets loaded from Resources, built with just the parts their code
 // looks up (as the editor would have saved them): the main UI with its five buttons, the Street's
 // music player, the item sound manager, the instrument music player, the item visual effects, the
-// IAP item table and the Street items the default save data names.
+// IAP item table (the Street's IAP items) and the Street items the default save data names.
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
@@ -44,7 +44,7 @@ namespace TownHost.Town
             Resources.Register("Managers/ItemSoundManager", Engine.BuildAsset(() =>
             {
                 GameObject go = new GameObject("ItemSoundManager");
-                TownEditor.Sounds(go, "PickUpItem", "DropItem", "DropItemBounce", "FillDrinkable", "Cooking", "Wrapping");
+                TownEditor.Sounds(go, "PickUpItem", "DropItem", "DropItemBounce", "FillDrinkable", "Cooking", "Wrapping", "Eating", "Drinking", "SwitchingCostume", "BookOpen", "BookClose");
                 go.Child("CustomItemSounds").AddComponent<SoundList>();
                 go.AddComponent<ItemSoundManager>();
                 return go;
@@ -67,8 +67,7 @@ namespace TownHost.Town
                     .Set("wrapEffect", Effect(go, "Wrap"));
                 return go;
             }));
-            Resources.Register("IAP/IAPItemDictionary", ScriptableObject.CreateInstance<IAPItemDictionary>()
-                .Set("iapItemGroups", new IAPItemGroup[0]));
+            Resources.Register("IAP/IAPItemDictionary", BuildIAPItemDictionary());
             foreach (int id in StreetItems)
             {
                 int itemId = id;
@@ -76,6 +75,46 @@ namespace TownHost.Town
                 TownSeason season = itemId % 100 == (int)Street1Items.Scooter ? TownSeason.Halloween : TownSeason.Normal;
                 Resources.Register(ItemPath(itemId), Engine.BuildAsset(() => BuildItem(itemId, season)));
             }
+        }
+
+        /// <summary>The product ids of the Street's IAP items (as the backend catalogue names its products).</summary>
+        public const string SupermarketId = "com.drraterex.town.streetsupermarket";
+        public const string Bundle01Id = "com.drraterex.town.streetbundle01";
+        public const string ParkId = "com.drraterex.town.streetpark";
+        public const string SchoolId = "com.drraterex.town.streetschool";
+
+        /// <summary>
+        /// The IAP item table (Resources IAP/IAPItemDictionary): the Street's items that the backend
+        /// catalogue sells (the supermarket and the street bundle that includes it) and those the
+        /// Street1 locks use (the park bench, the school door).
+        /// </summary>
+        public static IAPItemDictionary BuildIAPItemDictionary()
+        {
+            IAPItem supermarket = IAPItemAsset(IAPItemType.StreetSupermarket, SupermarketId, IAPItemType.StreetBundle01);
+            IAPItem bundle = IAPItemAsset(IAPItemType.StreetBundle01, Bundle01Id);
+            bundle.IsBunlde = true;
+            bundle.IncludedItems = new[] { IAPItemType.StreetSupermarket };
+            IAPItem park = IAPItemAsset(IAPItemType.StreetPark, ParkId);
+            IAPItem school = IAPItemAsset(IAPItemType.StreetSchool, SchoolId);
+            IAPItemDictionary dictionary = ScriptableObject.CreateInstance<IAPItemDictionary>();
+            dictionary.Set("iapItemGroups", new[]
+            {
+                new IAPItemGroup { GameType = Games.Street, items = new[] { supermarket, park, school, bundle } }
+            });
+            return dictionary;
+        }
+
+        /// <summary>One IAP item asset, with the bundles the editor lists as linked to it.</summary>
+        public static IAPItem IAPItemAsset(IAPItemType type, string id, params IAPItemType[] linkedBundles)
+        {
+            IAPItem item = ScriptableObject.CreateInstance<IAPItem>();
+            item.name = type.ToString();
+            item.Type = type;
+            item.ID = id;
+            item.PlayerPrefsKey = string.Empty;
+            item.IncludedItems = new IAPItemType[0];
+            item.LinkedBundles = new System.Collections.Generic.List<IAPItemType>(linkedBundles);
+            return item;
         }
 
         /// <summary>An effect controller with its effect prefab (a particle system).</summary>

@@ -20,8 +20,7 @@ namespace TownTests
                 Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
                 Vector3 hatPoint = animal.HatArea.transform.position;
 
-                ItemHat hat = world.Core.MakeItem<ItemHat>("Hat", new Vector2(-5f, 0f), (go, h) =>
-                    h.Set("hatSVG", go.Child("HatArt").AddComponent<SVGRenderer>()).Set("hatType", 1));
+                ItemHat hat = world.MakeHat("Hat", new Vector2(-5f, 0f), 1);
                 Assert.Same(world.Hats[1], ((SVGRenderer)hat.Get("hatSVG")).vectorGraphics);
 
                 System.Collections.Generic.List<AnimalFaceType> faces = new System.Collections.Generic.List<AnimalFaceType>();

@@ -5,6 +5,7 @@ using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -22,8 +23,7 @@ namespace TownTests
                 world.MakeFloor();
                 Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
                 Vector3 mouth = animal.AnimalVisual.transform.Find("Body/Head/MouthPoint").position;
-                ItemConsumable apple = world.Core.MakeItem<ItemConsumable>("Apple", new Vector2(-5f, 0f), (go, c) =>
-                    c.Set("visual", go.Child("AppleArt").AddComponent<SVGRenderer>()));
+                ItemConsumable apple = world.MakeFood("Apple", new Vector2(-5f, 0f));
                 List<SVGAsset> faces = new List<SVGAsset>();
                 SVGRenderer face = (SVGRenderer)animal.AnimalVisual.Get("face");
                 animal.AnimalVisual.OnFaceTypeChanged += f => faces.Add(face.vectorGraphics);
@@ -50,9 +50,7 @@ namespace TownTests
             {
                 SVGAsset closed = SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f);
                 SVGAsset open = SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f);
-                BookManager books = ScriptableObject.CreateInstance<BookManager>();
-                books.Set("listBookItemData", new List<BookManager.BookItemData> { new BookManager.BookItemData { bookType = BookItemTypes.Books01, svgNormal = closed, svgInHand = open } });
-                Resources.Register("Managers/BookManager", books);
+                Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(closed, open));
                 typeof(InstrumentMusicPlayer).GetField("_instance", CoreWorld.Any).SetValue(null, null);
                 Resources.Register("InstrumentMusicPlayer", Engine.BuildAsset(() =>
                 {
@@ -66,8 +64,7 @@ namespace TownTests
 
                 world.MakeFloor();
                 Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
-                ItemBook book = world.Core.MakeItem<ItemBook>("Book", new Vector2(-6f, 0f), (go, b) =>
-                    b.Set("bookType", BookItemTypes.Books01).Set("visual", go.Child("BookArt").AddComponent<SVGRenderer>()));
+                ItemBook book = world.MakeBook("Book", new Vector2(-6f, 0f));
                 SVGRenderer bookArt = (SVGRenderer)book.Get("visual");
 
                 // The book in the left hand is opened; taken out of the hand it is closed again.

@@ -1,14 +1,20 @@
 // Tests: J22 locked content, an IAPLockArea keeps its area locked while the product is not bought, a tap on the
-// lock opens the store at its access point, and once a test marks the product paid and buys it the area unlocks.
+// lock opens the store at its access point, and once a test marks the product paid and buys it the area unlocks;
+// and the host's Street1 entered from the start scene with the module set up from the backend stand-in: its
+// locks stay locked, open the store by screen points, and a purchase through the parents lock ends unpaid.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using Backend;
+using DPParentsLock;
 using DRATEREX.Base.EventAggregator;
 using DRATEREX.IAP;
 using DRATEREX.IAP.Overlay.Unity;
 using DRATEREX.Town.Core;
 using TownHost;
 using TownHost.Town;
+using TownTests.Modules;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -21,7 +27,7 @@ namespace TownTests
     [Collection("Engine")]
     public class LockedContentTests
     {
-        private const string ParkId = "town.street.park";
+        private const string ParkId = TownPrefabs.ParkId;
 
         private static readonly string Catalogue = "{\"BackendVersion\":1,\"ABTestingID\":\"None\",\"ExclamationPointDisplayed\":false," +
             "\"BackgroundColor\":{\"r\":255,\"g\":255,\"b\":255,\"a\":255},\"BackendItemDatas\":[" +
@@ -54,17 +60,111 @@ namespace TownTests
             }
         }
 
-        /// <summary>The Resources item table: the Street's park sold as one product.</summary>
+        /// <summary>The Resources item table: the host's Street items (the park among them).</summary>
         private static void RegisterItemDictionary()
         {
-            IAPItem park = ScriptableObject.CreateInstance<IAPItem>();
-            park.Type = IAPItemType.StreetPark;
-            park.ID = ParkId;
-            park.IncludedItems = new IAPItemType[0];
-            park.LinkedBundles = new List<IAPItemType>();
-            IAPItemDictionary dictionary = ScriptableObject.CreateInstance<IAPItemDictionary>();
-            dictionary.Set("iapItemGroups", new[] { new IAPItemGroup { GameType = Games.Street, items = new[] { park } } });
-            Resources.Register("IAP/IAPItemDictionary", dictionary);
+            Resources.Register("IAP/IAPItemDictionary", TownPrefabs.BuildIAPItemDictionary());
+        }
+
+        /// <summary>A tap at a screen point, as the host's touch / wait 0.1 / release lines give it.</summary>
+        private static void Tap(Vector2 point, float after = 0.5f)
+        {
+            Input.SimulateTouch(point);
+            Engine.RunFor(0.1f);
+            Input.SimulateRelease();
+            Engine.RunFor(after);
+        }
+
+        /// <summary>A drag across the screen in steps a tenth of a second apart, as input lines give it.</summary>
+        private static void Drag(Vector2 from, Vector2 to)
+        {
+            Input.SimulateTouch(from);
+            Engine.RunFor(0.1f);
+            for (int i = 1; i <= 4; i++)
+            {
+                Input.SimulateMove(Vector2.Lerp(from, to, i / 4f));
+                Engine.RunFor(0.1f);
+            }
+            Input.SimulateRelease();
+            Engine.RunFor(2f);
+        }
+
+        [Fact]
+        public void Street1LocksStayLockedOpenTheStoreAndAPurchaseEndsUnpaid()
+        {
+            ForgetStartedModule();
+            StandardPurchasingModule.TestReset();
+            BackendServer.Start();
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                try
+                {
+                    // From the start scene the framework sets the module up with the backend's catalogue.
+                    TownStartWorld.PlayFromStart();
+                    Assert.True(TownStartWorld.InScene(TownScenes.MainArea));
+                    Assert.True(Engine.RunUntil(() => town.World.Logged("IAPInputProcessor IAPBaseSetupSucceeded"), 20f), string.Join("\n", town.World.Log));
+                    Assert.False(town.World.Logged("can get IAPItemType table"));
+                    Assert.True(IAPManager.Instance.IAPEnabled);
+
+                    // Not bought: both locks keep their button and take touches, the park bench takes no items.
+                    IAPLock parkLock = GameObject.Find("ParkLock").GetComponent<IAPLock>();
+                    IAPLock doorLock = GameObject.Find("DoorLock").GetComponent<IAPLock>();
+                    Assert.False(IAPManager.Instance.IsItemBought(IAPItemType.StreetPark));
+                    Assert.False(IAPManager.Instance.IsItemBought(IAPItemType.StreetSchool));
+                    Assert.True(parkLock.GetComponent<BoxCollider2D>().enabled);
+                    Assert.True(doorLock.GetComponent<BoxCollider2D>().enabled);
+                    Assert.Equal(ObjectState.InActive, GameObject.Find("ParkBench").GetComponent<ActionAreaAttach>().CurrentState);
+
+                    // Pan to the floor's right end, where the locks are; a tap on the park lock opens the store.
+                    Engine.RunFor(3f);
+                    Drag(new Vector2(1700f, 600f), new Vector2(200f, 600f));
+                    Drag(new Vector2(1700f, 600f), new Vector2(200f, 600f));
+                    Vector2 parkPoint = TownEditor.ScreenPoint(Camera.main, CorePurposes.BenchLockPosition);
+                    Assert.Equal(1380f, parkPoint.x, 0);
+                    Assert.Equal(864f, parkPoint.y, 0);
+                    Tap(parkPoint);
+                    UnityStoreUI store = UnityEngine.Object.FindObjectOfType<UnityStoreUI>();
+                    Assert.True(store.OnScreen);
+                    Assert.True(town.World.Logged("Store opened at access point Start"));
+                    Assert.True(IAPManager.Instance.IsIAPWindowToggled);
+                    // The catalogue's items at the Start access point, in placement order: the street bundle, the supermarket.
+                    Assert.Equal(new[] { TownPrefabs.Bundle01Id, TownPrefabs.SupermarketId }, store.StoreItemsPool.InUse()
+                        .Where(i => ((UnityUIItem)i).gameObject.activeSelf).Select(i => i.ID).ToArray());
+
+                    // Buy the supermarket: the parents lock, answered right, hands on to the billing stand-in,
+                    // which answers unpaid.
+                    Tap(IAPOverlayScene.BuyButtonPoint(1));
+                    Assert.True(town.World.Logged("Clicked on Buy Button for item : " + TownPrefabs.SupermarketId));
+                    Assert.True(DPParentsLockManager.IsActiveAndVisible);
+                    foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
+                    {
+                        Tap(IAPOverlayScene.DigitPoint(digit), 0.2f);
+                    }
+                    Assert.True(Engine.RunUntil(() => DPGenericMessagePopUp.IsActiveAndVisible, 5f));
+                    Assert.True(town.World.Logged("Purchase failed with error : PaymentDeclined"));
+                    Assert.False(IAPModule.HasPurchasedItem(TownPrefabs.SupermarketId));
+                    Assert.False(IAPManager.Instance.IsItemBought(IAPItemType.StreetSupermarket));
+                    DPGenericMessagePopUp.Close();
+
+                    // The store's close button; the game takes touches again and the locks stay locked.
+                    Engine.RunFor(2f);
+                    Tap(IAPOverlayScene.CloseButtonPoint);
+                    Assert.False(store.OnScreen);
+                    Assert.False(IAPManager.Instance.IsIAPWindowToggled);
+                    Assert.True(parkLock.GetComponent<BoxCollider2D>().enabled);
+
+                    // The door lock opens the store too.
+                    Tap(TownEditor.ScreenPoint(Camera.main, CorePurposes.DoorLockPosition));
+                    Assert.True(store.OnScreen);
+                    Tap(IAPOverlayScene.CloseButtonPoint);
+                    Assert.False(store.OnScreen);
+                }
+                finally
+                {
+                    IAPModule.Listener = null;
+                    ForgetStartedModule();
+                }
+            }
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Tests: J26 wild animals, idle and active animations from the WildAnimalManager data; a tap makes one active,
-// a caught animal (in the butterfly net's area) only idles.
+// a butterfly net held over one catches it into its bag, and a caught animal only idles.
 using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Town.Core;
@@ -83,6 +83,52 @@ namespace TownTests
                 started = 0;
                 Engine.RunFor(12f);
                 Assert.Equal(0, started);
+                Assert.DoesNotContain(world.Log, line => line.StartsWith("System."));
+            }
+        }
+
+        [Fact]
+        public void ButterflyNetSweptOverABeeFromItsRightCatchesItInTheNetsBag()
+        {
+            using (World world = new World())
+            {
+                HolidayTestScene scene = new HolidayTestScene();
+                WildAnimalTestData.Register(WildAnimalTypes.Bee);
+                ItemWildAnimal bee = WildAnimalTestData.Build(scene, "Bee", WildAnimalTypes.Bee);
+                ItemHolidayButterflyNet net = null;
+                ActionAreaAttach floor = null;
+                Engine.Build(() =>
+                {
+                    net = scene.Place(HolidayAreas.ButterflyNet(), new Vector2(4f, -3f));
+                    // Only the forest's butterfly net (by its item id) catches.
+                    net.ItemId = HolidayAreas.Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet);
+                    floor = CorePurposes.Area<ActionAreaAttach>(null, "Floor", new Vector3(0f, -3f, 0f), new Vector2(16f, 4f));
+                });
+                HolidayTestScene.Initialize(bee);
+                HolidayTestScene.Initialize(net);
+                floor.Initialize();
+                // The bee stands on the floor (an animal is caught out of the area it is in).
+                Assert.True(floor.ForceTriggerAction(bee, new Vector2(-2f, -3f)));
+                scene.SceneInitialized();
+                Engine.Frame();
+                ActionAreaAttach bag = (ActionAreaAttach)net.Get("catchArea");
+
+                // The net carried over the bee and held there, its ring just right of the bee: the bee goes into the bag.
+                Vector3 ring = ((Transform)net.Get("catchPoint")).localPosition;
+                Vector3 over = new Vector3(-2f + 0.2f - ring.x, -3f + 0.2f - ring.y, 0f);
+                Input.SimulateTouch(scene.Screen(net.transform.position));
+                Engine.Frame();
+                for (int i = 1; i <= 10; i++)
+                {
+                    Input.SimulateMove(scene.Screen(Vector3.Lerp(new Vector3(4f, -3f, 0f), over, i / 10f)));
+                    Engine.Frame();
+                }
+                Engine.RunFor(0.3f);
+                Input.SimulateRelease();
+                Engine.RunFor(0.5f);
+                Assert.Contains(bee, bag.PossessedObjects);
+                Assert.Equal(bag.transform, bee.transform.parent);
+                Assert.DoesNotContain(bee, floor.PossessedObjects);
                 Assert.DoesNotContain(world.Log, line => line.StartsWith("System."));
             }
         }

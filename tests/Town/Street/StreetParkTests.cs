@@ -41,27 +41,15 @@ namespace TownTests
             {
                 StreetParkVendingMachineArea machine = null;
                 ActionAreaAttachSlot tray = null;
+                ObjectTappable button = null;
                 Engine.Build(() =>
                 {
-                    GameObject machineObject = new GameObject("VendingMachine");
-                    machineObject.transform.position = new Vector3(-3f, 0f, 0f);
-                    machineObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
-                    GameObject trayObject = machineObject.Child("Tray");
-                    trayObject.transform.localPosition = new Vector3(0f, -2.5f, 0f);
-                    trayObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
-                    tray = StreetTestWorld.Serialized(trayObject.AddComponent<ActionAreaAttachSlot>());
-                    tray.Set("slotAttachPoint", trayObject.transform);
-                    GameObject shelf = machineObject.Child("Shelf0");
-                    shelf.transform.localPosition = new Vector3(0f, 1f, 0f);
-                    GameObject exit = machineObject.Child("Exit");
-                    exit.transform.localPosition = new Vector3(0f, -2.5f, 0f);
-                    machine = StreetTestWorld.Serialized(machineObject.AddComponent<StreetParkVendingMachineArea>());
-                    machine.Set("duration", 0.5f).Set("targetActionArea", tray).Set("exitPoint", exit.transform)
-                        .Set("positionPoints", new[] { shelf.transform });
+                    machine = StreetPurposes.VendingMachine(new GameObject("Park"), new Vector3(-3f, 0f, 0f), new Vector3(-3f, -2.5f, 0f), new Vector3(-1f, 1f, 0f), out tray, out button);
                 });
                 // As the scene's initializer does.
                 machine.Initialize();
                 tray.Initialize();
+                button.Initialize();
                 ItemDraggable can = world.MakeItem<ItemDraggable>("Can", new Vector2(2f, 0f));
 
                 world.Drag(new Vector2(2f, 0f), new Vector2(-3f, 0f), 10);
@@ -71,7 +59,7 @@ namespace TownTests
                 Assert.Equal(1f, can.transform.position.y, 2);
 
                 // The machine's button (wired in the scene) drops the item out.
-                machine.DropItem();
+                world.Tap(new Vector2(-1f, 1f));
                 Assert.True(world.SceneSounds.IsSoundPlaying("VendingMachine"));
                 Engine.RunFor(2f);
                 Assert.DoesNotContain(can, machine.PossessedObjects);

@@ -1,5 +1,6 @@
 // Tests: J25 Street valuables and police (the prison lock is opened by a key dropped into its slot, and saves it;
-// the wanted poster prints a picture and keeps it as PNG bytes).
+// the wanted poster prints a picture and keeps it as PNG bytes; the gold bar shines by itself; the money bag
+// and the diamond ring sparkle while dragged, and the ring keeps its type).
 using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
@@ -62,6 +63,60 @@ namespace TownTests
                 ItemWanted loaded = MakePoster(world, new Vector2(3f, 0f));
                 loaded.ApplySaveData(saved);
                 Assert.Equal(4, ((SpriteRenderer)loaded.Get("pictureSprite")).sprite.texture.width);
+            }
+        }
+
+        [Fact]
+        public void GoldBarShinesByItself()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
+            {
+                ItemGoldBar bar = world.MakeItem<ItemGoldBar>("GoldBar", new Vector2(0f, 0f), StreetPurposes.SetUpGoldBar);
+                StreetSVGAnimator shine = (StreetSVGAnimator)bar.Get("animation");
+                Assert.True(shine.isPlaying);
+                Assert.True(Engine.RunUntil(() => !shine.isPlaying, 2f));
+                // Replayed within three seconds.
+                Assert.True(Engine.RunUntil(() => shine.isPlaying, 3.5f));
+            }
+        }
+
+        [Fact]
+        public void MoneyBagSparklesWhileDragged()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
+            {
+                ItemMoneyBag bag = world.MakeItem<ItemMoneyBag>("MoneyBag", new Vector2(0f, 0f), StreetPurposes.SetUpMoneyBag);
+                EffectController coins = (EffectController)bag.Get("effect");
+
+                Input.SimulateTouch(world.Screen(new Vector2(0f, 0f)));
+                Engine.RunFor(0.3f);
+                Assert.True(coins.isPlaying());
+                Input.SimulateRelease();
+                Engine.RunFor(0.5f);
+                Assert.False(coins.isPlaying());
+            }
+        }
+
+        [Fact]
+        public void DiamondRingSparklesWhileDraggedAndKeepsItsType()
+        {
+            using (StreetTestWorld world = new StreetTestWorld("PickUpItem", "DropItem"))
+            {
+                Resources.Register("Managers/DiamondRingManager", StreetPurposes.DiamondRings());
+                ItemDiamondRing ring = world.MakeItem<ItemDiamondRing>("DiamondRing", new Vector2(0f, 0f), StreetPurposes.SetUpDiamondRing);
+
+                Input.SimulateTouch(world.Screen(new Vector2(0f, 0f)));
+                Engine.RunFor(0.3f);
+                Assert.True(((EffectController)ring.Get("effect")).isPlaying());
+                Input.SimulateRelease();
+                Engine.RunFor(0.5f);
+
+                DiamondRingSaveData saved = Assert.IsType<DiamondRingSaveData>(ring.GetSaveData());
+                Assert.Equal(DiamondRingType.Diamond01, saved.diamondRingType);
+                saved.diamondRingType = DiamondRingType.Diamond02;
+                ItemDiamondRing loaded = world.MakeItem<ItemDiamondRing>("Loaded", new Vector2(3f, 0f), StreetPurposes.SetUpDiamondRing);
+                loaded.ApplySaveData(saved);
+                Assert.Equal(StreetPurposes.RingArt[1], ((SVGRenderer)loaded.Get("visual")).vectorGraphics);
             }
         }
     }

@@ -1,0 +1,97 @@
+// Tests: the host's Street1 holds the animals' purposes (J20): the README's input lines (screen points of the
+// start view) run as the host runs them, in the scene the host builds: open the dock, put the calf back in it,
+// show grown-ups then children, pull the calf out, close the dock, put a hat on Zenle's head, feed it an apple,
+// put a book in its hand.
+using System.Globalization;
+using DRATEREX.Town.Core;
+using SVGImporter;
+using TownHost;
+using TownHost.Town;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class Street1AnimalTests
+    {
+        /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>
+        private static void Lines(string lines)
+        {
+            foreach (string raw in lines.Split('\n'))
+            {
+                string[] p = raw.Trim().Split(' ');
+                float x = p.Length > 1 ? float.Parse(p[1], CultureInfo.InvariantCulture) : 0f;
+                float y = p.Length > 2 ? float.Parse(p[2], CultureInfo.InvariantCulture) : 0f;
+                switch (p[0])
+                {
+                    case "touch": Input.SimulateTouch(new Vector2(x, y)); break;
+                    case "move": Input.SimulateMove(new Vector2(x, y)); break;
+                    case "release": Input.SimulateRelease(); break;
+                    case "wait": Engine.Frame(); Engine.RunFor(x); break;
+                }
+            }
+        }
+
+        [Fact]
+        public void DockAnimalHatFoodAndBookRunFromTheHostsInputLines()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.Street1);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
+                Engine.RunFor(1f);
+                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
+                AnimalDockArea shelf = Object.FindObjectOfType<AnimalDockArea>();
+
+                // The dock button (bottom left) opens the dock: the camera goes down.
+                Lines(AnimalPurposes.OpenDockLines);
+                Assert.Equal(-3.8f, Camera.main.transform.position.y, 1);
+                Assert.Equal(ObjectState.Active, shelf.CurrentState);
+
+                // The calf put back in the dock: parked in the middle of the shelf.
+                Lines(AnimalPurposes.PutBackLines);
+                Assert.Contains(calf, shelf.AnimalList);
+                Assert.NotNull(calf.GetComponent<AnimalDockable>());
+                Assert.Equal(0f, calf.transform.position.x, 1);
+
+                // The category buttons: grown-ups only hides the calf, children only shows it again.
+                Lines(AnimalPurposes.AdultsLines);
+                Assert.Equal(ObjectState.InActiveAndHiding, calf.CurrentState);
+                Lines(AnimalPurposes.ChildrenLines);
+                Assert.Equal(ObjectState.Active, calf.CurrentState);
+
+                // The calf pulled up out of the dock, and put down on the floor.
+                Lines(AnimalPurposes.PullOutLines);
+                Assert.DoesNotContain(calf, shelf.AnimalList);
+                Assert.Null(calf.GetComponent<AnimalDockable>());
+                Assert.Equal("FloorArea", calf.transform.parent.name);
+
+                // The dock button again: the dock closes, the camera goes back up.
+                Lines(AnimalPurposes.CloseDockLines);
+                Assert.Equal(0f, Camera.main.transform.position.y, 1);
+
+                // The hat dropped on Zenle's head is worn.
+                ItemHat hat = GameObject.Find("Hat").GetComponent<ItemHat>();
+                Lines(AnimalPurposes.HatLines);
+                Assert.Contains(hat, zenle.HatArea.PossessedObjects);
+                Assert.Same(zenle, hat.Parent);
+
+                // The apple held at its mouth is eaten.
+                ItemConsumable apple = GameObject.Find("Apple").GetComponent<ItemConsumable>();
+                Lines(AnimalPurposes.FeedLines);
+                Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
+
+                // The book put in its hand opens.
+                ItemBook book = GameObject.Find("Book").GetComponent<ItemBook>();
+                Lines(AnimalPurposes.BookLines);
+                Assert.Contains(book, zenle.LeftHandArea.PossessedObjects);
+                Assert.Equal("BookOpen", ((SVGRenderer)book.Get("visual")).vectorGraphics.name);
+
+                Assert.DoesNotContain(town.World.Log, line => line.StartsWith("System.") || line.StartsWith("SortedRendererController"));
+                foreach (string sound in AnimalPurposes.SoundNames) Assert.False(town.World.Logged("no sound named " + sound), sound);
+            }
+        }
+    }
+}
