@@ -213,8 +213,8 @@ namespace TownHost.Town
             AnimalLimpManager limp = TownEditor.Serialize(go.AddComponent<AnimalLimpManager>());
             limp.Set("bodyTransform", bodyObject.transform).Set("torsoTransform", torso.transform).Set("headTransform", head.transform)
                 .Set("limps", new List<AnimalLimpMovement> { leftArm, rightArm }).Set("leftArm", leftArm).Set("rightArm", rightArm)
-                .Set("sleepParticleLeft", CorePurposes.Effect(go, "SleepLeft", sorted)).Set("sleepParticleRight", CorePurposes.Effect(go, "SleepRight", sorted))
-                .Set("sleepParticleStand", CorePurposes.Effect(go, "SleepStand", sorted));
+                .Set("sleepParticleLeft", TownEditor.Effect(go, "SleepLeft", sorted)).Set("sleepParticleRight", TownEditor.Effect(go, "SleepRight", sorted))
+                .Set("sleepParticleStand", TownEditor.Effect(go, "SleepStand", sorted));
 
             AnimalVisual visual = go.AddComponent<AnimalVisual>();
             visual.Set("animalType", type).Set("limpManager", limp)
@@ -241,13 +241,13 @@ namespace TownHost.Town
             ActionAreaGlasses glasses = Area<ActionAreaGlasses>(glassesPoint, "GlassesArea", Vector3.zero, new Vector2(1.5f, 0.4f)).Set("slotAttachPoint", glassesPoint.transform);
             CorePurposes.AcceptTypes(glasses, typeof(ItemGlasses));
             ActionAreaWear clothes = Area<ActionAreaWear>(torso, "ClothesArea", Vector3.zero, new Vector2(2f, 1.5f))
-                .Set("parentAnimal", null).Set("changeClothEffect", CorePurposes.Effect(torso, "ChangeCloth", sorted))
+                .Set("parentAnimal", null).Set("changeClothEffect", TownEditor.Effect(torso, "ChangeCloth", sorted))
                 .Set("fallDownPosition", torso.transform);
             CorePurposes.AcceptTypes(clothes, typeof(ItemWearable));
             ActionAreaAnimalMouth mouth = Area<ActionAreaAnimalMouth>(mouthPoint, "MouthArea", Vector3.zero, new Vector2(1f, 0.6f))
                 .Set("animalHandSlots", new ActionAreaAttach[] { leftHand, rightHand })
-                .Set("eatEffect", CorePurposes.Effect(mouthPoint, "Eat", sorted)).Set("drinkEffect", CorePurposes.Effect(mouthPoint, "Drink", sorted))
-                .Set("toothBrushEffect", CorePurposes.Effect(mouthPoint, "ToothBrush", sorted));
+                .Set("eatEffect", TownEditor.Effect(mouthPoint, "Eat", sorted)).Set("drinkEffect", TownEditor.Effect(mouthPoint, "Drink", sorted))
+                .Set("toothBrushEffect", TownEditor.Effect(mouthPoint, "ToothBrush", sorted));
             ActionAreaChangeHair hair = Area<ActionAreaChangeHair>(head, "HairArea", new Vector3(0f, 0.8f, 0f), new Vector2(2f, 0.8f))
                 .Set("animalVisual", visual);
             CorePurposes.AcceptTypes(hair, typeof(ItemHairCutter), typeof(ItemHairColorChanger));
@@ -256,7 +256,7 @@ namespace TownHost.Town
             animal.Set("sortedRendererController", sorted).Set("size", ItemDraggableSize.Animal)
                 .Set("leftHandArea", leftHand).Set("rightHandArea", rightHand).Set("hatArea", hat).Set("glassesArea", glasses)
                 .Set("clothesArea", clothes).Set("FallOnFloorPoint", go.Child("FallOnFloorPoint").transform)
-                .Set("foundSecretAnimalParticle", CorePurposes.Effect(go, "FoundSecret", sorted)).Set("isSecretAnimal", secret)
+                .Set("foundSecretAnimalParticle", TownEditor.Effect(go, "FoundSecret", sorted)).Set("isSecretAnimal", secret)
                 .Set("ownedAreas", new List<ActionArea> { leftHand, rightHand, hat, glasses, clothes, mouth, hair });
             clothes.Set("parentAnimal", animal);
             mouth.Set("parentAnimal", animal);

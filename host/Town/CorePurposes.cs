@@ -148,28 +148,6 @@ namespace TownHost.Town
             area.Set("excludeItems", excluded ?? new List<ItemDraggable>());
         }
 
-        /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
-        public static EffectController Effect(GameObject parent, string name, SortedRendererController sorting = null)
-        {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fx = new GameObject(name + "FX");
-                GameObject particleObject = fx.Child("Particle");
-                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
-                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fx.AddComponent<EffectData>();
-                FX set = new FX();
-                set.particles = new[] { particle };
-                data.Set("fx", set);
-                return data;
-            });
-            GameObject go = parent.Child(name);
-            EffectController controller = TownEditor.Serialize(go.AddComponent<EffectController>());
-            controller.fxPrefab = prefab;
-            controller.Set("attachFXpoint", go.transform).Set("sortingRenderer", sorting);
-            return controller;
-        }
-
         /// <summary>A tappable on a touch box, sorted by its own renderer; its events are set in the inspector.</summary>
         public static T Tappable<T>(GameObject go, Vector2 size) where T : ObjectTappable
         {
@@ -263,7 +241,7 @@ namespace TownHost.Town
             SVGRenderer[] renders = { go.Child("D0").AddComponent<SVGRenderer>(), go.Child("D1").AddComponent<SVGRenderer>() };
             display.Set("numberAssets", digits).Set("numberRenders", renders);
             register.Set("display", display).Set("coinArea", coinArea).Set("scanArea", scanArea).Set("drawerTapCollider", tap)
-                .Set("drawer", drawer).Set("drawerOpenOffset", 1f).Set("scanEffect", Effect(go, "Scan", Sorted(go)));
+                .Set("drawer", drawer).Set("drawerOpenOffset", 1f).Set("scanEffect", TownEditor.Effect(go, "Scan", Sorted(go)));
             return register;
         }
 
@@ -296,7 +274,7 @@ namespace TownHost.Town
             button.AddComponent<SVGRenderer>();
             T iapLock = Tappable<T>(go, new Vector2(1f, 1f));
             iapLock.Set("iapItemType", type).Set("buttonTweenTransform", button.transform)
-                .Set("unlockEffect", Effect(go, "Unlock", Sorted(go)));
+                .Set("unlockEffect", TownEditor.Effect(go, "Unlock", Sorted(go)));
             if (owner != null) iapLock.Set("saveableObject", owner);
             UnityEventTools.AddPersistentListener((DPRaycastHitEvent)iapLock.Get("TouchAndReleaseAction"), iapLock.OnButtonPressed);
             return iapLock;
@@ -429,19 +407,9 @@ namespace TownHost.Town
         /// <summary>A second door to House1, as BuildArea builds its door, for the door lock.</summary>
         private static SceneDoorByTweener LockedDoor(GameObject parent, SceneUidHelper uidHelper)
         {
-            GameObject doorObject = parent.Child("LockedDoor", LockedDoorPosition);
-            GameObject doorOpen = doorObject.Child("DoorOpen", new Vector3(1.5f, 0f, 0f));
-            GameObject doorClosed = doorObject.Child("DoorClosed");
-            GameObject entrance = parent.Child("LockedDoorEntrance", LockedDoorEntrancePosition);
-            return TownEditor.Serialize(doorObject.AddComponent<SceneDoorByTweener>())
-                .Set("staticDataID", "S-CORE-DOOR").Set("uidHelper", uidHelper)
-                .Set("targetSceneID", (int)Games.Street + (int)StreetScenes.House1)
-                .Set("isOpen", true)
-                .Set("soundOpening", "Door_Open")
-                .Set("soundClosing", "Door_Close")
-                .Set("receiverDoorOpen", TownEditor.Touchable(doorOpen, new Vector2(1f, 1f)))
-                .Set("receiverDoorClosed", TownEditor.Touchable(doorClosed, new Vector2(1f, 1f)))
-                .Set("receiverEntrance", TownEditor.Touchable(entrance, new Vector2(1.5f, 2f)));
+            SceneDoorByTweener door = TownScenes.Door(parent, "LockedDoor", LockedDoorPosition, LockedDoorEntrancePosition,
+                (int)Games.Street + (int)StreetScenes.House1);
+            return TownEditor.Serialize(door).Set("staticDataID", "S-CORE-DOOR").Set("uidHelper", uidHelper);
         }
 
         /// <summary>Wraps an item as a shop's gift: a short touch unwraps it.</summary>

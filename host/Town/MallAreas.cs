@@ -141,30 +141,8 @@ namespace TownHost.Town
         /// </summary>
         public static T MakeDraggable<T>(string name, Vector3 position, GameObject parent = null) where T : ItemDraggable
         {
-            GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
-            go.transform.position = position;
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            go.AddComponent<DPRaycastReceiver>();
-            DPDrag2D drag = go.AddComponent<DPDrag2D>();
-            DPPlane plane = new GameObject(name + "Plane").AddComponent<DPPlane>();
-            plane.width = 20f;
-            plane.height = 20f;
-            drag.DragAreaController.fallbackPlane = plane;
-            GameObject effectsObject = go.Child("Effects");
-            ItemDraggableVisualEffects effects = effectsObject.AddComponent<ItemDraggableVisualEffects>();
-            effects.Set("steamEffect", effectsObject.Child("Steam").AddComponent<EffectController>());
-            effects.Set("drippingEffect", effectsObject.Child("Dripping").AddComponent<EffectController>());
-            effects.Set("wrappingSVG", effectsObject.Child("Wrapping").AddComponent<SVGRenderer>());
-            // Placeholder art, sorted by the renderer controller (the editor records its own order as its base order).
-            GameObject artObject = go.Child("Art");
-            SpriteRenderer art = artObject.AddComponent<SpriteRenderer>();
-            artObject.AddComponent<SortedRendererData>().BaseSortingOrder = art.sortingOrder;
-            SortedRendererController renderers = go.AddComponent<SortedRendererController>();
-            renderers.Set("renderers", new List<Renderer> { art });
-            T item = go.AddComponent<T>();
-            TownEditor.Serialize(go);
-            item.Set("sortedRendererController", renderers);
-            item.Set("effectManager", effects);
+            T item = TownEditor.Draggable<T>(name, position, parent);
+            TownEditor.Serialize(item.gameObject);
             item.Set("initializeableComponents", new List<Component>());
             item.Set("childInitializers", new List<ObjectInitializer>());
             item.Set("ownedAreas", new List<ActionArea>());

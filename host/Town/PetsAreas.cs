@@ -312,15 +312,7 @@ namespace TownHost.Town
         public static SoundList AddSounds(GameObject owner, string listName, string[] soundNames)
         {
             SoundList list = owner.Child(listName).AddComponent<SoundList>();
-            SoundInfo[] sounds = new SoundInfo[soundNames.Length];
-            for (int i = 0; i < soundNames.Length; i++)
-            {
-                sounds[i] = ScriptableObject.CreateInstance<SoundInfo>();
-                sounds[i].name = soundNames[i];
-                sounds[i].clip = AudioClip.Create(soundNames[i], 44100, 1, 44100, false);
-                sounds[i].loop = true;
-            }
-            list.sounds = sounds;
+            list.sounds = TownEditor.LoopingSounds(soundNames);
             list.poolSize = 4;
             return list;
         }
@@ -331,32 +323,10 @@ namespace TownHost.Town
         /// </summary>
         public static T Item<T>(string name, Vector3 position, GameObject parent = null) where T : ItemDraggable
         {
-            GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
-            go.transform.position = position;
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            go.AddComponent<DPRaycastReceiver>();
-            DPDrag2D drag = go.AddComponent<DPDrag2D>();
-            DPPlane plane = new GameObject(name + "Plane").AddComponent<DPPlane>();
-            plane.width = 20f;
-            plane.height = 20f;
-            drag.DragAreaController.fallbackPlane = plane;
-            GameObject effectsObject = go.Child("Effects");
-            ItemDraggableVisualEffects effects = effectsObject.AddComponent<ItemDraggableVisualEffects>();
-            Serialized(effects);
-            effects.Set("steamEffect", effectsObject.Child("Steam").AddComponent<EffectController>());
-            effects.Set("drippingEffect", effectsObject.Child("Dripping").AddComponent<EffectController>());
-            effects.Set("wrappingSVG", effectsObject.Child("Wrapping").AddComponent<SVGRenderer>());
-            // Placeholder art the renderer controller sorts (the editor records each renderer's own order as its base).
-            GameObject artObject = go.Child("Art");
-            SpriteRenderer art = artObject.AddComponent<SpriteRenderer>();
-            artObject.AddComponent<SortedRendererData>().BaseSortingOrder = art.sortingOrder;
-            SortedRendererController renderers = go.AddComponent<SortedRendererController>();
-            Serialized(renderers);
-            renderers.Renderers.Add(art);
-            T item = go.AddComponent<T>();
+            T item = TownEditor.Draggable<T>(name, position, parent);
+            Serialized(item.Get("effectManager"));
+            Serialized(item.Get("sortedRendererController"));
             Serialized(item);
-            item.Set("sortedRendererController", renderers);
-            item.Set("effectManager", effects);
             return item;
         }
 

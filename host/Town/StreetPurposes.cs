@@ -223,63 +223,12 @@ namespace TownHost.Town
             return item;
         }
 
-        /// <summary>Sounds: each name a looping one-second clip.</summary>
-        public static SoundInfo[] Sounds(params string[] soundNames)
-        {
-            List<SoundInfo> sounds = new List<SoundInfo>();
-            foreach (string soundName in soundNames)
-            {
-                SoundInfo info = ScriptableObject.CreateInstance<SoundInfo>();
-                info.name = soundName;
-                info.clip = AudioClip.Create(soundName, 44100, 1, 44100, false);
-                info.loop = true;
-                sounds.Add(info);
-            }
-            return sounds.ToArray();
-        }
-
         /// <summary>An item's own sounds, loaded into the item sound manager with the scene's items.</summary>
         private static SoundInfo[] CustomSounds(ItemDraggable item, params string[] soundNames)
         {
-            SoundInfo[] sounds = Sounds(soundNames);
+            SoundInfo[] sounds = TownEditor.LoopingSounds(soundNames);
             ((List<SoundInfo>)item.Get("customSounds")).AddRange(sounds);
             return sounds;
-        }
-
-        /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
-        public static EffectController Effect(GameObject parent, string name, SortedRendererController sorting = null)
-        {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fx = new GameObject(name + "FX");
-                GameObject particleObject = fx.Child("Particle");
-                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
-                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fx.AddComponent<EffectData>();
-                FX set = new FX();
-                set.particles = new[] { particle };
-                data.Set("fx", set);
-                return data;
-            });
-            GameObject go = parent.Child(name);
-            EffectController controller = TownEditor.Serialize(go.AddComponent<EffectController>());
-            controller.fxPrefab = prefab;
-            controller.Set("attachFXpoint", go.transform).Set("sortingRenderer", sorting);
-            return controller;
-        }
-
-        /// <summary>
-        /// The visual effects of an item (steam, dripping, sparkle, wrap, and the combine effect of
-        /// food), as the shared prefab or an item's own effects object holds them.
-        /// </summary>
-        public static T VisualEffects<T>(GameObject go) where T : ItemDraggableVisualEffects
-        {
-            T effects = TownEditor.Serialize(go.AddComponent<T>());
-            effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGRenderer>())
-                .Set("steamEffect", Effect(go, "Steam")).Set("drippingEffect", Effect(go, "Dripping"))
-                .Set("sparkleEffect", Effect(go, "Sparkle")).Set("wrapEffect", Effect(go, "Wrap"));
-            if (effects is ItemFoodVisualEffects) effects.Set("combineEffect", Effect(go, "Combine"));
-            return effects;
         }
 
         /// <summary>The food data asset: the three dumpling foods and wrapper + stuffing = dumpling.</summary>
@@ -347,7 +296,7 @@ namespace TownHost.Town
                 food.Set("wrapperSlot", slot);
             }
             food.Set("ownedAreas", owned).Set("foodType", type).Set("visual", visual)
-                .Set("effectManager", VisualEffects<ItemFoodVisualEffects>(go.Child("FoodEffects")));
+                .Set("effectManager", TownEditor.VisualEffects<ItemFoodVisualEffects>(go.Child("FoodEffects")));
             CustomSounds(food, "CreateFood");
         }
 
@@ -386,7 +335,7 @@ namespace TownHost.Town
         {
             GameObject screen = go.Child("Screen");
             screen.SetActive(false);
-            phone.Set("onScreenEffect", screen).Set("particleEffect", Effect(go, "Ring", go.GetComponent<SortedRendererController>()));
+            phone.Set("onScreenEffect", screen).Set("particleEffect", TownEditor.Effect(go, "Ring", go.GetComponent<SortedRendererController>()));
             CustomSounds(phone, "Phone");
         }
 
@@ -400,7 +349,7 @@ namespace TownHost.Town
             Animation shake = go.Child("Body").AddComponent<Animation>();
             shake.playAutomatically = false;
             shake.clip = clip;
-            clock.Set("animation", shake).Set("particle", Effect(go, "Notes", go.GetComponent<SortedRendererController>()));
+            clock.Set("animation", shake).Set("particle", TownEditor.Effect(go, "Notes", go.GetComponent<SortedRendererController>()));
             CustomSounds(clock, "AlarmClock");
         }
 
@@ -492,7 +441,7 @@ namespace TownHost.Town
             SVGRenderer art = go.Child("Stick").AddComponent<SVGRenderer>();
             SoundInfo[] sounds = CustomSounds(sparkler, sparkler is StreetFireworks ? "Fireworks" : "Sparkler");
             sparkler.Set("svgRender", art).Set("svgList", new List<SVGAsset> { SVGAsset.CreatePlaceholder(go.name) })
-                .Set("effect", Effect(go, "Sparks", go.GetComponent<SortedRendererController>()))
+                .Set("effect", TownEditor.Effect(go, "Sparks", go.GetComponent<SortedRendererController>()))
                 .Set("sound", sounds[0]).Set("tapCollider", go.GetComponent<BoxCollider2D>());
         }
 
@@ -500,7 +449,7 @@ namespace TownHost.Town
         public static void SetUpFirecrackers(GameObject go, StreetFirecrackersLantern lantern)
         {
             SetUpLantern(go, lantern);
-            lantern.Set("effect", Effect(go, "Crackers", go.GetComponent<SortedRendererController>()));
+            lantern.Set("effect", TownEditor.Effect(go, "Crackers", go.GetComponent<SortedRendererController>()));
         }
 
         /// <summary>A gold bar whose shine (three frames) replays by itself.</summary>
@@ -512,7 +461,7 @@ namespace TownHost.Town
         /// <summary>A money bag with the effect it shows while dragged.</summary>
         public static void SetUpMoneyBag(GameObject go, ItemMoneyBag bag)
         {
-            bag.Set("effect", Effect(go, "Coins", go.GetComponent<SortedRendererController>()));
+            bag.Set("effect", TownEditor.Effect(go, "Coins", go.GetComponent<SortedRendererController>()));
         }
 
         /// <summary>The looks of the diamond rings by type.</summary>
@@ -534,7 +483,7 @@ namespace TownHost.Town
             SVGRenderer visual = go.Child("Ring").AddComponent<SVGRenderer>();
             visual.vectorGraphics = RingArt[0];
             ring.Set("diamondRingType", DiamondRingType.Diamond01).Set("visual", visual)
-                .Set("effect", Effect(go, "Sparkle", go.GetComponent<SortedRendererController>()));
+                .Set("effect", TownEditor.Effect(go, "Sparkle", go.GetComponent<SortedRendererController>()));
         }
 
         /// <summary>A megaphone: its two calls, played in turn on taps.</summary>
@@ -548,7 +497,7 @@ namespace TownHost.Town
         public static void SetUpFishFood(GameObject go, StreetHouse1FishFood food)
         {
             food.Set("itemmodel", go.Child("Model").transform).Set("pouringRotation", 120f)
-                .Set("particle", Effect(go, "Flakes", go.GetComponent<SortedRendererController>()));
+                .Set("particle", TownEditor.Effect(go, "Flakes", go.GetComponent<SortedRendererController>()));
             CustomSounds(food, "FishFood");
         }
 
@@ -609,7 +558,7 @@ namespace TownHost.Town
         /// <summary>A watering can: its model tips 45 degrees and pours while dragged.</summary>
         public static void SetUpWateringCan(GameObject go, WateringCan can)
         {
-            can.Set("model", go.Child("Model").transform).Set("particle", Effect(go, "Water", go.GetComponent<SortedRendererController>()));
+            can.Set("model", go.Child("Model").transform).Set("particle", TownEditor.Effect(go, "Water", go.GetComponent<SortedRendererController>()));
         }
 
         /// <summary>Duck food: tipped over (-60 degrees) while dragged.</summary>

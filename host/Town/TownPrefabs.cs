@@ -57,16 +57,7 @@ namespace TownHost.Town
                 return go;
             }));
             Resources.Register("Managers/VisualEffectsManager", Engine.BuildAsset(() =>
-            {
-                GameObject go = new GameObject("ItemDraggableVisualEffects");
-                ItemDraggableVisualEffects effects = TownEditor.Serialize(go.AddComponent<ItemDraggableVisualEffects>());
-                effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
-                    .Set("steamEffect", Effect(go, "Steam"))
-                    .Set("drippingEffect", Effect(go, "Dripping"))
-                    .Set("sparkleEffect", Effect(go, "Sparkle"))
-                    .Set("wrapEffect", Effect(go, "Wrap"));
-                return go;
-            }));
+                TownEditor.VisualEffects<ItemDraggableVisualEffects>(new GameObject("ItemDraggableVisualEffects")).gameObject));
             Resources.Register("IAP/IAPItemDictionary", BuildIAPItemDictionary());
             foreach (int id in StreetItems)
             {
@@ -115,28 +106,6 @@ namespace TownHost.Town
             item.IncludedItems = new IAPItemType[0];
             item.LinkedBundles = new System.Collections.Generic.List<IAPItemType>(linkedBundles);
             return item;
-        }
-
-        /// <summary>An effect controller with its effect prefab (a particle system).</summary>
-        private static EffectController Effect(GameObject parent, string name)
-        {
-            EffectData prefab = Engine.BuildAsset(() =>
-            {
-                GameObject fx = new GameObject(name + "FX");
-                GameObject particleObject = fx.Child("Particle");
-                ParticleSystem particle = particleObject.AddComponent<ParticleSystem>();
-                if (particleObject.GetComponent<ParticleSystemRenderer>() == null) particleObject.AddComponent<ParticleSystemRenderer>();
-                EffectData data = fx.AddComponent<EffectData>();
-                FX set = new FX();
-                set.particles = new[] { particle };
-                data.Set("fx", set);
-                return data;
-            });
-            GameObject go = parent.Child(name);
-            EffectController controller = TownEditor.Serialize(go.AddComponent<EffectController>());
-            controller.fxPrefab = prefab;
-            controller.Set("attachFXpoint", go.transform);
-            return controller;
         }
 
         /// <summary>The Resources path of an item prefab, as ItemFactory builds it.</summary>

@@ -182,18 +182,7 @@ namespace TownHost.Town
                 .Set("dayNightController", dayNight);
 
             // The door to the other area: open, its entrance takes you there.
-            GameObject doorObject = managerObject.Child("Door", DoorPosition);
-            GameObject doorOpen = doorObject.Child("DoorOpen", new Vector3(1.5f, 0f, 0f));
-            GameObject doorClosed = doorObject.Child("DoorClosed");
-            GameObject entrance = managerObject.Child("DoorEntrance", DoorEntrancePosition);
-            SceneDoorByTweener door = Static(doorObject.AddComponent<SceneDoorByTweener>(), DoorId, uidHelper)
-                .Set("targetSceneID", doorTargetSceneId)
-                .Set("isOpen", true)
-                .Set("soundOpening", "Door_Open")
-                .Set("soundClosing", "Door_Close")
-                .Set("receiverDoorOpen", TownEditor.Touchable(doorOpen, new Vector2(1f, 1f)))
-                .Set("receiverDoorClosed", TownEditor.Touchable(doorClosed, new Vector2(1f, 1f)))
-                .Set("receiverEntrance", TownEditor.Touchable(entrance, new Vector2(1.5f, 2f)));
+            SceneDoorByTweener door = Static(Door(managerObject, "Door", DoorPosition, DoorEntrancePosition, doorTargetSceneId), DoorId, uidHelper);
 
             Static(manager, "S-" + sceneName.ToUpperInvariant(), uidHelper)
                 .Set("dragPlane", plane)
@@ -255,6 +244,26 @@ namespace TownHost.Town
         }
 
         /// <summary>A static saveable object with the id the editor gave it.</summary>
+        /// <summary>
+        /// A door to another area as an area holds it, open: its open and closed leaves, and an entrance (under
+        /// the holder, named after the door) that takes you there. Its static id is the caller's.
+        /// </summary>
+        public static SceneDoorByTweener Door(GameObject holder, string name, Vector3 position, Vector3 entrancePosition, int targetSceneId)
+        {
+            GameObject doorObject = holder.Child(name, position);
+            GameObject doorOpen = doorObject.Child("DoorOpen", new Vector3(1.5f, 0f, 0f));
+            GameObject doorClosed = doorObject.Child("DoorClosed");
+            GameObject entrance = holder.Child(name + "Entrance", entrancePosition);
+            return doorObject.AddComponent<SceneDoorByTweener>()
+                .Set("targetSceneID", targetSceneId)
+                .Set("isOpen", true)
+                .Set("soundOpening", "Door_Open")
+                .Set("soundClosing", "Door_Close")
+                .Set("receiverDoorOpen", TownEditor.Touchable(doorOpen, new Vector2(1f, 1f)))
+                .Set("receiverDoorClosed", TownEditor.Touchable(doorClosed, new Vector2(1f, 1f)))
+                .Set("receiverEntrance", TownEditor.Touchable(entrance, new Vector2(1.5f, 2f)));
+        }
+
         private static T Static<T>(T saveable, string id, SceneUidHelper uidHelper) where T : SaveableObjectStatic
         {
             return saveable.Set("staticDataID", id).Set("uidHelper", uidHelper);

@@ -10,10 +10,10 @@ namespace DRATEREX.Town.Core
     {
         public static string versionDataTag = "dataVersionNo";
         /// <summary>
-        /// The version digits are read from the last two characters of a 20-character window that
+        /// The version digits are read from the last two characters of an 18-character window that
         /// starts at the tag.
         /// </summary>
-        public static int versionTagLength = 20;
+        public static int versionTagLength = 18;
 
         private static SaveDataParser[] parsers = null;
 

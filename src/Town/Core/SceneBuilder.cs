@@ -49,7 +49,7 @@ namespace DRATEREX.Town.Core
             }
 
             int scene = LocationTypeHelper.GetCurrentLocationId();
-            Dictionary<string, SaveData> itemDatabase = database.GetSceneItemData(scene);
+            Dictionary<string, SaveData> itemDatabase = database.GetSceneItemData(scene) ?? new Dictionary<string, SaveData>();
             HierarchyData hierarchyData = database.GetSceneHierarchyData(scene);
             List<string> markedUids = new List<string>();
 

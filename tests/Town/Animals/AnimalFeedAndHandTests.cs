@@ -56,7 +56,7 @@ namespace TownTests
                 {
                     GameObject go = new GameObject("InstrumentMusicPlayer");
                     SoundList general = go.Child("General").AddComponent<SoundList>();
-                    general.sounds = CoreWorld.MakeSounds("BGM_Instrument_Violin");
+                    general.sounds = TownEditor.LoopingSounds("BGM_Instrument_Violin");
                     go.Child("Custom").AddComponent<SoundList>();
                     go.AddComponent<SoundPlayer>();
                     return go.AddComponent<InstrumentMusicPlayer>();

@@ -2,7 +2,6 @@
 // start view) run as the host runs them, in the scene the host builds: open the dock, put the calf back in it,
 // show grown-ups then children, pull the calf out, close the dock, put a hat on Zenle's head, feed it an apple,
 // put a book in its hand.
-using System.Globalization;
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
@@ -15,24 +14,6 @@ namespace TownTests
     [Collection("Engine")]
     public class Street1AnimalTests
     {
-        /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>
-        private static void Lines(string lines)
-        {
-            foreach (string raw in lines.Split('\n'))
-            {
-                string[] p = raw.Trim().Split(' ');
-                float x = p.Length > 1 ? float.Parse(p[1], CultureInfo.InvariantCulture) : 0f;
-                float y = p.Length > 2 ? float.Parse(p[2], CultureInfo.InvariantCulture) : 0f;
-                switch (p[0])
-                {
-                    case "touch": Input.SimulateTouch(new Vector2(x, y)); break;
-                    case "move": Input.SimulateMove(new Vector2(x, y)); break;
-                    case "release": Input.SimulateRelease(); break;
-                    case "wait": Engine.Frame(); Engine.RunFor(x); break;
-                }
-            }
-        }
-
         [Fact]
         public void DockAnimalHatFoodAndBookRunFromTheHostsInputLines()
         {
@@ -46,46 +27,46 @@ namespace TownTests
                 AnimalDockArea shelf = Object.FindObjectOfType<AnimalDockArea>();
 
                 // The dock button (bottom left) opens the dock: the camera goes down.
-                Lines(AnimalPurposes.OpenDockLines);
+                TownTestKit.Lines(AnimalPurposes.OpenDockLines);
                 Assert.Equal(-3.8f, Camera.main.transform.position.y, 1);
                 Assert.Equal(ObjectState.Active, shelf.CurrentState);
 
                 // The calf put back in the dock: parked in the middle of the shelf.
-                Lines(AnimalPurposes.PutBackLines);
+                TownTestKit.Lines(AnimalPurposes.PutBackLines);
                 Assert.Contains(calf, shelf.AnimalList);
                 Assert.NotNull(calf.GetComponent<AnimalDockable>());
                 Assert.Equal(0f, calf.transform.position.x, 1);
 
                 // The category buttons: grown-ups only hides the calf, children only shows it again.
-                Lines(AnimalPurposes.AdultsLines);
+                TownTestKit.Lines(AnimalPurposes.AdultsLines);
                 Assert.Equal(ObjectState.InActiveAndHiding, calf.CurrentState);
-                Lines(AnimalPurposes.ChildrenLines);
+                TownTestKit.Lines(AnimalPurposes.ChildrenLines);
                 Assert.Equal(ObjectState.Active, calf.CurrentState);
 
                 // The calf pulled up out of the dock, and put down on the floor.
-                Lines(AnimalPurposes.PullOutLines);
+                TownTestKit.Lines(AnimalPurposes.PullOutLines);
                 Assert.DoesNotContain(calf, shelf.AnimalList);
                 Assert.Null(calf.GetComponent<AnimalDockable>());
                 Assert.Equal("FloorArea", calf.transform.parent.name);
 
                 // The dock button again: the dock closes, the camera goes back up.
-                Lines(AnimalPurposes.CloseDockLines);
+                TownTestKit.Lines(AnimalPurposes.CloseDockLines);
                 Assert.Equal(0f, Camera.main.transform.position.y, 1);
 
                 // The hat dropped on Zenle's head is worn.
                 ItemHat hat = GameObject.Find("Hat").GetComponent<ItemHat>();
-                Lines(AnimalPurposes.HatLines);
+                TownTestKit.Lines(AnimalPurposes.HatLines);
                 Assert.Contains(hat, zenle.HatArea.PossessedObjects);
                 Assert.Same(zenle, hat.Parent);
 
                 // The apple held at its mouth is eaten.
                 ItemConsumable apple = GameObject.Find("Apple").GetComponent<ItemConsumable>();
-                Lines(AnimalPurposes.FeedLines);
+                TownTestKit.Lines(AnimalPurposes.FeedLines);
                 Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
 
                 // The book put in its hand opens.
                 ItemBook book = GameObject.Find("Book").GetComponent<ItemBook>();
-                Lines(AnimalPurposes.BookLines);
+                TownTestKit.Lines(AnimalPurposes.BookLines);
                 Assert.Contains(book, zenle.LeftHandArea.PossessedObjects);
                 Assert.Equal("BookOpen", ((SVGRenderer)book.Get("visual")).vectorGraphics.name);
 

@@ -2,7 +2,6 @@
 // parts an item uses, the item sound and visual-effect prefabs), builders for items and action areas, and
 // touch helpers that go through DPInput like a finger.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Town.Core;
@@ -33,12 +32,7 @@ namespace TownTests
             World = new World();
             ForgetStatics();
 
-            GameObject camObject = new GameObject("Main Camera");
-            camObject.tag = "MainCamera";
-            camObject.transform.position = new Vector3(0f, 0f, -10f);
-            Camera = camObject.AddComponent<Camera>();
-            Camera.orthographic = true;
-            Camera.orthographicSize = 5f;
+            Camera = TouchTestScene.MakeCamera();
             // Action areas are invisible colliders on the "Area" layer: the camera does not see
             // that layer, so a touch over an item lying in an area reaches the item.
             Camera.cullingMask = ~(1 << LayerMask.NameToLayer("Area"));
@@ -51,18 +45,18 @@ namespace TownTests
             List<string> sounds = new List<string>(soundNames);
             sounds.AddRange(new[] { "PickUpItem", "DropItem", "DropItemBounce", "Wrapping" });
             string[] allSounds = sounds.ToArray();
-            Resources.Register("Managers/ItemSoundManager", MakeItemSoundManagerPrefab(allSounds));
-            Resources.Register("Managers/VisualEffectsManager", MakeVisualEffectsPrefab());
+            Resources.Register("Managers/ItemSoundManager", TownTestKit.ItemSoundManagerPrefab(allSounds));
+            Resources.Register("Managers/VisualEffectsManager", TownTestKit.VisualEffectsPrefab());
 
             // The scene manager as the scene holds it; the parts its Initialize would make ready
             // are made ready here, since an interaction test needs no save data, dock or UI.
             GameObject sceneObject = new GameObject("LocalSceneManager");
             Scene = sceneObject.AddComponent<LocalSceneManager>();
-            CameraController = camObject.AddComponent<CameraController>();
+            CameraController = Camera.gameObject.AddComponent<CameraController>();
             CameraController.MainCamera = Camera;
             ItemDraggableFrontPlan frontPlan = sceneObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
             Serialized(frontPlan);
-            SceneSounds = MakeSoundPlayer(sceneObject.Child("SceneSounds"), allSounds);
+            SceneSounds = TownTestKit.MakeSoundPlayer(sceneObject.Child("SceneSounds"), allSounds);
             Serialized(Scene);
             Scene.Set("cameraController", CameraController).Set("frontPlan", frontPlan).Set("dragPlane", Plane).Set("soundPlayer", SceneSounds);
             typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, Scene);
@@ -71,67 +65,11 @@ namespace TownTests
         /// <summary>Static singletons of the last test's world point at destroyed objects: forget them.</summary>
         public static void ForgetStatics()
         {
-            typeof(DPInput).GetField("initialized", Any).SetValue(null, false);
-            typeof(DPInput).GetField("instance", Any).SetValue(null, null);
-            ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", Any).GetValue(null)).Clear();
-            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, null);
-            typeof(DRATEREX.Town.ItemSoundManager).GetField("_instance", Any).SetValue(null, null);
+            TownTestKit.ForgetSceneStatics();
             CameraControllerNavigationItem.ItemQueue.Clear();
             typeof(IAPManager).GetField("_instance", Any).SetValue(null, null);
             typeof(IAPItemDictionary).GetField("instance", Any).SetValue(null, null);
             TownGameSettings.DPBaseLaunched = false;
-        }
-
-        /// <summary>Sounds for a player: each name a looping one-second clip.</summary>
-        public static SoundPlayer MakeSoundPlayer(GameObject go, params string[] soundNames)
-        {
-            SoundList general = go.Child("General").AddComponent<SoundList>();
-            general.sounds = MakeSounds(soundNames);
-            go.Child("Custom").AddComponent<SoundList>();
-            SoundPlayer player = go.AddComponent<SoundPlayer>();
-            player.Initialize();
-            return player;
-        }
-
-        public static SoundInfo[] MakeSounds(params string[] soundNames)
-        {
-            List<SoundInfo> sounds = new List<SoundInfo>();
-            foreach (string soundName in soundNames)
-            {
-                SoundInfo info = ScriptableObject.CreateInstance<SoundInfo>();
-                info.name = soundName;
-                info.clip = AudioClip.Create(soundName, 44100, 1, 44100, false);
-                info.loop = true;
-                sounds.Add(info);
-            }
-            return sounds.ToArray();
-        }
-
-        private static DRATEREX.Town.ItemSoundManager MakeItemSoundManagerPrefab(string[] soundNames)
-        {
-            return Engine.BuildAsset(() =>
-            {
-                GameObject go = new GameObject("ItemSoundManager");
-                SoundList general = go.Child("General").AddComponent<SoundList>();
-                general.sounds = MakeSounds(soundNames);
-                go.Child("Custom").AddComponent<SoundList>();
-                go.AddComponent<SoundPlayer>();
-                return go.AddComponent<DRATEREX.Town.ItemSoundManager>();
-            });
-        }
-
-        private static ItemDraggableVisualEffects MakeVisualEffectsPrefab()
-        {
-            return Engine.BuildAsset(() =>
-            {
-                GameObject go = new GameObject("VisualEffectsManager");
-                ItemDraggableVisualEffects effects = go.AddComponent<ItemDraggableVisualEffects>();
-                Serialized(effects);
-                effects.Set("wrappingSVG", go.Child("Wrapping").AddComponent<SVGImporter.SVGRenderer>())
-                    .Set("steamEffect", MakeEffect(go, "Steam")).Set("drippingEffect", MakeEffect(go, "Dripping"))
-                    .Set("sparkleEffect", MakeEffect(go, "Sparkle")).Set("wrapEffect", MakeEffect(go, "Wrap"));
-                return effects;
-            });
         }
 
         /// <summary>
@@ -202,35 +140,24 @@ namespace TownTests
 
         public static EffectController MakeEffect(GameObject parent, string name, SortedRendererController sorting = null)
         {
-            return CorePurposes.Effect(parent, name, sorting);
+            return TownEditor.Effect(parent, name, sorting);
         }
 
         public Vector2 Screen(Vector2 world)
         {
-            Vector3 p = Camera.WorldToScreenPoint(new Vector3(world.x, world.y, 0f));
-            return new Vector2(p.x, p.y);
+            return TouchTestScene.ScreenPoint(Camera, world.x, world.y);
         }
 
         /// <summary>A quick touch and release on a world point: an item takes it as a tap.</summary>
         public void Tap(Vector2 world)
         {
-            Input.SimulateTouch(Screen(world));
-            Engine.Frame();
-            Input.SimulateRelease();
-            Engine.Frame();
-            Engine.Frame();
+            TownTestKit.Tap(Camera, world, 2);
         }
 
         /// <summary>Touches a world point and drags in steps to another, still holding.</summary>
         public void DragTo(Vector2 from, Vector2 to, int steps = 10)
         {
-            Input.SimulateTouch(Screen(from));
-            Engine.Frame();
-            for (int i = 1; i <= steps; i++)
-            {
-                Input.SimulateMove(Screen(Vector2.Lerp(from, to, i / (float)steps)));
-                Engine.Frame();
-            }
+            TownTestKit.Press(Camera, from, to, steps);
             // The drag follows the finger eased (DPDrag2D moveSpeed): hold still until it arrives.
             for (int i = 0; i < 30; i++)
             {

@@ -127,8 +127,9 @@ namespace TownTests
                     Assert.True(store.OnScreen);
                     Assert.True(town.World.Logged("Store opened at access point Start"));
                     Assert.True(IAPManager.Instance.IsIAPWindowToggled);
-                    // The catalogue's items at the Start access point, in placement order: the street bundle, the supermarket.
-                    Assert.Equal(new[] { TownPrefabs.Bundle01Id, TownPrefabs.SupermarketId }, store.StoreItemsPool.InUse()
+                    // The catalogue's items at the Start access point, in placement order: the street bundle, the supermarket,
+                    // the park (this lock's own item) and the school.
+                    Assert.Equal(new[] { TownPrefabs.Bundle01Id, TownPrefabs.SupermarketId, TownPrefabs.ParkId, TownPrefabs.SchoolId }, store.StoreItemsPool.InUse()
                         .Where(i => ((UnityUIItem)i).gameObject.activeSelf).Select(i => i.ID).ToArray());
 
                     // Buy the supermarket: the parents lock, answered right, hands on to the billing stand-in,
@@ -156,6 +157,8 @@ namespace TownTests
                     // The door lock opens the store too.
                     Tap(TownEditor.ScreenPoint(Camera.main, CorePurposes.DoorLockPosition));
                     Assert.True(store.OnScreen);
+                    Assert.Contains(TownPrefabs.SchoolId, store.StoreItemsPool.InUse()
+                        .Where(i => ((UnityUIItem)i).gameObject.activeSelf).Select(i => i.ID));
                     Tap(IAPOverlayScene.CloseButtonPoint);
                     Assert.False(store.OnScreen);
                 }

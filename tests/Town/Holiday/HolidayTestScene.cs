@@ -87,21 +87,7 @@ namespace TownTests
         /// </summary>
         public static T Editor<T>(T component) where T : Component
         {
-            for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.GetValue(component) != null) continue;
-                    if (f.FieldType == typeof(string))
-                        f.SetValue(component, string.Empty);
-                    else if (f.FieldType.IsArray)
-                        f.SetValue(component, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
-                        f.SetValue(component, Activator.CreateInstance(f.FieldType));
-                }
-            }
-            return component;
+            return HolidayAreas.Editor(component);
         }
 
         /// <summary>
@@ -152,24 +138,13 @@ namespace TownTests
         /// <summary>A finger put down on a world point and lifted in the next frame: a tap.</summary>
         public void Tap(Vector3 world)
         {
-            Input.SimulateTouch(Screen(world));
-            Engine.Frame();
-            Input.SimulateRelease();
-            Engine.Frame();
+            TownTestKit.Tap(Camera, world);
         }
 
         /// <summary>A finger put down on one point, moved to another over a few frames, and lifted.</summary>
         public void Drag(Vector3 from, Vector3 to, int steps = 10)
         {
-            Input.SimulateTouch(Screen(from));
-            Engine.Frame();
-            for (int i = 1; i <= steps; i++)
-            {
-                Input.SimulateMove(Screen(Vector3.Lerp(from, to, i / (float)steps)));
-                Engine.Frame();
-            }
-            Input.SimulateRelease();
-            Engine.Frame();
+            TownTestKit.Drag(Camera, from, to, steps);
         }
 
         /// <summary>A list of placeholder art named prefix0, prefix1...</summary>
@@ -181,11 +156,7 @@ namespace TownTests
         /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>
         public static SaveData RoundTrip(SaveData data)
         {
-            List<SaveData> list = new List<SaveData> { data };
-            string json = DataStorage.StoreObjectToString(list);
-            object read;
-            Xunit.Assert.True(DataStorage.LoadObjectFromString(json, typeof(List<SaveData>), out read), json);
-            return ((List<SaveData>)read)[0];
+            return TownTestKit.RoundTrip(data);
         }
     }
 }

@@ -2,7 +2,6 @@
 // driven by the README's input lines (screen points), checking the state the purposes change.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
 using TownHost;
@@ -15,26 +14,8 @@ namespace TownTests
     [Collection("Engine")]
     public class MallHostTests
     {
-        /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>
-        public static void Lines(string lines)
-        {
-            foreach (string raw in lines.Split('\n'))
-            {
-                string[] p = raw.Trim().Split(' ');
-                float x = p.Length > 1 ? float.Parse(p[1], CultureInfo.InvariantCulture) : 0f;
-                float y = p.Length > 2 ? float.Parse(p[2], CultureInfo.InvariantCulture) : 0f;
-                switch (p[0])
-                {
-                    case "touch": Input.SimulateTouch(new Vector2(x, y)); break;
-                    case "move": Input.SimulateMove(new Vector2(x, y)); break;
-                    case "release": Input.SimulateRelease(); break;
-                    case "wait": Engine.Frame(); Engine.RunFor(x); break;
-                }
-            }
-        }
-
         /// <summary>Runs a check in a Mall area entered as the host enters it (the Mall game, through TownLoader).</summary>
-        public static void InMallArea(MallScenes scene, Action check)
+        private static void InMallArea(MallScenes scene, Action check)
         {
             Games before = TownGameName.GameName;
             TownGameName.GameName = Games.Mall;
@@ -65,13 +46,13 @@ namespace TownTests
                 Assert.Equal(MallArcadeMachineState.Idle, machine.MachineState);
 
                 // The coin goes in, slides down and drops into the coin box; the round starts once the moles rest.
-                Lines(MallAreas.CoinLines);
+                TownTestKit.Lines(MallAreas.CoinLines);
                 Assert.Single(coinBox.PossessedObjects);
                 Assert.Equal("Coin", coinBox.PossessedObjects[0].name);
                 Assert.True(machine.IsRuning);
 
                 // The hammer swings over the middle hole: a mole that pops up there is hit and scored.
-                Lines(MallAreas.HammerLines);
+                TownTestKit.Lines(MallAreas.HammerLines);
                 Assert.True((int)machine.Get("score") >= 1);
 
                 // The 20 s round ends: the machine rests again and the slot takes the next coin.
@@ -87,9 +68,9 @@ namespace TownTests
             {
                 CinemaToggleSeats seat = UnityEngine.Object.FindObjectOfType<CinemaToggleSeats>();
                 Assert.True(seat.isClosed());
-                Lines(MallAreas.SeatLines);
+                TownTestKit.Lines(MallAreas.SeatLines);
                 Assert.False(seat.isClosed());
-                Lines(MallAreas.SeatLines);
+                TownTestKit.Lines(MallAreas.SeatLines);
                 Assert.True(seat.isClosed());
 
                 PopCornMachine machine = UnityEngine.Object.FindObjectOfType<PopCornMachine>();
@@ -97,7 +78,7 @@ namespace TownTests
                 ActionAreaAttach container = (ActionAreaAttach)machine.Get("popcornContainer");
                 Assert.Equal(4, pool.PossessedObjects.Count);
                 Assert.Empty(container.PossessedObjects);
-                Lines(MallAreas.PopCornLines);
+                TownTestKit.Lines(MallAreas.PopCornLines);
                 Assert.Empty(pool.PossessedObjects);
                 Assert.Equal(4, container.PossessedObjects.Count);
             });

@@ -29,50 +29,28 @@ namespace TownTests
 
         public PetsKit(params string[] soundNames)
         {
-            TouchTestScene.Reset();
-            SetStatic(typeof(InvokeHelper), "runner", null);
-            SetStatic(typeof(LocalSceneManager), "_instance", null);
-            SetStatic(typeof(ItemSoundManager), "_instance", null);
+            TownTestKit.ResetWorld();
             ResourceManager.ClearLoadedAssets();
-            SetStatic(typeof(FoodManager), "instance", null);
+            TownTestKit.SetStatic(typeof(FoodManager), "instance", null);
             Resources.Register("Managers/FoodManager", ScriptableObject.CreateInstance<FoodManager>());
-            SetStatic(typeof(PetVisualManager), "instance", null);
+            TownTestKit.SetStatic(typeof(PetVisualManager), "instance", null);
             Resources.Register("Managers/PetVisualManager", PetsAreas.PetVisuals());
             Camera = TouchTestScene.MakeCamera();
             Camera.cullingMask = ~(1 << AreaLayer);
 
             GameObject managerObject = new GameObject("LocalSceneManager");
-            SceneSounds = MakePlayer(managerObject, soundNames);
+            SceneSounds = TownTestKit.MakePlayer(managerObject, soundNames);
             SceneManager = managerObject.AddComponent<LocalSceneManager>();
             Serialized(SceneManager);
             SceneManager.Set("soundPlayer", SceneSounds);
             CameraController cameraController = managerObject.Child("Camera").AddComponent<CameraController>();
             cameraController.MainCamera = Camera;
             SceneManager.Set("cameraController", cameraController);
-            ItemDraggableFrontPlan frontPlan = managerObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
-            frontPlan.Set("frontPlanTransform", frontPlan.transform);
-            frontPlan.Initialize();
+            ItemDraggableFrontPlan frontPlan = TownTestKit.MakeFrontPlan(managerObject);
             SceneManager.Set("frontPlan", frontPlan);
-            SetStatic(typeof(LocalSceneManager), "_instance", SceneManager);
+            TownTestKit.SetStatic(typeof(LocalSceneManager), "_instance", SceneManager);
 
-            GameObject itemSoundObject = new GameObject("ItemSoundManager");
-            ItemSounds = MakePlayer(itemSoundObject, soundNames);
-            ItemSoundManager itemSoundManager = itemSoundObject.AddComponent<ItemSoundManager>();
-            itemSoundManager.Initialize();
-            SetStatic(typeof(ItemSoundManager), "_instance", itemSoundManager);
-        }
-
-        private static SoundPlayer MakePlayer(GameObject owner, string[] soundNames)
-        {
-            SoundPlayer player = owner.AddComponent<SoundPlayer>();
-            PetsAreas.AddSounds(owner, "Sounds", soundNames);
-            player.Initialize();
-            return player;
-        }
-
-        private static void SetStatic(Type type, string field, object value)
-        {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+            ItemSounds = TownTestKit.MakeItemSoundManager(soundNames);
         }
 
         /// <summary>True while the scene's or the item sound manager's player plays the sound of that name.</summary>
@@ -102,26 +80,13 @@ namespace TownTests
         /// <summary>Touches a world point, carries the finger to another over a few frames, and lets go.</summary>
         public void Drag(Vector3 from, Vector3 to, int steps = 8)
         {
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(Camera, from.x, from.y));
-            Engine.Frame();
-            for (int i = 1; i <= steps; i++)
-            {
-                Vector3 p = Vector3.Lerp(from, to, i / (float)steps);
-                Input.SimulateMove(TouchTestScene.ScreenPoint(Camera, p.x, p.y));
-                Engine.Frame();
-            }
-            Input.SimulateRelease();
-            Engine.Frame();
+            TownTestKit.Drag(Camera, from, to, steps);
         }
 
         /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>
         public static SaveData RoundTrip(SaveData data)
         {
-            System.Collections.Generic.List<SaveData> list = new System.Collections.Generic.List<SaveData> { data };
-            string json = DataStorage.StoreObjectToString(list);
-            object read;
-            Xunit.Assert.True(DataStorage.LoadObjectFromString(json, typeof(System.Collections.Generic.List<SaveData>), out read), json);
-            return ((System.Collections.Generic.List<SaveData>)read)[0];
+            return TownTestKit.RoundTrip(data);
         }
 
         /// <summary>A component on a new object, its lists made empty (the host's builder).</summary>
@@ -151,17 +116,13 @@ namespace TownTests
         /// <summary>Touches and releases a world point.</summary>
         public void Tap(float x, float y)
         {
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(Camera, x, y));
-            Engine.Frame();
-            Input.SimulateRelease();
-            Engine.Frame();
+            TownTestKit.Tap(Camera, new Vector3(x, y, 0f));
         }
 
         /// <summary>Runs frames for about the given seconds.</summary>
         public static void Run(float seconds)
         {
-            float end = Time.time + seconds;
-            while (Time.time < end) Engine.Frame();
+            TownTestKit.Wait(seconds);
         }
     }
 }

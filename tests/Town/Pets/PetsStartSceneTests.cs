@@ -15,14 +15,10 @@ namespace TownTests
     [Collection("Engine")]
     public class PetsStartSceneTests
     {
+        /// <summary>The host's intro parts, and whether the animator said it completed.</summary>
         private sealed class Intro
         {
             public PetsAreas.Intro Parts;
-            public PetsStartSceneAnimator Animator;
-            public Transform Camera, CameraFinal, Dragon, Seat, Logo, LogoFinal, PlayButton;
-            public Animation Slide, Giant, Train;
-            public SVGRenderer NormalFace, HappyFace;
-            public SoundPlayer Sounds;
             public bool Completed;
         }
 
@@ -30,26 +26,21 @@ namespace TownTests
         {
             typeof(StartSceneSoundHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             PetsAreas.Intro parts = PetsAreas.PetsIntro(new GameObject("PetsStartScene"), kit.Camera.transform);
-            Intro intro = new Intro
-            {
-                Parts = parts, Animator = parts.Animator, Camera = parts.Camera, CameraFinal = parts.CameraFinal, Dragon = parts.Dragon,
-                Seat = parts.Seat, Logo = parts.Logo, LogoFinal = parts.LogoFinal, PlayButton = parts.PlayButton, Slide = parts.Slide,
-                Giant = parts.Giant, Train = parts.Train, NormalFace = parts.NormalFace, HappyFace = parts.HappyFace, Sounds = parts.Sounds,
-            };
-            intro.Animator.OnAnimationComplete += () => intro.Completed = true;
-            intro.Animator.Initialize();
+            Intro intro = new Intro { Parts = parts };
+            intro.Parts.Animator.OnAnimationComplete += () => intro.Completed = true;
+            intro.Parts.Animator.Initialize();
             return intro;
         }
 
         private static void AssertEnd(Intro intro)
         {
             Assert.True(intro.Completed);
-            Assert.Equal(intro.CameraFinal.position, intro.Camera.position);
-            Assert.Same(intro.Seat, intro.Dragon.parent);
-            Assert.Equal(Vector3.zero, intro.Dragon.localPosition);
-            Assert.True(intro.HappyFace.enabled);
-            Assert.False(intro.NormalFace.enabled);
-            Assert.True(intro.Logo.gameObject.activeSelf);
+            Assert.Equal(intro.Parts.CameraFinal.position, intro.Parts.Camera.position);
+            Assert.Same(intro.Parts.Seat, intro.Parts.Dragon.parent);
+            Assert.Equal(Vector3.zero, intro.Parts.Dragon.localPosition);
+            Assert.True(intro.Parts.HappyFace.enabled);
+            Assert.False(intro.Parts.NormalFace.enabled);
+            Assert.True(intro.Parts.Logo.gameObject.activeSelf);
         }
 
         [Fact]
@@ -57,28 +48,28 @@ namespace TownTests
         {
             PetsKit kit = new PetsKit();
             Intro intro = Build(kit);
-            Assert.Equal(new Vector3(0f, 8f, -10f), intro.Camera.position);
-            Assert.Equal(Vector3.zero, intro.PlayButton.localScale);
-            Assert.False(intro.Logo.gameObject.activeSelf);
+            Assert.Equal(new Vector3(0f, 8f, -10f), intro.Parts.Camera.position);
+            Assert.Equal(Vector3.zero, intro.Parts.PlayButton.localScale);
+            Assert.False(intro.Parts.Logo.gameObject.activeSelf);
 
-            intro.Animator.StartAnimation();
+            intro.Parts.Animator.StartAnimation();
             PetsKit.Run(1f);
-            Assert.True(intro.Slide.isPlaying);
-            Assert.True(intro.Giant.isPlaying);
+            Assert.True(intro.Parts.Slide.isPlaying);
+            Assert.True(intro.Parts.Giant.isPlaying);
             Assert.False(intro.Completed);
             PetsKit.Run(1.8f);
-            Assert.True(intro.Sounds.IsPlaying("Playground_DinoSlide"));
+            Assert.True(intro.Parts.Sounds.IsPlaying("Playground_DinoSlide"));
 
             PetsKit.Run(3f);
             AssertEnd(intro);
-            Assert.Equal(intro.LogoFinal.position.y, intro.Logo.position.y, 2);
-            Assert.True(intro.PlayButton.localScale.x >= 0.89f);
+            Assert.Equal(intro.Parts.LogoFinal.position.y, intro.Parts.Logo.position.y, 2);
+            Assert.True(intro.Parts.PlayButton.localScale.x >= 0.89f);
 
-            intro.Animator.AnimateOutPlayButton();
-            Assert.True(intro.Train.isPlaying);
-            Assert.True(intro.Sounds.IsPlaying("AmusementPark_Train_Out"));
+            intro.Parts.Animator.AnimateOutPlayButton();
+            Assert.True(intro.Parts.Train.isPlaying);
+            Assert.True(intro.Parts.Sounds.IsPlaying("AmusementPark_Train_Out"));
             PetsKit.Run(1f);
-            Assert.Equal(0f, intro.PlayButton.localScale.x, 3);
+            Assert.Equal(0f, intro.Parts.PlayButton.localScale.x, 3);
         }
 
         [Fact]
@@ -86,14 +77,14 @@ namespace TownTests
         {
             PetsKit kit = new PetsKit();
             Intro intro = Build(kit);
-            intro.Animator.StartAnimation();
+            intro.Parts.Animator.StartAnimation();
             PetsKit.Run(0.3f);
 
-            Assert.True(intro.Animator.TrySkipAnimation(null, null));
+            Assert.True(intro.Parts.Animator.TrySkipAnimation(null, null));
             AssertEnd(intro);
             PetsKit.Run(5f);
-            Assert.False(intro.Sounds.IsPlaying("Playground_DinoSlide"));
-            Assert.Equal(intro.CameraFinal.position, intro.Camera.position);
+            Assert.False(intro.Parts.Sounds.IsPlaying("Playground_DinoSlide"));
+            Assert.Equal(intro.Parts.CameraFinal.position, intro.Parts.Camera.position);
         }
     }
 }

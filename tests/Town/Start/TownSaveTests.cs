@@ -43,5 +43,53 @@ namespace TownTests
                 Assert.Equal(-4f, TownStartWorld.FindItem(ballId).transform.position.x, 1);
             }
         }
+
+        [Fact]
+        public void AreaSavedWithoutItemsLoadsAgain()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                // Street1 out of the Halloween season holds one item of the save data, the ball:
+                // the trash bin takes it, and the game is closed (it saves).
+                TownStartWorld.PlayFromStart();
+                Engine.RunFor(1f);
+                ItemDraggable ball = TownStartWorld.FindItem(TownPrefabs.StreetItems[0]);
+                TownStartWorld.DragWorld(ball.transform.position, CorePurposes.TrashbinPosition);
+                Assert.False(ball.gameObject.activeSelf);
+                TownStartWorld.NewRun();
+
+                // The next run loads the empty area: no broken load, the save kept.
+                TownStartWorld.PlayFromStart();
+                Assert.True(TownStartWorld.InScene(TownScenes.MainArea));
+                Assert.False(town.World.Logged("Something went wrong when loading in user save data"));
+                Assert.False(town.World.Logged("Deleting local savedata..."));
+                Assert.True(File.Exists(TownStartWorld.SaveFile));
+            }
+        }
+
+        [Fact]
+        public void SavedFileIsReadAsTheCurrentVersionAndAnOldOneMigrates()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownStartWorld.PlayFromStart();
+                TownStartWorld.NewRun();
+                string saved = File.ReadAllText(TownStartWorld.SaveFile);
+                Assert.Contains("\"dataVersionNo\": 2,", saved);
+
+                // The file the game wrote is at the current version: the old-format step is not run.
+                Assert.Equal(saved, SaveDataParseManager.TryParseSaveData(saved));
+                Assert.False(town.World.Logged("Start implementing namespaced"));
+                Assert.Equal(2, SaveDataManager.LoadData(true).signature.dataVersionNo);
+                Assert.False(town.World.Logged("Start implementing namespaced"));
+
+                // The same file as the first format wrote it (no version, short type names) migrates.
+                string old = saved.Replace("\"dataVersionNo\": 2,", "").Replace("\"DRATEREX.Town.Core.ItemSaveData\"", "\"ItemSaveData\"");
+                File.WriteAllText(TownStartWorld.SaveFile, old);
+                SaveDatabase migrated = SaveDataManager.LoadData(true);
+                Assert.True(town.World.Logged("Start implementing namespaced"));
+                Assert.IsType<ItemSaveData>(migrated.GetSceneItemData((int)Games.Street + (int)StreetScenes.House1)["10000HN0MHS8L"]);
+            }
+        }
     }
 }

@@ -52,12 +52,13 @@ namespace DRATEREX.IAP.Overlay.Unity
         {
             // The cached file is read on a ThreadPromise, so LoadCachedData writes its outcome to
             // that promise's Result instead of resolving it.
-            _cacheLoadPromise = new ThreadPromise<BackendDataLoadingResult>(LoadCachedData);
+            lock (this) _cacheLoadPromise = new ThreadPromise<BackendDataLoadingResult>(LoadCachedData);
             return _cacheLoadPromise;
         }
 
         private void LoadCachedData()
         {
+            lock (this) { } // the thread starts inside the constructor: wait until _cacheLoadPromise is stored
             try
             {
                 var jsonData = File.ReadAllText(_cacheLocation);

@@ -1,0 +1,176 @@
+// Tests: what the Town test worlds (Core, Street, Mall, Pets, Holiday) and the host-scene tests share: input lines
+// read as the host reads them, touches on world points, the sound players and manager prefabs a scene holds,
+// static singletons reset, and a save-data round trip.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using DRATEREX.Town;
+using DRATEREX.Town.Core;
+using TownHost;
+using TownHost.Town;
+using UnityEngine;
+using ZenvoRix;
+
+namespace TownTests
+{
+    /// <summary>Helpers the Town test worlds and tests share.</summary>
+    public static class TownTestKit
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>
+        public static void Lines(string lines)
+        {
+            foreach (string raw in lines.Split('\n'))
+            {
+                string[] p = raw.Trim().Split(' ');
+                float x = p.Length > 1 ? float.Parse(p[1], CultureInfo.InvariantCulture) : 0f;
+                float y = p.Length > 2 ? float.Parse(p[2], CultureInfo.InvariantCulture) : 0f;
+                switch (p[0])
+                {
+                    case "touch": Input.SimulateTouch(new Vector2(x, y)); break;
+                    case "move": Input.SimulateMove(new Vector2(x, y)); break;
+                    case "release": Input.SimulateRelease(); break;
+                    case "wait": Engine.Frame(); Engine.RunFor(x); break;
+                }
+            }
+        }
+
+        /// <summary>A finger put down on a world point and lifted the next frame, then the frames given to settle.</summary>
+        public static void Tap(Camera camera, Vector3 world, int settleFrames = 1)
+        {
+            Input.SimulateTouch(TouchTestScene.ScreenPoint(camera, world.x, world.y));
+            Engine.Frame();
+            Input.SimulateRelease();
+            for (int i = 0; i < settleFrames; i++) Engine.Frame();
+        }
+
+        /// <summary>A finger put down on one world point and moved in steps (a frame each) to another, still down.</summary>
+        public static void Press(Camera camera, Vector3 from, Vector3 to, int steps)
+        {
+            Input.SimulateTouch(TouchTestScene.ScreenPoint(camera, from.x, from.y));
+            Engine.Frame();
+            for (int i = 1; i <= steps; i++)
+            {
+                Vector3 p = Vector3.Lerp(from, to, i / (float)steps);
+                Input.SimulateMove(TouchTestScene.ScreenPoint(camera, p.x, p.y));
+                Engine.Frame();
+            }
+        }
+
+        /// <summary>A finger carried from one world point to another in steps and lifted, then the frames given to settle.</summary>
+        public static void Drag(Camera camera, Vector3 from, Vector3 to, int steps, int settleFrames = 1)
+        {
+            Press(camera, from, to, steps);
+            Input.SimulateRelease();
+            for (int i = 0; i < settleFrames; i++) Engine.Frame();
+        }
+
+        /// <summary>Runs frames until the given seconds of game time have passed.</summary>
+        public static void Wait(float seconds)
+        {
+            float end = Time.time + seconds;
+            while (Time.time < end) Engine.Frame();
+        }
+
+        /// <summary>
+        /// The singletons every Town scene's last test left behind, pointing at destroyed objects: the input object,
+        /// the loaded-resource cache, the scene manager and the item sound manager.
+        /// </summary>
+        public static void ForgetSceneStatics()
+        {
+            typeof(DPInput).GetField("initialized", Any).SetValue(null, false);
+            typeof(DPInput).GetField("instance", Any).SetValue(null, null);
+            ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", Any).GetValue(null)).Clear();
+            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, null);
+            typeof(ItemSoundManager).GetField("_instance", Any).SetValue(null, null);
+        }
+
+        /// <summary>An emptied world (TouchTestScene.Reset) with no invoke runner, scene manager or item sound manager left.</summary>
+        public static void ResetWorld()
+        {
+            TouchTestScene.Reset();
+            SetStatic(typeof(InvokeHelper), "runner", null);
+            SetStatic(typeof(LocalSceneManager), "_instance", null);
+            SetStatic(typeof(ItemSoundManager), "_instance", null);
+        }
+
+        /// <summary>The scene manager's front plan (where a carried item is drawn), initialized.</summary>
+        public static ItemDraggableFrontPlan MakeFrontPlan(GameObject sceneObject)
+        {
+            ItemDraggableFrontPlan frontPlan = sceneObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
+            frontPlan.Set("frontPlanTransform", frontPlan.transform);
+            frontPlan.Initialize();
+            return frontPlan;
+        }
+
+        /// <summary>Sets a static field (a singleton the last test's world left behind).</summary>
+        public static void SetStatic(Type type, string field, object value)
+        {
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
+        /// <summary>A sound player with one list ("Sounds") of looping placeholder sounds, initialized.</summary>
+        public static SoundPlayer MakePlayer(GameObject owner, string[] soundNames)
+        {
+            SoundPlayer player = owner.AddComponent<SoundPlayer>();
+            PetsAreas.AddSounds(owner, "Sounds", soundNames);
+            player.Initialize();
+            return player;
+        }
+
+        /// <summary>The item sound manager (its own player knows the sounds), made the singleton; returns its player.</summary>
+        public static SoundPlayer MakeItemSoundManager(string[] soundNames)
+        {
+            GameObject itemSoundObject = new GameObject("ItemSoundManager");
+            SoundPlayer itemSounds = MakePlayer(itemSoundObject, soundNames);
+            ItemSoundManager itemSoundManager = itemSoundObject.AddComponent<ItemSoundManager>();
+            itemSoundManager.Initialize();
+            SetStatic(typeof(ItemSoundManager), "_instance", itemSoundManager);
+            return itemSounds;
+        }
+
+        /// <summary>A sound player with a general list (the sounds given, looping) and an empty custom list, initialized.</summary>
+        public static SoundPlayer MakeSoundPlayer(GameObject go, params string[] soundNames)
+        {
+            SoundList general = go.Child("General").AddComponent<SoundList>();
+            general.sounds = TownEditor.LoopingSounds(soundNames);
+            go.Child("Custom").AddComponent<SoundList>();
+            SoundPlayer player = go.AddComponent<SoundPlayer>();
+            player.Initialize();
+            return player;
+        }
+
+        /// <summary>The item sound manager's prefab (Resources "Managers/ItemSoundManager") knowing the sounds given.</summary>
+        public static ItemSoundManager ItemSoundManagerPrefab(string[] soundNames)
+        {
+            return Engine.BuildAsset(() =>
+            {
+                GameObject go = new GameObject("ItemSoundManager");
+                SoundList general = go.Child("General").AddComponent<SoundList>();
+                general.sounds = TownEditor.LoopingSounds(soundNames);
+                go.Child("Custom").AddComponent<SoundList>();
+                go.AddComponent<SoundPlayer>();
+                return go.AddComponent<ItemSoundManager>();
+            });
+        }
+
+        /// <summary>The items' visual-effects prefab (Resources "Managers/VisualEffectsManager"), as the host builds it.</summary>
+        public static ItemDraggableVisualEffects VisualEffectsPrefab()
+        {
+            return Engine.BuildAsset(() => TownEditor.VisualEffects<ItemDraggableVisualEffects>(new GameObject("VisualEffectsManager")));
+        }
+
+        /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>
+        public static SaveData RoundTrip(SaveData data)
+        {
+            List<SaveData> list = new List<SaveData> { data };
+            string json = DataStorage.StoreObjectToString(list);
+            object read;
+            Xunit.Assert.True(DataStorage.LoadObjectFromString(json, typeof(List<SaveData>), out read), json);
+            return ((List<SaveData>)read)[0];
+        }
+    }
+}
