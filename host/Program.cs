@@ -15,7 +15,8 @@ namespace TownHost
             "usage: dotnet run --project host [-- [--game Street|Mall|Holiday|Pets] [--scene NAME]]\n" +
             "  --game NAME   which of the Town's sister games this run is (default Street)\n" +
             "  --scene NAME  start at a named scene instead of the splash (behind the licence check)\n" +
-            "input lines: touch X Y | move X Y | release | key NAME down|up | wait SECONDS | quit";
+            "input lines: touch X Y | move X Y | release | key NAME down|up | popup N | wait SECONDS | quit\n" +
+            "  popup N       press button N of the Android native popup on screen (0 the first, 1 the second)";
 
         public static int Main(string[] args)
         {
@@ -107,6 +108,9 @@ namespace TownHost
                     case "key":
                         Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]), parts.Length < 3 || parts[2] == "down");
                         break;
+                    case "popup":
+                        PressNativePopup(int.Parse(parts[1], CultureInfo.InvariantCulture));
+                        break;
                     case "wait":
                         return Time.unscaledTime + Number(parts[1]);
                     case "quit":
@@ -122,6 +126,20 @@ namespace TownHost
                 Console.WriteLine("Host: bad input '" + line + "'.\n" + Usage);
             }
             return 0f;
+        }
+
+        // Presses a button of the Android native popup on screen, as the user of the device would, and
+        // says which dialog and button it was.
+        private static void PressNativePopup(int button)
+        {
+            var shown = AndroidStandIns.UnityToAndroidBridge.Shown;
+            if (shown.Count > 0)
+            {
+                var dialog = shown[shown.Count - 1];
+                Console.WriteLine("Host: native popup '" + dialog.Title + "' (" + dialog.Message + "): pressed " + button +
+                                  " '" + (button == 0 ? dialog.Yes : dialog.No) + "'.");
+            }
+            AndroidStandIns.UnityToAndroidBridge.TestPressButton(button);
         }
 
         private static float Number(string text)

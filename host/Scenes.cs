@@ -14,6 +14,7 @@ namespace TownHost
             SceneManager.Register(StarterScene.Name, 0, StarterScene.Build);
             Town.TownScenes.RegisterAll();
             ModulePrefabs.RegisterAll();
+            FrameworkScenes.RegisterAll();
         }
     }
 }

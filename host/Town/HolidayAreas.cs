@@ -51,6 +51,7 @@ namespace TownHost.Town
         public static readonly Placement[] DefaultItems =
         {
             new Placement(Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass), -2f),
+            new Placement(Id(HolidayScenes.Ship, (int)HolidayShipItems.TrollyCase01), 1.5f),
             new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot), -5f, -3f, true),
             new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot), -2f),
             new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot2), 1f, -4.2f),
@@ -62,6 +63,8 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco), -4f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap), -1.5f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone), 1f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01), 2.8f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle), 4.3f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody), -4.5f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead), -2f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf), -0.5f, -4.2f),
@@ -173,6 +176,7 @@ namespace TownHost.Town
         {
             ItemDraggable item;
             if (itemId == Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass)) item = Compass();
+            else if (itemId == Id(HolidayScenes.Ship, (int)HolidayShipItems.TrollyCase01)) item = TrollyCase();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot)) item = PotteryPot();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot1)) item = ColorPot(1);
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot2)) item = ColorPot(2);
@@ -185,6 +189,8 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco)) item = Coconut();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap)) item = DriftBottleMap();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone)) item = Megaphone(MegaphoneSound());
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01)) item = Shovel();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle)) item = SandCastle();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody)) item = SnowmanBody();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead)) item = Item<ItemHolidayMountainSnowManHead>("SnowmanHead", new Vector2(1f, 1f));
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf))
@@ -512,6 +518,22 @@ namespace TownHost.Town
             return megaphone;
         }
 
+        /// <summary>The beach shovel, a plain toy to carry about.</summary>
+        public static BeachShovelItem Shovel()
+        {
+            BeachShovelItem shovel = Item<BeachShovelItem>("BeachShovel", new Vector2(0.6f, 1.2f));
+            shovel.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("shovel", 0.6f, 1.2f);
+            return shovel;
+        }
+
+        /// <summary>The sand castle, a plain toy to carry about.</summary>
+        public static BeachSandCastlesItem SandCastle()
+        {
+            BeachSandCastlesItem castle = Item<BeachSandCastlesItem>("SandCastle", new Vector2(1.2f, 1f));
+            castle.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("sandcastle", 1.2f, 1f);
+            return castle;
+        }
+
         #endregion
 
         #region Mountain
@@ -682,6 +704,25 @@ namespace TownHost.Town
             HolidayShipCompass compass = Item<HolidayShipCompass>("Compass", new Vector2(1f, 1f));
             compass.Set("animator", Animation(compass.gameObject, "CompassNeedle", 12));
             return compass;
+        }
+
+        /// <summary>
+        /// The trolley case: a closed look and an open look (lid up, inside shown), and its inside, an area that
+        /// holds items and works only while the case is open (a tap opens and shuts it).
+        /// </summary>
+        public static HolidayShipTrollyCase TrollyCase()
+        {
+            HolidayShipTrollyCase trollyCase = Item<HolidayShipTrollyCase>("TrollyCase", new Vector2(2f, 1.5f));
+            SVGRenderer closed = trollyCase.gameObject.Child("Closed").AddComponent<SVGRenderer>();
+            closed.vectorGraphics = SVGAsset.CreatePlaceholder("trollycase-closed", 2f, 1.5f);
+            SVGRenderer open = trollyCase.gameObject.Child("Open").AddComponent<SVGRenderer>();
+            open.vectorGraphics = SVGAsset.CreatePlaceholder("trollycase-open", 2f, 2.5f);
+            SVGRenderer lid = trollyCase.gameObject.Child("Lid").AddComponent<SVGRenderer>();
+            lid.vectorGraphics = SVGAsset.CreatePlaceholder("trollycase-lid", 2f, 1f);
+            ActionAreaAttach inside = Area<ActionAreaAttach>(trollyCase.gameObject, "Inside", Vector2.zero, new Vector2(1.6f, 1f));
+            trollyCase.Set("opennedRenders", new[] { open, lid }).Set("closedRenders", new[] { closed })
+                .Set("ownedAreas", new List<ActionArea> { inside });
+            return trollyCase;
         }
 
         #endregion

@@ -1,8 +1,9 @@
 // Host: the Mall game's areas (MallScenes members, build indexes 30-36), each a Town area (TownScenes.BuildArea)
 // with the mall objects its purposes use: the shopping mall's main area (a packed present), the toy store
 // (letter cubes to stack into a word), the arcade (the whack-a-mole machine with its coin slot, a coin and the
-// hammer), the cinema (a folding seat and the popcorn machine with its lever), the playground (a tumbler), and
-// the hair salon and pet store as bare areas. The areas' camera lets touches pass through drop areas. Every area's
+// hammer; the tickets a round prints lie in its ticket pool), the cinema (a folding seat, the popcorn machine with
+// its lever, and the snacks HolidayAreas builds: popcorn bucket, cotton candy, movie tape), the playground (a
+// tumbler), the hair salon (a customer built by AnimalPurposes, scissors and a comb), and the pet store as a bare area. The areas' camera lets touches pass through drop areas. Every area's
 // door leads to the shopping mall, the shopping mall's door to the arcade.
 using System.Collections.Generic;
 using DRATEREX.Town;
@@ -40,6 +41,11 @@ namespace TownHost.Town
         public static readonly Vector3 SeatPosition = new Vector3(4f, 0f, 0f);
         public static readonly Vector3 PopCornMachinePosition = new Vector3(-3f, 0f, 0f);
         public static readonly Vector3 LeverLocal = new Vector3(-2f, 2f, 0f);
+        /// <summary>Cinema snacks along the front row: the popcorn bucket (its three rim slots 1 above it), a loose popcorn, the cotton candy and a movie tape.</summary>
+        public static readonly Vector3 PopcornBucketPosition = new Vector3(0f, -3f, 0f);
+        public static readonly Vector3 LoosePopcornPosition = new Vector3(1.6f, -3.5f, 0f);
+        public static readonly Vector3 CottonCandyPosition = new Vector3(3f, -3f, 0f);
+        public static readonly Vector3 MovieTapePosition = new Vector3(-2.5f, -3f, 0f);
         /// <summary>Letter cubes Z, O and R side by side; each cube takes another on its top (0.75 above it).</summary>
         public static readonly Vector3[] LetterCubePositions = { new Vector3(-3f, 0f, 0f), new Vector3(0f, 0f, 0f), new Vector3(3f, 0f, 0f) };
         public static readonly ToyStoreLetterCube.LetterID[] LetterCubeLetters = { ToyStoreLetterCube.LetterID.Z, ToyStoreLetterCube.LetterID.O, ToyStoreLetterCube.LetterID.R };
@@ -62,6 +68,27 @@ namespace TownHost.Town
         public const string SeatLines = "touch 1392 540\nwait 0.1\nrelease\nwait 1";
         /// <summary>Cinema: the popcorn machine's lever tapped; four popcorns pop from the pool into the container.</summary>
         public const string PopCornLines = "touch 420 756\nwait 0.1\nrelease\nwait 3";
+
+        /// <summary>Cinema: the loose popcorn dropped on the bucket's right rim slot; it sits in the slot.</summary>
+        public const string BucketLines = "touch 1133 162\nwait 0.1\nmove 1080 250\nwait 0.1\nmove 1025 324\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Cinema: the cotton candy carried from the front row to beside the seat.</summary>
+        public const string CottonCandyLines = "touch 1284 216\nwait 0.1\nmove 1284 300\nwait 0.1\nmove 1284 378\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Cinema: the movie tape carried up the aisle.</summary>
+        public const string MovieTapeLines = "touch 690 216\nwait 0.1\nmove 690 300\nwait 0.1\nmove 690 378\nwait 0.1\nrelease\nwait 1";
+
+        /// <summary>Arcade: where the first printed ticket hangs (the outputer's end point).</summary>
+        public static readonly Vector3 TicketEndPosition = new Vector3(2f, -0.5f, 0f);
+        /// <summary>Arcade (after a round): the ticket chain torn off the outputer and put down 1.5 left of it.</summary>
+        public const string TicketLines = "touch 1176 486\nwait 0.1\nmove 1100 486\nwait 0.1\nmove 1014 486\nwait 0.1\nrelease\nwait 1";
+
+        /// <summary>Hair salon: the customer (a ZenleTix, its hair area 3.8 above its feet once standing), the scissors and the comb.</summary>
+        public static readonly Vector3 SalonAnimalPosition = new Vector3(0f, -2f, 0f);
+        public static readonly Vector3 ScissorsPosition = new Vector3(-3f, -3f, 0f);
+        public static readonly Vector3 CombPosition = new Vector3(3f, -3f, 0f);
+        /// <summary>Hair salon: the scissors held over the customer's hair: the hair is cut off (bald).</summary>
+        public const string ScissorsLines = "touch 636 216\nwait 0.1\nmove 800 480\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
+        /// <summary>Hair salon: the comb held over the customer's hair: its effect plays in the hair's colour, and stops when it is let go.</summary>
+        public const string CombLines = "touch 1284 216\nwait 0.1\nmove 1120 480\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>Static id of the mole machine, as the editor gave it.</summary>
         public const string MoleMachineId = "S-MOLEMACH";
@@ -128,6 +155,10 @@ namespace TownHost.Town
                     sceneAreas.Add((ActionArea)popcorn.Get("PopCornPool"));
                     sceneAreas.Add((ActionArea)popcorn.Get("popcornContainer"));
                     initializers.Add(cinema);
+                    PlaceCinemaSnacks(place, initializers);
+                    break;
+                case MallScenes.HairSalon:
+                    PlaceHairSalon(root, place, initializers);
                     break;
                 case MallScenes.PlayGround:
                     initializers.Add(MakeTumbler(place, TumblerPosition));
@@ -265,6 +296,13 @@ namespace TownHost.Town
                 .Set("ticketMoveEndPoint", outputObject.Child("End", new Vector3(0f, -0.5f, 0f)).transform)
                 .Set("poolArea", TownEditor.Serialize(machineObject.Child("TicketPool", new Vector3(30f, 0f, 0f)).AddComponent<ActionAreaAttach>()));
 
+            // The ticket pool: the tickets the outputer prints, lying in the pool (off screen) until printed.
+            ActionAreaAttach ticketPool = (ActionAreaAttach)outputer.Get("poolArea");
+            for (int i = 0; i < TicketsInPool; i++)
+            {
+                MakeTicket(ticketPool.gameObject, ticketPool.transform.position + new Vector3(i * 0.6f, 0f, 0f)).name = "Ticket" + i;
+            }
+
             List<MallArcadeMoleMachineItemMole> moles = new List<MallArcadeMoleMachineItemMole>();
             for (int i = 0; i < 3; i++)
             {
@@ -291,6 +329,33 @@ namespace TownHost.Town
             areas.Add((ActionArea)outputer.Get("poolArea"));
             areas.Add(outputer);
             return machine;
+        }
+
+        /// <summary>Tickets in the arcade machine's ticket pool (a round prints 1 to 3).</summary>
+        public const int TicketsInPool = 6;
+
+        /// <summary>
+        /// A game ticket, 0.5 high (its art's top edge 0.5 above its middle): its slot, which takes the next ticket of
+        /// a chain, hangs at its attach point, which lies at the fold point (its middle) when folded and at the
+        /// unfold point (one ticket lower) when unfolded.
+        /// </summary>
+        public static MallArcadeTicketItem MakeTicket(GameObject parent, Vector3 position)
+        {
+            MallArcadeTicketItem ticket = MakeDraggable<MallArcadeTicketItem>("Ticket", position, parent);
+            ticket.ItemId = (int)Games.Mall + (int)MallScenes.Arcade + (int)MallArcadeItems.GameTicket;
+            SVGRenderer art = ticket.gameObject.Child("TicketArt").AddComponent<SVGRenderer>();
+            art.vectorGraphics = SVGAsset.CreatePlaceholder("GameTicket", 1f, 1f);
+            Transform fold = ticket.gameObject.Child("FoldPoint").transform;
+            Transform unfold = ticket.gameObject.Child("UnfoldPoint", new Vector3(0f, -0.5f, 0f)).transform;
+            GameObject attach = ticket.gameObject.Child("AttachPoint", new Vector3(0f, -0.5f, 0f));
+            GameObject slotObject = attach.Child("TicketSlot");
+            slotObject.layer = LayerMask.NameToLayer("Area");
+            slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
+            MallArcadeTicketItemTicketSlot slot = TownEditor.Serialize(slotObject.AddComponent<MallArcadeTicketItemTicketSlot>());
+            AcceptAllSizes(slot);
+            ((List<ActionArea>)ticket.Get("ownedAreas")).Add(slot);
+            ticket.Set("svgRender", art).Set("foldPoint", fold).Set("unfoldPoint", unfold).Set("attachPoint", attach.transform).Set("ticketSlot", slot);
+            return ticket;
         }
 
         /// <summary>A frame animation of two placeholder frames, played once when asked.</summary>
@@ -368,6 +433,66 @@ namespace TownHost.Town
                 .Set("popCornBG", machineObject.Child("PopCornBG").transform)
                 .Set("popCornPositions", new[] { new Vector3(0f, 0f, 0f), new Vector3(0f, 0.2f, 0f), new Vector3(0f, 0.4f, 0f), new Vector3(0f, 0.6f, 0f) });
             return machine;
+        }
+
+        /// <summary>
+        /// The cinema's snacks (HolidayAreas' builders), placed as scene objects: the popcorn bucket with a loose
+        /// popcorn beside it, the cotton candy (a candy food: its looks are added to the food data when it has none)
+        /// and a movie tape. Each is an item initialized by the scene.
+        /// </summary>
+        public static void PlaceCinemaSnacks(GameObject place, List<ObjectInitializer> initializers)
+        {
+            int cinema = (int)Games.Mall + (int)MallScenes.Cinema;
+            FoodManager food = FoodManager.Instance;
+            List<SVGAsset> looks = HolidayAreas.Art("CottonCandy", 3, 1f, 2f);
+            if (food == null)
+            {
+                HolidayAreas.RegisterCottonCandyFood(looks);
+            }
+            else if (((List<FoodManager.FoodItemData>)food.Get("foodItemData")).FindIndex(d => d.foodType == FoodItemTypes.Candy) < 0)
+            {
+                List<FoodManager.BaseFoodSVGData> svgs = new List<FoodManager.BaseFoodSVGData>();
+                for (int i = 0; i < looks.Count; i++)
+                    svgs.Add(new FoodManager.BaseFoodSVGData { id = i, foodSVG = looks[i], foodColor = Color.white, rotationConfig = new List<ItemRotationConfig>() });
+                ((List<FoodManager.FoodItemData>)food.Get("foodItemData")).Add(new FoodManager.FoodItemData { foodType = FoodItemTypes.Candy, foodSVGs = svgs });
+            }
+            ItemDraggable bucket = HolidayAreas.PopcornBucket();
+            bucket.ItemId = cinema + (int)MallCinemaItems.PopCornBox;
+            ItemDraggable popcorn = HolidayAreas.Popcorn("LoosePopcorn");
+            popcorn.ItemId = cinema + (int)MallCinemaItems.PopCorn;
+            ItemDraggable candy = HolidayAreas.CottonCandy(FoodManager.GetFoodItemData(FoodItemTypes.Candy).foodSVGs[0].foodSVG, 0);
+            candy.ItemId = cinema + (int)MallCinemaItems.CotonCandyStick1;
+            ItemDraggable tape = HolidayAreas.MovieTape("MovieTape", MovieType.None);
+            Vector3[] positions = { PopcornBucketPosition, LoosePopcornPosition, CottonCandyPosition, MovieTapePosition };
+            ItemDraggable[] items = { bucket, popcorn, candy, tape };
+            for (int i = 0; i < items.Length; i++)
+            {
+                HolidayAreas.ListRenderers(items[i]);
+                items[i].transform.SetParent(place.transform, false);
+                items[i].transform.position = positions[i];
+                initializers.Add(items[i]);
+            }
+        }
+
+        /// <summary>
+        /// The hair salon: the animal part data (as the Street's first area registers it), a customer built by
+        /// AnimalPurposes, the scissors (a hair cutter with its two blades) and the comb (with its comb effect).
+        /// </summary>
+        public static void PlaceHairSalon(GameObject root, GameObject place, List<ObjectInitializer> initializers)
+        {
+            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
+            DPPlane plane = root.GetComponentInChildren<DPPlane>();
+            // The salon's customer: its hair area also takes the comb (to comb it, not to change it).
+            Animal customer = AnimalPurposes.Animal(place, "Customer", SalonAnimalPosition, plane, AnimalType.ZenleTix, false,
+                (go, animal) => CorePurposes.AcceptTypes(go.GetComponentInChildren<ActionAreaChangeHair>(true),
+                    typeof(ItemHairCutter), typeof(ItemHairColorChanger), typeof(ShoppingMallHairSalonComb)));
+            ShoppingMallHairSalonScissors scissors = MakeDraggable<ShoppingMallHairSalonScissors>("Scissors", ScissorsPosition, place);
+            scissors.Set("leftSide", scissors.gameObject.Child("LeftBlade").transform).Set("rightSide", scissors.gameObject.Child("RightBlade").transform);
+            ShoppingMallHairSalonComb comb = MakeDraggable<ShoppingMallHairSalonComb>("Comb", CombPosition, place);
+            comb.Set("effect", TownEditor.Effect(comb.gameObject, "CombEffect"));
+            initializers.Add(customer);
+            initializers.Add(scissors);
+            initializers.Add(comb);
         }
 
         /// <summary>An area's filter: by size, every size.</summary>

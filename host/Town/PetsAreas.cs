@@ -72,6 +72,7 @@ namespace TownHost.Town
         public static readonly Vector3 PoopPosition = new Vector3(4f, 1.5f, 0f);
         public static readonly Vector2 LawnSize = new Vector2(3f, 2f);
         public static readonly Vector3 PoopBagPosition = new Vector3(-3.3f, -3f, 0f);
+        public static readonly Vector3 LitterBoxPosition = new Vector3(-1.5f, 0.8f, 0f);
         #endregion
 
         /// <summary>Registers the Pets scenes (build indexes 50 on), the Pets start scene and the Pets resources.</summary>
@@ -264,6 +265,7 @@ namespace TownHost.Town
             MudPool(floor, MudPoolPosition);
             SwimmingPool(floor, SwimmingPoolPosition).Splash.transform.SetParent(holder.transform, true);
             PoopLawn(floor, LawnPosition, PoopPosition, LawnSize, false);
+            LitterBox(floor, LitterBoxPosition);
         }
         #endregion
 
@@ -847,6 +849,28 @@ namespace TownHost.Town
             PetResortPoopBagHoverArea poopHover = Area<PetResortPoopBagHoverArea>("PoopBagHover", poop.gameObject, position, new Vector2(1f, 1f));
             poop.Set("ownedAreas", new List<ActionArea> { poopHover });
             return poop;
+        }
+
+        public sealed class LitterBoxParts
+        {
+            public SaveableObjectStatic Box;
+            public PetResortLitterBoxArea Area;
+            public ActionAreaAttach Litter;
+        }
+
+        /// <summary>
+        /// The litter box: a pet put in its seat (2 by 1.2) poops; the poop drops into the litter, a strip (2 by
+        /// 0.6) just beneath the seat.
+        /// </summary>
+        public static LitterBoxParts LitterBox(GameObject parent, Vector3 position)
+        {
+            LitterBoxParts box = new LitterBoxParts();
+            box.Box = StaticId(Make<SaveableObjectStatic>("LitterBox", parent), "S-LITTERBOX");
+            box.Box.transform.position = position;
+            box.Area = Area<PetResortLitterBoxArea>("LitterBoxArea", box.Box.gameObject, position, new Vector2(2f, 1.2f));
+            box.Litter = Area<ActionAreaAttach>("Litter", box.Box.gameObject, position + new Vector3(0f, -0.9f, 0f), new Vector2(2f, 0.6f));
+            box.Box.Set("ownedAreas", new List<ActionArea> { box.Area, box.Litter });
+            return box;
         }
 
         public sealed class PoopBagParts

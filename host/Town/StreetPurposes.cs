@@ -75,6 +75,9 @@ namespace TownHost.Town
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.GoldBar), new Vector2(-3f, LowerRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.MoneyBag), new Vector2(-1.5f, LowerRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.DiamondRing), new Vector2(0f, LowerRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffingBowl), new Vector2(1.5f, LowerRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffing), new Vector2(3f, LowerRow) },
+                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingPlate), new Vector2(4.5f, LowerRow) },
                 }
             },
             {
@@ -136,6 +139,8 @@ namespace TownHost.Town
             Resources.Register(BlotPath, Engine.BuildAsset(() => Blot().gameObject));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingWrapper, () => Item<StreetDumplingWrapper>("DumplingWrapper", (go, food) => SetUpFood<StreetDumplingWrapperCombineArea>(go, food, FoodItemTypes.DumplingWrapper, WrapperArt)));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffing, () => Item<StreetDumplingStuffing>("DumplingStuffing", (go, food) => SetUpFood<StreetDumplingStuffingCombineArea>(go, food, FoodItemTypes.DumplingStuffing, StuffingArt)));
+            Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffingBowl, () => Item<StreetDumplingStuffingBowl>("DumplingStuffingBowl", SetUpStuffingBowl));
+            Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingPlate, () => Item<ItemDraggable>("DumplingPlate", SetUpDumplingPlate));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Lantern, () => Item<StreetLantern>("Lantern", SetUpLantern));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.LuckyBag, () => Item<StreetLuckyBag>("LuckyBag", SetUpLuckyBag));
             Prefab(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.RedPacket, () => Item<ItemDraggable>("RedPacket", null));
@@ -585,6 +590,49 @@ namespace TownHost.Town
                 .Set("openSound", "PizzaBoxOpen").Set("closeSound", "PizzaBoxClose");
             box.Set("ownedAreas", new List<ActionArea> { inside }).Set("doorMechanism", lid);
             ((List<Component>)box.Get("initializeableComponents")).Add(lid);
+        }
+
+        /// <summary>
+        /// A dumpling stuffing bowl: stuffing dropped in hides inside it and fills the stuffing art
+        /// (up to 3 stuffings); a touch on the stuffing above the rim (wired as in the inspector)
+        /// pulls one out into the finger.
+        /// </summary>
+        public static void SetUpStuffingBowl(GameObject go, StreetDumplingStuffingBowl bowl)
+        {
+            GameObject fill = go.Child("StuffingFill", new Vector3(0f, 0.2f, 0f));
+            fill.AddComponent<SVGRenderer>().vectorGraphics = StuffingArt;
+            GameObject areaObject = go.Child("StuffingArea", new Vector3(0f, 0.2f, 0f));
+            areaObject.layer = LayerMask.NameToLayer("Area");
+            areaObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.6f);
+            StreetDumplingStuffingBowlStuffingArea area = TownEditor.Serialize(areaObject.AddComponent<StreetDumplingStuffingBowlStuffingArea>());
+            // The stuffing above the rim (0.2 high, just above the bowl's own 1 x 1 box).
+            GameObject tapObject = go.Child("StuffingTap", new Vector3(0f, 0.6f, 0f));
+            ObjectTappable tap = CorePurposes.Tappable<ObjectTappable>(tapObject, new Vector2(0.8f, 0.2f));
+            // Its own renderer sorts it (and lets it take touches) above the floor behind it.
+            SpriteRenderer tapRenderer = tapObject.AddComponent<SpriteRenderer>();
+            tapRenderer.sortingOrder = 1;
+            tap.Set("sortingRenderer", tapRenderer);
+            tapObject.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tap.Get("TouchAction"), bowl.OnStuffingTouch);
+            bowl.Set("stuffingSVG", fill.transform).Set("totalStuffing", 3).Set("stuffingArea", area)
+                .Set("tapCollider", tapObject.GetComponent<BoxCollider2D>())
+                .Set("ownedAreas", new List<ActionArea> { area });
+            ((List<Component>)bowl.Get("initializeableComponents")).Add(tap);
+        }
+
+        /// <summary>
+        /// A dumpling plate (1.6 x 0.6): its area holds food, or else other items snapped to its
+        /// middle, never both.
+        /// </summary>
+        public static void SetUpDumplingPlate(GameObject go, ItemDraggable plate)
+        {
+            go.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.6f);
+            GameObject areaObject = go.Child("PlateArea", new Vector3(0f, 0.1f, 0f));
+            areaObject.layer = LayerMask.NameToLayer("Area");
+            areaObject.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.6f);
+            StreetDumplingPlateArea area = TownEditor.Serialize(areaObject.AddComponent<StreetDumplingPlateArea>());
+            area.Set("itemAttachPoint", areaObject.transform);
+            plate.Set("ownedAreas", new List<ActionArea> { area });
         }
 
         /// <summary>The toy ball looks by type (svg1 clicked, svg2 not).</summary>

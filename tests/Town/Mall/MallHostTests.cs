@@ -83,5 +83,89 @@ namespace TownTests
                 Assert.Equal(4, container.PossessedObjects.Count);
             });
         }
+
+        [Fact]
+        public void TheCinemasSnacksArePlacedAndAPopcornFillsTheBucketsSlot()
+        {
+            InMallArea(MallScenes.Cinema, () =>
+            {
+                DRATEREX.Town.Cinema.CinemaPopcornBucket bucket = UnityEngine.Object.FindObjectOfType<DRATEREX.Town.Cinema.CinemaPopcornBucket>();
+                DRATEREX.Town.Cinema.CinemaCottonCandy candy = UnityEngine.Object.FindObjectOfType<DRATEREX.Town.Cinema.CinemaCottonCandy>();
+                DRATEREX.Town.Cinema.CinemaMovieTape tape = UnityEngine.Object.FindObjectOfType<DRATEREX.Town.Cinema.CinemaMovieTape>();
+                Assert.Equal(3, bucket.GetEmptySlotCount());
+                Assert.Equal(0, candy.FoodSVGIndex);
+
+                // The loose popcorn dropped on the bucket's right rim slot sits in it.
+                TownTestKit.Lines(MallAreas.BucketLines);
+                Assert.Equal(2, bucket.GetEmptySlotCount());
+                ActionAreaAttachSlot slot = (ActionAreaAttachSlot)((List<ActionArea>)bucket.Get("ownedAreas"))[2];
+                Assert.Single(slot.PossessedObjects);
+                Assert.Equal("LoosePopcorn", slot.PossessedObjects[0].name);
+
+                // The cotton candy and the movie tape are carried 1.5 up.
+                TownTestKit.Lines(MallAreas.CottonCandyLines);
+                Assert.True(Vector3.Distance(candy.transform.position, MallAreas.CottonCandyPosition + new Vector3(0f, 1.5f, 0f)) < 0.3f);
+                TownTestKit.Lines(MallAreas.MovieTapeLines);
+                Assert.True(Vector3.Distance(tape.transform.position, MallAreas.MovieTapePosition + new Vector3(0f, 1.5f, 0f)) < 0.3f);
+                Assert.Equal(DRATEREX.Town.Mall.MovieType.None, tape.Type);
+            });
+        }
+
+        [Fact]
+        public void TheRoundsEndPrintsTicketsByScoreIntoAChainThatIsTornOff()
+        {
+            InMallArea(MallScenes.Arcade, () =>
+            {
+                MallArcadeMoleMachine machine = UnityEngine.Object.FindObjectOfType<MallArcadeMoleMachine>();
+                MallArcadeTicketOutputer outputer = (MallArcadeTicketOutputer)machine.Get("ticketOutputer");
+                ActionAreaAttach pool = (ActionAreaAttach)outputer.Get("poolArea");
+                Assert.Equal(MallAreas.TicketsInPool, pool.PossessedObjects.Count);
+
+                TownTestKit.Lines(MallAreas.CoinLines);
+                TownTestKit.Lines(MallAreas.HammerLines);
+                int score = (int)machine.Get("score");
+                int tickets = score <= 5 ? 1 : score <= 10 ? 2 : 3;
+                Assert.True(TownStartWorld.RunUntil(() => machine.MachineState == MallArcadeMachineState.Idle, 25f));
+                Engine.RunFor(3f);
+
+                // The tickets hang from the outputer as one unfolded chain.
+                Assert.Equal(MallAreas.TicketsInPool - tickets, pool.PossessedObjects.Count);
+                MallArcadeTicketItem first = (MallArcadeTicketItem)Assert.Single(outputer.PossessedObjects);
+                Assert.Equal(tickets, first.GetTicketAmount());
+                Assert.False(first.IsFolded);
+                Assert.True(Vector3.Distance(first.transform.position, MallAreas.TicketEndPosition) < 0.1f);
+
+                // Torn off and put down beside the machine: the chain comes along and folds.
+                TownTestKit.Lines(MallAreas.TicketLines);
+                Assert.Empty(outputer.PossessedObjects);
+                Assert.Equal(tickets, first.GetTicketAmount());
+                Assert.True(first.IsFolded);
+            });
+        }
+
+        [Fact]
+        public void TheSalonsScissorsCutTheCustomersHairAndTheCombPlaysItsEffectOverIt()
+        {
+            InMallArea(MallScenes.HairSalon, () =>
+            {
+                Animal customer = UnityEngine.Object.FindObjectOfType<Animal>();
+                AnimalVisual visual = customer.GetComponent<AnimalVisual>();
+                ShoppingMallHairSalonComb comb = UnityEngine.Object.FindObjectOfType<ShoppingMallHairSalonComb>();
+                EffectController effect = (EffectController)comb.Get("effect");
+                Assert.NotEqual(AnimalHairType.Bald, visual.GetHairType());
+
+                // The comb held over the hair plays its effect; let go, it stops. The hair stays.
+                string[] lines = MallAreas.CombLines.Split('\n');
+                TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
+                Assert.True((bool)comb.Get("IsDraggingOverAnimals"));
+                TownTestKit.Lines(string.Join("\n", lines, lines.Length - 2, 2));
+                Assert.False((bool)comb.Get("IsDraggingOverAnimals"));
+                Assert.NotEqual(AnimalHairType.Bald, visual.GetHairType());
+
+                // The scissors held over the hair cut it off.
+                TownTestKit.Lines(MallAreas.ScissorsLines);
+                Assert.Equal(AnimalHairType.Bald, visual.GetHairType());
+            });
+        }
     }
 }
