@@ -24,6 +24,7 @@ namespace TownHost.Town
         {
             "Clock", "OpenLid", "CloseLid", "Destroy", "BBQ", "Bird", "Fan",
             "General_CashRegister_Open", "General_CashRegister_Close", "General_Scanner",
+            "DeepSea_WaterSurface_Splash",
         };
 
         // Where Street1's objects stand (world). The camera starts at the origin: a world point (x, y)
@@ -57,6 +58,20 @@ namespace TownHost.Town
         public static readonly Vector3 StairsUpPosition = new Vector3(14f, 1f, 0f);
         public static readonly Vector3 UpperFloorPosition = new Vector3(0f, 10f, 0f);
         public static readonly Vector3 StairsDownPosition = new Vector3(14f, 8f, 0f);
+        // Where an item that took the stairs lands (a box on the other floor's floor area).
+        public static readonly Vector3 UpperLandingPosition = new Vector3(12f, 7f, 0f);
+        public static readonly Vector3 LowerLandingPosition = new Vector3(11f, -2f, 0f);
+        // At the floor's left end, on the wall above the kitchen: a dumpling wrapper and its stuffing.
+        public static readonly Vector3 WrapperPosition = new Vector3(-13f, 3.5f, 0f);
+        public static readonly Vector3 StuffingPosition = new Vector3(-10f, 3.5f, 0f);
+        // At the floor's right end: a water tap that fills cups, an empty cup, a pool and a rubber duck.
+        public static readonly Vector3 WaterTapPosition = new Vector3(5.5f, 3.5f, 0f);
+        public static readonly Vector3 CupPosition = new Vector3(6.5f, -2f, 0f);
+        public static readonly Vector3 PoolPosition = new Vector3(7.5f, 1f, 0f);
+        public static readonly Vector3 PoolSurfacePosition = new Vector3(7.5f, 1.3f, 0f);
+        public static readonly Vector3 DuckPosition = new Vector3(8.5f, -2f, 0f);
+        /// <summary>The water the tap pours.</summary>
+        public static readonly Color WaterColor = new Color(0.4f, 0.7f, 1f, 1f);
 
         #region Builders shared with the tests
 
@@ -347,7 +362,10 @@ namespace TownHost.Town
             init.Add(coinArea);
             init.Add(scanArea);
             Transform drawer;
-            init.Add(CashRegister(core, CashRegisterPosition, coinArea, scanArea, out drawer));
+            TownCashRegister register = CashRegister(core, CashRegisterPosition, coinArea, scanArea, out drawer);
+            init.Add(register);
+            // The renderers its scan effect sorts above (an item dropped in the scan area plays it).
+            init.Add(register.GetComponent<SortedRendererController>());
             init.Add(Item<ItemDraggable>(core, "Coin", CoinPosition, plane));
 
             // J22 (right of the start view): a park bench behind a lock, a door to House1 behind a lock.
@@ -364,8 +382,22 @@ namespace TownHost.Town
             ActionAreaAttach upperFloorArea = Area<ActionAreaAttach>(core, "UpperFloorArea", UpperFloorPosition + new Vector3(0f, -3f, 0f), new Vector2(30f, 4f));
             init.Add(upperFloorArea);
             CameraFloorLevel upper = FloorLevel(core, "FloorLevel1", UpperFloorPosition, upperFloorArea);
-            init.Add(Area<ActionAreaChangeFloor>(core, "StairsUp", StairsUpPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("direction", 1)));
-            init.Add(Area<ActionAreaChangeFloor>(core, "StairsDown", StairsDownPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("direction", -1)));
+            init.Add(Area<ActionAreaChangeFloor>(core, "StairsUp", StairsUpPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+                a.Set("direction", 1).Set("animalStairsExitPoint", core.Child("StairsUpExit", StairsDownPosition).transform)
+                 .Set("animalTargetPosition", Landing(core, "UpperLanding", UpperLandingPosition))));
+            init.Add(Area<ActionAreaChangeFloor>(core, "StairsDown", StairsDownPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+                a.Set("direction", -1).Set("animalStairsExitPoint", core.Child("StairsDownExit", StairsUpPosition).transform)
+                 .Set("animalTargetPosition", Landing(core, "LowerLanding", LowerLandingPosition))));
+
+            // J18 (left end): a stuffing dropped on the wrapper combines into a dumpling (the Street's food data).
+            init.Add(Food(core, "Wrapper", WrapperPosition, plane, FoodItemTypes.DumplingWrapper, StreetPurposes.WrapperArt));
+            init.Add(Food(core, "Stuffing", StuffingPosition, plane, FoodItemTypes.DumplingStuffing, StreetPurposes.StuffingArt));
+
+            // J18 (right end): a cup held under the tap fills; the duck floats in the pool.
+            init.Add(WaterTap(core, WaterTapPosition, WaterColor));
+            init.Add(Cup(core, "Cup", CupPosition, plane));
+            init.Add(Pool(core, "Pool", PoolPosition, new Vector2(2f, 1.2f), core.Child("PoolSurface", PoolSurfacePosition).transform));
+            init.Add(Item<ItemDraggable>(core, "Duck", DuckPosition, plane, (go, i) => i.Set("density", ItemDraggableDensity.Float)));
 
             TownEditor.Serialize(core);
             ((List<CameraFloorLevel>)floors.Get("floorLevels")).Add(upper);
@@ -387,6 +419,41 @@ namespace TownHost.Town
                 settings.Add(Activator.CreateInstance(settingType, true).Set("acceptedItemSizes", ItemDraggableSize.ItemBig).Set("slotAttachPoint", bigPoint));
                 a.Set("attachPointSettings", settings).Set("slotAttachPoint", go.transform);
             });
+        }
+
+        /// <summary>Where an item that took the stairs may land: a disabled box (only its bounds are read).</summary>
+        private static BoxCollider2D Landing(GameObject parent, string name, Vector3 position)
+        {
+            BoxCollider2D box = parent.Child(name, position).AddComponent<BoxCollider2D>();
+            box.size = new Vector2(2f, 1f);
+            box.enabled = false;
+            return box;
+        }
+
+        /// <summary>A food of the given type (a consumable) with its own combine area, as the Street's dumpling foods are built.</summary>
+        public static ItemConsumable Food(GameObject parent, string name, Vector3 position, DPPlane plane, FoodItemTypes type, SVGAsset art)
+        {
+            return Item<ItemConsumable>(parent, name, position, plane, (go, food) => StreetPurposes.SetUpFood<ActionAreaCombineFood>(go, food, type, art));
+        }
+
+        /// <summary>An empty cup (a drinkable item): its liquid is a renderer of its own, hidden while empty.</summary>
+        public static ItemDrinkable Cup(GameObject parent, string name, Vector3 position, DPPlane plane)
+        {
+            return Item<ItemDrinkable>(parent, name, position, plane, (go, cup) =>
+                cup.Set("isEmpty", true).Set("isConsumable", true).Set("liquidSVG", go.Child("Liquid").AddComponent<SVGRenderer>()));
+        }
+
+        /// <summary>A tap: an area that fills a drinkable held over it with its colour (it keeps no item).</summary>
+        public static ActionAreaFillItemDrinkable WaterTap(GameObject parent, Vector3 position, Color color)
+        {
+            return Area<ActionAreaFillItemDrinkable>(parent, "WaterTap", position, new Vector2(1.2f, 1.2f), (go, a) =>
+                a.Set("fillItself", false).Set("liquidColor", color));
+        }
+
+        /// <summary>A pool (a diving area): floating items dropped in it settle at most at its surface and bob.</summary>
+        public static ActionAreaDiving Pool(GameObject parent, string name, Vector3 position, Vector2 size, Transform surface)
+        {
+            return Area<ActionAreaDiving>(parent, name, position, size, (go, a) => a.Set("seaSurface", surface));
         }
 
         /// <summary>A camera floor level: its extent (a disabled box), its art and its floor area.</summary>

@@ -65,6 +65,8 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone), 1f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01), 2.8f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle), 4.3f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBall), -2.75f, -4.2f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.SurfBoard), -0.25f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody), -4.5f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead), -2f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf), -0.5f, -4.2f),
@@ -191,6 +193,8 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone)) item = Megaphone(MegaphoneSound());
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01)) item = Shovel();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle)) item = SandCastle();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBall)) item = Volleyball();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.SurfBoard)) item = Surfboard(SurfboardSound);
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody)) item = SnowmanBody();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead)) item = Item<ItemHolidayMountainSnowManHead>("SnowmanHead", new Vector2(1f, 1f));
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf))
@@ -532,6 +536,43 @@ namespace TownHost.Town
             BeachSandCastlesItem castle = Item<BeachSandCastlesItem>("SandCastle", new Vector2(1.2f, 1f));
             castle.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("sandcastle", 1.2f, 1f);
             return castle;
+        }
+
+        /// <summary>The volleyball's script (an internal class of the Holiday code, so added by its type).</summary>
+        public static readonly System.Type VolleyballType = typeof(ItemDraggable).Assembly.GetType("DRATEREX.Town.Holiday.BeachVolleyball");
+
+        /// <summary>
+        /// The volleyball: a ball that sounds (Beach_Volleyball) when it settles in an attach area it was dropped
+        /// in, such as the floor.
+        /// </summary>
+        public static ItemDraggable Volleyball()
+        {
+            GameObject go = new GameObject("Volleyball");
+            go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+            go.AddComponent<DPRaycastReceiver>().Set("raycastMode", DPRaycastMode.Raycast2DSorted);
+            go.AddComponent<DPDrag2D>();
+            SortedRendererController sorting = Editor(go.AddComponent<SortedRendererController>());
+            ItemDraggable ball = Editor((ItemDraggable)go.AddComponent(VolleyballType));
+            ball.Set("sortedRendererController", sorting);
+            go.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("volleyball", 0.8f, 0.8f);
+            return ball;
+        }
+
+        /// <summary>The looping sound the surfboard's inspector names (no sound file is bundled).</summary>
+        public const string SurfboardSound = "Beach_SurfBoard";
+
+        /// <summary>The surfboard: while it is dragged its two spray effects play and its looping sound sounds.</summary>
+        public static BeachSurfboard Surfboard(string soundName)
+        {
+            BeachSurfboard board = Item<BeachSurfboard>("SurfBoard", new Vector2(2f, 0.5f));
+            board.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("surfboard", 2f, 0.5f);
+            SortedRendererController sorting = Sorting(board);
+            EffectController left = Effect(board.gameObject, "SprayLeft", sorting);
+            left.transform.localPosition = new Vector3(-0.8f, 0f, 0f);
+            EffectController right = Effect(board.gameObject, "SprayRight", sorting);
+            right.transform.localPosition = new Vector3(0.8f, 0f, 0f);
+            board.Set("boardEffect", new[] { left, right }).Set("boardSoundName", soundName);
+            return board;
         }
 
         #endregion

@@ -50,6 +50,28 @@ namespace TownHost.Town
         public static readonly Vector3[] LetterCubePositions = { new Vector3(-3f, 0f, 0f), new Vector3(0f, 0f, 0f), new Vector3(3f, 0f, 0f) };
         public static readonly ToyStoreLetterCube.LetterID[] LetterCubeLetters = { ToyStoreLetterCube.LetterID.Z, ToyStoreLetterCube.LetterID.O, ToyStoreLetterCube.LetterID.R };
 
+        /// <summary>Toy store extras below the cubes: a mini toy, a tube and a packed stacking tube stick; the tube holder's attach point above the cubes.</summary>
+        public static readonly Vector3 MiniToyPosition = new Vector3(-3f, -3f, 0f);
+        public static readonly Vector3 TubePosition = new Vector3(0f, -3f, 0f);
+        public static readonly Vector3 StackingTubeStickPosition = new Vector3(3f, -3f, 0f);
+        public static readonly Vector3 TubeAttachPointPosition = new Vector3(0f, 3f, 0f);
+        /// <summary>Toy store: the mini toy carried 1.5 up.</summary>
+        public const string MiniToyLines = "touch 636 216\nwait 0.1\nmove 636 300\nwait 0.1\nmove 636 378\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Toy store: the tube carried past the cubes' right side up into the tube holder's attach point (0, 3).</summary>
+        public const string TubeLines = "touch 960 216\nwait 0.1\nmove 1200 400\nwait 0.1\nmove 1200 700\nwait 0.1\nmove 960 864\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Toy store: the packed stacking tube stick tapped: it unpacks.</summary>
+        public const string StickLines = "touch 1284 216\nwait 0.1\nrelease\nwait 1";
+
+        /// <summary>Shopping mall: a big red balloon below left of the present and a big blue one above left; the magic hat below right, the balloon table above right.</summary>
+        public static readonly Vector3 HatBalloonPosition = new Vector3(-3f, -3f, 0f);
+        public static readonly Vector3 TableBalloonPosition = new Vector3(-3f, 1f, 0f);
+        public static readonly Vector3 MagicHatPosition = new Vector3(3f, -2.5f, 0f);
+        public static readonly Vector3 BalloonTablePosition = new Vector3(3f, 2f, 0f);
+        /// <summary>Shopping mall: the big red balloon put into the magic hat: it turns special.</summary>
+        public const string MagicHatLines = "touch 636 270\nwait 0.1\nmove 800 270\nwait 0.1\nmove 1284 270\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall: the big blue balloon put on the balloon table; it stays big.</summary>
+        public const string BalloonTableLines = "touch 636 702\nwait 0.1\nmove 800 730\nwait 0.1\nmove 1284 756\nwait 0.1\nrelease\nwait 1";
+
         /// <summary>Sounds the mall's places play through the scene's sound player.</summary>
         public static readonly string[] SceneSoundNames =
         {
@@ -101,6 +123,7 @@ namespace TownHost.Town
                 SceneManager.Register(scene.ToString(), pair.Value, () => BuildMallArea(scene));
             }
             Resources.Register("Managers/LetterBoxManager", BuildLetterBoxManager());
+            Resources.Register("Managers/BalloonManager", BuildBalloonManager());
             // The Mall has no music player class of its own: its areas play the Town's day and night music.
             Resources.Register("MallMusicPlayer", Engine.BuildAsset(() =>
             {
@@ -129,12 +152,14 @@ namespace TownHost.Town
             {
                 case MallScenes.ShoppingMall:
                     initializers.Add(MakePackable(place, "Present", PresentPosition));
+                    PlaceBalloons(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     break;
                 case MallScenes.ToyStore:
                     for (int i = 0; i < LetterCubePositions.Length; i++)
                     {
                         initializers.Add(MakeLetterCube(place, LetterCubeLetters[i], LetterCubePositions[i]));
                     }
+                    PlaceToyStoreExtras(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     break;
                 case MallScenes.Arcade:
                     initializers.Add(MakeMoleMachine(place, MoleMachinePosition, CoinSlotPosition)
@@ -219,6 +244,91 @@ namespace TownHost.Town
             ((List<ActionArea>)cube.Get("ownedAreas")).Add(top);
             cube.Set("svgRenderer", cube.gameObject.Child("Letter").AddComponent<SVGRenderer>()).Set("letter", letter);
             return cube;
+        }
+
+        /// <summary>
+        /// The toy store's extras below the letter cubes: a mini toy, a tube with the tube holder's attach point
+        /// above the cubes (a tube sits in it without its sorting group), and a packed stacking tube stick.
+        /// </summary>
+        public static void PlaceToyStoreExtras(GameObject place, List<ObjectInitializer> initializers, List<ActionArea> sceneAreas)
+        {
+            initializers.Add(MakeDraggable<ToyStoreMiniToy>("MiniToy", MiniToyPosition, place));
+            ToyStoreTubeItem tube = MakeDraggable<ToyStoreTubeItem>("Tube", TubePosition, place);
+            tube.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
+            initializers.Add(tube);
+            ToyStoreTubeAttachPoint point = Area<ToyStoreTubeAttachPoint>(place, "TubeAttachPoint", TubeAttachPointPosition, new Vector2(1.5f, 1f));
+            CorePurposes.AcceptTypes(point, typeof(ToyStoreTubeItem));
+            sceneAreas.Add(point);
+            StackingTubeStick stick = MakeDraggable<StackingTubeStick>("StackingTubeStick", StackingTubeStickPosition, place);
+            stick.Set("packedRender", stick.gameObject.Child("Packed").AddComponent<SVGRenderer>())
+                .Set("unpackedRender", stick.gameObject.Child("Unpacked").AddComponent<SVGRenderer>());
+            initializers.Add(stick);
+        }
+
+        /// <summary>The balloons' art: each colour's small (1 x 1), big (1.5 x 2) and special (2 x 2) look.</summary>
+        public static ItemBalloonManager BuildBalloonManager()
+        {
+            List<ItemBalloonManager.BalloonItemData> data = new List<ItemBalloonManager.BalloonItemData>();
+            foreach (BalloonTypeEnum type in System.Enum.GetValues(typeof(BalloonTypeEnum)))
+            {
+                data.Add(new ItemBalloonManager.BalloonItemData
+                {
+                    balloonType = type,
+                    balloonLevelData = new[]
+                    {
+                        new ItemBalloonManager.BalloonLevel { balloonLevel = BalloonLevelEnum.Small, svgNormal = SVGAsset.CreatePlaceholder("Balloon" + type + "Small", 1f, 1f) },
+                        new ItemBalloonManager.BalloonLevel { balloonLevel = BalloonLevelEnum.Big, svgNormal = SVGAsset.CreatePlaceholder("Balloon" + type + "Big", 1.5f, 2f) },
+                        new ItemBalloonManager.BalloonLevel { balloonLevel = BalloonLevelEnum.Special, svgNormal = SVGAsset.CreatePlaceholder("Balloon" + type + "Special", 2f, 2f) },
+                    },
+                });
+            }
+            return ScriptableObject.CreateInstance<ItemBalloonManager>().Set("listBalloonItemData", data);
+        }
+
+        /// <summary>
+        /// A balloon: its art (a body on a hinge), its string, the small box and the big outline (the big
+        /// balloon's 1.5 x 2 body above its pivot), and the hand point both hands hold it by.
+        /// </summary>
+        public static MallFloor4BalloonItem MakeBalloon(GameObject parent, string name, Vector3 position, BalloonTypeEnum type, BalloonLevelEnum level)
+        {
+            MallFloor4BalloonItem balloon = MakeDraggable<MallFloor4BalloonItem>(name, position, parent);
+            GameObject go = balloon.gameObject;
+            GameObject body = go.Child("BalloonSVG");
+            SVGRenderer art = body.AddComponent<SVGRenderer>();
+            body.AddComponent<Rigidbody2D>();
+            body.AddComponent<HingeJoint2D>();
+            PolygonCollider2D big = go.AddComponent<PolygonCollider2D>();
+            big.points = new[] { new Vector2(-0.75f, 0f), new Vector2(0.75f, 0f), new Vector2(0.75f, 2f), new Vector2(-0.75f, 2f) };
+            Transform hand = go.Child("HandPoint").transform;
+            List<ItemDraggable.AnimalAttachPoint> points = new List<ItemDraggable.AnimalAttachPoint>
+            {
+                new ItemDraggable.AnimalAttachPoint { attachPoint = hand, handside = AnimalHandSide.Left | AnimalHandSide.Right },
+            };
+            balloon.Set("balloonType", type).Set("balloonLevel", level).Set("attachHandPoint", hand).Set("balloonSVG", art)
+                .Set("balloonStringObj", go.Child("String")).Set("smallCollider", go.GetComponent<BoxCollider2D>()).Set("bigCollider", big)
+                .Set("animalAttachPoints", points);
+            return balloon;
+        }
+
+        /// <summary>
+        /// The shopping mall's balloons (a big red and a big blue), the magic hat (a slot that turns a big
+        /// balloon special) and the balloon table (it holds big balloons by their string's end).
+        /// </summary>
+        public static void PlaceBalloons(GameObject place, List<ObjectInitializer> initializers, List<ActionArea> sceneAreas)
+        {
+            initializers.Add(MakeBalloon(place, "RedBalloon", HatBalloonPosition, BalloonTypeEnum.Red, BalloonLevelEnum.Big));
+            initializers.Add(MakeBalloon(place, "BlueBalloon", TableBalloonPosition, BalloonTypeEnum.Blue, BalloonLevelEnum.Big));
+            Floor4MagicHatArea hat = Area<Floor4MagicHatArea>(place, "MagicHat", MagicHatPosition, new Vector2(1.5f, 1.5f));
+            CorePurposes.AcceptTypes(hat, typeof(MallFloor4BalloonItem));
+            sceneAreas.Add(hat);
+            // The table's class is the assembly's own (internal): added by its type, as the editor does.
+            GameObject tableObject = place.Child("BalloonTable", BalloonTablePosition);
+            tableObject.layer = LayerMask.NameToLayer("Area");
+            tableObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
+            ActionArea table = TownEditor.Serialize((ActionArea)tableObject.AddComponent(typeof(MallFloor4BalloonItem).Assembly.GetType("DRATEREX.Town.Mall.Floor4BalloonTableArea")));
+            CorePurposes.AcceptTypes(table, typeof(MallFloor4BalloonItem));
+            table.Set("attachPoint", tableObject.Child("AttachPoint", new Vector3(0f, 0.3f, 0f)).transform).Set("isLeft", true);
+            sceneAreas.Add(table);
         }
 
         /// <summary>The letter cube art, one placeholder a letter, in letter order.</summary>

@@ -56,6 +56,7 @@ namespace TownHost.Town
         public static readonly Vector3 FlyAreaPosition = new Vector3(-1f, 3.5f, 0f);
         public static readonly Vector3 ThronePosition = new Vector3(2f, 1f, 0f);
         public static readonly Vector3 FairytalePetPosition = new Vector3(-2f, -2f, 0f);
+        public static readonly Vector3 ClockPosition = new Vector3(4f, 3.5f, 0f);
 
         public static readonly Vector3 InjectorPosition = new Vector3(-4f, -2f, 0f);
         public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
@@ -252,6 +253,7 @@ namespace TownHost.Town
             throne.Throne.transform.SetParent(seat.transform, true);
             seat.Set("ownedAreas", new List<ActionArea> { throne.Throne });
             Initialize(holder, books.Area);
+            CuckooClock(holder, ClockPosition);
         }
 
         private static void BuildFirstAidCenter(GameObject floor, GameObject holder)
@@ -891,6 +893,45 @@ namespace TownHost.Town
             bag.Bag.Set("unpackObject", bag.Unpacked).Set("packObject", bag.Packed).Set("poopArea", bag.Inside)
                .Set("ownedAreas", new List<ActionArea> { bag.Inside });
             return bag;
+        }
+        #endregion
+
+        #region Fairytale props
+        public sealed class CuckooClockParts
+        {
+            public FairytaleRideClock Clock;
+            public StreetSVGAnimator BirdOpen, BirdClose;
+            public Animation String;
+        }
+
+        /// <summary>
+        /// The cuckoo clock: its hands (a clock that turns while held), the bird above it (a 1.2 square one unit up)
+        /// that a tap sends out of its door, the open and close animations and the pull string's animation.
+        /// </summary>
+        public static CuckooClockParts CuckooClock(GameObject parent, Vector3 position)
+        {
+            CuckooClockParts parts = new CuckooClockParts();
+            GameObject go = new GameObject("CuckooClock");
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            go.transform.position = position;
+            DPRaycastReceiver receiver = TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
+            GameObject bird = go.Child("Bird");
+            bird.transform.position = position + new Vector3(0f, 1f, 0f);
+            TownEditor.Touchable(bird, new Vector2(1.2f, 1.2f));
+            DPTapChecker tap = bird.AddComponent<DPTapChecker>();
+            parts.BirdOpen = CorePurposes.Animator(bird.Child("BirdOpen"), "ClockBirdOpen");
+            parts.BirdClose = CorePurposes.Animator(bird.Child("BirdClose"), "ClockBirdClose");
+            parts.String = go.Child("String").AddComponent<Animation>();
+            parts.Clock = go.AddComponent<FairytaleRideClock>()
+                .Set("hourHand", go.Child("Hour").transform)
+                .Set("minuteHand", go.Child("Minute").transform)
+                .Set("touchReceiver", receiver)
+                .Set("autoSetup", true)
+                .Set("clockBirdOpen", parts.BirdOpen)
+                .Set("clockBirdClose", parts.BirdClose)
+                .Set("stringAnimation", parts.String)
+                .Set("birdTap", tap);
+            return parts;
         }
         #endregion
 

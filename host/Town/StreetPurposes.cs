@@ -92,6 +92,10 @@ namespace TownHost.Town
                     { Id(StreetScenes.House1, (int)House1Items.WateringCan), new Vector2(-4.5f, LowerRow) },
                     { Id(StreetScenes.Park, (int)ParkItems.PizzaBox), new Vector2(-2.5f, LowerRow) },
                     { Id(StreetScenes.House1, (int)House1Items.Star), new Vector2(0f, LowerRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.Umbrella), new Vector2(-1f, LowerRow) },
+                    { Id(StreetScenes.Supermarket, (int)SupermarketItems.ToothbrushBlue), new Vector2(1.5f, LowerRow) },
+                    { Id(StreetScenes.House1, (int)House1Items.ToothPaste), new Vector2(3f, LowerRow) },
+                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.WaterGun), new Vector2(4.5f, LowerRow) },
                 }
             },
         };
@@ -102,6 +106,26 @@ namespace TownHost.Town
         public static readonly Vector3 VendingMachinePosition = new Vector3(2.5f, 1.5f, 0f);
         public static readonly Vector3 VendingTrayPosition = new Vector3(2.5f, -0.5f, 0f);
         public static readonly Vector3 VendingButtonPosition = new Vector3(4.5f, 2f, 0f);
+
+        /// <summary>
+        /// The Park's animal (standing on the floor between the tank and the machine: hands at
+        /// (-1.3, 0.3) and (1.3, 0.3), mouth at (0, 1.3)) and the toothbrush cup, whose slot keeps a
+        /// toothbrush from being readied by a tap (world).
+        /// </summary>
+        public static readonly Vector3 ParkAnimalPosition = new Vector3(0f, -1.2f, 0f);
+        public static readonly Vector3 ToothbrushCupPosition = new Vector3(-0.9f, 3.9f, 0f);
+
+        // The input lines (screen points, camera at the origin) that drive the Park's animal purposes, as the
+        // README gives them: the umbrella into the animal's left hand; the water gun into its right hand; the
+        // toothbrush into the cup, a tap on it there (the touch lifts it out of the cup, so it is readied), the
+        // toothbrush then the toothpaste held at the animal's mouth (each followed by ParkReleaseLines).
+        public const string ParkUmbrellaLines = "touch 852 248.4\nwait 0.05\nmove 843.9 329.4\nwait 0.05\nmove 835.8 410.4\nwait 0.05\nmove 827.7 491.4\nwait 0.05\nmove 819.6 572.4\nwait 0.05\nrelease\nwait 1";
+        public const string ParkWaterGunLines = "touch 1446 248.4\nwait 0.05\nmove 1359.6 248.4\nwait 0.05\nmove 1273.2 248.4\nwait 0.05\nmove 1186.8 248.4\nwait 0.05\nmove 1100.4 248.4\nwait 0.05\nmove 1100.4 329.4\nwait 0.05\nmove 1100.4 410.4\nwait 0.05\nmove 1100.4 491.4\nwait 0.05\nmove 1100.4 572.4\nwait 0.05\nrelease\nwait 1";
+        public const string ParkCupLines = "touch 1122 248.4\nwait 0.05\nmove 1078.8 367.2\nwait 0.05\nmove 1035.6 486\nwait 0.05\nmove 992.4 604.8\nwait 0.05\nmove 949.2 723.6\nwait 0.05\nmove 906 842.4\nwait 0.05\nmove 862.8 961.2\nwait 0.05\nrelease\nwait 1";
+        public const string ParkReadyLines = "touch 862.8 961.2\nwait 0.1\nrelease\nwait 0.5";
+        public const string ParkBrushLines = "touch 862.8 961.2\nwait 0.05\nmove 897.9 891\nwait 0.05\nmove 933 820.8\nwait 0.05\nmove 968.1 750.6\nwait 0.05\nmove 1003.2 680.4\nwait 0.05\nwait 0.5";
+        public const string ParkPasteLines = "touch 1284 248.4\nwait 0.05\nmove 1203 356.4\nwait 0.05\nmove 1122 464.4\nwait 0.05\nmove 1041 572.4\nwait 0.05\nmove 960 680.4\nwait 0.05\nwait 0.5";
+        public const string ParkReleaseLines = "release\nwait 1";
 
         /// <summary>The School's prison cell door and where its lock hangs (world).</summary>
         public static readonly Vector3 CellDoorPosition = new Vector3(0f, 1.5f, 0f);
@@ -168,6 +192,10 @@ namespace TownHost.Town
             Prefab(StreetScenes.Park, (int)ParkItems.DuckFood, () => Item<StreetParkDuckFood>("DuckFood", SetUpDuckFood));
             Prefab(StreetScenes.Park, (int)ParkItems.PizzaBox, () => Item<StreetParkPizzaBox>("PizzaBox", SetUpPizzaBox));
             Prefab(StreetScenes.Supermarket, (int)SupermarketItems.ToyBall, () => Item<ItemToyBall>("ToyBall", SetUpToyBall));
+            Prefab(StreetScenes.House1, (int)House1Items.Umbrella, () => Item<Umbrella>("Umbrella", SetUpUmbrella));
+            Prefab(StreetScenes.Supermarket, (int)SupermarketItems.ToothbrushBlue, () => Item<ItemToothbrush>("ToothbrushBlue", SetUpToothbrush));
+            Prefab(StreetScenes.House1, (int)House1Items.ToothPaste, () => Item<StreetHouse1ToothPaste>("ToothPaste", SetUpToothPaste));
+            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.WaterGun, () => Item<ItemWaterGun>("WaterGun", SetUpWaterGun));
         }
 
         /// <summary>
@@ -655,6 +683,49 @@ namespace TownHost.Town
             ball.Set("toyBallType", ToyBallType.panda).Set("visual", visual);
         }
 
+        /// <summary>An umbrella: its opening animation (three frames), played open in a hand and closed out of it.</summary>
+        public static void SetUpUmbrella(GameObject go, Umbrella umbrella)
+        {
+            umbrella.Set("animation", Frames(go.Child("Canopy"), "Umbrella", 3));
+            CustomSounds(umbrella, "Umbrella");
+        }
+
+        /// <summary>
+        /// A toothbrush: its normal and held frames, the readied art and sparkle a tap shows, and its
+        /// bristles (0.4 above its middle), the only point that brushes a mouth.
+        /// </summary>
+        public static void SetUpToothbrush(GameObject go, ItemToothbrush brush)
+        {
+            GameObject frameObject = go.Child("Frames");
+            SVGRenderer frameArt = frameObject.AddComponent<SVGRenderer>();
+            frameArt.vectorGraphics = SVGAsset.CreatePlaceholder("Toothbrush0");
+            SVGFrameAnimator frame = frameObject.AddComponent<SVGFrameAnimator>();
+            frame.frames = new[] { frameArt.vectorGraphics, SVGAsset.CreatePlaceholder("Toothbrush1") };
+            SVGRenderer clicked = go.Child("Readied").AddComponent<SVGRenderer>();
+            clicked.vectorGraphics = SVGAsset.CreatePlaceholder("ToothbrushReadied");
+            clicked.gameObject.SetActive(false);
+            GameObject sparkle = go.Child("Sparkle");
+            sparkle.AddComponent<ParticleSystem>();
+            SimpleParticlePlayer player = TownEditor.Serialize(sparkle.AddComponent<SimpleParticlePlayer>());
+            brush.Set("svgClicked", clicked).Set("simpleParticlePlayer", player).Set("frame", frame)
+                .Set("raycastTransforms", new List<Transform> { go.Child("Bristles", new Vector3(0f, 0.4f, 0f)).transform });
+            ((List<Component>)brush.Get("initializeableComponents")).Add(player);
+            CustomSounds(brush, "ToothbrushReady", "ToothbrushBrush");
+        }
+
+        /// <summary>Toothpaste: its model tips while dragged and squeezes paste (its effect).</summary>
+        public static void SetUpToothPaste(GameObject go, StreetHouse1ToothPaste paste)
+        {
+            paste.Set("model", go.Child("Model").transform).Set("particle", TownEditor.Effect(go, "Paste", go.GetComponent<SortedRendererController>()));
+        }
+
+        /// <summary>A water gun: its spray effect and sounds, played while an awake animal holds it.</summary>
+        public static void SetUpWaterGun(GameObject go, ItemWaterGun gun)
+        {
+            gun.Set("effect", TownEditor.Effect(go, "Spray", go.GetComponent<SortedRendererController>()));
+            CustomSounds(gun, "WaterGun", "WateringCan");
+        }
+
         #endregion
 
         #region Scene objects (shared with the tests)
@@ -706,6 +777,42 @@ namespace TownHost.Town
             owned.Add(feedArea);
             owned.Add(machine);
             owned.Add(tray);
+
+            // The animal the tooth care, the water gun and the umbrella are for. The part data is
+            // registered by Street1 (AnimalPurposes.BuildStreet1); the Park registers it only when
+            // Street1 has not been built yet.
+            if (Resources.Load<AnimalPartsManager>(AnimalPurposes.PartsPath) == null)
+            {
+                Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
+            }
+            SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
+            TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
+            GameObject animals = root.Child("ParkAnimals");
+            initialize.Add(AnimalPurposes.Animal(animals, "Zenle", ParkAnimalPosition, root.GetComponentInChildren<DPPlane>()));
+            ToothbrushWatcher watcher;
+            ActionAreaAttachSlot cup = ToothbrushCup(animals, ToothbrushCupPosition, out watcher);
+            TownEditor.Serialize(animals);
+            initialize.Add(watcher);
+            owned.Add(cup);
+        }
+
+        /// <summary>
+        /// A toothbrush cup (0.8 x 0.6): its slot takes toothbrushes only, and its watcher keeps a
+        /// toothbrush in it from being readied by a tap.
+        /// </summary>
+        public static ActionAreaAttachSlot ToothbrushCup(GameObject parent, Vector3 position, out ToothbrushWatcher watcher)
+        {
+            GameObject cupObject = parent.Child("ToothbrushCup");
+            cupObject.transform.position = position;
+            cupObject.AddComponent<SVGRenderer>();
+            GameObject slotObject = cupObject.Child("CupSlot");
+            slotObject.layer = LayerMask.NameToLayer("Area");
+            slotObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.6f);
+            ActionAreaAttachSlot slot = TownEditor.Serialize(slotObject.AddComponent<ActionAreaAttachSlot>());
+            slot.Set("slotAttachPoint", slotObject.transform);
+            CorePurposes.AcceptTypes(slot, typeof(ItemToothbrush));
+            watcher = cupObject.AddComponent<ToothbrushWatcher>().Set("actionAreas", new ActionAreaAttach[] { slot });
+            return slot;
         }
 
         /// <summary>

@@ -1,0 +1,98 @@
+// Tests: the Mall areas' extras (toy store tubes, mini toy and stacking stick; the balloons and the magic hat),
+// entered as the host enters them and driven by the README's input lines.
+using System;
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
+using TownHost;
+using TownHost.Town;
+using UnityEngine;
+using UnityEngine.Rendering;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class MallExtrasTests
+    {
+        /// <summary>Runs a check in a Mall area entered as the host enters it (the Mall game, through TownLoader).</summary>
+        private static void InMallArea(MallScenes scene, Action check)
+        {
+            Games before = TownGameName.GameName;
+            TownGameName.GameName = Games.Mall;
+            try
+            {
+                using (new TownStartWorld())
+                {
+                    TownLoader.LoadSceneWithId((int)Games.Mall + (int)scene);
+                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(scene.ToString())));
+                    Engine.RunFor(1f);
+                    check();
+                }
+            }
+            finally
+            {
+                TownGameName.GameName = before;
+            }
+        }
+
+        private static T Find<T>(string name) where T : Component
+        {
+            foreach (T item in UnityEngine.Object.FindObjectsOfType<T>())
+            {
+                if (item.name == name) return item;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void TheToyStoresTubeSitsInItsHolderWithoutItsSortingGroupAndTheMiniToyAndStickAreHandled()
+        {
+            InMallArea(MallScenes.ToyStore, () =>
+            {
+                ToyStoreTubeItem tube = UnityEngine.Object.FindObjectOfType<ToyStoreTubeItem>();
+                ToyStoreTubeAttachPoint point = UnityEngine.Object.FindObjectOfType<ToyStoreTubeAttachPoint>();
+                SortingGroup group = tube.GetComponent<SortingGroup>();
+                Assert.True(group.enabled);
+
+                TownTestKit.Lines(MallAreas.TubeLines);
+                Assert.Contains(tube, point.PossessedObjects);
+                Assert.False(group.enabled);
+
+                // Taken out again and put down on the floor, the tube sorts as a group again.
+                TownTestKit.Lines("touch 960 864\nwait 0.1\nmove 700 700\nwait 0.1\nmove 500 500\nwait 0.1\nrelease\nwait 1");
+                Assert.DoesNotContain(tube, point.PossessedObjects);
+                Assert.True(group.enabled);
+
+                ToyStoreMiniToy toy = UnityEngine.Object.FindObjectOfType<ToyStoreMiniToy>();
+                TownTestKit.Lines(MallAreas.MiniToyLines);
+                Assert.True(toy.transform.position.y > MallAreas.MiniToyPosition.y + 1f);
+
+                StackingTubeStick stick = UnityEngine.Object.FindObjectOfType<StackingTubeStick>();
+                Assert.True(((ItemPackableSaveData)stick.GetSaveData()).Packed);
+                TownTestKit.Lines(MallAreas.StickLines);
+                Assert.False(((ItemPackableSaveData)stick.GetSaveData()).Packed);
+            });
+        }
+    
+        [Fact]
+        public void TheMagicHatTurnsABigBalloonSpecialAndTheTableHoldsABigOne()
+        {
+            InMallArea(MallScenes.ShoppingMall, () =>
+            {
+                MallFloor4BalloonItem red = Find<MallFloor4BalloonItem>("RedBalloon");
+                MallFloor4BalloonItem blue = Find<MallFloor4BalloonItem>("BlueBalloon");
+                Floor4MagicHatArea hat = UnityEngine.Object.FindObjectOfType<Floor4MagicHatArea>();
+                Assert.Equal(BalloonLevelEnum.Big, red.CurrentBalloonLevel);
+
+                TownTestKit.Lines(MallAreas.MagicHatLines);
+                Assert.Contains(red, hat.PossessedObjects);
+                Assert.Equal(BalloonLevelEnum.Special, red.CurrentBalloonLevel);
+
+                TownTestKit.Lines(MallAreas.BalloonTableLines);
+                ActionAreaAttach table = (ActionAreaAttach)GameObject.Find("BalloonTable").GetComponent(typeof(ActionAreaAttach));
+                Assert.Contains(blue, table.PossessedObjects);
+                Assert.Equal(BalloonLevelEnum.Big, blue.CurrentBalloonLevel);
+            });
+        }
+    }
+}
