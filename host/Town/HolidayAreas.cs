@@ -73,6 +73,8 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey), 1.5f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick), 3f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin), 4.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki), 0.5f, -2.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile), 3.5f, -2.2f),
             new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal), -3f),
             new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher), 0f),
             new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet), 2.5f),
@@ -171,7 +173,21 @@ namespace TownHost.Town
             ObjectInitializer initializer = Editor(touchArea.AddComponent<ObjectInitializer>());
             ((List<Component>)initializer.Get("initializeableComponents")).Add(tappable);
             ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
+
+            // An animal standing on the floor, to sit on the ski and the snowmobile (a scene animal, as the
+            // Street's: the part data it reads is registered with it).
+            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
+            Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
+            SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
+            TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
+            GameObject animals = root.Child("Skiers");
+            Animal skier = AnimalPurposes.Animal(animals, "Zenle", SkierPosition, root.GetComponentInChildren<DPPlane>());
+            TownEditor.Serialize(animals);
+            ((List<Component>)manager.Get("initializeableComponents")).Add(skier);
         }
+
+        /// <summary>Where the mountain's animal stands (world; its touch box reaches 3 up from there).</summary>
+        public static readonly Vector3 SkierPosition = new Vector3(-2.2f, -2.5f, 0f);
 
         /// <summary>The Holiday item prefab of an item id.</summary>
         public static ItemDraggable BuildHolidayItem(int itemId)
@@ -201,6 +217,8 @@ namespace TownHost.Town
                 item = SnowmanScarf(SVGAsset.CreatePlaceholder("scarf"), SVGAsset.CreatePlaceholder("scarf-worn"));
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey)) item = Puck();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick)) item = HockeyStick();
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki)) item = RectangleSki();
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile)) item = Snowmobile();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin)) item = WildAnimal("Penguin", WildAnimalTypes.Penguin);
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal)) item = WildAnimal("Bee", WildAnimalTypes.Bee);
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet)) item = ButterflyNet();
@@ -624,6 +642,59 @@ namespace TownHost.Town
         public static ItemHolidayMountainIceHockeyStick HockeyStick()
         {
             return Item<ItemHolidayMountainIceHockeyStick>("HockeyStick", new Vector2(0.5f, 1.5f));
+        }
+
+        /// <summary>
+        /// The ski's seat: a slot (above the ski) that takes animals only; a seated animal makes the ski huge.
+        /// </summary>
+        private static T SkiSeat<T>(ItemDraggable ski) where T : HolidayMountainSkiingSlot
+        {
+            T seat = Area<T>(ski.gameObject, "Seat", new Vector2(0f, 0.5f), new Vector2(2f, 1.5f));
+            CorePurposes.AcceptSizes(seat, ItemDraggableSize.Animal);
+            ski.Set("slot", seat).Set("originalSize", ItemDraggableSize.ItemBig).Set("size", ItemDraggableSize.ItemBig)
+                .Set("ownedAreas", new List<ActionArea> { seat });
+            return seat;
+        }
+
+        /// <summary>The rectangle ski: two looks (index 0 shown) and a seat an animal sits on.</summary>
+        public static ItemHolidayMountainRectangleSki RectangleSki()
+        {
+            ItemHolidayMountainRectangleSki ski = Item<ItemHolidayMountainRectangleSki>("RectangleSki", new Vector2(2.4f, 0.5f));
+            SVGRenderer art = ski.gameObject.Child("Graphic").AddComponent<SVGRenderer>();
+            List<SVGAsset> looks = Art("ski", 2, 2.4f, 0.5f);
+            art.vectorGraphics = looks[0];
+            ski.Set("svgRender", art).Set("svgList", looks).Set("svgIndex", 0);
+            SkiSeat<HolidayMountainSkiingSlot>(ski);
+            return ski;
+        }
+
+        /// <summary>The snowmobile's sounds: its drag loop, its idle loop after a drag, an animal getting off.</summary>
+        public static readonly string[] SnowmobileSounds = { "Mountains_Snowmobile_Drive", "Mountains_Snowmobile_Idle", "Mountains_Snowmobile_Out" };
+
+        /// <summary>
+        /// The snowmobile: back and front layers (two looks each), a seat between them an animal sits on, and its
+        /// sounds.
+        /// </summary>
+        public static ItemHolidayMountainSnowmobile Snowmobile()
+        {
+            ItemHolidayMountainSnowmobile snowmobile = Item<ItemHolidayMountainSnowmobile>("Snowmobile", new Vector2(2.4f, 1f));
+            SVGRenderer back = snowmobile.gameObject.Child("Back").AddComponent<SVGRenderer>();
+            SkiSeat<SnowmobileSlot>(snowmobile);
+            SVGRenderer front = snowmobile.gameObject.Child("Front").AddComponent<SVGRenderer>();
+            List<SVGAsset> backLooks = Art("snowmobile-back", 2, 2.4f, 1f);
+            List<SVGAsset> frontLooks = Art("snowmobile-front", 2, 2.4f, 1f);
+            back.vectorGraphics = backLooks[0];
+            front.vectorGraphics = frontLooks[0];
+            SoundInfo[] sounds = new SoundInfo[SnowmobileSounds.Length];
+            for (int i = 0; i < sounds.Length; i++)
+            {
+                sounds[i] = ScriptableObject.CreateInstance<SoundInfo>();
+                sounds[i].name = SnowmobileSounds[i];
+                sounds[i].clip = AudioClip.Create(SnowmobileSounds[i], 44100, 1, 44100, false);
+            }
+            snowmobile.Set("backSvgRender", back).Set("frontSvgRender", front).Set("backSvgList", backLooks).Set("frontSvgList", frontLooks)
+                .Set("svgIndex", 0).Set("dragStartSound", sounds[0]).Set("dragEndSound", sounds[1]).Set("dragAnimalOutSound", sounds[2]);
+            return snowmobile;
         }
 
         /// <summary>

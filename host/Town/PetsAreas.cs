@@ -1,7 +1,8 @@
 // Host: the Pets game's places, each a Town area (TownScenes.BuildArea) holding one instance of each purpose
-// the Pets code offers, built with the components and fields its code uses: the amusement park (fan), the
-// enchanted cafe (ice-cream container with balls, egg hatching in a nest), the fairytale ride (spell book,
-// cauldron and fly book; throne seat with the magic mirror and a guard), the first-aid centre (syringe and
+// the Pets code offers, built with the components and fields its code uses: the amusement park (fan, a park
+// map and a scene animal to hold it), the enchanted cafe (ice-cream container with balls and their fruit
+// add-on slot, a fruit, egg hatching in a nest), the fairytale ride (spell book, cauldron and fly book; throne
+// seat with the magic mirror and a guard; crystal ball), the first-aid centre (syringe and
 // medicine bottle), the pet resort (pet box, mud pool and swimming pool with a pet, hotel rooms, big cake and
 // candy jar, poop bag and a poop on the lawn), and the Pets start scene (PetsStartSceneAnimator). The static
 // objects stand in each area's floor; the draggable items are prefabs under GameItems/<Game>/<Scene>/<Item>,
@@ -40,16 +41,21 @@ namespace TownHost.Town
         {
             "FairyTailRide_Throne_GloriousRejoice", "FairyTailRide_Cauldron", "Item_Sound", "PetResort_PetHouse_Attach",
             "PetResort_Poop_Wrap", "PetResort_Cake_Decorate_Sprinkle", "PetResort_Cake_Decorate_Bag", "SwimmingPool_WaterSplash", "Pepper",
+            "DeepSea_WaterSurface_Splash",
         };
 
         #region Layout (world points; the area camera looks at the origin, 108 screen pixels a unit, origin at 960 540;
         // items stand in the floor band, y -5 to -1, within x -5 to 5, where a drag does not pan the camera)
         public static readonly Vector3 FanPosition = new Vector3(-4f, -2f, 0f);
+        public static readonly Vector3 ParkMapPosition = new Vector3(-1f, -3f, 0f);
+        /// <summary>The park's animal (its left hand slot at (0.7, -2.9), its right at (3.3, -2.9)).</summary>
+        public static readonly Vector3 ParkAnimalPosition = new Vector3(2f, -4.4f, 0f);
 
         public static readonly Vector3 IcecreamContainerPosition = new Vector3(-5f, 2f, 0f);
         public static readonly Vector3 IcecreamPoolPosition = new Vector3(-5f, 3.5f, 0f);
         public static readonly Vector3 IcecreamGeneratePoint = new Vector3(-2f, 2f, 0f);
         public static readonly Vector3 NestPosition = new Vector3(2f, 1f, 0f);
+        public static readonly Vector3 FruitPosition = new Vector3(0f, -3f, 0f);
 
         public static readonly Vector3 SpellBookPosition = new Vector3(-6f, 3f, 0f);
         public static readonly Vector3 CauldronPosition = new Vector3(-6f, 0f, 0f);
@@ -57,6 +63,9 @@ namespace TownHost.Town
         public static readonly Vector3 ThronePosition = new Vector3(2f, 1f, 0f);
         public static readonly Vector3 FairytalePetPosition = new Vector3(-2f, -2f, 0f);
         public static readonly Vector3 ClockPosition = new Vector3(4f, 3.5f, 0f);
+        public static readonly Vector3 CrystalBallPosition = new Vector3(1f, -3f, 0f);
+        public static readonly Vector3 PotionPosition = new Vector3(-4f, -3f, 0f);
+        public static readonly Color PotionColor = Color.green;
 
         public static readonly Vector3 InjectorPosition = new Vector3(-4f, -2f, 0f);
         public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
@@ -117,6 +126,10 @@ namespace TownHost.Town
         }
 
         public static readonly int FanId = Id(PetsScenes.AmusementPark, (int)PetsAmusementParkItems.ParkFan);
+        public static readonly int ParkMapId = Id(PetsScenes.AmusementPark, (int)PetsAmusementParkItems.ParkMap);
+        public static readonly int CrystalBallId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.CrystalBall);
+        public static readonly int FruitId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.CafeIcecreamAddOnFruit);
+        public static readonly int PotionId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.MagicPotion01);
         public static readonly int EggId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.HatchableEgg);
         public static readonly int IcecreamBallId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.CafeIcecreamBall);
         public static readonly int InjectorId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Injector);
@@ -155,12 +168,16 @@ namespace TownHost.Town
         public static readonly DefaultItem[] DefaultItems =
         {
             new DefaultItem(PetsScenes.AmusementPark, FanId, null, FanPosition),
+            new DefaultItem(PetsScenes.AmusementPark, ParkMapId, null, ParkMapPosition),
             new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
             new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
             new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
+            new DefaultItem(PetsScenes.EnchantedCafe, FruitId, null, FruitPosition),
             new DefaultItem(PetsScenes.EnchantedCafe, EggId, "Nest", NestPosition),
             new DefaultItem(PetsScenes.EnchantedCafe, PetId, "HatchableEgg", NestPosition, ItemPetType.Chicken01),
             new DefaultItem(PetsScenes.FairytaleRide, PetId, null, FairytalePetPosition, ItemPetType.Cat01),
+            new DefaultItem(PetsScenes.FairytaleRide, CrystalBallId, null, CrystalBallPosition),
+            new DefaultItem(PetsScenes.FairytaleRide, PotionId, null, PotionPosition),
             new DefaultItem(PetsScenes.FirstAidCenter, InjectorId, null, InjectorPosition),
             new DefaultItem(PetsScenes.PetResort, PetBoxId, null, PetBoxPosition),
             new DefaultItem(PetsScenes.PetResort, PetId, null, ResortPetPosition, ItemPetType.Dog01),
@@ -180,6 +197,10 @@ namespace TownHost.Town
         private static void RegisterItems()
         {
             Prefab(FanId, () => Fan(null, Vector3.zero).Item);
+            Prefab(ParkMapId, () => Map(null, Vector3.zero).Map);
+            Prefab(CrystalBallId, () => CrystalBall(null, Vector3.zero));
+            Prefab(PotionId, () => Potion(null, Vector3.zero, PotionColor).Potion);
+            Prefab(FruitId, () => Fruit(null, Vector3.zero));
             Prefab(EggId, () => Egg(null, Vector3.zero).Egg);
             Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
             Prefab(InjectorId, () => Injector(null, Vector3.zero).Injector);
@@ -233,6 +254,16 @@ namespace TownHost.Town
 
         private static void BuildPark(GameObject floor, GameObject holder)
         {
+            // The animal the park map is given to: a scene animal (built by AnimalPurposes, not saved), as the
+            // Street park's animal is; an item it holds leaves the area's save with it.
+            if (Resources.Load<AnimalPartsManager>(AnimalPurposes.PartsPath) == null)
+            {
+                Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
+            }
+            LocalSceneManager manager = holder.GetComponentInParent<LocalSceneManager>() ?? holder.transform.root.GetComponentInChildren<LocalSceneManager>();
+            TownEditor.Sounds(manager.SoundPlayer.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
+            Animal animal = AnimalPurposes.Animal(holder, "ParkAnimal", ParkAnimalPosition, holder.transform.root.GetComponentInChildren<DPPlane>());
+            Initialize(holder, animal);
         }
 
         private static void BuildCafe(GameObject floor, GameObject holder)
@@ -447,6 +478,30 @@ namespace TownHost.Town
             fan.Item.Set("rotateTransform", fan.Blades);
             return fan;
         }
+
+        public sealed class MapParts
+        {
+            public ParkMap Map;
+            public SVGRenderer Folded;
+            public SVGRenderer Unfolded;
+        }
+
+        /// <summary>The park map: folded (its small art) on the floor, unfolded (its big art, a bigger collider) in an animal's hand.</summary>
+        public static MapParts Map(GameObject parent, Vector3 position)
+        {
+            MapParts map = new MapParts();
+            map.Map = Item<ParkMap>("ParkMap", position, parent);
+            BoxCollider2D box = map.Map.GetComponent<BoxCollider2D>();
+            box.size = new Vector2(2.1f, 1.3f);
+            box.offset = new Vector2(0f, 0.65f);
+            map.Folded = map.Map.gameObject.Child("Folded").AddComponent<SVGRenderer>();
+            map.Folded.vectorGraphics = SVGAsset.CreatePlaceholder("ParkMapFolded", 2.1f, 1.3f);
+            map.Unfolded = map.Map.gameObject.Child("Unfolded").AddComponent<SVGRenderer>();
+            map.Unfolded.vectorGraphics = SVGAsset.CreatePlaceholder("ParkMapUnfolded", 4.7f, 3.4f);
+            map.Unfolded.enabled = false;
+            map.Map.Set("foldRender", map.Folded).Set("unfoldRender", map.Unfolded);
+            return map;
+        }
         #endregion
 
         #region Enchanted cafe
@@ -459,12 +514,27 @@ namespace TownHost.Town
             GameObject trigger = ball.gameObject.Child("Trigger");
             trigger.AddComponent<CircleCollider2D>();
             trigger.AddComponent<TownTrigger>();
+            // The add-on slot on top: a fruit put on the ball sticks there, the slot turned toward it.
+            GameObject slot = ball.gameObject.Child("Slot");
+            ActionAreaAttach addOn = Area<ActionAreaAttach>("AddOnSlot", slot, ball.transform.position + new Vector3(0f, 0.5f, 0f), new Vector2(1f, 1f));
+            CorePurposes.AcceptTypes(addOn, typeof(CafeIcecreamAddOnFruit));
             ball.Set("visual", visual)
                 .Set("syrupRender", ball.gameObject.Child("Syrup").AddComponent<SVGRenderer>())
                 .Set("syrupAssets", syrups)
-                .Set("slotRotateParent", ball.gameObject.Child("Slot").transform)
-                .Set("slotRotateAngleLimit", 90f);
+                .Set("slotRotateParent", slot.transform)
+                .Set("slotRotateAngleLimit", 90f)
+                .Set("ownedAreas", new List<ActionArea> { addOn });
             return ball;
+        }
+
+        /// <summary>The fruit add-on: a consumable put on an ice-cream ball's add-on slot.</summary>
+        public static CafeIcecreamAddOnFruit Fruit(GameObject parent, Vector3 position)
+        {
+            CafeIcecreamAddOnFruit fruit = Item<CafeIcecreamAddOnFruit>("CafeIcecreamAddOnFruit", position, parent);
+            SVGRenderer art = fruit.gameObject.Child("FruitArt").AddComponent<SVGRenderer>();
+            art.vectorGraphics = SVGAsset.CreatePlaceholder("FruitArt", 0.6f, 0.6f);
+            fruit.Set("visual", art).Set("foodType", FoodItemTypes.CafeIcecreamAddOnFruit);
+            return fruit;
         }
 
         /// <summary>The three syrup flavours' art (pink, blue, green).</summary>
@@ -572,6 +642,8 @@ namespace TownHost.Town
             public FairytaleRideCauldronArea Area;
             public FairytaleRideFlyBook FlyBook;
             public BoxCollider2D FlyArea;
+            public ActionAreaAttachHover PourArea;
+            public SVGRenderer Liquid;
         }
 
         /// <summary>
@@ -594,7 +666,16 @@ namespace TownHost.Town
             FairytaleRideCauldronArea area = Make<FairytaleRideCauldronArea>("CauldronArea", cauldron.gameObject);
             area.gameObject.AddComponent<BoxCollider2D>();
             area.gameObject.layer = AreaLayer;
+            // The cauldron's liquid (tinted by what is poured in) and, beside the cauldron area under the same
+            // parent, the hover area a potion held over pours into (reaching to the right of the cauldron).
+            SVGRenderer liquid = cauldron.gameObject.Child("Liquid").AddComponent<SVGRenderer>();
+            liquid.vectorGraphics = SVGAsset.CreatePlaceholder("CauldronLiquid");
+            area.Set("liquidSvg", new[] { liquid });
+            ActionAreaAttachHover pourArea = Area<ActionAreaAttachHover>("CauldronHoverArea", cauldron.gameObject, cauldronPosition + new Vector3(1.25f, 0f, 0f), new Vector2(1.5f, 2f));
             cauldron.Set("attachArea", area).Set("spellBook", book);
+            ((List<ActionArea>)cauldron.Get("ownedAreas")).Add(pourArea);
+            set.PourArea = pourArea;
+            set.Liquid = liquid;
 
             FairytaleRideFlyBook flyBook = Make<FairytaleRideFlyBook>("FlyBook", parent);
             BoxCollider2D flyArea = Make<BoxCollider2D>("FlyArea", parent);
@@ -619,6 +700,43 @@ namespace TownHost.Town
             public SVGRenderer MirrorFace;
             public FairytaleRideGuard Guard;
             public EffectController Sunray;
+        }
+
+        public sealed class PotionParts
+        {
+            public FairytaleRideMagicPotionItem Potion;
+            public SVGRenderer Liquid;
+            public ActionAreaAttach StopperArea;
+            public EffectController Pour;
+        }
+
+        /// <summary>
+        /// A magic potion (a full drinkable of the colour given): held over the cauldron's hover area it pours its colour
+        /// into the cauldron and is empty; its stopper slot on top takes a stopper, which keeps it from pouring.
+        /// </summary>
+        public static PotionParts Potion(GameObject parent, Vector3 position, Color color)
+        {
+            PotionParts potion = new PotionParts();
+            potion.Potion = Item<FairytaleRideMagicPotionItem>("MagicPotion", position, parent);
+            GameObject go = potion.Potion.gameObject;
+            potion.Liquid = go.Child("Liquid").AddComponent<SVGRenderer>();
+            potion.Liquid.vectorGraphics = SVGAsset.CreatePlaceholder("PotionLiquid");
+            potion.StopperArea = Area<ActionAreaAttach>("StopperArea", go, position + new Vector3(0f, 0.6f, 0f), new Vector2(0.5f, 0.4f));
+            CorePurposes.AcceptTypes(potion.StopperArea, typeof(FairytaleRideMagicPotionStopperItem));
+            potion.Pour = Effect(go, "Pour");
+            potion.Potion.Set("isEmpty", false).Set("isConsumable", true).Set("liquidSVG", potion.Liquid).Set("liquidColor", color)
+                  .Set("rotateTransform", go.Child("Bottle").transform).Set("rotateEularAngle", new Vector3(0f, 0f, 60f))
+                  .Set("stopperArea", potion.StopperArea).Set("pourEffect", potion.Pour)
+                  .Set("ownedAreas", new List<ActionArea> { potion.StopperArea });
+            return potion;
+        }
+
+        /// <summary>The crystal ball: a draggable with no behaviour beyond its base class (its art only).</summary>
+        public static FairytaleRideCrystalBallItem CrystalBall(GameObject parent, Vector3 position)
+        {
+            FairytaleRideCrystalBallItem ball = Item<FairytaleRideCrystalBallItem>("CrystalBall", position, parent);
+            ball.gameObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("CrystalBallArt");
+            return ball;
         }
 
         /// <summary>
@@ -715,7 +833,12 @@ namespace TownHost.Town
 
         private static ActionAreaAttach PoolArea(SaveableObjectStatic owner, Vector3 position)
         {
-            ActionAreaAttach area = Area<ActionAreaAttach>(owner.name + "Area", owner.gameObject, position, new Vector2(2f, 2f));
+            return PoolArea<ActionAreaAttach>(owner, position);
+        }
+
+        private static T PoolArea<T>(SaveableObjectStatic owner, Vector3 position) where T : ActionAreaAttach
+        {
+            T area = Area<T>(owner.name + "Area", owner.gameObject, position, new Vector2(2f, 2f));
             owner.Set("ownedAreas", new List<ActionArea> { area });
             return area;
         }
@@ -731,12 +854,15 @@ namespace TownHost.Town
             return pool;
         }
 
-        /// <summary>The swimming pool: a pet dropped in is washed, with a splash. (The splash wakes as a scene load wakes it.)</summary>
+        /// <summary>
+        /// The swimming pool: its water is a float area (floating items bob in it, with a splash sound; the bobbing is
+        /// reset before the scene is saved); a pet dropped in is washed, with a splash. (The splash wakes as a scene load wakes it.)
+        /// </summary>
         public static Pool SwimmingPool(GameObject parent, Vector3 position)
         {
             Pool pool = new Pool();
             PetResortSwimmingPool swimmingPool = StaticId(Make<PetResortSwimmingPool>("SwimmingPool", parent), "S-SWIMMINGPOOL");
-            pool.Area = PoolArea(swimmingPool, position);
+            pool.Area = PoolArea<PetResortFloatArea>(swimmingPool, position);
             pool.Splash = Make<DRATEREX.Town.Holiday.HolidaySplashEffect>("Splash", parent);
             GameObject splashPrefab = Engine.BuildAsset(() =>
             {

@@ -115,6 +115,18 @@ namespace TownHost.Town
         public static readonly Vector3 ParkAnimalPosition = new Vector3(0f, -1.2f, 0f);
         public static readonly Vector3 ToothbrushCupPosition = new Vector3(-0.9f, 3.9f, 0f);
 
+        /// <summary>
+        /// The Park's car with a seat (a scene object, not saved, like the animal): above the animal's
+        /// head, left of the vending machine and below the toothbrush cup (world). Its seat is at
+        /// (0, 3.3); the ground the pushed-off rider is moved to is left of it, at x -2.2..-1.6, y 2.2.
+        /// </summary>
+        public static readonly Vector3 ParkCarPosition = new Vector3(0f, 3f, 0f);
+
+        // The input lines that seat the Park's animal in the car (the animal is touched low on its body, right
+        // of the toy ball, and carried up until its feet stand on the seat), then drag the car with its rider (tyres turn).
+        public const string ParkCarSeatLines = "touch 1035.6 442.8\nwait 0.05\nmove 1035.6 540\nwait 0.05\nmove 1035.6 637.2\nwait 0.05\nmove 1035.6 734.4\nwait 0.05\nmove 1035.6 831.6\nwait 0.05\nmove 1035.6 928.8\nwait 0.05\nrelease\nwait 1";
+        public const string ParkCarDriveLines = "touch 1041 831.6\nwait 0.05\nmove 1014 831.6\nwait 0.05\nmove 987 831.6\nwait 0.05\nmove 960 831.6\nwait 0.05\nmove 933 831.6\nwait 0.05\nrelease\nwait 1";
+
         // The input lines (screen points, camera at the origin) that drive the Park's animal purposes, as the
         // README gives them: the umbrella into the animal's left hand; the water gun into its right hand; the
         // toothbrush into the cup, a tap on it there (the touch lifts it out of the cup, so it is readied), the
@@ -794,6 +806,44 @@ namespace TownHost.Town
             TownEditor.Serialize(animals);
             initialize.Add(watcher);
             owned.Add(cup);
+            initialize.Add(SeatedCar(root, ParkCarPosition));
+        }
+
+        /// <summary>
+        /// A car (SetUpCar's, tyres and all) with a seat on top: the seat (1.2 x 0.6) takes animals
+        /// and is the car's own area; the car can be touched only while someone rides it. A rider is
+        /// pushed off to a point of the ground line left of the car when another animal is seated.
+        /// </summary>
+        public static ItemCar SeatedCar(GameObject parent, Vector3 position)
+        {
+            ItemCar car = Item<ItemCar>("SeatedCar", SetUpCar);
+            GameObject go = car.gameObject;
+            go.transform.SetParent(parent.transform, false);
+            go.transform.position = position;
+            car.ItemId = Id(StreetScenes.Street1, (int)Street1Items.Car);
+            car.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+
+            GameObject seatObject = go.Child("Seat", new Vector3(0f, 0.3f, 0f));
+            seatObject.layer = LayerMask.NameToLayer("Area");
+            seatObject.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 0.6f);
+            GameObject adult = seatObject.Child("AdultPoint", new Vector3(0f, -0.3f, 0f));
+            GameObject child = seatObject.Child("ChildPoint", new Vector3(0f, -0.1f, 0f));
+            GameObject ground = go.Child("PushOffGround", new Vector3(-1.9f, -0.8f, 0f));
+            EdgeCollider2D edge = ground.AddComponent<EdgeCollider2D>();
+            edge.points = new[] { new Vector2(-0.3f, 0f), new Vector2(0.3f, 0f) };
+            edge.enabled = false;
+            GameObject particles = seatObject.Child("Exhaust");
+            SimpleParticlePlayer exhaust = TownEditor.Serialize(particles.AddComponent<SimpleParticlePlayer>());
+            exhaust.Set("particle", particles.AddComponent<ParticleSystem>());
+
+            StreetStreet1CarAttachArea seat = TownEditor.Serialize(seatObject.AddComponent<StreetStreet1CarAttachArea>());
+            seat.Set("slotAttachPoint", adult.transform).Set("attachPointAdult", adult.transform).Set("attachPointChild", child.transform)
+                .Set("edgeCollider2d", edge).Set("dragColliders", new Collider2D[] { go.GetComponent<BoxCollider2D>() })
+                .Set("particlePlayer", exhaust).Set("drag", go.GetComponent<DPDrag2D>());
+            CorePurposes.AcceptTypes(seat, typeof(Animal));
+            car.Set("ownedAreas", new List<ActionArea> { seat });
+            ((List<Component>)car.Get("initializeableComponents")).Add(exhaust);
+            return car;
         }
 
         /// <summary>
