@@ -2,9 +2,10 @@
 // the Pets code offers, built with the components and fields its code uses: the amusement park (fan, a park
 // map and a scene animal to hold it), the enchanted cafe (ice-cream container with balls and their fruit
 // add-on slot, a fruit, egg hatching in a nest), the fairytale ride (spell book, cauldron and fly book; throne
-// seat with the magic mirror and a guard; crystal ball), the first-aid centre (syringe and
-// medicine bottle), the pet resort (pet box, mud pool and swimming pool with a pet, hotel rooms, big cake and
-// candy jar, poop bag and a poop on the lawn), and the Pets start scene (PetsStartSceneAnimator). The static
+// seat with the magic mirror and a guard; crystal ball; a magic potion poured into the cauldron), the first-aid
+// centre (syringe and medicine bottle), the pet resort (pet box, mud pool and swimming pool (a float area) with a
+// pet, hotel rooms, big cake and candy jar, poop bag and a poop on the lawn), and the Pets start scene
+// (PetsStartSceneAnimator). The static
 // objects stand in each area's floor; the draggable items are prefabs under GameItems/<Game>/<Scene>/<Item>,
 // placed by Resources/defaultsavedataPets.json (written by the game's own default-data save from DefaultItems).
 // The tests of tests/Town/Pets build the same purposes with these builders. Missing art is a blank placeholder.
