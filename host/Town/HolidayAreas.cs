@@ -154,6 +154,15 @@ namespace TownHost.Town
                 holder.transform.position = BrushHolderPosition;
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(holder);
             }
+            if (scene == HolidayScenes.Beach)
+            {
+                // An animal on the sand and a boat it can ride (scene objects, not saved, as the mountain's skier).
+                SceneAnimal(root, manager, "Sailors", SailorPosition);
+                BeachOnSeaItem boat = Boat(root);
+                boat.transform.position = BoatPosition;
+                ((List<Component>)manager.Get("initializeableComponents")).Add(boat);
+                return;
+            }
             if (scene != HolidayScenes.Mountain) return;
 
             HolidayMountainSkateArea rink = HockeyRink(root);
@@ -174,17 +183,32 @@ namespace TownHost.Town
             ((List<Component>)initializer.Get("initializeableComponents")).Add(tappable);
             ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
 
-            // An animal standing on the floor, to sit on the ski and the snowmobile (a scene animal, as the
-            // Street's: the part data it reads is registered with it).
+            // An animal standing on the floor, to sit on the ski and the snowmobile.
+            SceneAnimal(root, manager, "Skiers", SkierPosition);
+        }
+
+        /// <summary>
+        /// A place's animal (Zenle) standing on the floor under a group object, initialized by the scene (a scene
+        /// animal, as the Street's: the part data it reads is registered with it).
+        /// </summary>
+        private static Animal SceneAnimal(GameObject root, LocalSceneManager manager, string group, Vector3 position)
+        {
             Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
             Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
             SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
             TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
-            GameObject animals = root.Child("Skiers");
-            Animal skier = AnimalPurposes.Animal(animals, "Zenle", SkierPosition, root.GetComponentInChildren<DPPlane>());
+            GameObject animals = root.Child(group);
+            Animal animal = AnimalPurposes.Animal(animals, "Zenle", position, root.GetComponentInChildren<DPPlane>());
             TownEditor.Serialize(animals);
-            ((List<Component>)manager.Get("initializeableComponents")).Add(skier);
+            ((List<Component>)manager.Get("initializeableComponents")).Add(animal);
+            return animal;
         }
+
+        /// <summary>Where the beach's animal stands (world; its touch box reaches 3 up from there).</summary>
+        public static readonly Vector3 SailorPosition = new Vector3(-2.5f, -1.2f, 0f);
+
+        /// <summary>Where the beach's boat floats (world), above the sand's items.</summary>
+        public static readonly Vector3 BoatPosition = new Vector3(2f, 0.5f, 0f);
 
         /// <summary>Where the mountain's animal stands (world; its touch box reaches 3 up from there).</summary>
         public static readonly Vector3 SkierPosition = new Vector3(-2.2f, -2.5f, 0f);
@@ -591,6 +615,31 @@ namespace TownHost.Town
             right.transform.localPosition = new Vector3(0.8f, 0f, 0f);
             board.Set("boardEffect", new[] { left, right }).Set("boardSoundName", soundName);
             return board;
+        }
+
+        /// <summary>The boat's dip sound when an animal settles in it.</summary>
+        public const string BoatSound = "SwimmingPool_SwimmingRing";
+
+        /// <summary>
+        /// The beach's boat (2.4 x 1), an item that stays where it is dropped, under a parent: its seat above the
+        /// hull (2 x 1.5) takes animals at two points; the boat can be touched (dragged) only once someone sits in
+        /// it, and dips when an animal settles.
+        /// </summary>
+        public static BeachOnSeaItem Boat(GameObject parent)
+        {
+            BeachOnSeaItem boat = Item<BeachOnSeaItem>("Boat", new Vector2(2.4f, 1f));
+            boat.gameObject.transform.SetParent(parent.transform, false);
+            boat.gameObject.Child("Hull").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("boat", 2.4f, 1f);
+            HolidayBeachBoatAttachArea seat = Area<HolidayBeachBoatAttachArea>(boat.gameObject, "Seat", new Vector2(0f, 0.5f), new Vector2(2f, 1.5f));
+            GameObject front = seat.gameObject.Child("SeatPoint1", new Vector3(0.5f, -0.3f, 0f));
+            GameObject back = seat.gameObject.Child("SeatPoint2", new Vector3(-0.5f, -0.3f, 0f));
+            TownEditor.Serialize(seat);
+            seat.Set("slotAttachPoint", front.transform).Set("attachPoint1", front.transform).Set("attachPoint2", back.transform)
+                .Set("dragColliders", new Collider2D[] { boat.GetComponent<BoxCollider2D>() }).Set("drag", boat.GetComponent<DPDrag2D>());
+            CorePurposes.AcceptTypes(seat, typeof(Animal));
+            boat.Set("ownedAreas", new List<ActionArea> { seat });
+            ListRenderers(boat);
+            return boat;
         }
 
         #endregion

@@ -3,7 +3,8 @@
 // (letter cubes to stack into a word), the arcade (the whack-a-mole machine with its coin slot, a coin and the
 // hammer; the tickets a round prints lie in its ticket pool), the cinema (a folding seat, the popcorn machine with
 // its lever, and the snacks HolidayAreas builds: popcorn bucket, cotton candy, movie tape), the playground (a
-// tumbler), the hair salon (a customer built by AnimalPurposes, scissors and a comb), and the pet store as a bare area. The areas' camera lets touches pass through drop areas. Every area's
+// tumbler), the hair salon (a customer built by AnimalPurposes, scissors and a comb), and the pet store (a pet built by
+// PetsAreas, fed pet food at its mouth and then pooping from the pool PetsAreas registers, and a brush that grooms it). The areas' camera lets touches pass through drop areas. Every area's
 // door leads to the shopping mall, the shopping mall's door to the arcade.
 using System.Collections.Generic;
 using DRATEREX.Town;
@@ -187,6 +188,9 @@ namespace TownHost.Town
                     break;
                 case MallScenes.PlayGround:
                     initializers.Add(MakeTumbler(place, TumblerPosition));
+                    break;
+                case MallScenes.PetStore:
+                    PlacePetStore(manager, place, initializers);
                     break;
             }
         }
@@ -603,6 +607,68 @@ namespace TownHost.Town
             initializers.Add(customer);
             initializers.Add(scissors);
             initializers.Add(comb);
+        }
+
+        /// <summary>Pet store: the pet (its mouth 1 up and 0.8 right of its feet), the pet food below left and the brush below right.</summary>
+        public static readonly Vector3 StorePetPosition = new Vector3(0f, -2f, 0f);
+        public static readonly Vector3 PetMouthLocal = new Vector3(0.8f, 1f, 0f);
+        public static readonly Vector3 PetFoodPosition = new Vector3(-3f, -3f, 0f);
+        public static readonly Vector3 PetBrushPosition = new Vector3(3f, -3f, 0f);
+        /// <summary>Pet store: the pet food carried up to the pet's mouth (0.8, -1): the pet eats it (about 1 s after the release, once it has moved into the mouth), and poops 2 s after eating.</summary>
+        public const string PetFoodLines = "touch 636 216\nwait 0.1\nmove 800 300\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 4";
+        /// <summary>Pet store: the brush carried over the pet: the pet is groomed (happy face, the brush's effect plays), and it stops on release.</summary>
+        public const string PetBrushLines = "touch 1284 216\nwait 0.1\nmove 1100 270\nwait 0.1\nmove 960 324\nwait 0.5\nrelease\nwait 1";
+
+        /// <summary>
+        /// A pet store pet: PetsAreas' pet (its art from the PetVisualManager PetsAreas registers) with its mouth
+        /// set up as the prefab holds it: a box on the "Area" layer at the mouth attach point that takes pet food,
+        /// the pet's visual and the point on the floor an emptied holder drops to.
+        /// </summary>
+        public static ItemPet MakeStorePet(GameObject parent, Vector3 position)
+        {
+            ItemPet pet = PetsAreas.Pet("Pet", position, parent);
+            pet.ItemId = PetsAreas.PetId;
+            ActionAreaPetMouth mouth = (ActionAreaPetMouth)pet.Get("petMouth");
+            PetVisual visual = pet.PetVisual;
+            Transform mouthPoint = (Transform)visual.Get("mouthAttachPointTransform");
+            mouthPoint.position = position + PetMouthLocal;
+            mouth.transform.position = position + PetMouthLocal;
+            mouth.gameObject.layer = LayerMask.NameToLayer("Area");
+            mouth.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            CorePurposes.AcceptTypes(mouth, typeof(ItemPetFood));
+            mouth.Set("petVisual", visual).Set("parentPet", pet).Set("slotAttachPoint", mouthPoint)
+                .Set("floorPoint", pet.gameObject.Child("FloorPoint").transform)
+                .Set("eatEffect", PetsAreas.Effect(mouth.gameObject, "EatEffect"));
+            ((Transform)pet.Get("poopHole")).position = position + new Vector3(-0.8f, 0.3f, 0f);
+            ((List<ActionArea>)pet.Get("ownedAreas")).Add(mouth);
+            return pet;
+        }
+
+        /// <summary>
+        /// The pet store: a pet, a packet of unwrapped pet food (its art one of the food data's when there is
+        /// some) and a grooming brush with its effect. The pet's poop pool is filled when its data is applied,
+        /// as a load does: the scene applies the pet's own data once it is initialized.
+        /// </summary>
+        public static void PlacePetStore(LocalSceneManager manager, GameObject place, List<ObjectInitializer> initializers)
+        {
+            int store = (int)Games.Mall + (int)MallScenes.PetStore;
+            ItemPet pet = MakeStorePet(place, StorePetPosition);
+            manager.OnSceneInitialized += () => pet.ApplySaveData(pet.GetSaveData());
+
+            ItemPetFood food = MakeDraggable<ItemPetFood>("PetFood", PetFoodPosition, place);
+            food.ItemId = store + (int)MallPetStoreItems.PetFood;
+            SVGRenderer foodArt = food.gameObject.Child("FoodArt").AddComponent<SVGRenderer>();
+            foodArt.vectorGraphics = SVGAsset.CreatePlaceholder("PetFood", 1f, 1f);
+            food.Set("visual", foodArt);
+            food.SetFoodType(FoodItemTypes.PetFoodUnWrapped);
+
+            ItemPetStoreTools brush = MakeDraggable<ItemPetStoreTools>("PetBrush", PetBrushPosition, place);
+            brush.ItemId = store + (int)MallPetStoreItems.PetBrush;
+            brush.Set("effect", PetsAreas.Effect(brush.gameObject, "BrushEffect"));
+
+            initializers.Add(pet);
+            initializers.Add(food);
+            initializers.Add(brush);
         }
 
         /// <summary>An area's filter: by size, every size.</summary>

@@ -40,7 +40,7 @@ namespace TownHost.Town
         /// <summary>Sounds the Pets purposes play through the scene's sound player or the item sound manager.</summary>
         public static readonly string[] SoundNames =
         {
-            "FairyTailRide_Throne_GloriousRejoice", "FairyTailRide_Cauldron", "Item_Sound", "PetResort_PetHouse_Attach",
+            "FairyTailRide_Throne_GloriousRejoice", "FairyTailRide_Goose_Laying", "FairyTailRide_Goose_Honk", "FairyTailRide_Cauldron", "Item_Sound", "PetResort_PetHouse_Attach",
             "PetResort_Poop_Wrap", "PetResort_Cake_Decorate_Sprinkle", "PetResort_Cake_Decorate_Bag", "SwimmingPool_WaterSplash", "Pepper",
             "DeepSea_WaterSurface_Splash",
         };
@@ -66,10 +66,14 @@ namespace TownHost.Town
         public static readonly Vector3 ClockPosition = new Vector3(4f, 3.5f, 0f);
         public static readonly Vector3 CrystalBallPosition = new Vector3(1f, -3f, 0f);
         public static readonly Vector3 PotionPosition = new Vector3(-4f, -3f, 0f);
+        public static readonly Vector3 GoosePosition = new Vector3(4f, -1.5f, 0f);
         public static readonly Color PotionColor = Color.green;
 
         public static readonly Vector3 InjectorPosition = new Vector3(-4f, -2f, 0f);
         public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
+        public static readonly Vector3 BandagePosition = new Vector3(-1f, -3f, 0f);
+        public static readonly Vector3 ForfexPosition = new Vector3(3f, -3f, 0f);
+        public static readonly Vector3 BlueBottlePosition = new Vector3(4f, -1f, 0f);
 
         public static readonly Vector3 PetBoxPosition = new Vector3(-5f, -3f, 0f);
         public static readonly Vector3 MudPoolPosition = new Vector3(-4f, 3.5f, 0f);
@@ -134,6 +138,10 @@ namespace TownHost.Town
         public static readonly int EggId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.HatchableEgg);
         public static readonly int IcecreamBallId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.CafeIcecreamBall);
         public static readonly int InjectorId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Injector);
+        public static readonly int BandageId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Bandage);
+        public static readonly int BandagePatchId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.BandagePatch);
+        public static readonly int ForfexId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Forfex);
+        public static readonly int BlueBottleId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.BlueBottle);
         public static readonly int PetBoxId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.PetBlueBox);
         public static readonly int HotelRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom01);
         public static readonly int BigCakeId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.BigCake);
@@ -180,6 +188,11 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.FairytaleRide, CrystalBallId, null, CrystalBallPosition),
             new DefaultItem(PetsScenes.FairytaleRide, PotionId, null, PotionPosition),
             new DefaultItem(PetsScenes.FirstAidCenter, InjectorId, null, InjectorPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, BandageId, null, BandagePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, ForfexId, null, ForfexPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, BlueBottleId, null, BlueBottlePosition),
             new DefaultItem(PetsScenes.PetResort, PetBoxId, null, PetBoxPosition),
             new DefaultItem(PetsScenes.PetResort, PetId, null, ResortPetPosition, ItemPetType.Dog01),
             new DefaultItem(PetsScenes.PetResort, HotelRoomId, null, RoomAPosition),
@@ -205,6 +218,10 @@ namespace TownHost.Town
             Prefab(EggId, () => Egg(null, Vector3.zero).Egg);
             Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
             Prefab(InjectorId, () => Injector(null, Vector3.zero).Injector);
+            Prefab(BandageId, () => Bandage(null, Vector3.zero).Bandage);
+            Prefab(BandagePatchId, () => BandagePatch(null, Vector3.zero).Patch);
+            Prefab(ForfexId, () => Forfex(null, Vector3.zero).Forfex);
+            Prefab(BlueBottleId, () => PatchBottle(null, Vector3.zero, BandagePatchColor.Blue, new Color32(79, 192, 211, 255)).Bottle);
             Prefab(PetBoxId, () => PetBox(null, Vector3.zero).Box);
             Prefab(HotelRoomId, () => HotelRoom("HotleRoom01", Vector3.zero));
             Prefab(BigCakeId, () => BigCake("BigCake", Vector3.zero).Cake);
@@ -286,6 +303,8 @@ namespace TownHost.Town
             seat.Set("ownedAreas", new List<ActionArea> { throne.Throne });
             Initialize(holder, books.Area);
             CuckooClock(holder, ClockPosition);
+            // The goose stands in the floor, so an item in its pool is saved with the scene.
+            Goose(floor, GoosePosition);
         }
 
         private static void BuildFirstAidCenter(GameObject floor, GameObject holder)
@@ -803,6 +822,137 @@ namespace TownHost.Town
             syringe.Injector = injector;
             return syringe;
         }
+
+        public sealed class BandageParts
+        {
+            public FirstAidCenterBandage Bandage;
+            public ActionAreaAttach PatchCache;
+            public FirstAidCenterBandageForfecCheckArea CheckArea;
+            public ObjectTappable PatchTap;
+            public GameObject NormalSvg, EmptySvg;
+            public BoxCollider2D Collider;
+        }
+
+        /// <summary>
+        /// The bandage roll (1 x 1): its patch cache (patches only, hidden inside), the patch end to its right (a 0.6
+        /// square tap 0.9 right of its centre) whose touch pulls a patch out into the hand, the scissors' check area
+        /// over the roll, the full and empty art and the two collider templates (the empty roll's box is smaller).
+        /// </summary>
+        public static BandageParts Bandage(GameObject parent, Vector3 position)
+        {
+            BandageParts parts = new BandageParts();
+            FirstAidCenterBandage bandage = Item<FirstAidCenterBandage>("Bandage", position, parent);
+            GameObject go = bandage.gameObject;
+            parts.Collider = go.GetComponent<BoxCollider2D>();
+            parts.Collider.size = new Vector2(1f, 1f);
+            BoxCollider2D normal = go.Child("NormalCollider").AddComponent<BoxCollider2D>();
+            normal.size = new Vector2(1f, 1f);
+            normal.enabled = false;
+            BoxCollider2D empty = go.Child("EmptyCollider").AddComponent<BoxCollider2D>();
+            empty.size = new Vector2(0.6f, 0.6f);
+            empty.enabled = false;
+            parts.NormalSvg = go.Child("NormalSvg");
+            parts.NormalSvg.AddComponent<SVGRenderer>();
+            parts.EmptySvg = go.Child("EmptySvg");
+            parts.EmptySvg.AddComponent<SVGRenderer>();
+            parts.PatchCache = Area<ActionAreaAttach>("PatchCache", go, position, new Vector2(0.8f, 0.8f));
+            CorePurposes.AcceptTypes(parts.PatchCache, typeof(FirstAidCenterBandagePatch));
+            parts.CheckArea = Area<FirstAidCenterBandageForfecCheckArea>("ForfexCheckArea", go, position, new Vector2(1f, 1f));
+            parts.CheckArea.Set("maxItems", 0);
+            GameObject tapObject = go.Child("PatchEnd");
+            tapObject.transform.position = position + new Vector3(0.9f, 0f, 0f);
+            parts.PatchTap = CorePurposes.Tappable<ObjectTappable>(tapObject, new Vector2(0.6f, 0.6f));
+            SpriteRenderer tapRenderer = tapObject.AddComponent<SpriteRenderer>();
+            tapRenderer.sortingOrder = 1;
+            parts.PatchTap.Set("sortingRenderer", tapRenderer);
+            tapObject.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener((DPRaycastHitEvent)parts.PatchTap.Get("TouchAction"), bandage.OnPatchAreaTouch);
+            bandage.Set("patchCacheArea", parts.PatchCache).Set("collider", parts.Collider).Set("normalCollider", normal)
+                   .Set("emptyCollider", empty).Set("normalSvg", parts.NormalSvg).Set("emptySvg", parts.EmptySvg)
+                   .Set("ownedAreas", new List<ActionArea> { parts.PatchCache });
+            ((List<Component>)bandage.Get("initializeableComponents")).Add(parts.PatchTap);
+            parts.Bandage = bandage;
+            return parts;
+        }
+
+        public sealed class PatchParts
+        {
+            public FirstAidCenterBandagePatch Patch;
+            public SVGRenderer Render;
+            public List<SVGAsset> Svgs;
+            public EffectController Effect;
+            public FirstAidCenterBandagePatchColorArea ColorArea;
+        }
+
+        /// <summary>A bandage patch (0.8 x 0.4): one placeholder art per colour (in the colours' order), its centre point, the colour effect.</summary>
+        public static PatchParts BandagePatch(GameObject parent, Vector3 position)
+        {
+            PatchParts parts = new PatchParts();
+            FirstAidCenterBandagePatch patch = Item<FirstAidCenterBandagePatch>("BandagePatch", position, parent);
+            GameObject go = patch.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.4f);
+            parts.Render = go.Child("Art").AddComponent<SVGRenderer>();
+            parts.Svgs = new List<SVGAsset>();
+            foreach (BandagePatchColor c in Enum.GetValues(typeof(BandagePatchColor)))
+            {
+                parts.Svgs.Add(SVGAsset.CreatePlaceholder("BandagePatch" + c));
+            }
+            parts.Render.vectorGraphics = parts.Svgs[0];
+            parts.Effect = Effect(go, "ColorEffect");
+            // The colour area over the patch: a medicine bottle hovering over it tilts and tints the patch (it takes no item).
+            parts.ColorArea = Area<FirstAidCenterBandagePatchColorArea>("ColorArea", go, position, new Vector2(0.8f, 0.4f));
+            parts.ColorArea.Set("bandagePatch", patch);
+            patch.Set("render", parts.Render).Set("svgList", parts.Svgs).Set("centerPoint", go.Child("CenterPoint").transform)
+                 .Set("effect", parts.Effect);
+            parts.Patch = patch;
+            return parts;
+        }
+
+        public sealed class BottleParts
+        {
+            public FirstAidCenterMedicineBottle Bottle;
+            public GameObject Cover;
+            public Transform Tilt;
+        }
+
+        /// <summary>A full medicine bottle (0.6 x 1) of a patch colour: its liquid, its cover, the part that tilts 60 degrees to pour.</summary>
+        public static BottleParts PatchBottle(GameObject parent, Vector3 position, BandagePatchColor patchColor, Color liquid)
+        {
+            BottleParts parts = new BottleParts();
+            FirstAidCenterMedicineBottle bottle = Item<FirstAidCenterMedicineBottle>("MedicineBottle" + patchColor, position, parent);
+            GameObject go = bottle.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 1f);
+            parts.Tilt = go.Child("Bottle").transform;
+            parts.Cover = parts.Tilt.gameObject.Child("Cover");
+            SVGRenderer liquidArt = parts.Tilt.gameObject.Child("Liquid").AddComponent<SVGRenderer>();
+            liquidArt.vectorGraphics = SVGAsset.CreatePlaceholder("MedicineLiquid");
+            bottle.Set("isEmpty", false).Set("isConsumable", true).Set("liquidSVG", liquidArt).Set("liquidColor", liquid)
+                  .Set("rotateTransform", parts.Tilt).Set("rotateEularAngle", new Vector3(0f, 0f, 60f))
+                  .Set("cover", parts.Cover).Set("bandagePatchColor", patchColor);
+            parts.Bottle = bottle;
+            return parts;
+        }
+
+        public sealed class ForfexParts
+        {
+            public FirstAidCenterForfex Forfex;
+            public Transform Left, Right, CheckPoint;
+        }
+
+        /// <summary>The scissors (1 x 1): two blades and the check point at their tip, 0.5 left of the centre.</summary>
+        public static ForfexParts Forfex(GameObject parent, Vector3 position)
+        {
+            ForfexParts parts = new ForfexParts();
+            FirstAidCenterForfex forfex = Item<FirstAidCenterForfex>("Forfex", position, parent);
+            GameObject go = forfex.gameObject;
+            parts.Left = go.Child("Left").transform;
+            parts.Right = go.Child("Right").transform;
+            parts.CheckPoint = go.Child("CheckPoint").transform;
+            parts.CheckPoint.localPosition = new Vector3(-0.5f, 0f, 0f);
+            forfex.Set("left", parts.Left).Set("right", parts.Right).Set("checkPoint", parts.CheckPoint);
+            parts.Forfex = forfex;
+            return parts;
+        }
         #endregion
 
         #region Pet resort
@@ -1024,6 +1174,52 @@ namespace TownHost.Town
         #endregion
 
         #region Fairytale props
+        public sealed class GooseParts
+        {
+            public FairytaleRideGooseItem Goose;
+            public ActionAreaAttach Pool;
+            public StreetSVGAnimator Walk, LayEgg, Honk;
+            public Animation LayAnimation;
+            public BoxCollider2D WalkArea;
+        }
+
+        /// <summary>
+        /// The goose (a 1.2 square to tap, art as its first child): an item dropped on it (its pool, 1 x 1) is
+        /// taken into it (inactive); a tap lays it out 0.9 below it. It wanders slowly inside a 0.4 square walk area around its place.
+        /// </summary>
+        public static GooseParts Goose(GameObject parent, Vector3 position)
+        {
+            GooseParts parts = new GooseParts();
+            parts.Goose = Make<FairytaleRideGooseItem>("Goose", parent);
+            GameObject go = parts.Goose.gameObject;
+            go.transform.position = position;
+            StaticId(parts.Goose, "S-GOOSE");
+            GameObject art = go.Child("Visual");
+            parts.Walk = CorePurposes.Animator(art.Child("Walk"), "GooseWalk");
+            parts.LayEgg = CorePurposes.Animator(art.Child("LayEgg"), "GooseLayEgg");
+            parts.Honk = CorePurposes.Animator(art.Child("Honk"), "GooseHonk");
+            TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
+            DPTapChecker tap = go.AddComponent<DPTapChecker>();
+            parts.Pool = Area<ActionAreaAttach>("ItemPool", go, position, new Vector2(1f, 1f));
+            GameObject walkArea = new GameObject("GooseWalkArea");
+            if (parent != null) walkArea.transform.SetParent(parent.transform, false);
+            walkArea.transform.position = position;
+            parts.WalkArea = walkArea.AddComponent<BoxCollider2D>();
+            parts.WalkArea.size = new Vector2(0.4f, 0.4f);
+            parts.WalkArea.enabled = false;
+            GameObject layPoint = go.Child("LayPoint");
+            layPoint.transform.localPosition = new Vector3(0f, -0.9f, 0f);
+            parts.LayAnimation = layPoint.AddComponent<Animation>();
+            AnimationClip clip = new AnimationClip();
+            clip.length = 1f;
+            parts.LayAnimation.AddClip(clip, "GooseLayEgg");
+            parts.Goose.Set("itemPool", parts.Pool).Set("walkAnimation", parts.Walk).Set("layEggAnimation", parts.LayEgg)
+                 .Set("honkAnimation", parts.Honk).Set("tapChecker", tap).Set("areaCollider", parts.WalkArea)
+                 .Set("moveSpeed", 0.01f).Set("gooseAnimation", parts.LayAnimation)
+                 .Set("ownedAreas", new List<ActionArea> { parts.Pool });
+            return parts;
+        }
+
         public sealed class CuckooClockParts
         {
             public FairytaleRideClock Clock;
