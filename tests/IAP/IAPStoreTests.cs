@@ -12,51 +12,13 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 using IAPModule = DRATEREX.IAP.IAP;
+using static TownTests.IAP.IAPTestKit;
 
 namespace TownTests.IAP
 {
     [Collection("Engine")]
     public class IAPStoreTests
     {
-        private static readonly string Catalogue = "{\"BackendVersion\":1,\"ABTestingID\":\"None\",\"ExclamationPointDisplayed\":false," +
-            "\"BackgroundColor\":{\"r\":255,\"g\":255,\"b\":255,\"a\":255},\"BackendItemDatas\":[" +
-            Item("town.pets", "$3.99", 2) + "," + Item("town.mall", "$2.99", 1) + "]}";
-
-        private static string Item(string id, string price, int placement)
-        {
-            return "{\"ID\":\"" + id + "\",\"ItemType\":\"NonConsumable\",\"Price\":\"" + price + "\",\"IsBought\":false," +
-                "\"BundleIncludedItems\":[],\"AccessPointConfigs\":[{\"ID\":\"mainscene_cart\",\"Placement\":" + placement +
-                ",\"ItemSize\":\"Small\",\"Title\":{\"Text\":\"" + id + "\"},\"Description\":{\"Text\":\"\"}," +
-                "\"BuyButtonData\":{\"LabelData\":{\"Text\":\"\"}},\"ImagePath\":\"http://127.0.0.1:9/" + id + ".png\"," +
-                "\"VideoPath\":\"\",\"Sticker\":{\"IsEnable\":false,\"LabelData\":{\"Text\":\"\"}}}]}";
-        }
-
-        private class Listener : IIAPListener
-        {
-            public bool SetupCompleted;
-            public readonly List<string> Bought = new List<string>();
-
-            public void DoSetupCompleted() { SetupCompleted = true; }
-            public void DoToggleStoreUI(bool isOpen) { }
-            public void DoItemBought(string id) { Bought.Add(id); }
-            public void DoItemsRestored(List<string> ids) { }
-        }
-
-        /// <summary>The module keeps its started state in statics; a test starts it afresh.</summary>
-        private static void ForgetStartedModule()
-        {
-            typeof(IAPModule).GetField("_iapInputProcessor", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(IAPModuleProxy).GetField("_iapInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        }
-
-        private static void ServeCatalogue(string moduleKey)
-        {
-            if (moduleKey == IAPModule.KeyName)
-            {
-                DPBaseEventAggregator.GetEvent<OnIAPReceiveDataEvent>().Publish(Catalogue);
-            }
-        }
-
         [Fact]
         public void StoreListsCatalogueRefusesUnpaidPurchaseAndKeepsPaidOne()
         {

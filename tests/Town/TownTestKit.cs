@@ -11,6 +11,7 @@ using DRATEREX.Town.Core;
 using TownHost;
 using TownHost.Town;
 using UnityEngine;
+using Xunit;
 using ZenvoRix;
 
 namespace TownTests
@@ -19,6 +20,30 @@ namespace TownTests
     public static class TownTestKit
     {
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// Runs a check in a Town area of a game, entered through TownLoader as the host's --game/--scene enter it;
+        /// the game's name is put back afterwards.
+        /// </summary>
+        public static void InArea(Games game, Enum scene, Action<TownStartWorld> check)
+        {
+            Games before = TownGameName.GameName;
+            TownGameName.GameName = game;
+            try
+            {
+                using (TownStartWorld town = new TownStartWorld())
+                {
+                    TownLoader.LoadSceneWithId((int)game + Convert.ToInt32(scene));
+                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(scene.ToString())));
+                    Engine.RunFor(1f);
+                    check(town);
+                }
+            }
+            finally
+            {
+                TownGameName.GameName = before;
+            }
+        }
 
         /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>
         public static void Lines(string lines)

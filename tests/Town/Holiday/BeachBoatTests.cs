@@ -19,15 +19,8 @@ namespace TownTests
         [Fact]
         public void BoatIsDraggedOnlyOnceAnAnimalIsSeated()
         {
-            Games before = TownGameName.GameName;
-            TownGameName.GameName = Games.Holiday;
-            try
+            TownTestKit.InArea(Games.Holiday, HolidayScenes.Beach, town =>
             {
-            using (TownStartWorld town = new TownStartWorld())
-            {
-                TownLoader.LoadSceneWithId((int)Games.Holiday + (int)HolidayScenes.Beach);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(HolidayScenes.Beach.ToString())));
-                Engine.RunFor(1f);
                 Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
                 BeachOnSeaItem boat = Object.FindObjectOfType<BeachOnSeaItem>(true);
                 float x = boat.transform.position.x;
@@ -43,12 +36,7 @@ namespace TownTests
                 TownTestKit.Lines(DragBoat);
                 Assert.True(boat.transform.position.x < x - 0.5f);
                 Assert.Same(boat, zenle.transform.parent.GetComponentInParent<BeachOnSeaItem>());
-            }
-            }
-            finally
-            {
-                TownGameName.GameName = before;
-            }
+            });
         }
     }
 }

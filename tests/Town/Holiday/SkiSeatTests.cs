@@ -21,15 +21,8 @@ namespace TownTests
         [Fact]
         public void AnimalSeatedOnTheSkiThenRidesTheSnowmobile()
         {
-            Games before = TownGameName.GameName;
-            TownGameName.GameName = Games.Holiday;
-            try
+            TownTestKit.InArea(Games.Holiday, HolidayScenes.Mountain, town =>
             {
-            using (TownStartWorld town = new TownStartWorld())
-            {
-                TownLoader.LoadSceneWithId((int)Games.Holiday + (int)HolidayScenes.Mountain);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(HolidayScenes.Mountain.ToString())));
-                Engine.RunFor(1f);
                 Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
                 ItemHolidayMountainRectangleSki ski = Object.FindObjectOfType<ItemHolidayMountainRectangleSki>(true);
                 ItemHolidayMountainSnowmobile snowmobile = Object.FindObjectOfType<ItemHolidayMountainSnowmobile>(true);
@@ -53,12 +46,7 @@ namespace TownTests
                 Assert.Same(snowmobile, zenle.transform.parent.GetComponentInParent<ItemHolidayMountainSnowmobile>());
                 Assert.True(town.World.Logged("Mountains_Snowmobile_Drive"));
                 Assert.True(town.World.Logged("Mountains_Snowmobile_Idle"));
-            }
-            }
-            finally
-            {
-                TownGameName.GameName = before;
-            }
+            });
         }
     }
 }

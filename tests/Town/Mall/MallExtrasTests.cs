@@ -14,27 +14,6 @@ namespace TownTests
     [Collection("Engine")]
     public class MallExtrasTests
     {
-        /// <summary>Runs a check in a Mall area entered as the host enters it (the Mall game, through TownLoader).</summary>
-        private static void InMallArea(MallScenes scene, Action check)
-        {
-            Games before = TownGameName.GameName;
-            TownGameName.GameName = Games.Mall;
-            try
-            {
-                using (new TownStartWorld())
-                {
-                    TownLoader.LoadSceneWithId((int)Games.Mall + (int)scene);
-                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(scene.ToString())));
-                    Engine.RunFor(1f);
-                    check();
-                }
-            }
-            finally
-            {
-                TownGameName.GameName = before;
-            }
-        }
-
         private static T Find<T>(string name) where T : Component
         {
             foreach (T item in UnityEngine.Object.FindObjectsOfType<T>())
@@ -47,7 +26,7 @@ namespace TownTests
         [Fact]
         public void TheToyStoresTubeSitsInItsHolderWithoutItsSortingGroupAndTheMiniToyAndStickAreHandled()
         {
-            InMallArea(MallScenes.ToyStore, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.ToyStore, town =>
             {
                 ToyStoreTubeItem tube = UnityEngine.Object.FindObjectOfType<ToyStoreTubeItem>();
                 ToyStoreTubeAttachPoint point = UnityEngine.Object.FindObjectOfType<ToyStoreTubeAttachPoint>();
@@ -77,7 +56,7 @@ namespace TownTests
         [Fact]
         public void TheMagicHatTurnsABigBalloonSpecialAndTheTableHoldsABigOne()
         {
-            InMallArea(MallScenes.ShoppingMall, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.ShoppingMall, town =>
             {
                 MallFloor4BalloonItem red = Find<MallFloor4BalloonItem>("RedBalloon");
                 MallFloor4BalloonItem blue = Find<MallFloor4BalloonItem>("BlueBalloon");

@@ -14,31 +14,10 @@ namespace TownTests
     [Collection("Engine")]
     public class MallHostTests
     {
-        /// <summary>Runs a check in a Mall area entered as the host enters it (the Mall game, through TownLoader).</summary>
-        private static void InMallArea(MallScenes scene, Action check)
-        {
-            Games before = TownGameName.GameName;
-            TownGameName.GameName = Games.Mall;
-            try
-            {
-                using (new TownStartWorld())
-                {
-                    TownLoader.LoadSceneWithId((int)Games.Mall + (int)scene);
-                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(scene.ToString())));
-                    Engine.RunFor(1f);
-                    check();
-                }
-            }
-            finally
-            {
-                TownGameName.GameName = before;
-            }
-        }
-
         [Fact]
         public void TheArcadesCoinStartsARoundAndTheHammerHitsAMole()
         {
-            InMallArea(MallScenes.Arcade, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.Arcade, town =>
             {
                 MallArcadeMoleMachine machine = UnityEngine.Object.FindObjectOfType<MallArcadeMoleMachine>();
                 ArcadeCoinAttachArea slot = (ArcadeCoinAttachArea)machine.Get("coinArea");
@@ -64,7 +43,7 @@ namespace TownTests
         [Fact]
         public void TheCinemaSeatFoldsDownAndUpAndTheLeverPopsPopcorn()
         {
-            InMallArea(MallScenes.Cinema, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.Cinema, town =>
             {
                 CinemaToggleSeats seat = UnityEngine.Object.FindObjectOfType<CinemaToggleSeats>();
                 Assert.True(seat.isClosed());
@@ -87,7 +66,7 @@ namespace TownTests
         [Fact]
         public void TheCinemasSnacksArePlacedAndAPopcornFillsTheBucketsSlot()
         {
-            InMallArea(MallScenes.Cinema, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.Cinema, town =>
             {
                 DRATEREX.Town.Cinema.CinemaPopcornBucket bucket = UnityEngine.Object.FindObjectOfType<DRATEREX.Town.Cinema.CinemaPopcornBucket>();
                 DRATEREX.Town.Cinema.CinemaCottonCandy candy = UnityEngine.Object.FindObjectOfType<DRATEREX.Town.Cinema.CinemaCottonCandy>();
@@ -114,7 +93,7 @@ namespace TownTests
         [Fact]
         public void TheRoundsEndPrintsTicketsByScoreIntoAChainThatIsTornOff()
         {
-            InMallArea(MallScenes.Arcade, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.Arcade, town =>
             {
                 MallArcadeMoleMachine machine = UnityEngine.Object.FindObjectOfType<MallArcadeMoleMachine>();
                 MallArcadeTicketOutputer outputer = (MallArcadeTicketOutputer)machine.Get("ticketOutputer");
@@ -146,7 +125,7 @@ namespace TownTests
         [Fact]
         public void TheSalonsScissorsCutTheCustomersHairAndTheCombPlaysItsEffectOverIt()
         {
-            InMallArea(MallScenes.HairSalon, () =>
+            TownTestKit.InArea(Games.Mall, MallScenes.HairSalon, town =>
             {
                 Animal customer = UnityEngine.Object.FindObjectOfType<Animal>();
                 AnimalVisual visual = customer.GetComponent<AnimalVisual>();

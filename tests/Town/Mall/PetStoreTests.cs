@@ -14,26 +14,6 @@ namespace TownTests
     [Collection("Engine")]
     public class PetStoreTests
     {
-        private static void InPetStore(Action check)
-        {
-            Games before = TownGameName.GameName;
-            TownGameName.GameName = Games.Mall;
-            try
-            {
-                using (new TownStartWorld())
-                {
-                    TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.PetStore);
-                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(MallScenes.PetStore.ToString())));
-                    Engine.RunFor(1f);
-                    check();
-                }
-            }
-            finally
-            {
-                TownGameName.GameName = before;
-            }
-        }
-
         private static int ActivePoops()
         {
             int count = 0;
@@ -47,7 +27,7 @@ namespace TownTests
         [Fact]
         public void ThePetEatsTheFoodAtItsMouthAndPoopsTwoSecondsLater()
         {
-            InPetStore(() =>
+            TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ItemPetFood food = UnityEngine.Object.FindObjectOfType<ItemPetFood>();
                 ActionAreaPetMouth mouth = UnityEngine.Object.FindObjectOfType<ActionAreaPetMouth>();
@@ -70,7 +50,7 @@ namespace TownTests
         [Fact]
         public void TheBrushOverThePetGroomsItUntilLetGo()
         {
-            InPetStore(() =>
+            TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ItemPetStoreTools brush = UnityEngine.Object.FindObjectOfType<ItemPetStoreTools>();
                 string[] lines = MallAreas.PetBrushLines.Split('\n');
