@@ -57,15 +57,71 @@ namespace DG.Tweening.Core
         /// <summary>The tween this component made (null before Awake or after it was killed).</summary>
         [NonSerialized] public Tween tween;
 
-        public abstract void DOPlay();
-        public abstract void DOPlayBackwards();
-        public abstract void DOPlayForward();
-        public abstract void DOPause();
-        public abstract void DOTogglePause();
-        public abstract void DORewind();
-        public abstract void DORestart(bool fromHere = false);
-        public abstract void DOComplete();
-        public abstract void DOKill();
+        /// <summary>Makes the tween from the fields (killing a previous one).</summary>
+        public abstract void CreateTween();
+
+        /// <summary>True when the fields describe a tween that can be made.</summary>
+        protected abstract bool CanCreateTween { get; }
+
+        private bool EnsureTween()
+        {
+            if (tween != null && tween.IsActive()) return true;
+            if (!CanCreateTween) return false;
+            CreateTween();
+            return tween != null;
+        }
+
+        public void DOPlay()
+        {
+            if (EnsureTween()) tween.Play();
+        }
+
+        public void DOPlayBackwards()
+        {
+            if (EnsureTween()) tween.PlayBackwards();
+        }
+
+        public void DOPlayForward()
+        {
+            if (EnsureTween()) tween.PlayForward();
+        }
+
+        public void DOPause()
+        {
+            if (tween != null) tween.Pause();
+        }
+
+        public void DOTogglePause()
+        {
+            if (tween != null) tween.TogglePause();
+        }
+
+        public void DORewind()
+        {
+            if (tween != null) tween.Rewind();
+        }
+
+        /// <summary>Restarts the tween (remade if it was killed, e.g. auto-killed on completion).</summary>
+        public void DORestart(bool fromHere = false)
+        {
+            if (fromHere && tween != null && tween.IsActive())
+            {
+                tween.Kill();
+                tween = null;
+            }
+            if (EnsureTween()) tween.Restart();
+        }
+
+        public void DOComplete()
+        {
+            if (tween != null) tween.Complete();
+        }
+
+        public void DOKill()
+        {
+            if (tween != null) tween.Kill();
+            tween = null;
+        }
 
         /// <summary>Hooks the component's UnityEvents to the tween's callbacks.</summary>
         protected void HookEvents(Tween t)
@@ -129,7 +185,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Makes the tween from the fields (killing a previous one).</summary>
-        public void CreateTween()
+        public override void CreateTween()
         {
             if (tween != null && tween.IsActive()) tween.Kill();
             Component c = target != null ? target : transform;
@@ -204,64 +260,9 @@ namespace DG.Tweening
             return t;
         }
 
-        private bool EnsureTween()
+        protected override bool CanCreateTween
         {
-            if (tween != null && tween.IsActive()) return true;
-            if (!isActive || !isValid) return false;
-            CreateTween();
-            return tween != null;
-        }
-
-        public override void DOPlay()
-        {
-            if (EnsureTween()) tween.Play();
-        }
-
-        public override void DOPlayBackwards()
-        {
-            if (EnsureTween()) tween.PlayBackwards();
-        }
-
-        public override void DOPlayForward()
-        {
-            if (EnsureTween()) tween.PlayForward();
-        }
-
-        public override void DOPause()
-        {
-            if (tween != null) tween.Pause();
-        }
-
-        public override void DOTogglePause()
-        {
-            if (tween != null) tween.TogglePause();
-        }
-
-        public override void DORewind()
-        {
-            if (tween != null) tween.Rewind();
-        }
-
-        /// <summary>Restarts the tween (remade if it was killed, e.g. auto-killed on completion).</summary>
-        public override void DORestart(bool fromHere = false)
-        {
-            if (fromHere && tween != null && tween.IsActive())
-            {
-                tween.Kill();
-                tween = null;
-            }
-            if (EnsureTween()) tween.Restart();
-        }
-
-        public override void DOComplete()
-        {
-            if (tween != null) tween.Complete();
-        }
-
-        public override void DOKill()
-        {
-            if (tween != null) tween.Kill();
-            tween = null;
+            get { return isActive && isValid; }
         }
 
         public void DOPlayById(string id)

@@ -41,7 +41,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Makes the path tween from the fields (killing a previous one).</summary>
-        public void CreateTween()
+        public override void CreateTween()
         {
             if (tween != null && tween.IsActive()) tween.Kill();
             Vector3[] points = wps.ToArray();
@@ -73,63 +73,9 @@ namespace DG.Tweening
             return points.ToArray();
         }
 
-        private bool EnsureTween()
+        protected override bool CanCreateTween
         {
-            if (tween != null && tween.IsActive()) return true;
-            if (wps == null || wps.Count == 0) return false;
-            CreateTween();
-            return tween != null;
-        }
-
-        public override void DOPlay()
-        {
-            if (EnsureTween()) tween.Play();
-        }
-
-        public override void DOPlayBackwards()
-        {
-            if (EnsureTween()) tween.PlayBackwards();
-        }
-
-        public override void DOPlayForward()
-        {
-            if (EnsureTween()) tween.PlayForward();
-        }
-
-        public override void DOPause()
-        {
-            if (tween != null) tween.Pause();
-        }
-
-        public override void DOTogglePause()
-        {
-            if (tween != null) tween.TogglePause();
-        }
-
-        public override void DORewind()
-        {
-            if (tween != null) tween.Rewind();
-        }
-
-        public override void DORestart(bool fromHere = false)
-        {
-            if (fromHere && tween != null && tween.IsActive())
-            {
-                tween.Kill();
-                tween = null;
-            }
-            if (EnsureTween()) tween.Restart();
-        }
-
-        public override void DOComplete()
-        {
-            if (tween != null) tween.Complete();
-        }
-
-        public override void DOKill()
-        {
-            if (tween != null) tween.Kill();
-            tween = null;
+            get { return wps != null && wps.Count > 0; }
         }
     }
 }
