@@ -257,11 +257,7 @@ namespace TownHost.Town
             go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
             go.AddComponent<DPRaycastReceiver>();
             go.AddComponent<DPDrag2D>();
-            SortedRendererController sorted = TownEditor.Serialize(go.AddComponent<SortedRendererController>());
-            GameObject art = go.Child("Art");
-            SVGRenderer svg = art.AddComponent<SVGRenderer>();
-            art.AddComponent<SortedRendererData>();
-            sorted.Renderers.Add(svg.meshRenderer != null ? (Renderer)svg.meshRenderer : art.GetComponent<Renderer>());
+            SortedRendererController sorted = CorePurposes.Sorted(go);
             T item = TownEditor.Serialize(go.AddComponent<T>());
             item.Set("sortedRendererController", sorted);
             if (setUp != null) setUp(go, item);
