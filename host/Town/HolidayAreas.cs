@@ -1,7 +1,7 @@
 // Host: the Holiday game's places with one of each item purpose the Holiday code holds, and the cinema snacks'
 // builders. Items are prefabs under GameItems/Holiday/<Scene>/<Item>, placed by the Holiday's default save data
-// (Resources/defaultsavedataHoliday.json); a place's own objects (the ice rink, the frozen cube) stand in its
-// scene. The item builders make the object tree at the origin, with the fields the item's code uses; the Holiday
+// (Resources/defaultsavedataHoliday.json); a place's own objects (the ice rink, the frozen cube, the ski run and
+// rack, the beach's plane and sea water, the animals) stand in its scene. The item builders make the object tree at the origin, with the fields the item's code uses; the Holiday
 // tests build their items with them too.
 using System.Collections.Generic;
 using DRATEREX.Town;
@@ -21,7 +21,8 @@ namespace TownHost.Town
         /// <summary>The places, by build index (Ship is the Holiday's main area).</summary>
         public static readonly HolidayScenes[] Places =
         {
-            HolidayScenes.Ship, HolidayScenes.Desert, HolidayScenes.Beach, HolidayScenes.Mountain, HolidayScenes.Forest
+            HolidayScenes.Ship, HolidayScenes.Desert, HolidayScenes.Beach, HolidayScenes.Mountain, HolidayScenes.Forest,
+            HolidayScenes.SwimmingPool
         };
 
         /// <summary>
@@ -60,6 +61,9 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup), 1f, -2f),
             new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest), 3.5f, -2f),
             new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover), 5.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.DirtBrush), -0.3f, -4.2f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.Lotus), -3.5f, -4.6f),
+            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.LotusLeaf), -0.3f, -2.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco), -4f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap), -1.5f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone), 1f),
@@ -67,6 +71,9 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle), 4.3f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBall), -2.75f, -4.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.SurfBoard), -0.25f, -4.2f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Pearls_01), 2.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Conch_01), 4.3f, -4.2f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket), -4.5f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody), -4.5f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead), -2f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf), -0.5f, -4.2f),
@@ -75,9 +82,13 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin), 4.5f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki), 0.5f, -2.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile), 3.5f, -2.2f),
+            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.CircleSki), -1.5f, -3.2f),
             new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal), -3f),
             new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher), 0f),
             new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet), 2.5f),
+            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.Pot), -1.5f, -4.2f),
+            new Placement(Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.ShakeCup_01), -2f),
+            new Placement(Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.SwimmingPoolWaterGun), 2.5f),
         };
 
         /// <summary>The Holiday item prefabs, by item id (each item of the default data once).</summary>
@@ -142,7 +153,11 @@ namespace TownHost.Town
             SceneManager.Register(scene.ToString(), buildIndex, build);
         }
 
-        /// <summary>A place: a Town area with a door to the next place; the mountain also has its rink and frozen cube.</summary>
+        /// <summary>
+        /// A place: a Town area with a door to the next place; the desert also has its brush holder and a child
+        /// animal, the beach its animal, boat, sea water and plane, the mountain its rink, frozen cube, animal, ski
+        /// run and ski rack, the swimming pool its shake dispenser and animal.
+        /// </summary>
         public static void BuildPlace(HolidayScenes scene, HolidayScenes next)
         {
             TownScenes.BuildArea(scene.ToString(), (int)Games.Holiday + (int)next);
@@ -153,6 +168,8 @@ namespace TownHost.Town
                 HolidayDesertPotteryBrushHolderPot holder = BrushHolder(root, 3);
                 holder.transform.position = BrushHolderPosition;
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(holder);
+                // A child animal standing on the floor, small enough to sit on the lotus leaf.
+                SceneAnimal(root, manager, "Visitors", CalfPosition, "Calf", AnimalType.ChildCow);
             }
             if (scene == HolidayScenes.Beach)
             {
@@ -161,6 +178,16 @@ namespace TownHost.Town
                 BeachOnSeaItem boat = Boat(root);
                 boat.transform.position = BoatPosition;
                 ((List<Component>)manager.Get("initializeableComponents")).Add(boat);
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(SeaWater(root));
+                BeachFlyPlane plane = FlyPlane(root, PlanePosition, PlaneFlyPosition);
+                ((List<Component>)manager.Get("initializeableComponents")).Add(plane);
+                return;
+            }
+            if (scene == HolidayScenes.SwimmingPool)
+            {
+                // The pool bar's dispenser fills a cup held under it; an animal to hold the water gun.
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(CorePurposes.WaterTap(root, ShakeDispenserPosition, ShakeColor));
+                SceneAnimal(root, manager, "Swimmers", SwimmerPosition);
                 return;
             }
             if (scene != HolidayScenes.Mountain) return;
@@ -185,30 +212,92 @@ namespace TownHost.Town
 
             // An animal standing on the floor, to sit on the ski and the snowmobile.
             SceneAnimal(root, manager, "Skiers", SkierPosition);
+
+            // The ski run: its start (a seated ski dropped there runs down) and its bottom, with the camera's tweener.
+            CameraTweenerController tweener = SkiCameraTweener(root, manager.CameraController);
+            ((List<Component>)manager.Get("initializeableComponents")).Add(tweener);
+            ActionAreaAttachSlot bottom = Area<ActionAreaAttachSlot>(root, "SkiRunBottom", Vector2.zero, SkiRunBottomSize);
+            bottom.transform.position = SkiRunBottomPosition;
+            HolidayMountainSkiReadyArea start = SkiReadyArea(root, bottom, tweener);
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(bottom);
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(start);
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(SkiRack(root));
         }
 
         /// <summary>
-        /// A place's animal (Zenle) standing on the floor under a group object, initialized by the scene (a scene
-        /// animal, as the Street's: the part data it reads is registered with it).
+        /// A place's animal (Zenle, or the one named) standing on the floor under a group object, initialized by the
+        /// scene (a scene animal, as the Street's: the part data it reads is registered with it).
         /// </summary>
-        private static Animal SceneAnimal(GameObject root, LocalSceneManager manager, string group, Vector3 position)
+        private static Animal SceneAnimal(GameObject root, LocalSceneManager manager, string group, Vector3 position,
+            string name = "Zenle", AnimalType type = AnimalType.ZenleTix)
         {
             Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
             Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
             SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
             TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
             GameObject animals = root.Child(group);
-            Animal animal = AnimalPurposes.Animal(animals, "Zenle", position, root.GetComponentInChildren<DPPlane>());
+            Animal animal = AnimalPurposes.Animal(animals, name, position, root.GetComponentInChildren<DPPlane>(), type);
             TownEditor.Serialize(animals);
             ((List<Component>)manager.Get("initializeableComponents")).Add(animal);
             return animal;
         }
+
+        /// <summary>Where the desert's child animal stands (world; its touch box reaches 3 up from there).</summary>
+        public static readonly Vector3 CalfPosition = new Vector3(-3.5f, -1.2f, 0f);
+
+        /// <summary>Where the swimming pool's shake dispenser stands (world, an area 1.2 x 1.2) and what it pours.</summary>
+        public static readonly Vector3 ShakeDispenserPosition = new Vector3(-2f, 1.5f, 0f);
+        public static readonly Color ShakeColor = new Color(1f, 0.6f, 0.7f, 1f);
+
+        /// <summary>Where the swimming pool's animal stands (world; its touch box reaches 3 up from there).</summary>
+        public static readonly Vector3 SwimmerPosition = new Vector3(0.5f, -1.2f, 0f);
 
         /// <summary>Where the beach's animal stands (world; its touch box reaches 3 up from there).</summary>
         public static readonly Vector3 SailorPosition = new Vector3(-2.5f, -1.2f, 0f);
 
         /// <summary>Where the beach's boat floats (world), above the sand's items.</summary>
         public static readonly Vector3 BoatPosition = new Vector3(2f, 0.5f, 0f);
+
+        /// <summary>The ski run's start (world, an area 1.6 x 1 above the floor) and bottom (a slot 1 x 0.5).</summary>
+        public static readonly Vector3 SkiRunStartPosition = new Vector3(-1.4f, -0.5f, 0f);
+        public static readonly Vector2 SkiRunStartSize = new Vector2(1.6f, 1f);
+        public static readonly Vector3 SkiRunBottomPosition = new Vector3(-3f, -1.6f, 0f);
+        public static readonly Vector2 SkiRunBottomSize = new Vector2(1f, 0.5f);
+
+        /// <summary>The run's length (its move clip's) and its sound (no sound file is bundled).</summary>
+        public const float SkiRunTime = 2f;
+        public const string SkiRunSound = "Mountains_Ski";
+
+        /// <summary>
+        /// The camera's tweener for the ski run (the camera eases to the run's view, the place's middle, while a
+        /// skier runs) and its blocker, hidden until a run (a tap on it would end the camera's move).
+        /// </summary>
+        public static CameraTweenerController SkiCameraTweener(GameObject root, CameraController cameraController)
+        {
+            GameObject go = root.Child("SkiCameraTweener");
+            GameObject block = go.Child("Block");
+            block.SetActive(false);
+            CameraTweenerController tweener = Editor(go.AddComponent<CameraTweenerController>());
+            tweener.Set("cameraController", cameraController).Set("block", block);
+            return tweener;
+        }
+
+        /// <summary>
+        /// The ski run's start: an area where a ski with an animal seated (dropped there, or seated there) plays
+        /// the run's move clip (2 s) with its sound while the camera eases to the run's view, then is handed to the
+        /// run's bottom.
+        /// </summary>
+        public static HolidayMountainSkiReadyArea SkiReadyArea(GameObject root, ActionArea bottom, CameraTweenerController tweener)
+        {
+            HolidayMountainSkiReadyArea start = Area<HolidayMountainSkiReadyArea>(root, "SkiRunStart", Vector2.zero, SkiRunStartSize);
+            start.transform.position = SkiRunStartPosition;
+            AnimationClip run = new AnimationClip { name = "SkiRun", length = SkiRunTime };
+            GameObject cameraPoint = root.Child("SkiRunCameraPoint");
+            cameraPoint.transform.position = new Vector3(0f, 0f, 0f);
+            start.Set("animationClip", run).Set("targetArea", bottom).Set("cameraTargetPoint", cameraPoint.transform)
+                .Set("cameraTweenerController", tweener).Set("soundName", SkiRunSound);
+            return start;
+        }
 
         /// <summary>Where the mountain's animal stands (world; its touch box reaches 3 up from there).</summary>
         public static readonly Vector3 SkierPosition = new Vector3(-2.2f, -2.5f, 0f);
@@ -228,6 +317,12 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup)) item = GoldCup();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest)) item = WoodChest();
             else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover)) item = Item<ItemDraggable>("ChestLid", new Vector2(2f, 0.4f));
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.DirtBrush)) item = DirtBrush();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.Lotus)) item = Lotus();
+            else if (itemId == Id(HolidayScenes.Desert, (int)HolidayDesertItems.LotusLeaf)) item = LotusLeaf();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Pearls_01)) item = Pearls();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Conch_01)) item = Conch();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket)) item = SandBucket();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco)) item = Coconut();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap)) item = DriftBottleMap();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone)) item = Megaphone(MegaphoneSound());
@@ -243,9 +338,18 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick)) item = HockeyStick();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki)) item = RectangleSki();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile)) item = Snowmobile();
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.CircleSki)) item = CircleSki();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin)) item = WildAnimal("Penguin", WildAnimalTypes.Penguin);
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal)) item = WildAnimal("Bee", WildAnimalTypes.Bee);
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet)) item = ButterflyNet();
+            else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.Pot)) item = ForestPot();
+            else if (itemId == Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.ShakeCup_01)) item = ShakeCup();
+            else if (itemId == Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.SwimmingPoolWaterGun))
+            {
+                // The Street's water gun (the police station's), as its builder makes it.
+                item = StreetPurposes.Item<DRATEREX.Town.Street.ItemWaterGun>("WaterGun", StreetPurposes.SetUpWaterGun);
+                item.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            }
             else item = Extinguisher();
             item.ItemId = itemId;
             ListRenderers(item);
@@ -505,6 +609,63 @@ namespace TownHost.Town
             return chest;
         }
 
+        /// <summary>The dirt brush: its dust effect (playing while the brush is out) and its wipe sound while moved.</summary>
+        public static HolidayDesertDirtBrush DirtBrush()
+        {
+            HolidayDesertDirtBrush brush = Item<HolidayDesertDirtBrush>("DirtBrush", new Vector2(0.6f, 1.2f));
+            brush.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("dirtbrush", 0.6f, 1.2f);
+            brush.Set("dirtEffect", Effect(brush.gameObject, "Dust", Sorting(brush)));
+            return brush;
+        }
+
+        /// <summary>The looks of the temple lotus flower (0.8 x 0.8, 0.8 x 1.2) and of its leaf (1.6 x 0.6, 2 x 0.8).</summary>
+        public static readonly Vector2[] LotusSizes = { new Vector2(0.8f, 0.8f), new Vector2(0.8f, 1.2f) };
+        public static readonly Vector2[] LotusLeafSizes = { new Vector2(1.6f, 0.6f), new Vector2(2f, 0.8f) };
+
+        /// <summary>
+        /// A temple lotus part: its renderer and drag collider (fitted to the look chosen by index, standing on
+        /// its pivot), and its looks.
+        /// </summary>
+        private static T LotusPart<T>(string name, Vector2[] sizes, int index) where T : HolidayDesertTempleLotus
+        {
+            T lotus = Item<T>(name, sizes[index]);
+            List<SVGAsset> looks = new List<SVGAsset>();
+            for (int i = 0; i < sizes.Length; i++)
+                looks.Add(SVGAsset.CreatePlaceholder(name.ToLowerInvariant() + i, sizes[i].x, sizes[i].y));
+            lotus.Set("svgRender", lotus.gameObject.Child("Art").AddComponent<SVGRenderer>())
+                .Set("dragCollider", lotus.GetComponent<BoxCollider2D>()).Set("svgList", looks).Set("index", index);
+            return lotus;
+        }
+
+        /// <summary>The editor's check of a lotus part (OnValidate): fits its look and collider to its index.</summary>
+        private static void Validate(HolidayDesertTempleLotus lotus)
+        {
+            typeof(HolidayDesertTempleLotus).GetMethod("OnValidate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(lotus, null);
+        }
+
+        /// <summary>The temple lotus flower (look 0).</summary>
+        public static HolidayDesertTempleLotus Lotus()
+        {
+            HolidayDesertTempleLotus lotus = LotusPart<HolidayDesertTempleLotus>("Lotus", LotusSizes, 0);
+            Validate(lotus);
+            return lotus;
+        }
+
+        /// <summary>
+        /// The temple lotus leaf (look 0): a slot on it (its attach point at 30% of the leaf's height) that takes
+        /// items, and of the animals only children.
+        /// </summary>
+        public static HolidayDesertTempleLotusLeaf LotusLeaf()
+        {
+            HolidayDesertTempleLotusLeaf leaf = LotusPart<HolidayDesertTempleLotusLeaf>("LotusLeaf", LotusLeafSizes, 0);
+            HolidayDesertTempleLotusLeftSlot slot = Area<HolidayDesertTempleLotusLeftSlot>(leaf.gameObject, "LeafSlot", new Vector2(0f, 0.6f), new Vector2(1.4f, 1f));
+            GameObject point = leaf.gameObject.Child("SlotPoint");
+            slot.Set("slotAttachPoint", point.transform);
+            leaf.Set("slotAttachPoint", point.transform).Set("ownedAreas", new List<ActionArea> { slot });
+            Validate(leaf);
+            return leaf;
+        }
+
         /// <summary>The gold cup: a drinkable with its liquid renderer, empty.</summary>
         public static HolidayDesertGoldCup GoldCup()
         {
@@ -570,6 +731,119 @@ namespace TownHost.Town
             BeachShovelItem shovel = Item<BeachShovelItem>("BeachShovel", new Vector2(0.6f, 1.2f));
             shovel.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("shovel", 0.6f, 1.2f);
             return shovel;
+        }
+
+        /// <summary>The bucket's sounds as its inspector names them: scooping sand in, pouring it out (no files are bundled).</summary>
+        public const string BucketScoopSound = "Beach_Bucket_Scoop";
+        public const string BucketCastleSound = "Beach_Bucket_Castle";
+
+        /// <summary>
+        /// The sand bucket (1 x 1): its model (tilted to pour), the sand shown when full, a sand spray, its sounds,
+        /// and the sand at its mouth, a tap box (1 x 0.4, sorted with the bucket) wired in the inspector to
+        /// SetBucketState(true): a tap scoops the bucket full. The lower part drags the bucket.
+        /// </summary>
+        public static BeachSandBucketItem SandBucket()
+        {
+            BeachSandBucketItem bucket = Item<BeachSandBucketItem>("SandBucket", new Vector2(1f, 1f));
+            GameObject model = bucket.gameObject.Child("Model");
+            model.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("bucket");
+            SVGRenderer sand = model.Child("Sand", new Vector3(0f, 0.35f, 0f)).AddComponent<SVGRenderer>();
+            sand.vectorGraphics = SVGAsset.CreatePlaceholder("bucket-sand", 0.9f, 0.3f);
+            EffectController spray = Effect(model, "SandSpray", Sorting(bucket));
+            ObjectTappable mouth = CorePurposes.Tappable<ObjectTappable>(bucket.gameObject.Child("SandTap", new Vector3(0f, 0.3f, 0f)), new Vector2(1f, 0.4f));
+            mouth.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 1))
+                .Set("sortedRendererControllerType", ObjectTappable.SortedRendererControllerType.External)
+                .Set("sortedRendererController", Sorting(bucket)).Set("orderOffset", 1);
+            mouth.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            UnityEventTools.AddBoolPersistentListener((DPRaycastHitEvent)mouth.Get("TouchAndReleaseAction"), bucket.SetBucketState, true);
+            bucket.Set("sandSVG", sand).Set("model", model.transform).Set("particle", spray)
+                .Set("scoopSoundName", BucketScoopSound).Set("castleSoundName", BucketCastleSound)
+                .Set("initializeableComponents", new List<Component> { mouth });
+            return bucket;
+        }
+
+        /// <summary>The pearls, a plain item to carry about.</summary>
+        public static BeachPearlsItem Pearls()
+        {
+            BeachPearlsItem pearls = Item<BeachPearlsItem>("Pearls", new Vector2(0.8f, 0.5f));
+            pearls.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("pearls", 0.8f, 0.5f);
+            return pearls;
+        }
+
+        /// <summary>
+        /// The conch: its shell and its sea layer, a renderer on a part the conch keeps hidden (the conch checks
+        /// the water under it only while that part is off); over a sea water area the layer turns 40% opaque.
+        /// </summary>
+        public static BeachConchItem Conch()
+        {
+            BeachConchItem conch = Item<BeachConchItem>("Conch", new Vector2(0.8f, 0.6f));
+            conch.gameObject.Child("Shell").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("conch", 0.8f, 0.6f);
+            GameObject sea = conch.gameObject.Child("Sea");
+            SVGRenderer seaArt = sea.AddComponent<SVGRenderer>();
+            seaArt.vectorGraphics = SVGAsset.CreatePlaceholder("conch-sea", 0.8f, 0.6f);
+            sea.SetActive(false);
+            conch.Set("seaSVG", seaArt);
+            return conch;
+        }
+
+        /// <summary>Where the beach's sea water area lies (world) and its size: items dropped there rest in the water.</summary>
+        public static readonly Vector3 SeaWaterPosition = new Vector3(4.3f, 0.6f, 0f);
+        public static readonly Vector2 SeaWaterSize = new Vector2(1.4f, 1f);
+
+        /// <summary>The beach's sea water area (an attach area named as the conch looks for it).</summary>
+        public static ActionAreaAttach SeaWater(GameObject parent)
+        {
+            GameObject water = parent.Child("SeaWaterArea");
+            water.layer = LayerMask.NameToLayer("Area");
+            water.transform.position = SeaWaterPosition;
+            water.AddComponent<BoxCollider2D>().size = SeaWaterSize;
+            return Editor(water.AddComponent<ActionAreaAttach>());
+        }
+
+        /// <summary>Where the beach's sightseeing plane waits (world) and where it flies to with a passenger.</summary>
+        public static readonly Vector3 PlanePosition = new Vector3(-4.3f, -0.3f, 0f);
+        public static readonly Vector3 PlaneFlyPosition = new Vector3(-4.3f, 1.8f, 0f);
+
+        /// <summary>Static id the editor gave the beach's plane.</summary>
+        public const string PlaneId = "S-FLYPLANE";
+
+        /// <summary>
+        /// The beach's sightseeing plane (a scene object): the plane itself (4 x 2.2, wings and all; its drag
+        /// collider off until it flies) with a seat for one animal (1.6 x 1.2 above the hull, no shake: the plane
+        /// has its own flight), its stop point and its flying point. A seated animal flies it up (half size, bobbing)
+        /// and it can then be dragged about; it comes back when the animal leaves.
+        /// </summary>
+        public static BeachFlyPlane FlyPlane(GameObject parent, Vector3 position, Vector3 flyPosition)
+        {
+            GameObject root = parent.Child("FlyPlane");
+            GameObject stop = root.Child("StopAttachPosition");
+            stop.transform.position = position;
+            GameObject fly = root.Child("FlyAttachPosition");
+            fly.transform.position = flyPosition;
+            GameObject planeObject = root.Child("Plane");
+            planeObject.transform.position = position;
+            planeObject.AddComponent<BoxCollider2D>().size = new Vector2(4f, 2.2f);
+            planeObject.AddComponent<DPRaycastReceiver>();
+            planeObject.AddComponent<DPDrag2D>();
+            // A drag on the plane moves the plane, not the camera.
+            planeObject.AddComponent<CameraDragBlocker>();
+            planeObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("plane", 4f, 2.2f);
+
+            GameObject seatObject = planeObject.Child("Seat", new Vector3(0f, 0.4f, 0f));
+            seatObject.layer = LayerMask.NameToLayer("Area");
+            seatObject.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 1.2f);
+            GameObject adult = seatObject.Child("AdultPoint", new Vector3(0f, -0.2f, 0f));
+            GameObject child = seatObject.Child("ChildPoint", new Vector3(0f, 0f, 0f));
+            DRATEREX.Town.Street.StreetStreet1CarAttachArea seat = TownEditor.Serialize(seatObject.AddComponent<DRATEREX.Town.Street.StreetStreet1CarAttachArea>());
+            seat.Set("playShakeAnimation", false).Set("slotAttachPoint", adult.transform).Set("attachPointAdult", adult.transform)
+                .Set("attachPointChild", child.transform).Set("dragColliders", new Collider2D[0]);
+            CorePurposes.AcceptTypes(seat, typeof(Animal));
+
+            BeachFlyPlane plane = TownEditor.Serialize(root.AddComponent<BeachFlyPlane>());
+            plane.Set("staticDataID", PlaneId).Set("animalAttachArea", seat).Set("originalPosition", stop.transform)
+                .Set("flyPosition", fly.transform).Set("thePlane", planeObject.transform)
+                .Set("ownedAreas", new List<ActionArea> { seat });
+            return plane;
         }
 
         /// <summary>The sand castle, a plain toy to carry about.</summary>
@@ -717,6 +991,36 @@ namespace TownHost.Town
             return ski;
         }
 
+        /// <summary>The circle ski (a round sled, 1.2 x 0.6): two looks (index 0 shown) and a seat an animal sits on.</summary>
+        public static ItemHolidayMountainCircleSki CircleSki()
+        {
+            ItemHolidayMountainCircleSki ski = Item<ItemHolidayMountainCircleSki>("CircleSki", new Vector2(1.2f, 0.6f));
+            SVGRenderer art = ski.gameObject.Child("Graphic").AddComponent<SVGRenderer>();
+            List<SVGAsset> looks = Art("circleski", 2, 1.2f, 0.6f);
+            art.vectorGraphics = looks[0];
+            ski.Set("svgRender", art).Set("svgList", looks).Set("svgIndex", 0);
+            SkiSeat<HolidayMountainSkiingSlot>(ski);
+            return ski;
+        }
+
+        /// <summary>Where the mountain's ski rack stands (world) and the size of its slot.</summary>
+        public static readonly Vector3 SkiRackPosition = new Vector3(1.2f, -0.5f, 0f);
+        public static readonly Vector2 SkiRackSize = new Vector2(1.2f, 0.8f);
+
+        /// <summary>
+        /// The ski rack, a skiing slot (a ski with a rider is turned away): a circle ski hangs at its own point (0.3
+        /// right of the middle), anything else at the slot's point (0.3 left); a ski in it takes no rider.
+        /// </summary>
+        public static CircleSkiSlotArea SkiRack(GameObject parent)
+        {
+            CircleSkiSlotArea rack = Area<CircleSkiSlotArea>(parent, "SkiRack", Vector2.zero, SkiRackSize);
+            rack.transform.position = SkiRackPosition;
+            GameObject point = rack.gameObject.Child("SlotPoint", new Vector3(-0.3f, 0f, 0f));
+            GameObject circlePoint = rack.gameObject.Child("CircleSkiPoint", new Vector3(0.3f, 0f, 0f));
+            rack.Set("slotAttachPoint", point.transform).Set("circleSkiAttachPoint", circlePoint.transform);
+            return rack;
+        }
+
         /// <summary>The snowmobile's sounds: its drag loop, its idle loop after a drag, an animal getting off.</summary>
         public static readonly string[] SnowmobileSounds = { "Mountains_Snowmobile_Drive", "Mountains_Snowmobile_Idle", "Mountains_Snowmobile_Out" };
 
@@ -842,6 +1146,44 @@ namespace TownHost.Town
             return net;
         }
 
+        /// <summary>The forest pot's water colour before any food tints it.</summary>
+        public static readonly Color PotWater = new Color(0.6f, 0.8f, 1f, 1f);
+
+        /// <summary>
+        /// The forest pot (1.6 x 1.2) on its camp stove: the water, two bubble animations (played once each time
+        /// they restart), the cooking area inside that takes food, and the stove's knob beside it (0.5 x 0.5),
+        /// a tap box wired in the inspector to the pot's Toggle(true): a tap lights the stove and the water
+        /// bubbles; lifting the pot off its place puts it out.
+        /// </summary>
+        public static ItemHolidayForestPot ForestPot()
+        {
+            ItemHolidayForestPot pot = Item<ItemHolidayForestPot>("ForestPot", new Vector2(1.6f, 1.2f));
+            pot.gameObject.Child("Body").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("forestpot", 1.6f, 1.2f);
+            SVGRenderer water = pot.gameObject.Child("Water", new Vector3(0f, 0.4f, 0f)).AddComponent<SVGRenderer>();
+            water.vectorGraphics = SVGAsset.CreatePlaceholder("forestpot-water", 1.4f, 0.3f);
+            List<StreetSVGAnimator> bubbles = new List<StreetSVGAnimator>();
+            for (int i = 0; i < 2; i++)
+            {
+                StreetSVGAnimator bubble = Animation(pot.gameObject, "Bubble" + i, 4, 0.4f, 0.4f);
+                bubble.transform.localPosition = new Vector3(-0.3f + 0.6f * i, 0.5f, 0f);
+                bubble.loops = 1;
+                bubbles.Add(bubble);
+            }
+            ActionAreaAttach cookArea = Area<ActionAreaAttach>(pot.gameObject, "CookArea", new Vector2(0f, 0.4f), new Vector2(1.4f, 0.6f));
+            CorePurposes.AcceptTypes(cookArea, typeof(ItemConsumable));
+            ObjectTappable knob = CorePurposes.Tappable<ObjectTappable>(pot.gameObject.Child("StoveKnob", new Vector3(-1.1f, 0f, 0f)), new Vector2(0.5f, 0.5f));
+            // The knob sorts with the pot (its controller, one order above), so it takes the touch over the floor.
+            knob.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 1))
+                .Set("sortedRendererControllerType", ObjectTappable.SortedRendererControllerType.External)
+                .Set("sortedRendererController", Sorting(pot)).Set("orderOffset", 1);
+            knob.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            UnityEventTools.AddBoolPersistentListener((DPRaycastHitEvent)knob.Get("TouchAndReleaseAction"), pot.Toggle, true);
+            pot.Set("cookArea", cookArea).Set("waterSVGs", new List<SVGRenderer> { water }).Set("cookingAnimations", bubbles)
+                .Set("defaultColor", PotWater).Set("ownedAreas", new List<ActionArea> { cookArea })
+                .Set("initializeableComponents", new List<Component> { knob });
+            return pot;
+        }
+
         /// <summary>The fire extinguisher: idle and spraying looks and the foam effect.</summary>
         public static ItemHolidayForestExtinguisher Extinguisher()
         {
@@ -853,6 +1195,36 @@ namespace TownHost.Town
             EffectController spray = Effect(extinguisher.gameObject, "Foam", Sorting(extinguisher));
             extinguisher.Set("svgIdle", idle).Set("svgRunning", running).Set("effect", spray);
             return extinguisher;
+        }
+
+        #endregion
+
+        #region Swimming pool
+
+        /// <summary>
+        /// The shake cup (0.6 x 0.9), empty: the cup, its liquid and its shake renderers (the shake hidden), and the
+        /// blender button on its side (0.4 x 0.4), a tap box wired in the inspector to the cup's FillShake(): a tap
+        /// turns the drink in the cup into a shake of its colour (a new fill or a drink turns it back).
+        /// </summary>
+        public static SwimmingPoolShakeCup ShakeCup()
+        {
+            SwimmingPoolShakeCup cup = Item<SwimmingPoolShakeCup>("ShakeCup", new Vector2(0.6f, 0.9f));
+            cup.gameObject.Child("Cup").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("shakecup", 0.6f, 0.9f);
+            SVGRenderer liquid = cup.gameObject.Child("Liquid").AddComponent<SVGRenderer>();
+            liquid.vectorGraphics = SVGAsset.CreatePlaceholder("shakecup-liquid", 0.5f, 0.6f);
+            SVGRenderer shake = cup.gameObject.Child("Shake").AddComponent<SVGRenderer>();
+            shake.vectorGraphics = SVGAsset.CreatePlaceholder("shakecup-shake", 0.5f, 0.8f);
+            shake.enabled = false;
+            ObjectTappable blender = CorePurposes.Tappable<ObjectTappable>(cup.gameObject.Child("Blender", new Vector3(0.55f, 0f, 0f)), new Vector2(0.4f, 0.4f));
+            // The button sorts with the cup (one order above), so it takes the touch over the floor.
+            blender.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 1))
+                .Set("sortedRendererControllerType", ObjectTappable.SortedRendererControllerType.External)
+                .Set("sortedRendererController", Sorting(cup)).Set("orderOffset", 1);
+            blender.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            UnityEventTools.AddVoidPersistentListener((DPRaycastHitEvent)blender.Get("TouchAndReleaseAction"), cup.FillShake);
+            cup.Set("liquidSVG", liquid).Set("shakeSVG", shake).Set("isEmpty", true)
+                .Set("initializeableComponents", new List<Component> { blender });
+            return cup;
         }
 
         #endregion

@@ -17,7 +17,7 @@ using ZenvoRix;
 
 namespace TownHost.Town
 {
-    public static class MallAreas
+    public static partial class MallAreas
     {
         /// <summary>Build index of each Mall area (30 on; 40 is the IAP overlay's).</summary>
         public static readonly Dictionary<MallScenes, int> BuildIndexes = new Dictionary<MallScenes, int>
@@ -154,6 +154,7 @@ namespace TownHost.Town
                 case MallScenes.ShoppingMall:
                     initializers.Add(MakePackable(place, "Present", PresentPosition));
                     PlaceBalloons(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
+                    PlaceViolinAndPallet(place, initializers);
                     break;
                 case MallScenes.ToyStore:
                     for (int i = 0; i < LetterCubePositions.Length; i++)
@@ -188,6 +189,7 @@ namespace TownHost.Town
                     break;
                 case MallScenes.PlayGround:
                     initializers.Add(MakeTumbler(place, TumblerPosition));
+                    PlacePlaygroundToys(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     break;
                 case MallScenes.PetStore:
                     PlacePetStore(manager, place, initializers);
@@ -239,6 +241,7 @@ namespace TownHost.Town
         public static ToyStoreLetterCube MakeLetterCube(GameObject parent, ToyStoreLetterCube.LetterID letter, Vector3 position)
         {
             ToyStoreLetterCube cube = MakeDraggable<ToyStoreLetterCube>("LetterCube" + letter, position, parent);
+            cube.ItemId = (int)Games.Mall + (int)MallScenes.ToyStore + (int)MallToyStoreItems.LetterBox;
             GameObject topObject = cube.gameObject.Child("Top", new Vector3(0f, 0.75f, 0f));
             topObject.layer = LayerMask.NameToLayer("Area");
             topObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
@@ -669,6 +672,7 @@ namespace TownHost.Town
             initializers.Add(pet);
             initializers.Add(food);
             initializers.Add(brush);
+            PlacePetStoreTools(manager, place, initializers, pet);
         }
 
         /// <summary>An area's filter: by size, every size.</summary>
@@ -690,6 +694,178 @@ namespace TownHost.Town
             hammer.Set("hammer", head.transform)
                 .Set("hitPoints", new[] { head.Child("HitPoint", new Vector3(1.5f, 0.5f, 0f)).transform, head.Child("HitPointLow", new Vector3(1.5f, 0f, 0f)).transform });
             return hammer;
+        }
+
+        // Round seven (mall7rest): the shopping mall's violin case and pallet, the playground's egg, drumstick and jigsaw.
+
+        /// <summary>Shopping mall: the violin case (closed) below the present and the violin right of it; the pallet above the present.</summary>
+        public static readonly Vector3 ViolinCasePosition = new Vector3(-0.5f, -3.6f, 0f);
+        public static readonly Vector3 ViolinPosition = new Vector3(1.5f, -3.4f, 0f);
+        public static readonly Vector3 PalletPosition = new Vector3(0f, 3f, 0f);
+        /// <summary>The pallet's item area (on its deck) and its slot (at its right end), local to the pallet.</summary>
+        public static readonly Vector3 PalletItemAreaLocal = new Vector3(0f, 0.6f, 0f);
+        public static readonly Vector3 PalletSlotLocal = new Vector3(1.8f, 0.4f, 0f);
+        /// <summary>Shopping mall: the violin case tapped: it opens (a second tap closes it).</summary>
+        public const string ViolinCaseLines = "touch 906 151\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall (case open): the violin put into the case: it snaps into its pose there.</summary>
+        public const string ViolinLines = "touch 1122 173\nwait 0.1\nmove 1030 160\nwait 0.1\nmove 906 151\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall: the present carried onto the pallet's deck: the pallet's slot closes.</summary>
+        public const string PalletLines = "touch 960 540\nwait 0.1\nmove 960 700\nwait 0.1\nmove 960 929\nwait 0.1\nrelease\nwait 1";
+
+        /// <summary>Playground: the dinosaur egg (open, its lid beside it below), the drumstick, a jigsaw piece and its slot.</summary>
+        public static readonly Vector3 EggPosition = new Vector3(-3f, -1f, 0f);
+        public static readonly Vector3 EggTopLocal = new Vector3(0f, 0.75f, 0f);
+        public static readonly Vector3 EggLidPosition = new Vector3(-3f, -3.5f, 0f);
+        public static readonly Vector3 DrumstickPosition = new Vector3(3f, -3.5f, 0f);
+        public static readonly Vector3 JigsawPiecePosition = new Vector3(-3f, 2.5f, 0f);
+        public static readonly Vector3 JigsawSlotPosition = new Vector3(3f, 2.5f, 0f);
+        /// <summary>Playground: the egg's lid put on the egg's top: the egg closes.</summary>
+        public const string EggLidLines = "touch 636 162\nwait 0.1\nmove 636 350\nwait 0.1\nmove 636 513\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground (egg closed): the egg tapped below its lid: it opens (its sound) and the lid comes off.</summary>
+        public const string EggTapLines = "touch 636 400\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground: the drumstick carried 1.5 up.</summary>
+        public const string DrumstickLines = "touch 1284 162\nwait 0.1\nmove 1284 250\nwait 0.1\nmove 1284 324\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground: the jigsaw piece (index 0) put into the slot of index 0: it locks in.</summary>
+        public const string JigsawLines = "touch 636 810\nwait 0.1\nmove 960 810\nwait 0.1\nmove 1284 810\nwait 0.1\nrelease\nwait 1";
+
+        /// <summary>
+        /// The violin case: closed it shows its closed art and takes touches on its closed box; a tap opens it
+        /// (open art, the open box) and lets its inner area take a violin, which snaps to its pose there.
+        /// The two reference boxes give the touch box its size and are never touched themselves.
+        /// </summary>
+        public static MallFloor4VionlinBoxItem MakeViolinCase(GameObject parent, Vector3 position)
+        {
+            MallFloor4VionlinBoxItem box = MakeDraggable<MallFloor4VionlinBoxItem>("ViolinCase", position, parent);
+            box.ItemId = (int)Games.Mall + (int)MallScenes.ShoppingMall + (int)MallShoppingMallItems.UkeleleBox;
+            GameObject go = box.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
+            BoxCollider2D closedBox = go.Child("ClosedBox").AddComponent<BoxCollider2D>();
+            closedBox.size = new Vector2(2f, 1f);
+            closedBox.enabled = false;
+            BoxCollider2D openBox = go.Child("OpenBox").AddComponent<BoxCollider2D>();
+            openBox.size = new Vector2(2f, 1.4f);
+            openBox.offset = new Vector2(0f, 0.2f);
+            openBox.enabled = false;
+            SVGRenderer closedArt = go.Child("Closed").AddComponent<SVGRenderer>();
+            closedArt.vectorGraphics = SVGAsset.CreatePlaceholder("ViolinCaseClosed", 2f, 1f);
+            SVGRenderer openArt = go.Child("Open").AddComponent<SVGRenderer>();
+            openArt.vectorGraphics = SVGAsset.CreatePlaceholder("ViolinCaseOpen", 2f, 1.4f);
+            MallFloor4VionlinBoxArea inside = Area<MallFloor4VionlinBoxArea>(go, "Inside", Vector3.zero, new Vector2(1.8f, 0.8f));
+            CorePurposes.AcceptTypes(inside, typeof(DRATEREX.Town.Street.StreetRestaurantViolin));
+            ((List<ActionArea>)box.Get("ownedAreas")).Add(inside);
+            box.Set("closeSVG", closedArt).Set("openSVG", openArt).Set("openBoxCollider", openBox).Set("closeBoxCollider", closedBox).Set("isOpen", false);
+            return box;
+        }
+
+        /// <summary>A violin (an instrument that plays its notes' particles in an animal's hands).</summary>
+        public static DRATEREX.Town.Street.StreetRestaurantViolin MakeViolin(GameObject parent, Vector3 position)
+        {
+            DRATEREX.Town.Street.StreetRestaurantViolin violin = MakeDraggable<DRATEREX.Town.Street.StreetRestaurantViolin>("Violin", position, parent);
+            violin.ItemId = (int)Games.Mall + (int)MallScenes.ShoppingMall + (int)MallShoppingMallItems.Ukelele;
+            violin.Set("particles", TownEditor.Effect(violin.gameObject, "Notes"));
+            return violin;
+        }
+
+        /// <summary>
+        /// A pallet: items (presents, a violin) stand on its deck, the deck's item area, which its body's link
+        /// area also leads to; or the violin case sits in the slot at its right end. Either side closes the other.
+        /// </summary>
+        public static ItemPallet MakePallet(GameObject parent, Vector3 position)
+        {
+            ItemPallet pallet = MakeDraggable<ItemPallet>("Pallet", position, parent);
+            pallet.ItemId = (int)Games.Mall + (int)MallScenes.ShoppingMall + (int)MallShoppingMallItems.Pallet;
+            GameObject go = pallet.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(2.4f, 0.5f);
+            ActionAreaAttach deck = Area<ActionAreaAttach>(go, "Deck", PalletItemAreaLocal, new Vector2(2f, 0.8f));
+            CorePurposes.AcceptTypes(deck, typeof(ItemPackable), typeof(DRATEREX.Town.Street.StreetRestaurantViolin));
+            ActionAreaLink linker = Area<ActionAreaLink>(go, "DeckLink", Vector3.zero, new Vector2(2.4f, 0.5f));
+            CorePurposes.AcceptTypes(linker, typeof(ItemPackable), typeof(DRATEREX.Town.Street.StreetRestaurantViolin));
+            linker.Set("linkedArea", deck);
+            ActionAreaAttachSlot slot = Area<ActionAreaAttachSlot>(go, "PalletSlot", PalletSlotLocal, new Vector2(1f, 1f));
+            CorePurposes.AcceptTypes(slot, typeof(MallFloor4VionlinBoxItem));
+            List<ActionArea> owned = (List<ActionArea>)pallet.Get("ownedAreas");
+            owned.Add(deck);
+            owned.Add(linker);
+            owned.Add(slot);
+            pallet.Set("palletSlot", slot).Set("itemArea", deck).Set("itemAreaLinker", linker);
+            return pallet;
+        }
+
+        /// <summary>The shopping mall's violin case with the violin beside it, and the pallet.</summary>
+        public static void PlaceViolinAndPallet(GameObject place, List<ObjectInitializer> initializers)
+        {
+            initializers.Add(MakeViolinCase(place, ViolinCasePosition));
+            initializers.Add(MakeViolin(place, ViolinPosition));
+            initializers.Add(MakePallet(place, PalletPosition));
+        }
+
+        /// <summary>
+        /// A dinosaur egg of the type given: the slot on its top takes a lid of the same type (and closes the egg),
+        /// the area inside holds a small dinosaur while it is open.
+        /// </summary>
+        public static MallPlayGroundEggItem MakeEgg(GameObject parent, Vector3 position, PetEggTypeEnum type)
+        {
+            MallPlayGroundEggItem egg = MakeDraggable<MallPlayGroundEggItem>("Egg" + type, position, parent);
+            egg.ItemId = (int)Games.Mall + (int)MallScenes.PlayGround + (int)MallPlayGroundItems.PetEgg01 + 2 * (int)type;
+            GameObject go = egg.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(1f, 1.2f);
+            ActionAreaAttach inside = Area<ActionAreaAttach>(go, "PetArea", Vector3.zero, new Vector2(0.8f, 0.8f));
+            CorePurposes.AcceptTypes(inside, typeof(MallPlayGroundSmallDinosaurItem));
+            MallPlayGroundCombineEggArea top = Area<MallPlayGroundCombineEggArea>(go, "EggTop", EggTopLocal, new Vector2(1f, 0.5f));
+            CorePurposes.AcceptTypes(top, typeof(MallPlayGroundEggTopItem));
+            top.Set("petEggItem", egg);
+            List<ActionArea> owned = (List<ActionArea>)egg.Get("ownedAreas");
+            owned.Add(inside);
+            owned.Add(top);
+            egg.Set("petEggType", type).Set("petArea", inside).Set("eggTopArea", top);
+            return egg;
+        }
+
+        /// <summary>An egg's lid of the type given.</summary>
+        public static MallPlayGroundEggTopItem MakeEggLid(GameObject parent, Vector3 position, PetEggTypeEnum type)
+        {
+            MallPlayGroundEggTopItem lid = MakeDraggable<MallPlayGroundEggTopItem>("EggLid" + type, position, parent);
+            lid.ItemId = (int)Games.Mall + (int)MallScenes.PlayGround + (int)MallPlayGroundItems.PetEggTop01 + 2 * (int)type;
+            lid.GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
+            return lid.Set("petEggType", type);
+        }
+
+        /// <summary>A jigsaw piece of the type and index given, its art one of the jigsaw types' placeholders.</summary>
+        public static MallPlayGroundJigsawItem MakeJigsawPiece(GameObject parent, Vector3 position, JigsawTypeEnum type, int index)
+        {
+            MallPlayGroundJigsawItem piece = MakeDraggable<MallPlayGroundJigsawItem>("JigsawPiece" + index, position, parent);
+            piece.ItemId = (int)Games.Mall + (int)MallScenes.PlayGround + (int)MallPlayGroundItems.RedDinosaurJigSaw01 + index;
+            List<JigsawItemType> assets = new List<JigsawItemType>();
+            foreach (JigsawTypeEnum t in System.Enum.GetValues(typeof(JigsawTypeEnum)))
+            {
+                assets.Add(new JigsawItemType { jigsawType = t, jigsawSVG = SVGAsset.CreatePlaceholder("Jigsaw" + t + index) });
+            }
+            return piece.Set("jigsawType", type).Set("jigsawIndex", index)
+                .Set("jigsawRenderer", piece.gameObject.Child("JigsawArt").AddComponent<SVGRenderer>()).Set("jigsawItemAsset", assets.ToArray());
+        }
+
+        /// <summary>The jigsaw board's slot of the index given (its class is the assembly's own: added by its type).</summary>
+        public static ActionAreaAttachSlot MakeJigsawSlot(GameObject parent, Vector3 position, int index)
+        {
+            GameObject go = parent.Child("JigsawSlot" + index, position);
+            go.layer = LayerMask.NameToLayer("Area");
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 1.2f);
+            ActionAreaAttachSlot slot = TownEditor.Serialize((ActionAreaAttachSlot)go.AddComponent(typeof(MallPlayGroundJigsawItem).Assembly.GetType("DRATEREX.Town.Mall.PlayGroundJigsawAreaSlot")));
+            CorePurposes.AcceptTypes(slot, typeof(MallPlayGroundJigsawItem));
+            slot.Set("jigsawIndex", index);
+            return slot;
+        }
+
+        /// <summary>The playground's egg with its lid, the drumstick (a plain draggable), a jigsaw piece and its slot.</summary>
+        public static void PlacePlaygroundToys(GameObject place, List<ObjectInitializer> initializers, List<ActionArea> sceneAreas)
+        {
+            initializers.Add(MakeEgg(place, EggPosition, PetEggTypeEnum.Egg01));
+            initializers.Add(MakeEggLid(place, EggLidPosition, PetEggTypeEnum.Egg01));
+            MallPlayGroundDrumstickItem drumstick = MakeDraggable<MallPlayGroundDrumstickItem>("Drumstick", DrumstickPosition, place);
+            drumstick.ItemId = (int)Games.Mall + (int)MallScenes.PlayGround + (int)MallPlayGroundItems.Drumstick;
+            initializers.Add(drumstick);
+            initializers.Add(MakeJigsawPiece(place, JigsawPiecePosition, JigsawTypeEnum.RedDinosaur, 0));
+            sceneAreas.Add(MakeJigsawSlot(place, JigsawSlotPosition, 0));
         }
     }
 }

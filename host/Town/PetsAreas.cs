@@ -2,9 +2,11 @@
 // the Pets code offers, built with the components and fields its code uses: the amusement park (fan, a park
 // map and a scene animal to hold it), the enchanted cafe (ice-cream container with balls and their fruit
 // add-on slot, a fruit, egg hatching in a nest), the fairytale ride (spell book, cauldron and fly book; throne
-// seat with the magic mirror and a guard; crystal ball; a magic potion poured into the cauldron), the first-aid
-// centre (syringe and medicine bottle), the pet resort (pet box, mud pool and swimming pool (a float area) with a
-// pet, hotel rooms, big cake and candy jar, poop bag and a poop on the lawn), and the Pets start scene
+// seat with the magic mirror and a guard; crystal ball; a magic potion poured into the cauldron; the castle's props:
+// sword stand, string, wood box and cap, wood pile, giant axe and beanstalk, small black ball, gold coin and egg, the
+// big cake and its piece, the rotating door), the first-aid centre (syringe and medicine bottle), the pet resort (pet
+// box, mud pool and swimming pool (a float area) with a pet, hotel rooms, big cake and candy jar, poop bag and a poop
+// on the lawn; the bakery: pastry bag, flour bowl, cupcake and big cake molds in their trays, oven), and the Pets start scene
 // (PetsStartSceneAnimator). The static
 // objects stand in each area's floor; the draggable items are prefabs under GameItems/<Game>/<Scene>/<Item>,
 // placed by Resources/defaultsavedataPets.json (written by the game's own default-data save from DefaultItems).
@@ -24,7 +26,7 @@ using ZenvoRix;
 
 namespace TownHost.Town
 {
-    public static class PetsAreas
+    public static partial class PetsAreas
     {
         /// <summary>The layer of drop areas: items raycast it, the camera's touches do not.</summary>
         public const int AreaLayer = 8;
@@ -68,6 +70,25 @@ namespace TownHost.Town
         public static readonly Vector3 PotionPosition = new Vector3(-4f, -3f, 0f);
         public static readonly Vector3 GoosePosition = new Vector3(4f, -1.5f, 0f);
         public static readonly Color PotionColor = Color.green;
+        public static readonly Vector3 GoldCoinPosition = new Vector3(-3f, -3.9f, 0f);
+        public static readonly Vector3 GoldEggPosition = new Vector3(-1.5f, -3.9f, 0f);
+        public static readonly Vector3 SwordPosition = new Vector3(0f, -3.9f, 0f);
+        public static readonly Vector3 BoxCapPosition = new Vector3(1.5f, -3.9f, 0f);
+        public static readonly Vector3 WoodPilePosition = new Vector3(3f, -3.9f, 0f);
+        public static readonly Vector3 AxePosition = new Vector3(4.5f, -3.9f, 0f);
+        /// <summary>The sword's stand (a seated sword is flipped and raised 4 units above it).</summary>
+        public static readonly Vector3 SwordStandPosition = new Vector3(-1f, -1.2f, 0f);
+        public static readonly Vector3 StringPosition = new Vector3(-1f, 1f, 0f);
+        /// <summary>The wood box's inside (its cap slot is 0.7 above).</summary>
+        public static readonly Vector3 WoodBoxPosition = new Vector3(-3f, 0.8f, 0f);
+        public static readonly Vector3 BeanStalkPosition = new Vector3(0.2f, 1.2f, 0f);
+        public static readonly Vector2 BeanStalkSize = new Vector2(0.8f, 1.6f);
+        public static readonly Vector3 BlackBallPosition = new Vector3(-4f, 2f, 0f);
+        /// <summary>The fairytale big cake (its piece slots 0.5 left and right of it).</summary>
+        public static readonly Vector3 FairytaleCakePosition = new Vector3(1.5f, -1.2f, 0f);
+        public static readonly Vector3 FairytaleCakePiecePosition = new Vector3(-0.3f, -2.4f, 0f);
+        /// <summary>The rotating door's touch (its platform is 1.3 below).</summary>
+        public static readonly Vector3 RotateDoorPosition = new Vector3(3.5f, 1.8f, 0f);
 
         public static readonly Vector3 InjectorPosition = new Vector3(-4f, -2f, 0f);
         public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
@@ -88,6 +109,12 @@ namespace TownHost.Town
         public static readonly Vector2 LawnSize = new Vector2(3f, 2f);
         public static readonly Vector3 PoopBagPosition = new Vector3(-3.3f, -3f, 0f);
         public static readonly Vector3 LitterBoxPosition = new Vector3(-1.5f, 0.8f, 0f);
+        public static readonly Vector3 PastryBagPosition = new Vector3(-0.3f, -3.9f, 0f);
+        /// <summary>The cupcake tray (its two molds 0.35 left and right of it).</summary>
+        public static readonly Vector3 CupcakeTrayPosition = new Vector3(2.2f, -3.9f, 0f);
+        public static readonly Vector3 FlourBowlPosition = new Vector3(-4.3f, -3.95f, 0f);
+        public static readonly Vector3 BigCakeTrayPosition = new Vector3(-1.9f, -3.9f, 0f);
+        public static readonly Vector3 OvenPosition = new Vector3(1.5f, -0.3f, 0f);
         #endregion
 
         /// <summary>Registers the Pets scenes (build indexes 50 on), the Pets start scene and the Pets resources.</summary>
@@ -135,6 +162,14 @@ namespace TownHost.Town
         public static readonly int CrystalBallId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.CrystalBall);
         public static readonly int FruitId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.CafeIcecreamAddOnFruit);
         public static readonly int PotionId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.MagicPotion01);
+        public static readonly int GoldCoinId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.GoldCoin);
+        public static readonly int GoldEggId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.GoldEgg);
+        public static readonly int SwordId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.TreasuredSword);
+        public static readonly int BoxCapId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.BoxCap01);
+        public static readonly int WoodPileId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.WoodPile01);
+        public static readonly int GiantAxeId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.GiantAxe);
+        public static readonly int FairytaleCakeId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.BigCake);
+        public static readonly int FairytaleCakePieceId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.BigCakePiece);
         public static readonly int EggId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.HatchableEgg);
         public static readonly int IcecreamBallId = Id(PetsScenes.EnchantedCafe, (int)PetsEnchantedCafeItems.CafeIcecreamBall);
         public static readonly int InjectorId = Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Injector);
@@ -147,6 +182,9 @@ namespace TownHost.Town
         public static readonly int BigCakeId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.BigCake);
         public static readonly int CandyJarId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CakeCandy);
         public static readonly int PoopBagId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.PoopBag);
+        public static readonly int PastryBagId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CakePastryBag);
+        public static readonly int CupcakeMoldId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.BlueCupCake);
+        public static readonly int CakeMoldId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CakeMold);
         public static readonly int PetId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.Pet;
         public static readonly int PoopId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.PetPoop;
 
@@ -187,12 +225,33 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.FairytaleRide, PetId, null, FairytalePetPosition, ItemPetType.Cat01),
             new DefaultItem(PetsScenes.FairytaleRide, CrystalBallId, null, CrystalBallPosition),
             new DefaultItem(PetsScenes.FairytaleRide, PotionId, null, PotionPosition),
+            new DefaultItem(PetsScenes.FairytaleRide, GoldCoinId, null, GoldCoinPosition),
+            new DefaultItem(PetsScenes.FairytaleRide, GoldEggId, null, GoldEggPosition),
+            new DefaultItem(PetsScenes.FairytaleRide, SwordId, null, SwordPosition),
+            new DefaultItem(PetsScenes.FairytaleRide, BoxCapId, null, BoxCapPosition),
+            new DefaultItem(PetsScenes.FairytaleRide, WoodPileId, null, WoodPilePosition),
+            new DefaultItem(PetsScenes.FairytaleRide, GiantAxeId, null, AxePosition),
+            new DefaultItem(PetsScenes.FairytaleRide, FairytaleCakeId, null, FairytaleCakePosition),
+            new DefaultItem(PetsScenes.FairytaleRide, FairytaleCakePieceId, null, FairytaleCakePiecePosition),
             new DefaultItem(PetsScenes.FirstAidCenter, InjectorId, null, InjectorPosition),
             new DefaultItem(PetsScenes.FirstAidCenter, BandageId, null, BandagePosition),
             new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
             new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
             new DefaultItem(PetsScenes.FirstAidCenter, ForfexId, null, ForfexPosition),
             new DefaultItem(PetsScenes.FirstAidCenter, BlueBottleId, null, BlueBottlePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, CTFilmId, "CTMachine", CTPrinterPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, WheelChairId, null, WheelChairPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, MedicineChestId, null, MedicineChestPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, MedicineChestCoverId, null, MedicineChestCoverPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, PetId, null, FirstAidPetPosition, ItemPetType.Chicken01),
+            new DefaultItem(PetsScenes.FirstAidCenter, BoneToyId, "FishBonesFrame", FishBonesFramePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, FishBonesHeadId, null, FishBonesHeadPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, FishBonesRibId, null, FishBonesRibPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, FishBonesSpineId, null, FishBonesSpinePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, OrganModelId, null, OrganModelPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, CerebrumId, "OrganModel(Clone)", OrganModelPosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, BreathingMachineId, null, BreathingMachinePosition),
+            new DefaultItem(PetsScenes.FirstAidCenter, SoundMachineId, null, SoundMachinePosition),
             new DefaultItem(PetsScenes.PetResort, PetBoxId, null, PetBoxPosition),
             new DefaultItem(PetsScenes.PetResort, PetId, null, ResortPetPosition, ItemPetType.Dog01),
             new DefaultItem(PetsScenes.PetResort, HotelRoomId, null, RoomAPosition),
@@ -200,6 +259,10 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.PetResort, BigCakeId, null, CakePosition),
             new DefaultItem(PetsScenes.PetResort, CandyJarId, null, CandyPosition),
             new DefaultItem(PetsScenes.PetResort, PoopBagId, null, PoopBagPosition),
+            new DefaultItem(PetsScenes.PetResort, PastryBagId, null, PastryBagPosition),
+            new DefaultItem(PetsScenes.PetResort, CupcakeMoldId, "CupcakeTray", CupcakeTrayPosition + new Vector3(-0.35f, 0f, 0f)),
+            new DefaultItem(PetsScenes.PetResort, CupcakeMoldId, "CupcakeTray", CupcakeTrayPosition + new Vector3(0.35f, 0f, 0f)),
+            new DefaultItem(PetsScenes.PetResort, CakeMoldId, "BigCakeTray", BigCakeTrayPosition),
             new DefaultItem(PetsScenes.PetResort, PoopId, "Lawn", PoopPosition),
         };
 
@@ -214,6 +277,14 @@ namespace TownHost.Town
             Prefab(ParkMapId, () => Map(null, Vector3.zero).Map);
             Prefab(CrystalBallId, () => CrystalBall(null, Vector3.zero));
             Prefab(PotionId, () => Potion(null, Vector3.zero, PotionColor).Potion);
+            Prefab(GoldCoinId, () => GoldCoin(null, Vector3.zero).Coin);
+            Prefab(GoldEggId, () => GoldEgg(null, Vector3.zero, GoldEggColor));
+            Prefab(SwordId, () => Prop("TreasuredSword", null, Vector3.zero));
+            Prefab(BoxCapId, () => Prop("BoxCap", null, Vector3.zero));
+            Prefab(WoodPileId, () => WoodPile(null, Vector3.zero).Pile);
+            Prefab(GiantAxeId, () => GiantAxe(null, Vector3.zero).Axe);
+            Prefab(FairytaleCakeId, () => FairytaleCake(null, Vector3.zero).Cake);
+            Prefab(FairytaleCakePieceId, () => FairytaleCakePiece(null, Vector3.zero, 0));
             Prefab(FruitId, () => Fruit(null, Vector3.zero));
             Prefab(EggId, () => Egg(null, Vector3.zero).Egg);
             Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
@@ -222,13 +293,23 @@ namespace TownHost.Town
             Prefab(BandagePatchId, () => BandagePatch(null, Vector3.zero).Patch);
             Prefab(ForfexId, () => Forfex(null, Vector3.zero).Forfex);
             Prefab(BlueBottleId, () => PatchBottle(null, Vector3.zero, BandagePatchColor.Blue, new Color32(79, 192, 211, 255)).Bottle);
+            RegisterFirstAidItems();
             Prefab(PetBoxId, () => PetBox(null, Vector3.zero).Box);
             Prefab(HotelRoomId, () => HotelRoom("HotleRoom01", Vector3.zero));
             Prefab(BigCakeId, () => BigCake("BigCake", Vector3.zero).Cake);
             Prefab(CandyJarId, () => CandyJar(null, Vector3.zero).Candy);
             Prefab(PoopBagId, () => PoopBag(null, Vector3.zero).Bag);
+            Prefab(PastryBagId, () => PastryBag(null, Vector3.zero, PastryBagTypeEnum.PastryBag02));
+            Prefab(CupcakeMoldId, () => CupcakeMold(null, Vector3.zero).Mold);
+            Prefab(CakeMoldId, () => CakeMold(null, Vector3.zero).Mold);
             if (Resources.Load<GameObject>(TownPrefabs.ItemPath(PetId)) == null) Prefab(PetId, () => Pet("Pet", Vector3.zero));
             if (Resources.Load<GameObject>(TownPrefabs.ItemPath(PoopId)) == null) Prefab(PoopId, () => Poop(null, Vector3.zero));
+        }
+
+        /// <summary>An item's registered prefab (what an area's id filter lists in the editor).</summary>
+        private static ItemDraggable PrefabItem(int itemId)
+        {
+            return Resources.Load<GameObject>(TownPrefabs.ItemPath(itemId)).GetComponent<ItemDraggable>();
         }
 
         private static void Prefab(int itemId, Func<ItemDraggable> build)
@@ -305,12 +386,30 @@ namespace TownHost.Town
             CuckooClock(holder, ClockPosition);
             // The goose stands in the floor, so an item in its pool is saved with the scene.
             Goose(floor, GoosePosition);
+            // The castle's props in the floor: the sword's stand (it takes the treasured sword), the string (any one
+            // item), the wood box (its cap), the beanstalk the giant axe cuts at, the small black ball.
+            SlotStand<FairytaleRideSwordArea>(floor, "SwordStand", "S-SWORDSTAND", SwordStandPosition, new Vector2(1f, 1f), PrefabItem(SwordId));
+            SlotStand<FairytaleRideStringArea>(floor, "String", "S-STRING", StringPosition, new Vector2(1f, 1f));
+            WoodBox(floor, WoodBoxPosition, PrefabItem(BoxCapId));
+            BeanStalk(floor, BeanStalkPosition, BeanStalkSize);
+            SmallBlackBall(floor, BlackBallPosition);
+            // The rotating door sends whoever is on its platform to the amusement park, onto its floor: the park's uid
+            // container (as the scene's uid helper holds every scene's) lists the park's floor (the root of its saved
+            // hierarchy, named by the scene id) as the door area back from the ride.
+            SceneUidHelper uidHelper = holder.transform.root.GetComponentInChildren<SceneUidHelper>();
+            int park = (int)Games.Pets + (int)PetsScenes.AmusementPark;
+            SceneUidContainer parkUids = Make<SceneUidContainer>("AmusementParkUids", holder);
+            parkUids.SceneID = park;
+            parkUids.Set("doorAreaIDs", new List<DoorAreaID> { new DoorAreaID("RotateDoor", park.ToString(), (int)Games.Pets + (int)PetsScenes.FairytaleRide) });
+            ((List<SceneUidContainer>)uidHelper.Get("uidContainers")).Add(parkUids);
+            RotateDoor(floor, RotateDoorPosition, park, uidHelper);
         }
 
         private static void BuildFirstAidCenter(GameObject floor, GameObject holder)
         {
             FirstAidCenterMedicineBottleSuckArea bottle = MedicineBottle(holder, BottlePosition, Color.red);
             Initialize(holder, bottle);
+            BuildFirstAidFurniture(floor, holder);
         }
 
         private static void BuildPetResort(GameObject floor, GameObject holder)
@@ -319,6 +418,8 @@ namespace TownHost.Town
             SwimmingPool(floor, SwimmingPoolPosition).Splash.transform.SetParent(holder.transform, true);
             PoopLawn(floor, LawnPosition, PoopPosition, LawnSize, false);
             LitterBox(floor, LitterBoxPosition);
+            BakeryParts bakery = Bakery(floor, holder, CupcakeTrayPosition, BigCakeTrayPosition, FlourBowlPosition, OvenPosition);
+            Initialize(holder, bakery.Bowl, bakery.BowlTarget);
         }
         #endregion
 
@@ -1173,6 +1274,148 @@ namespace TownHost.Town
         }
         #endregion
 
+        #region Pet resort bakery
+        /// <summary>The pastry bag (its art one of five, by its type): held over the big cake it pipes the decoration of its type.</summary>
+        public static PetsResortCakePastryBag PastryBag(GameObject parent, Vector3 position, PastryBagTypeEnum type)
+        {
+            PetsResortCakePastryBag bag = Item<PetsResortCakePastryBag>("PastryBag", position, parent);
+            SVGAsset[] art = new SVGAsset[Enum.GetValues(typeof(PastryBagTypeEnum)).Length];
+            for (int i = 0; i < art.Length; i++) art[i] = SVGAsset.CreatePlaceholder("PastryBag" + i);
+            bag.Set("cakeToolType", CakeToolTypeEnum.PastryBag).Set("pastryBagType", type)
+               .Set("pastryBagSVG", bag.gameObject.Child("BagArt").AddComponent<SVGRenderer>()).Set("pastryBagAsset", art);
+            return bag;
+        }
+
+        public sealed class CupcakeMoldParts
+        {
+            public PetsResortCupcakeMoldTool Mold;
+            public SVGRenderer Flour;
+            public ActionAreaAttach CakeArea;
+            public StreetSVGAnimator Bake;
+        }
+
+        /// <summary>
+        /// A cupcake mold (0.6 square): flour poured in shows its unbaked cake; its cup area (on it) takes a cupcake or
+        /// another mold; the bake animation's art (eight frames, hidden); its steam (while it cooks).
+        /// </summary>
+        public static CupcakeMoldParts CupcakeMold(GameObject parent, Vector3 position)
+        {
+            CupcakeMoldParts parts = new CupcakeMoldParts();
+            parts.Mold = Item<PetsResortCupcakeMoldTool>("CupcakeMold", position, parent);
+            GameObject go = parts.Mold.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+            parts.Flour = go.Child("Flour").AddComponent<SVGRenderer>();
+            parts.Flour.enabled = false;
+            parts.CakeArea = Area<ActionAreaAttach>("CupArea", go, position, new Vector2(0.6f, 0.6f));
+            parts.Bake = OnceAnimator(go.Child("Bake"), "CupcakeBake", 8);
+            parts.Bake.SvgRender.enabled = false;
+            // The steam it gives off while it cooks in the oven.
+            ((ItemDraggableVisualEffects)parts.Mold.Get("effectManager")).Set("steamEffect", Effect(go, "Steam"));
+            parts.Mold.Set("cakeToolType", CakeToolTypeEnum.CupcakeMole).Set("noBakeCakeSVG", parts.Flour)
+                 .Set("cakeArea", parts.CakeArea).Set("bakeAnimation", parts.Bake)
+                 .Set("ownedAreas", new List<ActionArea> { parts.CakeArea });
+            return parts;
+        }
+
+        public sealed class CakeMoldParts
+        {
+            public PetsResortCakeMoldTool Mold;
+            public SVGRenderer[] Flour;
+            public ActionAreaAttach CakeArea;
+            public Animation Bake;
+        }
+
+        /// <summary>
+        /// The big cake mold (1.2 x 0.6): flour poured in (three measures) shows its unbaked cake (two layers); the area
+        /// the baked cake sits in (put away while empty); the bake animation with its art.
+        /// </summary>
+        public static CakeMoldParts CakeMold(GameObject parent, Vector3 position)
+        {
+            CakeMoldParts parts = new CakeMoldParts();
+            parts.Mold = Item<PetsResortCakeMoldTool>("CakeMold", position, parent);
+            GameObject go = parts.Mold.gameObject;
+            go.GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 0.6f);
+            parts.Flour = new[] { go.Child("FlourBottom").AddComponent<SVGRenderer>(), go.Child("FlourTop").AddComponent<SVGRenderer>() };
+            parts.CakeArea = Area<ActionAreaAttach>("BigCakeArea", go, position, new Vector2(1.2f, 0.6f));
+            parts.CakeArea.gameObject.SetActive(false);
+            GameObject bake = go.Child("Bake");
+            bake.AddComponent<SVGRenderer>().enabled = false;
+            parts.Bake = bake.AddComponent<Animation>();
+            AnimationClip clip = new AnimationClip();
+            clip.name = "BakeBigCake";
+            clip.length = 1f;
+            parts.Bake.AddClip(clip, "BakeBigCake");
+            parts.Bake.playAutomatically = false;
+            ((ItemDraggableVisualEffects)parts.Mold.Get("effectManager")).Set("steamEffect", Effect(go, "Steam"));
+            parts.Mold.Set("cakeToolType", CakeToolTypeEnum.CakeMold).Set("bakeAnimation", parts.Bake).Set("bakeAnimationName", "BakeBigCake")
+                 .Set("noBakeCakeSVG", parts.Flour).Set("bigCakeArea", new[] { parts.CakeArea })
+                 .Set("ownedAreas", new List<ActionArea> { parts.CakeArea });
+            return parts;
+        }
+
+        public sealed class BakeryParts
+        {
+            public SaveableObjectStatic Tray, CakeTray;
+            public ActionAreaAttach TrayArea, BigCakeTray;
+            public PetsResortCakeBowlTool Bowl;
+            public FirstAidCenterDraggableTarget BowlTarget;
+            public Transform Flour;
+            public SaveableObjectStatic Oven;
+            public PetResortOvenBakeCakeArea OvenArea;
+        }
+
+        /// <summary>
+        /// The bakery: the cupcake tray (S-CUPCAKETRAY, a 1.6 x 0.8 area) the cupcake molds stand in, the big cake
+        /// tray (S-BIGCAKETRAY, a 1.4 x 0.8 area) the big cake mold stands in, the flour bowl (a 0.8 square dragged by its own drag script; it flies back
+        /// when let go), which pours into a mold under its pouring point while it still has flour (its flour is
+        /// counted from what stands in the trays when the scene is initialized; the bowl and its draggable target, which keeps
+        /// the camera still while it is held, are the holder's to initialize), and the oven (S-OVEN, a 1 x 1 cooking
+        /// area, on) that takes a mold unless a cupcake or another mold sits in it.
+        /// </summary>
+        public static BakeryParts Bakery(GameObject floor, GameObject holder, Vector3 trayPosition, Vector3 cakeTrayPosition, Vector3 bowlPosition, Vector3 ovenPosition)
+        {
+            BakeryParts parts = new BakeryParts();
+            parts.Tray = StaticId(Make<SaveableObjectStatic>("CupcakeTray", floor), "S-CUPCAKETRAY");
+            parts.Tray.transform.position = trayPosition;
+            parts.TrayArea = Area<ActionAreaAttach>("CupcakeTrayArea", parts.Tray.gameObject, trayPosition, new Vector2(1.6f, 0.8f));
+            parts.Tray.Set("ownedAreas", new List<ActionArea> { parts.TrayArea });
+            parts.CakeTray = StaticId(Make<SaveableObjectStatic>("BigCakeTray", floor), "S-BIGCAKETRAY");
+            parts.CakeTray.transform.position = cakeTrayPosition;
+            parts.BigCakeTray = Area<ActionAreaAttach>("BigCakeTrayArea", parts.CakeTray.gameObject, cakeTrayPosition, new Vector2(1.4f, 0.8f));
+            parts.CakeTray.Set("ownedAreas", new List<ActionArea> { parts.BigCakeTray });
+
+            GameObject bowl = holder.Child("FlourBowl");
+            bowl.transform.position = bowlPosition;
+            bowl.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+            bowl.AddComponent<DPRaycastReceiver>();
+            DPDrag2D drag = bowl.AddComponent<DPDrag2D>();
+            DPPlane plane = holder.Child("FlourBowlPlane").AddComponent<DPPlane>();
+            plane.width = 20f;
+            plane.height = 20f;
+            drag.DragAreaController.fallbackPlane = plane;
+            bowl.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("FlourBowlArt", 0.8f, 0.8f);
+            parts.Flour = bowl.Child("Flour").transform;
+            Transform full = bowl.Child("Full").transform;
+            Transform empty = bowl.Child("Empty").transform;
+            empty.localScale = Vector3.zero;
+            Transform point = bowl.Child("PourPoint").transform;
+            parts.Bowl = bowl.AddComponent<PetsResortCakeBowlTool>();
+            // The project's draggable-target component on it: a touch on the bowl does not pan the camera.
+            parts.BowlTarget = bowl.AddComponent<FirstAidCenterDraggableTarget>().Set("drag", drag);
+            parts.Bowl.Set("raycastPoint", point).Set("flourVisual", parts.Flour).Set("maxReference", full).Set("emptyReference", empty)
+                 .Set("maxCount", 2).Set("cupcakeArea", parts.TrayArea).Set("bigCakeArea", parts.BigCakeTray)
+                 .Set("liquidEffect", Effect(bowl, "Pour"));
+
+            parts.Oven = StaticId(Make<SaveableObjectStatic>("Oven", floor), "S-OVEN");
+            parts.Oven.transform.position = ovenPosition;
+            parts.OvenArea = Area<PetResortOvenBakeCakeArea>("OvenArea", parts.Oven.gameObject, ovenPosition, new Vector2(1f, 1f));
+            parts.OvenArea.Set("canCook", true);
+            CorePurposes.AcceptTypes(parts.OvenArea, typeof(PetsResortCakeTools));
+            parts.Oven.Set("ownedAreas", new List<ActionArea> { parts.OvenArea });
+            return parts;
+        }
+        #endregion
+
         #region Fairytale props
         public sealed class GooseParts
         {
@@ -1257,6 +1500,300 @@ namespace TownHost.Town
             return parts;
         }
         #endregion
+
+        #region Fairytale castle props
+        public sealed class CoinParts
+        {
+            public FairytaleRideGoldCoinItem Coin;
+            public SVGRenderer Art;
+            public SVGAsset Lie, Stand;
+        }
+
+        /// <summary>The gold coin: lying art on the floor, standing art while it is held.</summary>
+        public static CoinParts GoldCoin(GameObject parent, Vector3 position)
+        {
+            CoinParts parts = new CoinParts();
+            parts.Coin = Item<FairytaleRideGoldCoinItem>("GoldCoin", position, parent);
+            parts.Art = parts.Coin.gameObject.Child("CoinArt").AddComponent<SVGRenderer>();
+            parts.Lie = SVGAsset.CreatePlaceholder("GoldCoinLie", 0.6f, 0.3f);
+            parts.Stand = SVGAsset.CreatePlaceholder("GoldCoinStand", 0.6f, 0.6f);
+            parts.Art.vectorGraphics = parts.Lie;
+            parts.Coin.Set("coinSVG", parts.Art).Set("lieCoinSVG", parts.Lie).Set("standCoinSVG", parts.Stand);
+            return parts;
+        }
+
+        /// <summary>The gold egg's tint as the prefab holds it.</summary>
+        public static readonly Color GoldEggColor = new Color(1f, 0.84f, 0f, 1f);
+
+        /// <summary>The gold egg: a glowing draggable of its tint (saved with it); the glow plays each time it is enabled.</summary>
+        public static FairytaleRideGoldEggItem GoldEgg(GameObject parent, Vector3 position, Color color)
+        {
+            FairytaleRideGoldEggItem egg = Item<FairytaleRideGoldEggItem>("GoldEgg", position, parent);
+            SVGRenderer art = egg.gameObject.Child("EggArt").AddComponent<SVGRenderer>();
+            art.vectorGraphics = SVGAsset.CreatePlaceholder("GoldEggArt", 0.6f, 0.8f);
+            egg.Set("eggRenderer", art).Set("eggColor", color).Set("effect", Effect(egg.gameObject, "Glow"));
+            return egg;
+        }
+
+        /// <summary>A plain draggable of the ride (the treasured sword, the wood box's cap): its art only.</summary>
+        public static ItemDraggable Prop(string name, GameObject parent, Vector3 position)
+        {
+            ItemDraggable item = Item<ItemDraggable>(name, position, parent);
+            item.gameObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art");
+            return item;
+        }
+
+        /// <summary>
+        /// A stand in the floor (saved with the scene, its static id given) holding one slot of the size given; the
+        /// slot takes only the items whose ids the given items carry (any item when none is given).
+        /// </summary>
+        public static T SlotStand<T>(GameObject parent, string name, string staticId, Vector3 position, Vector2 size, params ItemDraggable[] accepted) where T : ActionAreaAttachSlot
+        {
+            SaveableObjectStatic stand = StaticId(Make<SaveableObjectStatic>(name, parent), staticId);
+            stand.transform.position = position;
+            T slot = Area<T>(name + "Slot", stand.gameObject, position, size);
+            if (accepted.Length > 0) CorePurposes.AcceptIds(slot, new List<ItemDraggable>(accepted));
+            stand.Set("ownedAreas", new List<ActionArea> { slot });
+            return slot;
+        }
+
+        public sealed class WoodBoxParts
+        {
+            public SaveableObjectStatic Box;
+            public FairytaleRideWoodBoxArea Lid;
+            public ActionAreaAttach Inside;
+            public EffectController Effect;
+        }
+
+        /// <summary>
+        /// The wood box (saved with the scene as S-WOODBOX): its inside (1.2 x 0.6), and above it the slot its cap goes in
+        /// (1.2 x 0.4, 0.7 up); a cap put on hides the inside and what is in it, taken off it shows them again.
+        /// </summary>
+        public static WoodBoxParts WoodBox(GameObject parent, Vector3 position, params ItemDraggable[] caps)
+        {
+            WoodBoxParts parts = new WoodBoxParts();
+            parts.Box = StaticId(Make<SaveableObjectStatic>("WoodBox", parent), "S-WOODBOX");
+            parts.Box.transform.position = position;
+            parts.Inside = Area<ActionAreaAttach>("WoodBoxInside", parts.Box.gameObject, position, new Vector2(1.2f, 0.6f));
+            parts.Lid = Area<FairytaleRideWoodBoxArea>("WoodBoxCap", parts.Box.gameObject, position + new Vector3(0f, 0.7f, 0f), new Vector2(1.2f, 0.4f));
+            if (caps.Length > 0) CorePurposes.AcceptIds(parts.Lid, new List<ItemDraggable>(caps));
+            parts.Effect = Effect(parts.Box.gameObject, "CapEffect");
+            parts.Lid.Set("itemArea", parts.Inside).Set("effect", parts.Effect);
+            parts.Box.Set("ownedAreas", new List<ActionArea> { parts.Inside, parts.Lid });
+            return parts;
+        }
+
+        public sealed class WoodPileParts
+        {
+            public FairytaleRideWoodPileItem Pile;
+            public SVGRenderer Packed, Unpacked;
+            public StreetSVGAnimator Animation;
+        }
+
+        /// <summary>The wood pile: packed at first; a tap unpacks it, and unpacked it plays its animation and loops its sound.</summary>
+        public static WoodPileParts WoodPile(GameObject parent, Vector3 position)
+        {
+            WoodPileParts parts = new WoodPileParts();
+            parts.Pile = Item<FairytaleRideWoodPileItem>("WoodPile", position, parent);
+            GameObject go = parts.Pile.gameObject;
+            parts.Packed = go.Child("Packed").AddComponent<SVGRenderer>();
+            parts.Unpacked = go.Child("Unpacked").AddComponent<SVGRenderer>();
+            parts.Unpacked.enabled = false;
+            parts.Animation = CorePurposes.Animator(go.Child("Toy"), "WoodPileToy");
+            parts.Animation.playOnAwake = false;
+            parts.Pile.Set("packedRender", parts.Packed).Set("unpackedRender", parts.Unpacked).Set("packed", true)
+                 .Set("toyAnimation", parts.Animation).Set("tapChecker", go.AddComponent<DPTapChecker>());
+            return parts;
+        }
+
+        public sealed class BlackBallParts
+        {
+            public FairytaleRideSmallBlackBall Ball;
+            public Animation Move;
+        }
+
+        /// <summary>The small black ball (a 0.8 square to touch): a touch rolls it out, and five seconds later it rolls back.</summary>
+        public static BlackBallParts SmallBlackBall(GameObject parent, Vector3 position)
+        {
+            BlackBallParts parts = new BlackBallParts();
+            parts.Ball = StaticId(Make<FairytaleRideSmallBlackBall>("SmallBlackBall", parent), "S-BLACKBALL");
+            GameObject go = parts.Ball.gameObject;
+            go.transform.position = position;
+            DPRaycastReceiver touch = TownEditor.Touchable(go, new Vector2(0.8f, 0.8f));
+            go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("SmallBlackBallArt", 0.6f, 0.6f);
+            parts.Move = go.AddComponent<Animation>();
+            AnimationClip clip = new AnimationClip();
+            clip.length = 1f;
+            parts.Move.AddClip(clip, "SmallBlackBallMoveOut");
+            parts.Move.playAutomatically = false;
+            parts.Ball.Set("touch", touch).Set("moveAnimation", parts.Move);
+            return parts;
+        }
+
+        public sealed class AxeParts
+        {
+            public FairytaleRideGiantAxeItem Axe;
+            public Animation Cut;
+        }
+
+        /// <summary>The giant axe: held over the beanstalk ("BeanStalkHover") it swings its cut (a one-second clip) with its sound.</summary>
+        public static AxeParts GiantAxe(GameObject parent, Vector3 position)
+        {
+            AxeParts parts = new AxeParts();
+            parts.Axe = Item<FairytaleRideGiantAxeItem>("GiantAxe", position, parent);
+            GameObject blade = parts.Axe.gameObject.Child("Blade");
+            blade.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("GiantAxeArt");
+            parts.Cut = blade.AddComponent<Animation>();
+            AnimationClip clip = new AnimationClip();
+            clip.length = 1f;
+            clip.name = "GiantAxeCut";
+            parts.Cut.AddClip(clip, "GiantAxeCut");
+            parts.Cut.clip = clip;
+            parts.Cut.playAutomatically = false;
+            parts.Axe.Set("cutAnimation", parts.Cut).Set("animationName", "GiantAxeCut")
+                 .Set("axeSwordSwing", "FairyTailRide_AxeSword_Swing").Set("axeSwordCut", "FairyTailRide_AxeSword_Swing");
+            return parts;
+        }
+
+        /// <summary>The beanstalk (in the floor, S-BEANSTALK): the hover area ("BeanStalkHover", items are only held over it) the giant axe cuts at.</summary>
+        public static ActionAreaAttachHover BeanStalk(GameObject parent, Vector3 position, Vector2 size)
+        {
+            SaveableObjectStatic stalk = StaticId(Make<SaveableObjectStatic>("BeanStalk", parent), "S-BEANSTALK");
+            stalk.transform.position = position;
+            stalk.gameObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("BeanStalkArt");
+            ActionAreaAttachHover hover = Area<ActionAreaAttachHover>("BeanStalkHover", stalk.gameObject, position, size);
+            stalk.Set("ownedAreas", new List<ActionArea> { hover });
+            return hover;
+        }
+
+        public sealed class RotateDoorParts
+        {
+            public FairytaleRideRotateDoor Door;
+            public FairytaleRideRotateSceneDoor SceneDoor;
+            public ActionAreaAttach Platform;
+            public StreetSVGAnimator TurnOn, TurnOff;
+            public Animation AreaAnimation;
+        }
+
+        /// <summary>An animator of the frames given that plays once when started (its art on the object).</summary>
+        private static StreetSVGAnimator OnceAnimator(GameObject go, string name, int frames)
+        {
+            go.AddComponent<SVGRenderer>();
+            SVGAsset[] art = new SVGAsset[frames];
+            for (int i = 0; i < art.Length; i++) art[i] = SVGAsset.CreatePlaceholder(name + i);
+            StreetSVGAnimator animator = TownEditor.Serialize(go.AddComponent<StreetSVGAnimator>()).Set("frames", art);
+            animator.loops = 0;
+            animator.playOnAwake = false;
+            return animator;
+        }
+
+        /// <summary>
+        /// The rotating door (in the floor, S-ROTATEDOOR): a touch on it (a 0.8 square) turns it closed or open with its
+        /// eight-frame turn animations. Closed, its platform (a 1 x 1 area 1.3 below the touch) takes an animal or a pet;
+        /// when it turns open with one on the platform, its scene door (no art of its own, S-ROTATESCENEDOOR) sends that
+        /// one to the target scene, where it lands in the area the scene's uid helper lists as the door area back from
+        /// this scene.
+        /// </summary>
+        public static RotateDoorParts RotateDoor(GameObject parent, Vector3 position, int targetSceneId, SceneUidHelper uidHelper)
+        {
+            RotateDoorParts parts = new RotateDoorParts();
+            parts.Door = StaticId(Make<FairytaleRideRotateDoor>("RotateDoor", parent), "S-ROTATEDOOR");
+            GameObject go = parts.Door.gameObject;
+            go.transform.position = position;
+            DPRaycastReceiver touch = TownEditor.Touchable(go, new Vector2(0.8f, 0.8f));
+            parts.TurnOn = OnceAnimator(go.Child("TurnOn"), "RotateDoorTurnOn", 8);
+            parts.TurnOff = OnceAnimator(go.Child("TurnOff"), "RotateDoorTurnOff", 8);
+            parts.Platform = Area<ActionAreaAttach>("Platform", go, position + new Vector3(0f, -1.3f, 0f), new Vector2(1f, 1f));
+            CorePurposes.AcceptTypes(parts.Platform, typeof(Animal), typeof(ItemPet));
+            parts.AreaAnimation = parts.Platform.gameObject.AddComponent<Animation>();
+            foreach (string clipName in new[] { "RotateDoorTurnOn", "RotateDoorTurnOff" })
+            {
+                AnimationClip clip = new AnimationClip();
+                clip.name = clipName;
+                clip.length = 0.4f;
+                parts.AreaAnimation.AddClip(clip, clipName);
+            }
+            parts.AreaAnimation.playAutomatically = false;
+            // The scene door: its receivers have no colliders (the rotating door is what the player touches).
+            parts.SceneDoor = StaticId(Make<FairytaleRideRotateSceneDoor>("RotateSceneDoor", go), "S-ROTATESCENEDOOR");
+            parts.SceneDoor.transform.position = position;
+            parts.SceneDoor.Set("targetSceneID", targetSceneId).Set("isOpen", false).Set("uidHelper", uidHelper)
+                .Set("receiverDoorOpen", parts.SceneDoor.gameObject.Child("Open").AddComponent<DPRaycastReceiver>())
+                .Set("receiverDoorClosed", parts.SceneDoor.gameObject.Child("Closed").AddComponent<DPRaycastReceiver>())
+                .Set("receiverEntrance", parts.SceneDoor.gameObject.Child("Entrance").AddComponent<DPRaycastReceiver>())
+                .Set("cameraFocusWhenUsePortal", false);
+            parts.Door.Set("turnOnAnimation", new[] { parts.TurnOn }).Set("turnOffAnimation", new[] { parts.TurnOff })
+                .Set("touchEvent", touch).Set("areaAttach", parts.Platform).Set("areaAnimation", parts.AreaAnimation)
+                .Set("rotateSceneDoor", parts.SceneDoor).Set("ownedAreas", new List<ActionArea> { parts.Platform });
+            return parts;
+        }
+
+        public sealed class FairytaleCakeParts
+        {
+            public FairytaleRideBigCake Cake;
+            public FairytaleRideBigCakePieceArea[] Slots;
+            public BoxCollider2D Locked, Unlocked;
+            public ObjectTappable Ribbon;
+        }
+
+        /// <summary>
+        /// The fairytale ride's big cake (2 x 1): two piece slots (0.8 squares, 0.5 left and right of its centre),
+        /// the slot of index i taking only a piece of that index (a piece put in stays: the slot turns off with
+        /// the piece in it), and the locked and unlocked collider shapes. It
+        /// is locked (its slots and the pieces in them inactive); the ribbon on its top (a 0.4 x 0.3 tap, 0.7 up)
+        /// is wired, as the inspector wires a tap, to UnlockCake: the cake is unlocked from the next time the
+        /// scene is entered (its saved unlock is applied and the slots wake when the scene is initialized).
+        /// </summary>
+        public static FairytaleCakeParts FairytaleCake(GameObject parent, Vector3 position)
+        {
+            FairytaleCakeParts parts = new FairytaleCakeParts();
+            parts.Cake = Item<FairytaleRideBigCake>("FairytaleBigCake", position, parent);
+            GameObject go = parts.Cake.gameObject;
+            BoxCollider2D current = go.GetComponent<BoxCollider2D>();
+            current.size = new Vector2(2f, 1f);
+            parts.Locked = go.Child("LockedCollider").AddComponent<BoxCollider2D>();
+            parts.Locked.size = new Vector2(2f, 1f);
+            parts.Locked.enabled = false;
+            parts.Unlocked = go.Child("UnlockedCollider").AddComponent<BoxCollider2D>();
+            parts.Unlocked.size = new Vector2(2f, 1.4f);
+            parts.Unlocked.offset = new Vector2(0f, 0.2f);
+            parts.Unlocked.enabled = false;
+            go.Child("CakeArt").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("FairytaleBigCakeArt", 2f, 1f);
+            parts.Slots = new FairytaleRideBigCakePieceArea[2];
+            List<ActionArea> slots = new List<ActionArea>();
+            for (int i = 0; i < parts.Slots.Length; i++)
+            {
+                parts.Slots[i] = Area<FairytaleRideBigCakePieceArea>("PieceSlot" + i, go, position + new Vector3(i == 0 ? -0.5f : 0.5f, 0f, 0f), new Vector2(0.8f, 0.8f));
+                parts.Slots[i].Set("index", i);
+                CorePurposes.AcceptTypes(parts.Slots[i], typeof(FairytaleRideBigCakePiece));
+                slots.Add(parts.Slots[i]);
+            }
+            GameObject ribbon = go.Child("Ribbon");
+            ribbon.transform.position = position + new Vector3(0f, 0.7f, 0f);
+            parts.Ribbon = CorePurposes.Tappable<ObjectTappable>(ribbon, new Vector2(0.4f, 0.3f));
+            SpriteRenderer ribbonRenderer = ribbon.AddComponent<SpriteRenderer>();
+            ribbonRenderer.sortingOrder = 1;
+            parts.Ribbon.Set("sortingRenderer", ribbonRenderer);
+            ribbon.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            UnityEditor.Events.UnityEventTools.AddVoidPersistentListener((DPRaycastHitEvent)parts.Ribbon.Get("TouchAction"), parts.Cake.UnlockCake);
+            parts.Cake.Set("currentCollider", current).Set("lockedCollider", parts.Locked).Set("unlockedCollider", parts.Unlocked)
+                 .Set("itemAreaList", slots).Set("ownedAreas", new List<ActionArea>(slots));
+            ((List<Component>)parts.Cake.Get("initializeableComponents")).Add(parts.Ribbon);
+            return parts;
+        }
+
+        /// <summary>A piece of the fairytale big cake (a consumable, 0.8 square art) of the slot index given.</summary>
+        public static FairytaleRideBigCakePiece FairytaleCakePiece(GameObject parent, Vector3 position, int index)
+        {
+            FairytaleRideBigCakePiece piece = Item<FairytaleRideBigCakePiece>("FairytaleBigCakePiece", position, parent);
+            SVGRenderer art = piece.gameObject.Child("PieceArt").AddComponent<SVGRenderer>();
+            art.vectorGraphics = SVGAsset.CreatePlaceholder("FairytaleBigCakePieceArt", 0.8f, 0.8f);
+            piece.Set("visual", art).Set("foodType", FoodItemTypes.BigCakePiece);
+            piece.FoodSVGIndex = index;
+            return piece;
+        }
+        #endregion
+
 
         #region Start scene
         public sealed class Intro

@@ -17,6 +17,18 @@ namespace UnityEditor.Events
             unityEvent.AddPersistent(call);
         }
 
+        /// <summary>A method of an object taking a bool, wired with the bool given in the inspector.</summary>
+        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
+        {
+            unityEvent.AddPersistentBool((UnityEngine.Object)call.Target, call.Method.Name, argument);
+        }
+
+        /// <summary>A method of an object taking nothing, wired to an event of any arguments (which it does not get).</summary>
+        public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
+        {
+            unityEvent.AddPersistentVoid((UnityEngine.Object)call.Target, call.Method.Name);
+        }
+
         public static void AddPersistentListener<T0, T1>(UnityEvent<T0, T1> unityEvent, UnityAction<T0, T1> call)
         {
             unityEvent.AddPersistent(call);

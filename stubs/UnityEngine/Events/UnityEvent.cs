@@ -19,6 +19,11 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        /// <summary>A bool argument given in the inspector (a static parameter), passed instead of the event's.</summary>
+        public bool hasBoolArgument;
+        public bool boolArgument;
+        /// <summary>A method taking nothing wired to an event with arguments (a "void" call in the inspector).</summary>
+        public bool noArgument;
         [NonSerialized] public Delegate call;
     }
 
@@ -46,12 +51,22 @@ namespace UnityEngine.Events
                 : new PersistentCall { call = call });
         }
 
+        internal void AddPersistentBool(Object target, string methodName, bool argument)
+        {
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, hasBoolArgument = true, boolArgument = argument });
+        }
+
+        internal void AddPersistentVoid(Object target, string methodName)
+        {
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, noArgument = true });
+        }
+
         protected void InvokePersistent(params object[] args)
         {
             foreach (PersistentCall call in persistentCalls.ToArray())
             {
                 if (call.call != null) call.call.DynamicInvoke(args);
-                else if (call.target != null) Engine.CallMessage(call.target, call.methodName, args);
+                else if (call.target != null) Engine.CallMessage(call.target, call.methodName, call.hasBoolArgument ? new object[] { call.boolArgument } : call.noArgument ? new object[0] : args);
             }
         }
     }
