@@ -6,6 +6,8 @@
 // tumbler), the hair salon (a customer built by AnimalPurposes, scissors and a comb), and the pet store (a pet built by
 // PetsAreas, fed pet food at its mouth and then pooping from the pool PetsAreas registers, and a brush that grooms it). The areas' camera lets touches pass through drop areas. Every area's
 // door leads to the shopping mall, the shopping mall's door to the arcade.
+// The shopping mall's violin case, violin and pallet and the cinema's popcorns, bucket and cotton candy are prefabs
+// placed by the Mall default save data (DefaultItems), so they come back from a save; the other items are scene objects.
 using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
@@ -123,6 +125,7 @@ namespace TownHost.Town
                 MallScenes scene = pair.Key;
                 SceneManager.Register(scene.ToString(), pair.Value, () => BuildMallArea(scene));
             }
+            RegisterItems();
             Resources.Register("Managers/LetterBoxManager", BuildLetterBoxManager());
             Resources.Register("Managers/BalloonManager", BuildBalloonManager());
             // The Mall has no music player class of its own: its areas play the Town's day and night music.
@@ -154,7 +157,7 @@ namespace TownHost.Town
                 case MallScenes.ShoppingMall:
                     initializers.Add(MakePackable(place, "Present", PresentPosition));
                     PlaceBalloons(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
-                    PlaceViolinAndPallet(place, initializers);
+                    ((List<ActionArea>)manager.Get("ownedAreas")).Add(MakePalletStand(place));
                     break;
                 case MallScenes.ToyStore:
                     for (int i = 0; i < LetterCubePositions.Length; i++)
@@ -533,10 +536,7 @@ namespace TownHost.Town
             GameObject machineObject = parent.Child("PopCornMachine", position);
             PopCornMachine machine = TownEditor.Serialize(machineObject.AddComponent<PopCornMachine>());
             ActionAreaAttach pool = Area<ActionAreaAttach>(machineObject, "PopCornPool", new Vector3(0f, 2.5f, 0f), new Vector2(2f, 1f));
-            for (int i = 0; i < 4; i++)
-            {
-                MakeDraggable<ItemDraggable>("PopCorn" + i, position + new Vector3(i * 0.4f - 0.6f, 2.5f, 0f), pool.gameObject);
-            }
+            // Its four popcorns (items 20601) are placed in the pool by the default save data (DefaultItems).
             PopCornArea container = Area<PopCornArea>(machineObject, "PopCornContainer", new Vector3(0f, 0.5f, 0f), new Vector2(2f, 1f));
             container.Set("machine", machine);
             GameObject door = machineObject.Child("Door");
@@ -559,7 +559,19 @@ namespace TownHost.Town
         /// </summary>
         public static void PlaceCinemaSnacks(GameObject place, List<ObjectInitializer> initializers)
         {
-            int cinema = (int)Games.Mall + (int)MallScenes.Cinema;
+            CandyFood();
+            // The bucket, the loose popcorn and the cotton candy are placed by the default save data (DefaultItems);
+            // the movie tape has no Mall item id: it stays a scene object.
+            ItemDraggable tape = HolidayAreas.MovieTape("MovieTape", MovieType.None);
+            HolidayAreas.ListRenderers(tape);
+            tape.transform.SetParent(place.transform, false);
+            tape.transform.position = MovieTapePosition;
+            initializers.Add(tape);
+        }
+
+        /// <summary>The cotton candy's looks in the food data (a candy food), added when the data has none for it.</summary>
+        private static void CandyFood()
+        {
             FoodManager food = FoodManager.Instance;
             List<SVGAsset> looks = HolidayAreas.Art("CottonCandy", 3, 1f, 2f);
             if (food == null)
@@ -573,22 +585,13 @@ namespace TownHost.Town
                     svgs.Add(new FoodManager.BaseFoodSVGData { id = i, foodSVG = looks[i], foodColor = Color.white, rotationConfig = new List<ItemRotationConfig>() });
                 ((List<FoodManager.FoodItemData>)food.Get("foodItemData")).Add(new FoodManager.FoodItemData { foodType = FoodItemTypes.Candy, foodSVGs = svgs });
             }
-            ItemDraggable bucket = HolidayAreas.PopcornBucket();
-            bucket.ItemId = cinema + (int)MallCinemaItems.PopCornBox;
-            ItemDraggable popcorn = HolidayAreas.Popcorn("LoosePopcorn");
-            popcorn.ItemId = cinema + (int)MallCinemaItems.PopCorn;
-            ItemDraggable candy = HolidayAreas.CottonCandy(FoodManager.GetFoodItemData(FoodItemTypes.Candy).foodSVGs[0].foodSVG, 0);
-            candy.ItemId = cinema + (int)MallCinemaItems.CotonCandyStick1;
-            ItemDraggable tape = HolidayAreas.MovieTape("MovieTape", MovieType.None);
-            Vector3[] positions = { PopcornBucketPosition, LoosePopcornPosition, CottonCandyPosition, MovieTapePosition };
-            ItemDraggable[] items = { bucket, popcorn, candy, tape };
-            for (int i = 0; i < items.Length; i++)
-            {
-                HolidayAreas.ListRenderers(items[i]);
-                items[i].transform.SetParent(place.transform, false);
-                items[i].transform.position = positions[i];
-                initializers.Add(items[i]);
-            }
+        }
+
+        /// <summary>A cinema snack as its prefab holds it: HolidayAreas' builder, its renderers listed.</summary>
+        private static ItemDraggable Snack(ItemDraggable item)
+        {
+            HolidayAreas.ListRenderers(item);
+            return item;
         }
 
         /// <summary>
@@ -791,14 +794,6 @@ namespace TownHost.Town
             return pallet;
         }
 
-        /// <summary>The shopping mall's violin case with the violin beside it, and the pallet.</summary>
-        public static void PlaceViolinAndPallet(GameObject place, List<ObjectInitializer> initializers)
-        {
-            initializers.Add(MakeViolinCase(place, ViolinCasePosition));
-            initializers.Add(MakeViolin(place, ViolinPosition));
-            initializers.Add(MakePallet(place, PalletPosition));
-        }
-
         /// <summary>
         /// A dinosaur egg of the type given: the slot on its top takes a lid of the same type (and closes the egg),
         /// the area inside holds a small dinosaur while it is open.
@@ -866,6 +861,83 @@ namespace TownHost.Town
             initializers.Add(drumstick);
             initializers.Add(MakeJigsawPiece(place, JigsawPiecePosition, JigsawTypeEnum.RedDinosaur, 0));
             sceneAreas.Add(MakeJigsawSlot(place, JigsawSlotPosition, 0));
+        }
+    
+        // Persistence (mallsave): the Mall's draggable items as the Pets and Holiday areas hold theirs: a prefab
+        // for each item id (Resources GameItems/Mall/<Scene>/<Item>, as ItemFactory loads them), placed by the
+        // Mall default save data (Resources/defaultsavedataMall.json, written from DefaultItems), so a saved
+        // item is rebuilt from its prefab on the next load and no scene copy stands beside it.
+
+        /// <summary>Where an item of the Mall default save data stands: its area, the area object holding it (null: the area's floor) and its place.</summary>
+        public sealed class DefaultItem
+        {
+            public MallScenes Scene;
+            public int ItemId;
+            /// <summary>The name of the object whose area takes the item: null for the area's floor.</summary>
+            public string Holder;
+            public Vector3 Position;
+
+            public DefaultItem(MallScenes scene, int itemId, string holder, Vector3 position)
+            {
+                Scene = scene;
+                ItemId = itemId;
+                Holder = holder;
+                Position = position;
+            }
+        }
+
+        /// <summary>
+        /// The pallet's stand above the present (a static area: the floor ends at y -1): it holds the pallet (only)
+        /// where it stands, so the default save data can place it there; touches pass through it as through any area.
+        /// </summary>
+        public static ActionAreaAttach MakePalletStand(GameObject place)
+        {
+            ActionAreaAttach stand = Area<ActionAreaAttach>(place, "PalletStand", PalletPosition, new Vector2(2.4f, 0.6f));
+            CorePurposes.AcceptTypes(stand, typeof(ItemPallet));
+            return stand;
+        }
+
+        /// <summary>A Mall item id (game + scene + item).</summary>
+        public static int Id(MallScenes scene, int item)
+        {
+            return (int)Games.Mall + (int)scene + item;
+        }
+
+        public static readonly int ViolinCaseId = Id(MallScenes.ShoppingMall, (int)MallShoppingMallItems.UkeleleBox);
+        public static readonly int ViolinId = Id(MallScenes.ShoppingMall, (int)MallShoppingMallItems.Ukelele);
+        public static readonly int PalletId = Id(MallScenes.ShoppingMall, (int)MallShoppingMallItems.Pallet);
+        public static readonly int PopCornId = Id(MallScenes.Cinema, (int)MallCinemaItems.PopCorn);
+        public static readonly int PopCornBoxId = Id(MallScenes.Cinema, (int)MallCinemaItems.PopCornBox);
+        public static readonly int CottonCandyId = Id(MallScenes.Cinema, (int)MallCinemaItems.CotonCandyStick1);
+
+        /// <summary>The items of the Mall default save data, in the order they are placed.</summary>
+        public static readonly DefaultItem[] DefaultItems =
+        {
+            new DefaultItem(MallScenes.ShoppingMall, ViolinCaseId, null, ViolinCasePosition),
+            new DefaultItem(MallScenes.ShoppingMall, ViolinId, null, ViolinPosition),
+            new DefaultItem(MallScenes.ShoppingMall, PalletId, "PalletStand", PalletPosition),
+            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(-0.6f, 2.5f, 0f)),
+            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(-0.2f, 2.5f, 0f)),
+            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(0.2f, 2.5f, 0f)),
+            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(0.6f, 2.5f, 0f)),
+            new DefaultItem(MallScenes.Cinema, PopCornBoxId, null, PopcornBucketPosition),
+            new DefaultItem(MallScenes.Cinema, PopCornId, null, LoosePopcornPosition),
+            new DefaultItem(MallScenes.Cinema, CottonCandyId, null, CottonCandyPosition),
+        };
+
+        /// <summary>The Mall items' prefabs, built with the areas' own builders (PetsAreas.Prefab gives each its id).</summary>
+        private static void RegisterItems()
+        {
+            PetsAreas.Prefab(ViolinCaseId, () => MakeViolinCase(null, Vector3.zero));
+            PetsAreas.Prefab(ViolinId, () => MakeViolin(null, Vector3.zero));
+            PetsAreas.Prefab(PalletId, () => MakePallet(null, Vector3.zero));
+            PetsAreas.Prefab(PopCornId, () => Snack(HolidayAreas.Popcorn("PopCorn")));
+            PetsAreas.Prefab(PopCornBoxId, () => Snack(HolidayAreas.PopcornBucket()));
+            PetsAreas.Prefab(CottonCandyId, () =>
+            {
+                CandyFood();
+                return Snack(HolidayAreas.CottonCandy(FoodManager.GetFoodItemData(FoodItemTypes.Candy).foodSVGs[0].foodSVG, 0));
+            });
         }
     }
 }

@@ -312,7 +312,8 @@ namespace TownHost.Town
             return Resources.Load<GameObject>(TownPrefabs.ItemPath(itemId)).GetComponent<ItemDraggable>();
         }
 
-        private static void Prefab(int itemId, Func<ItemDraggable> build)
+        /// <summary>Registers an item's prefab under its item id's Resources path (ItemFactory's), built by the builder given.</summary>
+        public static void Prefab(int itemId, Func<ItemDraggable> build)
         {
             Resources.Register(TownPrefabs.ItemPath(itemId), Engine.BuildAsset(() =>
             {

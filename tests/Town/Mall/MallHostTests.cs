@@ -74,12 +74,13 @@ namespace TownTests
                 Assert.Equal(3, bucket.GetEmptySlotCount());
                 Assert.Equal(0, candy.FoodSVGIndex);
 
-                // The loose popcorn dropped on the bucket's right rim slot sits in it.
+                // The loose popcorn (an item 20601 of the default save data, on the floor) dropped on the bucket's right rim slot sits in it.
+                ItemDraggable loose = System.Array.Find(UnityEngine.Object.FindObjectsOfType<ItemDraggable>(), i => i.ItemId == MallAreas.PopCornId && Vector3.Distance(i.transform.position, MallAreas.LoosePopcornPosition) < 0.1f);
                 TownTestKit.Lines(MallAreas.BucketLines);
                 Assert.Equal(2, bucket.GetEmptySlotCount());
                 ActionAreaAttachSlot slot = (ActionAreaAttachSlot)((List<ActionArea>)bucket.Get("ownedAreas"))[2];
                 Assert.Single(slot.PossessedObjects);
-                Assert.Equal("LoosePopcorn", slot.PossessedObjects[0].name);
+                Assert.Same(loose, slot.PossessedObjects[0]);
 
                 // The cotton candy and the movie tape are carried 1.5 up.
                 TownTestKit.Lines(MallAreas.CottonCandyLines);
