@@ -7,7 +7,9 @@
 // PetsAreas, fed pet food at its mouth and then pooping from the pool PetsAreas registers, and a brush that grooms it). The areas' camera lets touches pass through drop areas. Every area's
 // door leads to the shopping mall, the shopping mall's door to the arcade.
 // The shopping mall's violin case, violin and pallet and the cinema's popcorns, bucket and cotton candy are prefabs
-// placed by the Mall default save data (DefaultItems), so they come back from a save; the other items are scene objects.
+// placed by the Mall default save data (DefaultItems), so they come back from a save; so are the balloons and the toy
+// store's, arcade's, playground's and hair salon's items (MallSavedItems.cs). Items with no Mall item id are scene objects.
+// The pet store's items with an item id (its pet too) are such prefabs as well (MallPetStore.cs).
 using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
@@ -126,6 +128,7 @@ namespace TownHost.Town
                 SceneManager.Register(scene.ToString(), pair.Value, () => BuildMallArea(scene));
             }
             RegisterItems();
+            RegisterSavedItems();
             Resources.Register("Managers/LetterBoxManager", BuildLetterBoxManager());
             Resources.Register("Managers/BalloonManager", BuildBalloonManager());
             // The Mall has no music player class of its own: its areas play the Town's day and night music.
@@ -160,17 +163,17 @@ namespace TownHost.Town
                     ((List<ActionArea>)manager.Get("ownedAreas")).Add(MakePalletStand(place));
                     break;
                 case MallScenes.ToyStore:
-                    for (int i = 0; i < LetterCubePositions.Length; i++)
-                    {
-                        initializers.Add(MakeLetterCube(place, LetterCubeLetters[i], LetterCubePositions[i]));
-                    }
+                    // The letter cubes (default save data) stand in their stand.
+                    ((List<ActionArea>)manager.Get("ownedAreas")).Add(MakeStand(place, "LetterCubeStand", LetterCubePositions[1], new Vector2(8f, 0.4f), typeof(ToyStoreLetterCube)));
                     PlaceToyStoreExtras(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     break;
                 case MallScenes.Arcade:
                     initializers.Add(MakeMoleMachine(place, MoleMachinePosition, CoinSlotPosition)
                         .Set("staticDataID", MoleMachineId).Set("uidHelper", manager.GetComponent<SceneUidHelper>()));
-                    initializers.Add(MakeDraggable<ItemDraggable>("Coin", CoinPosition, place));
-                    initializers.Add(MakeHammer(place, HammerPosition));
+                    // The coin, the hammer and the pool's tickets come from the default save data; the pool and the coin box are the scene's areas.
+                    MallArcadeMoleMachine moleMachine = (MallArcadeMoleMachine)initializers[initializers.Count - 1];
+                    ((List<ActionArea>)manager.Get("ownedAreas")).Add((ActionArea)((MallArcadeTicketOutputer)moleMachine.Get("ticketOutputer")).Get("poolArea"));
+                    ((List<ActionArea>)manager.Get("ownedAreas")).Add((ActionArea)((ArcadeCoinAttachArea)moleMachine.Get("coinArea")).Get("coinRecycleArea"));
                     break;
                 case MallScenes.Cinema:
                     ObjectInitializer cinema = TownEditor.Serialize(place.AddComponent<ObjectInitializer>());
@@ -191,7 +194,8 @@ namespace TownHost.Town
                     PlaceHairSalon(root, place, initializers);
                     break;
                 case MallScenes.PlayGround:
-                    initializers.Add(MakeTumbler(place, TumblerPosition));
+                    // The tumbler (default save data) stands in its stand.
+                    ((List<ActionArea>)manager.Get("ownedAreas")).Add(MakeStand(place, "TumblerStand", TumblerPosition, new Vector2(1f, 0.4f), typeof(MallPlayGroundTumblerItem)));
                     PlacePlaygroundToys(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     break;
                 case MallScenes.PetStore:
@@ -262,17 +266,11 @@ namespace TownHost.Town
         /// </summary>
         public static void PlaceToyStoreExtras(GameObject place, List<ObjectInitializer> initializers, List<ActionArea> sceneAreas)
         {
+            // The mini toy has no item id: a scene object. The tube and the stick come from the default save data.
             initializers.Add(MakeDraggable<ToyStoreMiniToy>("MiniToy", MiniToyPosition, place));
-            ToyStoreTubeItem tube = MakeDraggable<ToyStoreTubeItem>("Tube", TubePosition, place);
-            tube.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
-            initializers.Add(tube);
             ToyStoreTubeAttachPoint point = Area<ToyStoreTubeAttachPoint>(place, "TubeAttachPoint", TubeAttachPointPosition, new Vector2(1.5f, 1f));
             CorePurposes.AcceptTypes(point, typeof(ToyStoreTubeItem));
             sceneAreas.Add(point);
-            StackingTubeStick stick = MakeDraggable<StackingTubeStick>("StackingTubeStick", StackingTubeStickPosition, place);
-            stick.Set("packedRender", stick.gameObject.Child("Packed").AddComponent<SVGRenderer>())
-                .Set("unpackedRender", stick.gameObject.Child("Unpacked").AddComponent<SVGRenderer>());
-            initializers.Add(stick);
         }
 
         /// <summary>The balloons' art: each colour's small (1 x 1), big (1.5 x 2) and special (2 x 2) look.</summary>
@@ -326,19 +324,13 @@ namespace TownHost.Town
         /// </summary>
         public static void PlaceBalloons(GameObject place, List<ObjectInitializer> initializers, List<ActionArea> sceneAreas)
         {
-            initializers.Add(MakeBalloon(place, "RedBalloon", HatBalloonPosition, BalloonTypeEnum.Red, BalloonLevelEnum.Big));
-            initializers.Add(MakeBalloon(place, "BlueBalloon", TableBalloonPosition, BalloonTypeEnum.Blue, BalloonLevelEnum.Big));
+            // The balloons (item 20107) come from the default save data: each hangs by its string in a holder where it stands.
+            sceneAreas.Add(MakeBalloonTable(place, "RedBalloonHolder", HatBalloonPosition, new Vector2(1f, 0.4f), BalloonHolderAttachLocal));
+            sceneAreas.Add(MakeBalloonTable(place, "BlueBalloonHolder", TableBalloonPosition, new Vector2(1f, 0.4f), BalloonHolderAttachLocal));
             Floor4MagicHatArea hat = Area<Floor4MagicHatArea>(place, "MagicHat", MagicHatPosition, new Vector2(1.5f, 1.5f));
             CorePurposes.AcceptTypes(hat, typeof(MallFloor4BalloonItem));
             sceneAreas.Add(hat);
-            // The table's class is the assembly's own (internal): added by its type, as the editor does.
-            GameObject tableObject = place.Child("BalloonTable", BalloonTablePosition);
-            tableObject.layer = LayerMask.NameToLayer("Area");
-            tableObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
-            ActionArea table = TownEditor.Serialize((ActionArea)tableObject.AddComponent(typeof(MallFloor4BalloonItem).Assembly.GetType("DRATEREX.Town.Mall.Floor4BalloonTableArea")));
-            CorePurposes.AcceptTypes(table, typeof(MallFloor4BalloonItem));
-            table.Set("attachPoint", tableObject.Child("AttachPoint", new Vector3(0f, 0.3f, 0f)).transform).Set("isLeft", true);
-            sceneAreas.Add(table);
+            sceneAreas.Add(MakeBalloonTable(place, "BalloonTable", BalloonTablePosition, new Vector2(2f, 1f), new Vector3(0f, 0.3f, 0f)));
         }
 
         /// <summary>The letter cube art, one placeholder a letter, in letter order.</summary>
@@ -394,7 +386,8 @@ namespace TownHost.Town
             slotObject.layer = LayerMask.NameToLayer("Area");
             slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
             ArcadeCoinAttachArea coinArea = TownEditor.Serialize(slotObject.AddComponent<ArcadeCoinAttachArea>());
-            GameObject recycleObject = machineObject.Child("CoinBox", new Vector3(4f, -1.5f, 0f));
+            // (Right of the ticket outputer's end, so a used coin never lies under the printed tickets.)
+            GameObject recycleObject = machineObject.Child("CoinBox", new Vector3(5.5f, -1.5f, 0f));
             // The box the slot drops used coins into: an area, so a coin is placed inside its bounds.
             recycleObject.layer = LayerMask.NameToLayer("Area");
             recycleObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.5f);
@@ -416,12 +409,13 @@ namespace TownHost.Town
                 .Set("ticketMoveEndPoint", outputObject.Child("End", new Vector3(0f, -0.5f, 0f)).transform)
                 .Set("poolArea", TownEditor.Serialize(machineObject.Child("TicketPool", new Vector3(30f, 0f, 0f)).AddComponent<ActionAreaAttach>()));
 
-            // The ticket pool: the tickets the outputer prints, lying in the pool (off screen) until printed.
+            // The ticket pool: the tickets the outputer prints (items 20702, placed by the default save data) lie in
+            // the pool (off screen) until printed; its box holds them where they lie.
             ActionAreaAttach ticketPool = (ActionAreaAttach)outputer.Get("poolArea");
-            for (int i = 0; i < TicketsInPool; i++)
-            {
-                MakeTicket(ticketPool.gameObject, ticketPool.transform.position + new Vector3(i * 0.6f, 0f, 0f)).name = "Ticket" + i;
-            }
+            BoxCollider2D poolBox = ticketPool.gameObject.AddComponent<BoxCollider2D>();
+            poolBox.size = new Vector2(4f, 1f);
+            poolBox.offset = new Vector2(1.5f, 0f);
+            ticketPool.gameObject.layer = LayerMask.NameToLayer("Area");
 
             List<MallArcadeMoleMachineItemMole> moles = new List<MallArcadeMoleMachineItemMole>();
             for (int i = 0; i < 3; i++)
@@ -445,8 +439,7 @@ namespace TownHost.Town
             children.Add(notice);
             List<ActionArea> areas = (List<ActionArea>)machine.Get("ownedAreas");
             areas.Add(coinArea);
-            areas.Add(recycleArea);
-            areas.Add((ActionArea)outputer.Get("poolArea"));
+            // The coin box and the ticket pool are the scene's (BuildMallArea), so what lies in them is saved with the scene.
             areas.Add(outputer);
             return machine;
         }
@@ -606,13 +599,8 @@ namespace TownHost.Town
             Animal customer = AnimalPurposes.Animal(place, "Customer", SalonAnimalPosition, plane, AnimalType.ZenleTix, false,
                 (go, animal) => CorePurposes.AcceptTypes(go.GetComponentInChildren<ActionAreaChangeHair>(true),
                     typeof(ItemHairCutter), typeof(ItemHairColorChanger), typeof(ShoppingMallHairSalonComb)));
-            ShoppingMallHairSalonScissors scissors = MakeDraggable<ShoppingMallHairSalonScissors>("Scissors", ScissorsPosition, place);
-            scissors.Set("leftSide", scissors.gameObject.Child("LeftBlade").transform).Set("rightSide", scissors.gameObject.Child("RightBlade").transform);
-            ShoppingMallHairSalonComb comb = MakeDraggable<ShoppingMallHairSalonComb>("Comb", CombPosition, place);
-            comb.Set("effect", TownEditor.Effect(comb.gameObject, "CombEffect"));
+            // The scissors and the comb (MakeScissors, MakeComb) come from the default save data.
             initializers.Add(customer);
-            initializers.Add(scissors);
-            initializers.Add(comb);
         }
 
         /// <summary>Pet store: the pet (its mouth 1 up and 0.8 right of its feet), the pet food below left and the brush below right.</summary>
@@ -626,56 +614,26 @@ namespace TownHost.Town
         public const string PetBrushLines = "touch 1284 216\nwait 0.1\nmove 1100 270\nwait 0.1\nmove 960 324\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>
-        /// A pet store pet: PetsAreas' pet (its art from the PetVisualManager PetsAreas registers) with its mouth
-        /// set up as the prefab holds it: a box on the "Area" layer at the mouth attach point that takes pet food,
-        /// the pet's visual and the point on the floor an emptied holder drops to.
+        /// A pet store pet: PetsAreas' pet (its art from the PetVisualManager PetsAreas registers; its mouth, a box
+        /// on the "Area" layer that takes pet food, toys and bowls, and its wear places set up as the prefab holds
+        /// them, PetMouthAndWearPlaces).
         /// </summary>
         public static ItemPet MakeStorePet(GameObject parent, Vector3 position)
         {
             ItemPet pet = PetsAreas.Pet("Pet", position, parent);
             pet.ItemId = PetsAreas.PetId;
-            ActionAreaPetMouth mouth = (ActionAreaPetMouth)pet.Get("petMouth");
-            PetVisual visual = pet.PetVisual;
-            Transform mouthPoint = (Transform)visual.Get("mouthAttachPointTransform");
-            mouthPoint.position = position + PetMouthLocal;
-            mouth.transform.position = position + PetMouthLocal;
-            mouth.gameObject.layer = LayerMask.NameToLayer("Area");
-            mouth.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            CorePurposes.AcceptTypes(mouth, typeof(ItemPetFood));
-            mouth.Set("petVisual", visual).Set("parentPet", pet).Set("slotAttachPoint", mouthPoint)
-                .Set("floorPoint", pet.gameObject.Child("FloorPoint").transform)
-                .Set("eatEffect", PetsAreas.Effect(mouth.gameObject, "EatEffect"));
-            ((Transform)pet.Get("poopHole")).position = position + new Vector3(-0.8f, 0.3f, 0f);
-            ((List<ActionArea>)pet.Get("ownedAreas")).Add(mouth);
             return pet;
         }
 
         /// <summary>
-        /// The pet store: a pet, a packet of unwrapped pet food (its art one of the food data's when there is
-        /// some) and a grooming brush with its effect. The pet's poop pool is filled when its data is applied,
-        /// as a load does: the scene applies the pet's own data once it is initialized.
+        /// The pet store: its pet (PetsAreas' prefab), a packet of unwrapped pet food and a grooming brush with
+        /// its effect are placed by the default save data (DefaultItems) with the store's other items; the scene
+        /// holds the food's looks, the poop bin, the shelves and the items with no item id. The pet's poop pool
+        /// is filled when its save data is applied.
         /// </summary>
         public static void PlacePetStore(LocalSceneManager manager, GameObject place, List<ObjectInitializer> initializers)
         {
-            int store = (int)Games.Mall + (int)MallScenes.PetStore;
-            ItemPet pet = MakeStorePet(place, StorePetPosition);
-            manager.OnSceneInitialized += () => pet.ApplySaveData(pet.GetSaveData());
-
-            ItemPetFood food = MakeDraggable<ItemPetFood>("PetFood", PetFoodPosition, place);
-            food.ItemId = store + (int)MallPetStoreItems.PetFood;
-            SVGRenderer foodArt = food.gameObject.Child("FoodArt").AddComponent<SVGRenderer>();
-            foodArt.vectorGraphics = SVGAsset.CreatePlaceholder("PetFood", 1f, 1f);
-            food.Set("visual", foodArt);
-            food.SetFoodType(FoodItemTypes.PetFoodUnWrapped);
-
-            ItemPetStoreTools brush = MakeDraggable<ItemPetStoreTools>("PetBrush", PetBrushPosition, place);
-            brush.ItemId = store + (int)MallPetStoreItems.PetBrush;
-            brush.Set("effect", PetsAreas.Effect(brush.gameObject, "BrushEffect"));
-
-            initializers.Add(pet);
-            initializers.Add(food);
-            initializers.Add(brush);
-            PlacePetStoreTools(manager, place, initializers, pet);
+            PlacePetStoreTools(manager, place, initializers);
         }
 
         /// <summary>An area's filter: by size, every size.</summary>
@@ -854,12 +812,8 @@ namespace TownHost.Town
         /// <summary>The playground's egg with its lid, the drumstick (a plain draggable), a jigsaw piece and its slot.</summary>
         public static void PlacePlaygroundToys(GameObject place, List<ObjectInitializer> initializers, List<ActionArea> sceneAreas)
         {
-            initializers.Add(MakeEgg(place, EggPosition, PetEggTypeEnum.Egg01));
-            initializers.Add(MakeEggLid(place, EggLidPosition, PetEggTypeEnum.Egg01));
-            MallPlayGroundDrumstickItem drumstick = MakeDraggable<MallPlayGroundDrumstickItem>("Drumstick", DrumstickPosition, place);
-            drumstick.ItemId = (int)Games.Mall + (int)MallScenes.PlayGround + (int)MallPlayGroundItems.Drumstick;
-            initializers.Add(drumstick);
-            initializers.Add(MakeJigsawPiece(place, JigsawPiecePosition, JigsawTypeEnum.RedDinosaur, 0));
+            // The egg, its lid, the drumstick and the piece come from the default save data; the piece stands in its stand.
+            sceneAreas.Add(MakeStand(place, "JigsawPieceStand", JigsawPiecePosition, new Vector2(1f, 0.4f), typeof(MallPlayGroundJigsawItem)));
             sceneAreas.Add(MakeJigsawSlot(place, JigsawSlotPosition, 0));
         }
     
@@ -876,13 +830,16 @@ namespace TownHost.Town
             /// <summary>The name of the object whose area takes the item: null for the area's floor.</summary>
             public string Holder;
             public Vector3 Position;
+            /// <summary>What sets the placed item's own state before it is saved (a letter, a colour), or null.</summary>
+            public System.Action<ItemDraggable> Setup;
 
-            public DefaultItem(MallScenes scene, int itemId, string holder, Vector3 position)
+            public DefaultItem(MallScenes scene, int itemId, string holder, Vector3 position, System.Action<ItemDraggable> setup = null)
             {
                 Scene = scene;
                 ItemId = itemId;
                 Holder = holder;
                 Position = position;
+                Setup = setup;
             }
         }
 
@@ -923,6 +880,46 @@ namespace TownHost.Town
             new DefaultItem(MallScenes.Cinema, PopCornBoxId, null, PopcornBucketPosition),
             new DefaultItem(MallScenes.Cinema, PopCornId, null, LoosePopcornPosition),
             new DefaultItem(MallScenes.Cinema, CottonCandyId, null, CottonCandyPosition),
+            // mallsave2: shopping mall balloons, toy store, arcade, playground, hair salon (MallSavedItems.cs).
+            new DefaultItem(MallScenes.ShoppingMall, BalloonId, "RedBalloonHolder", HatBalloonPosition, BalloonColour(BalloonTypeEnum.Red)),
+            new DefaultItem(MallScenes.ShoppingMall, BalloonId, "BlueBalloonHolder", TableBalloonPosition, BalloonColour(BalloonTypeEnum.Blue)),
+            new DefaultItem(MallScenes.ToyStore, LetterCubeId, "LetterCubeStand", LetterCubePositions[0], Letter(LetterCubeLetters[0])),
+            new DefaultItem(MallScenes.ToyStore, LetterCubeId, "LetterCubeStand", LetterCubePositions[1], Letter(LetterCubeLetters[1])),
+            new DefaultItem(MallScenes.ToyStore, LetterCubeId, "LetterCubeStand", LetterCubePositions[2], Letter(LetterCubeLetters[2])),
+            new DefaultItem(MallScenes.ToyStore, TubeId, null, TubePosition),
+            new DefaultItem(MallScenes.ToyStore, StackingTubeStickId, null, StackingTubeStickPosition),
+            new DefaultItem(MallScenes.Arcade, CoinId, null, CoinPosition),
+            new DefaultItem(MallScenes.Arcade, HammerId, null, HammerPosition),
+            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(0)),
+            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(1)),
+            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(2)),
+            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(3)),
+            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(4)),
+            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(5)),
+            new DefaultItem(MallScenes.PlayGround, TumblerId, "TumblerStand", TumblerPosition),
+            new DefaultItem(MallScenes.PlayGround, EggId, null, EggPosition),
+            new DefaultItem(MallScenes.PlayGround, EggLidId, null, EggLidPosition),
+            new DefaultItem(MallScenes.PlayGround, DrumstickId, null, DrumstickPosition),
+            new DefaultItem(MallScenes.PlayGround, JigsawPieceId, "JigsawPieceStand", JigsawPiecePosition),
+            new DefaultItem(MallScenes.HairSalon, ScissorsId, null, ScissorsPosition),
+            new DefaultItem(MallScenes.HairSalon, CombId, null, CombPosition),
+            // mallsave3: the pet store (MallPetStore.cs); the wrapped pet food is the pet food item, wrapped.
+            new DefaultItem(MallScenes.PetStore, PetsAreas.PetId, null, StorePetPosition),
+            new DefaultItem(MallScenes.PetStore, PetFoodId, null, PetFoodPosition),
+            new DefaultItem(MallScenes.PetStore, PetBrushId, null, PetBrushPosition),
+            new DefaultItem(MallScenes.PetStore, PetFoodId, null, WrappedPetFoodPosition, WrapPetFood),
+            new DefaultItem(MallScenes.PetStore, BubbleBlowerId, null, BubbleBlowerPosition),
+            new DefaultItem(MallScenes.PetStore, HairDryerId, "ToolShelf", HairDryerPosition),
+            new DefaultItem(MallScenes.PetStore, PetCombId, "ToolShelf", PetCombPosition),
+            new DefaultItem(MallScenes.PetStore, ThermometerId, "ToolShelf", ThermometerPosition),
+            new DefaultItem(MallScenes.PetStore, ToyBoneId, "ToyShelf", PetToyPosition),
+            new DefaultItem(MallScenes.PetStore, WoolBallId, "ToyShelf", WoolBallPosition),
+            new DefaultItem(MallScenes.PetStore, FoodBowlId, "ToyShelf", FoodBowlPosition),
+            new DefaultItem(MallScenes.PetStore, PetCarrierId, null, PetCarrierPosition),
+            new DefaultItem(MallScenes.PetStore, MedicineBagId, null, MedicineBagPosition),
+            new DefaultItem(MallScenes.PetStore, SyringeId, "Inside", MedicineBagPosition + new Vector3(0f, 0.25f, 0f)),
+            new DefaultItem(MallScenes.PetStore, ShovelId, null, ShovelPosition),
+            new DefaultItem(MallScenes.PetStore, NecklaceId, "NecklaceHook", PetNecklacePosition),
         };
 
         /// <summary>The Mall items' prefabs, built with the areas' own builders (PetsAreas.Prefab gives each its id).</summary>
@@ -938,6 +935,7 @@ namespace TownHost.Town
                 CandyFood();
                 return Snack(HolidayAreas.CottonCandy(FoodManager.GetFoodItemData(FoodItemTypes.Candy).foodSVGs[0].foodSVG, 0));
             });
+            RegisterPetStoreItems();
         }
     }
 }

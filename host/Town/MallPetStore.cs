@@ -1,9 +1,10 @@
-// Host: the Mall pet store's other tools, beside the pet, its food and its brush (MallAreas.PlacePetStore):
-// a wrapped packet of pet food (a tap opens it), a food bowl (food dropped in shows in it; the bowl carried to
-// the pet's mouth is emptied), the pet's hat, glasses and necklace places, a toy bone and a thermometer the pet
-// holds in its mouth, a wool ball the pet plays with, a comb (a second grooming tool), a bubble blower, a hair
-// dryer, a pet carrier with its door, a medicine bag with its lid and a syringe inside, and a shovel that scoops
-// the pet's poop and drops it into the poop bin ("PoopLinker").
+// Host: the Mall pet store's items beside the pet, its food and its brush (MallAreas.PlacePetStore): a wrapped
+// packet of pet food (a tap opens it), a food bowl (food dropped in shows in it; the bowl carried to the pet's mouth
+// is emptied), the pet's hat, glasses and necklace places, a toy bone and a thermometer the pet holds in its mouth, a
+// wool ball the pet plays with, a comb (a second grooming tool), a bubble blower, a hair dryer, a pet carrier with its
+// door, a medicine bag with its lid and a syringe inside, and a shovel that scoops the pet's poop and drops it into
+// the poop bin ("PoopLinker"). The items with a pet store item id are prefabs the Mall default save data places
+// (the tools above the floor on the store's shelves); the hat and glasses have none and are scene objects.
 using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
@@ -18,25 +19,25 @@ namespace TownHost.Town
     public static partial class MallAreas
     {
         /// <summary>Pet store tools (world points; none within a unit of the pet, its food, its brush or their drags).</summary>
-        public static readonly Vector3 WrappedPetFoodPosition = new Vector3(-1.5f, -3.9f, 0f);
-        public static readonly Vector3 BubbleBlowerPosition = new Vector3(-4.5f, -3.5f, 0f);
-        public static readonly Vector3 HairDryerPosition = new Vector3(0f, 3f, 0f);
-        public static readonly Vector3 PetCombPosition = new Vector3(2f, 3f, 0f);
-        public static readonly Vector3 ThermometerPosition = new Vector3(4f, 3f, 0f);
-        public static readonly Vector3 MedicineBagPosition = new Vector3(1.5f, -3.3f, 0f);
-        public static readonly Vector3 FoodBowlPosition = new Vector3(-2f, 1f, 0f);
-        public static readonly Vector3 PetToyPosition = new Vector3(2f, 1f, 0f);
-        public static readonly Vector3 WoolBallPosition = new Vector3(4f, 1f, 0f);
-        public static readonly Vector3 PetCarrierPosition = new Vector3(4f, -1.5f, 0f);
-        public static readonly Vector3 ShovelPosition = new Vector3(-4f, -1.5f, 0f);
-        public static readonly Vector3 PoopBinPosition = new Vector3(-2f, -0.3f, 0f);
-        public static readonly Vector3 PetHatPosition = new Vector3(-1f, 4.2f, 0f);
-        public static readonly Vector3 PetGlassesPosition = new Vector3(1f, 4.2f, 0f);
-        public static readonly Vector3 PetNecklacePosition = new Vector3(3f, 4.2f, 0f);
+        public static Vector3 WrappedPetFoodPosition => new Vector3(-1.5f, -3.9f, 0f);
+        public static Vector3 BubbleBlowerPosition => new Vector3(-4.5f, -3.5f, 0f);
+        public static Vector3 HairDryerPosition => new Vector3(0f, 3f, 0f);
+        public static Vector3 PetCombPosition => new Vector3(2f, 3f, 0f);
+        public static Vector3 ThermometerPosition => new Vector3(4f, 3f, 0f);
+        public static Vector3 MedicineBagPosition => new Vector3(1.5f, -3.3f, 0f);
+        public static Vector3 FoodBowlPosition => new Vector3(-2f, 1f, 0f);
+        public static Vector3 PetToyPosition => new Vector3(2f, 1f, 0f);
+        public static Vector3 WoolBallPosition => new Vector3(4f, 1f, 0f);
+        public static Vector3 PetCarrierPosition => new Vector3(4f, -1.5f, 0f);
+        public static Vector3 ShovelPosition => new Vector3(-4f, -1.5f, 0f);
+        public static Vector3 PoopBinPosition => new Vector3(-2f, -0.3f, 0f);
+        public static Vector3 PetHatPosition => new Vector3(-1f, 4.2f, 0f);
+        public static Vector3 PetGlassesPosition => new Vector3(1f, 4.2f, 0f);
+        public static Vector3 PetNecklacePosition => new Vector3(3f, 4.2f, 0f);
         /// <summary>The pet's own places for them (world, the pet standing at StorePetPosition).</summary>
-        public static readonly Vector3 PetHatLocal = new Vector3(-0.3f, 1.8f, 0f);
-        public static readonly Vector3 PetGlassesLocal = new Vector3(-0.5f, 1.1f, 0f);
-        public static readonly Vector3 PetNecklaceLocal = new Vector3(-0.2f, 0.4f, 0f);
+        public static Vector3 PetHatLocal => new Vector3(-0.3f, 1.8f, 0f);
+        public static Vector3 PetGlassesLocal => new Vector3(-0.5f, 1.1f, 0f);
+        public static Vector3 PetNecklaceLocal => new Vector3(-0.2f, 0.4f, 0f);
 
         /// <summary>Pet store: the wrapped pet food tapped: its packet opens (its food type becomes unwrapped pet food).</summary>
         public const string UnwrapPetFoodLines = "touch 798 173\nwait 0.1\nrelease\nwait 1";
@@ -75,86 +76,173 @@ namespace TownHost.Town
         /// <summary>Pet store (after the pet has pooped): the shovel held over the poop scoops it, then over the poop bin (-2, -0.3) drops it in, and goes back to its place.</summary>
         public const string ShovelLines = "touch 528 378\nwait 0.1\nmove 670 367\nwait 0.1\nmove 809 356\nwait 0.3\nmove 750 430\nwait 0.1\nmove 679 508\nwait 0.3\nmove 600 450\nwait 0.1\nmove 528 378\nwait 0.1\nrelease\nwait 1";
 
-        /// <summary>
-        /// The pet store's tools beside the pet, its food and its brush; the pet's mouth also takes toys and
-        /// bowls, and the pet gets its hat, glasses and necklace places.
-        /// </summary>
-        public static void PlacePetStoreTools(LocalSceneManager manager, GameObject place, List<ObjectInitializer> initializers, ItemPet pet)
+        /// <summary>Pet store items' ids (game + scene + item).</summary>
+        public static int PetFoodId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetFood);
+        public static int PetBrushId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetBrush);
+        public static int BubbleBlowerId => Id(MallScenes.PetStore, (int)MallPetStoreItems.BubbleBlower);
+        public static int HairDryerId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetHairDryer);
+        public static int PetCombId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetComb);
+        public static int ThermometerId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetToyThermometer);
+        public static int ToyBoneId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetToyBone);
+        public static int WoolBallId => Id(MallScenes.PetStore, (int)MallPetStoreItems.WoolBall);
+        public static int FoodBowlId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetFoodBowlBlue);
+        public static int PetCarrierId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetCarrier);
+        public static int MedicineBagId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetMedicineBag);
+        public static int SyringeId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetSyringe);
+        public static int ShovelId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetPoopShovel);
+        public static int NecklaceId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetNecklace);
+
+        /// <summary>The shelves above the floor (static areas) the tools stand on: the row of y 3, the row of y 1 and the necklace's hook.</summary>
+        public static Vector3 ToolShelfPosition => new Vector3(2f, 3f, 0f);
+        public static Vector3 ToyShelfPosition => new Vector3(1f, 1f, 0f);
+        public static Vector3 NecklaceHookPosition => PetNecklacePosition;
+
+        /// <summary>The pet store items' prefabs (the pet and its poop are PetsAreas'), built with the builders below.</summary>
+        private static void RegisterPetStoreItems()
         {
-            int store = (int)Games.Mall + (int)MallScenes.PetStore;
+            PetsAreas.Prefab(PetFoodId, () => MakePetFood(null, Vector3.zero));
+            PetsAreas.Prefab(PetBrushId, () => MakePetTool("PetBrush", "BrushEffect", null, Vector3.zero));
+            PetsAreas.Prefab(BubbleBlowerId, () => MakeBubbleBlower(null, Vector3.zero));
+            PetsAreas.Prefab(HairDryerId, () => MakeHairDryer(null, Vector3.zero));
+            PetsAreas.Prefab(PetCombId, () => MakePetTool("PetComb", "CombEffect", null, Vector3.zero));
+            PetsAreas.Prefab(ThermometerId, () => MakeThermometer(null, Vector3.zero));
+            PetsAreas.Prefab(ToyBoneId, () => MakeToyBone(null, Vector3.zero));
+            PetsAreas.Prefab(WoolBallId, () => MakeWoolBall(null, Vector3.zero));
+            PetsAreas.Prefab(FoodBowlId, () => MakeFoodBowl(null, Vector3.zero));
+            PetsAreas.Prefab(PetCarrierId, () => MakePetCarrier(null, Vector3.zero));
+            PetsAreas.Prefab(MedicineBagId, () => MakeMedicineBag(null, Vector3.zero));
+            PetsAreas.Prefab(SyringeId, () => MakeSyringe(null, Vector3.zero));
+            PetsAreas.Prefab(ShovelId, () => MakeShovel(null, Vector3.zero));
+            PetsAreas.Prefab(NecklaceId, () => MakeNecklace(null, Vector3.zero));
+        }
+
+        /// <summary>Default save data: the wrapped packet of pet food (the same item as the open one, its food type wrapped).</summary>
+        public static void WrapPetFood(ItemDraggable food)
+        {
+            ((ItemPetFood)food).SetFoodType(FoodItemTypes.PetFoodWrapped);
+        }
+
+        /// <summary>
+        /// The pet store's scene parts beside its items (which the default save data places): the pet food's
+        /// looks, the pets' wear heights, the poop bin the shovel empties into, the shelves the tools stand on,
+        /// and the hat and glasses, which have no pet store item id and stay scene objects.
+        /// </summary>
+        public static void PlacePetStoreTools(LocalSceneManager manager, GameObject place, List<ObjectInitializer> initializers)
+        {
             List<ActionArea> sceneAreas = (List<ActionArea>)manager.Get("ownedAreas");
-            CorePurposes.AcceptTypes((ActionArea)pet.Get("petMouth"), typeof(ItemPetFood), typeof(ItemPetToy), typeof(ItemPetFoodBowl));
             PetFoodLooks();
             Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
-            PetWearPlaces(pet);
+            PetWearHeights();
 
-            List<ItemDraggable> items = new List<ItemDraggable>();
-            ItemPetFood wrapped = MakeDraggable<ItemPetFood>("WrappedPetFood", WrappedPetFoodPosition, place);
-            wrapped.ItemId = store + (int)MallPetStoreItems.PetFood;
-            SVGRenderer wrappedArt = wrapped.gameObject.Child("FoodArt").AddComponent<SVGRenderer>();
-            wrappedArt.vectorGraphics = SVGAsset.CreatePlaceholder("PetFoodWrapped", 1f, 1f);
-            wrapped.Set("visual", wrappedArt);
-            wrapped.SetFoodType(FoodItemTypes.PetFoodWrapped);
-            items.Add(wrapped);
+            // The poop bin: the area the shovel empties into, by its name.
+            ActionAreaAttach bin = Area<ActionAreaAttach>(place, "PoopLinker", PoopBinPosition, new Vector2(1f, 0.8f));
+            // It takes poop, and the shovel over it (so the shovel's hover reaches it).
+            CorePurposes.AcceptTypes(bin, typeof(ItemPetPoop), typeof(ItemPetShopShovel));
+            sceneAreas.Add(bin);
+            sceneAreas.Add(Shelf(place, "ToolShelf", ToolShelfPosition, new Vector2(5.2f, 0.8f), HairDryerId, PetCombId, ThermometerId));
+            sceneAreas.Add(Shelf(place, "ToyShelf", ToyShelfPosition, new Vector2(7.2f, 0.8f), FoodBowlId, ToyBoneId, WoolBallId));
+            sceneAreas.Add(Shelf(place, "NecklaceHook", NecklaceHookPosition, new Vector2(1f, 0.6f), NecklaceId));
 
-            MallPetStoreBubbleBlower blower = MakeDraggable<MallPetStoreBubbleBlower>("BubbleBlower", BubbleBlowerPosition, place);
-            blower.ItemId = store + (int)MallPetStoreItems.BubbleBlower;
+            initializers.Add(AnimalPurposes.Hat(place, "PetHat", PetHatPosition, null, 0));
+            initializers.Add(CorePurposes.Item<ItemGlasses>(place, "PetGlasses", PetGlassesPosition, null, (go, g) =>
+                g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", 0)));
+        }
+
+        /// <summary>
+        /// A shelf above the floor: a static area that holds only the items of the ids given (touches pass through
+        /// it); items stand on it as on a floor (the wool ball on it takes a pet).
+        /// </summary>
+        private static ActionAreaAttach Shelf(GameObject place, string name, Vector3 position, Vector2 size, params int[] ids)
+        {
+            ActionAreaAttach shelf = Area<ActionAreaAttach>(place, name, position, size).Set("isFloorArea", true);
+            List<ItemDraggable> accepted = new List<ItemDraggable>();
+            foreach (int id in ids) accepted.Add(Resources.Load<GameObject>(TownPrefabs.ItemPath(id)).GetComponent<ItemDraggable>());
+            CorePurposes.AcceptIds(shelf, accepted);
+            return shelf;
+        }
+
+        /// <summary>A packet of pet food (open; the wrapped one is the same item with its food type wrapped).</summary>
+        public static ItemPetFood MakePetFood(GameObject parent, Vector3 position)
+        {
+            ItemPetFood food = MakeDraggable<ItemPetFood>("PetFood", position, parent);
+            food.ItemId = PetFoodId;
+            SVGRenderer foodArt = food.gameObject.Child("FoodArt").AddComponent<SVGRenderer>();
+            foodArt.vectorGraphics = SVGAsset.CreatePlaceholder("PetFood", 1f, 1f);
+            food.Set("visual", foodArt);
+            food.SetFoodType(FoodItemTypes.PetFoodUnWrapped);
+            return food;
+        }
+
+        /// <summary>A grooming tool (the brush or the comb) with its effect.</summary>
+        public static ItemPetStoreTools MakePetTool(string name, string effect, GameObject parent, Vector3 position)
+        {
+            ItemPetStoreTools tool = MakeDraggable<ItemPetStoreTools>(name, position, parent);
+            tool.Set("effect", PetsAreas.Effect(tool.gameObject, effect));
+            return tool;
+        }
+
+        /// <summary>A bubble blower with its bubbles.</summary>
+        public static MallPetStoreBubbleBlower MakeBubbleBlower(GameObject parent, Vector3 position)
+        {
+            MallPetStoreBubbleBlower blower = MakeDraggable<MallPetStoreBubbleBlower>("BubbleBlower", position, parent);
             blower.Set("particle", PetsAreas.Effect(blower.gameObject, "Bubbles"));
-            items.Add(blower);
+            return blower;
+        }
 
-            MallPetStoreHairDryer dryer = MakeDraggable<MallPetStoreHairDryer>("HairDryer", HairDryerPosition, place);
-            dryer.ItemId = store + (int)MallPetStoreItems.PetHairDryer;
+        /// <summary>A hair dryer with its air.</summary>
+        public static MallPetStoreHairDryer MakeHairDryer(GameObject parent, Vector3 position)
+        {
+            MallPetStoreHairDryer dryer = MakeDraggable<MallPetStoreHairDryer>("HairDryer", position, parent);
             dryer.Set("particle", PetsAreas.Effect(dryer.gameObject, "HairDryerAir"));
-            items.Add(dryer);
+            return dryer;
+        }
 
-            ItemPetStoreTools comb = MakeDraggable<ItemPetStoreTools>("PetComb", PetCombPosition, place);
-            comb.ItemId = store + (int)MallPetStoreItems.PetComb;
-            comb.Set("effect", PetsAreas.Effect(comb.gameObject, "CombEffect"));
-            items.Add(comb);
-
-            ItemPetThermometer thermometer = MakeDraggable<ItemPetThermometer>("Thermometer", ThermometerPosition, place);
-            thermometer.ItemId = store + (int)MallPetStoreItems.PetToyThermometer;
+        /// <summary>A thermometer: its point held in the mouth and its reading's looping animation.</summary>
+        public static ItemPetThermometer MakeThermometer(GameObject parent, Vector3 position)
+        {
+            ItemPetThermometer thermometer = MakeDraggable<ItemPetThermometer>("Thermometer", position, parent);
             StreetSVGAnimator reading = Animator(thermometer.gameObject, "ThermometerReading");
             reading.loops = -1;
             reading.wrapMode = DRATEREX.Town.Core.WrapMode.LOOP;
             thermometer.Set("mouthAttachPoint", thermometer.gameObject.Child("MouthPoint", new Vector3(-0.4f, 0f, 0f)).transform).Set("animator", reading);
-            items.Add(thermometer);
+            return thermometer;
+        }
 
-            ItemPetToy bone = MakeDraggable<ItemPetToy>("ToyBone", PetToyPosition, place);
-            bone.ItemId = store + (int)MallPetStoreItems.PetToyBone;
+        /// <summary>A toy bone held in the mouth by its middle.</summary>
+        public static ItemPetToy MakeToyBone(GameObject parent, Vector3 position)
+        {
+            ItemPetToy bone = MakeDraggable<ItemPetToy>("ToyBone", position, parent);
             bone.Set("mouthAttachPoint", bone.gameObject.Child("MouthPoint", new Vector3(0f, 0.2f, 0f)).transform);
-            items.Add(bone);
+            return bone;
+        }
 
-            items.Add(MakeWoolBall(place, WoolBallPosition, store));
-            items.Add(MakeFoodBowl(place, FoodBowlPosition, store));
-            items.Add(MakePetCarrier(place, PetCarrierPosition, store));
-            items.Add(MakeMedicineBag(place, MedicineBagPosition, store));
-
-            ItemPetShopShovel shovel = MakeDraggable<ItemPetShopShovel>("PoopShovel", ShovelPosition, place);
-            shovel.ItemId = store + (int)MallPetStoreItems.PetPoopShovel;
-            // The shovel's blade (0.6 right of the grip) looks for poop; it holds one in its slot there.
+        /// <summary>The poop shovel: its blade (0.6 right of the grip) looks for poop and holds one in its slot there.</summary>
+        public static ItemPetShopShovel MakeShovel(GameObject parent, Vector3 position)
+        {
+            ItemPetShopShovel shovel = MakeDraggable<ItemPetShopShovel>("PoopShovel", position, parent);
             Transform blade = shovel.gameObject.Child("Blade", new Vector3(0.6f, 0f, 0f)).transform;
             ActionAreaAttachSlot poopSlot = Area<ActionAreaAttachSlot>(blade.gameObject, "PoopSlot", Vector3.zero, new Vector2(0.5f, 0.5f));
             CorePurposes.AcceptTypes(poopSlot, typeof(ItemPetPoop));
             poopSlot.Set("slotAttachPoint", blade);
             ((List<ActionArea>)shovel.Get("ownedAreas")).Add(poopSlot);
             shovel.Set("raycastTransform", blade).Set("poopSlot", poopSlot);
-            items.Add(shovel);
-            // The poop bin: the area the shovel empties into, by its name.
-            ActionAreaAttach bin = Area<ActionAreaAttach>(place, "PoopLinker", PoopBinPosition, new Vector2(1f, 0.8f));
-            // It takes poop, and the shovel over it (so the shovel's hover reaches it).
-            CorePurposes.AcceptTypes(bin, typeof(ItemPetPoop), typeof(ItemPetShopShovel));
-            sceneAreas.Add(bin);
+            return shovel;
+        }
 
-            items.Add(AnimalPurposes.Hat(place, "PetHat", PetHatPosition, null, 0));
-            items.Add(CorePurposes.Item<ItemGlasses>(place, "PetGlasses", PetGlassesPosition, null, (go, g) =>
-                g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", 0)));
-            ItemPetNecklace necklace = MakeDraggable<ItemPetNecklace>("PetNecklace", PetNecklacePosition, place);
-            necklace.ItemId = store + (int)MallPetStoreItems.PetNecklace;
+        /// <summary>A pet necklace with its art.</summary>
+        public static ItemPetNecklace MakeNecklace(GameObject parent, Vector3 position)
+        {
+            ItemPetNecklace necklace = MakeDraggable<ItemPetNecklace>("PetNecklace", position, parent);
             necklace.Set("necklaceSVG", necklace.gameObject.Child("NecklaceArt").AddComponent<SVGRenderer>());
-            items.Add(necklace);
+            return necklace;
+        }
 
-            foreach (ItemDraggable item in items) initializers.Add(item);
+        /// <summary>A syringe (it lies in the medicine bag).</summary>
+        public static ItemPetSyringe MakeSyringe(GameObject parent, Vector3 position)
+        {
+            ItemPetSyringe syringe = MakeDraggable<ItemPetSyringe>("Syringe", position, parent);
+            syringe.GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.3f);
+            return syringe;
         }
 
         /// <summary>The pet food's looks (wrapped and open), added to the food data when it has none for them.</summary>
@@ -177,21 +265,36 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// The pet's hat place (its hat attach point), glasses place and necklace place (its neck attach point),
-        /// as the pet prefab holds them; the necklaces' art list gets one look when it has none.
+        /// A pet's mouth and wear places as the pet prefab holds them (PetsAreas.Pet calls this): the mouth a box
+        /// on the "Area" layer at the mouth attach point (0.8 right of the feet, 1 up) that takes pet food, toys
+        /// and food bowls, with the pet's visual and the point on the floor an emptied holder drops to; the poop
+        /// hole behind; the hat place (its hat attach point), the glasses place and the necklace place (its neck
+        /// attach point).
         /// </summary>
-        private static void PetWearPlaces(ItemPet pet)
+        public static void PetMouthAndWearPlaces(ItemPet pet)
         {
-            PetVisual visual = pet.PetVisual;
             Vector3 feet = pet.transform.position;
+            PetVisual visual = pet.PetVisual;
+            List<ActionArea> owned = (List<ActionArea>)pet.Get("ownedAreas");
+            ActionAreaPetMouth mouth = (ActionAreaPetMouth)pet.Get("petMouth");
+            Transform mouthPoint = (Transform)visual.Get("mouthAttachPointTransform");
+            mouthPoint.position = feet + PetMouthLocal;
+            mouth.transform.position = feet + PetMouthLocal;
+            mouth.gameObject.layer = LayerMask.NameToLayer("Area");
+            mouth.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            CorePurposes.AcceptTypes(mouth, typeof(ItemPetFood), typeof(ItemPetToy), typeof(ItemPetFoodBowl));
+            mouth.Set("petVisual", visual).Set("parentPet", pet).Set("slotAttachPoint", mouthPoint)
+                .Set("floorPoint", pet.gameObject.Child("FloorPoint").transform)
+                .Set("eatEffect", PetsAreas.Effect(mouth.gameObject, "EatEffect"));
+            ((Transform)pet.Get("poopHole")).position = feet + new Vector3(-0.8f, 0.3f, 0f);
+            owned.Add(mouth);
+
             Transform hatPoint = (Transform)visual.Get("hatAttachPointTransform");
             Transform glassesPoint = (Transform)visual.Get("glassAttachPointTransform");
             Transform neckPoint = (Transform)visual.Get("neckAttachPointTransform");
             hatPoint.position = feet + PetHatLocal;
             glassesPoint.position = feet + PetGlassesLocal;
             neckPoint.position = feet + PetNecklaceLocal;
-            // The points' heights come from the species' art when the pet's look is set (the store's pet has no species set).
-            PetVisualManager.GetSVG(visual.GetPetType()).Set("hatOffset", PetHatLocal.y).Set("glassesOffset", PetGlassesLocal.y).Set("neckOffset", PetNecklaceLocal.y);
             ActionAreaPetHat hat = Area<ActionAreaPetHat>(hatPoint.gameObject, "PetHatArea", Vector3.zero, new Vector2(1f, 0.6f)).Set("slotAttachPoint", hatPoint);
             CorePurposes.AcceptTypes(hat, typeof(ItemHat));
             ActionAreaPetGlasses glasses = Area<ActionAreaPetGlasses>(glassesPoint.gameObject, "PetGlassesArea", Vector3.zero, new Vector2(0.6f, 0.4f)).Set("slotAttachPoint", glassesPoint);
@@ -200,10 +303,18 @@ namespace TownHost.Town
             CorePurposes.AcceptTypes(necklace, typeof(ItemPetNecklace));
             pet.Set("hatArea", hat);
             visual.Set("necklace", necklace);
-            List<ActionArea> owned = (List<ActionArea>)pet.Get("ownedAreas");
             owned.Add(hat);
             owned.Add(glasses);
             owned.Add(necklace);
+        }
+
+        /// <summary>
+        /// The wear points' heights, which come from the species' art when a pet's look is set (the store's pet
+        /// has no species set); the necklaces' art list gets one look when it has none.
+        /// </summary>
+        private static void PetWearHeights()
+        {
+            PetVisualManager.GetSVG((ItemPetType)0).Set("hatOffset", PetHatLocal.y).Set("glassesOffset", PetGlassesLocal.y).Set("neckOffset", PetNecklaceLocal.y);
             if (PetVisualManager.Instance.PetNecklaces.Count == 0)
             {
                 PetVisualManager.Instance.PetNecklaces.Add(SVGAsset.CreatePlaceholder("PetNecklace0", 0.8f, 0.4f));
@@ -211,10 +322,9 @@ namespace TownHost.Town
         }
 
         /// <summary>A wool ball: its ball art in a container that sways, and the holder above it that takes a pet.</summary>
-        public static ItemPetWoolBall MakeWoolBall(GameObject parent, Vector3 position, int store)
+        public static ItemPetWoolBall MakeWoolBall(GameObject parent, Vector3 position)
         {
             ItemPetWoolBall ball = MakeDraggable<ItemPetWoolBall>("WoolBall", position, parent);
-            ball.ItemId = store + (int)MallPetStoreItems.WoolBall;
             GameObject container = ball.gameObject.Child("Container");
             GameObject art = container.Child("BallArt");
             art.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("WoolBall", 0.8f, 0.8f);
@@ -227,10 +337,9 @@ namespace TownHost.Town
         }
 
         /// <summary>A food bowl: its food place (takes pet food) and the food art shown while food is in it.</summary>
-        public static ItemPetFoodBowl MakeFoodBowl(GameObject parent, Vector3 position, int store)
+        public static ItemPetFoodBowl MakeFoodBowl(GameObject parent, Vector3 position)
         {
             ItemPetFoodBowl bowl = MakeDraggable<ItemPetFoodBowl>("FoodBowl", position, parent);
-            bowl.ItemId = store + (int)MallPetStoreItems.PetFoodBowlBlue;
             SVGRenderer foodArt = bowl.gameObject.Child("BowlFood", new Vector3(0f, 0.2f, 0f)).AddComponent<SVGRenderer>();
             foodArt.vectorGraphics = SVGAsset.CreatePlaceholder("BowlFood", 0.8f, 0.3f);
             foodArt.gameObject.SetActive(false);
@@ -243,10 +352,9 @@ namespace TownHost.Town
         }
 
         /// <summary>A pet carrier: its door (the small door animation with its open and closed boxes) and the slot inside that takes a pet.</summary>
-        public static ItemPetCarrier MakePetCarrier(GameObject parent, Vector3 position, int store)
+        public static ItemPetCarrier MakePetCarrier(GameObject parent, Vector3 position)
         {
             ItemPetCarrier carrier = MakeDraggable<ItemPetCarrier>("PetCarrier", position, parent);
-            carrier.ItemId = store + (int)MallPetStoreItems.PetCarrier;
             carrier.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.6f);
             carrier.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -0.2f);
             GameObject doorObject = carrier.gameObject.Child("Door", new Vector3(0.8f, 0.3f, 0f));
@@ -266,10 +374,9 @@ namespace TownHost.Town
         /// A medicine bag: its back, front and lid art (the lid sorted between them), the lid (a door mechanism,
         /// closed) and the inside, which holds a syringe and shows only while the lid is open.
         /// </summary>
-        public static ItemPetMedicineBag MakeMedicineBag(GameObject parent, Vector3 position, int store)
+        public static ItemPetMedicineBag MakeMedicineBag(GameObject parent, Vector3 position)
         {
             ItemPetMedicineBag bag = MakeDraggable<ItemPetMedicineBag>("MedicineBag", position, parent);
-            bag.ItemId = store + (int)MallPetStoreItems.PetMedicineBag;
             GameObject go = bag.gameObject;
             go.GetComponent<BoxCollider2D>().size = new Vector2(1.4f, 0.6f);
             go.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -0.2f);
@@ -291,9 +398,6 @@ namespace TownHost.Town
                 .Set("litRenderer", lit).Set("src", go.GetComponent<SortedRendererController>());
             ((List<Component>)bag.Get("initializeableComponents")).Add(lid);
 
-            ItemPetSyringe syringe = MakeDraggable<ItemPetSyringe>("Syringe", insideObject.transform.position, insideObject);
-            syringe.ItemId = store + (int)MallPetStoreItems.PetSyringe;
-            syringe.GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.3f);
             return bag;
         }
     }

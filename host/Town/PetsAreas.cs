@@ -561,6 +561,8 @@ namespace TownHost.Town
             ActionAreaPetMouth mouth = Make<ActionAreaPetMouth>("Mouth", go);
             pet.Set("petVisual", visual).Set("petMouth", mouth).Set("poopHole", go.Child("PoopHole").transform)
                .Set("treatPoint", go.Child("TreatPoint").transform);
+            // Its mouth (a box that takes food, toys and bowls) and its hat, glasses and necklace places.
+            MallAreas.PetMouthAndWearPlaces(pet);
             return pet;
         }
 

@@ -14,11 +14,12 @@ namespace TownTests
     [Collection("Engine")]
     public class MallExtrasTests
     {
-        private static T Find<T>(string name) where T : Component
+        /// <summary>The shopping mall's balloon of the colour given (balloons are placed by the default save data).</summary>
+        private static MallFloor4BalloonItem Find(BalloonTypeEnum type)
         {
-            foreach (T item in UnityEngine.Object.FindObjectsOfType<T>())
+            foreach (MallFloor4BalloonItem item in UnityEngine.Object.FindObjectsOfType<MallFloor4BalloonItem>())
             {
-                if (item.name == name) return item;
+                if ((BalloonTypeEnum)item.Get("balloonType") == type) return item;
             }
             return null;
         }
@@ -58,8 +59,8 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Mall, MallScenes.ShoppingMall, town =>
             {
-                MallFloor4BalloonItem red = Find<MallFloor4BalloonItem>("RedBalloon");
-                MallFloor4BalloonItem blue = Find<MallFloor4BalloonItem>("BlueBalloon");
+                MallFloor4BalloonItem red = Find(BalloonTypeEnum.Red);
+                MallFloor4BalloonItem blue = Find(BalloonTypeEnum.Blue);
                 Floor4MagicHatArea hat = UnityEngine.Object.FindObjectOfType<Floor4MagicHatArea>();
                 Assert.Equal(BalloonLevelEnum.Big, red.CurrentBalloonLevel);
 

@@ -27,7 +27,7 @@ namespace TownTests
                 // The coin goes in, slides down and drops into the coin box; the round starts once the moles rest.
                 TownTestKit.Lines(MallAreas.CoinLines);
                 Assert.Single(coinBox.PossessedObjects);
-                Assert.Equal("Coin", coinBox.PossessedObjects[0].name);
+                Assert.Equal(MallAreas.CoinId, ((ItemDraggable)coinBox.PossessedObjects[0]).ItemId);
                 Assert.True(machine.IsRuning);
 
                 // The hammer swings over the middle hole: a mole that pops up there is hit and scored.

@@ -17,11 +17,21 @@ namespace TownTests
     [Collection("Engine")]
     public class PetStoreToolsTests
     {
-        private static T Find<T>(string name) where T : Component
+        private static T Find<T>(int itemId) where T : ItemDraggable
         {
             foreach (T item in Object.FindObjectsOfType<T>())
             {
-                if (item.name == name) return item;
+                if (item.ItemId == itemId) return item;
+            }
+            return null;
+        }
+
+        /// <summary>The pet food of the food type given (the wrapped packet and the open one are the same item).</summary>
+        private static ItemPetFood Food(FoodItemTypes type)
+        {
+            foreach (ItemPetFood food in Object.FindObjectsOfType<ItemPetFood>())
+            {
+                if (food.FoodType == type) return food;
             }
             return null;
         }
@@ -36,7 +46,7 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                ItemPetFood food = Find<ItemPetFood>("WrappedPetFood");
+                ItemPetFood food = Food(FoodItemTypes.PetFoodWrapped);
                 Assert.Equal(FoodItemTypes.PetFoodWrapped, food.FoodType);
                 TownTestKit.Lines(MallAreas.UnwrapPetFoodLines);
                 Assert.Equal(FoodItemTypes.PetFoodUnWrapped, food.FoodType);
@@ -49,13 +59,13 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                EffectController bubbles = (EffectController)Find<MallPetStoreBubbleBlower>("BubbleBlower").Get("particle");
+                EffectController bubbles = (EffectController)Find<MallPetStoreBubbleBlower>(MallAreas.BubbleBlowerId).Get("particle");
                 TownTestKit.Lines(MallAreas.BubbleBlowerLines);
                 Assert.True(bubbles.isPlaying());
                 TownTestKit.Lines(MallAreas.BubbleBlowerLines);
                 Assert.False(bubbles.isPlaying());
 
-                MallPetStoreHairDryer dryer = Find<MallPetStoreHairDryer>("HairDryer");
+                MallPetStoreHairDryer dryer = Find<MallPetStoreHairDryer>(MallAreas.HairDryerId);
                 string[] lines = MallAreas.HairDryerLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True(((EffectController)dryer.Get("particle")).isPlaying());
@@ -63,7 +73,7 @@ namespace TownTests
                 TownTestKit.Lines(string.Join("\n", lines, lines.Length - 2, 2));
                 Assert.False((bool)dryer.Get("isOn"));
 
-                ItemPetStoreTools comb = Find<ItemPetStoreTools>("PetComb");
+                ItemPetStoreTools comb = Find<ItemPetStoreTools>(MallAreas.PetCombId);
                 lines = MallAreas.PetCombLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True((bool)comb.Get("IsDraggingOverPet"));
@@ -79,7 +89,7 @@ namespace TownTests
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ActionAreaPetMouth mouth = Object.FindObjectOfType<ActionAreaPetMouth>();
-                ItemPetThermometer thermometer = Find<ItemPetThermometer>("Thermometer");
+                ItemPetThermometer thermometer = Find<ItemPetThermometer>(MallAreas.ThermometerId);
                 TownTestKit.Lines(MallAreas.ThermometerLines);
                 Assert.Contains(thermometer, mouth.PossessedObjects);
                 Assert.True((bool)((StreetSVGAnimator)thermometer.Get("animator")).Get("_isPlaying"));
@@ -87,7 +97,7 @@ namespace TownTests
             });
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                ItemPetToy bone = Find<ItemPetToy>("ToyBone");
+                ItemPetToy bone = Find<ItemPetToy>(MallAreas.ToyBoneId);
                 TownTestKit.Lines(MallAreas.PetToyLines);
                 Assert.Contains(bone, Object.FindObjectOfType<ActionAreaPetMouth>().PossessedObjects);
             });
@@ -122,7 +132,7 @@ namespace TownTests
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ItemPetFoodBowl bowl = Object.FindObjectOfType<ItemPetFoodBowl>();
-                ItemPetFood food = Find<ItemPetFood>("PetFood");
+                ItemPetFood food = Food(FoodItemTypes.PetFoodUnWrapped);
                 GameObject bowlFood = ((SVGImporter.SVGRenderer)bowl.Get("foodSVG")).gameObject;
                 Assert.False(bowlFood.activeSelf);
                 TownTestKit.Lines(MallAreas.FoodBowlLines);
