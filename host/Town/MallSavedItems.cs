@@ -40,12 +40,7 @@ namespace TownHost.Town
         /// <summary>The prefabs of the items above, built with the areas' own builders.</summary>
         private static void RegisterSavedItems()
         {
-            PetsAreas.Prefab(BalloonId, () =>
-            {
-                MallFloor4BalloonItem balloon = MakeBalloon(null, "Balloon", Vector3.zero, BalloonTypeEnum.Red, BalloonLevelEnum.Big);
-                balloon.gameObject.AddComponent<BalloonHandPoints>();
-                return balloon;
-            });
+            PetsAreas.Prefab(BalloonId, () => MakeBalloon(null, "Balloon", Vector3.zero, BalloonTypeEnum.Red, BalloonLevelEnum.Big));
             PetsAreas.Prefab(LetterCubeId, () => MakeLetterCube(null, ToyStoreLetterCube.LetterID.A, Vector3.zero));
             PetsAreas.Prefab(TubeId, () => MakeTube(null, Vector3.zero));
             PetsAreas.Prefab(StackingTubeStickId, () => MakeStackingTubeStick(null, Vector3.zero));
@@ -59,24 +54,6 @@ namespace TownHost.Town
             PetsAreas.Prefab(JigsawPieceId, () => MakeJigsawPiece(null, Vector3.zero, JigsawTypeEnum.RedDinosaur, 0));
             PetsAreas.Prefab(ScissorsId, () => MakeScissors(null, Vector3.zero));
             PetsAreas.Prefab(CombId, () => MakeComb(null, Vector3.zero));
-        }
-
-        /// <summary>
-        /// On a balloon copied from its prefab: its hand points (a list of structs) lead to the copy's own hand point.
-        /// The engine stand-in's Instantiate copies a struct as it is, so they would still lead to the prefab's,
-        /// where Unity leads them to the copy's; a balloon table then hangs the balloon by the wrong point.
-        /// </summary>
-        public sealed class BalloonHandPoints : MonoBehaviour
-        {
-            private void Awake()
-            {
-                MallFloor4BalloonItem balloon = GetComponent<MallFloor4BalloonItem>();
-                Transform hand = (Transform)balloon.Get("attachHandPoint");
-                balloon.Set("animalAttachPoints", new List<ItemDraggable.AnimalAttachPoint>
-                {
-                    new ItemDraggable.AnimalAttachPoint { attachPoint = hand, handside = AnimalHandSide.Left | AnimalHandSide.Right },
-                });
-            }
         }
 
         /// <summary>A default item's setup: the letter cube's letter.</summary>
@@ -150,7 +127,7 @@ namespace TownHost.Town
         public static ShoppingMallHairSalonComb MakeComb(GameObject parent, Vector3 position)
         {
             ShoppingMallHairSalonComb comb = MakeDraggable<ShoppingMallHairSalonComb>("Comb", position, parent);
-            return comb.Set("effect", TownEditor.Effect(comb.gameObject, "CombEffect"));
+            return comb.Set("effect", TownEditor.Effect(comb.gameObject, "CombEffect", (SortedRendererController)comb.Get("sortedRendererController")));
         }
     }
 }

@@ -744,7 +744,15 @@ namespace UnityEngine
                 foreach (object item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
                 return list;
             }
-            if (t.IsValueType) return value;
+            if (t.IsValueType)
+            {
+                // A struct of the game's (e.g. a list of attach points) is copied with its references led to the copy's
+                // objects, as Unity does; the engine's own math structs hold no references.
+                if (t.Namespace == "UnityEngine") return value;
+                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(value);
+                CopyFields(value, copy, map, depth + 1);
+                return copy;
+            }
             if (t.IsSerializable && !(value is Delegate))
             {
                 object copy = CreateInstance(t);
