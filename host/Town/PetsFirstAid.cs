@@ -463,6 +463,7 @@ namespace TownHost.Town
             GameObject go = parent.Child("DragTarget");
             go.transform.position = position;
             go.AddComponent<DPRaycastReceiver>();
+            go.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
             DPDrag2D drag = go.AddComponent<DPDrag2D>();
             drag.DragAreaController.fallbackPlane = plane;
             return go.AddComponent<FirstAidCenterDraggableTarget>().Set("drag", drag);
