@@ -74,6 +74,7 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Pearls_01), 2.5f, -4.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Conch_01), 4.3f, -4.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket), -4.5f, -4.2f),
+            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottle), 1.5f, -1.6f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody), -4.5f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead), -2f, -4.2f),
             new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf), -0.5f, -4.2f),
@@ -188,6 +189,13 @@ namespace TownHost.Town
                 // The pool bar's dispenser fills a cup held under it; an animal to hold the water gun.
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(CorePurposes.WaterTap(root, ShakeDispenserPosition, ShakeColor));
                 SceneAnimal(root, manager, "Swimmers", SwimmerPosition);
+                return;
+            }
+            if (scene == HolidayScenes.Forest)
+            {
+                // A flower a wild animal can rest in (a slot) and a branch wild animals perch anywhere along.
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(WildAnimalFlower(root));
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(WildAnimalBranch(root));
                 return;
             }
             if (scene != HolidayScenes.Mountain) return;
@@ -325,6 +333,7 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket)) item = SandBucket();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco)) item = Coconut();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap)) item = DriftBottleMap();
+            else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottle)) item = DriftBottle();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone)) item = Megaphone(MegaphoneSound());
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01)) item = Shovel();
             else if (itemId == Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle)) item = SandCastle();
@@ -339,7 +348,7 @@ namespace TownHost.Town
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki)) item = RectangleSki();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile)) item = Snowmobile();
             else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.CircleSki)) item = CircleSki();
-            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin)) item = WildAnimal("Penguin", WildAnimalTypes.Penguin);
+            else if (itemId == Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin)) item = Penguin();
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal)) item = WildAnimal("Bee", WildAnimalTypes.Bee);
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet)) item = ButterflyNet();
             else if (itemId == Id(HolidayScenes.Forest, (int)HolidayForestItems.Pot)) item = ForestPot();
@@ -705,6 +714,19 @@ namespace TownHost.Town
             map.Set("mapAnimation", unfold).Set("effect", sparkle)
                 .Set("openSoundName", "Beach_Map_Open").Set("closeSoundName", "Beach_Map_Close");
             return map;
+        }
+
+        /// <summary>
+        /// The drift bottle: a draggable bottle whose slot (the bottle's inside, its attach point at the middle)
+        /// takes a folded map at its own size and shrinks anything else put in to 0.45.
+        /// </summary>
+        public static ItemDraggable DriftBottle()
+        {
+            ItemDraggable bottle = Item<ItemDraggable>("DriftBottle", new Vector2(0.6f, 1f));
+            bottle.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("driftbottle", 0.6f, 1f);
+            BeachDriftBottleAreaSlot inside = Area<BeachDriftBottleAreaSlot>(bottle.gameObject, "Inside", Vector2.zero, new Vector2(0.6f, 1f));
+            bottle.Set("ownedAreas", new List<ActionArea> { inside });
+            return bottle;
         }
 
         /// <summary>The megaphone's own sound, a one second clip.</summary>
@@ -1076,8 +1098,14 @@ namespace TownHost.Town
         #region Forest and wild animals
 
         /// <summary>
+        /// Frames of the penguin's active animation (the others have three): it holds still at frame 32 while its
+        /// bubble swells and shrinks twice, then goes on.
+        /// </summary>
+        public const int PenguinActiveFrames = 40;
+
+        /// <summary>
         /// Registers the WildAnimalManager asset under its Resources path: per kind two idle frames (played once)
-        /// and three active frames (looped twice), art named Kind-idle0, Kind-active0...
+        /// and three active frames (the penguin forty; looped twice), art named Kind-idle0, Kind-active0...
         /// </summary>
         public static WildAnimalManager RegisterWildAnimals(params WildAnimalTypes[] types)
         {
@@ -1096,7 +1124,7 @@ namespace TownHost.Town
                     },
                     activeAnimations = new List<WildAnimalManager.WildAnimalAnimationData>
                     {
-                        new WildAnimalManager.WildAnimalAnimationData { SVGList = Art(type + "-active", 3, 1.5f, 1f), loopTimes = 2 }
+                        new WildAnimalManager.WildAnimalAnimationData { SVGList = Art(type + "-active", type == WildAnimalTypes.Penguin ? PenguinActiveFrames : 3, 1.5f, 1f), loopTimes = 2 }
                     },
                     treatPosition = new Vector3(0f, 0.5f, 0f)
                 });
@@ -1112,7 +1140,21 @@ namespace TownHost.Town
         /// </summary>
         public static ItemWildAnimal WildAnimal(string name, WildAnimalTypes type)
         {
-            ItemWildAnimal animal = Item<ItemWildAnimal>(name, Vector2.one);
+            return WildAnimal<ItemWildAnimal>(name, type);
+        }
+
+        /// <summary>The mountain's penguin: a wild animal with its bubble (a frame animation above its head).</summary>
+        public static ItemHolidayMountainPenguin Penguin()
+        {
+            ItemHolidayMountainPenguin penguin = WildAnimal<ItemHolidayMountainPenguin>("Penguin", WildAnimalTypes.Penguin);
+            StreetSVGAnimator bubble = Animation(penguin.gameObject, "Bubble", 4, 0.5f, 0.5f);
+            bubble.transform.localPosition = new Vector3(0.3f, 0.7f, 0f);
+            return penguin.Set("bubbleAnimation", bubble);
+        }
+
+        private static T WildAnimal<T>(string name, WildAnimalTypes type) where T : ItemWildAnimal
+        {
+            T animal = Item<T>(name, Vector2.one);
             GameObject visual = animal.gameObject.Child("Visual");
             SVGRenderer renderer = visual.AddComponent<SVGRenderer>();
             StreetSVGAnimator animator = Editor(visual.AddComponent<StreetSVGAnimator>());
@@ -1144,6 +1186,35 @@ namespace TownHost.Town
             net.Set("catchPoint", catchPoint.transform).Set("catchArea", bag)
                 .Set("ownedAreas", new List<ActionArea> { bag });
             return net;
+        }
+
+        /// <summary>Where the forest's flower (a slot one wild animal rests in) and branch stand (world).</summary>
+        public static readonly Vector3 WildAnimalFlowerPosition = new Vector3(-1f, 1.5f, 0f);
+        public static readonly Vector2 WildAnimalFlowerSize = new Vector2(1.2f, 1.2f);
+        public static readonly Vector3 WildAnimalBranchPosition = new Vector3(2.5f, 1.5f, 0f);
+        public static readonly Vector2 WildAnimalBranchSize = new Vector2(3f, 0.6f);
+
+        /// <summary>
+        /// The forest's flower: a slot that takes only an unwrapped wild animal, which rests on its top (its attach
+        /// point 0.4 up from the middle).
+        /// </summary>
+        public static ActionAreaSlotForWildAnimal WildAnimalFlower(GameObject parent)
+        {
+            ActionAreaSlotForWildAnimal flower = Area<ActionAreaSlotForWildAnimal>(parent, "WildAnimalFlower", Vector2.zero, WildAnimalFlowerSize);
+            flower.transform.position = WildAnimalFlowerPosition;
+            flower.gameObject.Child("FlowerArt").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("flower", 1.2f, 1.2f);
+            GameObject point = flower.gameObject.Child("Top");
+            point.transform.localPosition = new Vector3(0f, 0.4f, 0f);
+            return flower.Set("slotAttachPoint", point.transform);
+        }
+
+        /// <summary>The forest's branch: an attach area that takes only unwrapped wild animals, anywhere along it.</summary>
+        public static ActionAreaForWildAnimal WildAnimalBranch(GameObject parent)
+        {
+            ActionAreaForWildAnimal branch = Area<ActionAreaForWildAnimal>(parent, "WildAnimalBranch", Vector2.zero, WildAnimalBranchSize);
+            branch.transform.position = WildAnimalBranchPosition;
+            branch.gameObject.Child("BranchArt").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("branch", 3f, 0.6f);
+            return branch;
         }
 
         /// <summary>The forest pot's water colour before any food tints it.</summary>

@@ -131,6 +131,7 @@ namespace TownHost.Town
             RegisterSavedItems();
             Resources.Register("Managers/LetterBoxManager", BuildLetterBoxManager());
             Resources.Register("Managers/BalloonManager", BuildBalloonManager());
+            Resources.Register("Managers/PlucheToyManager", BuildPlucheToyManager());
             // The Mall has no music player class of its own: its areas play the Town's day and night music.
             Resources.Register("MallMusicPlayer", Engine.BuildAsset(() =>
             {
@@ -188,6 +189,12 @@ namespace TownHost.Town
                     sceneAreas.Add((ActionArea)popcorn.Get("PopCornPool"));
                     sceneAreas.Add((ActionArea)popcorn.Get("popcornContainer"));
                     initializers.Add(cinema);
+                    // The cotton candy machine stands in the floor (the floor initializes it, and a candy stick in
+                    // its candy area is saved in the scene's hierarchy); its cotton pool is the scene's.
+                    ActionAreaAttach cottonPool;
+                    MakeCottonCandyMachine(sceneAreas[0].gameObject, CottonCandyMachinePosition, out cottonPool)
+                        .Set("staticDataID", CottonCandyMachineId).Set("uidHelper", manager.GetComponent<SceneUidHelper>());
+                    sceneAreas.Add(cottonPool);
                     PlaceCinemaSnacks(place, initializers);
                     break;
                 case MallScenes.HairSalon:
@@ -380,6 +387,7 @@ namespace TownHost.Town
             MallArcadeTimer timer = TownEditor.Serialize(machineObject.Child("Timer").AddComponent<MallArcadeTimer>());
             timer.timeOverCallback = new UnityEngine.Events.UnityEvent();
             timer.Set("countDownSound", Sound("Tick")).Set("lastFiveSecondsSound", Sound("Hurry"));
+            AddTimerDisplays(timer, machineObject);
 
             GameObject slotObject = machineObject.Child("CoinSlot");
             slotObject.transform.position = coinSlotPosition;
@@ -436,6 +444,7 @@ namespace TownHost.Town
             machine.Set("timer", timer).Set("coinArea", coinArea).Set("ticketOutputer", outputer).Set("moleList", moles);
             List<ObjectInitializer> children = (List<ObjectInitializer>)machine.Get("childInitializers");
             foreach (MallArcadeMoleMachineItemMole mole in moles) children.Add(mole);
+            ((List<Component>)machine.Get("initializeableComponents")).Add(machineObject.GetComponentInChildren<MallArcadeNumberController>());
             children.Add(notice);
             List<ActionArea> areas = (List<ActionArea>)machine.Get("ownedAreas");
             areas.Add(coinArea);
@@ -880,6 +889,8 @@ namespace TownHost.Town
             new DefaultItem(MallScenes.Cinema, PopCornBoxId, null, PopcornBucketPosition),
             new DefaultItem(MallScenes.Cinema, PopCornId, null, LoosePopcornPosition),
             new DefaultItem(MallScenes.Cinema, CottonCandyId, null, CottonCandyPosition),
+            new DefaultItem(MallScenes.Cinema, CottonId, "CottonPool", CottonPoolPlace(0)),
+            new DefaultItem(MallScenes.Cinema, CottonId, "CottonPool", CottonPoolPlace(1)),
             // mallsave2: shopping mall balloons, toy store, arcade, playground, hair salon (MallSavedItems.cs).
             new DefaultItem(MallScenes.ShoppingMall, BalloonId, "RedBalloonHolder", HatBalloonPosition, BalloonColour(BalloonTypeEnum.Red)),
             new DefaultItem(MallScenes.ShoppingMall, BalloonId, "BlueBalloonHolder", TableBalloonPosition, BalloonColour(BalloonTypeEnum.Blue)),
@@ -903,6 +914,14 @@ namespace TownHost.Town
             new DefaultItem(MallScenes.PlayGround, JigsawPieceId, "JigsawPieceStand", JigsawPiecePosition),
             new DefaultItem(MallScenes.HairSalon, ScissorsId, null, ScissorsPosition),
             new DefaultItem(MallScenes.HairSalon, CombId, null, CombPosition),
+            new DefaultItem(MallScenes.ShoppingMall, PlucheToyId, null, PlucheToyPosition, PlucheKind(PlucheToyKind)),
+            new DefaultItem(MallScenes.PetStore, MilkBottleId, "MilkBottleStand", MilkBottlePosition),
+            new DefaultItem(MallScenes.PlayGround, WalkerDinosaurId, "PetArea", EggPosition),
+            new DefaultItem(MallScenes.PlayGround, FlyerDinosaurId, null, FlyerDinosaurPosition),
+            new DefaultItem(MallScenes.PetStore, PetBedId, null, PetBedPosition),
+            new DefaultItem(MallScenes.HairSalon, ShaverId, null, ShaverPosition),
+            new DefaultItem(MallScenes.HairSalon, HairSprayId, null, HairSprayPosition),
+            new DefaultItem(MallScenes.HairSalon, BottleSprayId, null, BottleSprayPosition),
             // mallsave3: the pet store (MallPetStore.cs); the wrapped pet food is the pet food item, wrapped.
             new DefaultItem(MallScenes.PetStore, PetsAreas.PetId, null, StorePetPosition),
             new DefaultItem(MallScenes.PetStore, PetFoodId, null, PetFoodPosition),
@@ -930,11 +949,22 @@ namespace TownHost.Town
             PetsAreas.Prefab(PalletId, () => MakePallet(null, Vector3.zero));
             PetsAreas.Prefab(PopCornId, () => Snack(HolidayAreas.Popcorn("PopCorn")));
             PetsAreas.Prefab(PopCornBoxId, () => Snack(HolidayAreas.PopcornBucket()));
+            PetsAreas.Prefab(CottonId, () => MakeCotton(null, Vector3.zero));
             PetsAreas.Prefab(CottonCandyId, () =>
             {
                 CandyFood();
-                return Snack(HolidayAreas.CottonCandy(FoodManager.GetFoodItemData(FoodItemTypes.Candy).foodSVGs[0].foodSVG, 0));
+                ItemDraggable stick = Snack(HolidayAreas.CottonCandy(FoodManager.GetFoodItemData(FoodItemTypes.Candy).foodSVGs[0].foodSVG, 0));
+                AddCottonSlot(stick);
+                return stick;
             });
+            PetsAreas.Prefab(PlucheToyId, () => MakePlucheToy(null, Vector3.zero));
+            PetsAreas.Prefab(MilkBottleId, () => MakeMilkBottle(null, Vector3.zero));
+            PetsAreas.Prefab(WalkerDinosaurId, () => MakeWalkerDinosaur());
+            PetsAreas.Prefab(FlyerDinosaurId, () => MakeFlyerDinosaur());
+            PetsAreas.Prefab(PetBedId, () => MakePetBed(null, Vector3.zero));
+            PetsAreas.Prefab(ShaverId, () => MakeShaver(null, Vector3.zero));
+            PetsAreas.Prefab(HairSprayId, () => MakeHairSpray(null, Vector3.zero, HairSprayColour));
+            PetsAreas.Prefab(BottleSprayId, () => MakeBottleSpray(null, Vector3.zero));
             RegisterPetStoreItems();
         }
     }

@@ -142,6 +142,7 @@ namespace TownHost.Town
             sceneAreas.Add(Shelf(place, "ToolShelf", ToolShelfPosition, new Vector2(5.2f, 0.8f), HairDryerId, PetCombId, ThermometerId));
             sceneAreas.Add(Shelf(place, "ToyShelf", ToyShelfPosition, new Vector2(7.2f, 0.8f), FoodBowlId, ToyBoneId, WoolBallId));
             sceneAreas.Add(Shelf(place, "NecklaceHook", NecklaceHookPosition, new Vector2(1f, 0.6f), NecklaceId));
+            sceneAreas.Add(Shelf(place, "MilkBottleStand", MilkBottlePosition, new Vector2(1f, 0.6f), MilkBottleId));
 
             initializers.Add(AnimalPurposes.Hat(place, "PetHat", PetHatPosition, null, 0));
             initializers.Add(CorePurposes.Item<ItemGlasses>(place, "PetGlasses", PetGlassesPosition, null, (go, g) =>
@@ -282,10 +283,11 @@ namespace TownHost.Town
             mouth.transform.position = feet + PetMouthLocal;
             mouth.gameObject.layer = LayerMask.NameToLayer("Area");
             mouth.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
-            CorePurposes.AcceptTypes(mouth, typeof(ItemPetFood), typeof(ItemPetToy), typeof(ItemPetFoodBowl));
+            // (and a drinkable bottle held at it: the pet drinks, its drink effect in the bottle's colour)
+            CorePurposes.AcceptTypes(mouth, typeof(ItemPetFood), typeof(ItemPetToy), typeof(ItemPetFoodBowl), typeof(ItemDrinkableBottle));
             mouth.Set("petVisual", visual).Set("parentPet", pet).Set("slotAttachPoint", mouthPoint)
                 .Set("floorPoint", pet.gameObject.Child("FloorPoint").transform)
-                .Set("eatEffect", PetsAreas.Effect(mouth.gameObject, "EatEffect"));
+                .Set("eatEffect", PetsAreas.Effect(mouth.gameObject, "EatEffect")).Set("drinkEffect", PetsAreas.Effect(mouth.gameObject, "DrinkEffect"));
             ((Transform)pet.Get("poopHole")).position = feet + new Vector3(-0.8f, 0.3f, 0f);
             owned.Add(mouth);
 

@@ -115,6 +115,33 @@ namespace TownHost.Town
         public static readonly Vector3 FlourBowlPosition = new Vector3(-4.3f, -3.95f, 0f);
         public static readonly Vector3 BigCakeTrayPosition = new Vector3(-1.9f, -3.9f, 0f);
         public static readonly Vector3 OvenPosition = new Vector3(1.5f, -0.3f, 0f);
+        /// <summary>The fairytale ride's bookcase (a 1.2 square to touch): each touch-and-release restarts its little toy's animation.</summary>
+        public static readonly Vector3 BookcasePosition = new Vector3(-4.5f, 4.4f, 0f);
+        /// <summary>The resort's poop bag tree (the bag hangs here); its hidden pool of bags stands above the screen.</summary>
+        public static readonly Vector3 PoopBagTreePosition = new Vector3(-4.5f, 1.2f, 0f);
+        public static readonly Vector3 PoopBagTreePoolPosition = new Vector3(-4.5f, 8f, 0f);
+        /// <summary>The diving board beside the mud pool: a pet put on it jumps into the pool's far half.</summary>
+        public static readonly Vector3 DivingBoardPosition = new Vector3(-2f, 3.5f, 0f);
+        /// <summary>
+        /// The resort's room with a door (HotleRoom02: nothing in src/ says which room id is which room class; the host
+        /// gives this id the door room). It stands right of room B.
+        /// </summary>
+        public static readonly Vector3 DoorRoomPosition = new Vector3(4.5f, -1.2f, 0f);
+        public static readonly int DoorRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom02);
+        /// <summary>The grass room (HotleRoom03, <see cref="PetResortHotelRoomGrass"/>) left of room A's right slot: a pet in it closes its right connector.</summary>
+        public static readonly Vector3 GrassRoomPosition = new Vector3(-2.8f, -1.4f, 0f);
+        public static readonly int GrassRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom03);
+        /// <summary>The hang room (HotleRoom04, <see cref="PetResortHotelRoomHang"/>) between the litter box and the oven; the rail it hangs from stands top right.</summary>
+        public static readonly Vector3 HangRoomPosition = new Vector3(0.3f, 1.3f, 0f);
+        public static readonly int HangRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom04);
+        public static readonly Vector3 HotelRoomRailPosition = new Vector3(3.8f, 4.4f, 0f);
+        /// <summary>The rectangle room (HotleRoom05, <see cref="PetResortHotelRoomRectangle"/>) above the lawn: its water washes mud.</summary>
+        public static readonly Vector3 RectangleRoomPosition = new Vector3(3.8f, 3.2f, 0f);
+        public static readonly int RectangleRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom05);
+        /// <summary>The magic stone (MagicStone01, a <see cref="FairytaleRideMagicItem"/>): dropped in the cauldron, the liquid takes its colour.</summary>
+        public static readonly Vector3 MagicStonePosition = new Vector3(-4.5f, -1.6f, 0f);
+        public static readonly int MagicStoneId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.MagicStone01);
+        public static readonly Color MagicStoneColor = new Color(0.6f, 0.2f, 0.9f, 1f);
         #endregion
 
         /// <summary>Registers the Pets scenes (build indexes 50 on), the Pets start scene and the Pets resources.</summary>
@@ -233,6 +260,7 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.FairytaleRide, GiantAxeId, null, AxePosition),
             new DefaultItem(PetsScenes.FairytaleRide, FairytaleCakeId, null, FairytaleCakePosition),
             new DefaultItem(PetsScenes.FairytaleRide, FairytaleCakePieceId, null, FairytaleCakePiecePosition),
+            new DefaultItem(PetsScenes.FairytaleRide, MagicStoneId, null, MagicStonePosition),
             new DefaultItem(PetsScenes.FirstAidCenter, InjectorId, null, InjectorPosition),
             new DefaultItem(PetsScenes.FirstAidCenter, BandageId, null, BandagePosition),
             new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
@@ -264,6 +292,12 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.PetResort, CupcakeMoldId, "CupcakeTray", CupcakeTrayPosition + new Vector3(0.35f, 0f, 0f)),
             new DefaultItem(PetsScenes.PetResort, CakeMoldId, "BigCakeTray", BigCakeTrayPosition),
             new DefaultItem(PetsScenes.PetResort, PoopId, "Lawn", PoopPosition),
+            new DefaultItem(PetsScenes.PetResort, PoopBagId, "PoopBagTree", PoopBagTreePoolPosition),
+            new DefaultItem(PetsScenes.PetResort, PoopBagId, "PoopBagTree", PoopBagTreePoolPosition),
+            new DefaultItem(PetsScenes.PetResort, DoorRoomId, null, DoorRoomPosition),
+            new DefaultItem(PetsScenes.PetResort, GrassRoomId, null, GrassRoomPosition),
+            new DefaultItem(PetsScenes.PetResort, HangRoomId, null, HangRoomPosition),
+            new DefaultItem(PetsScenes.PetResort, RectangleRoomId, null, RectangleRoomPosition),
         };
 
         /// <summary>
@@ -285,6 +319,7 @@ namespace TownHost.Town
             Prefab(GiantAxeId, () => GiantAxe(null, Vector3.zero).Axe);
             Prefab(FairytaleCakeId, () => FairytaleCake(null, Vector3.zero).Cake);
             Prefab(FairytaleCakePieceId, () => FairytaleCakePiece(null, Vector3.zero, 0));
+            Prefab(MagicStoneId, () => MagicItem("MagicStone01", null, Vector3.zero, MagicStoneColor));
             Prefab(FruitId, () => Fruit(null, Vector3.zero));
             Prefab(EggId, () => Egg(null, Vector3.zero).Egg);
             Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
@@ -296,6 +331,10 @@ namespace TownHost.Town
             RegisterFirstAidItems();
             Prefab(PetBoxId, () => PetBox(null, Vector3.zero).Box);
             Prefab(HotelRoomId, () => HotelRoom("HotleRoom01", Vector3.zero));
+            Prefab(DoorRoomId, () => DoorRoom("HotleRoom02", Vector3.zero).Room);
+            Prefab(GrassRoomId, () => GrassRoom("HotleRoom03", Vector3.zero).Room);
+            Prefab(HangRoomId, () => HangRoom("HotleRoom04", Vector3.zero).Room);
+            Prefab(RectangleRoomId, () => RectangleRoom("HotleRoom05", Vector3.zero).Room);
             Prefab(BigCakeId, () => BigCake("BigCake", Vector3.zero).Cake);
             Prefab(CandyJarId, () => CandyJar(null, Vector3.zero).Candy);
             Prefab(PoopBagId, () => PoopBag(null, Vector3.zero).Bag);
@@ -363,7 +402,21 @@ namespace TownHost.Town
             LocalSceneManager manager = holder.GetComponentInParent<LocalSceneManager>() ?? holder.transform.root.GetComponentInChildren<LocalSceneManager>();
             TownEditor.Sounds(manager.SoundPlayer.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
             Animal animal = AnimalPurposes.Animal(holder, "ParkAnimal", ParkAnimalPosition, holder.transform.root.GetComponentInChildren<DPPlane>());
-            Initialize(holder, animal);
+            Initialize(holder, animal, ParkAmbient(holder, holder.transform.root.GetComponentInChildren<SceneDoorBase>()));
+        }
+
+        public const string ParkAmbientClosed = "AmusementPark_Ambient_DoorClosed";
+        public const string ParkAmbientOpen = "AmusementPark_Ambient_DoorOpen";
+
+        /// <summary>
+        /// The park's ambient player: half a second after it is initialized it loops the closed-door ambience, and
+        /// each time the scene door opens or closes it swaps to the other loop at the same point of its length.
+        /// </summary>
+        public static PetsParkAmbientPlayer ParkAmbient(GameObject parent, SceneDoorBase door)
+        {
+            PetsParkAmbientPlayer player = Make<PetsParkAmbientPlayer>("ParkAmbient", parent);
+            player.Set("door", door).Set("ambientCloseDoor", ParkAmbientClosed).Set("ambientOpenDoor", ParkAmbientOpen);
+            return player;
         }
 
         private static void BuildCafe(GameObject floor, GameObject holder)
@@ -383,7 +436,6 @@ namespace TownHost.Town
             seat.transform.position = ThronePosition;
             throne.Throne.transform.SetParent(seat.transform, true);
             seat.Set("ownedAreas", new List<ActionArea> { throne.Throne });
-            Initialize(holder, books.Area);
             CuckooClock(holder, ClockPosition);
             // The goose stands in the floor, so an item in its pool is saved with the scene.
             Goose(floor, GoosePosition);
@@ -404,6 +456,7 @@ namespace TownHost.Town
             parkUids.Set("doorAreaIDs", new List<DoorAreaID> { new DoorAreaID("RotateDoor", park.ToString(), (int)Games.Pets + (int)PetsScenes.FairytaleRide) });
             ((List<SceneUidContainer>)uidHelper.Get("uidContainers")).Add(parkUids);
             RotateDoor(floor, RotateDoorPosition, park, uidHelper);
+            Bookcase(floor, BookcasePosition);
         }
 
         private static void BuildFirstAidCenter(GameObject floor, GameObject holder)
@@ -415,12 +468,15 @@ namespace TownHost.Town
 
         private static void BuildPetResort(GameObject floor, GameObject holder)
         {
-            MudPool(floor, MudPoolPosition);
+            Pool mud = MudPool(floor, MudPoolPosition);
             SwimmingPool(floor, SwimmingPoolPosition).Splash.transform.SetParent(holder.transform, true);
             PoopLawn(floor, LawnPosition, PoopPosition, LawnSize, false);
             LitterBox(floor, LitterBoxPosition);
+            PoopBagTree(floor, PoopBagTreePosition, PoopBagTreePoolPosition);
+            Initialize(holder, DivingBoard(floor, DivingBoardPosition, mud.Area).Landing);
             BakeryParts bakery = Bakery(floor, holder, CupcakeTrayPosition, BigCakeTrayPosition, FlourBowlPosition, OvenPosition);
             Initialize(holder, bakery.Bowl, bakery.BowlTarget);
+            Initialize(holder, HotelRoomRail(floor, HotelRoomRailPosition));
         }
         #endregion
 
@@ -797,6 +853,8 @@ namespace TownHost.Town
             area.Set("liquidSvg", new[] { liquid });
             ActionAreaAttachHover pourArea = Area<ActionAreaAttachHover>("CauldronHoverArea", cauldron.gameObject, cauldronPosition + new Vector3(1.25f, 0f, 0f), new Vector2(1.5f, 2f));
             cauldron.Set("attachArea", area).Set("spellBook", book);
+            // The cauldron owns its attach area (so what lies in it is saved with the cauldron) and the hover area.
+            ((List<ActionArea>)cauldron.Get("ownedAreas")).Add(area);
             ((List<ActionArea>)cauldron.Get("ownedAreas")).Add(pourArea);
             set.PourArea = pourArea;
             set.Liquid = liquid;
@@ -1133,12 +1191,18 @@ namespace TownHost.Town
 
         private static PetResortHotelRoomAreaSlot RoomSlot(PetResortHotelRoomNormal room, string name, DirectionTypeEnum direction, float side)
         {
+            return RoomSlot(room, name, direction, new Vector3(side * 3.5f, 0f, 0f), new Vector2(2f, 2f), new Vector3(side * 5f, 0f, 0f));
+        }
+
+        /// <summary>A room slot at an offset from the room (of the size given) where another room joins (at the point offset).</summary>
+        private static PetResortHotelRoomAreaSlot RoomSlot(PetResortHotelRoomNormal room, string name, DirectionTypeEnum direction, Vector3 offset, Vector2 size, Vector3 pointOffset)
+        {
             PetResortHotelRoomAreaSlot slot = Make<PetResortHotelRoomAreaSlot>(name, room.gameObject);
-            slot.transform.position = room.transform.position + new Vector3(side * 3.5f, 0f, 0f);
-            slot.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            slot.transform.position = room.transform.position + offset;
+            slot.gameObject.AddComponent<BoxCollider2D>().size = size;
             slot.gameObject.layer = AreaLayer;
             Transform point = slot.gameObject.Child("AttachPoint").transform;
-            point.position = room.transform.position + new Vector3(side * 5f, 0f, 0f);
+            point.position = room.transform.position + pointOffset;
             slot.Set("directionType", direction).Set("slotAttachPoint", point);
             return slot;
         }
@@ -1153,6 +1217,109 @@ namespace TownHost.Town
                 .Set("roomLeftSlotArea", left).Set("roomRightSlotArea", right)
                 .Set("ownedAreas", new List<ActionArea> { left, right });
             return room;
+        }
+
+        public sealed class GrassRoomParts
+        {
+            public PetResortHotelRoomGrass Room;
+            public ActionAreaAttachSlot PetSlot;
+            public PetResortHotelRoomAreaSlot Connector;
+        }
+
+        /// <summary>
+        /// The grass room (1.2 by 1): a pet slot inside (0.8 by 0.6) and on its right a connector (a right room slot,
+        /// 0.6 by 0.8, 0.7 out) where another room joins 4.2 right of it; a pet in the slot closes the connector, the pet
+        /// taken out opens it.
+        /// </summary>
+        public static GrassRoomParts GrassRoom(string name, Vector3 position, GameObject parent = null)
+        {
+            GrassRoomParts parts = new GrassRoomParts();
+            parts.Room = Item<PetResortHotelRoomGrass>(name, position, parent);
+            GameObject go = parts.Room.gameObject;
+            go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art", 1.2f, 1f);
+            go.GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 1f);
+            parts.PetSlot = Area<ActionAreaAttachSlot>("GrassPetSlot", go, position, new Vector2(0.8f, 0.6f));
+            parts.Connector = RoomSlot(parts.Room, name + "Connector", DirectionTypeEnum.Right, new Vector3(0.7f, 0f, 0f), new Vector2(0.6f, 0.8f), new Vector3(4.2f, 0f, 0f));
+            parts.Room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right).Set("roomType", SpecialRoomTypeEnum.Grass)
+                 .Set("petSlotArea", new[] { parts.PetSlot }).Set("attachOtherRoomArea", parts.Connector)
+                 .Set("ownedAreas", new List<ActionArea> { parts.PetSlot, parts.Connector });
+            return parts;
+        }
+
+        public sealed class HangRoomParts
+        {
+            public PetResortHotelRoomHang Room;
+            public ActionAreaAttachSlot PetSlot;
+            public Animation Swing;
+            public Transform Hook;
+        }
+
+        /// <summary>
+        /// The hang room (1 by 1, a top-hanging room): its hook art on top (hidden while it stands alone), its
+        /// one-second looping "HangRoomSwing" and a pet slot inside (0.8 by 0.6). Hanging from the hotel room rail (or
+        /// a room's slot) with a pet inside, it swings; on the floor, or the pet taken out, it rests.
+        /// </summary>
+        public static HangRoomParts HangRoom(string name, Vector3 position, GameObject parent = null)
+        {
+            HangRoomParts parts = new HangRoomParts();
+            parts.Room = Item<PetResortHotelRoomHang>(name, position, parent);
+            GameObject go = parts.Room.gameObject;
+            go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art", 1f, 1f);
+            parts.Hook = go.Child("Hook").transform;
+            parts.Hook.localPosition = new Vector3(0f, 0.6f, 0f);
+            parts.Hook.gameObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("HookArt");
+            parts.Swing = Clip(go, "HangRoomSwing", 1f);
+            parts.Swing.clip.isLooping = true;
+            parts.PetSlot = Area<ActionAreaAttachSlot>("HangPetSlot", go, position, new Vector2(0.8f, 0.6f));
+            parts.Room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right).Set("roomType", SpecialRoomTypeEnum.HangTop)
+                 .Set("specialSVG", parts.Hook).Set("roomAnimation", parts.Swing).Set("petSlotArea", parts.PetSlot)
+                 .Set("ownedAreas", new List<ActionArea> { parts.PetSlot });
+            return parts;
+        }
+
+        /// <summary>The hotel room rail (a 1.2 by 0.8 room area in the floor): a room dropped on it hangs from it.</summary>
+        public static PetResortHotelRoomArea HotelRoomRail(GameObject parent, Vector3 position)
+        {
+            return Area<PetResortHotelRoomArea>("HotelRoomRail", parent, position, new Vector2(1.2f, 0.8f));
+        }
+
+        public sealed class RectangleRoomParts
+        {
+            public PetResortHotelRoomRectangle Room;
+            public ActionAreaDiving Water;
+            public PetResortHotelRoomAreaSlot Left, Right;
+            public Transform LeftPoint, RightPoint;
+        }
+
+        /// <summary>
+        /// The rectangle room (2 by 0.9) with a water area (1.6 by 0.6, an <see cref="ActionAreaDiving"/>, its surface
+        /// 0.3 up) that washes the mud off a pet put in it; its end slots (0.5 square, 1.2 out) take rooms 4.2 out; its
+        /// attach ends (2.5 left and right) are where a room's slot holds it, the right end when it lands right of the
+        /// slot (or its right slot is taken), else the left end; only the end slot facing away stays on.
+        /// </summary>
+        public static RectangleRoomParts RectangleRoom(string name, Vector3 position, GameObject parent = null)
+        {
+            RectangleRoomParts parts = new RectangleRoomParts();
+            parts.Room = Item<PetResortHotelRoomRectangle>(name, position, parent);
+            GameObject go = parts.Room.gameObject;
+            go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art", 2f, 0.9f);
+            go.GetComponent<BoxCollider2D>().size = new Vector2(2f, 0.9f);
+            parts.Water = Area<ActionAreaDiving>("RectangleWater", go, position, new Vector2(1.6f, 0.6f));
+            Transform surface = go.Child("WaterSurface").transform;
+            surface.localPosition = new Vector3(0f, 0.3f, 0f);
+            parts.Water.Set("seaSurface", surface);
+            parts.Left = RoomSlot(parts.Room, name + "Left", DirectionTypeEnum.Left, new Vector3(-1.2f, 0f, 0f), new Vector2(0.5f, 0.5f), new Vector3(-4.2f, 0f, 0f));
+            parts.Right = RoomSlot(parts.Room, name + "Right", DirectionTypeEnum.Right, new Vector3(1.2f, 0f, 0f), new Vector2(0.5f, 0.5f), new Vector3(4.2f, 0f, 0f));
+            parts.LeftPoint = go.Child("LeftEnd").transform;
+            parts.LeftPoint.localPosition = new Vector3(-2.5f, 0f, 0f);
+            parts.RightPoint = go.Child("RightEnd").transform;
+            parts.RightPoint.localPosition = new Vector3(2.5f, 0f, 0f);
+            parts.Room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right).Set("roomType", SpecialRoomTypeEnum.Rectangle)
+                 .Set("roomLeftSlotArea", parts.Left).Set("roomRightSlotArea", parts.Right)
+                 .Set("rectangleAttachLeftPoint", parts.LeftPoint).Set("rectangleAttachRightPoint", parts.RightPoint)
+                 .Set("rectangleAttachLeftArea", parts.Left).Set("rectangleAttachRightArea", parts.Right).Set("waterArea", parts.Water)
+                 .Set("ownedAreas", new List<ActionArea> { parts.Left, parts.Right, parts.Water });
+            return parts;
         }
 
         public sealed class BigCakeParts
@@ -1538,6 +1705,15 @@ namespace TownHost.Town
             return egg;
         }
 
+        /// <summary>A magic item of the ride (a stone, a plant): its set colour is what the cauldron's liquid takes when it is dropped in.</summary>
+        public static FairytaleRideMagicItem MagicItem(string name, GameObject parent, Vector3 position, Color color)
+        {
+            FairytaleRideMagicItem item = Item<FairytaleRideMagicItem>(name, position, parent);
+            item.gameObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art");
+            item.Set("itemColor", color);
+            return item;
+        }
+
         /// <summary>A plain draggable of the ride (the treasured sword, the wood box's cap): its art only.</summary>
         public static ItemDraggable Prop(string name, GameObject parent, Vector3 position)
         {
@@ -1797,6 +1973,133 @@ namespace TownHost.Town
         }
         #endregion
 
+
+        #region Round eight: bookcase, poop bag tree, diving board
+
+        public sealed class BookcaseParts
+        {
+            public FairytaleRideBookcase Bookcase;
+            public StreetSVGAnimator Toy;
+        }
+
+        /// <summary>The bookcase: a touch-and-release on it restarts its little toy's animation from the first frame.</summary>
+        public static BookcaseParts Bookcase(GameObject parent, Vector3 position)
+        {
+            BookcaseParts parts = new BookcaseParts();
+            parts.Bookcase = StaticId(Make<FairytaleRideBookcase>("Bookcase", parent), "S-BOOKCASE");
+            GameObject go = parts.Bookcase.gameObject;
+            go.transform.position = position;
+            DPRaycastReceiver touch = TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
+            go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("BookcaseArt", 1.2f, 1.2f);
+            parts.Toy = SvgAnimator("LittleToy", go);
+            parts.Toy.Set("frames", new[] { SVGAsset.CreatePlaceholder("LittleToy0"), SVGAsset.CreatePlaceholder("LittleToy1"), SVGAsset.CreatePlaceholder("LittleToy2") });
+            parts.Toy.playOnAwake = false;
+            parts.Toy.loops = 1;
+            parts.Bookcase.Set("touchEvent", touch).Set("littleToyAnimation", parts.Toy);
+            return parts;
+        }
+
+        public sealed class PoopBagTreeParts
+        {
+            public PetResortPoopBagTree Tree;
+            public ActionAreaAttach Pool, Branch;
+        }
+
+        /// <summary>
+        /// The poop bag tree: one poop bag hangs on its branch (a 1 by 1 area taking poop bags only); when it is taken
+        /// another comes from its hidden pool half a second later, until the pool is empty. The pool is its first
+        /// owned area (the default save data puts the spare bags there).
+        /// </summary>
+        public static PoopBagTreeParts PoopBagTree(GameObject parent, Vector3 position, Vector3 poolPosition)
+        {
+            PoopBagTreeParts parts = new PoopBagTreeParts();
+            parts.Tree = StaticId(Make<PetResortPoopBagTree>("PoopBagTree", parent), "S-POOPBAGTREE");
+            parts.Tree.transform.position = position;
+            parts.Pool = Area<ActionAreaAttach>("PoopBagPool", parts.Tree.gameObject, poolPosition, new Vector2(1f, 1f));
+            parts.Branch = Area<ActionAreaAttach>("PoopBagBranch", parts.Tree.gameObject, position, new Vector2(1f, 1f));
+            CorePurposes.AcceptTypes(parts.Pool, typeof(PetResortPoopBagItem));
+            CorePurposes.AcceptTypes(parts.Branch, typeof(PetResortPoopBagItem));
+            parts.Tree.Set("poopBagPool", parts.Pool).Set("poopBagArea", parts.Branch)
+                 .Set("ownedAreas", new List<ActionArea> { parts.Pool, parts.Branch });
+            return parts;
+        }
+
+        public sealed class DivingBoardParts
+        {
+            public PetResortJumpToMudPoolArea Board;
+            public Transform JumpRoot;
+            public Animation Jump;
+            public StreetSVGAnimator BoardAnimation;
+            public ActionAreaLink Landing;
+        }
+
+        /// <summary>
+        /// The diving board (a stand saved as S-DIVINGBOARD with a 1 by 1 slot): an item put on it rides the one-second "MudPoolJump" from a random start
+        /// along the board (its jump root) to the landing spot 1.6 left and 0.7 up of that start, then drops into what
+        /// is there that is not an attach area: the landing link (1.6 by 0.5) over the mud pool's far half, which hands
+        /// it to the pool's area.
+        /// </summary>
+        public static DivingBoardParts DivingBoard(GameObject parent, Vector3 position, ActionAreaAttach mudPoolArea)
+        {
+            DivingBoardParts parts = new DivingBoardParts();
+            parts.Board = SlotStand<PetResortJumpToMudPoolArea>(parent, "DivingBoard", "S-DIVINGBOARD", position, new Vector2(1f, 1f));
+            parts.JumpRoot = parts.Board.gameObject.Child("JumpRoot").transform;
+            parts.JumpRoot.localPosition = Vector3.zero;
+            GameObject jump = parts.JumpRoot.gameObject.Child("Jump");
+            jump.transform.localPosition = new Vector3(-1.6f, 0.7f, 0f);
+            parts.Jump = jump.AddComponent<Animation>();
+            AnimationClip clip = new AnimationClip();
+            clip.length = 1f;
+            parts.Jump.AddClip(clip, "MudPoolJump");
+            parts.Jump.playAutomatically = false;
+            parts.BoardAnimation = SvgAnimator("Board", parts.Board.gameObject);
+            parts.BoardAnimation.playOnAwake = false;
+            parts.BoardAnimation.loops = 1;
+            parts.Board.Set("jumpRoot", parts.JumpRoot).Set("jumpAnimation", parts.Jump).Set("boardAnimation", parts.BoardAnimation);
+            if (mudPoolArea != null)
+            {
+                parts.Landing = Make<ActionAreaLink>("MudPoolLanding", mudPoolArea.transform.parent.gameObject);
+                parts.Landing.transform.position = mudPoolArea.transform.position + new Vector3(0f, 0.7f, 0f);
+                parts.Landing.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.5f);
+                parts.Landing.gameObject.layer = AreaLayer;
+                parts.Landing.Set("linkedArea", mudPoolArea);
+            }
+            return parts;
+        }
+
+        public sealed class DoorRoomParts
+        {
+            public PetResortHotelRoomHaveAnimation Room;
+            public StreetSVGAnimator Door;
+            public ActionAreaAttach Inside;
+        }
+
+        /// <summary>
+        /// A hotel room with a door (no side slots; 1.6 by 1.4): closed at first, its inside (1 by 0.8) off; a tap on the room opens
+        /// the door (its animation plays forward, "HotelRoom_Door_Open") and the inside takes a pet; the next tap closes it
+        /// (backward, "HotelRoom_Door_Close"). Taps wait for the door's animation to finish.
+        /// </summary>
+        public static DoorRoomParts DoorRoom(string name, Vector3 position, GameObject parent = null)
+        {
+            DoorRoomParts parts = new DoorRoomParts();
+            parts.Room = Item<PetResortHotelRoomHaveAnimation>(name, position, parent);
+            GameObject go = parts.Room.gameObject;
+            go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art", 1.6f, 1.4f);
+            // The room (1.6 by 1.4) is bigger than a pet in it: its top right corner stays free to tap.
+            go.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 1.4f);
+            parts.Door = SvgAnimator("Door", go);
+            parts.Door.Set("frames", new[] { SVGAsset.CreatePlaceholder("DoorClosed"), SVGAsset.CreatePlaceholder("DoorHalf"), SVGAsset.CreatePlaceholder("DoorOpen") });
+            parts.Door.playOnAwake = false;
+            parts.Door.loops = 1;
+            parts.Inside = Area<ActionAreaAttach>("RoomInside", go, position, new Vector2(1f, 0.8f));
+            parts.Room.Set("doorAnimation", new[] { parts.Door }).Set("area", new[] { parts.Inside }).Set("isOpenedDoor", false)
+                 .Set("doorTapChecker", go.AddComponent<DPTapChecker>())
+                 .Set("openDoorSound", "HotelRoom_Door_Open").Set("closeDoorSound", "HotelRoom_Door_Close")
+                 .Set("ownedAreas", new List<ActionArea> { parts.Inside });
+            return parts;
+        }
+
+        #endregion
 
         #region Start scene
         public sealed class Intro
