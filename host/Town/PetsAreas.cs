@@ -131,12 +131,15 @@ namespace TownHost.Town
         /// <summary>The grass room (HotleRoom03, <see cref="PetResortHotelRoomGrass"/>) left of room A's right slot: a pet in it closes its right connector.</summary>
         public static readonly Vector3 GrassRoomPosition = new Vector3(-2.8f, -1.4f, 0f);
         public static readonly int GrassRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom03);
-        /// <summary>The hang room (HotleRoom04, <see cref="PetResortHotelRoomHang"/>) between the litter box and the oven; the rail it hangs from stands top right.</summary>
-        public static readonly Vector3 HangRoomPosition = new Vector3(0.3f, 1.3f, 0f);
+        /// <summary>
+        /// The hotel room wall above the lawn (a room area saved with the scene as S-HOTELROOMWALL, 3 by 2.2): the hang room
+        /// (HotleRoom04, <see cref="PetResortHotelRoomHang"/>) hangs from it and the rectangle room (HotleRoom05,
+        /// <see cref="PetResortHotelRoomRectangle"/>, its water washes mud) stands on it below.
+        /// </summary>
+        public static readonly Vector3 HotelRoomWallPosition = new Vector3(3.5f, 3.8f, 0f);
+        public static readonly Vector3 HangRoomPosition = new Vector3(3.8f, 4.3f, 0f);
         public static readonly int HangRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom04);
-        public static readonly Vector3 HotelRoomRailPosition = new Vector3(3.8f, 4.4f, 0f);
-        /// <summary>The rectangle room (HotleRoom05, <see cref="PetResortHotelRoomRectangle"/>) above the lawn: its water washes mud.</summary>
-        public static readonly Vector3 RectangleRoomPosition = new Vector3(3.8f, 3.2f, 0f);
+        public static readonly Vector3 RectangleRoomPosition = new Vector3(3.3f, 3.2f, 0f);
         public static readonly int RectangleRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom05);
         /// <summary>The magic stone (MagicStone01, a <see cref="FairytaleRideMagicItem"/>): dropped in the cauldron, the liquid takes its colour.</summary>
         public static readonly Vector3 MagicStonePosition = new Vector3(-4.5f, -1.6f, 0f);
@@ -296,8 +299,8 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.PetResort, PoopBagId, "PoopBagTree", PoopBagTreePoolPosition),
             new DefaultItem(PetsScenes.PetResort, DoorRoomId, null, DoorRoomPosition),
             new DefaultItem(PetsScenes.PetResort, GrassRoomId, null, GrassRoomPosition),
-            new DefaultItem(PetsScenes.PetResort, HangRoomId, null, HangRoomPosition),
-            new DefaultItem(PetsScenes.PetResort, RectangleRoomId, null, RectangleRoomPosition),
+            new DefaultItem(PetsScenes.PetResort, HangRoomId, "HotelRoomWall", HangRoomPosition),
+            new DefaultItem(PetsScenes.PetResort, RectangleRoomId, "HotelRoomWall", RectangleRoomPosition),
         };
 
         /// <summary>
@@ -476,7 +479,7 @@ namespace TownHost.Town
             Initialize(holder, DivingBoard(floor, DivingBoardPosition, mud.Area).Landing);
             BakeryParts bakery = Bakery(floor, holder, CupcakeTrayPosition, BigCakeTrayPosition, FlourBowlPosition, OvenPosition);
             Initialize(holder, bakery.Bowl, bakery.BowlTarget);
-            Initialize(holder, HotelRoomRail(floor, HotelRoomRailPosition));
+            HotelRoomWall(floor, HotelRoomWallPosition);
         }
         #endregion
 
@@ -1219,6 +1222,9 @@ namespace TownHost.Town
             return room;
         }
 
+        /// <summary>Where a room's pet slot stands (low in the room, so a pet in it reaches below the room and can be taken out).</summary>
+        public static readonly Vector3 PetSlotOffset = new Vector3(0f, -0.3f, 0f);
+
         public sealed class GrassRoomParts
         {
             public PetResortHotelRoomGrass Room;
@@ -1227,7 +1233,7 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// The grass room (1.2 by 1): a pet slot inside (0.8 by 0.6) and on its right a connector (a right room slot,
+        /// The grass room (1.2 by 1): a pet slot low inside (0.8 by 0.6, 0.3 down) and on its right a connector (a right room slot,
         /// 0.6 by 0.8, 0.7 out) where another room joins 4.2 right of it; a pet in the slot closes the connector, the pet
         /// taken out opens it.
         /// </summary>
@@ -1238,7 +1244,7 @@ namespace TownHost.Town
             GameObject go = parts.Room.gameObject;
             go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder(name + "Art", 1.2f, 1f);
             go.GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 1f);
-            parts.PetSlot = Area<ActionAreaAttachSlot>("GrassPetSlot", go, position, new Vector2(0.8f, 0.6f));
+            parts.PetSlot = Area<ActionAreaAttachSlot>("GrassPetSlot", go, position + PetSlotOffset, new Vector2(0.8f, 0.6f));
             parts.Connector = RoomSlot(parts.Room, name + "Connector", DirectionTypeEnum.Right, new Vector3(0.7f, 0f, 0f), new Vector2(0.6f, 0.8f), new Vector3(4.2f, 0f, 0f));
             parts.Room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right).Set("roomType", SpecialRoomTypeEnum.Grass)
                  .Set("petSlotArea", new[] { parts.PetSlot }).Set("attachOtherRoomArea", parts.Connector)
@@ -1256,7 +1262,7 @@ namespace TownHost.Town
 
         /// <summary>
         /// The hang room (1 by 1, a top-hanging room): its hook art on top (hidden while it stands alone), its
-        /// one-second looping "HangRoomSwing" and a pet slot inside (0.8 by 0.6). Hanging from the hotel room rail (or
+        /// one-second looping "HangRoomSwing" and a pet slot low inside (0.8 by 0.6, 0.3 down). Hanging from the hotel room wall (or
         /// a room's slot) with a pet inside, it swings; on the floor, or the pet taken out, it rests.
         /// </summary>
         public static HangRoomParts HangRoom(string name, Vector3 position, GameObject parent = null)
@@ -1270,17 +1276,24 @@ namespace TownHost.Town
             parts.Hook.gameObject.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("HookArt");
             parts.Swing = Clip(go, "HangRoomSwing", 1f);
             parts.Swing.clip.isLooping = true;
-            parts.PetSlot = Area<ActionAreaAttachSlot>("HangPetSlot", go, position, new Vector2(0.8f, 0.6f));
+            parts.PetSlot = Area<ActionAreaAttachSlot>("HangPetSlot", go, position + PetSlotOffset, new Vector2(0.8f, 0.6f));
             parts.Room.Set("attachDirection", DirectionTypeEnum.Left | DirectionTypeEnum.Right).Set("roomType", SpecialRoomTypeEnum.HangTop)
                  .Set("specialSVG", parts.Hook).Set("roomAnimation", parts.Swing).Set("petSlotArea", parts.PetSlot)
                  .Set("ownedAreas", new List<ActionArea> { parts.PetSlot });
             return parts;
         }
 
-        /// <summary>The hotel room rail (a 1.2 by 0.8 room area in the floor): a room dropped on it hangs from it.</summary>
-        public static PetResortHotelRoomArea HotelRoomRail(GameObject parent, Vector3 position)
+        /// <summary>
+        /// The hotel room wall (a stand saved with the scene as S-HOTELROOMWALL, owning a 3 by 2.2 room area): rooms put on
+        /// it hang from it.
+        /// </summary>
+        public static PetResortHotelRoomArea HotelRoomWall(GameObject parent, Vector3 position)
         {
-            return Area<PetResortHotelRoomArea>("HotelRoomRail", parent, position, new Vector2(1.2f, 0.8f));
+            SaveableObjectStatic wall = StaticId(Make<SaveableObjectStatic>("HotelRoomWall", parent), "S-HOTELROOMWALL");
+            wall.transform.position = position;
+            PetResortHotelRoomArea area = Area<PetResortHotelRoomArea>("HotelRoomWallArea", wall.gameObject, position, new Vector2(3f, 2.2f));
+            wall.Set("ownedAreas", new List<ActionArea> { area });
+            return area;
         }
 
         public sealed class RectangleRoomParts
