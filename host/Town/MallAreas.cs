@@ -76,6 +76,11 @@ namespace TownHost.Town
         public const string MagicHatLines = "touch 636 270\nwait 0.1\nmove 800 270\nwait 0.1\nmove 1284 270\nwait 0.1\nrelease\nwait 1";
         /// <summary>Shopping mall: the big blue balloon put on the balloon table; it stays big.</summary>
         public const string BalloonTableLines = "touch 636 702\nwait 0.1\nmove 800 730\nwait 0.1\nmove 1284 756\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall: the sky (its top band, left of the pallet, 3 by 1.4) where a big balloon let go floats up to the sky line (y 4.7) and bobs there.</summary>
+        public static readonly Vector3 SkyPosition = new Vector3(-3f, 4.2f, 0f);
+        public static readonly Vector3 SkyLineLocal = new Vector3(0f, 0.5f, 0f);
+        /// <summary>Shopping mall: the big blue balloon carried straight up into the sky and let go.</summary>
+        public const string SkyLines = "touch 636 702\nwait 0.1\nmove 636 850\nwait 0.1\nmove 636 1010\nwait 0.1\nrelease\nwait 3";
 
         /// <summary>Sounds the mall's places play through the scene's sound player.</summary>
         public static readonly string[] SceneSoundNames =
@@ -162,6 +167,7 @@ namespace TownHost.Town
                     initializers.Add(MakePackable(place, "Present", PresentPosition));
                     PlaceBalloons(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     ((List<ActionArea>)manager.Get("ownedAreas")).Add(MakePalletStand(place));
+                    ((List<ActionArea>)manager.Get("ownedAreas")).Add(MakeSky(place));
                     break;
                 case MallScenes.ToyStore:
                     // The letter cubes (default save data) stand in their stand.
@@ -319,6 +325,8 @@ namespace TownHost.Town
             {
                 new ItemDraggable.AnimalAttachPoint { attachPoint = hand, handside = AnimalHandSide.Left | AnimalHandSide.Right },
             };
+            // A balloon is lighter than air: a diving area (the sky) snaps it up onto its surface, at the float-up speed.
+            balloon.Set("density", ItemDraggableDensity.LowerThanWater);
             balloon.Set("balloonType", type).Set("balloonLevel", level).Set("attachHandPoint", hand).Set("balloonSVG", art)
                 .Set("balloonStringObj", go.Child("String")).Set("smallCollider", go.GetComponent<BoxCollider2D>()).Set("bigCollider", big)
                 .Set("animalAttachPoints", points);
@@ -338,6 +346,18 @@ namespace TownHost.Town
             CorePurposes.AcceptTypes(hat, typeof(MallFloor4BalloonItem));
             sceneAreas.Add(hat);
             sceneAreas.Add(MakeBalloonTable(place, "BalloonTable", BalloonTablePosition, new Vector2(2f, 1f), new Vector3(0f, 0.3f, 0f)));
+        }
+
+        /// <summary>
+        /// The shopping mall's sky (a float-in-sky area over the top band): only a big unwrapped balloon is taken; it
+        /// floats up onto the sky line (its surface) and bobs there, and is saved there. It has no destroy point
+        /// (canDestory off): a balloon let go stays in the sky.
+        /// </summary>
+        public static ActionAreaFloatInSky MakeSky(GameObject place)
+        {
+            ActionAreaFloatInSky sky = Area<ActionAreaFloatInSky>(place, "Sky", SkyPosition, new Vector2(3f, 1.4f));
+            CorePurposes.AcceptTypes(sky, typeof(MallFloor4BalloonItem));
+            return sky.Set("seaSurface", sky.gameObject.Child("SkyLine", SkyLineLocal).transform).Set("canDestory", false);
         }
 
         /// <summary>The letter cube art, one placeholder a letter, in letter order.</summary>

@@ -1,0 +1,49 @@
+// Tests: the shopping mall's sky (a float-in-sky area): a big balloon let go there floats up onto the sky line and
+// bobs, and it is still in the sky after the area is left (saved) and entered again.
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Mall;
+using TownHost;
+using TownHost.Town;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class MallFloatInSkyTests
+    {
+        private static MallFloor4BalloonItem Blue()
+        {
+            MallFloor4BalloonItem blue = null;
+            foreach (MallFloor4BalloonItem item in Object.FindObjectsOfType<MallFloor4BalloonItem>())
+            {
+                if ((BalloonTypeEnum)item.Get("balloonType") == BalloonTypeEnum.Blue) Assert.Null(blue);
+                if ((BalloonTypeEnum)item.Get("balloonType") == BalloonTypeEnum.Blue) blue = item;
+            }
+            return blue;
+        }
+
+        [Fact]
+        public void ABigBalloonLetGoInTheSkyFloatsUpToTheSkyLineAndStaysThere()
+        {
+            TownTestKit.InArea(Games.Mall, MallScenes.ShoppingMall, town =>
+            {
+                MallFloor4BalloonItem blue = Blue();
+                float skyLine = MallAreas.SkyPosition.y + MallAreas.SkyLineLocal.y;
+                TownTestKit.Lines(MallAreas.SkyLines);
+                Assert.Contains(blue, Object.FindObjectOfType<ActionAreaFloatInSky>().PossessedObjects);
+                Assert.InRange(blue.transform.position.y, skyLine - 0.6f, skyLine + 0.6f);
+
+                // Out to the arcade and back: the balloon comes back from the save data, still in the sky.
+                TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.Arcade);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("Arcade")));
+                TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.ShoppingMall);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("ShoppingMall")));
+                Engine.RunFor(1f);
+                blue = Blue();
+                Assert.Contains(blue, Object.FindObjectOfType<ActionAreaFloatInSky>().PossessedObjects);
+                Assert.InRange(blue.transform.position.y, skyLine - 0.6f, skyLine + 0.6f);
+            });
+        }
+    }
+}
