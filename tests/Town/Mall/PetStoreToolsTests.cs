@@ -109,6 +109,8 @@ namespace TownTests
             {
                 ItemPetWoolBall ball = Object.FindObjectOfType<ItemPetWoolBall>();
                 ActionAreaAttach holder = (ActionAreaAttach)ball.Get("petHolder");
+                // A fixed seed: the ball's random sway could else end a cycle, back at 0, at the moment it is read.
+                Random.InitState(3);
                 TownTestKit.Lines(MallAreas.WoolBallLines);
                 Assert.Contains(Pet(), holder.PossessedObjects);
                 Assert.True((bool)ball.Get("isPetAttached"));
