@@ -122,9 +122,18 @@ namespace TownHost.Town
         /// </summary>
         public static readonly Vector3 ParkCarPosition = new Vector3(0f, 3f, 0f);
 
+        /// <summary>
+        /// The Park's second animal (a calf, a child of the animal data), standing high on the right above the
+        /// vending machine, clear of every drag of the Park's input lines (world): seated after the first, it
+        /// pushes the rider off the car.
+        /// </summary>
+        public static readonly Vector3 ParkCalfPosition = new Vector3(3.5f, 3.4f, 0f);
+
         // The input lines that seat the Park's animal in the car (the animal is touched low on its body, right
         // of the toy ball, and carried up until its feet stand on the seat), then drag the car with its rider (tyres turn).
         public const string ParkCarSeatLines = "touch 1035.6 442.8\nwait 0.05\nmove 1035.6 540\nwait 0.05\nmove 1035.6 637.2\nwait 0.05\nmove 1035.6 734.4\nwait 0.05\nmove 1035.6 831.6\nwait 0.05\nmove 1035.6 928.8\nwait 0.05\nrelease\nwait 1";
+        // After ParkCarSeatLines: the calf (touched low on its body) carried left onto the seat, pushing the rider off.
+        public const string ParkCalfSeatLines = "touch 1338 939.6\nwait 0.05\nmove 1243.5 936.9\nwait 0.05\nmove 1149 934.2\nwait 0.05\nmove 1054.5 931.5\nwait 0.05\nmove 960 928.8\nwait 0.05\nrelease\nwait 2";
         public const string ParkCarDriveLines = "touch 1041 831.6\nwait 0.05\nmove 1014 831.6\nwait 0.05\nmove 987 831.6\nwait 0.05\nmove 960 831.6\nwait 0.05\nmove 933 831.6\nwait 0.05\nrelease\nwait 1";
 
         // The input lines (screen points, camera at the origin) that drive the Park's animal purposes, as the
@@ -797,6 +806,7 @@ namespace TownHost.Town
             TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
             GameObject animals = root.Child("ParkAnimals");
             initialize.Add(AnimalPurposes.Animal(animals, "Zenle", ParkAnimalPosition, root.GetComponentInChildren<DPPlane>()));
+            initialize.Add(AnimalPurposes.Animal(animals, "Calf", ParkCalfPosition, root.GetComponentInChildren<DPPlane>(), AnimalType.ChildCow));
             ToothbrushWatcher watcher;
             ActionAreaAttachSlot cup = ToothbrushCup(animals, ToothbrushCupPosition, out watcher);
             TownEditor.Serialize(animals);

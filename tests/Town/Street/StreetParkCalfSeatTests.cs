@@ -1,0 +1,43 @@
+// Tests: the Park's second animal (a calf, a child) carried onto the car seat by the README's input lines pushes
+// the seated rider off to the floor and sits at the seat's child point (an adult sits lower, at the adult point).
+using DRATEREX.Town.Core;
+using DRATEREX.Town.Street;
+using TownHost;
+using TownHost.Town;
+using UnityEngine;
+using Xunit;
+using ZenvoRix;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class StreetParkCalfSeatTests
+    {
+        [Fact]
+        public void CalfCarriedOntoTheSeatPushesTheRiderOffAndSitsAtTheChildPoint()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                UnityEngine.Random.InitState(3);
+                TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.Park);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(StreetScenes.Park.ToString())));
+                Engine.RunFor(1f);
+                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
+                StreetStreet1CarAttachArea seat = GameObject.Find("SeatedCar").GetComponentInChildren<StreetStreet1CarAttachArea>();
+
+                TownTestKit.Lines(StreetPurposes.ParkCarSeatLines);
+                Assert.Contains(zenle, seat.PossessedObjects);
+                float adultY = zenle.transform.position.y;
+
+                TownTestKit.Lines(StreetPurposes.ParkCalfSeatLines);
+                Assert.Contains(calf, seat.PossessedObjects);
+                Assert.DoesNotContain(zenle, seat.PossessedObjects);
+                Assert.Equal("FloorArea", zenle.transform.parent.name);
+                Assert.True(zenle.transform.position.x < -1f);
+                Assert.Equal(seat.transform.Find("ChildPoint").position.y, calf.transform.position.y, 2);
+                Assert.True(calf.transform.position.y > adultY + 0.1f);
+            }
+        }
+    }
+}
