@@ -407,6 +407,60 @@ namespace TownHost.Town
             AnimalPurposes.BuildStreet1(root);
         }
 
+        /// <summary>House1: the toilet (an item dropped in is flushed away).</summary>
+        public static readonly Vector3 ToiletPosition = new Vector3(-3.5f, 1f, 0f);
+        /// <summary>House1: the toy box (an attach area whose items are kept inside its box).</summary>
+        public static readonly Vector3 ToyBoxPosition = new Vector3(-1f, 1f, 0f);
+        public static readonly Vector3 ToyBoxInsidePosition = new Vector3(-1f, 2.5f, 0f);
+        public static readonly Vector2 ToyBoxInsideSize = new Vector2(1.6f, 0.4f);
+        /// <summary>House1: the clothes hanger, its hook, and where the item it held falls (a rug, which a falling item skips).</summary>
+        public static readonly Vector3 HangerPosition = new Vector3(1.5f, 1f, 0f);
+        public static readonly Vector3 HangerHookPosition = new Vector3(1.5f, 2f, 0f);
+        public static readonly Vector3 HangerFallPosition = new Vector3(3f, -2.5f, 0f);
+        public static readonly Vector3 SockPosition = new Vector3(-3.5f, -1.5f, 0f);
+        public static readonly Vector3 TeddyPosition = new Vector3(-1f, -1.5f, 0f);
+        public static readonly Vector3 ShirtPosition = new Vector3(1.5f, -1.5f, 0f);
+        public static readonly Vector3 ScarfPosition = new Vector3(3f, -1.5f, 0f);
+
+        /// <summary>
+        /// Adds the Core's area kinds that Street1 does not hold to a built House1 (called at the end of
+        /// TownScenes.BuildArea): a toilet (ActionAreaToilet), a toy box (ActionAreaAttachRedirect), a
+        /// clothes hanger (ActionAreaClothesHanger) whose old item falls on a rug (ActionAreaRejectSwapItem),
+        /// and items to drop on them.
+        /// </summary>
+        public static void BuildHouse1(GameObject root)
+        {
+            // The shirt (a wearable) reads its costume from the animals' part data.
+            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
+            LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
+            DPPlane plane = root.GetComponentInChildren<DPPlane>();
+            GameObject core = root.Child("CoreAreaKinds");
+            List<Component> init = new List<Component>();
+
+            init.Add(Area<ActionAreaToilet>(core, "Toilet", ToiletPosition, new Vector2(1.2f, 1.2f)));
+            // The toy box keeps what is dropped in it inside its box (only the box's bounds are read).
+            BoxCollider2D inside = core.Child("ToyBoxInside", ToyBoxInsidePosition).AddComponent<BoxCollider2D>();
+            inside.size = ToyBoxInsideSize;
+            inside.enabled = false;
+            init.Add(Area<ActionAreaAttachRedirect>(core, "ToyBox", ToyBoxPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+                a.Set("redirectArea", inside).Set("allowWrappedItem", false)));
+            Transform hook = core.Child("HangerHook", HangerHookPosition).transform;
+            Transform fall = core.Child("HangerFallPoint", HangerFallPosition).transform;
+            init.Add(Area<ActionAreaClothesHanger>(core, "Hanger", HangerPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+                a.Set("slotAttachPoint", hook).Set("swappingAreas", new ActionAreaSwap.SwappingAreaSetting[0]).Set("backupFallingPoint", fall)));
+            init.Add(Area<ActionAreaRejectSwapItem>(core, "Rug", HangerFallPosition, new Vector2(1.2f, 0.6f)));
+
+            init.Add(Item<ItemDraggable>(core, "Sock", SockPosition, plane));
+            init.Add(Item<ItemDraggable>(core, "Teddy", TeddyPosition, plane));
+            init.Add(Item<ItemWearable>(core, "Shirt", ShirtPosition, plane, (go, w) =>
+                w.Set("costumeType", AnimalCostumeType.Costume2).Set("visual", go.Child("ShirtArt").AddComponent<SVGRenderer>())
+                 .Set("hangerAttachPoint", go.Child("HangerPoint", new Vector3(0f, 0.4f, 0f)).transform)));
+            init.Add(Item<ItemDraggable>(core, "Scarf", ScarfPosition, plane));
+
+            TownEditor.Serialize(core);
+            ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
+        }
+
         /// <summary>A slot with a point for small items and one for big items.</summary>
         public static ActionAreaAttachSlotMultiPoint MultiPointSlot(GameObject parent, string name, Vector3 position, Vector2 size, Transform smallPoint, Transform bigPoint)
         {

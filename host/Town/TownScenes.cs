@@ -204,6 +204,7 @@ namespace TownHost.Town
             dockArea.Set("acceptedItemFilterType", System.Enum.ToObject(typeof(ActionArea).GetNestedType("AcceptedItemFilterType", System.Reflection.BindingFlags.NonPublic), 2));
             ((System.Collections.Generic.List<TypeReferences.ClassTypeReference>)dockArea.Get("acceptedItemTypes")).Add(new TypeReferences.ClassTypeReference(typeof(Animal)));
             if (sceneName == MainArea) CorePurposes.BuildStreet1(root);
+            if (sceneName == SecondArea) CorePurposes.BuildHouse1(root);
         }
 
         /// <summary>

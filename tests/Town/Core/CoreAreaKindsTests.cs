@@ -1,0 +1,68 @@
+// Tests: the Core's area kinds that House1 holds (built by CorePurposes.BuildHouse1): the toilet, the toy box
+// (attach redirect), the clothes hanger and the rug its old item skips; driven through the README's drags.
+using DRATEREX.Town.Core;
+using TownHost.Town;
+using UnityEngine;
+using Xunit;
+
+namespace TownTests
+{
+    [Collection("Engine")]
+    public class CoreAreaKindsTests
+    {
+        private static T Find<T>(string name) where T : Component
+        {
+            return GameObject.Find(name).GetComponent<T>();
+        }
+
+        private static void Drag(Vector3 from, Vector3 to)
+        {
+            TownStartWorld.DragWorld(from, to);
+            Engine.RunFor(1f);
+        }
+
+        [Fact]
+        public void House1ToiletToyBoxAndHangerTakeTheirItems()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownStartWorld.PlayFromStart();
+                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+                Engine.RunFor(1f);
+
+                ItemDraggable sock = Find<ItemDraggable>("Sock");
+                ItemDraggable teddy = Find<ItemDraggable>("Teddy");
+                ItemWearable shirt = Find<ItemWearable>("Shirt");
+                ItemDraggable scarf = Find<ItemDraggable>("Scarf");
+
+                // Toilet: the sock is flushed away (hidden, given up as an orphan).
+                Drag(CorePurposes.SockPosition, CorePurposes.ToiletPosition);
+                Assert.False(sock.gameObject.activeSelf);
+                Assert.DoesNotContain(sock, Find<ActionAreaAttach>("Toilet").PossessedObjects);
+
+                // Toy box: the teddy is kept inside the box's bounds, above where it was dropped.
+                Drag(CorePurposes.TeddyPosition, CorePurposes.ToyBoxPosition);
+                Assert.Contains(teddy, Find<ActionAreaAttach>("ToyBox").PossessedObjects);
+                Assert.InRange(teddy.transform.position.y, CorePurposes.ToyBoxInsidePosition.y - 0.25f, CorePurposes.ToyBoxInsidePosition.y + 0.25f);
+
+                // Hanger: the shirt hangs by its own hanger point on the hook
+                Drag(CorePurposes.ShirtPosition, CorePurposes.HangerPosition);
+                ActionAreaAttach hanger = Find<ActionAreaAttach>("Hanger");
+                Assert.Contains(shirt, hanger.PossessedObjects);
+                // (the costume sets the hanger point's height)
+                Vector3 hangerPoint = shirt.transform.TransformPoint(shirt.HangerAttachOffset);
+                Assert.Equal(CorePurposes.HangerHookPosition.y, hangerPoint.y, 1);
+                Assert.True(shirt.transform.position.y < CorePurposes.HangerHookPosition.y - 0.5f);
+
+                // A second item swaps it off: the shirt falls at the fall point, past the rug, onto the floor.
+                Drag(CorePurposes.ScarfPosition, CorePurposes.HangerPosition);
+                Engine.RunFor(2f);
+                Assert.Contains(scarf, hanger.PossessedObjects);
+                Assert.DoesNotContain(shirt, hanger.PossessedObjects);
+                Assert.DoesNotContain(shirt, Find<ActionAreaAttach>("Rug").PossessedObjects);
+                Assert.Contains(shirt, Find<ActionAreaAttach>("FloorArea").PossessedObjects);
+            }
+        }
+    }
+}
