@@ -421,6 +421,18 @@ namespace TownHost.Town
         public static readonly Vector3 TeddyPosition = new Vector3(-1f, -1.5f, 0f);
         public static readonly Vector3 ShirtPosition = new Vector3(1.5f, -1.5f, 0f);
         public static readonly Vector3 ScarfPosition = new Vector3(3f, -1.5f, 0f);
+        /// <summary>House1: a door portal (an area the door owns: an item dropped in it goes through the door) and the ball to drop.</summary>
+        public static readonly Vector3 DoorPortalPosition = new Vector3(3.5f, 1.5f, 0f);
+        public static readonly Vector3 PortalBallPosition = new Vector3(-2.25f, -1.5f, 0f);
+        /// <summary>House1: a random filler (hands its items to the shelf when the scene is up), its shelf and the shelf's places.</summary>
+        public static readonly Vector3 FillerPosition = new Vector3(-4f, 3.5f, 0f);
+        public static readonly Vector3 FillerShelfPosition = new Vector3(-2.5f, 3.5f, 0f);
+        public static readonly Vector3[] FillerShelfPlaces = { new Vector3(-3f, 3.5f, 0f), new Vector3(-2f, 3.5f, 0f) };
+        /// <summary>House1: a deep-sea link (an item dropped on it first moves into the sea bed, then the bed takes it), the bed and the shell to drop.</summary>
+        public static readonly Vector3 DeepSeaLinkPosition = new Vector3(0.25f, 1f, 0f);
+        public static readonly Vector3 SeaBedPosition = new Vector3(1f, 3.5f, 0f);
+        public static readonly Vector2 SeaBedSize = new Vector2(2f, 1f);
+        public static readonly Vector3 ShellPosition = new Vector3(0.25f, -1.5f, 0f);
 
         /// <summary>
         /// Adds the Core's area kinds that Street1 does not hold to a built House1 (called at the end of
@@ -456,6 +468,43 @@ namespace TownHost.Town
                 w.Set("costumeType", AnimalCostumeType.Costume2).Set("visual", go.Child("ShirtArt").AddComponent<SVGRenderer>())
                  .Set("hangerAttachPoint", go.Child("HangerPoint", new Vector3(0f, 0.4f, 0f)).transform)));
             init.Add(Item<ItemDraggable>(core, "Scarf", ScarfPosition, plane));
+
+            // A door portal owned by the door back to Street1: an item dropped in it goes through the door with it.
+            SceneDoorBase door = root.GetComponentInChildren<SceneDoorBase>();
+            ActionAreaDoorPortal portal = Area<ActionAreaDoorPortal>(core, "DoorPortal", DoorPortalPosition, new Vector2(1f, 1f));
+            ((List<ActionArea>)door.Get("ownedAreas")).Add(portal);
+            // The door finds where in Street1 a carried item lands in Street1's uid container (as the editor
+            // flags a door area): the door from House1 lands items at Street1's top level.
+            SceneUidHelper uidHelper = root.GetComponentInChildren<SceneUidHelper>();
+            int street1 = (int)Games.Street + (int)StreetScenes.Street1;
+            SceneUidContainer street1Uids = door.gameObject.Child("Street1Uids").AddComponent<SceneUidContainer>();
+            street1Uids.SceneID = street1;
+            street1Uids.Set("uids", new List<string> { street1.ToString() })
+                .Set("doorAreaIDs", new List<DoorAreaID> { new DoorAreaID(TownScenes.MainArea, street1.ToString(), (int)Games.Street + (int)StreetScenes.House1) });
+            ((List<SceneUidContainer>)uidHelper.Get("uidContainers")).Add(street1Uids);
+            init.Add(Item<ItemDraggable>(core, "PortalBall", PortalBallPosition, plane));
+
+            // A random filler: two blocks start in it; when the scene is up it hands them to the shelf's places.
+            ActionAreaAttach fillerShelf = Area<ActionAreaAttach>(core, "FillerShelf", FillerShelfPosition, new Vector2(2f, 1f));
+            init.Add(fillerShelf);
+            Transform[] places = new Transform[FillerShelfPlaces.Length];
+            for (int i = 0; i < places.Length; i++) places[i] = core.Child("FillerPlace" + i, FillerShelfPlaces[i]).transform;
+            ActionAreaRandomFiller filler = Area<ActionAreaRandomFiller>(core, "RandomFiller", FillerPosition, new Vector2(1f, 1f), (go, a) =>
+                a.Set("areasToFill", new[] { new ActionAreaRandomFiller.FillAreaData { area = fillerShelf, amount = places.Length, targetPositions = places } }));
+            init.Add(filler);
+            // (an area takes its children as its items when it initializes)
+            Item<ItemDraggable>(filler.gameObject, "FillerBlock1", FillerPosition, plane);
+            Item<ItemDraggable>(filler.gameObject, "FillerBlock2", FillerPosition, plane);
+
+            // A deep-sea link: the shell dropped on it moves into the sea bed above and is attached there when it arrives.
+            ActionAreaAttach seaBed = Area<ActionAreaAttach>(core, "SeaBed", SeaBedPosition, SeaBedSize);
+            init.Add(seaBed);
+            ActionAreaLinkDeepSea deepSea = Area<ActionAreaLinkDeepSea>(core, "DeepSeaLink", DeepSeaLinkPosition, new Vector2(0.8f, 1f), (go, a) =>
+                a.Set("linkedArea", seaBed).Set("repositionMode", ActionAreaLinkRepositionMode.ToInside));
+            // (the inspector copies the reposition fields into the settings the link reads)
+            typeof(ActionAreaLink).GetMethod("OnValidate", Any).Invoke(deepSea, null);
+            init.Add(deepSea);
+            init.Add(Item<ItemDraggable>(core, "Shell", ShellPosition, plane));
 
             TownEditor.Serialize(core);
             ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);

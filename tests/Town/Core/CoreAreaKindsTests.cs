@@ -1,5 +1,7 @@
 // Tests: the Core's area kinds that House1 holds (built by CorePurposes.BuildHouse1): the toilet, the toy box
 // (attach redirect), the clothes hanger and the rug its old item skips; driven through the README's drags.
+using System.Collections.Generic;
+using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using TownHost.Town;
 using UnityEngine;
@@ -64,5 +66,72 @@ namespace TownTests
                 Assert.Contains(shirt, Find<ActionAreaAttach>("FloorArea").PossessedObjects);
             }
         }
-    }
+    
+        private static void ToHouse1()
+        {
+            TownStartWorld.PlayFromStart();
+            TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+            Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+            Engine.RunFor(1f);
+        }
+
+        [Fact]
+        public void House1DoorPortalCarriesTheDroppedItemToStreet1()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                string ball = Find<ItemDraggable>("PortalBall").UniqueDataID;
+
+                // Dropped in the door's portal area, the ball goes through the door with the player.
+                Drag(CorePurposes.PortalBallPosition, CorePurposes.DoorPortalPosition);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
+
+                // The save data moved it from House1 to Street1's top level (the door's area there).
+                SaveDatabase data = SaveDataManager.LoadData();
+                List<string> street1 = new List<string>();
+                foreach (HierarchyData child in data.GetSceneHierarchyData((int)Games.Street + (int)StreetScenes.Street1).children.Keys) street1.Add(child.dataId);
+                List<string> house1 = new List<string>();
+                foreach (HierarchyData child in data.GetSceneHierarchyData((int)Games.Street + (int)StreetScenes.House1).children.Keys) house1.Add(child.dataId);
+                Assert.Contains(ball, street1);
+                Assert.DoesNotContain(ball, house1);
+            }
+        }
+
+        [Fact]
+        public void House1RandomFillerHandsItsItemsToTheShelf()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+
+                // Both blocks started in the filler; once the scene was up, each went to one of the shelf's places.
+                ActionAreaAttach shelf = Find<ActionAreaAttach>("FillerShelf");
+                Assert.Equal(2, shelf.PossessedObjects.Count);
+                List<float> xs = new List<float>();
+                foreach (ItemBase item in shelf.PossessedObjects) xs.Add(item.transform.position.x);
+                xs.Sort();
+                Assert.Equal(CorePurposes.FillerShelfPlaces[0].x, xs[0], 1);
+                Assert.Equal(CorePurposes.FillerShelfPlaces[1].x, xs[1], 1);
+                // The filler turned itself off (an inactive object is not found).
+                Assert.Null(GameObject.Find("RandomFiller"));
+            }
+        }
+
+        [Fact]
+        public void House1DeepSeaLinkMovesTheItemIntoTheSeaBed()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                ItemDraggable shell = Find<ItemDraggable>("Shell");
+
+                // Dropped on the link, the shell moves up into the sea bed, which takes it once it is there.
+                Drag(CorePurposes.ShellPosition, CorePurposes.DeepSeaLinkPosition);
+                Engine.RunFor(2f);
+                Assert.Contains(shell, Find<ActionAreaAttach>("SeaBed").PossessedObjects);
+                Assert.InRange(shell.transform.position.y, CorePurposes.SeaBedPosition.y - CorePurposes.SeaBedSize.y / 2f - 0.05f, CorePurposes.SeaBedPosition.y + CorePurposes.SeaBedSize.y / 2f + 0.05f);
+            }
+        }
+}
 }
