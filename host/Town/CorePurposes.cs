@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
+using DRATEREX.Town.Pets;
 using SVGImporter;
 using TypeReferences;
 using UnityEditor.Events;
@@ -433,6 +434,23 @@ namespace TownHost.Town
         public static readonly Vector3 SeaBedPosition = new Vector3(1f, 3.5f, 0f);
         public static readonly Vector2 SeaBedSize = new Vector2(2f, 1f);
         public static readonly Vector3 ShellPosition = new Vector3(0.25f, -1.5f, 0f);
+        /// <summary>House1: a portal that strips an animal's hands (ActionAreaAttachPortalDropItems); the calf, holding a
+        /// rattle, starts in a filler that hands it to the portal when the scene is up; the rattle drops to the floor height.</summary>
+        public static readonly Vector3 CalfPortalPosition = new Vector3(-5f, 2.2f, 0f);
+        public static readonly Vector3 CalfPortalDropPosition = new Vector3(-5f, -2.5f, 0f);
+        /// <summary>Where to touch the calf in the portal (its body), and the slot that takes only a child animal (ActionAreaAttachChildAnimal).</summary>
+        public static readonly Vector3 CalfTouchPosition = new Vector3(-4.5f, 3.5f, 0f);
+        public static readonly Vector3 CalfSlotPosition = new Vector3(-5f, -1.3f, 0f);
+        public static readonly Vector3 CalfSlotDropPosition = new Vector3(-4.5f, 0f, 0f);
+        /// <summary>House1: a cooking slot (ActionAreaSlotCook, on), a pot that cooks in it and a plate that cannot cook.</summary>
+        public static readonly Vector3 StovePosition = new Vector3(-2.25f, -0.3f, 0f);
+        public static readonly Vector3 PotPosition = new Vector3(-2.25f, -3f, 0f);
+        public static readonly Vector3 PlatePosition = new Vector3(-1f, -3f, 0f);
+        /// <summary>House1: a treatment area (ActionAreaForTreatment) and two bandage patches (first-aid treat tools; one patch at a time).</summary>
+        public static readonly Vector3 TreatmentPosition = new Vector3(0.75f, -0.4f, 0f);
+        public static readonly Vector3 PatchCenterLocal = new Vector3(0.3f, 0f, 0f);
+        public static readonly Vector3 Patch1Position = new Vector3(0.25f, -3f, 0f);
+        public static readonly Vector3 Patch2Position = new Vector3(1.5f, -3f, 0f);
 
         /// <summary>
         /// Adds the Core's area kinds that Street1 does not hold to a built House1 (called at the end of
@@ -505,6 +523,46 @@ namespace TownHost.Town
             typeof(ActionAreaLink).GetMethod("OnValidate", Any).Invoke(deepSea, null);
             init.Add(deepSea);
             init.Add(Item<ItemDraggable>(core, "Shell", ShellPosition, plane));
+
+            // A portal that strips an animal's hands: the calf, a rattle in its right hand, starts in a filler that
+            // hands it to the portal when the scene is up; the portal drops the rattle at its drop point's height.
+            ActionAreaAttachPortalDropItems calfPortal = Area<ActionAreaAttachPortalDropItems>(core, "CalfPortal", CalfPortalPosition, new Vector2(0.2f, 0.2f), (go, a) =>
+                a.Set("desiredDropPostion", core.Child("CalfPortalDropPoint", CalfPortalDropPosition).transform));
+            init.Add(calfPortal);
+            ActionAreaRandomFiller calfFiller = Area<ActionAreaRandomFiller>(core, "CalfFiller", CalfPortalPosition, new Vector2(0.2f, 0.2f), (go, a) =>
+                a.Set("areasToFill", new[] { new ActionAreaRandomFiller.FillAreaData { area = calfPortal, amount = 1, targetPositions = new[] { calfPortal.transform } } }));
+            init.Add(calfFiller);
+            Animal calf = AnimalPurposes.Animal(calfFiller.gameObject, "HouseCalf", CalfPortalPosition, plane, AnimalType.ChildCow);
+            ActionAreaAttach calfHand = (ActionAreaAttach)calf.Get("rightHandArea");
+            Item<ItemDraggable>(calfHand.gameObject, "CalfRattle", calfHand.transform.position, plane, (go, i) => i.Set("size", ItemDraggableSize.ItemSmall));
+            // A slot that takes only a child animal (its own filters are skipped).
+            init.Add(Area<ActionAreaAttachChildAnimal>(core, "CalfSlot", CalfSlotPosition, new Vector2(1f, 1f), (go, a) =>
+                a.Set("slotAttachPoint", go.transform)));
+
+            // A cooking slot that is on: what is put in cooks, unless it (or what it holds) cannot cook.
+            init.Add(Area<ActionAreaSlotCook>(core, "Stove", StovePosition, new Vector2(1f, 0.6f), (go, a) =>
+                a.Set("canCook", true).Set("cookingSound", "BBQ").Set("slotAttachPoint", go.transform)));
+            init.Add(Item<ItemDraggable>(core, "Pot", PotPosition, plane));
+            init.Add(Item<ItemDraggable>(core, "Plate", PlatePosition, plane, (go, i) => i.Set("canCook", false)));
+
+            // A treatment area (as on a pet's wound): a treat tool's centre goes to its treat point; one bandage patch at a time.
+            init.Add(Area<ActionAreaForTreatment>(core, "Treatment", TreatmentPosition, new Vector2(1.2f, 0.6f), (go, a) =>
+                a.Set("attachPoint", go.Child("TreatPoint").transform).Set("isSlot", false)));
+            foreach (Vector3 at in new[] { Patch1Position, Patch2Position })
+            {
+                FirstAidCenterBandagePatch patch = PetsAreas.BandagePatch(core, at).Patch;
+                patch.name = at == Patch1Position ? "Patch1" : "Patch2";
+                ((Transform)patch.Get("centerPoint")).localPosition = PatchCenterLocal;
+                // As House1's items: dragged on the scene's plane, picked as the item drawn on top.
+                DPDrag2D patchDrag = patch.GetComponent<DPDrag2D>();
+                UnityEngine.Object.DestroyImmediate(patchDrag.DragAreaController.fallbackPlane.gameObject);
+                patchDrag.DragAreaController.fallbackPlane = plane;
+                patch.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+                Renderer patchArt = ((SortedRendererController)patch.Get("sortedRendererController")).Renderers[0];
+                patchArt.sortingOrder = 1;
+                patchArt.GetComponent<SortedRendererData>().BaseSortingOrder = 1;
+                init.Add(patch);
+            }
 
             TownEditor.Serialize(core);
             ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);

@@ -133,5 +133,78 @@ namespace TownTests
                 Assert.InRange(shell.transform.position.y, CorePurposes.SeaBedPosition.y - CorePurposes.SeaBedSize.y / 2f - 0.05f, CorePurposes.SeaBedPosition.y + CorePurposes.SeaBedSize.y / 2f + 0.05f);
             }
         }
+
+        [Fact]
+        public void House1PortalDropsWhatTheCalfHolds()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                Animal calf = Find<Animal>("HouseCalf");
+                ItemDraggable rattle = Find<ItemDraggable>("CalfRattle");
+
+                // Handed to the portal when the scene was up, the calf lost the rattle from its hand: it dropped to the floor.
+                Assert.Contains(calf, Find<ActionAreaAttach>("CalfPortal").PossessedObjects);
+                Assert.DoesNotContain(rattle, calf.RightHandArea.PossessedObjects);
+                Assert.Contains(rattle, Find<ActionAreaAttach>("FloorArea").PossessedObjects);
+            }
+        }
+
+        [Fact]
+        public void House1ChildAnimalSlotTakesTheCalfOnly()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                Animal calf = Find<Animal>("HouseCalf");
+                ActionAreaAttach slot = Find<ActionAreaAttach>("CalfSlot");
+                Assert.False(slot.CanItemTriggerArea(Find<ItemDraggable>("Pot")));
+
+                Drag(CorePurposes.CalfTouchPosition, CorePurposes.CalfSlotDropPosition);
+                Assert.Contains(calf, slot.PossessedObjects);
+            }
+        }
+
+        [Fact]
+        public void House1StoveCooksWhatCanCook()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                ItemDraggable pot = Find<ItemDraggable>("Pot");
+                ItemDraggable plate = Find<ItemDraggable>("Plate");
+                ActionAreaAttach stove = Find<ActionAreaAttach>("Stove");
+
+                // The plate cannot cook: the stove refuses it.
+                Drag(CorePurposes.PlatePosition, CorePurposes.StovePosition);
+                Assert.DoesNotContain(plate, stove.PossessedObjects);
+                // The pot is taken and cooks.
+                Assert.False(pot.EffectManager.IsCooking);
+                Drag(CorePurposes.PotPosition, CorePurposes.StovePosition);
+                Assert.Contains(pot, stove.PossessedObjects);
+                Assert.True(pot.EffectManager.IsCooking);
+            }
+        }
+
+        [Fact]
+        public void House1TreatmentTakesOnePatchByItsCentre()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                ItemDraggable first = Find<ItemDraggable>("Patch1");
+                ItemDraggable second = Find<ItemDraggable>("Patch2");
+                ActionAreaAttach treatment = Find<ActionAreaAttach>("Treatment");
+
+                // The patch's centre (0.3 right of it) lands on the treat point.
+                Drag(CorePurposes.Patch1Position, CorePurposes.TreatmentPosition);
+                Assert.Contains(first, treatment.PossessedObjects);
+                Assert.Equal(CorePurposes.TreatmentPosition.x - CorePurposes.PatchCenterLocal.x, first.transform.position.x, 1);
+                Assert.Equal(CorePurposes.TreatmentPosition.y, first.transform.position.y, 1);
+                // A second patch is refused.
+                Drag(CorePurposes.Patch2Position, CorePurposes.TreatmentPosition + new Vector3(0.4f, 0f, 0f));
+                Assert.DoesNotContain(second, treatment.PossessedObjects);
+            }
+        }
 }
 }
