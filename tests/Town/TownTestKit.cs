@@ -33,9 +33,7 @@ namespace TownTests
             {
                 using (TownStartWorld town = new TownStartWorld())
                 {
-                    TownLoader.LoadSceneWithId((int)game + Convert.ToInt32(scene));
-                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(scene.ToString())));
-                    Engine.RunFor(1f);
+                    Enter(game, scene);
                     check(town);
                 }
             }
@@ -43,6 +41,14 @@ namespace TownTests
             {
                 TownGameName.GameName = before;
             }
+        }
+
+        /// <summary>Enters a Town area of a game through TownLoader, as a door or the map does, and lets it settle a second.</summary>
+        public static void Enter(Games game, Enum scene)
+        {
+            TownLoader.LoadSceneWithId((int)game + Convert.ToInt32(scene));
+            Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(scene.ToString())));
+            Engine.RunFor(1f);
         }
 
         /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>

@@ -19,9 +19,7 @@ namespace TownTests
         {
             using (TownStartWorld town = new TownStartWorld())
             {
-                TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.Street1);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Street, StreetScenes.Street1);
                 Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
                 Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
                 AnimalDockArea shelf = Object.FindObjectOfType<AnimalDockArea>();

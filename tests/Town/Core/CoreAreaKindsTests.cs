@@ -28,10 +28,7 @@ namespace TownTests
         {
             using (TownStartWorld town = new TownStartWorld())
             {
-                TownStartWorld.PlayFromStart();
-                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
-                Engine.RunFor(1f);
+                ToHouse1();
 
                 ItemDraggable sock = Find<ItemDraggable>("Sock");
                 ItemDraggable teddy = Find<ItemDraggable>("Teddy");

@@ -42,11 +42,8 @@ namespace TownTests
                 Assert.True(data.IsShake);
 
                 // Out to the ship and back: the cup comes back from the save data as a shake.
-                TownLoader.LoadSceneWithId((int)Games.Holiday + (int)HolidayScenes.Ship);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("Ship")));
-                TownLoader.LoadSceneWithId((int)Games.Holiday + (int)HolidayScenes.SwimmingPool);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("SwimmingPool")));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Holiday, HolidayScenes.Ship);
+                TownTestKit.Enter(Games.Holiday, HolidayScenes.SwimmingPool);
                 SwimmingPoolShakeCup again = Object.FindObjectOfType<SwimmingPoolShakeCup>();
                 Assert.True(((SVGRenderer)again.Get("shakeSVG")).enabled);
                 Assert.Equal(HolidayAreas.ShakeColor, ((SVGRenderer)again.Get("shakeSVG")).color);

@@ -35,11 +35,8 @@ namespace TownTests
                 Assert.InRange(blue.transform.position.y, skyLine - 0.6f, skyLine + 0.6f);
 
                 // Out to the arcade and back: the balloon comes back from the save data, still in the sky.
-                TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.Arcade);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("Arcade")));
-                TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.ShoppingMall);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("ShoppingMall")));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Mall, MallScenes.Arcade);
+                TownTestKit.Enter(Games.Mall, MallScenes.ShoppingMall);
                 blue = Blue();
                 Assert.Contains(blue, Object.FindObjectOfType<ActionAreaFloatInSky>().PossessedObjects);
                 Assert.InRange(blue.transform.position.y, skyLine - 0.6f, skyLine + 0.6f);

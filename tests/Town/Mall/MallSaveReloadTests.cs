@@ -22,11 +22,8 @@ namespace TownTests
                 TownTestKit.Lines(MallAreas.ViolinLines);
 
                 // Out to the arcade and back: the case and the violin come back from the save data.
-                TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.Arcade);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("Arcade")));
-                TownLoader.LoadSceneWithId((int)Games.Mall + (int)MallScenes.ShoppingMall);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("ShoppingMall")));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Mall, MallScenes.Arcade);
+                TownTestKit.Enter(Games.Mall, MallScenes.ShoppingMall);
                 MallFloor4VionlinBoxItem box = Assert.Single(Object.FindObjectsOfType<MallFloor4VionlinBoxItem>());
                 StreetRestaurantViolin violin = Assert.Single(Object.FindObjectsOfType<StreetRestaurantViolin>());
                 Assert.Same(box.transform, violin.transform.parent.parent);

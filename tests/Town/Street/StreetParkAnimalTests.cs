@@ -29,9 +29,7 @@ namespace TownTests
         {
             using (TownStartWorld town = new TownStartWorld())
             {
-                TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.Park);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(StreetScenes.Park.ToString())));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Street, StreetScenes.Park);
                 Animal animal = GameObject.Find("Zenle").GetComponent<Animal>();
                 ActionAreaAnimalMouth mouth = animal.GetComponentInChildren<ActionAreaAnimalMouth>();
                 EffectController brushing = (EffectController)mouth.Get("toothBrushEffect");

@@ -19,9 +19,7 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 UnityEngine.Random.InitState(3);
-                TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.Park);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(StreetScenes.Park.ToString())));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Street, StreetScenes.Park);
                 Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
                 Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
                 StreetStreet1CarAttachArea seat = GameObject.Find("SeatedCar").GetComponentInChildren<StreetStreet1CarAttachArea>();

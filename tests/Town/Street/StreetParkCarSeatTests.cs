@@ -23,9 +23,7 @@ namespace TownTests
             {
                 // The rider is pushed off to a random point of the landing edge; a fixed seed makes each run the same.
                 UnityEngine.Random.InitState(3);
-                TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.Park);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(StreetScenes.Park.ToString())));
-                Engine.RunFor(1f);
+                TownTestKit.Enter(Games.Street, StreetScenes.Park);
                 Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
                 ItemCar car = GameObject.Find("SeatedCar").GetComponent<ItemCar>();
                 StreetStreet1CarAttachArea seat = car.GetComponentInChildren<StreetStreet1CarAttachArea>();
