@@ -503,13 +503,7 @@ namespace TownHost.Town
         /// <summary>A frame animation of two placeholder frames, played once when asked.</summary>
         private static StreetSVGAnimator Animator(GameObject parent, string name)
         {
-            GameObject go = parent.Child(name);
-            go.AddComponent<SVGRenderer>();
-            StreetSVGAnimator animator = TownEditor.Serialize(go.AddComponent<StreetSVGAnimator>());
-            animator.playOnAwake = false;
-            animator.loops = 1;
-            animator.Set("frames", new[] { SVGAsset.CreatePlaceholder(name + "0"), SVGAsset.CreatePlaceholder(name + "1") });
-            return animator;
+            return StreetPurposes.Frames(parent.Child(name), name, 2);
         }
 
         /// <summary>A tap box whose tap calls the action given (linked as in the inspector).</summary>

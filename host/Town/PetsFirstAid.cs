@@ -179,8 +179,8 @@ namespace TownHost.Town
             parts.Down.position = position;
             parts.ItemParent = go.Child("Patient").transform;
             parts.ItemParent.position = position;
-            parts.Head = AidAnimator(go.Child("Head"), "BedHead");
-            parts.Foot = AidAnimator(go.Child("Foot"), "BedFoot");
+            parts.Head = StreetPurposes.Frames(go.Child("Head"), "BedHead", 2);
+            parts.Foot = StreetPurposes.Frames(go.Child("Foot"), "BedFoot", 2);
             // Both ends start lowered.
             parts.Head.direction = false;
             parts.Foot.direction = false;
@@ -204,7 +204,7 @@ namespace TownHost.Town
             parts.PetPic = monitor.Child("PetPic");
             parts.PetPic.SetActive(false);
             parts.CirclePivot = monitor.Child("Circle").transform;
-            StreetSVGAnimator heartbeat = AidAnimator(monitor.Child("Heartbeat"), "MonitorHeartbeat");
+            StreetSVGAnimator heartbeat = StreetPurposes.Frames(monitor.Child("Heartbeat"), "MonitorHeartbeat", 2);
             heartbeat.wrapMode = DRATEREX.Town.Core.WrapMode.LOOP;
             heartbeat.loops = -1;
             parts.Screen.Set("bedSlot", bed).Set("animalPic", parts.AnimalPic).Set("petPic", parts.PetPic)
@@ -217,17 +217,6 @@ namespace TownHost.Town
             GameObject go = parent.Child(name);
             go.transform.position = position;
             return go;
-        }
-
-        /// <summary>A two-frame animation that runs once when started (not on awake).</summary>
-        private static StreetSVGAnimator AidAnimator(GameObject go, string name)
-        {
-            go.AddComponent<SVGRenderer>();
-            StreetSVGAnimator animator = TownEditor.Serialize(go.AddComponent<StreetSVGAnimator>());
-            animator.playOnAwake = false;
-            animator.loops = 1;
-            animator.Set("frames", new[] { SVGAsset.CreatePlaceholder(name + "0"), SVGAsset.CreatePlaceholder(name + "1") });
-            return animator;
         }
 
         public sealed class CTMachineParts
@@ -270,8 +259,8 @@ namespace TownHost.Town
             printStart.position = printerPosition;
             Transform printEnd = go.Child("PrintEnd").transform;
             printEnd.position = printerPosition + new Vector3(0f, -1f, 0f);
-            parts.AnimalAnimator = AidAnimator(go.Child("AnimalScan"), "CTAnimalScan");
-            parts.PetAnimator = AidAnimator(go.Child("PetScan"), "CTPetScan");
+            parts.AnimalAnimator = StreetPurposes.Frames(go.Child("AnimalScan"), "CTAnimalScan", 2);
+            parts.PetAnimator = StreetPurposes.Frames(go.Child("PetScan"), "CTPetScan", 2);
             parts.FailEffect = Effect(go, "FailEffect");
             parts.Printer.Set("standArea", parts.Stand).Set("screenON", parts.ScreenOn).Set("buttonOn", parts.ButtonOn)
                  .Set("line", line).Set("lineStartPoint", lineStart).Set("lineEndPoint", lineEnd)
