@@ -1523,12 +1523,7 @@ namespace TownHost.Town
             parts.CakeArea.gameObject.SetActive(false);
             GameObject bake = go.Child("Bake");
             bake.AddComponent<SVGRenderer>().enabled = false;
-            parts.Bake = bake.AddComponent<Animation>();
-            AnimationClip clip = new AnimationClip();
-            clip.name = "BakeBigCake";
-            clip.length = 1f;
-            parts.Bake.AddClip(clip, "BakeBigCake");
-            parts.Bake.playAutomatically = false;
+            parts.Bake = OneClip(bake, "BakeBigCake", 1f);
             ((ItemDraggableVisualEffects)parts.Mold.Get("effectManager")).Set("steamEffect", Effect(go, "Steam"));
             parts.Mold.Set("cakeToolType", CakeToolTypeEnum.CakeMold).Set("bakeAnimation", parts.Bake).Set("bakeAnimationName", "BakeBigCake")
                  .Set("noBakeCakeSVG", parts.Flour).Set("bigCakeArea", new[] { parts.CakeArea })
@@ -1635,10 +1630,7 @@ namespace TownHost.Town
             parts.WalkArea.enabled = false;
             GameObject layPoint = go.Child("LayPoint");
             layPoint.transform.localPosition = new Vector3(0f, -0.9f, 0f);
-            parts.LayAnimation = layPoint.AddComponent<Animation>();
-            AnimationClip clip = new AnimationClip();
-            clip.length = 1f;
-            parts.LayAnimation.AddClip(clip, "GooseLayEgg");
+            parts.LayAnimation = OneClip(layPoint, "GooseLayEgg", 1f);
             parts.Goose.Set("itemPool", parts.Pool).Set("walkAnimation", parts.Walk).Set("layEggAnimation", parts.LayEgg)
                  .Set("honkAnimation", parts.Honk).Set("tapChecker", tap).Set("areaCollider", parts.WalkArea)
                  .Set("moveSpeed", 0.01f).Set("gooseAnimation", parts.LayAnimation)
@@ -1813,11 +1805,7 @@ namespace TownHost.Town
             go.transform.position = position;
             DPRaycastReceiver touch = TownEditor.Touchable(go, new Vector2(0.8f, 0.8f));
             go.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("SmallBlackBallArt", 0.6f, 0.6f);
-            parts.Move = go.AddComponent<Animation>();
-            AnimationClip clip = new AnimationClip();
-            clip.length = 1f;
-            parts.Move.AddClip(clip, "SmallBlackBallMoveOut");
-            parts.Move.playAutomatically = false;
+            parts.Move = OneClip(go, "SmallBlackBallMoveOut", 1f);
             parts.Ball.Set("touch", touch).Set("moveAnimation", parts.Move);
             return parts;
         }
@@ -1835,13 +1823,8 @@ namespace TownHost.Town
             parts.Axe = Item<FairytaleRideGiantAxeItem>("GiantAxe", position, parent);
             GameObject blade = parts.Axe.gameObject.Child("Blade");
             blade.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("GiantAxeArt");
-            parts.Cut = blade.AddComponent<Animation>();
-            AnimationClip clip = new AnimationClip();
-            clip.length = 1f;
-            clip.name = "GiantAxeCut";
-            parts.Cut.AddClip(clip, "GiantAxeCut");
-            parts.Cut.clip = clip;
-            parts.Cut.playAutomatically = false;
+            parts.Cut = OneClip(blade, "GiantAxeCut", 1f);
+            parts.Cut.clip = parts.Cut.GetClip("GiantAxeCut");
             parts.Axe.Set("cutAnimation", parts.Cut).Set("animationName", "GiantAxeCut")
                  .Set("axeSwordSwing", "FairyTailRide_AxeSword_Swing").Set("axeSwordCut", "FairyTailRide_AxeSword_Swing");
             return parts;
@@ -2060,11 +2043,7 @@ namespace TownHost.Town
             parts.JumpRoot.localPosition = Vector3.zero;
             GameObject jump = parts.JumpRoot.gameObject.Child("Jump");
             jump.transform.localPosition = new Vector3(-1.6f, 0.7f, 0f);
-            parts.Jump = jump.AddComponent<Animation>();
-            AnimationClip clip = new AnimationClip();
-            clip.length = 1f;
-            parts.Jump.AddClip(clip, "MudPoolJump");
-            parts.Jump.playAutomatically = false;
+            parts.Jump = OneClip(jump, "MudPoolJump", 1f);
             parts.BoardAnimation = SvgAnimator("Board", parts.Board.gameObject);
             parts.BoardAnimation.playOnAwake = false;
             parts.BoardAnimation.loops = 1;
@@ -2125,13 +2104,22 @@ namespace TownHost.Town
             public StartSceneFlash Flash;
         }
 
+        /// <summary>A child object of that name whose animation has one clip of that name as its default clip, played only when asked.</summary>
         private static Animation Clip(GameObject parent, string name, float length)
         {
-            Animation animation = parent.Child(name).AddComponent<Animation>();
+            Animation animation = OneClip(parent.Child(name), name, length);
+            animation.clip = animation.GetClip(name);
+            return animation;
+        }
+
+        /// <summary>An animation on the object holding one clip (its name and length given), played only when asked.</summary>
+        private static Animation OneClip(GameObject go, string clipName, float length)
+        {
+            Animation animation = go.AddComponent<Animation>();
             AnimationClip clip = new AnimationClip();
-            clip.name = name;
+            clip.name = clipName;
             clip.length = length;
-            animation.clip = clip;
+            animation.AddClip(clip, clipName);
             animation.playAutomatically = false;
             return animation;
         }
