@@ -1004,21 +1004,21 @@ namespace TownHost.Town
         /// <summary>The rectangle ski: two looks (index 0 shown) and a seat an animal sits on.</summary>
         public static ItemHolidayMountainRectangleSki RectangleSki()
         {
-            ItemHolidayMountainRectangleSki ski = Item<ItemHolidayMountainRectangleSki>("RectangleSki", new Vector2(2.4f, 0.5f));
-            SVGRenderer art = ski.gameObject.Child("Graphic").AddComponent<SVGRenderer>();
-            List<SVGAsset> looks = Art("ski", 2, 2.4f, 0.5f);
-            art.vectorGraphics = looks[0];
-            ski.Set("svgRender", art).Set("svgList", looks).Set("svgIndex", 0);
-            SkiSeat<HolidayMountainSkiingSlot>(ski);
-            return ski;
+            return Ski<ItemHolidayMountainRectangleSki>("RectangleSki", "ski", new Vector2(2.4f, 0.5f));
         }
 
         /// <summary>The circle ski (a round sled, 1.2 x 0.6): two looks (index 0 shown) and a seat an animal sits on.</summary>
         public static ItemHolidayMountainCircleSki CircleSki()
         {
-            ItemHolidayMountainCircleSki ski = Item<ItemHolidayMountainCircleSki>("CircleSki", new Vector2(1.2f, 0.6f));
+            return Ski<ItemHolidayMountainCircleSki>("CircleSki", "circleski", new Vector2(1.2f, 0.6f));
+        }
+
+        /// <summary>A ski of the size given: two looks named after its art (index 0 shown) and a seat an animal sits on.</summary>
+        private static T Ski<T>(string name, string artName, Vector2 size) where T : ItemDraggable
+        {
+            T ski = Item<T>(name, size);
             SVGRenderer art = ski.gameObject.Child("Graphic").AddComponent<SVGRenderer>();
-            List<SVGAsset> looks = Art("circleski", 2, 1.2f, 0.6f);
+            List<SVGAsset> looks = Art(artName, 2, size.x, size.y);
             art.vectorGraphics = looks[0];
             ski.Set("svgRender", art).Set("svgList", looks).Set("svgIndex", 0);
             SkiSeat<HolidayMountainSkiingSlot>(ski);
