@@ -558,7 +558,7 @@ namespace TownHost.Town
                 UnityEngine.Object.DestroyImmediate(patchDrag.DragAreaController.fallbackPlane.gameObject);
                 patchDrag.DragAreaController.fallbackPlane = plane;
                 patch.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
-                Renderer patchArt = ((SortedRendererController)patch.Get("sortedRendererController")).Renderers[0];
+                Renderer patchArt = TownEditor.Sorting(patch).Renderers[0];
                 patchArt.sortingOrder = 1;
                 patchArt.GetComponent<SortedRendererData>().BaseSortingOrder = 1;
                 init.Add(patch);

@@ -442,7 +442,7 @@ namespace TownHost.Town
                 SortedRendererData data = r.GetComponent<SortedRendererData>() ?? r.gameObject.AddComponent<SortedRendererData>();
                 data.BaseSortingOrder = 1 + i;
             }
-            ((SortedRendererController)item.Get("sortedRendererController")).Set("renderers", renderers);
+            TownEditor.Sorting(item).Set("renderers", renderers);
         }
 
         /// <summary>
@@ -488,11 +488,6 @@ namespace TownHost.Town
             go.transform.localPosition = localPosition;
             go.AddComponent<BoxCollider2D>().size = size;
             return Editor(go.AddComponent<T>());
-        }
-
-        private static SortedRendererController Sorting(ItemDraggable item)
-        {
-            return (SortedRendererController)item.Get("sortedRendererController");
         }
 
         #endregion
@@ -623,7 +618,7 @@ namespace TownHost.Town
         {
             HolidayDesertDirtBrush brush = Item<HolidayDesertDirtBrush>("DirtBrush", new Vector2(0.6f, 1.2f));
             brush.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("dirtbrush", 0.6f, 1.2f);
-            brush.Set("dirtEffect", Effect(brush.gameObject, "Dust", Sorting(brush)));
+            brush.Set("dirtEffect", Effect(brush.gameObject, "Dust", TownEditor.Sorting(brush)));
             return brush;
         }
 
@@ -710,7 +705,7 @@ namespace TownHost.Town
         {
             BeachDriftBottleMap map = Item<BeachDriftBottleMap>("TreasureMap", new Vector2(1f, 1.2f));
             StreetSVGAnimator unfold = Animation(map.gameObject, "MapUnfold", 6);
-            EffectController sparkle = Effect(map.gameObject, "MapSparkle", Sorting(map));
+            EffectController sparkle = Effect(map.gameObject, "MapSparkle", TownEditor.Sorting(map));
             map.Set("mapAnimation", unfold).Set("effect", sparkle)
                 .Set("openSoundName", "Beach_Map_Open").Set("closeSoundName", "Beach_Map_Close");
             return map;
@@ -742,7 +737,7 @@ namespace TownHost.Town
         public static BeachMegaphoneItem Megaphone(SoundInfo shout)
         {
             BeachMegaphoneItem megaphone = Item<BeachMegaphoneItem>("Megaphone", new Vector2(1f, 0.8f));
-            EffectController waves = Effect(megaphone.gameObject, "Waves", Sorting(megaphone));
+            EffectController waves = Effect(megaphone.gameObject, "Waves", TownEditor.Sorting(megaphone));
             megaphone.Set("effect", waves).Set("customSounds", new List<SoundInfo> { shout });
             return megaphone;
         }
@@ -771,11 +766,11 @@ namespace TownHost.Town
             model.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("bucket");
             SVGRenderer sand = model.Child("Sand", new Vector3(0f, 0.35f, 0f)).AddComponent<SVGRenderer>();
             sand.vectorGraphics = SVGAsset.CreatePlaceholder("bucket-sand", 0.9f, 0.3f);
-            EffectController spray = Effect(model, "SandSpray", Sorting(bucket));
+            EffectController spray = Effect(model, "SandSpray", TownEditor.Sorting(bucket));
             ObjectTappable mouth = CorePurposes.Tappable<ObjectTappable>(bucket.gameObject.Child("SandTap", new Vector3(0f, 0.3f, 0f)), new Vector2(1f, 0.4f));
             mouth.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 1))
                 .Set("sortedRendererControllerType", ObjectTappable.SortedRendererControllerType.External)
-                .Set("sortedRendererController", Sorting(bucket)).Set("orderOffset", 1);
+                .Set("sortedRendererController", TownEditor.Sorting(bucket)).Set("orderOffset", 1);
             mouth.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
             UnityEventTools.AddBoolPersistentListener((DPRaycastHitEvent)mouth.Get("TouchAndReleaseAction"), bucket.SetBucketState, true);
             bucket.Set("sandSVG", sand).Set("model", model.transform).Set("particle", spray)
@@ -904,7 +899,7 @@ namespace TownHost.Town
         {
             BeachSurfboard board = Item<BeachSurfboard>("SurfBoard", new Vector2(2f, 0.5f));
             board.gameObject.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("surfboard", 2f, 0.5f);
-            SortedRendererController sorting = Sorting(board);
+            SortedRendererController sorting = TownEditor.Sorting(board);
             EffectController left = Effect(board.gameObject, "SprayLeft", sorting);
             left.transform.localPosition = new Vector3(-0.8f, 0f, 0f);
             EffectController right = Effect(board.gameObject, "SprayRight", sorting);
@@ -948,7 +943,7 @@ namespace TownHost.Town
             ItemHolidayMountainSnowManBody body = Item<ItemHolidayMountainSnowManBody>("SnowmanBody", new Vector2(2f, 2f));
             ActionAreaAttachSlot headSlot = Area<ActionAreaAttachSlot>(body.gameObject, "HeadSlot", new Vector2(0f, 2f), new Vector2(1.5f, 1.5f));
             ActionAreaAttachSlot scarfSlot = Area<ActionAreaAttachSlot>(body.gameObject, "ScarfSlot", new Vector2(0f, 1f), new Vector2(1.5f, 1.5f));
-            EffectController puff = Effect(body.gameObject, "Puff", Sorting(body));
+            EffectController puff = Effect(body.gameObject, "Puff", TownEditor.Sorting(body));
             body.Set("headSlot", headSlot).Set("scarfSlot", scarfSlot).Set("effect", puff)
                 .Set("ownedAreas", new List<ActionArea> { headSlot, scarfSlot });
             return body;
@@ -1246,7 +1241,7 @@ namespace TownHost.Town
             // The knob sorts with the pot (its controller, one order above), so it takes the touch over the floor.
             knob.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 1))
                 .Set("sortedRendererControllerType", ObjectTappable.SortedRendererControllerType.External)
-                .Set("sortedRendererController", Sorting(pot)).Set("orderOffset", 1);
+                .Set("sortedRendererController", TownEditor.Sorting(pot)).Set("orderOffset", 1);
             knob.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
             UnityEventTools.AddBoolPersistentListener((DPRaycastHitEvent)knob.Get("TouchAndReleaseAction"), pot.Toggle, true);
             pot.Set("cookArea", cookArea).Set("waterSVGs", new List<SVGRenderer> { water }).Set("cookingAnimations", bubbles)
@@ -1263,7 +1258,7 @@ namespace TownHost.Town
             idle.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("extinguisher");
             GameObject running = extinguisher.gameObject.Child("Running");
             running.AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("extinguisher-spraying");
-            EffectController spray = Effect(extinguisher.gameObject, "Foam", Sorting(extinguisher));
+            EffectController spray = Effect(extinguisher.gameObject, "Foam", TownEditor.Sorting(extinguisher));
             extinguisher.Set("svgIdle", idle).Set("svgRunning", running).Set("effect", spray);
             return extinguisher;
         }
@@ -1290,7 +1285,7 @@ namespace TownHost.Town
             // The button sorts with the cup (one order above), so it takes the touch over the floor.
             blender.Set("sortingMode", System.Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 1))
                 .Set("sortedRendererControllerType", ObjectTappable.SortedRendererControllerType.External)
-                .Set("sortedRendererController", Sorting(cup)).Set("orderOffset", 1);
+                .Set("sortedRendererController", TownEditor.Sorting(cup)).Set("orderOffset", 1);
             blender.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
             UnityEventTools.AddVoidPersistentListener((DPRaycastHitEvent)blender.Get("TouchAndReleaseAction"), cup.FillShake);
             cup.Set("liquidSVG", liquid).Set("shakeSVG", shake).Set("isEmpty", true)

@@ -128,7 +128,7 @@ namespace TownHost.Town
         public static ShoppingMallHairSalonComb MakeComb(GameObject parent, Vector3 position)
         {
             ShoppingMallHairSalonComb comb = MakeDraggable<ShoppingMallHairSalonComb>("Comb", position, parent);
-            return comb.Set("effect", TownEditor.Effect(comb.gameObject, "CombEffect", (SortedRendererController)comb.Get("sortedRendererController")));
+            return comb.Set("effect", TownEditor.Effect(comb.gameObject, "CombEffect", TownEditor.Sorting(comb)));
         }
 
         // Round eight (mall8): the cinema's cotton candy machine, the arcade timer's number display and progress bar.
@@ -255,7 +255,7 @@ namespace TownHost.Town
         {
             ShoppingMallHairSalonShaver shaver = MakeDraggable<ShoppingMallHairSalonShaver>("Shaver", position, parent);
             return shaver.Set("svg", shaver.gameObject.Child("ShaverArt").transform)
-                .Set("effect", TownEditor.Effect(shaver.gameObject, "ShaverEffect", (SortedRendererController)shaver.Get("sortedRendererController")));
+                .Set("effect", TownEditor.Effect(shaver.gameObject, "ShaverEffect", TownEditor.Sorting(shaver)));
         }
 
         /// <summary>The hair spray of a colour: its can (tilted while it sprays), the can's art (tinted by the colour) and its spray effect.</summary>
@@ -266,14 +266,14 @@ namespace TownHost.Town
             SVGImporter.SVGRenderer art = body.AddComponent<SVGImporter.SVGRenderer>();
             art.vectorGraphics = SVGImporter.SVGAsset.CreatePlaceholder("HairSpray", 0.6f, 1f);
             return spray.Set("color", colour).Set("body", body.transform).Set("spraySVG", art)
-                .Set("effect", TownEditor.Effect(body, "SprayEffect", (SortedRendererController)spray.Get("sortedRendererController")));
+                .Set("effect", TownEditor.Effect(body, "SprayEffect", TownEditor.Sorting(spray)));
         }
 
         /// <summary>The bottle spray: its effect plays when it is picked up.</summary>
         public static ShoppingMallBottleSpray MakeBottleSpray(GameObject parent, Vector3 position)
         {
             ShoppingMallBottleSpray bottle = MakeDraggable<ShoppingMallBottleSpray>("BottleSpray", position, parent);
-            return bottle.Set("effect", TownEditor.Effect(bottle.gameObject, "BottleSprayEffect", (SortedRendererController)bottle.Get("sortedRendererController")));
+            return bottle.Set("effect", TownEditor.Effect(bottle.gameObject, "BottleSprayEffect", TownEditor.Sorting(bottle)));
         }
 
         // Round eight (mall8): the shopping mall's pluche toy, the pet store's milk bottle.
@@ -322,7 +322,7 @@ namespace TownHost.Town
             GameObject model = bottle.gameObject.Child("Model");
             model.AddComponent<SVGImporter.SVGRenderer>().vectorGraphics = SVGImporter.SVGAsset.CreatePlaceholder("MilkBottle", 0.5f, 1f);
             return bottle.Set("model", model.transform).Set("color", Color.white)
-                .Set("particle", TownEditor.Effect(model, "Pour", (SortedRendererController)bottle.Get("sortedRendererController")));
+                .Set("particle", TownEditor.Effect(model, "Pour", TownEditor.Sorting(bottle)));
         }
 
         // Round eight (mall8): the playground's small dinosaurs (a walker in the egg, a flyer on the floor).
