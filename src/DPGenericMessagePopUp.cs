@@ -85,14 +85,14 @@ public class DPGenericMessagePopUp : MonoBehaviour
 	
 	void OneButtonPopUpBtnPressed ()
 	{
-		genericMessagePopUpUI.OnOneButtonPopUpBtnPressed -= OneButtonPopUpBtnPressed;
+		genericMessagePopUpUI.OnTwoButtonsPopUpBtnOnePressed -= TwoButtonsPopUpBtnOnePressed;
 
 		CloseMessagePopUp();
 	}
 
 	void TwoButtonsPopUpBtnOnePressed(bool isButtonOnePressed)
 	{
-		genericMessagePopUpUI.OnTwoButtonsPopUpBtnOnePressed -= TwoButtonsPopUpBtnOnePressed;
+		genericMessagePopUpUI.OnOneButtonPopUpBtnPressed -= OneButtonPopUpBtnPressed;
 
 		CloseMessagePopUp(isButtonOnePressed);
 	}

@@ -12,7 +12,7 @@ namespace DRATEREX.Permissions
         /// <returns></returns>
         public static DPPermissionStatus ConvertStringToPermissionStatusEnum(string status)
         {
-            // Parsing is case-sensitive. A null string throws ArgumentNullException, and a name
+            // Parsing ignores case and underscores. A null string throws ArgumentNullException, and a name
             // not in DPPermissionStatus throws ArgumentException.
             return (DPPermissionStatus)System.Enum.Parse(typeof(DPPermissionStatus), status.Replace("_", string.Empty), true);
         }

@@ -51,8 +51,8 @@ namespace DRATEREX.Starter2.AndroidNative
             // A non-numeric string makes Convert throw here and no event is raised.
             int num = System.Convert.ToInt16(buttonIndex);
             DPAndroidNativePopUpManager.UserResponse state;
-            // Only index 0 counts as Allow; every other index, including unexpected ones, is
-            // treated as Deny.
+            // Only index 0 counts as YES; every other index, including unexpected ones, is
+            // treated as NO.
             if (num == 0)
             {
                 state= DPAndroidNativePopUpManager.UserResponse.YES;

@@ -268,7 +268,7 @@ namespace DRATEREX.Town.Core
                 var targetArea = this.activeItemRedirections[item];
                 success = targetArea.TriggerAction(item, true);
             }
-            if(!success) item.TryToAttach(this.ignoreList); //When activeItemRedirections do not contain any area, do force respawn to current loc;
+            if(!success) item.TryToAttach(this.ignoreList); //When activeItemRedirections do not contain any area, try to attach it where it lies;
             // Undoes the scale-down that ran alongside the move.
             item.transform.localScale = Vector3.one;
             item.OnItemDragStart -= OnFallingItemGrabbed;

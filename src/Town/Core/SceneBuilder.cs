@@ -60,7 +60,7 @@ namespace DRATEREX.Town.Core
                 if (itemData != null)
                 {
                     TownSeason season = ItemFactory.GetItemSeason(itemData.ItemId);
-                    // Items from the Generic season always load. Other items load only in the
+                    // Items from the Normal season always load. Other items load only in the
                     // current season.
                     if (season != TownSeason.Normal && season != LinkerGameGlobalManager.CurrentSeason)
                     {

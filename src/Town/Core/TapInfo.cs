@@ -3,7 +3,7 @@ namespace DRATEREX.Town.Core
     /// <summary>
     /// A tap reported by <see cref="DPTapChecker"/>: the finger that touched and released.
     /// </summary>
-    public struct TapInfo
+    public class TapInfo
     {
         private int fingerId;
 
@@ -11,7 +11,5 @@ namespace DRATEREX.Town.Core
         {
             this.fingerId = fingerId;
         }
-
-        public int FingerId { get { return fingerId; } }
     }
 }

@@ -55,7 +55,7 @@ namespace DRATEREX.Town.Pets
 				if((int)minuteRotationV3.z % 360 == 0)
 				{
 					lastHourAngle = (int)this.hourHand.transform.localEulerAngles.z;
-					BirdTap_OnTap(default(TapInfo));
+					BirdTap_OnTap(null);
 				}
 			}
 		}
