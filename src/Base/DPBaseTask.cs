@@ -6,7 +6,7 @@ using UnityEngine;
 namespace DRATEREX.Base
 {
     /// <summary>
-    /// A coroutine that classes without a MonoBehaviour can start, pause and stop. It runs on the
+    /// A coroutine that classes without a MonoBehaviour can start and stop. It runs on the
     /// base coroutine host, so it survives scene loads.
     /// </summary>
     public class DPBaseTask
@@ -35,8 +35,6 @@ namespace DRATEREX.Base
         #region Properties
 
         public bool Running { get; private set; }
-
-        public bool Paused { get; private set; }
 
         /// <summary>
         /// Raised once when the task ends; the argument is true when Stop ended it.
@@ -75,16 +73,6 @@ namespace DRATEREX.Base
             RaiseFinished(true);
         }
 
-        public void Pause()
-        {
-            Paused = true;
-        }
-
-        public void Unpause()
-        {
-            Paused = false;
-        }
-
         #endregion
 
         #region Private Methods
@@ -93,11 +81,7 @@ namespace DRATEREX.Base
         {
             while (Running)
             {
-                if (Paused)
-                {
-                    yield return null;
-                }
-                else if (coroutine.MoveNext())
+                if (coroutine.MoveNext())
                 {
                     yield return coroutine.Current;
                 }

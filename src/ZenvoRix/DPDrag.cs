@@ -111,11 +111,6 @@ namespace ZenvoRix
         public DragState State { get; private set; }
 
         /// <summary>
-        /// The touch being followed, or null.
-        /// </summary>
-        public DPTouch CurrentTouch { get { return trackedTouch; } }
-
-        /// <summary>
         /// The camera of the touch being followed.
         /// </summary>
         protected Camera DragCamera { get { return dragCamera; } }

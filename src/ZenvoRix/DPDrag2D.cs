@@ -3,7 +3,7 @@ using UnityEngine;
 namespace ZenvoRix
 {
     /// <summary>
-    /// Drags its object in 2D: the point under the finger is found on the drag plane chosen by
+    /// Drags its object in 2D: the point under the finger is found on the drag plane held by
     /// the <see cref="DragAreaController"/> (kept inside that <see cref="DPPlane"/>), or at the
     /// object's own depth when there is no plane. The object keeps its depth.
     /// </summary>
@@ -128,7 +128,7 @@ namespace ZenvoRix
             }
             point = ray.GetPoint(enter);
 
-            DPPlane plane = DragAreaController.GetPlane(point);
+            DPPlane plane = DragAreaController.fallbackPlane;
             if (plane != null)
             {
                 Vector3 onPlane;

@@ -56,14 +56,6 @@ namespace ZenvoRix
         }
 
         /// <summary>
-        /// Ends the gesture from outside, as when the recognizer is switched off.
-        /// </summary>
-        public void Cancel()
-        {
-            SetState(DPGestureState.FailedOrEnded);
-        }
-
-        /// <summary>
         /// Moves to a new state. Recognized states raise the event; Recognized and FailedOrEnded
         /// finish the gesture and reset it to Ready.
         /// </summary>

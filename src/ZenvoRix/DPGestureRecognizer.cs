@@ -62,14 +62,6 @@ namespace ZenvoRix
             Listen();
         }
 
-        /// <summary>
-        /// Stops feeding a gesture and ends it.
-        /// </summary>
-        public void RemoveGesture(DPGesture gesture)
-        {
-            if (gestures.Remove(gesture)) gesture.Cancel();
-        }
-
         void Awake()
         {
             if (instance == null) instance = this;

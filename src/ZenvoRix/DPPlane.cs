@@ -44,15 +44,6 @@ public class DPPlane : MonoBehaviour
     }
 
     /// <summary>
-    /// True when the point, seen along the plane's normal, lies inside the rectangle.
-    /// </summary>
-    public bool Contains(Vector3 worldPoint)
-    {
-        Vector3 local = transform.InverseTransformPoint(worldPoint);
-        return Mathf.Abs(local.x) <= width * 0.5f && Mathf.Abs(local.y) <= height * 0.5f;
-    }
-
-    /// <summary>
     /// Moves the point, along the plane, to the nearest point inside the rectangle; its
     /// distance from the plane is kept.
     /// </summary>

@@ -124,13 +124,6 @@ namespace DRATEREX.Base.Caching
             return true;
         }
 
-        public void RemoveFromCache(string cacheKey, string fileName)
-        {
-            DPBaseFileUtils.TryDeleteFile(DPBaseFileUtils.GetCacheFilePath(cacheKey, fileName));
-            Registry.RemoveEntry(cacheKey, fileName);
-            Registry.SaveRegistry();
-        }
-
         #endregion
     }
 }

@@ -124,11 +124,6 @@ namespace DRATEREX.Base.Language
             }
         }
 
-        public bool IsModuleLanguageLoaded(string moduleKey)
-        {
-            return moduleTexts.ContainsKey(moduleKey);
-        }
-
         /// <summary>
         /// The text in the current language, or the English text when forceEnglish is set, the
         /// module is not loaded or has no translation for it.
