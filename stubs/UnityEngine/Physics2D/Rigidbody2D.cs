@@ -88,41 +88,7 @@ namespace UnityEngine
         Static = 2
     }
 
-    public class Joint2D : Behaviour
-    {
-        [SerializeField] private Rigidbody2D m_ConnectedRigidBody;
-
-        public Rigidbody2D connectedBody
-        {
-            get { return m_ConnectedRigidBody; }
-            set { m_ConnectedRigidBody = value; }
-        }
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get { return GetComponent<Rigidbody2D>(); }
-        }
-    }
-
-    public class AnchoredJoint2D : Joint2D
-    {
-        [SerializeField] private Vector2 m_Anchor;
-        [SerializeField] private Vector2 m_ConnectedAnchor;
-
-        public Vector2 anchor
-        {
-            get { return m_Anchor; }
-            set { m_Anchor = value; }
-        }
-
-        public Vector2 connectedAnchor
-        {
-            get { return m_ConnectedAnchor; }
-            set { m_ConnectedAnchor = value; }
-        }
-    }
-
-    public sealed class HingeJoint2D : AnchoredJoint2D
+    public sealed class HingeJoint2D : Behaviour
     {
     }
 }
