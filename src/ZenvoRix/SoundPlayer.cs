@@ -23,7 +23,6 @@ namespace ZenvoRix
 
         SoundList[] soundLists = new SoundList[0];
         readonly List<SoundWrapper> playing = new List<SoundWrapper>();
-        readonly List<AudioSource> clipSources = new List<AudioSource>();
         int nextId = 1;
         bool initialized;
 
@@ -77,31 +76,6 @@ namespace ZenvoRix
             sound.source.transform.position = follow != null ? follow.position : transform.position;
             BeginSound(sound);
             return sound.id;
-        }
-
-        /// <summary>
-        /// Plays a clip at a position (or, with <paramref name="focusCamera"/>, where the main
-        /// camera is), attached as the description says; returns the sound, or null without a
-        /// clip.
-        /// </summary>
-        public SoundWrapper Play(AudioClip clip, Vector3 position, AttachedSource attachedSource, bool focusCamera)
-        {
-            if (clip == null) return null;
-            if (!initialized) Initialize();
-
-            SoundWrapper sound = new SoundWrapper();
-            sound.name = clip.name;
-            sound.source = TakeClipSource();
-            sound.follow = attachedSource != null ? attachedSource.follow : null;
-            sound.source.clip = clip;
-            sound.source.loop = attachedSource != null && attachedSource.loop;
-            sound.source.pitch = 1.0f;
-            Vector3 at = position;
-            if (sound.follow != null) at = sound.follow.position + position;
-            if (focusCamera && Camera.main != null) at = Camera.main.transform.position;
-            sound.source.transform.position = at;
-            BeginSound(sound);
-            return sound;
         }
 
         void BeginSound(SoundWrapper sound)
@@ -338,32 +312,6 @@ namespace ZenvoRix
             }
             list = null;
             return null;
-        }
-
-        /// <summary>
-        /// A free source for a sound started from a clip, kept under the player.
-        /// </summary>
-        AudioSource TakeClipSource()
-        {
-            foreach (AudioSource source in clipSources)
-            {
-                if (source != null && !IsInUse(source)) return source;
-            }
-            GameObject go = new GameObject(name + " Clip Source " + clipSources.Count);
-            go.transform.SetParent(transform, false);
-            AudioSource created = go.AddComponent<AudioSource>();
-            created.playOnAwake = false;
-            clipSources.Add(created);
-            return created;
-        }
-
-        bool IsInUse(AudioSource source)
-        {
-            foreach (SoundWrapper sound in playing)
-            {
-                if (sound.source == source) return true;
-            }
-            return false;
         }
     }
 }
