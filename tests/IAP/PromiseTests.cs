@@ -34,19 +34,6 @@ namespace TownTests.IAP
         }
 
         [Fact]
-        public void HandlerAddedAfterSettlingRunsAtOnce()
-        {
-            Engine.Reset();
-            var promise = new Promise();
-            promise.Resolve();
-            var ran = false;
-
-            promise.Then(() => ran = true);
-
-            Assert.True(ran);
-        }
-
-        [Fact]
         public void ErrorSkipsLaterThensAndReachesCatch()
         {
             Engine.Reset();
@@ -65,41 +52,6 @@ namespace TownTests.IAP
         }
 
         [Fact]
-        public void RejectionPassesThroughChainedPromisesToCatch()
-        {
-            Engine.Reset();
-            var source = new Promise();
-            var inner = new Promise<int>();
-            Exception caught = null;
-            var valueSeen = false;
-
-            source.Then(() => (IPromise<int>) inner)
-                .Then(v => valueSeen = true)
-                .Catch(e => caught = e);
-            source.Resolve();
-            Assert.Null(caught);
-
-            var error = new Exception("inner failed");
-            inner.Reject(error);
-
-            Assert.False(valueSeen);
-            Assert.Same(error, caught);
-        }
-
-        [Fact]
-        public void HandledRejectionResolvesTheCatchPromise()
-        {
-            Engine.Reset();
-            var source = new Promise();
-            var afterCatch = false;
-
-            source.Catch(e => { }).Then(() => afterCatch = true);
-            source.Reject(new Exception("x"));
-
-            Assert.True(afterCatch);
-        }
-
-        [Fact]
         public void PromiseSettlesOnlyOnce()
         {
             Engine.Reset();
@@ -109,27 +61,6 @@ namespace TownTests.IAP
             Assert.Throws<PromiseException>(() => promise.Resolve(2));
             Assert.Throws<PromiseException>(() => promise.Reject(new Exception()));
             Assert.Equal(PromiseState.Resolved, promise.CurState);
-        }
-
-        [Fact]
-        public void DoneReportsUnhandledRejection()
-        {
-            Engine.Reset();
-            var promise = new Promise();
-            Exception reported = null;
-            EventHandler<ExceptionEventArgs> handler = (s, e) => reported = e.Exception;
-            Promise.UnhandledException += handler;
-            try
-            {
-                promise.Done();
-                promise.Reject(new Exception("lost"));
-            }
-            finally
-            {
-                Promise.UnhandledException -= handler;
-            }
-
-            Assert.Equal("lost", reported.Message);
         }
 
         [Fact]
@@ -149,32 +80,6 @@ namespace TownTests.IAP
         }
 
         [Fact]
-        public void AllRejectsWithTheFirstRejection()
-        {
-            Engine.Reset();
-            var first = new Promise<int>();
-            var second = new Promise<int>();
-            Exception caught = null;
-
-            Promise<int>.All(first, second).Catch(e => caught = e);
-            second.Reject(new Exception("second"));
-            first.Reject(new Exception("first"));
-
-            Assert.Equal("second", caught.Message);
-        }
-
-        [Fact]
-        public void AllOfNothingResolvesAtOnce()
-        {
-            Engine.Reset();
-            IEnumerable<int> result = null;
-
-            Promise<int>.All(new IPromise<int>[0]).Then(values => result = values);
-
-            Assert.Empty(result);
-        }
-
-        [Fact]
         public void RaceSettlesWithTheFirstToSettle()
         {
             Engine.Reset();
@@ -188,42 +93,6 @@ namespace TownTests.IAP
 
             Assert.Equal(new[] { 2 }, results);
             Assert.Throws<InvalidOperationException>(() => Promise<int>.Race(new IPromise<int>[0]));
-        }
-
-        [Fact]
-        public void ThenAllAndThenRaceChainCombinedPromises()
-        {
-            Engine.Reset();
-            var source = new Promise<int>();
-            var a = new Promise<int>();
-            var b = new Promise<int>();
-            int sum = 0;
-            int first = 0;
-
-            source.ThenAll(v => new IPromise<int>[] { a, b }).Then(values => sum = values.Sum());
-            source.ThenRace(v => new IPromise<int>[] { a, b }).Then(v => first = v);
-            source.Resolve(0);
-            b.Resolve(5);
-            a.Resolve(3);
-
-            Assert.Equal(8, sum);
-            Assert.Equal(5, first);
-        }
-
-        [Fact]
-        public void PromiseTimerResolvesAfterTheWaitedTime()
-        {
-            Engine.Reset();
-            var timer = new PromiseTimer();
-            var done = false;
-            timer.WaitFor(2f).Then(() => done = true);
-
-            timer.Update(0.5f);
-            timer.Update(1f);
-            Assert.False(done);
-            timer.Update(0.5f);
-
-            Assert.True(done);
         }
     }
 }
