@@ -25,12 +25,33 @@ namespace TownTests.Starter
         }
 
         [Fact]
+        public void GoogleBuildOnAnotherPlatformIsRefusedToo()
+        {
+            using (World world = new World())
+            {
+                Application.platform = RuntimePlatform.IPhonePlayer;
+                SceneManager.LoadScene(TownHost.StarterScene.Name);
+
+                Assert.True(Engine.RunUntil(() => Engine.QuitRequested, 10f));
+                Assert.True(world.Logged("This copy is not licensed. Quitting."));
+            }
+        }
+
+        /// <summary>The build's runtime settings for another store (Platform IOS, Amazon...).</summary>
+        public static void UseBuildPlatform(string platform)
+        {
+            Resources.Register("DPRuntimeSettings", new TextAsset("{\"VCSVersion\":\"1\",\"Platform\":\"" + platform +
+                "\",\"IAPEnabled\":\"true\",\"OverlayMode\":\"0\",\"IsOBBEnabled\":\"false\",\"GoogleLVLKey\":\"\"}"));
+        }
+
+        [Fact]
         public void SplashLoadsNextSceneAdditivelyAndUnloadsOnRelease()
         {
             using (World world = new World())
             {
                 // A build for a store without a licence service of its own: only the intro runs.
                 Application.platform = RuntimePlatform.IPhonePlayer;
+                UseBuildPlatform("IOS");
                 SceneManager.LoadScene(TownHost.StarterScene.Name);
                 Engine.Frame();
                 DPStarter starter = DPStarter.Instance;

@@ -22,11 +22,11 @@ namespace DRATEREX.Starter2.Core
         public LVLResult Result { get; private set; } = LVLResult.NO_RESULT;
 
         /// <summary>
-        /// Starts the check on Google builds running on Android; other builds have nothing to check.
+        /// Starts the check on every Google build, whatever it runs on; other builds have nothing to check.
         /// </summary>
         public void Initialize()
         {
-            if (Application.platform != RuntimePlatform.Android || !(BuildChecker.GetPlatform() is Google))
+            if (!(BuildChecker.GetPlatform() is Google))
             {
                 return;
             }
