@@ -15,8 +15,8 @@ namespace TownHost
         /// <summary>The storage-permission and expansion-file scene, by the name MainUI gives it.</summary>
         public const string CheckWritePermission = "CheckWritePermissionAndroidScene";
 
-        /// <summary>Its build index, free in the host's build settings; the scene it goes on to is the next one.</summary>
-        public const int CheckWritePermissionIndex = 60;
+        /// <summary>Its build index: the scene it goes on to, the next one, is the splash.</summary>
+        public const int CheckWritePermissionIndex = 1;
 
         /// <summary>Registers the framework scenes.</summary>
         public static void RegisterAll()

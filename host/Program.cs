@@ -14,7 +14,7 @@ namespace TownHost
         private const string Usage =
             "usage: dotnet run --project host [-- [--game Street|Mall|Holiday|Pets] [--scene NAME]]\n" +
             "  --game NAME   which of the Town's sister games this run is (default Street)\n" +
-            "  --scene NAME  start at a named scene instead of the splash (behind the licence check)\n" +
+            "  --scene NAME  start at a named scene instead of the boot scene and splash (behind the licence check)\n" +
             "input lines: touch X Y | move X Y | release | key NAME down|up | popup N | wait SECONDS | quit\n" +
             "  popup N       press button N of the Android native popup on screen (0 the first, 1 the second)";
 

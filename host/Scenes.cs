@@ -11,7 +11,8 @@ namespace TownHost
         /// <summary>Registers every scene by name and build index, and the prefabs loaded from Resources.</summary>
         public static void RegisterAll()
         {
-            SceneManager.Register(StarterScene.Name, 0, StarterScene.Build);
+            SceneManager.Register(BootScene.Name, 0, BootScene.Build);
+            SceneManager.Register(StarterScene.Name, StarterScene.BuildIndex, StarterScene.Build);
             Town.TownScenes.RegisterAll();
             ModulePrefabs.RegisterAll();
             FrameworkScenes.RegisterAll();

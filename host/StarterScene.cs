@@ -1,4 +1,4 @@
-// Host: the splash scene "DPStarter" (build index 0), laid out as the project's scene holds it.
+// Host: the splash scene "DPStarter" (build index 2, after the expansion-file scene), laid out as the project's scene holds it.
 using DRATEREX.Starter2;
 using DRATEREX.Starter2.Core;
 using UnityEngine;
@@ -10,6 +10,9 @@ namespace TownHost
     public static class StarterScene
     {
         public const string Name = "DPStarter";
+
+        /// <summary>Its build index: the scene after it (DPStarter loads its own index + 1) is the start scene.</summary>
+        public const int BuildIndex = 2;
 
         public static void Build()
         {

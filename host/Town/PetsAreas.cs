@@ -161,7 +161,7 @@ namespace TownHost.Town
             if (TownGameName.GameName == Games.Pets)
             {
                 // The Pets game's own start scene stands right after the splash, where the splash goes on to.
-                SceneManager.Register(TownLoader.START_SCENE_NAME, 1, BuildStartScene);
+                SceneManager.Register(TownLoader.START_SCENE_NAME, TownScenes.StartBuildIndex, BuildStartScene);
             }
 
             Resources.Register("PetsMusicPlayer", Engine.BuildAsset(() =>

@@ -34,19 +34,26 @@ namespace TownHost.Town
         /// <summary>Where the shared street's portal to House1 sits (world; the map's camera starts at the origin).</summary>
         public static readonly Vector3 SharedStreetPortalPosition = new Vector3(4f, 0f, 0f);
 
+        /// <summary>Where the map's portals to the sister games Mall and Holiday sit (world).</summary>
+        public static readonly Vector3 SharedStreetMallPortalPosition = new Vector3(-4f, 0f, 0f);
+        public static readonly Vector3 SharedStreetHolidayPortalPosition = new Vector3(0f, 3f, 0f);
+
         /// <summary>Static ids of the areas' saveable objects, as the editor gave them.</summary>
         public const string DockId = "S-DOCK0001";
         public const string CameraId = "S-CAMERA01";
         public const string DayNightId = "S-DAYNIGHT";
         public const string DoorId = "S-DOOR0001";
 
-        /// <summary>Registers the Town scenes after the splash (build index 1 on) and the prefabs.</summary>
+        /// <summary>The start scene's build index, right after the splash's.</summary>
+        public const int StartBuildIndex = StarterScene.BuildIndex + 1;
+
+        /// <summary>Registers the Town scenes after the splash (the start scene's build index on) and the prefabs.</summary>
         public static void RegisterAll()
         {
-            SceneManager.Register(Start, 1, BuildStart);
-            SceneManager.Register(MainArea, 2, () => BuildArea(MainArea, (int)Games.Street + (int)StreetScenes.House1));
-            SceneManager.Register(SecondArea, 3, () => BuildArea(SecondArea, (int)Games.Street + (int)StreetScenes.Street1));
-            SceneManager.Register(TownLoader.SHARED_STREET_SCENE_NAME, 4, BuildSharedStreet);
+            SceneManager.Register(Start, StartBuildIndex, BuildStart);
+            SceneManager.Register(MainArea, StartBuildIndex + 1, () => BuildArea(MainArea, (int)Games.Street + (int)StreetScenes.House1));
+            SceneManager.Register(SecondArea, StartBuildIndex + 2, () => BuildArea(SecondArea, (int)Games.Street + (int)StreetScenes.Street1));
+            SceneManager.Register(TownLoader.SHARED_STREET_SCENE_NAME, StartBuildIndex + 3, BuildSharedStreet);
             HolidayAreas.Register();
             PetsAreas.Register();
             StreetPurposes.Register();
@@ -204,12 +211,14 @@ namespace TownHost.Town
             dockArea.Set("acceptedItemFilterType", System.Enum.ToObject(typeof(ActionArea).GetNestedType("AcceptedItemFilterType", System.Reflection.BindingFlags.NonPublic), 2));
             ((System.Collections.Generic.List<TypeReferences.ClassTypeReference>)dockArea.Get("acceptedItemTypes")).Add(new TypeReferences.ClassTypeReference(typeof(Animal)));
             if (sceneName == MainArea) CorePurposes.BuildStreet1(root);
+            if (sceneName == MainArea) SeasonScenery.Build(root, manager);
             if (sceneName == SecondArea) CorePurposes.BuildHouse1(root);
         }
 
         /// <summary>
         /// The shared street map: its camera (stops for the four games, borders, white mask), a
-        /// portal into this game's House1 with a tap checker, the trees, and its sound player.
+        /// portal into this game's House1 and portals to the sister games Mall and Holiday, the trees,
+        /// and its sound player.
         /// </summary>
         public static void BuildSharedStreet()
         {
@@ -224,27 +233,35 @@ namespace TownHost.Town
                 stops[i] = root.Child("CameraStop" + (i + 1), new Vector3(i * 30f, 0f, 0f)).transform;
             }
 
-            GameObject portalObject = root.Child("PortalHouse1", SharedStreetPortalPosition);
-            PortalInfo info = new PortalInfo();
-            info.SceneID = (int)Games.Street + (int)StreetScenes.House1;
-            info.Set("zoomInPoint", portalObject.Child("ZoomInPoint").transform);
-            GameObject tapObject = portalObject.Child("Tap");
-            DPRaycastReceiver tapReceiver = TownEditor.Touchable(tapObject, new Vector2(3f, 3f));
-            tapObject.AddComponent<DPTapChecker>().Set("receiver", tapReceiver);
-            SharedStreetPortal portal = portalObject.AddComponent<SharedStreetPortal>().Set("portalInfo", info);
+            SharedStreetPortal portal = MapPortal(root, "PortalHouse1", SharedStreetPortalPosition, (int)Games.Street + (int)StreetScenes.House1);
+            // The sister games' portals: their main areas, opened in their own apps (or their store pages).
+            SharedStreetPortal mallPortal = MapPortal(root, "PortalMall", SharedStreetMallPortalPosition, TownGameName.GetMainSceneID(Games.Mall));
+            SharedStreetPortal holidayPortal = MapPortal(root, "PortalHoliday", SharedStreetHolidayPortalPosition, TownGameName.GetMainSceneID(Games.Holiday));
 
             rig.AddComponent<SharedStreetCamera>()
                 .Set("leftBoarder", root.Child("LeftBorder", new Vector3(-10f, 0f, 0f)).transform)
                 .Set("rightBoarder", root.Child("RightBorder", new Vector3(100f, 0f, 0f)).transform)
                 .Set("cameraStopPoints", stops)
-                .Set("portals", new[] { portal })
+                .Set("portals", new[] { portal, mallPortal, holidayPortal })
                 .Set("whiteMask", rig.Child("WhiteMask").AddComponent<SVGRenderer>());
             root.Child("Trees").AddComponent<TreeAnimation>();
             root.AddComponent<SharedStreet>();
             TownEditor.Serialize(root);
         }
 
-        /// <summary>A static saveable object with the id the editor gave it.</summary>
+        /// <summary>A portal of the map into an area (a scene id), with its zoom-in point and a tap checker.</summary>
+        private static SharedStreetPortal MapPortal(GameObject root, string name, Vector3 position, int sceneId)
+        {
+            GameObject portalObject = root.Child(name, position);
+            PortalInfo info = new PortalInfo();
+            info.SceneID = sceneId;
+            info.Set("zoomInPoint", portalObject.Child("ZoomInPoint").transform);
+            GameObject tapObject = portalObject.Child("Tap");
+            DPRaycastReceiver tapReceiver = TownEditor.Touchable(tapObject, new Vector2(3f, 3f));
+            tapObject.AddComponent<DPTapChecker>().Set("receiver", tapReceiver);
+            return portalObject.AddComponent<SharedStreetPortal>().Set("portalInfo", info);
+        }
+
         /// <summary>
         /// A door to another area as an area holds it, open: its open and closed leaves, and an entrance (under
         /// the holder, named after the door) that takes you there. Its static id is the caller's.
@@ -265,6 +282,7 @@ namespace TownHost.Town
                 .Set("receiverEntrance", TownEditor.Touchable(entrance, new Vector2(1.5f, 2f)));
         }
 
+        /// <summary>A static saveable object with the id the editor gave it.</summary>
         private static T Static<T>(T saveable, string id, SceneUidHelper uidHelper) where T : SaveableObjectStatic
         {
             return saveable.Set("staticDataID", id).Set("uidHelper", uidHelper);

@@ -1,6 +1,7 @@
 // Stand-ins for the Java classes com.zenletix.applinker.AppLinker and StorageHelper: no sister app is installed
-// (the app asked to be opened is recorded), the game was not opened from a portal, and external storage is a
-// folder under the persistent data path whose permission follows the permission helper stand-in.
+// (the app asked to be opened is recorded; a store page asked for is recorded and logged), the game was not
+// opened from a portal, and external storage is a folder under the persistent data path whose permission
+// follows the permission helper stand-in.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -50,12 +51,19 @@ namespace AndroidStandIns
 
         public static void openGooglePlayStore(string packageName)
         {
-            Requests.Add(new OpenRequest { PackageName = packageName, Store = "GooglePlay" });
+            OpenStore(packageName, "GooglePlay");
         }
 
         public static void openAmazonStore(string packageName)
         {
-            Requests.Add(new OpenRequest { PackageName = packageName, Store = "Amazon" });
+            OpenStore(packageName, "Amazon");
+        }
+
+        /// <summary>Records the store page asked for and says so in the log (nothing opens here).</summary>
+        private static void OpenStore(string packageName, string store)
+        {
+            Requests.Add(new OpenRequest { PackageName = packageName, Store = store });
+            Debug.Log("AppLinker: opening the " + store + " store page of " + packageName + ".");
         }
     }
 

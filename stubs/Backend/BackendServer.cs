@@ -436,7 +436,7 @@ namespace Backend
             context.Response.OutputStream.Close();
         }
 
-        private static string FindDataFolder()
+        internal static string FindDataFolder()
         {
             string setting = Environment.GetEnvironmentVariable("TOWN_BACKEND_DATA");
             if (!string.IsNullOrEmpty(setting) && Directory.Exists(setting)) return setting;

@@ -1,6 +1,6 @@
 // J9/J11 in the host: the scene "CheckWritePermissionAndroidScene" asks for storage permission and the
 // expansion file; refused, the native popup asks again or quits; granted with the file present, it goes on
-// to the next build index; granted without it, the download is refused with the licence.
+// to the next build index, the splash; granted without it, the download is refused with the licence.
 using System.IO;
 using AndroidStandIns;
 using TownHost;
@@ -75,18 +75,18 @@ namespace TownTests.Modules
                 Assert.Equal(FrameworkScenes.CheckWritePermission, SceneManager.GetActiveScene().name);
                 PermissionTests.ForgetHandler();
 
-                // The main expansion file present: the scene goes on to the build index after it.
+                // The main expansion file present: the scene goes on to the build index after it, the splash.
                 FreshDevice();
                 PermissionHelper.TestGrantOnRequest(Storage);
                 GooglePlayDownloader._obbPackageName = Application.identifier;
                 string folder = GooglePlayDownloader.GetExpansionFilePath();
                 Directory.CreateDirectory(folder);
                 File.WriteAllText(Path.Combine(folder, GooglePlayDownloader.MainOBBFileName()), "obb");
-                SceneManager.Register("AfterCheck", FrameworkScenes.CheckWritePermissionIndex + 1, () => new GameObject("AfterCheck"));
                 SceneManager.LoadScene(FrameworkScenes.CheckWritePermission);
                 Frames(6);
                 Assert.Equal(0, GooglePlayDownloader.FetchRequests);
-                Assert.Equal("AfterCheck", SceneManager.GetActiveScene().name);
+                Assert.Equal(StarterScene.Name, SceneManager.GetActiveScene().name);
+                Assert.True(world.Logged("DPStarter: Initializing."));
                 PermissionTests.ForgetHandler();
             }
         }

@@ -59,7 +59,7 @@ namespace TownTests.Starter
                 starter.OnReleaseComplete += () => released = true;
                 starter.Release();
 
-                Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(1).isLoaded, 10f));
+                Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(TownHost.StarterScene.BuildIndex + 1).isLoaded, 10f));
                 Assert.True(SceneManager.GetSceneByName(TownHost.StarterScene.Name).isLoaded);
                 Assert.True(Engine.RunUntil(() => released, 5f));
                 Assert.False(SceneManager.GetSceneByName(TownHost.StarterScene.Name).isLoaded);

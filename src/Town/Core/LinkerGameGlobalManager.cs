@@ -352,6 +352,8 @@ namespace DRATEREX.Town.Core
         #region Season & holiday
         public void UpdateSeasonState()
         {
+            RemoteSettingsHelper.TryGetTownSeason(out CurrentSeason);
+            CurrentSeasonVersion = RemoteSettingsHelper.TryGetTownSeasonVersion();
         }
 
         public void UpdateHolidayAtlantisAndDesertState()

@@ -1,50 +1,63 @@
 // Stand-in for the Unity engine: RemoteSettings (the engine's remote configuration service). Nothing is
-// fetched from outside: the values are those set here by the host or a test, and every other key answers
-// the caller's default, as for a player whose device never reached the service.
+// fetched from outside: the keys are read, as the service would deliver them, from the data file
+// remoteSettings.json beside the backend stand-in's data (stubs/Backend/data), or from the file the setting
+// TOWN_REMOTE_SETTINGS names. A key the file does not hold answers the caller's default.
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using Newtonsoft.Json;
 
 namespace UnityEngine
 {
     public static class RemoteSettings
     {
-        private static readonly Dictionary<string, string> values = new Dictionary<string, string>();
+        private static Dictionary<string, object> values;
 
-        /// <summary>Sets a remote value, as the service would deliver it (for the host and tests).</summary>
-        public static void SetValue(string key, object value)
+        /// <summary>The data file: the setting TOWN_REMOTE_SETTINGS, or remoteSettings.json in the backend stand-in's data folder.</summary>
+        public static string DataFile
         {
-            values[key] = System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            get
+            {
+                string setting = System.Environment.GetEnvironmentVariable("TOWN_REMOTE_SETTINGS");
+                return string.IsNullOrEmpty(setting) ? Path.Combine(Backend.BackendServer.DataFolder ?? Backend.BackendServer.FindDataFolder(), "remoteSettings.json") : setting;
+            }
         }
 
-        /// <summary>Forgets every remote value.</summary>
-        public static void Clear()
+        private static Dictionary<string, object> Values
         {
-            values.Clear();
+            get
+            {
+                if (values == null)
+                {
+                    values = File.Exists(DataFile)
+                        ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(DataFile))
+                        : new Dictionary<string, object>();
+                }
+                return values;
+            }
         }
 
         public static bool HasKey(string key)
         {
-            return values.ContainsKey(key);
+            return Values.ContainsKey(key);
         }
 
         public static string GetString(string key, string defaultValue)
         {
-            string v;
-            return values.TryGetValue(key, out v) ? v : defaultValue;
+            object v;
+            return Values.TryGetValue(key, out v) && v != null ? System.Convert.ToString(v, CultureInfo.InvariantCulture) : defaultValue;
         }
 
         public static int GetInt(string key, int defaultValue)
         {
-            string v;
             int result;
-            return values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
+            return int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
         }
 
         public static bool GetBool(string key, bool defaultValue)
         {
-            string v;
             bool result;
-            return values.TryGetValue(key, out v) && bool.TryParse(v, out result) ? result : defaultValue;
+            return bool.TryParse(GetString(key, null), out result) ? result : defaultValue;
         }
     }
 }

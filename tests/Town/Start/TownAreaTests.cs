@@ -1,10 +1,13 @@
 // Tests: J17 moving between areas: the main area's door takes you to the second area, MainUI's back
-// button brings you home to the main area, and both areas are as they were left (saved on the switch).
+// button brings you home to the main area, and both areas are as they were left (saved on the switch);
+// the map's sister game portal opens the store page of its remote settings link, a "closed" link shuts one.
+using AndroidStandIns;
 using DRATEREX.Town.Core;
 using TownHost;
 using TownHost.Town;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using TownTests.Modules;
 using Xunit;
 
 namespace TownTests
@@ -69,6 +72,28 @@ namespace TownTests
                 Engine.RunFor(0.5f);
                 TownStartWorld.TapWorld(TownScenes.SharedStreetPortalPosition);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+            }
+        }
+
+        [Fact]
+        public void SisterGamePortalOpensItsStorePageAndAClosedOneStaysShut()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownStartWorld.PlayFromStart();
+                TownStartWorld.PressMainUI(TownPrefabs.TopRight);
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownLoader.SHARED_STREET_SCENE_NAME)));
+                Engine.RunFor(0.5f);
+
+                // The remote settings data: the Holiday's store link is "closed", the Mall's is its package.
+                Assert.Null(GameObject.Find("PortalHoliday"));
+                Assert.NotNull(GameObject.Find("PortalMall"));
+                AppLinker.Requests.Clear();
+                TownStartWorld.TapWorld(TownScenes.SharedStreetMallPortalPosition);
+                Engine.RunFor(0.5f);
+                ParentsLockDriver.PassParentsLock();
+                Engine.RunFor(0.5f);
+                Assert.Equal("com.examplestudio.town.mall", Assert.Single(AppLinker.Requests).PackageName);
             }
         }
     }

@@ -42,6 +42,7 @@ namespace TownTests
             typeof(DRATEREX.Town.Street.StreetMusicPlayer).GetProperty("Instance").SetValue(null, null);
             typeof(TownMusicPlayer).GetProperty("IMusicPlayerInsance").SetValue(null, null);
             LinkerGameGlobalManager.CurrentSeason = TownSeason.Normal;
+            LinkerGameGlobalManager.TargetPlatform = PlatformType.IOS;
             ResourceManager.ClearLoadedAssets();
         }
 
