@@ -115,6 +115,8 @@ namespace TownHost.Town
         public static readonly Vector3 FlourBowlPosition = new Vector3(-4.3f, -3.95f, 0f);
         public static readonly Vector3 BigCakeTrayPosition = new Vector3(-1.9f, -3.9f, 0f);
         public static readonly Vector3 OvenPosition = new Vector3(1.5f, -0.3f, 0f);
+        /// <summary>The cookie mold (CookieMold, a <see cref="PetsResortCakeTools"/> of the cookie mold type).</summary>
+        public static readonly Vector3 CookieMoldPosition = new Vector3(0f, -1.9f, 0f);
         /// <summary>The fairytale ride's bookcase (a 1.2 square to touch): each touch-and-release restarts its little toy's animation.</summary>
         public static readonly Vector3 BookcasePosition = new Vector3(-4.5f, 4.4f, 0f);
         /// <summary>The resort's poop bag tree (the bag hangs here); its hidden pool of bags stands above the screen.</summary>
@@ -215,6 +217,7 @@ namespace TownHost.Town
         public static readonly int PastryBagId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CakePastryBag);
         public static readonly int CupcakeMoldId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.BlueCupCake);
         public static readonly int CakeMoldId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CakeMold);
+        public static readonly int CookieMoldId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CookieMold);
         public static readonly int PetId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.Pet;
         public static readonly int PoopId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.PetPoop;
 
@@ -301,6 +304,7 @@ namespace TownHost.Town
             new DefaultItem(PetsScenes.PetResort, GrassRoomId, null, GrassRoomPosition),
             new DefaultItem(PetsScenes.PetResort, HangRoomId, "HotelRoomWall", HangRoomPosition),
             new DefaultItem(PetsScenes.PetResort, RectangleRoomId, "HotelRoomWall", RectangleRoomPosition),
+            new DefaultItem(PetsScenes.PetResort, CookieMoldId, null, CookieMoldPosition),
         };
 
         /// <summary>
@@ -344,6 +348,7 @@ namespace TownHost.Town
             Prefab(PastryBagId, () => PastryBag(null, Vector3.zero, PastryBagTypeEnum.PastryBag02));
             Prefab(CupcakeMoldId, () => CupcakeMold(null, Vector3.zero).Mold);
             Prefab(CakeMoldId, () => CakeMold(null, Vector3.zero).Mold);
+            Prefab(CookieMoldId, () => Item<PetsResortCakeTools>("CookieMold", Vector3.zero).Set("cakeToolType", CakeToolTypeEnum.CookieMole));
             if (Resources.Load<GameObject>(TownPrefabs.ItemPath(PetId)) == null) Prefab(PetId, () => Pet("Pet", Vector3.zero));
             if (Resources.Load<GameObject>(TownPrefabs.ItemPath(PoopId)) == null) Prefab(PoopId, () => Poop(null, Vector3.zero));
         }
@@ -630,7 +635,8 @@ namespace TownHost.Town
         {
             T area = Make<T>(name, parent);
             area.transform.position = position;
-            area.gameObject.AddComponent<BoxCollider2D>().size = size;
+            // An area that requires its box has it already.
+            (area.GetComponent<BoxCollider2D>() ?? area.gameObject.AddComponent<BoxCollider2D>()).size = size;
             area.gameObject.layer = AreaLayer;
             area.Set("itemsSortingMode", Enum.Parse(area.Get("itemsSortingMode").GetType(), "Manual"));
             return area;
@@ -1478,8 +1484,9 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// A cupcake mold (0.6 square): flour poured in shows its unbaked cake; its cup area (on it) takes a cupcake or
-        /// another mold; the bake animation's art (eight frames, hidden); its steam (while it cooks).
+        /// A cupcake mold (0.6 square): flour poured in shows its unbaked cake; its cup area (on it, a cake tools slot for
+        /// one item) takes a cupcake or another mold, nothing while it holds flour or food; the bake animation's art (eight
+        /// frames, hidden); its steam (while it cooks).
         /// </summary>
         public static CupcakeMoldParts CupcakeMold(GameObject parent, Vector3 position)
         {
@@ -1489,7 +1496,7 @@ namespace TownHost.Town
             go.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
             parts.Flour = go.Child("Flour").AddComponent<SVGRenderer>();
             parts.Flour.enabled = false;
-            parts.CakeArea = Area<ActionAreaAttach>("CupArea", go, position, new Vector2(0.6f, 0.6f));
+            parts.CakeArea = Area<PetsResortCakeToolsAreaSlot>("CupArea", go, position, new Vector2(0.6f, 0.6f));
             parts.Bake = OnceAnimator(go.Child("Bake"), "CupcakeBake", 8);
             parts.Bake.SvgRender.enabled = false;
             // The steam it gives off while it cooks in the oven.

@@ -1,7 +1,7 @@
 // Tests: the pet resort's bakery tools in the host's PetResort, driven by the README's input lines: the pastry bag
 // held over the big cake pipes its decoration; the flour bowl (the camera stays still while it is held) pours flour
 // into the cupcake mold or the big cake mold under it (three measures) and flies back; a mold put in the oven
-// cooks there.
+// cooks there; a cupcake mold's cup takes no cookie mold (it goes on no item) and nothing while it holds flour.
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Pets;
@@ -19,6 +19,8 @@ namespace TownTests
         private const string BagOverCake = "touch 928 119\nwait 0.1\nmove 1160 183\nwait 0.05\nmove 1392 248\nwait 0.5\nrelease\nwait 1";
         private const string BowlOverMold = "touch 496 113\nwait 0.1\nmove 830 119\nwait 0.05\nmove 1160 119\nwait 0.5\nrelease\nwait 1";
         private const string BowlOverCakeMold = "touch 496 113\nwait 0.1\nmove 625 119\nwait 0.05\nmove 754 119\nwait 0.5\nrelease\nwait 1";
+        private const string CookieMoldOnMold = "touch 960 335\nwait 0.1\nmove 1098 227\nwait 0.05\nmove 1235 119\nwait 0.5\nrelease\nwait 1";
+        private const string BagOnMold = "touch 928 119\nwait 0.1\nmove 1044 119\nwait 0.05\nmove 1160 119\nwait 0.5\nrelease\nwait 1";
         private const string MoldToOven = "touch 1160 119\nwait 0.1\nmove 1144 313\nwait 0.05\nmove 1122 508\nwait 0.05\nrelease\nwait 1";
 
         [Fact]
@@ -56,6 +58,30 @@ namespace TownTests
                 Assert.Contains(left, oven.PossessedObjects);
                 Assert.True(left.EffectManager.IsCooking);
                 Assert.True(town.World.Logged("no sound named BBQ"));
+            });
+        }
+
+        [Fact]
+        public void AMoldsCupTakesNoCookieMoldAndNothingWhileItHoldsFlour()
+        {
+            TownTestKit.InArea(Games.Pets, PetsScenes.PetResort, town =>
+            {
+                PetsResortCupcakeMoldTool left = null, right = null;
+                foreach (PetsResortCupcakeMoldTool m in Object.FindObjectsOfType<PetsResortCupcakeMoldTool>())
+                {
+                    if (m.transform.position.x < 2.2f) left = m; else right = m;
+                }
+                PetsResortCakeTools cookieMold = System.Array.Find(Object.FindObjectsOfType<PetsResortCakeTools>(), t => t.CurrentCakeToolType == CakeToolTypeEnum.CookieMole);
+                TownTestKit.Lines(CookieMoldOnMold);
+                Assert.DoesNotContain(cookieMold, right.CakeArea.PossessedObjects);
+                Assert.Equal("S-CUPCAKETRAY", cookieMold.Parent.UniqueDataID);
+
+                TownTestKit.Lines(BowlOverMold);
+                Assert.True(left.CanBake);
+                PetsResortCakePastryBag bag = Object.FindObjectOfType<PetsResortCakePastryBag>();
+                TownTestKit.Lines(BagOnMold);
+                Assert.DoesNotContain(bag, left.CakeArea.PossessedObjects);
+                Assert.Equal("S-CUPCAKETRAY", bag.Parent.UniqueDataID);
             });
         }
     }
