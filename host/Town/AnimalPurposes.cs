@@ -1,7 +1,8 @@
 // Host: the Town Core's animals (job J20) as the Street's main area "Street1" holds them: the animal part data
 // (AnimalPartManager resource) and the book data (BookManager resource), the animal dock with its button and
 // category buttons, two animals built as their prefab holds them (visual with its SVG renderers and attach
-// points, limbs, hand/hat/glasses/clothes/mouth/hair areas), and a hat, food and a book to give them.
+// points, limbs, hand/hat/glasses/clothes/mouth/hair areas), and a hat, food, a book, two glasses and a violin to
+// give them.
 // The builders here are the ones the animal tests use, so tests and host share one layout.
 using System;
 using System.Collections.Generic;
@@ -33,6 +34,10 @@ namespace TownHost.Town
         public static readonly Vector3 HatPosition = new Vector3(1.5f, 3.5f, 0f);
         public static readonly Vector3 ApplePosition = new Vector3(2.7f, 3.5f, 0f);
         public static readonly Vector3 BookPosition = new Vector3(3.9f, 3.5f, 0f);
+        // Two glasses below the bird and the fan, a violin above the door's entrance.
+        public static readonly Vector3 GlassesPosition = new Vector3(-2.2f, 2.3f, 0f);
+        public static readonly Vector3 OtherGlassesPosition = new Vector3(-1f, 2.3f, 0f);
+        public static readonly Vector3 ViolinPosition = new Vector3(4.5f, 2.2f, 0f);
         public static readonly Vector3 AnimalPosition = new Vector3(4f, -4.4f, 0f);
         public static readonly Vector3 CalfPosition = new Vector3(-0.5f, -4.4f, 0f);
         public static readonly Vector3 DockPosition = new Vector3(0f, -6f, 0f);
@@ -58,6 +63,11 @@ namespace TownHost.Town
         public const string FeedLines = "touch 1252 918\nwait 0.1\nmove 1320 620\nwait 0.1\nmove 1392 335\nwait 0.5\nrelease\nwait 2";
         /// <summary>The book put in Zenle's left hand: it opens.</summary>
         public const string BookLines = "touch 1381 918\nwait 0.1\nmove 1320 570\nwait 0.1\nmove 1252 227\nwait 0.5\nrelease\nwait 1";
+        /// <summary>The glasses put on Zenle's eyes; the other glasses put on after them push them off to the floor.</summary>
+        public const string GlassesLines = "touch 722 799\nwait 0.1\nmove 1057 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1";
+        public const string OtherGlassesLines = "touch 852 799\nwait 0.1\nmove 1122 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1.5";
+        /// <summary>The violin put in Zenle's right hand: it plays.</summary>
+        public const string ViolinLines = "touch 1446 778\nwait 0.1\nmove 1489 502\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>The part data every animal reads, and the assets a test compares with.</summary>
         public sealed class PartData
@@ -87,7 +97,7 @@ namespace TownHost.Town
 
         /// <summary>
         /// The part data: an adult (ZenleTix), a child (ChildCow) and a monster (Monster01), a face per face
-        /// type, default hair and a bald look, hair colours, two costumes, two hats and one glasses.
+        /// type, default hair and a bald look, hair colours, two costumes, two hats and two glasses.
         /// </summary>
         public static PartData Parts()
         {
@@ -131,7 +141,8 @@ namespace TownHost.Town
             data.Hats.Add(SVGAsset.CreatePlaceholder("Hat1", 1.5f, 1f));
             AnimalDecorationList hats = Asset<AnimalDecorationList>("Hats").Set("visuals", data.Hats)
                 .Set("overrideColliders", new List<AnimalDecorationOverrideColldier>()).Set("overrideFoldStatuss", new List<OverrideFoldStatus>());
-            AnimalDecorationList glasses = Asset<AnimalDecorationList>("Glasses").Set("visuals", new List<SVGAsset> { SVGAsset.CreatePlaceholder("Glasses0") })
+            AnimalDecorationList glasses = Asset<AnimalDecorationList>("Glasses")
+                .Set("visuals", new List<SVGAsset> { SVGAsset.CreatePlaceholder("Glasses0", 0.8f, 0.3f), SVGAsset.CreatePlaceholder("Glasses1", 0.8f, 0.3f) })
                 .Set("overrideColliders", new List<AnimalDecorationOverrideColldier>()).Set("overrideFoldStatuss", new List<OverrideFoldStatus>());
 
             data.Manager = Asset<AnimalPartsManager>("AnimalPartManager").Set("animalSVGs", bodies.ToArray())
@@ -238,7 +249,10 @@ namespace TownHost.Town
 
             ActionAreaHat hat = Area<ActionAreaHat>(hatPoint, "HatArea", Vector3.zero, new Vector2(2f, 1f)).Set("slotAttachPoint", hatPoint.transform);
             CorePurposes.AcceptTypes(hat, typeof(ItemHat));
-            ActionAreaGlasses glasses = Area<ActionAreaGlasses>(glassesPoint, "GlassesArea", Vector3.zero, new Vector2(1.5f, 0.4f)).Set("slotAttachPoint", glassesPoint.transform);
+            // Glasses pushed off by others fall to the animal's floor point.
+            Transform fallPoint = go.Child("FallOnFloorPoint").transform;
+            ActionAreaGlasses glasses = Area<ActionAreaGlasses>(glassesPoint, "GlassesArea", Vector3.zero, new Vector2(1.5f, 0.4f)).Set("slotAttachPoint", glassesPoint.transform)
+                .Set("backupFallingPoint", fallPoint);
             CorePurposes.AcceptTypes(glasses, typeof(ItemGlasses));
             ActionAreaWear clothes = Area<ActionAreaWear>(torso, "ClothesArea", Vector3.zero, new Vector2(2f, 1.5f))
                 .Set("parentAnimal", null).Set("changeClothEffect", TownEditor.Effect(torso, "ChangeCloth", sorted))
@@ -255,7 +269,7 @@ namespace TownHost.Town
             Animal animal = TownEditor.Serialize(go.AddComponent<Animal>());
             animal.Set("sortedRendererController", sorted).Set("size", ItemDraggableSize.Animal)
                 .Set("leftHandArea", leftHand).Set("rightHandArea", rightHand).Set("hatArea", hat).Set("glassesArea", glasses)
-                .Set("clothesArea", clothes).Set("FallOnFloorPoint", go.Child("FallOnFloorPoint").transform)
+                .Set("clothesArea", clothes).Set("FallOnFloorPoint", fallPoint)
                 .Set("foundSecretAnimalParticle", TownEditor.Effect(go, "FoundSecret", sorted)).Set("isSecretAnimal", secret)
                 .Set("ownedAreas", new List<ActionArea> { leftHand, rightHand, hat, glasses, clothes, mouth, hair });
             clothes.Set("parentAnimal", animal);
@@ -269,6 +283,13 @@ namespace TownHost.Town
         {
             return CorePurposes.Item<ItemHat>(parent, name, position, plane, (go, h) =>
                 h.Set("hatSVG", go.Child("HatArt").AddComponent<SVGRenderer>()).Set("hatType", hatType));
+        }
+
+        /// <summary>Glasses of the glasses list's type given, worn on an animal's eyes.</summary>
+        public static ItemGlasses Glasses(GameObject parent, string name, Vector3 position, DPPlane plane, int glassType)
+        {
+            return CorePurposes.Item<ItemGlasses>(parent, name, position, plane, (go, g) =>
+                g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", glassType));
         }
 
         /// <summary>Food an animal eats when it is dropped at its mouth.</summary>
@@ -367,7 +388,7 @@ namespace TownHost.Town
         /// Adds the animals' objects to a built Street1 (called at the end of CorePurposes.BuildStreet1):
         /// the part and book data; the dock of these builders in place of the area's plain one (same
         /// static id), with category buttons; an adult animal and a child animal standing on the floor; a
-        /// hat, an apple and a book to give them. (Scene animals, not save-data ones: the calf is not parked
+        /// hat, an apple, a book, two glasses and a violin to give them. (Scene animals, not save-data ones: the calf is not parked
         /// in the dock at the start, since a docked animal is saved as travelling with the dock to every area.)
         /// </summary>
         public static void BuildStreet1(GameObject root)
@@ -402,6 +423,9 @@ namespace TownHost.Town
             init.Add(Hat(animals, "Hat", HatPosition, plane, 1));
             init.Add(Food(animals, "Apple", ApplePosition, plane));
             init.Add(Book(animals, "Book", BookPosition, plane));
+            init.Add(Glasses(animals, "Glasses", GlassesPosition, plane, 0));
+            init.Add(Glasses(animals, "OtherGlasses", OtherGlassesPosition, plane, 1));
+            init.Add(CorePurposes.Item<ItemInstrument>(animals, "Violin", ViolinPosition, plane, (go, v) => v.Set("instrumentType", InstrumentType.Violin)));
             TownEditor.Serialize(animals);
             ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
         }

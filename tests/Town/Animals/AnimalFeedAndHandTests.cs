@@ -1,5 +1,5 @@
-// Tests: J20 feeding an animal (food dropped at its mouth is eaten), items in its hand (a book opens, an
-// instrument plays), and its limbs swinging while it is dragged.
+// Tests: J20 feeding an animal (food dropped at its mouth is eaten), a book in its hand (it opens, and closes out
+// of it), and its limbs swinging while it is dragged. (The instrument in a hand: Street1AnimalTests.)
 using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
@@ -44,24 +44,13 @@ namespace TownTests
         }
 
         [Fact]
-        public void BookOpensAndInstrumentPlaysInTheAnimalsHand()
+        public void BookOpensInTheAnimalsHandAndClosesOutOfIt()
         {
             using (AnimalWorld world = new AnimalWorld())
             {
                 SVGAsset closed = SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f);
                 SVGAsset open = SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f);
                 Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(closed, open));
-                typeof(InstrumentMusicPlayer).GetField("_instance", CoreWorld.Any).SetValue(null, null);
-                Resources.Register("InstrumentMusicPlayer", Engine.BuildAsset(() =>
-                {
-                    GameObject go = new GameObject("InstrumentMusicPlayer");
-                    SoundList general = go.Child("General").AddComponent<SoundList>();
-                    general.sounds = TownEditor.LoopingSounds("BGM_Instrument_Violin");
-                    go.Child("Custom").AddComponent<SoundList>();
-                    go.AddComponent<SoundPlayer>();
-                    return go.AddComponent<InstrumentMusicPlayer>();
-                }));
-
                 world.MakeFloor();
                 Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
                 ItemBook book = world.MakeBook("Book", new Vector2(-6f, 0f));
@@ -76,15 +65,6 @@ namespace TownTests
                 world.Core.Drag(book.transform.position + new Vector3(0f, 0.3f, 0f), new Vector3(-6f, 0f, 0f));
                 Assert.DoesNotContain(book, animal.LeftHandArea.PossessedObjects);
                 Assert.Same(closed, bookArt.vectorGraphics);
-
-                // An instrument in the right hand plays its music while held.
-                ItemInstrument violin = world.Core.MakeItem<ItemInstrument>("Violin", new Vector2(6f, 0f));
-                world.Core.Drag(new Vector2(6f, 0f), animal.RightHandArea.transform.position);
-                Assert.Contains(violin, animal.RightHandArea.PossessedObjects);
-                SoundPlayer music = InstrumentMusicPlayer.Instance.GetComponent<SoundPlayer>();
-                Assert.True(music.IsPlaying("BGM_Instrument_Violin"));
-                world.Core.Drag(violin.transform.position + new Vector3(0f, 0.3f, 0f), new Vector3(6f, 0f, 0f));
-                Assert.False(music.IsPlaying("BGM_Instrument_Violin"));
                 Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
             }
         }

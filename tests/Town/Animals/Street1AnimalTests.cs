@@ -1,7 +1,7 @@
 // Tests: the host's Street1 holds the animals' purposes (J20): the README's input lines (screen points of the
 // start view) run as the host runs them, in the scene the host builds: open the dock, put the calf back in it,
 // show grown-ups then children, pull the calf out, close the dock, put a hat on Zenle's head, feed it an apple,
-// put a book in its hand.
+// put a book in its hand; put glasses on it and push them off with another pair; put a violin in its hand.
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
@@ -70,6 +70,34 @@ namespace TownTests
 
                 Assert.DoesNotContain(town.World.Log, line => line.StartsWith("System.") || line.StartsWith("SortedRendererController"));
                 foreach (string sound in AnimalPurposes.SoundNames) Assert.False(town.World.Logged("no sound named " + sound), sound);
+            }
+        }
+
+        [Fact]
+        public void GlassesAreWornAndSwappedAndTheViolinPlaysInTheHand()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownTestKit.Enter(Games.Street, StreetScenes.Street1);
+                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                ItemGlasses glasses = GameObject.Find("Glasses").GetComponent<ItemGlasses>();
+                ItemGlasses other = GameObject.Find("OtherGlasses").GetComponent<ItemGlasses>();
+
+                // Worn: on the eyes, and they cannot be wrapped meanwhile.
+                TownTestKit.Lines(AnimalPurposes.GlassesLines);
+                Assert.Contains(glasses, zenle.GlassesArea.PossessedObjects);
+                Assert.False(glasses.EffectManager.CanWrap);
+                // The other pair takes their place; the first falls to the floor by Zenle's feet.
+                TownTestKit.Lines(AnimalPurposes.OtherGlassesLines);
+                Assert.Contains(other, zenle.GlassesArea.PossessedObjects);
+                Assert.Equal("FloorArea", glasses.transform.parent.name);
+                Assert.Equal(AnimalPurposes.AnimalPosition.y, glasses.transform.position.y, 1);
+
+                // The violin in its right hand plays its music.
+                TownTestKit.Lines(AnimalPurposes.ViolinLines);
+                Assert.Contains(GameObject.Find("Violin").GetComponent<ItemInstrument>(), zenle.RightHandArea.PossessedObjects);
+                Assert.True(town.World.Logged("no sound named BGM_Instrument_Violin"));
+                Assert.DoesNotContain(town.World.Log, line => line.StartsWith("System."));
             }
         }
     }
