@@ -103,7 +103,7 @@ namespace TownHost.Town
 
         /// <summary>
         /// A Street area: the LocalSceneManager with its camera (CameraController, one floor), the
-        /// animal dock, the front plan, the scene builder, day and night, the sound player, the drag
+        /// animal dock, the front plan, the scene builder, day and night, the scene sound player, the drag
         /// plane, a floor area items stand in, and a door to another area.
         /// </summary>
         public static void BuildArea(string sceneName, int doorTargetSceneId)
@@ -113,7 +113,8 @@ namespace TownHost.Town
             SceneUidHelper uidHelper = managerObject.AddComponent<SceneUidHelper>();
             SceneUidContainer uidContainer = managerObject.Child("Uids").AddComponent<SceneUidContainer>();
             uidContainer.SceneID = LocationTypeHelper.GetLocationId(sceneName);
-            SoundPlayer sceneSounds = TownEditor.Sounds(managerObject.Child("SceneSounds"), "Door_Open", "Door_Close", "AnimalDock", "AnimalDockButton", "DayNight_Day", "DayNight_Night");
+            // The scene's sound player: silent until the scene is up.
+            SoundPlayer sceneSounds = TownEditor.Sounds(managerObject.Child("SceneSounds").AddComponent<SceneSoundPlayer>().gameObject, "Door_Open", "Door_Close", "AnimalDock", "AnimalDockButton", "DayNight_Day", "DayNight_Night");
             LocalSceneManager manager = managerObject.AddComponent<LocalSceneManager>();
 
             // The drag plane covers the floor the camera shows.

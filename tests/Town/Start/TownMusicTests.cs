@@ -1,6 +1,7 @@
 // Tests: J23 music and sounds: the Street's music player (Resources "StreetMusicPlayer") plays the day
 // music in the main area and stops it while an area loads; picking an item up plays the item sound
-// manager's pick-up sound; closing a door plays the scene sound player's door sound.
+// manager's pick-up sound; closing a door plays the scene sound player's door sound; the scene sound player keeps
+// the game silent while its area loads.
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
@@ -40,8 +41,13 @@ namespace TownTests
                 TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.House1);
                 Engine.RunFor(0.2f);
                 Assert.False(music.IsPlaying("BGM_Day"));
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
+                bool silent = false;
+                Assert.True(TownStartWorld.RunUntil(() => (silent |= AudioListener.volume == 0f) && TownStartWorld.InScene(TownScenes.SecondArea)));
                 Assert.True(music.IsPlaying("BGM_Day"));
+                // Silent from the area's start until a tenth of a second after it is up.
+                Assert.True(silent);
+                Engine.RunFor(0.2f);
+                Assert.Equal(1f, AudioListener.volume);
             }
         }
     }
