@@ -36,6 +36,21 @@ namespace DRATEREX.Base
 
         private readonly List<IDPBaseModuleProxy> loadedModules = new List<IDPBaseModuleProxy>();
 
+        /// <summary>
+        /// The last backend answer, kept for a module that announces itself after it came.
+        /// </summary>
+        private string fetchedData;
+
+        /// <summary>
+        /// The backend section of each module key, as DPModulesDataServices publishes them.
+        /// </summary>
+        private static readonly Dictionary<string, string> moduleDataKeys = new Dictionary<string, string>
+        {
+            { DPBaseModuleKeys.DPUpdater, "updaterData" }, { DPBaseModuleKeys.DPCrosspromotion, "crosspromotionData" },
+            { DPBaseModuleKeys.DPCrosspromotion3, "crosspromotion3Data" }, { DPBaseModuleKeys.DPIAP, "iapData" },
+            { DPBaseModuleKeys.DPWeChat, "wechatData" }
+        };
+
         #endregion
 
         #region Constructors
@@ -337,6 +352,11 @@ namespace DRATEREX.Base
                 return;
             }
 
+            // A module that announces itself from now on (IAP, after reading its cache on a thread)
+            // missed this answer and is handed its section.
+            Instance.fetchedData = json;
+            DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(HandleOnModuleInitialized);
+
             try
             {
                 DPModulesDataServices.ParseAndSendToModules(json);
@@ -345,6 +365,17 @@ namespace DRATEREX.Base
             {
                 // A module that fails on its section is its own error; the fetch itself worked.
                 DPLogger.LogError(baseLogTag, "A module failed on the backend data: " + exception);
+            }
+        }
+
+        private static void HandleOnModuleInitialized(string moduleKey)
+        {
+            string dataKey;
+            fsData section;
+            if (moduleDataKeys.TryGetValue(moduleKey, out dataKey)
+                && fsJsonParser.Parse(Instance.fetchedData).AsDictionary.TryGetValue(dataKey, out section))
+            {
+                DPModulesDataServices.ParseAndSendToModules("{\"" + dataKey + "\":" + section + "}");
             }
         }
 

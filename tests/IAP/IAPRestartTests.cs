@@ -2,14 +2,16 @@
 // restore on iOS, and reset purchases in Google test mode (the flag, Application.Quit, and the next start).
 using System.Collections.Generic;
 using System.Reflection;
-using DRATEREX.Base.EventAggregator;
+using Backend;
 using DRATEREX.Base.TestMode;
 using DRATEREX.IAP;
 using DRATEREX.IAP.Base;
 using DRATEREX.IAP.Overlay.Unity;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using Xunit;
 using IAPModule = DRATEREX.IAP.IAP;
 using static TownTests.IAP.IAPTestKit;
@@ -43,7 +45,7 @@ namespace TownTests.IAP
             IAPOverlayScene.Register();
             Listener listener = new Listener();
             IAPModule.Listener = listener;
-            DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(ServeCatalogue);
+            ServeCatalogue();
             new IAPModuleProxy().LoadAndInitializeModule();
             return listener;
         }
@@ -77,6 +79,35 @@ namespace TownTests.IAP
             StandardPurchasingModule.TestMarkPaid(id);
             IAPModule.PurchaseItem(id);
             Assert.True(RunUntil(() => listener.Bought.Contains(id)));
+        }
+
+        /// <summary>
+        /// A second start from the start scene in the same data folder: the module reads its catalogue from the cache and
+        /// announces itself after DPBase has published the backend's answer, and DPBase hands it its section, so the
+        /// store sets up and a purchase reaches the billing stand-in (unpaid: the error popup), not "StoreNotSetup".
+        /// </summary>
+        [Fact]
+        public void SecondStartWithACachedCatalogueSetsUpTheStore()
+        {
+            BackendServer.Start();
+            using (World world = new World())
+            {
+                StandardPurchasingModule.TestReset();
+                for (int run = 0; run < 2; run++)
+                {
+                    Restart();
+                    ForgetStartedModule();
+                    world.Log.Clear();
+                    SceneManager.LoadScene(TownScenes.Start);
+                    Assert.True(RunUntil(() => world.Logged("IAPInputProcessor IAPBaseSetupSucceeded")), string.Join("\n", world.Log));
+                }
+                Assert.True(world.Logged("Load backend iap data from cache"));
+
+                IAPModule.PurchaseItem(TownPrefabs.SupermarketId);
+                Assert.True(RunUntil(() => DPGenericMessagePopUp.IsActiveAndVisible));
+                Assert.True(world.Logged("Purchase failed with error : PaymentDeclined"));
+                Assert.False(world.Logged("StoreNotSetup"));
+            }
         }
 
         /// <summary>

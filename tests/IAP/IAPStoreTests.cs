@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using DRATEREX.Base.EventAggregator;
 using DRATEREX.IAP;
 using DRATEREX.IAP.Base;
 using DRATEREX.IAP.Overlay.Unity;
@@ -29,41 +28,34 @@ namespace TownTests.IAP
                 IAPOverlayScene.Register();
                 var listener = new Listener();
                 IAPModule.Listener = listener;
-                DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(ServeCatalogue);
-                try
-                {
-                    new IAPModuleProxy().LoadAndInitializeModule();
-                    Assert.True(Engine.RunUntil(() => listener.SetupCompleted, 20f), string.Join("\n", world.Log));
-                    Assert.False(IAPModule.HasPurchasedItem("town.pets"));
+                ServeCatalogue();
+                new IAPModuleProxy().LoadAndInitializeModule();
+                Assert.True(Engine.RunUntil(() => listener.SetupCompleted, 20f), string.Join("\n", world.Log));
+                Assert.False(IAPModule.HasPurchasedItem("town.pets"));
 
-                    // The store opens at the access point with the tiles sorted by placement.
-                    IAPModule.ShowStoreUI("mainscene_cart");
-                    UnityStoreUI store = Object.FindObjectOfType<UnityStoreUI>();
-                    Assert.True(store.OnScreen);
-                    Assert.Equal(new[] { "town.mall", "town.pets" }, store.StoreItemsPool.InUse().Select(i => i.ID).ToArray());
+                // The store opens at the access point with the tiles sorted by placement.
+                IAPModule.ShowStoreUI("mainscene_cart");
+                UnityStoreUI store = Object.FindObjectOfType<UnityStoreUI>();
+                Assert.True(store.OnScreen);
+                Assert.Equal(new[] { "town.mall", "town.pets" }, store.StoreItemsPool.InUse().Select(i => i.ID).ToArray());
 
-                    // The billing stand-in answers unpaid: the error popup shows, nothing is owned.
-                    IAPModule.PurchaseItem("town.pets");
-                    Assert.True(Engine.RunUntil(() => DPGenericMessagePopUp.IsActiveAndVisible, 5f));
-                    Assert.Empty(listener.Bought);
-                    Assert.False(IAPModule.HasPurchasedItem("town.pets"));
-                    DPGenericMessagePopUp.Close();
+                // The billing stand-in answers unpaid: the error popup shows, nothing is owned.
+                IAPModule.PurchaseItem("town.pets");
+                Assert.True(Engine.RunUntil(() => DPGenericMessagePopUp.IsActiveAndVisible, 5f));
+                Assert.Empty(listener.Bought);
+                Assert.False(IAPModule.HasPurchasedItem("town.pets"));
+                DPGenericMessagePopUp.Close();
 
-                    // Only the test's own call marks the product paid.
-                    StandardPurchasingModule.TestMarkPaid("town.pets");
-                    IAPModule.PurchaseItem("town.pets");
-                    Assert.True(Engine.RunUntil(() => listener.Bought.Contains("town.pets"), 5f));
-                    Assert.True(IAPModule.HasPurchasedItem("town.pets"));
-                    Assert.True(new StorageIO().Load().IsItemPurchased("town.pets"));
-                    Assert.False(new StorageIO().Load().IsItemPurchased("town.mall"));
+                // Only the test's own call marks the product paid.
+                StandardPurchasingModule.TestMarkPaid("town.pets");
+                IAPModule.PurchaseItem("town.pets");
+                Assert.True(Engine.RunUntil(() => listener.Bought.Contains("town.pets"), 5f));
+                Assert.True(IAPModule.HasPurchasedItem("town.pets"));
+                Assert.True(new StorageIO().Load().IsItemPurchased("town.pets"));
+                Assert.False(new StorageIO().Load().IsItemPurchased("town.mall"));
 
-                    IAPModule.HideStoreUI();
-                    Assert.False(store.OnScreen);
-                }
-                finally
-                {
-                    DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Unsubscribe(ServeCatalogue);
-                }
+                IAPModule.HideStoreUI();
+                Assert.False(store.OnScreen);
             }
         }
     }

@@ -1,7 +1,7 @@
-// IAP tests: the backend catalogue they serve, the game's listener they register, and the module started afresh.
+// IAP tests: the backend catalogue DPBase serves them, the game's listener they register, and the module started afresh.
 using System.Collections.Generic;
 using System.Reflection;
-using DRATEREX.Base.EventAggregator;
+using DRATEREX.Base;
 using DRATEREX.IAP;
 using DRATEREX.IAP.Overlay.Unity;
 using IAPModule = DRATEREX.IAP.IAP;
@@ -45,13 +45,14 @@ namespace TownTests.IAP
             typeof(IAPModuleProxy).GetField("_iapInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
 
-        /// <summary>Answers the module's start with the catalogue, as DPBase publishes the backend's iapData.</summary>
-        public static void ServeCatalogue(string moduleKey)
+        /// <summary>
+        /// DPBase takes the catalogue as the backend's answer (its iapData section), as after its fetch; it hands the
+        /// section to the module when the module announces itself.
+        /// </summary>
+        public static void ServeCatalogue(string catalogue = null)
         {
-            if (moduleKey == IAPModule.KeyName)
-            {
-                DPBaseEventAggregator.GetEvent<OnIAPReceiveDataEvent>().Publish(Catalogue);
-            }
+            typeof(DPBase).GetMethod("HandleOnDataFetchComplete", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { "{\"iapData\":" + (catalogue ?? Catalogue) + "}" });
         }
     }
 }

@@ -39,7 +39,7 @@ namespace TownTests.IAP
                 StandardPurchasingModule.TestReset();
                 Listener listener = new Listener();
                 IAPModule.Listener = listener;
-                DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(ServeCatalogue);
+                ServeCatalogue();
                 try
                 {
                     new IAPModuleProxy().LoadAndInitializeModule();
@@ -98,7 +98,6 @@ namespace TownTests.IAP
                 }
                 finally
                 {
-                    DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Unsubscribe(ServeCatalogue);
                     IAPModule.Listener = null;
                     ForgetStartedModule();
                 }

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using Backend;
 using DPParentsLock;
-using DRATEREX.Base.EventAggregator;
 using DRATEREX.IAP;
 using DRATEREX.IAP.Overlay.Unity;
 using DRATEREX.Town.Core;
@@ -50,14 +49,6 @@ namespace TownTests
         {
             typeof(IAPModule).GetField("_iapInputProcessor", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(IAPModuleProxy).GetField("_iapInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        }
-
-        private static void ServeCatalogue(string moduleKey)
-        {
-            if (moduleKey == IAPModule.KeyName)
-            {
-                DPBaseEventAggregator.GetEvent<OnIAPReceiveDataEvent>().Publish(Catalogue);
-            }
         }
 
         /// <summary>The Resources item table: the host's Street items (the park among them).</summary>
@@ -180,7 +171,7 @@ namespace TownTests
                 RegisterItemDictionary();
                 SetupListener setup = new SetupListener();
                 IAPModule.Listener = setup;
-                DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(ServeCatalogue);
+                TownTests.IAP.IAPTestKit.ServeCatalogue(Catalogue);
                 try
                 {
                     new IAPModuleProxy().LoadAndInitializeModule();
@@ -235,7 +226,6 @@ namespace TownTests
                 }
                 finally
                 {
-                    DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Unsubscribe(ServeCatalogue);
                     IAPModule.Listener = null;
                     ForgetStartedModule();
                 }
