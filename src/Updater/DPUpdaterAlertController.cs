@@ -1,4 +1,5 @@
 using DRATEREX.Analytics;
+using DRATEREX.Starter2.AndroidNative;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,10 +15,15 @@ namespace DRATEREX.Updater
         }
 
         /// <summary>
-        /// Logs that the update alert has been seen.
+        /// Shows the update alert as a native popup and logs that it has been seen; the tapped
+        /// button goes to DPUpdater.OnAlertClosed.
         /// </summary>
         public static void ShowAlert(DPUpdaterData data)
         {
+            var alert = new DPAndroidNativePopUpManager();
+            alert.Initialize(data.title, data.message, data.buttonOkay, data.hasTwoButtons ? data.buttonCancel : string.Empty);
+            alert._userResponseValue += response => DPUpdater.Instance.OnAlertClosed(((int)response).ToString());
+            alert.TriggerNativePopUp();
             DPAnalytics.Instance.Flurry.LogEvent("UpdatePopup_Seen");
         }
 

@@ -1,5 +1,5 @@
-// J7: the updater raises a pending alert from the backend section; the native alert's Okay opens the
-// store link and a required update quits.
+// J7: the updater raises a pending alert from the backend section and shows it as the native popup with the
+// section's texts (one button here); its Okay opens the store link and a required update quits.
 using DRATEREX.Base.EventAggregator;
 using DRATEREX.Updater;
 using UnityEngine;
@@ -29,9 +29,12 @@ namespace TownTests.Modules
 
                 DPUpdater.Instance.ShowAlert();
                 Assert.False(DPUpdater.Instance.IsAlertPending);
+                var dialog = AndroidStandIns.UnityToAndroidBridge.Shown[AndroidStandIns.UnityToAndroidBridge.Shown.Count - 1];
+                Assert.Equal("Update|A new version|OK|", dialog.Title + "|" + dialog.Message + "|" + dialog.Yes + "|" + dialog.No);
 
-                // The player taps Okay on the native alert, which answers by name on "DPUpdater".
-                AndroidStandIns.UpdaterNativeAlert.Close(0);
+                // The player taps Okay on the native alert (as the host's `popup 0` line).
+                AndroidStandIns.UnityToAndroidBridge.TestPressButton(0);
+                Engine.Frame();
                 Assert.Contains("http://127.0.0.1/store/town", Application.OpenedUrls);
                 Assert.True(Engine.QuitRequested);
             }
