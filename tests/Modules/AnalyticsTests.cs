@@ -1,5 +1,6 @@
 // J6: events logged through DPAnalytics reach the Flurry plugin stand-in with their parameters; the
-// session tracker reports a session end with its length; Sensors Data starts only for country CN.
+// session tracker reports a session end with its length; Sensors Data starts only for country CN; with test
+// mode off neither logs in debug.
 using System.Collections.Generic;
 using DRATEREX.Analytics;
 using Backend;
@@ -64,6 +65,28 @@ namespace TownTests.Modules
                 Assert.True(analytics.SensorsData.IsInitialized);
                 Assert.True(SensorsAnalytics.SensorsDataAPI.IsStarted);
                 Assert.Contains("\"AppName\":\"town\"", SensorsAnalytics.SensorsDataAPI.SuperProperties);
+            }
+        }
+
+        /// <summary>With test mode off, Flurry's logging and Sensors Data's debug project stay off.</summary>
+        [Fact]
+        public void DebugFlagsFollowTestModeOff()
+        {
+            Engine.Reset();
+            using (new World())
+            {
+                Application.platform = RuntimePlatform.Android;
+                SensorsAnalytics.SensorsDataAPI.Reset();
+                Prime31.FlurryAnalytics.Reset();
+                DPAnalytics analytics = new DPAnalytics();
+                analytics.LoadAndInitializeModule();
+                DPModulesDataServices.ParseAndSendToModules("{\"gameData\":{\"countryCode\":\"CN\"}}");
+
+                Assert.False(DRATEREX.Base.TestMode.DPBaseTestMode.Instance.IsEnabled);
+                Assert.True(Prime31.FlurryAnalytics.IsSessionStarted);
+                Assert.False(Prime31.FlurryAnalytics.IsLogEnabled);
+                Assert.True(SensorsAnalytics.SensorsDataAPI.IsStarted);
+                Assert.False(SensorsAnalytics.SensorsDataAPI.IsDebugMode);
             }
         }
     }

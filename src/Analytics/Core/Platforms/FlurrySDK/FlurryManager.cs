@@ -50,7 +50,7 @@ namespace DRATEREX.Analytics.Core.Platforms.FlurrySDK
                 DPBaseTestMode.Instance.OnTestModeToggled += DPBaseTestMode_Instance_OnTestModeToggled;
                 // Applies the current test mode at once, so debug output matches it without
                 // waiting for the first toggle.
-                DPBaseTestMode_Instance_OnTestModeToggled(DPBaseTestMode.Instance.isActiveAndEnabled);
+                DPBaseTestMode_Instance_OnTestModeToggled(DPBaseTestMode.Instance.IsEnabled);
 
                 // Set last, even when no backend was chosen. Until then the event methods return
                 // without logging anything.

@@ -48,7 +48,7 @@ namespace DRATEREX.Analytics.Core.Platforms.SensorsDataSDK
             DPBaseRuntimeCoreData runtimeCoreData = DPBase.Instance.RuntimeCoreData;
             AnalyticsInformationData analyticsInformation = runtimeCoreData.analyticsInformationData;
             // Test mode sends to the debug project, so test events stay out of the production data.
-            bool isDebugging = DPBaseTestMode.Instance.isActiveAndEnabled;
+            bool isDebugging = DPBaseTestMode.Instance.IsEnabled;
             string serverURL = isDebugging ? analyticsInformation.sensorsDataDebugServerURL : analyticsInformation.sensorsDataProductionServerURL;
 
             DPAnalyticsLogger.Log(CLASS_NAME, string.Format("Starting with app {0} at {1} (debug {2})", analyticsInformation.sensorsDataAppName, serverURL, isDebugging));
