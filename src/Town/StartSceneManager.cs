@@ -1,3 +1,4 @@
+using DRATEREX.Base;
 using DRATEREX.Starter2;
 using DRATEREX.Town.Core;
 using UnityEngine;
@@ -12,7 +13,8 @@ namespace DRATEREX.Town
     /// lets a tap skip the intro (with the <see cref="StartSceneFlash"/>), and on a tap on the play
     /// button animates it out and loads the game's main area through <see cref="TownLoader"/>.
     /// The cross-promotion follows the play button through <see cref="StartSceneCrosspromotionHelper"/>
-    /// once the framework is launched.
+    /// once the framework is launched, or through <see cref="CPDeluxeHelper"/> (with the icon panel)
+    /// where the build enables the cross-promotion 3 module.
     /// </summary>
     public class StartSceneManager : MonoBehaviour
     {
@@ -21,7 +23,7 @@ namespace DRATEREX.Town
         [SerializeField] private DPRaycastReceiver playButton;
         [SerializeField] private DPRaycastReceiver skipArea;
 
-        private readonly ITownCPHelper crosspromotionHelper = new StartSceneCrosspromotionHelper();
+        private ITownCPHelper crosspromotionHelper;
         private bool crosspromotionSetup;
         private bool introStarted;
         private bool playButtonReady;
@@ -35,6 +37,8 @@ namespace DRATEREX.Town
         void Start()
         {
             TownGameSettings.Setup();
+            crosspromotionHelper = DPBase.Instance.RuntimeCoreData.crossPromotion3InformationData.enabled
+                ? (ITownCPHelper)new CPDeluxeHelper() : new StartSceneCrosspromotionHelper();
             // The game's framework (store, analytics, updater, WeChat...) starts with the start scene.
             LinkerGameGlobalManager.Instance.FrameworkInitializer.LoadFramework(null);
             MainUI.Instance.Show();

@@ -1,10 +1,13 @@
 // J10: the cross-promotion controllers fill their data from the backend sections and show, hide and
-// animate their panels.
+// animate their panels; the start scene drives both where the build enables the icon panel.
+using Backend;
 using DRATEREX.Base.EventAggregator;
 using DRATEREX.CrossPromotion;
 using DRATEREX.CrossPromotion3;
 using DRATEREX.CrossPromotion3.Core.Panel;
+using TownHost.Town;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace TownTests.Modules
@@ -56,6 +59,33 @@ namespace TownTests.Modules
                 Assert.Equal(Vector3.one, cp.transform.localScale);
                 CPController.HideCrossPromotionInstant();
                 Assert.Equal(CrossPromotionStatus.Hide, CPController.Status);
+            }
+        }
+
+        /// <summary>
+        /// The host's start scene, in a build that enables the icon panel: both panels come in with the play button and go
+        /// out when it is pressed; the backend's category id is read as the number it is.
+        /// </summary>
+        [Fact]
+        public void StartSceneDrivesBothPanelsWithThePlayButton()
+        {
+            BackendServer.Start();
+            using (new TownStartWorld())
+            {
+                SceneManager.LoadScene(TownScenes.Start);
+                Engine.Frame();
+                Engine.Frame();
+                TownStartWorld.Tap(new Vector2(960f, 540f));
+                Engine.RunFor(1f);
+                Assert.Equal(CrossPromotionStatus.Show, CPController.Status);
+                Assert.Equal(CP3PanelIconState.Showing, CP3Controller.PanelState);
+                Assert.True(Engine.RunUntil(() => CPController.Instance.Categories.Count > 0, 10f));
+                Assert.Equal(1f, CPController.Instance.Categories[0].categoryId);
+
+                TownStartWorld.TapWorld(TownScenes.PlayButtonPosition);
+                Engine.RunFor(1f);
+                Assert.Equal(CrossPromotionStatus.Hide, CPController.Status);
+                Assert.Equal(CP3PanelIconState.Hidden, CP3Controller.PanelState);
             }
         }
     }
