@@ -15,8 +15,9 @@ namespace TownHost
             "usage: dotnet run --project host [-- [--game Street|Mall|Holiday|Pets] [--scene NAME]]\n" +
             "  --game NAME   which of the Town's sister games this run is (default Street)\n" +
             "  --scene NAME  start at a named scene instead of the splash (behind the licence check)\n" +
-            "input lines: touch X Y | move X Y | release | key NAME down|up | popup N | wait SECONDS | quit\n" +
-            "  popup N       press button N of the Android native popup on screen (0 the first, 1 the second)";
+            "input lines: touch X Y | move X Y | release | key NAME down|up | popup N | qa | wait SECONDS | quit\n" +
+            "  popup N       press button N of the Android native popup on screen (0 the first, 1 the second)\n" +
+            "  qa            QATestUIController.Instance.ToggleQAUI(): open or close the QA test panel, as a tester would";
 
         public static int Main(string[] args)
         {
@@ -110,6 +111,9 @@ namespace TownHost
                         break;
                     case "popup":
                         PressNativePopup(int.Parse(parts[1], CultureInfo.InvariantCulture));
+                        break;
+                    case "qa":
+                        QATestUIController.Instance.ToggleQAUI();
                         break;
                     case "wait":
                         return Time.unscaledTime + Number(parts[1]);

@@ -34,6 +34,7 @@ namespace TownHost.Town
         public static void RegisterAll()
         {
             Resources.Register("UI/MainUI", Engine.BuildAsset(BuildMainUI));
+            QATestPanel.Register();
             Resources.Register("StreetMusicPlayer", Engine.BuildAsset(() =>
             {
                 GameObject go = new GameObject("StreetMusicPlayer");

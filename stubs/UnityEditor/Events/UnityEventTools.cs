@@ -23,6 +23,12 @@ namespace UnityEditor.Events
             unityEvent.AddPersistentBool((UnityEngine.Object)call.Target, call.Method.Name, argument);
         }
 
+        /// <summary>A method of an object taking an int, wired with the int given in the inspector.</summary>
+        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
+        {
+            unityEvent.AddPersistentInt((UnityEngine.Object)call.Target, call.Method.Name, argument);
+        }
+
         /// <summary>A method of an object taking nothing, wired to an event of any arguments (which it does not get).</summary>
         public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
         {

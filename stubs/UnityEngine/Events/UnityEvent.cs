@@ -22,6 +22,9 @@ namespace UnityEngine.Events
         /// <summary>A bool argument given in the inspector (a static parameter), passed instead of the event's.</summary>
         public bool hasBoolArgument;
         public bool boolArgument;
+        /// <summary>An int argument given in the inspector, passed instead of the event's.</summary>
+        public bool hasIntArgument;
+        public int intArgument;
         /// <summary>A method taking nothing wired to an event with arguments (a "void" call in the inspector).</summary>
         public bool noArgument;
         [NonSerialized] public Delegate call;
@@ -56,6 +59,11 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, hasBoolArgument = true, boolArgument = argument });
         }
 
+        internal void AddPersistentInt(Object target, string methodName, int argument)
+        {
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, hasIntArgument = true, intArgument = argument });
+        }
+
         internal void AddPersistentVoid(Object target, string methodName)
         {
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, noArgument = true });
@@ -66,7 +74,7 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in persistentCalls.ToArray())
             {
                 if (call.call != null) call.call.DynamicInvoke(args);
-                else if (call.target != null) Engine.CallMessage(call.target, call.methodName, call.hasBoolArgument ? new object[] { call.boolArgument } : call.noArgument ? new object[0] : args);
+                else if (call.target != null) Engine.CallMessage(call.target, call.methodName, call.hasBoolArgument ? new object[] { call.boolArgument } : call.hasIntArgument ? new object[] { call.intArgument } : call.noArgument ? new object[0] : args);
             }
         }
     }

@@ -1,5 +1,6 @@
 // Tests: J14 the QA test panel's tapper: QATest (as QATestUIController starts it) drags and taps random
-// items of the area through DPInput.HandleFakeTouch, chain after chain, and stops when the area saves.
+// items of the area through DPInput.HandleFakeTouch, chain after chain, and stops when the area saves; the panel
+// (the host's prefab) runs its menus from taps.
 using System;
 using System.IO;
 using System.Linq;
@@ -51,6 +52,50 @@ namespace TownTests
                     Engine.SendApplicationMessage("OnApplicationFocus", false);
                     Assert.False(qaTest.IsRunning, string.Join("\n", town.World.Log.Skip(logged)));
                     Assert.True(File.Exists(TownStartWorld.SaveFile));
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(workingDirectory);
+                try { Directory.Delete(qaFolder, true); } catch (IOException) { }
+            }
+        }
+
+        /// <summary>
+        /// The host's panel (Managers/QATestManager), opened as the host's `qa` line opens it; its menus run from taps on
+        /// their screen points: spawn the Street's items, start and stop the tapper, go to House1.
+        /// </summary>
+        [Fact]
+        public void PanelMenusSpawnStartTheTapperAndLoadAScene()
+        {
+            string workingDirectory = Directory.GetCurrentDirectory();
+            string qaFolder = Path.Combine(Path.GetTempPath(), "town-qa-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(qaFolder);
+            Directory.SetCurrentDirectory(qaFolder);
+            try
+            {
+                using (TownStartWorld town = new TownStartWorld())
+                {
+                    TownStartWorld.PlayFromStart();
+                    QATestUIController.Instance.ToggleQAUI();
+                    int items = LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy);
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(1));
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    Assert.True(LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy) > items);
+
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    QATest qaTest = UnityEngine.Object.FindObjectOfType<QATest>();
+                    Assert.True(qaTest.IsRunning);
+                    Engine.RunFor(3f);
+                    Assert.Contains(town.World.Log, l => l.StartsWith("Drag "));
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    Assert.False(qaTest.IsRunning);
+
+                    TownStartWorld.Tap(QATestPanel.TogglePoint);
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(2));
+                    TownStartWorld.Tap(QATestPanel.ButtonPoint(1));
+                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("House1")));
                 }
             }
             finally
