@@ -90,19 +90,33 @@ namespace TownHost
             }));
         }
 
+        /// <summary>Screen points of the WeChat popups' buttons: the follow popup's image and close button; OK of its
+        /// one-button message popup, OK and Cancel of the two-button one.</summary>
+        public static readonly Vector2 WeChatImagePoint = new Vector2(960f, 540f);
+        public static readonly Vector2 WeChatClosePoint = new Vector2(1500f, 900f);
+        public static readonly Vector2 WeChatOKPoint = new Vector2(960f, 240f);
+        public static readonly Vector2 WeChatTwoButtonsOKPoint = new Vector2(760f, 240f);
+        public static readonly Vector2 WeChatCancelPoint = new Vector2(1160f, 240f);
+
         /// <summary>The WeChat follow popup and its one- and two-button message popups.</summary>
         public static void RegisterWeChatPopups()
         {
             Resources.Register("DPWeChatPopup", Engine.BuildAsset(() =>
             {
                 GameObject go = new GameObject("DPWeChatPopup");
+                Button blocker = go.Child("Blocker").AddComponent<Button>();
+                Button image = go.Child("ImageButton").AddComponent<Button>();
+                Button close = go.Child("Close").AddComponent<Button>();
                 go.AddComponent<DPWeChatPopup>()
-                    .Set("popupRawImage", go.Child("Image").AddComponent<RawImage>())
-                    .Set("btn_PopupRawImage", go.Child("ImageButton").AddComponent<Button>())
-                    .Set("btn_Close", go.Child("Close").AddComponent<Button>())
-                    .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
-                    .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
+                    .Set("popupRawImage", image.gameObject.AddComponent<RawImage>())
+                    .Set("btn_PopupRawImage", image)
+                    .Set("btn_Close", close)
+                    .Set("btn_Blocker", blocker)
+                    .Set("img_Blocker", blocker.gameObject.AddComponent<Image>())
                     .Set("popupTransform", go.Child("Panel").transform);
+                OnScreen(go, blocker, (image, WeChatImagePoint, new Vector2(800f, 600f)), (close, WeChatClosePoint, new Vector2(120f, 120f)));
+                // Saved hidden: AnimateIn shows it, the end of AnimateOut hides it again.
+                go.SetActive(false);
                 return go;
             }));
             Resources.Register("DPWeChatCustomOneButtonPopup", Engine.BuildAsset(() => BuildWeChatCustomPopup("DPWeChatCustomOneButtonPopup", false)));
@@ -112,20 +126,58 @@ namespace TownHost
         private static GameObject BuildWeChatCustomPopup(string name, bool twoButtons)
         {
             GameObject go = new GameObject(name);
+            Button blocker = go.Child("Blocker").AddComponent<Button>();
+            Button ok = go.Child("OKButton").AddComponent<Button>();
             go.AddComponent<DPWeChatCustomPopup>();
             DPWeChatCustomPopupUI ui = go.AddComponent<DPWeChatCustomPopupUI>();
             ui.txt_Message = go.Child("Message").AddComponent<Text>();
             ui.txt_OK = go.Child("OK").AddComponent<Text>();
-            ui.Set("btn_OK", go.Child("OKButton").AddComponent<Button>())
-                .Set("btn_Blocker", go.Child("Blocker").AddComponent<Button>())
-                .Set("img_Blocker", go.Child("BlockerImage").AddComponent<Image>())
+            ui.Set("btn_OK", ok)
+                .Set("btn_Blocker", blocker)
+                .Set("img_Blocker", blocker.gameObject.AddComponent<Image>())
                 .Set("tr_Panel", go.Child("Panel").transform);
             if (twoButtons)
             {
                 ui.txt_Cancel = go.Child("Cancel").AddComponent<Text>();
-                ui.Set("btn_Cancel", go.Child("CancelButton").AddComponent<Button>());
+                Button cancel = go.Child("CancelButton").AddComponent<Button>();
+                ui.Set("btn_Cancel", cancel);
+                // As the prefab wires them: OK and Cancel answer the two-button question.
+                UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(ok.onClick, ui.TwoButtonPopupButtonTapped, true);
+                UnityEditor.Events.UnityEventTools.AddBoolPersistentListener(cancel.onClick, ui.TwoButtonPopupButtonTapped, false);
+                OnScreen(go, blocker, (ok, WeChatTwoButtonsOKPoint, new Vector2(300f, 100f)), (cancel, WeChatCancelPoint, new Vector2(300f, 100f)));
+            }
+            else
+            {
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(ok.onClick, ui.OneButtonPopupButtonTapped);
+                OnScreen(go, blocker, (ok, WeChatOKPoint, new Vector2(300f, 100f)));
             }
             return go;
+        }
+
+        /// <summary>
+        /// A WeChat popup on screen (1920 x 1080) as its prefab lays it out: a canvas above the game and below the
+        /// parents lock, the blocker over the whole screen behind the buttons, each button at its screen point.
+        /// </summary>
+        private static void OnScreen(GameObject go, Button blocker, params (Button button, Vector2 point, Vector2 size)[] buttons)
+        {
+            go.AddComponent<Canvas>().sortingOrder = 90;
+            go.AddComponent<GraphicRaycaster>();
+            Place(blocker, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
+            foreach (var (button, point, size) in buttons)
+            {
+                Place(button, point, size);
+            }
+        }
+
+        private static void Place(Button button, Vector2 point, Vector2 size)
+        {
+            if (button.GetComponent<Graphic>() == null)
+            {
+                button.gameObject.AddComponent<Image>();
+            }
+            RectTransform rect = button.gameObject.AddComponent<RectTransform>();
+            rect.sizeDelta = size;
+            rect.localPosition = new Vector3(point.x - 960f, point.y - 540f, 0f);
         }
     }
 }

@@ -15,9 +15,10 @@ namespace TownHost
             "usage: dotnet run --project host [-- [--game Street|Mall|Holiday|Pets] [--scene NAME]]\n" +
             "  --game NAME   which of the Town's sister games this run is (default Street)\n" +
             "  --scene NAME  start at a named scene instead of the splash (behind the licence check)\n" +
-            "input lines: touch X Y | move X Y | release | key NAME down|up | popup N | qa | wait SECONDS | quit\n" +
+            "input lines: touch X Y | move X Y | release | key NAME down|up | popup N | qa | wechat ID | wait SECONDS | quit\n" +
             "  popup N       press button N of the Android native popup on screen (0 the first, 1 the second)\n" +
-            "  qa            QATestUIController.Instance.ToggleQAUI(): open or close the QA test panel, as a tester would";
+            "  qa            QATestUIController.Instance.ToggleQAUI(): open or close the QA test panel, as a tester would\n" +
+            "  wechat ID     in WeChat, the user (open id ID) follows the game's account and authorizes the subscription";
 
         public static int Main(string[] args)
         {
@@ -114,6 +115,10 @@ namespace TownHost
                         break;
                     case "qa":
                         QATestUIController.Instance.ToggleQAUI();
+                        break;
+                    case "wechat":
+                        Backend.BackendServer.SetWeChatFollowing(parts[1], true);
+                        AndroidStandIns.WeChatHelper.TestUserConfirms(parts[1]);
                         break;
                     case "wait":
                         return Time.unscaledTime + Number(parts[1]);

@@ -31,8 +31,8 @@ namespace TownTests
 
         /// <summary>
         /// A test stands for a fresh start of the game, but the game keeps some state for the process's life:
-        /// its singletons, the event aggregator's events (and their subscribers), the loaded-resource cache
-        /// and the input's set-up flag. Forgets them.
+        /// its singletons, the event aggregator's events (and their subscribers), the loaded-resource cache,
+        /// the input's and Flurry's set-up flags, the store's on-screen flag and the WeChat module's static events. Forgets them.
         /// </summary>
         private static void ForgetProcessState()
         {
@@ -52,6 +52,12 @@ namespace TownTests
             ((IDictionary)typeof(DRATEREX.Base.EventAggregator.DPBaseEventAggregator).GetField("_events", statics).GetValue(null)).Clear();
             ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", statics).GetValue(null)).Clear();
             typeof(ZenvoRix.DPInput).GetField("initialized", statics).SetValue(null, false);
+            typeof(DRATEREX.Analytics.Core.Platforms.FlurrySDK.FlurryManager).GetField("_isInitialized", statics).SetValue(null, false);
+            typeof(DRATEREX.IAP.Overlay.Unity.IAPModuleProxy).GetField("_onScreen", statics).SetValue(null, false);
+            foreach (FieldInfo field in typeof(DRATEREX.WeChat.DPWeChat).GetFields(statics))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
+            }
         }
 
         private void OnLog(string condition, string stackTrace, LogType type)

@@ -1,6 +1,7 @@
 using DRATEREX.Base;
 using DRATEREX.Starter2;
 using DRATEREX.Town.Core;
+using DRATEREX.WeChat;
 using UnityEngine;
 using ZenvoRix;
 
@@ -14,7 +15,7 @@ namespace DRATEREX.Town
     /// button animates it out and loads the game's main area through <see cref="TownLoader"/>.
     /// The cross-promotion follows the play button through <see cref="StartSceneCrosspromotionHelper"/>
     /// once the framework is launched, or through <see cref="CPDeluxeHelper"/> (with the icon panel)
-    /// where the build enables the cross-promotion 3 module.
+    /// where the build enables the cross-promotion 3 module; then the WeChat follow popup shows.
     /// </summary>
     public class StartSceneManager : MonoBehaviour
     {
@@ -70,6 +71,13 @@ namespace DRATEREX.Town
             {
                 crosspromotionSetup = true;
                 crosspromotionHelper.Setup();
+                // The WeChat follow popup is offered once a launch, unless the game was opened at a
+                // scene through a sister app's portal.
+                if (LinkerGameGlobalManager.IsFirstWeChatPopUp)
+                {
+                    LinkerGameGlobalManager.IsFirstWeChatPopUp = false;
+                    DPWeChat.Instance.AnimateInWeChatPopup();
+                }
             }
         }
 

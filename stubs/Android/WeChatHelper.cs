@@ -1,6 +1,6 @@
-// Stand-in for the Java class com.zenletix.weChathelper.WeChatHelper: WeChat is not installed; what the game
-// asked for is recorded, and no answer comes back (a user who did nothing) unless a test makes the user
-// confirm or cancel the subscription.
+// Stand-in for the Java class com.zenletix.weChathelper.WeChatHelper: WeChat is not installed (unless the setting
+// TOWN_WECHAT is "installed"); what the game asked for is recorded, and no answer comes back (a user who did
+// nothing) unless a test or the host's `wechat` input line makes the user confirm or cancel the subscription.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,6 +14,7 @@ namespace AndroidStandIns
         public static string ConfirmCallback;
         public static string CancelCallback;
         public static bool Registered;
+        public static bool Installed = System.Environment.GetEnvironmentVariable("TOWN_WECHAT") == "installed";
 
         /// <summary>Every call the game made, by method name, in order.</summary>
         public static readonly List<string> Calls = new List<string>();
@@ -41,7 +42,7 @@ namespace AndroidStandIns
         public static bool IsWeChatInstalled()
         {
             Calls.Add("IsWeChatInstalled");
-            return false;
+            return Installed;
         }
 
         public static void OpenWeChat()

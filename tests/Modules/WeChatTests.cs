@@ -1,7 +1,8 @@
 // J8: the WeChat follow popup shows from the backend section, a tap goes through the parents lock, and
 // the platform helper is asked for the subscription (the stand-in device has no WeChat, so the module's
 // "not installed" popup answers). Then the user authorizes the one-time subscription: the module registers
-// it with the backend stand-in, reads the follow state and reports the game reward.
+// it with the backend stand-in, reads the follow state and reports the game reward. From the host's start scene
+// the same runs on taps, and a follower gets the reward's popup.
 using System.IO;
 using Backend;
 using DRATEREX.Base;
@@ -129,6 +130,62 @@ namespace TownTests.Modules
                 Assert.Equal("Follow us on WeChat for a gift.", offer.txt_Message.text);
                 offer.TwoButtonPopupButtonTapped(true);
                 Assert.Contains("OpenWeChat", AndroidStandIns.WeChatHelper.Calls);
+            }
+        }
+
+        /// <summary>
+        /// The host's start scene on a device with WeChat (the TOWN_WECHAT setting): the first popup of the launch
+        /// shows; taps on its image and the parents lock's digits open the subscription in WeChat; the user (the host's
+        /// `wechat` line) follows and authorizes; the backend registers them, and the game shows the reward's popup.
+        /// </summary>
+        [Fact]
+        public void StartSceneShowsThePopupAndAFollowerGetsTheRewardsPopup()
+        {
+            BackendServer.Start();
+            BackendServer.ClearWeChatUsers();
+            AndroidStandIns.WeChatHelper.Installed = true;
+            try
+            {
+                using (TownStartWorld town = new TownStartWorld())
+                {
+                    DRATEREX.Town.Core.LinkerGameGlobalManager.IsFirstWeChatPopUp = true;
+                    // The store's overlay (its EventSystem turns taps into clicks) is set up afresh.
+                    TownTests.IAP.IAPTestKit.ForgetStartedModule();
+                    UnityEngine.SceneManagement.SceneManager.LoadScene(TownHost.Town.TownScenes.Start);
+                    // In real time, as the host runs: the popup comes once its image is downloaded, while the intro plays.
+                    System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+                    while (!(DPWeChat.Instance != null && DPWeChat.Instance.IsModuleOnScreen()) && clock.Elapsed.TotalSeconds < 10)
+                    {
+                        Engine.Frame();
+                        System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000));
+                    }
+                    Assert.True(DPWeChat.Instance.IsModuleOnScreen(), string.Join("\n", town.World.Log));
+                    Engine.RunFor(1f);
+
+                    TownStartWorld.Tap(ModulePrefabs.WeChatImagePoint);
+                    Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
+                    foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
+                    {
+                        TownStartWorld.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
+                    }
+                    Engine.RunFor(1f);
+                    Assert.Contains("WeChatOneTimeSubscriptionMsg", AndroidStandIns.WeChatHelper.Calls);
+
+                    BackendServer.SetWeChatFollowing("o-user-2", true);
+                    AndroidStandIns.WeChatHelper.TestUserConfirms("o-user-2");
+                    DPWeChatCustomPopupUI reward = null;
+                    Assert.True(BaseTestSupport.RunUntil(() => (reward = Object.FindObjectOfType<DPWeChatCustomPopupUI>()) != null));
+                    Assert.True(BackendServer.GetWeChatUser("o-user-2").Subscribed);
+                    Assert.Equal("Thank you! Your gift is unlocked.", reward.txt_Message.text);
+                    Engine.RunFor(1f);
+                    TownStartWorld.Tap(ModulePrefabs.WeChatOKPoint);
+                    Engine.RunFor(1f);
+                    Assert.False(DPWeChat.Instance.IsModuleOnScreen());
+                }
+            }
+            finally
+            {
+                AndroidStandIns.WeChatHelper.Installed = false;
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using DRATEREX.Base;
+using DRATEREX.WeChat;
 using UnityEngine;
 
 namespace DRATEREX.Town.Core
@@ -40,12 +41,23 @@ namespace DRATEREX.Town.Core
             DPBase.Instance.OnUtilitiesAndModulesLaunched -= HandleOnUtilitiesAndModulesLaunched;
             TownGameSettings.DPBaseLaunched = true;
             Debug.Log("TownDPFrameworkInitializer: DPBase launched.");
+            // A user who follows the game's WeChat account gets the game reward's popup.
+            DPWeChat.OnUserAndGameDataUpdated -= HandleOnWeChatUserAndGameDataUpdated;
+            DPWeChat.OnUserAndGameDataUpdated += HandleOnWeChatUserAndGameDataUpdated;
 
             Action callback = onFrameworkLoaded;
             onFrameworkLoaded = null;
             if (callback != null)
             {
                 callback();
+            }
+        }
+
+        private static void HandleOnWeChatUserAndGameDataUpdated(bool isFollowing, string gameParameters)
+        {
+            if (isFollowing)
+            {
+                DPWeChat.Instance.AnimateInGameRewardsUnlockedPopup();
             }
         }
     }

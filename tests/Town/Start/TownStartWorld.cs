@@ -42,6 +42,9 @@ namespace TownTests
             typeof(DRATEREX.Town.Street.StreetMusicPlayer).GetProperty("Instance").SetValue(null, null);
             typeof(TownMusicPlayer).GetProperty("IMusicPlayerInsance").SetValue(null, null);
             LinkerGameGlobalManager.CurrentSeason = TownSeason.Normal;
+            // The launch's WeChat follow popup would come over whatever a test drives once its image is
+            // downloaded; the WeChat test turns it back on.
+            LinkerGameGlobalManager.IsFirstWeChatPopUp = false;
             ResourceManager.ClearLoadedAssets();
         }
 
