@@ -30,7 +30,8 @@ namespace TownTests.IAP
                 IAPModule.Listener = listener;
                 ServeCatalogue();
                 new IAPModuleProxy().LoadAndInitializeModule();
-                Assert.True(Engine.RunUntil(() => listener.SetupCompleted, 20f), string.Join("\n", world.Log));
+                // Wall-clock waits: the module reads and writes its cache and purchases on pool threads.
+                Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.SetupCompleted), string.Join("\n", world.Log));
                 Assert.False(IAPModule.HasPurchasedItem("town.pets"));
 
                 // The store opens at the access point with the tiles sorted by placement.
@@ -49,7 +50,7 @@ namespace TownTests.IAP
                 // Only the test's own call marks the product paid.
                 StandardPurchasingModule.TestMarkPaid("town.pets");
                 IAPModule.PurchaseItem("town.pets");
-                Assert.True(Engine.RunUntil(() => listener.Bought.Contains("town.pets"), 5f));
+                Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.Bought.Contains("town.pets")));
                 Assert.True(IAPModule.HasPurchasedItem("town.pets"));
                 Assert.True(new StorageIO().Load().IsItemPurchased("town.pets"));
                 Assert.False(new StorageIO().Load().IsItemPurchased("town.mall"));

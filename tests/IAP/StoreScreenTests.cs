@@ -43,7 +43,7 @@ namespace TownTests.IAP
                 try
                 {
                     new IAPModuleProxy().LoadAndInitializeModule();
-                    Assert.True(Engine.RunUntil(() => listener.SetupCompleted, 20f), string.Join("\n", world.Log));
+                    Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.SetupCompleted), string.Join("\n", world.Log));
 
                     // Loaded but not shown, the store takes no touches (they go to the game).
                     Assert.Null(EventSystem.current.RaycastTop(IAPOverlayScene.BuyButtonPoint(0)));
