@@ -1,5 +1,7 @@
+using DRATEREX.Base;
 using DRATEREX.Starter2;
 using DRATEREX.Town.Core;
+using DRATEREX.WeChat;
 using UnityEngine;
 using ZenvoRix;
 
@@ -12,7 +14,8 @@ namespace DRATEREX.Town
     /// lets a tap skip the intro (with the <see cref="StartSceneFlash"/>), and on a tap on the play
     /// button animates it out and loads the game's main area through <see cref="TownLoader"/>.
     /// The cross-promotion follows the play button through <see cref="StartSceneCrosspromotionHelper"/>
-    /// once the framework is launched.
+    /// once the framework is launched, or through <see cref="CPDeluxeHelper"/> (with the icon panel)
+    /// where the build enables the cross-promotion 3 module; then the WeChat follow popup shows.
     /// </summary>
     public class StartSceneManager : MonoBehaviour
     {
@@ -21,7 +24,7 @@ namespace DRATEREX.Town
         [SerializeField] private DPRaycastReceiver playButton;
         [SerializeField] private DPRaycastReceiver skipArea;
 
-        private readonly ITownCPHelper crosspromotionHelper = new StartSceneCrosspromotionHelper();
+        private ITownCPHelper crosspromotionHelper;
         private bool crosspromotionSetup;
         private bool introStarted;
         private bool playButtonReady;
@@ -35,6 +38,8 @@ namespace DRATEREX.Town
         void Start()
         {
             TownGameSettings.Setup();
+            crosspromotionHelper = DPBase.Instance.RuntimeCoreData.crossPromotion3InformationData.enabled
+                ? (ITownCPHelper)new CPDeluxeHelper() : new StartSceneCrosspromotionHelper();
             // The game's framework (store, analytics, updater, WeChat...) starts with the start scene.
             LinkerGameGlobalManager.Instance.FrameworkInitializer.LoadFramework(null);
             MainUI.Instance.Show();
@@ -66,6 +71,13 @@ namespace DRATEREX.Town
             {
                 crosspromotionSetup = true;
                 crosspromotionHelper.Setup();
+                // The WeChat follow popup is offered once a launch, unless the game was opened at a
+                // scene through a sister app's portal.
+                if (LinkerGameGlobalManager.IsFirstWeChatPopUp)
+                {
+                    LinkerGameGlobalManager.IsFirstWeChatPopUp = false;
+                    DPWeChat.Instance.AnimateInWeChatPopup();
+                }
             }
         }
 

@@ -39,11 +39,11 @@ namespace TownTests.IAP
                 StandardPurchasingModule.TestReset();
                 Listener listener = new Listener();
                 IAPModule.Listener = listener;
-                DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(ServeCatalogue);
+                ServeCatalogue();
                 try
                 {
                     new IAPModuleProxy().LoadAndInitializeModule();
-                    Assert.True(Engine.RunUntil(() => listener.SetupCompleted, 20f), string.Join("\n", world.Log));
+                    Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.SetupCompleted), string.Join("\n", world.Log));
 
                     // Loaded but not shown, the store takes no touches (they go to the game).
                     Assert.Null(EventSystem.current.RaycastTop(IAPOverlayScene.BuyButtonPoint(0)));
@@ -98,7 +98,6 @@ namespace TownTests.IAP
                 }
                 finally
                 {
-                    DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Unsubscribe(ServeCatalogue);
                     IAPModule.Listener = null;
                     ForgetStartedModule();
                 }

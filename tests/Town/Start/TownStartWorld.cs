@@ -43,6 +43,9 @@ namespace TownTests
             typeof(TownMusicPlayer).GetProperty("IMusicPlayerInsance").SetValue(null, null);
             LinkerGameGlobalManager.CurrentSeason = TownSeason.Normal;
             LinkerGameGlobalManager.TargetPlatform = PlatformType.IOS;
+            // The launch's WeChat follow popup would come over whatever a test drives once its image is
+            // downloaded; the WeChat test turns it back on.
+            LinkerGameGlobalManager.IsFirstWeChatPopUp = false;
             ResourceManager.ClearLoadedAssets();
         }
 
