@@ -42,12 +42,16 @@ namespace TownHost.Town
         // The input lines (screen points of the start view) that drive them, as the README gives them.
         /// <summary>The dock button: the camera goes down by 3.8 to show the dock.</summary>
         public const string OpenDockLines = "touch 96 108\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>The calf (on the floor) put back in the open dock: it is parked in the middle of the shelf.</summary>
-        public const string PutBackLines = "touch 906 637\nwait 0.1\nmove 906 560\nwait 0.1\nmove 906 486\nwait 0.5\nrelease\nwait 1.5";
+        /// <summary>
+        /// The calf (on the floor, touched at its left, clear of the piglet on the shelf behind it) put back in the open
+        /// dock, which also holds the other areas' animals (the Park's cat and kitten, House1's piglet): it is parked at 3.
+        /// </summary>
+        public const string PutBackLines = "touch 820 626\nwait 0.1\nmove 850 560\nwait 0.1\nmove 906 486\nwait 0.5\nrelease\nwait 1.5";
+        public static readonly Vector3 CalfDockedPosition = new Vector3(3f, -5.3f, 0f);
         /// <summary>The open dock's category buttons (below the shelf): grown-ups only (the calf drops out of sight), then children.</summary>
         public const string AdultsLines = "touch 528 86\nwait 0.1\nrelease\nwait 1";
         public const string ChildrenLines = "touch 312 86\nwait 0.1\nrelease\nwait 1";
-        /// <summary>The calf (at the screen's centre while the dock is open) pulled up and put on the floor.</summary>
+        /// <summary>The calf (at the screen's centre while the dock shows children only) pulled up and put on the floor.</summary>
         public const string PullOutLines = "touch 960 540\nwait 0.1\nmove 960 600\nwait 0.1\nmove 960 660\nwait 0.1\nmove 960 760\nwait 0.1\n"
             + "move 960 860\nwait 0.1\nmove 960 880\nwait 1.5\nrelease\nwait 2";
         /// <summary>The dock button again (seen 3.8 higher while the camera is down): the dock closes, the camera goes up.</summary>
@@ -86,7 +90,7 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// The part data: an adult (ZenleTix), a child (ChildCow) and a monster (Monster01), a face per face
+        /// The part data: adults (ZenleTix, Cat), children (ChildCow, ChildCat, ChildPig) and a monster (Monster01), a face per face
         /// type, default hair and a bald look, hair colours, two costumes, two hats and one glasses.
         /// </summary>
         public static PartData Parts()
@@ -99,13 +103,13 @@ namespace TownHost.Town
                 faces.Add(new AnimalSVGs.AnimalFace { type = type, SVG = data.Faces[type] });
             }
             List<AnimalSVGs> bodies = new List<AnimalSVGs>();
-            foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow, AnimalType.Monster01 })
+            foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow, AnimalType.Monster01, AnimalType.Cat, AnimalType.ChildCat, AnimalType.ChildPig })
             {
                 bodies.Add(Asset<AnimalSVGs>(type + "SVGs").Set("animalType", type).Set("face", faces)
                     .Set("head", SVGAsset.CreatePlaceholder(type + "Head", 2f, 2f)).Set("arm", SVGAsset.CreatePlaceholder(type + "Arm"))
                     .Set("leg", SVGAsset.CreatePlaceholder(type + "Leg")).Set("body", SVGAsset.CreatePlaceholder(type + "Body", 2f, 2f))
                     .Set("mud", SVGAsset.CreatePlaceholder("Mud")).Set("childMud", SVGAsset.CreatePlaceholder("ChildMud"))
-                    .Set("defaultHairType", AnimalHairType.HairStyle1).Set("isChild", type == AnimalType.ChildCow)
+                    .Set("defaultHairType", AnimalHairType.HairStyle1).Set("isChild", type.ToString().StartsWith("Child"))
                     .Set("hatOffset", 1f).Set("glassesOffset", 0.3f).Set("mouthOffset", -0.5f));
             }
             foreach (AnimalHairType type in new[] { AnimalHairType.HairStyle1, AnimalHairType.Bald })
@@ -372,9 +376,6 @@ namespace TownHost.Town
         /// </summary>
         public static void BuildStreet1(GameObject root)
         {
-            Resources.Register(PartsPath, Parts().Manager);
-            Resources.Register(BooksPath, Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
-
             LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
             DPPlane plane = root.GetComponentInChildren<DPPlane>();
             CameraController cameraController = root.GetComponentInChildren<CameraController>();
@@ -396,14 +397,11 @@ namespace TownHost.Town
             manager.Set("animalDock", dock);
             builder.Set("animalDock", dock);
 
-            List<Component> init = new List<Component>();
-            init.Add(Animal(animals, "Zenle", AnimalPosition, plane));
-            init.Add(Animal(animals, "Calf", CalfPosition, plane, AnimalType.ChildCow));
-            init.Add(Hat(animals, "Hat", HatPosition, plane, 1));
-            init.Add(Food(animals, "Apple", ApplePosition, plane));
-            init.Add(Book(animals, "Book", BookPosition, plane));
+            // Zenle and the calf (the shared animal prefab), the hat, the apple and the book are placed by the default
+            // save data: the animals on the floor, the things to give on a wall shelf (the scene's area).
+            ActionAreaAttach wall = CorePurposes.Area<ActionAreaAttach>(animals, "AnimalWall", (HatPosition + BookPosition) / 2f, new Vector2(3.6f, 1f));
             TownEditor.Serialize(animals);
-            ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
+            ((List<ActionArea>)manager.Get("ownedAreas")).Add(wall);
         }
 
         #endregion

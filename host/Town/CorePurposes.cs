@@ -73,6 +73,78 @@ namespace TownHost.Town
         public static readonly Vector3 DuckPosition = new Vector3(8.5f, -2f, 0f);
         /// <summary>The water the tap pours.</summary>
         public static readonly Color WaterColor = new Color(0.4f, 0.7f, 1f, 1f);
+        /// <summary>Where the wall shelf holds the dumpling wrapper and its stuffing (centre and size).</summary>
+        public static readonly Vector3 KitchenWallPosition = new Vector3(-11.5f, 3.5f, 0f);
+        public static readonly Vector2 KitchenWallSize = new Vector2(4f, 1f);
+
+        // The draggables of Street1 and House1 are prefabs with the ids the Street's item lists give them (shared
+        // items such as food, clothes and animals by their SharedType), placed by the Street's default save data.
+        public static readonly int BallId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Ball1);
+        public static readonly int GiftId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Box);
+        public static readonly int BoxId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.BigBox);
+        public static readonly int SausageId = StreetPurposes.Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Drumstick);
+        public static readonly int CoinId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Coin);
+        public static readonly int CupId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.DrinkingGlass);
+        public static readonly int DuckId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Ball3);
+        public static readonly int SockId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Paper);
+        public static readonly int TeddyId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Football);
+        public static readonly int ScarfId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Towel);
+        public static readonly int PortalBallId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Ball2);
+        public static readonly int FillerBlock1Id = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.SmallPlant1);
+        public static readonly int FillerBlock2Id = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.SmallPlant2);
+        public static readonly int ShellId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Vase);
+        public static readonly int RattleId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Spoon);
+        public static readonly int PotId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.CookingPan);
+        public static readonly int PlateId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Plate);
+        public const int AnimalId = (int)SharedType.Animal;
+        public const int ClothId = (int)SharedType.ItemCloth;
+        public const int FoodId = (int)SharedType.ItemFood;
+        public const int GlassesId = (int)SharedType.ItemGlasses;
+        public const int BookId = (int)SharedType.ItemBook;
+        public const int HatId = (int)SharedType.ItemHat;
+
+        /// <summary>The prefabs of Street1's and House1's draggables and of the shared items (Resources GameItems/..., as ItemFactory loads them).</summary>
+        public static void RegisterPrefabs()
+        {
+            Prefab(BallId, () => Item<ItemDraggable>(null, "Ball", Vector3.zero, null));
+            Prefab(GiftId, () => Item<ItemDraggable>(null, "Gift", Vector3.zero, null));
+            Prefab(BoxId, () => Item<ItemDraggable>(null, "Box", Vector3.zero, null, (go, i) => i.Set("size", ItemDraggableSize.ItemBig)));
+            Prefab(SausageId, () => Item<ItemDraggable>(null, "Sausage", Vector3.zero, null));
+            Prefab(CoinId, () => Item<ItemDraggable>(null, "Coin", Vector3.zero, null));
+            Prefab(CupId, () => Cup(null, "Cup", Vector3.zero, null));
+            Prefab(DuckId, () => Item<ItemDraggable>(null, "Duck", Vector3.zero, null, (go, i) => i.Set("density", ItemDraggableDensity.Float)));
+            Prefab(SockId, () => Item<ItemDraggable>(null, "Sock", Vector3.zero, null));
+            Prefab(TeddyId, () => Item<ItemDraggable>(null, "Teddy", Vector3.zero, null));
+            Prefab(ScarfId, () => Item<ItemDraggable>(null, "Scarf", Vector3.zero, null));
+            Prefab(PortalBallId, () => Item<ItemDraggable>(null, "PortalBall", Vector3.zero, null));
+            Prefab(FillerBlock1Id, () => Item<ItemDraggable>(null, "FillerBlock1", Vector3.zero, null));
+            Prefab(FillerBlock2Id, () => Item<ItemDraggable>(null, "FillerBlock2", Vector3.zero, null));
+            Prefab(ShellId, () => Item<ItemDraggable>(null, "Shell", Vector3.zero, null));
+            Prefab(RattleId, () => Item<ItemDraggable>(null, "CalfRattle", Vector3.zero, null, (go, i) => i.Set("size", ItemDraggableSize.ItemSmall)));
+            Prefab(PotId, () => Item<ItemDraggable>(null, "Pot", Vector3.zero, null));
+            Prefab(PlateId, () => Item<ItemDraggable>(null, "Plate", Vector3.zero, null, (go, i) => i.Set("canCook", false)));
+            // Shared items: their kind (food type, costume, hat, book, animal type) comes with their save data, and their
+            // looks from the animals' part data and the book data (any area's dock shows the animals of the others).
+            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
+            Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
+            Prefab(FoodId, () => Food(null, "ItemFood", Vector3.zero, null, FoodItemTypes.Apple, SVGAsset.CreatePlaceholder("Food", 0.8f, 0.8f)));
+            Prefab(ClothId, () => Shirt(null, Vector3.zero, null));
+            Prefab(HatId, () => AnimalPurposes.Hat(null, "ItemHat", Vector3.zero, null, 0));
+            Prefab(BookId, () => AnimalPurposes.Book(null, "ItemBook", Vector3.zero, null));
+            // The salon's comb combs an animal's hair (its hair area takes it, as the hair changers).
+            Prefab(AnimalId, () => AnimalPurposes.Animal(null, "Animal", Vector3.zero, null, AnimalType.ZenleTix, false, (go, animal) =>
+                AcceptTypes(go.GetComponentInChildren<ActionAreaChangeHair>(true), typeof(ItemHairCutter), typeof(ItemHairColorChanger), typeof(DRATEREX.Town.Mall.ShoppingMallHairSalonComb))));
+        }
+
+        private static void Prefab(int itemId, Func<ItemDraggable> build)
+        {
+            Resources.Register(TownPrefabs.ItemPath(itemId), Engine.BuildAsset(() =>
+            {
+                ItemDraggable item = build();
+                item.ItemId = itemId;
+                return item.gameObject;
+            }));
+        }
 
         #region Builders shared with the tests
 
@@ -333,41 +405,36 @@ namespace TownHost.Town
             init.Add(TapPlayAnimation(core, BirdPosition));
             init.Add(TapToggleAnimation(core, FanPosition));
 
-            // J18: one area of each kind, and items to drop on them.
-            init.Add(Area<ActionAreaAttachSlot>(core, "Slot", SlotPosition, new Vector2(1.2f, 1.2f)));
+            // J18: one area of each kind (those that keep items are the scene's own, so what they hold is saved),
+            // and items to drop on them (placed by the default save data).
+            List<ActionArea> sceneAreas = new List<ActionArea>();
+            sceneAreas.Add(Area<ActionAreaAttachSlot>(core, "Slot", SlotPosition, new Vector2(1.2f, 1.2f)));
             Transform smallPoint = core.Child("MultiPointSmall", MultiPointPosition + new Vector3(-0.3f, 0.3f, 0f)).transform;
             Transform bigPoint = core.Child("MultiPointBig", MultiPointPosition + new Vector3(0.3f, -0.2f, 0f)).transform;
-            init.Add(MultiPointSlot(core, "MultiPointSlot", MultiPointPosition, new Vector2(1.4f, 1.4f), smallPoint, bigPoint));
+            sceneAreas.Add(MultiPointSlot(core, "MultiPointSlot", MultiPointPosition, new Vector2(1.4f, 1.4f), smallPoint, bigPoint));
             Transform swapOut = core.Child("SwapOutPoint", SwapOutPoint).transform;
-            init.Add(Area<ActionAreaSwap>(core, "Swap", SwapPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+            sceneAreas.Add(Area<ActionAreaSwap>(core, "Swap", SwapPosition, new Vector2(1.2f, 1.2f), (go, a) =>
                 a.Set("swappingAreas", new[] { new ActionAreaSwap.SwappingAreaSetting { swapArea = floorArea, targetPositionInArea = swapOut } })
                  .Set("backupFallingPoint", swapOut)));
             ActionAreaAttach shelf = Area<ActionAreaAttach>(core, "Shelf", ShelfPosition, new Vector2(1.2f, 1.2f));
-            init.Add(shelf);
+            sceneAreas.Add(shelf);
             Transform redirectPoint = core.Child("RedirectPoint", ShelfPosition).transform;
             init.Add(Area<ActionAreaRedirect>(core, "Redirect", RedirectPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("redirectPoint", redirectPoint)));
             init.Add(Area<ActionAreaLink>(core, "Link", LinkPosition, new Vector2(1.2f, 1.2f), (go, a) => a.Set("linkedArea", shelf)));
             Transform lid;
             init.Add(Trashbin(core, TrashbinPosition, new Vector2(1.2f, 1.2f), out lid));
 
-            init.Add(Item<ItemDraggable>(core, "Ball", BallPosition, plane));
-            ItemDraggable gift = Item<ItemDraggable>(core, "Gift", GiftPosition, plane);
-            init.Add(gift);
-            init.Add(Item<ItemDraggable>(core, "Box", BoxPosition, plane, (go, i) => i.Set("size", ItemDraggableSize.ItemBig)));
-
             // The kitchen (left of the start view): a grill that cooks, a cash register with its areas.
-            init.Add(Area<ActionAreaCook>(core, "Grill", GrillPosition, new Vector2(1.6f, 1f), (go, a) => a.Set("canCook", true)));
-            init.Add(Item<ItemDraggable>(core, "Sausage", SausagePosition, plane));
+            sceneAreas.Add(Area<ActionAreaCook>(core, "Grill", GrillPosition, new Vector2(1.6f, 1f), (go, a) => a.Set("canCook", true)));
             ActionAreaAttach coinArea = Area<ActionAreaAttach>(core, "CoinArea", CashRegisterPosition + new Vector3(1.5f, -0.5f, 0f), new Vector2(1f, 1f));
             ActionAreaAttach scanArea = Area<ActionAreaAttach>(core, "ScanArea", CashRegisterPosition + new Vector3(-1.5f, -0.5f, 0f), new Vector2(1f, 1f));
-            init.Add(coinArea);
-            init.Add(scanArea);
+            sceneAreas.Add(coinArea);
+            sceneAreas.Add(scanArea);
             Transform drawer;
             TownCashRegister register = CashRegister(core, CashRegisterPosition, coinArea, scanArea, out drawer);
             init.Add(register);
             // The renderers its scan effect sorts above (an item dropped in the scan area plays it).
             init.Add(register.GetComponent<SortedRendererController>());
-            init.Add(Item<ItemDraggable>(core, "Coin", CoinPosition, plane));
 
             // J22 (right of the start view): a park bench behind a lock, a door to House1 behind a lock.
             ActionAreaAttach bench = Area<ActionAreaAttach>(core, "ParkBench", BenchPosition, new Vector2(2f, 1f));
@@ -381,7 +448,7 @@ namespace TownHost.Town
 
             // J21: a second camera floor above, reached by the stairs right of the start view.
             ActionAreaAttach upperFloorArea = Area<ActionAreaAttach>(core, "UpperFloorArea", UpperFloorPosition + new Vector3(0f, -3f, 0f), new Vector2(30f, 4f));
-            init.Add(upperFloorArea);
+            sceneAreas.Add(upperFloorArea);
             CameraFloorLevel upper = FloorLevel(core, "FloorLevel1", UpperFloorPosition, upperFloorArea);
             init.Add(Area<ActionAreaChangeFloor>(core, "StairsUp", StairsUpPosition, new Vector2(1.2f, 1.2f), (go, a) =>
                 a.Set("direction", 1).Set("animalStairsExitPoint", core.Child("StairsUpExit", StairsDownPosition).transform)
@@ -390,21 +457,18 @@ namespace TownHost.Town
                 a.Set("direction", -1).Set("animalStairsExitPoint", core.Child("StairsDownExit", StairsUpPosition).transform)
                  .Set("animalTargetPosition", Landing(core, "LowerLanding", LowerLandingPosition))));
 
-            // J18 (left end): a stuffing dropped on the wrapper combines into a dumpling (the Street's food data).
-            init.Add(Food(core, "Wrapper", WrapperPosition, plane, FoodItemTypes.DumplingWrapper, StreetPurposes.WrapperArt));
-            init.Add(Food(core, "Stuffing", StuffingPosition, plane, FoodItemTypes.DumplingStuffing, StreetPurposes.StuffingArt));
+            // J18 (left end): a stuffing dropped on the wrapper combines into a dumpling (the Street's food data); both
+            // stand on a wall shelf.
+            sceneAreas.Add(Area<ActionAreaAttach>(core, "KitchenWall", KitchenWallPosition, KitchenWallSize));
 
             // J18 (right end): a cup held under the tap fills; the duck floats in the pool.
             init.Add(WaterTap(core, WaterTapPosition, WaterColor));
-            init.Add(Cup(core, "Cup", CupPosition, plane));
-            init.Add(Pool(core, "Pool", PoolPosition, new Vector2(2f, 1.2f), core.Child("PoolSurface", PoolSurfacePosition).transform));
-            init.Add(Item<ItemDraggable>(core, "Duck", DuckPosition, plane, (go, i) => i.Set("density", ItemDraggableDensity.Float)));
+            sceneAreas.Add(Pool(core, "Pool", PoolPosition, new Vector2(2f, 1.2f), core.Child("PoolSurface", PoolSurfacePosition).transform));
 
             TownEditor.Serialize(core);
             ((List<CameraFloorLevel>)floors.Get("floorLevels")).Add(upper);
             ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
-            // The gift comes wrapped: once the scene is up, it is wrapped without the animation.
-            manager.OnSceneInitialized += () => WrapGift(gift);
+            ((List<ActionArea>)manager.Get("ownedAreas")).AddRange(sceneAreas);
             AnimalPurposes.BuildStreet1(root);
         }
 
@@ -448,7 +512,6 @@ namespace TownHost.Town
         public static readonly Vector3 PlatePosition = new Vector3(-1f, -3f, 0f);
         /// <summary>House1: a treatment area (ActionAreaForTreatment) and two bandage patches (first-aid treat tools; one patch at a time).</summary>
         public static readonly Vector3 TreatmentPosition = new Vector3(0.75f, -0.4f, 0f);
-        public static readonly Vector3 PatchCenterLocal = new Vector3(0.3f, 0f, 0f);
         public static readonly Vector3 Patch1Position = new Vector3(0.25f, -3f, 0f);
         public static readonly Vector3 Patch2Position = new Vector3(1.5f, -3f, 0f);
 
@@ -460,32 +523,26 @@ namespace TownHost.Town
         /// </summary>
         public static void BuildHouse1(GameObject root)
         {
-            // The shirt (a wearable) reads its costume from the animals' part data.
-            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
             LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
             DPPlane plane = root.GetComponentInChildren<DPPlane>();
             GameObject core = root.Child("CoreAreaKinds");
             List<Component> init = new List<Component>();
+            // The areas that keep items are the scene's own (what they hold is saved); the items are placed by the
+            // default save data.
+            List<ActionArea> sceneAreas = new List<ActionArea>();
 
             init.Add(Area<ActionAreaToilet>(core, "Toilet", ToiletPosition, new Vector2(1.2f, 1.2f)));
             // The toy box keeps what is dropped in it inside its box (only the box's bounds are read).
             BoxCollider2D inside = core.Child("ToyBoxInside", ToyBoxInsidePosition).AddComponent<BoxCollider2D>();
             inside.size = ToyBoxInsideSize;
             inside.enabled = false;
-            init.Add(Area<ActionAreaAttachRedirect>(core, "ToyBox", ToyBoxPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+            sceneAreas.Add(Area<ActionAreaAttachRedirect>(core, "ToyBox", ToyBoxPosition, new Vector2(1.2f, 1.2f), (go, a) =>
                 a.Set("redirectArea", inside).Set("allowWrappedItem", false)));
             Transform hook = core.Child("HangerHook", HangerHookPosition).transform;
             Transform fall = core.Child("HangerFallPoint", HangerFallPosition).transform;
-            init.Add(Area<ActionAreaClothesHanger>(core, "Hanger", HangerPosition, new Vector2(1.2f, 1.2f), (go, a) =>
+            sceneAreas.Add(Area<ActionAreaClothesHanger>(core, "Hanger", HangerPosition, new Vector2(1.2f, 1.2f), (go, a) =>
                 a.Set("slotAttachPoint", hook).Set("swappingAreas", new ActionAreaSwap.SwappingAreaSetting[0]).Set("backupFallingPoint", fall)));
             init.Add(Area<ActionAreaRejectSwapItem>(core, "Rug", HangerFallPosition, new Vector2(1.2f, 0.6f)));
-
-            init.Add(Item<ItemDraggable>(core, "Sock", SockPosition, plane));
-            init.Add(Item<ItemDraggable>(core, "Teddy", TeddyPosition, plane));
-            init.Add(Item<ItemWearable>(core, "Shirt", ShirtPosition, plane, (go, w) =>
-                w.Set("costumeType", AnimalCostumeType.Costume2).Set("visual", go.Child("ShirtArt").AddComponent<SVGRenderer>())
-                 .Set("hangerAttachPoint", go.Child("HangerPoint", new Vector3(0f, 0.4f, 0f)).transform)));
-            init.Add(Item<ItemDraggable>(core, "Scarf", ScarfPosition, plane));
 
             // A door portal owned by the door back to Street1: an item dropped in it goes through the door with it.
             SceneDoorBase door = root.GetComponentInChildren<SceneDoorBase>();
@@ -500,72 +557,57 @@ namespace TownHost.Town
             street1Uids.Set("uids", new List<string> { street1.ToString() })
                 .Set("doorAreaIDs", new List<DoorAreaID> { new DoorAreaID(TownScenes.MainArea, street1.ToString(), (int)Games.Street + (int)StreetScenes.House1) });
             ((List<SceneUidContainer>)uidHelper.Get("uidContainers")).Add(street1Uids);
-            init.Add(Item<ItemDraggable>(core, "PortalBall", PortalBallPosition, plane));
 
             // A random filler: two blocks start in it; when the scene is up it hands them to the shelf's places.
             ActionAreaAttach fillerShelf = Area<ActionAreaAttach>(core, "FillerShelf", FillerShelfPosition, new Vector2(2f, 1f));
-            init.Add(fillerShelf);
+            sceneAreas.Add(fillerShelf);
             Transform[] places = new Transform[FillerShelfPlaces.Length];
             for (int i = 0; i < places.Length; i++) places[i] = core.Child("FillerPlace" + i, FillerShelfPlaces[i]).transform;
             ActionAreaRandomFiller filler = Area<ActionAreaRandomFiller>(core, "RandomFiller", FillerPosition, new Vector2(1f, 1f), (go, a) =>
                 a.Set("areasToFill", new[] { new ActionAreaRandomFiller.FillAreaData { area = fillerShelf, amount = places.Length, targetPositions = places } }));
-            init.Add(filler);
-            // (an area takes its children as its items when it initializes)
-            Item<ItemDraggable>(filler.gameObject, "FillerBlock1", FillerPosition, plane);
-            Item<ItemDraggable>(filler.gameObject, "FillerBlock2", FillerPosition, plane);
+            sceneAreas.Add(filler);
 
             // A deep-sea link: the shell dropped on it moves into the sea bed above and is attached there when it arrives.
             ActionAreaAttach seaBed = Area<ActionAreaAttach>(core, "SeaBed", SeaBedPosition, SeaBedSize);
-            init.Add(seaBed);
+            sceneAreas.Add(seaBed);
             ActionAreaLinkDeepSea deepSea = Area<ActionAreaLinkDeepSea>(core, "DeepSeaLink", DeepSeaLinkPosition, new Vector2(0.8f, 1f), (go, a) =>
                 a.Set("linkedArea", seaBed).Set("repositionMode", ActionAreaLinkRepositionMode.ToInside));
             // (the inspector copies the reposition fields into the settings the link reads)
             typeof(ActionAreaLink).GetMethod("OnValidate", Any).Invoke(deepSea, null);
             init.Add(deepSea);
-            init.Add(Item<ItemDraggable>(core, "Shell", ShellPosition, plane));
 
             // A portal that strips an animal's hands: the calf, a rattle in its right hand, starts in a filler that
             // hands it to the portal when the scene is up; the portal drops the rattle at its drop point's height.
             ActionAreaAttachPortalDropItems calfPortal = Area<ActionAreaAttachPortalDropItems>(core, "CalfPortal", CalfPortalPosition, new Vector2(0.2f, 0.2f), (go, a) =>
                 a.Set("desiredDropPostion", core.Child("CalfPortalDropPoint", CalfPortalDropPosition).transform));
-            init.Add(calfPortal);
+            sceneAreas.Add(calfPortal);
             ActionAreaRandomFiller calfFiller = Area<ActionAreaRandomFiller>(core, "CalfFiller", CalfPortalPosition, new Vector2(0.2f, 0.2f), (go, a) =>
                 a.Set("areasToFill", new[] { new ActionAreaRandomFiller.FillAreaData { area = calfPortal, amount = 1, targetPositions = new[] { calfPortal.transform } } }));
-            init.Add(calfFiller);
-            Animal calf = AnimalPurposes.Animal(calfFiller.gameObject, "HouseCalf", CalfPortalPosition, plane, AnimalType.ChildCow);
-            ActionAreaAttach calfHand = (ActionAreaAttach)calf.Get("rightHandArea");
-            Item<ItemDraggable>(calfHand.gameObject, "CalfRattle", calfHand.transform.position, plane, (go, i) => i.Set("size", ItemDraggableSize.ItemSmall));
+            sceneAreas.Add(calfFiller);
             // A slot that takes only a child animal (its own filters are skipped).
-            init.Add(Area<ActionAreaAttachChildAnimal>(core, "CalfSlot", CalfSlotPosition, new Vector2(1f, 1f), (go, a) =>
+            sceneAreas.Add(Area<ActionAreaAttachChildAnimal>(core, "CalfSlot", CalfSlotPosition, new Vector2(1f, 1f), (go, a) =>
                 a.Set("slotAttachPoint", go.transform)));
 
             // A cooking slot that is on: what is put in cooks, unless it (or what it holds) cannot cook.
-            init.Add(Area<ActionAreaSlotCook>(core, "Stove", StovePosition, new Vector2(1f, 0.6f), (go, a) =>
+            sceneAreas.Add(Area<ActionAreaSlotCook>(core, "Stove", StovePosition, new Vector2(1f, 0.6f), (go, a) =>
                 a.Set("canCook", true).Set("cookingSound", "BBQ").Set("slotAttachPoint", go.transform)));
-            init.Add(Item<ItemDraggable>(core, "Pot", PotPosition, plane));
-            init.Add(Item<ItemDraggable>(core, "Plate", PlatePosition, plane, (go, i) => i.Set("canCook", false)));
 
             // A treatment area (as on a pet's wound): a treat tool's centre goes to its treat point; one bandage patch at a time.
-            init.Add(Area<ActionAreaForTreatment>(core, "Treatment", TreatmentPosition, new Vector2(1.2f, 0.6f), (go, a) =>
+            sceneAreas.Add(Area<ActionAreaForTreatment>(core, "Treatment", TreatmentPosition, new Vector2(1.2f, 0.6f), (go, a) =>
                 a.Set("attachPoint", go.Child("TreatPoint").transform).Set("isSlot", false)));
-            foreach (Vector3 at in new[] { Patch1Position, Patch2Position })
-            {
-                FirstAidCenterBandagePatch patch = PetsAreas.BandagePatch(core, at).Patch;
-                patch.name = at == Patch1Position ? "Patch1" : "Patch2";
-                ((Transform)patch.Get("centerPoint")).localPosition = PatchCenterLocal;
-                // As House1's items: dragged on the scene's plane, picked as the item drawn on top.
-                DPDrag2D patchDrag = patch.GetComponent<DPDrag2D>();
-                UnityEngine.Object.DestroyImmediate(patchDrag.DragAreaController.fallbackPlane.gameObject);
-                patchDrag.DragAreaController.fallbackPlane = plane;
-                patch.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
-                Renderer patchArt = TownEditor.Sorting(patch).Renderers[0];
-                patchArt.sortingOrder = 1;
-                patchArt.GetComponent<SortedRendererData>().BaseSortingOrder = 1;
-                init.Add(patch);
-            }
+            // Its two bandage patches (the first-aid centre's) come from the default save data.
 
             TownEditor.Serialize(core);
             ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
+            ((List<ActionArea>)manager.Get("ownedAreas")).AddRange(sceneAreas);
+        }
+
+        /// <summary>The shirt (a wearable of the animals' second costume, hung by its hanger point): the shared cloth item's prefab.</summary>
+        public static ItemWearable Shirt(GameObject parent, Vector3 position, DPPlane plane)
+        {
+            return Item<ItemWearable>(parent, "Shirt", position, plane, (go, w) =>
+                w.Set("costumeType", AnimalCostumeType.Costume2).Set("visual", go.Child("ShirtArt").AddComponent<SVGRenderer>())
+                 .Set("hangerAttachPoint", go.Child("HangerPoint", new Vector3(0f, 0.4f, 0f)).transform));
         }
 
         /// <summary>A slot with a point for small items and one for big items.</summary>
@@ -638,15 +680,6 @@ namespace TownHost.Town
             SceneDoorByTweener door = TownScenes.Door(parent, "LockedDoor", LockedDoorPosition, LockedDoorEntrancePosition,
                 (int)Games.Street + (int)StreetScenes.House1);
             return TownEditor.Serialize(door).Set("staticDataID", "S-CORE-DOOR").Set("uidHelper", uidHelper);
-        }
-
-        /// <summary>Wraps an item as a shop's gift: a short touch unwraps it.</summary>
-        public static void WrapGift(ItemDraggable gift)
-        {
-            ItemDraggableVisualEffects effects = gift.EffectManager;
-            if (effects == null) return;
-            effects.Set("wrapEffectTypes", new[] { new ItemDraggableVisualEffects.WrapEffectData { type = WrapEffectType.ShoppingMallGiftBlue, svg = new List<SVGAsset> { SVGAsset.CreatePlaceholder("Gift") } } });
-            effects.WrapItem(WrapEffectType.ShoppingMallGiftBlue, true);
         }
 
         #endregion

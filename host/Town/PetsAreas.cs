@@ -328,7 +328,13 @@ namespace TownHost.Town
             Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
             Prefab(InjectorId, () => Injector(null, Vector3.zero).Injector);
             Prefab(BandageId, () => Bandage(null, Vector3.zero).Bandage);
-            Prefab(BandagePatchId, () => BandagePatch(null, Vector3.zero).Patch);
+            Prefab(BandagePatchId, () =>
+            {
+                // Picked as the item drawn on top, as a Street area's items are (House1's treatment area takes it too).
+                FirstAidCenterBandagePatch patch = BandagePatch(null, Vector3.zero).Patch;
+                patch.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+                return patch;
+            });
             Prefab(ForfexId, () => Forfex(null, Vector3.zero).Forfex);
             Prefab(BlueBottleId, () => PatchBottle(null, Vector3.zero, BandagePatchColor.Blue, new Color32(79, 192, 211, 255)).Bottle);
             RegisterFirstAidItems();

@@ -70,7 +70,6 @@ namespace TownHost.Town
                     { Id(StreetScenes.School, (int)SchoolItems.SchoolWorldGlobe), new Vector2(-1.5f, UpperRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock), new Vector2(0f, UpperRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey), new Vector2(1.5f, UpperRow) },
-                    { Id(StreetScenes.Street1, (int)Street1Items.Car), new Vector2(3.5f, UpperRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.Wanted), new Vector2(-4.5f, LowerRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.GoldBar), new Vector2(-3f, LowerRow) },
                     { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.MoneyBag), new Vector2(-1.5f, LowerRow) },
@@ -281,7 +280,7 @@ namespace TownHost.Town
             return sounds;
         }
 
-        /// <summary>The food data asset: the three dumpling foods and wrapper + stuffing = dumpling.</summary>
+        /// <summary>The food data asset: the three dumpling foods and wrapper + stuffing = dumpling, and the apple Street1's animals eat.</summary>
         public static FoodManager DumplingFoodManager()
         {
             FoodManager food = ScriptableObject.CreateInstance<FoodManager>();
@@ -289,6 +288,7 @@ namespace TownHost.Town
             items.Add(Food(FoodItemTypes.DumplingWrapper, WrapperArt, false));
             items.Add(Food(FoodItemTypes.DumplingStuffing, StuffingArt, false));
             items.Add(Food(FoodItemTypes.Dumpling, DumplingArt, true));
+            items.Add(Food(FoodItemTypes.Apple, SVGAsset.CreatePlaceholder("Apple", 0.8f, 0.8f), false));
             ((List<FoodManager.FoodCombinationData>)food.Get("foodCombinationData")).Add(new FoodManager.FoodCombinationData
             {
                 foodType1 = FoodItemTypes.DumplingWrapper,
@@ -754,7 +754,18 @@ namespace TownHost.Town
             DoorMechanism door = CellDoor(root, CellDoorPosition, CellLockPosition, out holder);
             ((List<Component>)manager.Get("initializeableComponents")).Add(door);
             ((List<ActionArea>)manager.Get("ownedAreas")).Add(holder);
+            // The car never attaches to an area (ItemCar.TryToAttach), so it is a scene object, not saved: it stays
+            // where it is dropped until the School is loaded again.
+            ItemCar car = Item<ItemCar>("Car", SetUpCar);
+            car.transform.SetParent(root.transform, false);
+            car.transform.position = SchoolCarPosition;
+            car.ItemId = Id(StreetScenes.Street1, (int)Street1Items.Car);
+            car.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+            ((List<Component>)manager.Get("initializeableComponents")).Add(car);
         }
+
+        /// <summary>Where the School's car (a scene object) stands (world).</summary>
+        public static readonly Vector3 SchoolCarPosition = new Vector3(3.5f, UpperRow, 0f);
 
         /// <summary>
         /// A prison cell door (closed) and the slot its lock hangs in: while the door is closed the
@@ -795,24 +806,23 @@ namespace TownHost.Town
             owned.Add(machine);
             owned.Add(tray);
 
-            // The animal the tooth care, the water gun and the umbrella are for. The part data is
-            // registered by Street1 (AnimalPurposes.BuildStreet1); the Park registers it only when
-            // Street1 has not been built yet.
-            if (Resources.Load<AnimalPartsManager>(AnimalPurposes.PartsPath) == null)
-            {
-                Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
-            }
+            // The animals the tooth care, the water gun and the umbrella are for.
             SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
             TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
             GameObject animals = root.Child("ParkAnimals");
-            initialize.Add(AnimalPurposes.Animal(animals, "Zenle", ParkAnimalPosition, root.GetComponentInChildren<DPPlane>()));
-            initialize.Add(AnimalPurposes.Animal(animals, "Calf", ParkCalfPosition, root.GetComponentInChildren<DPPlane>(), AnimalType.ChildCow));
+            // The two animals (a cat, and a kitten on a ledge: the shared animal prefab) are placed by the default save data.
+            ActionAreaAttach ledge = CorePurposes.Area<ActionAreaAttach>(animals, "CalfLedge", ParkCalfPosition, new Vector2(1.6f, 0.4f));
+            CorePurposes.AcceptTypes(ledge, typeof(Animal));
+            owned.Add(ledge);
             ToothbrushWatcher watcher;
             ActionAreaAttachSlot cup = ToothbrushCup(animals, ToothbrushCupPosition, out watcher);
             TownEditor.Serialize(animals);
             initialize.Add(watcher);
             owned.Add(cup);
-            initialize.Add(SeatedCar(root, ParkCarPosition));
+            // The car is a scene object (not saved); its seat is the scene's, so a rider is saved with the Park.
+            ItemCar car = SeatedCar(root, ParkCarPosition);
+            initialize.Add(car);
+            owned.Add(((List<ActionArea>)car.Get("ownedAreas"))[0]);
         }
 
         /// <summary>

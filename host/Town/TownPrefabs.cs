@@ -57,7 +57,10 @@ namespace TownHost.Town
                 return go;
             }));
             Resources.Register("Managers/VisualEffectsManager", Engine.BuildAsset(() =>
-                TownEditor.VisualEffects<ItemDraggableVisualEffects>(new GameObject("ItemDraggableVisualEffects")).gameObject));
+                TownEditor.VisualEffects<ItemDraggableVisualEffects>(new GameObject("ItemDraggableVisualEffects"))
+                    // The wraps an item's save data may name (the Street1 gift is placed wrapped in a blue shop gift).
+                    .Set("wrapEffectTypes", new[] { new ItemDraggableVisualEffects.WrapEffectData { type = WrapEffectType.ShoppingMallGiftBlue, svg = new System.Collections.Generic.List<SVGImporter.SVGAsset> { SVGImporter.SVGAsset.CreatePlaceholder("Gift") } } })
+                    .gameObject));
             Resources.Register("IAP/IAPItemDictionary", BuildIAPItemDictionary());
             foreach (int id in StreetItems)
             {
@@ -108,10 +111,11 @@ namespace TownHost.Town
             return item;
         }
 
-        /// <summary>The Resources path of an item prefab, as ItemFactory builds it.</summary>
+        /// <summary>The Resources path of an item prefab, as ItemFactory builds it (a shared item has no item segment).</summary>
         public static string ItemPath(int itemId)
         {
-            return "GameItems/" + ItemTypeHelper.GetGameName(itemId) + "/" + ItemTypeHelper.GetSceneName(itemId) + "/" + ItemTypeHelper.GetItemName(itemId);
+            string item = ItemTypeHelper.GetItemName(itemId);
+            return "GameItems/" + ItemTypeHelper.GetGameName(itemId) + "/" + ItemTypeHelper.GetSceneName(itemId) + (item.Length > 0 ? "/" + item : string.Empty);
         }
 
         /// <summary>

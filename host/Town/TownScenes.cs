@@ -50,6 +50,7 @@ namespace TownHost.Town
             HolidayAreas.Register();
             PetsAreas.Register();
             StreetPurposes.Register();
+            CorePurposes.RegisterPrefabs();
             TownPrefabs.RegisterAll();
             MallAreas.Register();
         }

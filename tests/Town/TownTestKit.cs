@@ -51,6 +51,22 @@ namespace TownTests
             Engine.RunFor(1f);
         }
 
+        /// <summary>The scene's active item of this id (a prefab placed by the save data) that pick takes (the first without one), or null.</summary>
+        public static T Item<T>(int itemId, Func<T, bool> pick = null) where T : ItemDraggable
+        {
+            foreach (ItemBase item in LocalSceneManager.Instance.ActiveItems)
+            {
+                if (item.ItemId == itemId && item is T && item.gameObject.activeInHierarchy && (pick == null || pick((T)item))) return (T)item;
+            }
+            return null;
+        }
+
+        /// <summary>The scene's animal of this type (the shared animal prefab).</summary>
+        public static Animal Animal(AnimalType type)
+        {
+            return Item<Animal>(CorePurposes.AnimalId, a => a.AnimalVisual.GetAnimalType() == type);
+        }
+
         /// <summary>Input lines as the host reads them: the lines up to a wait act in one frame.</summary>
         public static void Lines(string lines)
         {

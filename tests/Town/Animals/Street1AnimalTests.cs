@@ -20,8 +20,8 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 TownTestKit.Enter(Games.Street, StreetScenes.Street1);
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
-                Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
+                Animal zenle = TownTestKit.Animal(AnimalType.ZenleTix);
+                Animal calf = TownTestKit.Animal(AnimalType.ChildCow);
                 AnimalDockArea shelf = Object.FindObjectOfType<AnimalDockArea>();
 
                 // The dock button (bottom left) opens the dock: the camera goes down.
@@ -29,11 +29,11 @@ namespace TownTests
                 Assert.Equal(-3.8f, Camera.main.transform.position.y, 1);
                 Assert.Equal(ObjectState.Active, shelf.CurrentState);
 
-                // The calf put back in the dock: parked in the middle of the shelf.
+                // The calf put back in the dock (beside the other areas' animals it shows): parked on the shelf.
                 TownTestKit.Lines(AnimalPurposes.PutBackLines);
                 Assert.Contains(calf, shelf.AnimalList);
                 Assert.NotNull(calf.GetComponent<AnimalDockable>());
-                Assert.Equal(0f, calf.transform.position.x, 1);
+                Assert.Equal(AnimalPurposes.CalfDockedPosition.x, calf.transform.position.x, 1);
 
                 // The category buttons: grown-ups only hides the calf, children only shows it again.
                 TownTestKit.Lines(AnimalPurposes.AdultsLines);
@@ -52,18 +52,18 @@ namespace TownTests
                 Assert.Equal(0f, Camera.main.transform.position.y, 1);
 
                 // The hat dropped on Zenle's head is worn.
-                ItemHat hat = GameObject.Find("Hat").GetComponent<ItemHat>();
+                ItemHat hat = TownTestKit.Item<ItemHat>(CorePurposes.HatId);
                 TownTestKit.Lines(AnimalPurposes.HatLines);
                 Assert.Contains(hat, zenle.HatArea.PossessedObjects);
                 Assert.Same(zenle, hat.Parent);
 
                 // The apple held at its mouth is eaten.
-                ItemConsumable apple = GameObject.Find("Apple").GetComponent<ItemConsumable>();
+                ItemConsumable apple = TownTestKit.Item<ItemConsumable>(CorePurposes.FoodId, f => f.FoodType == FoodItemTypes.Apple);
                 TownTestKit.Lines(AnimalPurposes.FeedLines);
                 Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
 
                 // The book put in its hand opens.
-                ItemBook book = GameObject.Find("Book").GetComponent<ItemBook>();
+                ItemBook book = TownTestKit.Item<ItemBook>(CorePurposes.BookId);
                 TownTestKit.Lines(AnimalPurposes.BookLines);
                 Assert.Contains(book, zenle.LeftHandArea.PossessedObjects);
                 Assert.Equal("BookOpen", ((SVGRenderer)book.Get("visual")).vectorGraphics.name);

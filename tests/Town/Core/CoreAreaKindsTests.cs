@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
+using TownHost;
 using TownHost.Town;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,12 @@ namespace TownTests
         private static T Find<T>(string name) where T : Component
         {
             return GameObject.Find(name).GetComponent<T>();
+        }
+
+        /// <summary>The bandage patch (the first-aid centre's prefab) lying at a point.</summary>
+        private static ItemDraggable Patch(Vector3 at)
+        {
+            return TownTestKit.Item<ItemDraggable>(PetsAreas.BandagePatchId, p => Vector2.Distance(p.transform.position, at) < 0.1f);
         }
 
         private static void Drag(Vector3 from, Vector3 to)
@@ -30,10 +37,10 @@ namespace TownTests
             {
                 ToHouse1();
 
-                ItemDraggable sock = Find<ItemDraggable>("Sock");
-                ItemDraggable teddy = Find<ItemDraggable>("Teddy");
-                ItemWearable shirt = Find<ItemWearable>("Shirt");
-                ItemDraggable scarf = Find<ItemDraggable>("Scarf");
+                ItemDraggable sock = TownTestKit.Item<ItemDraggable>(CorePurposes.SockId);
+                ItemDraggable teddy = TownTestKit.Item<ItemDraggable>(CorePurposes.TeddyId);
+                ItemWearable shirt = TownTestKit.Item<ItemWearable>(CorePurposes.ClothId);
+                ItemDraggable scarf = TownTestKit.Item<ItemDraggable>(CorePurposes.ScarfId);
 
                 // Toilet: the sock is flushed away (hidden, given up as an orphan).
                 Drag(CorePurposes.SockPosition, CorePurposes.ToiletPosition);
@@ -78,7 +85,7 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 ToHouse1();
-                string ball = Find<ItemDraggable>("PortalBall").UniqueDataID;
+                string ball = TownTestKit.Item<ItemDraggable>(CorePurposes.PortalBallId).UniqueDataID;
 
                 // Dropped in the door's portal area, the ball goes through the door with the player.
                 Drag(CorePurposes.PortalBallPosition, CorePurposes.DoorPortalPosition);
@@ -121,7 +128,7 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 ToHouse1();
-                ItemDraggable shell = Find<ItemDraggable>("Shell");
+                ItemDraggable shell = TownTestKit.Item<ItemDraggable>(CorePurposes.ShellId);
 
                 // Dropped on the link, the shell moves up into the sea bed, which takes it once it is there.
                 Drag(CorePurposes.ShellPosition, CorePurposes.DeepSeaLinkPosition);
@@ -137,8 +144,8 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 ToHouse1();
-                Animal calf = Find<Animal>("HouseCalf");
-                ItemDraggable rattle = Find<ItemDraggable>("CalfRattle");
+                Animal calf = TownTestKit.Animal(AnimalType.ChildPig);
+                ItemDraggable rattle = TownTestKit.Item<ItemDraggable>(CorePurposes.RattleId);
 
                 // Handed to the portal when the scene was up, the calf lost the rattle from its hand: it dropped to the floor.
                 Assert.Contains(calf, Find<ActionAreaAttach>("CalfPortal").PossessedObjects);
@@ -153,9 +160,9 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 ToHouse1();
-                Animal calf = Find<Animal>("HouseCalf");
+                Animal calf = TownTestKit.Animal(AnimalType.ChildPig);
                 ActionAreaAttach slot = Find<ActionAreaAttach>("CalfSlot");
-                Assert.False(slot.CanItemTriggerArea(Find<ItemDraggable>("Pot")));
+                Assert.False(slot.CanItemTriggerArea(TownTestKit.Item<ItemDraggable>(CorePurposes.PotId)));
 
                 Drag(CorePurposes.CalfTouchPosition, CorePurposes.CalfSlotDropPosition);
                 Assert.Contains(calf, slot.PossessedObjects);
@@ -168,8 +175,8 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 ToHouse1();
-                ItemDraggable pot = Find<ItemDraggable>("Pot");
-                ItemDraggable plate = Find<ItemDraggable>("Plate");
+                ItemDraggable pot = TownTestKit.Item<ItemDraggable>(CorePurposes.PotId);
+                ItemDraggable plate = TownTestKit.Item<ItemDraggable>(CorePurposes.PlateId);
                 ActionAreaAttach stove = Find<ActionAreaAttach>("Stove");
 
                 // The plate cannot cook: the stove refuses it.
@@ -189,15 +196,16 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 ToHouse1();
-                ItemDraggable first = Find<ItemDraggable>("Patch1");
-                ItemDraggable second = Find<ItemDraggable>("Patch2");
+                ItemDraggable first = Patch(CorePurposes.Patch1Position);
+                ItemDraggable second = Patch(CorePurposes.Patch2Position);
                 ActionAreaAttach treatment = Find<ActionAreaAttach>("Treatment");
 
-                // The patch's centre (0.3 right of it) lands on the treat point.
+                // The patch's centre lands on the treat point.
                 Drag(CorePurposes.Patch1Position, CorePurposes.TreatmentPosition);
                 Assert.Contains(first, treatment.PossessedObjects);
-                Assert.Equal(CorePurposes.TreatmentPosition.x - CorePurposes.PatchCenterLocal.x, first.transform.position.x, 1);
-                Assert.Equal(CorePurposes.TreatmentPosition.y, first.transform.position.y, 1);
+                Vector3 centre = ((Transform)first.Get("centerPoint")).position;
+                Assert.Equal(CorePurposes.TreatmentPosition.x, centre.x, 1);
+                Assert.Equal(CorePurposes.TreatmentPosition.y, centre.y, 1);
                 // A second patch is refused.
                 Drag(CorePurposes.Patch2Position, CorePurposes.TreatmentPosition + new Vector3(0.4f, 0f, 0f));
                 Assert.DoesNotContain(second, treatment.PossessedObjects);

@@ -30,9 +30,9 @@ namespace TownTests
                 Assert.True(TownStartWorld.InScene(TownScenes.MainArea));
                 Engine.RunFor(1f);
 
-                ItemDraggable ball = Find("Ball").GetComponent<ItemDraggable>();
-                ItemDraggable box = Find("Box").GetComponent<ItemDraggable>();
-                ItemDraggable gift = Find("Gift").GetComponent<ItemDraggable>();
+                ItemDraggable ball = TownTestKit.Item<ItemDraggable>(CorePurposes.BallId);
+                ItemDraggable box = TownTestKit.Item<ItemDraggable>(CorePurposes.BoxId);
+                ItemDraggable gift = TownTestKit.Item<ItemDraggable>(CorePurposes.GiftId);
 
                 // Slot: the ball snaps to it.
                 Drag(CorePurposes.BallPosition, CorePurposes.SlotPosition + new Vector3(0.3f, 0.3f, 0f));

@@ -64,7 +64,7 @@ namespace TownTests
                 // The README's points: the grill at 108 648.
                 Assert.Equal(108f, TownEditor.ScreenPoint(Camera.main, CorePurposes.GrillPosition).x, 0);
 
-                ItemDraggable sausage = Find<ItemDraggable>("Sausage");
+                ItemDraggable sausage = TownTestKit.Item<ItemDraggable>(CorePurposes.SausageId);
                 Assert.False(sausage.EffectManager.IsCooking);
                 DragWorld(CorePurposes.SausagePosition, CorePurposes.GrillPosition);
                 Assert.Contains(sausage, Find<ActionAreaCook>("Grill").PossessedObjects);
@@ -74,8 +74,8 @@ namespace TownTests
                 DragWorld(CorePurposes.GrillPosition, CorePurposes.SausagePosition);
                 Assert.False(sausage.EffectManager.IsCooking);
 
-                ItemConsumable wrapper = Find<ItemConsumable>("Wrapper");
-                ItemConsumable stuffing = Find<ItemConsumable>("Stuffing");
+                ItemConsumable wrapper = TownTestKit.Item<ItemConsumable>(CorePurposes.FoodId, f => f.FoodType == FoodItemTypes.DumplingWrapper);
+                ItemConsumable stuffing = TownTestKit.Item<ItemConsumable>(CorePurposes.FoodId, f => f.FoodType == FoodItemTypes.DumplingStuffing);
                 // A wrapper is no food for the wrapper: dropped on it, it is refused (wrapper + wrapper combine to nothing).
                 Assert.False(FoodManager.IsFoodCombination(FoodItemTypes.DumplingWrapper, FoodItemTypes.DumplingWrapper));
                 DragWorld(CorePurposes.StuffingPosition, CorePurposes.WrapperPosition + new Vector3(0f, 0.3f, 0f));
@@ -96,7 +96,7 @@ namespace TownTests
                 Assert.Equal(1380f, TownEditor.ScreenPoint(Camera.main, CorePurposes.BenchLockPosition).x, 0);
 
                 // The cup, held under the tap, fills with the tap's water.
-                ItemDrinkable cup = Find<ItemDrinkable>("Cup");
+                ItemDrinkable cup = TownTestKit.Item<ItemDrinkable>(CorePurposes.CupId);
                 Assert.True(cup.IsEmpty);
                 DragWorld(CorePurposes.CupPosition, CorePurposes.WaterTapPosition);
                 Assert.False(cup.IsEmpty);
@@ -106,7 +106,7 @@ namespace TownTests
                 Assert.True(cup.transform.position.y < 0f, "cup at " + cup.transform.position);
 
                 // The duck, dropped above the pool's surface, stays in the pool at most at the surface.
-                ItemDraggable duck = Find<ItemDraggable>("Duck");
+                ItemDraggable duck = TownTestKit.Item<ItemDraggable>(CorePurposes.DuckId);
                 DragWorld(CorePurposes.DuckPosition, CorePurposes.PoolPosition + new Vector3(0.4f, 0.5f, 0f));
                 Assert.Contains(duck, Find<ActionAreaDiving>("Pool").PossessedObjects);
                 Assert.True(duck.transform.position.y <= CorePurposes.PoolSurfacePosition.y + 0.3f, "duck at " + duck.transform.position);

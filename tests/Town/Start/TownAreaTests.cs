@@ -35,8 +35,8 @@ namespace TownTests
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
                 Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
 
-                // And by the doors: there and back again.
-                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                // And by the doors: there and back again (the entrance's right half: Zenle's hat area reaches its middle).
+                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition + new Vector3(0.5f, 0f, 0f));
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
                 // The camera glides to the door you came in by; then its entrance leads back.
                 Engine.RunFor(2f);

@@ -45,6 +45,23 @@ namespace TownTests
         }
 
         [Fact]
+        public void Street1sSlotAndAnimalKeepTheirItemsInANewRun()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                TownStartWorld.PlayFromStart();
+                TownTestKit.Lines(AnimalPurposes.HatLines);
+                TownStartWorld.DragWorld(CorePurposes.BallPosition, CorePurposes.SlotPosition);
+                TownStartWorld.NewRun();
+
+                TownStartWorld.PlayFromStart();
+                Assert.Contains(TownTestKit.Item<ItemDraggable>(CorePurposes.BallId), GameObject.Find("Slot").GetComponent<ActionAreaAttach>().PossessedObjects);
+                Assert.Contains(TownTestKit.Item<ItemHat>(CorePurposes.HatId), TownTestKit.Animal(AnimalType.ZenleTix).HatArea.PossessedObjects);
+                Assert.False(town.World.Logged("can't be found"));
+            }
+        }
+
+        [Fact]
         public void AreaSavedWithoutItemsLoadsAgain()
         {
             using (TownStartWorld town = new TownStartWorld())

@@ -30,7 +30,7 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 TownTestKit.Enter(Games.Street, StreetScenes.Park);
-                Animal animal = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal animal = TownTestKit.Animal(AnimalType.Cat);
                 ActionAreaAnimalMouth mouth = animal.GetComponentInChildren<ActionAreaAnimalMouth>();
                 EffectController brushing = (EffectController)mouth.Get("toothBrushEffect");
 

@@ -20,8 +20,8 @@ namespace TownTests
             {
                 UnityEngine.Random.InitState(3);
                 TownTestKit.Enter(Games.Street, StreetScenes.Park);
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
-                Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
+                Animal zenle = TownTestKit.Animal(AnimalType.Cat);
+                Animal calf = TownTestKit.Animal(AnimalType.ChildCat);
                 StreetStreet1CarAttachArea seat = GameObject.Find("SeatedCar").GetComponentInChildren<StreetStreet1CarAttachArea>();
 
                 TownTestKit.Lines(StreetPurposes.ParkCarSeatLines);

@@ -24,7 +24,7 @@ namespace TownTests
                 // The rider is pushed off to a random point of the landing edge; a fixed seed makes each run the same.
                 UnityEngine.Random.InitState(3);
                 TownTestKit.Enter(Games.Street, StreetScenes.Park);
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal zenle = TownTestKit.Animal(AnimalType.Cat);
                 ItemCar car = GameObject.Find("SeatedCar").GetComponent<ItemCar>();
                 StreetStreet1CarAttachArea seat = car.GetComponentInChildren<StreetStreet1CarAttachArea>();
                 BoxCollider2D body = car.GetComponent<BoxCollider2D>();
