@@ -130,6 +130,8 @@ namespace TownHost.Town
             Prefab(FoodId, () => Food(null, "ItemFood", Vector3.zero, null, FoodItemTypes.Apple, SVGAsset.CreatePlaceholder("Food", 0.8f, 0.8f)));
             Prefab(ClothId, () => Shirt(null, Vector3.zero, null));
             Prefab(HatId, () => AnimalPurposes.Hat(null, "ItemHat", Vector3.zero, null, 0));
+            Prefab(GlassesId, () => Item<ItemGlasses>(null, "ItemGlasses", Vector3.zero, null, (go, g) =>
+                g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", 0)));
             Prefab(BookId, () => AnimalPurposes.Book(null, "ItemBook", Vector3.zero, null));
             // The salon's comb combs an animal's hair (its hair area takes it, as the hair changers).
             Prefab(AnimalId, () => AnimalPurposes.Animal(null, "Animal", Vector3.zero, null, AnimalType.ZenleTix, false, (go, animal) =>

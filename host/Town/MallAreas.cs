@@ -175,10 +175,11 @@ namespace TownHost.Town
                     PlaceToyStoreExtras(place, initializers, (List<ActionArea>)manager.Get("ownedAreas"));
                     break;
                 case MallScenes.Arcade:
-                    initializers.Add(MakeMoleMachine(place, MoleMachinePosition, CoinSlotPosition)
-                        .Set("staticDataID", MoleMachineId).Set("uidHelper", manager.GetComponent<SceneUidHelper>()));
-                    // The coin, the hammer and the pool's tickets come from the default save data; the pool and the coin box are the scene's areas.
-                    MallArcadeMoleMachine moleMachine = (MallArcadeMoleMachine)initializers[initializers.Count - 1];
+                    // The machine stands in the floor (the floor initializes it, and a printed ticket chain in its outputer is
+                    // saved in the scene's hierarchy). The coin, the hammer and the pool's tickets come from the default save
+                    // data; the pool and the coin box are the scene's areas.
+                    MallArcadeMoleMachine moleMachine = MakeMoleMachine(((List<ActionArea>)manager.Get("ownedAreas"))[0].gameObject, MoleMachinePosition, CoinSlotPosition)
+                        .Set("staticDataID", MoleMachineId).Set("uidHelper", manager.GetComponent<SceneUidHelper>());
                     ((List<ActionArea>)manager.Get("ownedAreas")).Add((ActionArea)((MallArcadeTicketOutputer)moleMachine.Get("ticketOutputer")).Get("poolArea"));
                     ((List<ActionArea>)manager.Get("ownedAreas")).Add((ActionArea)((ArcadeCoinAttachArea)moleMachine.Get("coinArea")).Get("coinRecycleArea"));
                     break;
@@ -204,7 +205,8 @@ namespace TownHost.Town
                     PlaceCinemaSnacks(place, initializers);
                     break;
                 case MallScenes.HairSalon:
-                    PlaceHairSalon(root, place, initializers);
+                    // Its customer (the shared animal prefab, whose hair area also takes the comb), the scissors (a hair
+                    // cutter with its two blades) and the comb (with its comb effect) come from the default save data.
                     break;
                 case MallScenes.PlayGround:
                     // The tumbler (default save data) stands in its stand.
@@ -400,7 +402,8 @@ namespace TownHost.Town
         /// </summary>
         public static MallArcadeMoleMachine MakeMoleMachine(GameObject parent, Vector3 position, Vector3 coinSlotPosition)
         {
-            GameObject machineObject = parent.Child("MoleMachine", position);
+            GameObject machineObject = parent.Child("MoleMachine");
+            machineObject.transform.position = position;
             MallArcadeMoleMachine machine = machineObject.AddComponent<MallArcadeMoleMachine>();
             machine.Set("initializeableComponents", new List<Component>()).Set("childInitializers", new List<ObjectInitializer>())
                 .Set("ownedAreas", new List<ActionArea>());
@@ -608,22 +611,6 @@ namespace TownHost.Town
         {
             HolidayAreas.ListRenderers(item);
             return item;
-        }
-
-        /// <summary>
-        /// The hair salon: the animal part data (as the Street's first area registers it), a customer built by
-        /// AnimalPurposes, the scissors (a hair cutter with its two blades) and the comb (with its comb effect).
-        /// </summary>
-        public static void PlaceHairSalon(GameObject root, GameObject place, List<ObjectInitializer> initializers)
-        {
-            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
-            DPPlane plane = root.GetComponentInChildren<DPPlane>();
-            // The salon's customer: its hair area also takes the comb (to comb it, not to change it).
-            Animal customer = AnimalPurposes.Animal(place, "Customer", SalonAnimalPosition, plane, AnimalType.ZenleTix, false,
-                (go, animal) => CorePurposes.AcceptTypes(go.GetComponentInChildren<ActionAreaChangeHair>(true),
-                    typeof(ItemHairCutter), typeof(ItemHairColorChanger), typeof(ShoppingMallHairSalonComb)));
-            // The scissors and the comb (MakeScissors, MakeComb) come from the default save data.
-            initializers.Add(customer);
         }
 
         /// <summary>Pet store: the pet (its mouth 1 up and 0.8 right of its feet), the pet food below left and the brush below right.</summary>

@@ -125,7 +125,7 @@ namespace TownHost.Town
         /// <summary>
         /// The pet store's scene parts beside its items (which the default save data places): the pet food's
         /// looks, the pets' wear heights, the poop bin the shovel empties into, the shelves the tools stand on,
-        /// and the hat and glasses, which have no pet store item id and stay scene objects.
+        /// and the hook the hat and glasses hang on.
         /// </summary>
         public static void PlacePetStoreTools(LocalSceneManager manager, GameObject place, List<ObjectInitializer> initializers)
         {
@@ -144,9 +144,8 @@ namespace TownHost.Town
             sceneAreas.Add(Shelf(place, "NecklaceHook", NecklaceHookPosition, new Vector2(1f, 0.6f), NecklaceId));
             sceneAreas.Add(Shelf(place, "MilkBottleStand", MilkBottlePosition, new Vector2(1f, 0.6f), MilkBottleId));
 
-            initializers.Add(AnimalPurposes.Hat(place, "PetHat", PetHatPosition, null, 0));
-            initializers.Add(CorePurposes.Item<ItemGlasses>(place, "PetGlasses", PetGlassesPosition, null, (go, g) =>
-                g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", 0)));
+            // The hat and the glasses (the shared hat and glasses items, placed by the default save data) hang on a hook.
+            sceneAreas.Add(Shelf(place, "WearHook", (PetHatPosition + PetGlassesPosition) / 2f, new Vector2(3f, 0.6f), CorePurposes.HatId, CorePurposes.GlassesId));
         }
 
         /// <summary>

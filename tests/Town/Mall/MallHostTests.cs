@@ -115,6 +115,13 @@ namespace TownTests
                 Assert.False(first.IsFolded);
                 Assert.True(Vector3.Distance(first.transform.position, MallAreas.TicketEndPosition) < 0.1f);
 
+                // The machine stands in the floor, so the chain is saved with the arcade: out and back, it hangs there again.
+                TownTestKit.Enter(Games.Mall, MallScenes.ShoppingMall);
+                TownTestKit.Enter(Games.Mall, MallScenes.Arcade);
+                outputer = (MallArcadeTicketOutputer)UnityEngine.Object.FindObjectOfType<MallArcadeMoleMachine>().Get("ticketOutputer");
+                first = (MallArcadeTicketItem)Assert.Single(outputer.PossessedObjects);
+                Assert.Equal(tickets, first.GetTicketAmount());
+
                 // Torn off and put down beside the machine: the chain comes along and folds.
                 TownTestKit.Lines(MallAreas.TicketLines);
                 Assert.Empty(outputer.PossessedObjects);
@@ -142,9 +149,12 @@ namespace TownTests
                 Assert.False((bool)comb.Get("IsDraggingOverAnimals"));
                 Assert.NotEqual(AnimalHairType.Bald, visual.GetHairType());
 
-                // The scissors held over the hair cut it off.
+                // The scissors held over the hair cut it off; the customer is saved with the salon, bald.
                 TownTestKit.Lines(MallAreas.ScissorsLines);
                 Assert.Equal(AnimalHairType.Bald, visual.GetHairType());
+                TownTestKit.Enter(Games.Mall, MallScenes.ShoppingMall);
+                TownTestKit.Enter(Games.Mall, MallScenes.HairSalon);
+                Assert.Equal(AnimalHairType.Bald, UnityEngine.Object.FindObjectOfType<AnimalVisual>().GetHairType());
             });
         }
     }
