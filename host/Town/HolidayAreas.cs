@@ -70,7 +70,6 @@ namespace TownHost.Town
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01), 2.8f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle), 4.3f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBall), -2.75f, -4.2f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.SurfBoard), -0.25f, -4.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Pearls_01), 2.5f, -4.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Conch_01), 4.3f, -4.2f),
             new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket), -4.5f, -4.2f),
@@ -182,6 +181,12 @@ namespace TownHost.Town
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(SeaWater(root));
                 BeachFlyPlane plane = FlyPlane(root, PlanePosition, PlaneFlyPosition);
                 ((List<Component>)manager.Get("initializeableComponents")).Add(plane);
+                // The surfboard never attaches to an area (BeachSurfboard.TryToAttach), so it is a scene object, not
+                // saved: it stays where it is dropped until the beach is loaded again.
+                ItemDraggable board = BuildHolidayItem(Id(HolidayScenes.Beach, (int)HolidayBeachItems.SurfBoard));
+                board.transform.SetParent(root.transform, false);
+                board.transform.position = SurfboardPosition;
+                ((List<Component>)manager.Get("initializeableComponents")).Add(board);
                 return;
             }
             if (scene == HolidayScenes.SwimmingPool)
@@ -890,6 +895,9 @@ namespace TownHost.Town
             go.Child("Art").AddComponent<SVGRenderer>().vectorGraphics = SVGAsset.CreatePlaceholder("volleyball", 0.8f, 0.8f);
             return ball;
         }
+
+        /// <summary>Where the beach's surfboard (a scene object) lies (world).</summary>
+        public static readonly Vector3 SurfboardPosition = new Vector3(-0.25f, -4.2f, 0f);
 
         /// <summary>The looping sound the surfboard's inspector names (no sound file is bundled).</summary>
         public const string SurfboardSound = "Beach_SurfBoard";
