@@ -402,16 +402,11 @@ namespace TownHost.Town
 
         private static void BuildPark(GameObject floor, GameObject holder)
         {
-            // The animal the park map is given to: a scene animal (built by AnimalPurposes, not saved), as the
-            // Street park's animal is; an item it holds leaves the area's save with it.
-            if (Resources.Load<AnimalPartsManager>(AnimalPurposes.PartsPath) == null)
-            {
-                Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
-            }
+            // The animal the park map is given to (the shared animal prefab, as the Street park's animals are) is placed
+            // by the default save data; an item it holds is saved under it.
             LocalSceneManager manager = holder.GetComponentInParent<LocalSceneManager>() ?? holder.transform.root.GetComponentInChildren<LocalSceneManager>();
             TownEditor.Sounds(manager.SoundPlayer.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
-            Animal animal = AnimalPurposes.Animal(holder, "ParkAnimal", ParkAnimalPosition, holder.transform.root.GetComponentInChildren<DPPlane>());
-            Initialize(holder, animal, ParkAmbient(holder, holder.transform.root.GetComponentInChildren<SceneDoorBase>()));
+            Initialize(holder, ParkAmbient(holder, holder.transform.root.GetComponentInChildren<SceneDoorBase>()));
         }
 
         public const string ParkAmbientClosed = "AmusementPark_Ambient_DoorClosed";
