@@ -332,7 +332,13 @@ namespace TownHost.Town
             Prefab(IcecreamBallId, () => IcecreamBall("CafeIcecreamBall", null, Syrups()));
             Prefab(InjectorId, () => Injector(null, Vector3.zero).Injector);
             Prefab(BandageId, () => Bandage(null, Vector3.zero).Bandage);
-            Prefab(BandagePatchId, () => BandagePatch(null, Vector3.zero).Patch);
+            Prefab(BandagePatchId, () =>
+            {
+                // Picked as the item drawn on top, as a Street area's items are (House1's treatment area takes it too).
+                FirstAidCenterBandagePatch patch = BandagePatch(null, Vector3.zero).Patch;
+                patch.GetComponent<DPRaycastReceiver>().RaycastMode = DPRaycastMode.Raycast2DSorted;
+                return patch;
+            });
             Prefab(ForfexId, () => Forfex(null, Vector3.zero).Forfex);
             Prefab(BlueBottleId, () => PatchBottle(null, Vector3.zero, BandagePatchColor.Blue, new Color32(79, 192, 211, 255)).Bottle);
             RegisterFirstAidItems();
@@ -401,16 +407,11 @@ namespace TownHost.Town
 
         private static void BuildPark(GameObject floor, GameObject holder)
         {
-            // The animal the park map is given to: a scene animal (built by AnimalPurposes, not saved), as the
-            // Street park's animal is; an item it holds leaves the area's save with it.
-            if (Resources.Load<AnimalPartsManager>(AnimalPurposes.PartsPath) == null)
-            {
-                Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
-            }
+            // The animal the park map is given to (the shared animal prefab, as the Street park's animals are) is placed
+            // by the default save data; an item it holds is saved under it.
             LocalSceneManager manager = holder.GetComponentInParent<LocalSceneManager>() ?? holder.transform.root.GetComponentInChildren<LocalSceneManager>();
             TownEditor.Sounds(manager.SoundPlayer.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
-            Animal animal = AnimalPurposes.Animal(holder, "ParkAnimal", ParkAnimalPosition, holder.transform.root.GetComponentInChildren<DPPlane>());
-            Initialize(holder, animal, ParkAmbient(holder, holder.transform.root.GetComponentInChildren<SceneDoorBase>()));
+            Initialize(holder, ParkAmbient(holder, holder.transform.root.GetComponentInChildren<SceneDoorBase>()));
         }
 
         public const string ParkAmbientClosed = "AmusementPark_Ambient_DoorClosed";
