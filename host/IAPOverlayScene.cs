@@ -15,8 +15,8 @@ namespace TownHost
 {
     /// <summary>
     /// The views are active when the scene loads, as the overlay's Initialize calls look their
-    /// parts up among active children; the store stays behind the game's cameras until Show
-    /// raises its camera's depth, and Hide deactivates it.
+    /// parts up among active children; the store's Show raises its camera's depth and Hide
+    /// deactivates it (the game hides it when an area loads).
     /// </summary>
     public static class IAPOverlayScene
     {
@@ -105,7 +105,6 @@ namespace TownHost
             Stretch(background.rectTransform);
             Camera camera = go.Child("Camera").AddComponent<Camera>();
             camera.depth = -1f;
-            go.AddComponent<StoreCanvasSwitch>().Set("storeCamera", camera);
             GameObject content = go.Child("Content");
             Stretch(content.AddComponent<RectTransform>());
             GameObject scrollContent = content.Child("ScrollContent");
@@ -261,36 +260,6 @@ namespace TownHost
             ui.Set("button1", go.Child("Button").AddComponent<Button>());
             go.AddComponent<DPGenericMessagePopUp>();
             return go;
-        }
-    }
-
-    /// <summary>
-    /// The store is active from the scene's load on but stays behind the game's cameras until Show
-    /// raises its camera's depth: until then, as nothing of it is seen, its canvas takes no touches
-    /// (they go to the game).
-    /// </summary>
-    public class StoreCanvasSwitch : MonoBehaviour
-    {
-        [SerializeField] private Camera storeCamera;
-
-        private void Awake()
-        {
-            Apply();
-        }
-
-        private void Update()
-        {
-            Apply();
-        }
-
-        private void LateUpdate()
-        {
-            Apply();
-        }
-
-        private void Apply()
-        {
-            GetComponent<Canvas>().enabled = storeCamera.depth > 0f;
         }
     }
 

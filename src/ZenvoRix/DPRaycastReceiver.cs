@@ -8,7 +8,8 @@ namespace ZenvoRix
     /// GameObject, seen through its camera. A touch that begins over the receiver belongs to it
     /// until it ends: the receiver raises <see cref="OnTouch"/> when it begins,
     /// <see cref="OnTouching"/> while it is held or moving, <see cref="OnRelease"/> when it ends,
-    /// and then <see cref="OnTouchAndRelease"/> if it ends over the receiver again.
+    /// and then <see cref="OnTouchAndRelease"/> if it ends over the receiver again. Touches over
+    /// the UI reach it too: the game turns its input off while its UI is open.
     /// </summary>
     public class DPRaycastReceiver : MonoBehaviour
     {
@@ -46,11 +47,6 @@ namespace ZenvoRix
         /// in this project, so Raycast3D tests the 2D colliders as Raycast2D does.
         /// </summary>
         [SerializeField] private DPRaycastMode raycastMode = DPRaycastMode.Raycast2D;
-
-        /// <summary>
-        /// Touches that begin over the UI are left to the UI.
-        /// </summary>
-        [SerializeField] private bool ignoreTouchesOverUI = true;
 
         /// <summary>
         /// Enabled receivers, in the order they were enabled; the first that is hit takes the
@@ -144,7 +140,6 @@ namespace ZenvoRix
             foreach (DPRaycastReceiver receiver in activeReceivers.ToArray())
             {
                 if (receiver == null || !receiver.isActiveAndEnabled) continue;
-                if (touch.isOverUI && receiver.ignoreTouchesOverUI) continue;
                 Camera cam = receiver.RaycastCamera;
                 if (cam == null) continue;
 

@@ -45,10 +45,6 @@ namespace TownTests.IAP
                     new IAPModuleProxy().LoadAndInitializeModule();
                     Assert.True(Engine.RunUntil(() => listener.SetupCompleted, 20f), string.Join("\n", world.Log));
 
-                    // Loaded but not shown, the store takes no touches (they go to the game).
-                    Assert.Null(EventSystem.current.RaycastTop(IAPOverlayScene.BuyButtonPoint(0)));
-                    Assert.Null(EventSystem.current.RaycastTop(IAPOverlayScene.CloseButtonPoint));
-
                     // The list: the items sit side by side in placement order.
                     IAPModule.ShowStoreUI("mainscene_cart");
                     Engine.Frame();
