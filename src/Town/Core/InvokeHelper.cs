@@ -6,7 +6,8 @@ namespace DRATEREX.Town.Core
 {
     /// <summary>
     /// Calls an action after a delay from code that has no MonoBehaviour of its own. The delayed
-    /// calls run as coroutines on one hidden object kept across scene loads; the returned
+    /// calls run as coroutines on one hidden object in the active scene, so the calls of a scene
+    /// that is left end with it (its objects are gone or pooled); the returned
     /// enumerator identifies the call for <see cref="CancelInvoke"/>.
     /// </summary>
     public static class InvokeHelper
@@ -20,7 +21,6 @@ namespace DRATEREX.Town.Core
                 if (runner == null)
                 {
                     GameObject runnerObject = new GameObject("InvokeHelper");
-                    UnityEngine.Object.DontDestroyOnLoad(runnerObject);
                     runner = runnerObject.AddComponent<InvokeHelperRunner>();
                 }
                 return runner;
