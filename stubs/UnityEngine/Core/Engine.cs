@@ -584,22 +584,28 @@ namespace UnityEngine
         {
             if (go.destroyed) return;
             if (go.activeInHierarchy) OnHierarchyActiveChanged(go, false);
-            DestroyTree(go);
+            // As the engine does, every OnDestroy of the tree runs before any of its objects is gone.
+            DestroyTree(go, true);
+            DestroyTree(go, false);
             Transform t = go.transform;
             if (t.parentTransform != null) t.parentTransform.children.Remove(t);
         }
 
-        private static void DestroyTree(GameObject go)
+        private static void DestroyTree(GameObject go, bool messages)
         {
-            foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
+            foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject, messages);
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour mb && mb.awoken) CallMessage(mb, "OnDestroy");
+                if (messages)
+                {
+                    if (c is MonoBehaviour mb && mb.awoken) CallMessage(mb, "OnDestroy");
+                    continue;
+                }
                 invokes.RemoveAll(i => i.Owner == (object)c);
                 foreach (Coroutine co in coroutines) if (co.Owner == (object)c) co.Finish();
                 c.destroyed = true;
             }
-            go.destroyed = true;
+            if (!messages) go.destroyed = true;
         }
 
         // --- scenes ----------------------------------------------------------------------
