@@ -235,7 +235,8 @@ namespace DRATEREX.Town.Core
 
         private void HandleOnTouchDown(DPTouch touch)
         {
-            if (DPParentsLockManager.IsActiveAndVisible || DRATEREX.Base.DPBase.IsOnScreen)
+            // A touch that starts a load (the back button) is already dropped by its input switch-off.
+            if (DPParentsLockManager.IsActiveAndVisible || DRATEREX.Base.DPBase.IsOnScreen || TownLoader.IsLoading())
             {
                 return;
             }
