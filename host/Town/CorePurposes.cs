@@ -226,6 +226,9 @@ namespace TownHost.Town
             go.transform.position = position;
             DPRaycastReceiver receiver = TownEditor.Touchable(go, new Vector2(1.2f, 1.2f));
             StreetSVGAnimator animator = Animator(go.Child("FanPlaying"), "Fan");
+            // It turns until it is switched off.
+            animator.wrapMode = DRATEREX.Town.Core.WrapMode.LOOP;
+            animator.playOnAwake = false;
             SVGRenderer still = go.Child("FanStill").AddComponent<SVGRenderer>();
             TownTapToggleAnimation toggle = go.AddComponent<TownTapToggleAnimation>()
                 .Set("touchReceiver", receiver)
@@ -268,8 +271,9 @@ namespace TownHost.Town
             TownTrashbin bin = Area<TownTrashbin>(parent, "Trashbin", position, size, (go, b) =>
             {
                 lidTransform = go.Child("Lid").transform;
-                GameObject button = go.Child("LidButton");
-                button.layer = 0;
+                // A touch box only, in front of the bin's own area: items dropped on the bin do not see it.
+                GameObject button = go.Child("LidButton", new Vector3(0f, 0f, -0.1f));
+                button.layer = LayerMask.NameToLayer("Ignore Raycast");
                 DPRaycastReceiver receiver = TownEditor.Touchable(button, size);
                 b.Set("type", TownTrashbin.TrashbinType.ToggleLid).Set("animationTarget", lidTransform).Set("touchReceiver", receiver)
                  .Set("openLidSound", "OpenLid").Set("closeLidSound", "CloseLid").Set("destroySound", "Destroy");

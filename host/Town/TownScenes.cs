@@ -255,6 +255,8 @@ namespace TownHost.Town
             GameObject doorOpen = doorObject.Child("DoorOpen", new Vector3(1.5f, 0f, 0f));
             GameObject doorClosed = doorObject.Child("DoorClosed");
             GameObject entrance = holder.Child(name + "Entrance", entrancePosition);
+            // Touch boxes only: items carried over them do not see them.
+            doorOpen.layer = doorClosed.layer = entrance.layer = LayerMask.NameToLayer("Ignore Raycast");
             return doorObject.AddComponent<SceneDoorByTweener>()
                 .Set("targetSceneID", targetSceneId)
                 .Set("isOpen", true)

@@ -61,14 +61,23 @@ namespace TownTests
                 Engine.RunFor(3f);
                 Assert.NotEqual(before, dayNight.GetTimeState());
 
-                // The fan: a tap starts its animation, another stops it.
+                // The fan: a tap starts its animation, it turns until another tap stops it.
                 StreetSVGAnimator fan = Find("FanPlaying").GetComponent<StreetSVGAnimator>();
                 TownStartWorld.TapWorld(CorePurposes.FanPosition);
-                Engine.Frame();
+                Engine.RunFor(1f);
                 Assert.True(fan.isPlaying);
                 TownStartWorld.TapWorld(CorePurposes.FanPosition);
                 Engine.Frame();
                 Assert.False(fan.isPlaying);
+
+                // The trash bin's lid: a tap opens it, another closes it.
+                Transform lid = Find("Trashbin").transform.Find("Lid");
+                TownStartWorld.TapWorld(CorePurposes.TrashbinPosition);
+                Engine.RunFor(1f);
+                Assert.Equal(-90f, Mathf.DeltaAngle(0f, lid.eulerAngles.z), 1);
+                TownStartWorld.TapWorld(CorePurposes.TrashbinPosition);
+                Engine.RunFor(1f);
+                Assert.Equal(0f, Mathf.DeltaAngle(0f, lid.eulerAngles.z), 1);
 
                 // The trash bin takes the ball away.
                 Drag(ball.transform.position, CorePurposes.TrashbinPosition);
