@@ -197,8 +197,8 @@ namespace TownHost.Town
             Prefab(StreetScenes.School, (int)SchoolItems.ExamPaper, () => Item<SchoolExamPaper>("ExamPaper", SetUpExamPaper));
             Prefab(StreetScenes.School, (int)SchoolItems.AutoPencil, () => Item<SchoolPenItem>("AutoPencil", null));
             Prefab(StreetScenes.School, (int)SchoolItems.SchoolWorldGlobe, () => Item<SchoolWorldGlobe>("SchoolWorldGlobe", SetUpGlobe));
-            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock, () => Item<ItemPrisonLock>("PrisonLock", SetUpPrisonLock));
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey, () => Item<ItemDraggable>("PrisonKey", null));
+            Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock, () => Item<ItemPrisonLock>("PrisonLock", SetUpPrisonLock));
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.Wanted, () => Item<ItemWanted>("Wanted", SetUpWanted));
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.GoldBar, () => Item<ItemGoldBar>("GoldBar", SetUpGoldBar));
             Prefab(StreetScenes.PoliceStation, (int)PoliceStationItems.MoneyBag, () => Item<ItemMoneyBag>("MoneyBag", SetUpMoneyBag));
@@ -431,8 +431,9 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// A prison lock: its closed/open frames, the key slot a key is dropped into, and the shake
-        /// pivot. The animation end reports to the lock, as the prefab wires it in the inspector.
+        /// A prison lock: its closed/open frames, the key slot the key (only the key prefab, as its
+        /// filter lists it) is dropped into, and the shake pivot. The animation end reports to the
+        /// lock, as the prefab wires it in the inspector.
         /// </summary>
         public static void SetUpPrisonLock(GameObject go, ItemPrisonLock item)
         {
@@ -450,6 +451,8 @@ namespace TownHost.Town
             slotObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
             ActionAreaAttachSlot slot = TownEditor.Serialize(slotObject.AddComponent<ActionAreaAttachSlot>());
             slot.Set("slotAttachPoint", slotObject.transform);
+            GameObject key = Resources.Load<GameObject>(TownPrefabs.ItemPath(Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey)));
+            CorePurposes.AcceptIds(slot, new List<ItemDraggable> { key.GetComponent<ItemDraggable>() });
             item.Set("ownedAreas", new List<ActionArea> { slot });
             item.Set("svgRender", svg).Set("animator", animator).Set("keySlot", slot).Set("shakePivot", go.transform);
         }

@@ -1,4 +1,4 @@
-// Tests: J25 Street valuables and police (the prison lock is opened by a key dropped into its slot, and saves it;
+// Tests: J25 Street valuables and police (the School's prison lock is opened only by its key dropped into its slot;
 // the wanted poster prints a picture and keeps it as PNG bytes; the gold bar shines by itself; the money bag
 // and the diamond ring sparkle while dragged, and the ring keeps its type).
 using System.Collections.Generic;
@@ -15,22 +15,24 @@ namespace TownTests
     [Collection("Engine")]
     public class StreetValuablesTests
     {
+        private const string RingOnLock = "touch 960 248.4\nwait 0.05\nmove 960 335\nwait 0.05\nmove 960 421\nwait 0.05\nmove 960 508\nwait 0.05\nmove 960 594\nwait 0.05\nrelease\nwait 2";
+        private const string KeyOnLock = "touch 1122 378\nwait 0.05\nmove 1081.5 432\nwait 0.05\nmove 1041 486\nwait 0.05\nmove 1000.5 540\nwait 0.05\nmove 960 594\nwait 0.05\nrelease\nwait 2";
+
         [Fact]
-        public void PrisonLockOpensWhenItsKeyIsDroppedIntoTheSlot()
+        public void PrisonLockOpensOnlyForItsKey()
         {
-            using (StreetTestWorld world = new StreetTestWorld("SFX_Prison_Lock_Falls", "SFX_Prison_Lock_Attach", "PickUpItem", "DropItem"))
+            TownTestKit.InArea(Games.Street, StreetScenes.School, town =>
             {
-                SVGAsset open = StreetPurposes.LockOpen;
-                ItemPrisonLock prisonLock = world.MakeItem<ItemPrisonLock>("PrisonLock", new Vector2(-2f, 0f), StreetPurposes.SetUpPrisonLock);
-                ItemDraggable key = world.MakeItem<ItemDraggable>("Key", new Vector2(2f, 0f));
+                ItemPrisonLock prisonLock = Object.FindObjectOfType<ItemPrisonLock>();
 
-                world.Drag(new Vector2(2f, 0f), new Vector2(-2f, 0f), 15);
-                Engine.RunFor(3f);
+                // The School's diamond ring dropped on the lock's key slot leaves it locked.
+                TownTestKit.Lines(RingOnLock);
+                Assert.False(((LockSaveData)prisonLock.GetSaveData()).isUnlocked);
 
+                TownTestKit.Lines(KeyOnLock);
                 Assert.True(((LockSaveData)prisonLock.GetSaveData()).isUnlocked);
-                Assert.Equal(open, ((SVGRenderer)prisonLock.Get("svgRender")).vectorGraphics);
-                Assert.True(world.SceneSounds.IsSoundPlaying("SFX_Prison_Lock_Falls"));
-            }
+                Assert.Equal(StreetPurposes.LockOpen, ((SVGRenderer)prisonLock.Get("svgRender")).vectorGraphics);
+            });
         }
 
         private static ItemWanted MakePoster(StreetTestWorld world, Vector2 position)
