@@ -1128,15 +1128,16 @@ namespace TownHost.Town
             public ActionAreaAttach PetArea;
         }
 
-        /// <summary>The pet carrier: a tap closes or opens it (and its pet area).</summary>
+        /// <summary>The pet carrier: a tap closes or opens it (and its pet area, 0.8 by 0.8, which keeps a pet put in it).</summary>
         public static PetBoxParts PetBox(GameObject parent, Vector3 position)
         {
             PetBoxParts box = new PetBoxParts();
             box.Box = Item<PetResortPetBoxItem>("PetBox", position, parent);
             box.Open = box.Box.gameObject.Child("Open");
             box.Closed = box.Box.gameObject.Child("Closed");
-            box.PetArea = Make<ActionAreaAttach>("PetArea", box.Box.gameObject);
-            box.Box.Set("openObject", box.Open).Set("closeObject", box.Closed).Set("petArea", box.PetArea);
+            box.PetArea = Area<ActionAreaAttach>("PetArea", box.Box.gameObject, position, new Vector2(0.8f, 0.8f));
+            box.Box.Set("openObject", box.Open).Set("closeObject", box.Closed).Set("petArea", box.PetArea)
+                .Set("ownedAreas", new List<ActionArea> { box.PetArea });
             return box;
         }
 

@@ -1,4 +1,4 @@
-// Tests: J28 pet resort, the pet carrier opened and closed by a tap with its open flag saved; a pet muddied in the
+// Tests: J28 pet resort, the pet carrier opened and closed by a tap with its open flag saved, taking a pet only while open; a pet muddied in the
 // mud pool and washed, with a splash, in the swimming pool.
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
@@ -42,6 +42,28 @@ namespace TownTests
             Assert.False(open.activeSelf);
             Assert.True(closed.activeSelf);
         }
+        [Fact]
+        public void APetGoesIntoTheOpenPetBoxButNotIntoTheClosedOne()
+        {
+            PetsKit kit = new PetsKit();
+            PetsAreas.PetBoxParts parts = PetsAreas.PetBox(null, new Vector3(1f, 1f, 0f));
+            parts.Box.Initialize();
+            ItemPet dog = kit.Pet("Dog", new Vector3(-3f, -2f, 0f));
+            ItemPet cat = kit.Pet("Cat", new Vector3(3f, -2f, 0f));
+            dog.Initialize();
+            cat.Initialize();
+
+            kit.Tap(1f, 1f);
+            kit.Drag(new Vector3(-3f, -2f, 0f), new Vector3(1.3f, 1.3f, 0f));
+            PetsKit.Run(1f);
+            Assert.DoesNotContain(dog, parts.PetArea.PossessedObjects);
+
+            kit.Tap(0.6f, 0.6f);
+            kit.Drag(new Vector3(3f, -2f, 0f), new Vector3(1f, 1f, 0f));
+            PetsKit.Run(1f);
+            Assert.Contains(cat, parts.PetArea.PossessedObjects);
+        }
+
         [Fact]
         public void APetDroppedInTheMudPoolGetsMuddyAndTheSwimmingPoolWashesItWithASplash()
         {
