@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ZenvoRix
@@ -49,8 +50,8 @@ namespace ZenvoRix
         [SerializeField] private DPRaycastMode raycastMode = DPRaycastMode.Raycast2D;
 
         /// <summary>
-        /// Enabled receivers, in the order they were enabled; the first that is hit takes the
-        /// touch.
+        /// Enabled receivers, in the order they were enabled. The first that is hit takes the
+        /// touch, those seen through a camera drawn over others (a higher depth) first.
         /// </summary>
         static readonly List<DPRaycastReceiver> activeReceivers = new List<DPRaycastReceiver>();
 
@@ -137,7 +138,7 @@ namespace ZenvoRix
 
             // Hits are cast once per camera and shared by the receivers looking through it.
             Dictionary<Camera, RaycastHit2D[]> hitsByCamera = new Dictionary<Camera, RaycastHit2D[]>();
-            foreach (DPRaycastReceiver receiver in activeReceivers.ToArray())
+            foreach (DPRaycastReceiver receiver in activeReceivers.OrderByDescending(r => r.RaycastCamera != null ? r.RaycastCamera.depth : 0f).ToArray())
             {
                 if (receiver == null || !receiver.isActiveAndEnabled) continue;
                 Camera cam = receiver.RaycastCamera;

@@ -1,6 +1,6 @@
 // Tests: J16 save and load: an item moved in the main area is written to savedata.json in the shared
 // folder when the game is left, a new run loads it back where it was, and the reset button of the
-// start scene's MainUI deletes the save so the default data comes back.
+// start scene's MainUI (on a run's first visit, over the intro) deletes the save so the default data comes back.
 using System.IO;
 using DRATEREX.Town.Core;
 using TownHost.Town;
@@ -31,9 +31,11 @@ namespace TownTests
                 TownStartWorld.PlayFromStart();
                 Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
 
-                // Home to the start scene, where MainUI shows the reset button.
+                // Home to the start scene; in a new run's first visit to it, MainUI's reset button is pressed.
                 TownStartWorld.PressMainUI(TownPrefabs.TopLeft);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.Start)));
+                TownStartWorld.NewRun();
+                UnityEngine.SceneManagement.SceneManager.LoadScene(TownScenes.Start);
                 TownStartWorld.PressMainUI(TownPrefabs.TopLeft);
                 Assert.True(town.World.Logged("Deleting local savedata..."));
                 Assert.False(File.Exists(TownStartWorld.SaveFile));
