@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ZenvoRix
@@ -8,7 +9,8 @@ namespace ZenvoRix
     /// GameObject, seen through its camera. A touch that begins over the receiver belongs to it
     /// until it ends: the receiver raises <see cref="OnTouch"/> when it begins,
     /// <see cref="OnTouching"/> while it is held or moving, <see cref="OnRelease"/> when it ends,
-    /// and then <see cref="OnTouchAndRelease"/> if it ends over the receiver again.
+    /// and then <see cref="OnTouchAndRelease"/> if it ends over the receiver again. Touches over
+    /// the UI reach it too: the game turns its input off while its UI is open.
     /// </summary>
     public class DPRaycastReceiver : MonoBehaviour
     {
@@ -48,13 +50,8 @@ namespace ZenvoRix
         [SerializeField] private DPRaycastMode raycastMode = DPRaycastMode.Raycast2D;
 
         /// <summary>
-        /// Touches that begin over the UI are left to the UI.
-        /// </summary>
-        [SerializeField] private bool ignoreTouchesOverUI = true;
-
-        /// <summary>
-        /// Enabled receivers, in the order they were enabled; the first that is hit takes the
-        /// touch.
+        /// Enabled receivers, in the order they were enabled. The first that is hit takes the
+        /// touch, those seen through a camera drawn over others (a higher depth) first.
         /// </summary>
         static readonly List<DPRaycastReceiver> activeReceivers = new List<DPRaycastReceiver>();
 
@@ -141,10 +138,9 @@ namespace ZenvoRix
 
             // Hits are cast once per camera and shared by the receivers looking through it.
             Dictionary<Camera, RaycastHit2D[]> hitsByCamera = new Dictionary<Camera, RaycastHit2D[]>();
-            foreach (DPRaycastReceiver receiver in activeReceivers.ToArray())
+            foreach (DPRaycastReceiver receiver in activeReceivers.OrderByDescending(r => r.RaycastCamera != null ? r.RaycastCamera.depth : 0f).ToArray())
             {
                 if (receiver == null || !receiver.isActiveAndEnabled) continue;
-                if (touch.isOverUI && receiver.ignoreTouchesOverUI) continue;
                 Camera cam = receiver.RaycastCamera;
                 if (cam == null) continue;
 
