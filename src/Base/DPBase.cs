@@ -100,14 +100,6 @@ namespace DRATEREX.Base
         public bool IsLaunched { get; private set; }
 
         /// <summary>
-        /// The module proxies LaunchUtilitiesAndModules loaded, in load order.
-        /// </summary>
-        public IList<IDPBaseModuleProxy> LoadedModules
-        {
-            get { return loadedModules.AsReadOnly(); }
-        }
-
-        /// <summary>
         /// True while any module shows something on screen, so the game holds back its own input
         /// and popups.
         /// </summary>

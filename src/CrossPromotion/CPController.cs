@@ -74,16 +74,7 @@ namespace DRATEREX.CrossPromotion
             get { return _instance == null ? CrossPromotionStatus.Hide : _instance._status; }
         }
 
-        /// <summary>
-        /// The animation running on the panel, NONE when it rests.
-        /// </summary>
-        public AnimationType CurrentAnimation
-        {
-            get { return _animation; }
-        }
-
         public CPDataNewsPage NewsPage { get { return _newsPage; } }
-        public CPDataPromoPage PromoPage { get { return _promoPage; } }
         public CPDataAboutUs AboutUs { get { return _aboutUs; } }
         public CPDataRateApp RateApp { get { return _rateApp; } }
         public CPDataSplash Splash { get { return _splash; } }

@@ -30,11 +30,6 @@ namespace DRATEREX.Town
         private bool playButtonReady;
         private bool playPressed;
 
-        /// <summary>
-        /// True once the play button is in and takes a tap.
-        /// </summary>
-        public bool IsPlayButtonReady { get { return playButtonReady; } }
-
         void Start()
         {
             TownGameSettings.Setup();
