@@ -62,11 +62,6 @@ namespace DG.Tweening
             return Vector3Tween(() => target.position, x => target.position = x, new Vector3(0f, endValue, 0f), duration, target, AxisConstraint.Y, snapping);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return Vector3Tween(() => target.position, x => target.position = x, new Vector3(0f, 0f, endValue), duration, target, AxisConstraint.Z, snapping);
-        }
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return Vector3Tween(() => target.localPosition, x => target.localPosition = x, endValue, duration, target, AxisConstraint.None, snapping);
@@ -82,11 +77,6 @@ namespace DG.Tweening
             return Vector3Tween(() => target.localPosition, x => target.localPosition = x, new Vector3(0f, endValue, 0f), duration, target, AxisConstraint.Y, snapping);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return Vector3Tween(() => target.localPosition, x => target.localPosition = x, new Vector3(0f, 0f, endValue), duration, target, AxisConstraint.Z, snapping);
-        }
-
         // --- rotate ----------------------------------------------------------------------
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -97,16 +87,6 @@ namespace DG.Tweening
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return RotationTween(() => target.localRotation, x => target.localRotation = x, endValue, duration, mode, target);
-        }
-
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotateQuaternion(this Transform target, Quaternion endValue, float duration)
-        {
-            return RotationTween(() => target.rotation, x => target.rotation = x, endValue.eulerAngles, duration, RotateMode.Fast, target);
-        }
-
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotateQuaternion(this Transform target, Quaternion endValue, float duration)
-        {
-            return RotationTween(() => target.localRotation, x => target.localRotation = x, endValue.eulerAngles, duration, RotateMode.Fast, target);
         }
 
         // --- scale -----------------------------------------------------------------------
@@ -131,11 +111,6 @@ namespace DG.Tweening
             return Vector3Tween(() => target.localScale, x => target.localScale = x, new Vector3(0f, endValue, 0f), duration, target, AxisConstraint.Y);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleZ(this Transform target, float endValue, float duration)
-        {
-            return Vector3Tween(() => target.localScale, x => target.localScale = x, new Vector3(0f, 0f, endValue), duration, target, AxisConstraint.Z);
-        }
-
         // --- jump ------------------------------------------------------------------------
 
         /// <summary>
@@ -145,11 +120,6 @@ namespace DG.Tweening
         public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
         {
             return Jump(target, () => target.position, x => target.position = x, endValue, jumpPower, numJumps, duration, snapping);
-        }
-
-        public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
-        {
-            return Jump(target, () => target.localPosition, x => target.localPosition = x, endValue, jumpPower, numJumps, duration, snapping);
         }
 
         private static Sequence Jump(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping)
@@ -252,19 +222,9 @@ namespace DG.Tweening
             return Shake(target, () => target.localPosition, x => target.localPosition = Snap(x, snapping), strength, duration, vibrato, fadeOut);
         }
 
-        public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
-        {
-            return Shake(target, () => target.localEulerAngles, x => target.localEulerAngles = x, new Vector3(0f, 0f, strength), duration, vibrato, fadeOut);
-        }
-
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
             return Shake(target, () => target.localEulerAngles, x => target.localEulerAngles = x, strength, duration, vibrato, fadeOut);
-        }
-
-        public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
-        {
-            return Shake(target, () => target.localScale, x => target.localScale = x, new Vector3(strength, strength, strength), duration, vibrato, fadeOut);
         }
 
         public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
@@ -311,26 +271,6 @@ namespace DG.Tweening
             return Blendable(target, () => target.localPosition, x => target.localPosition = x, byValue, duration, snapping);
         }
 
-        public static Tweener DOBlendableScaleBy(this Transform target, Vector3 byValue, float duration)
-        {
-            return Blendable(target, () => target.localScale, x => target.localScale = x, byValue, duration, false);
-        }
-
-        public static Tweener DOBlendableRotateBy(this Transform target, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            ActionTweener t = NewActionTweener(duration, target);
-            Vector3 applied = Vector3.zero;
-            t.startup = () => applied = Vector3.zero;
-            t.apply = (e, loops) =>
-            {
-                Vector3 now = byValue * (e + loops);
-                Vector3 delta = now - applied;
-                applied = now;
-                target.rotation = target.rotation * Quaternion.Euler(delta);
-            };
-            return t;
-        }
-
         private static Tweener Blendable(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 byValue, float duration, bool snapping)
         {
             ActionTweener t = NewActionTweener(duration, target);
@@ -357,63 +297,6 @@ namespace DG.Tweening
         public static int DOComplete(this Component target, bool withCallbacks = false)
         {
             return DOTween.Complete(target, withCallbacks);
-        }
-
-        public static int DOPause(this Component target)
-        {
-            return DOTween.Pause(target);
-        }
-
-        public static int DOPlay(this Component target)
-        {
-            return DOTween.Play(target);
-        }
-
-        public static int DORestart(this Component target, bool includeDelay = true)
-        {
-            return DOTween.Restart(target, includeDelay);
-        }
-
-        public static int DORewind(this Component target, bool includeDelay = true)
-        {
-            return DOTween.Rewind(target, includeDelay);
-        }
-
-        public static int DOTogglePause(this Component target)
-        {
-            return DOTween.TogglePause(target);
-        }
-
-        public static int DOFlip(this Component target)
-        {
-            return DOTween.Flip(target);
-        }
-
-        public static int DOGoto(this Component target, float to, bool andPlay = false)
-        {
-            return DOTween.Goto(target, to, andPlay);
-        }
-
-        public static int DOPlayForward(this Component target)
-        {
-            int n = 0;
-            foreach (Tween t in TweenManager.Filter(target))
-            {
-                t.PlayForward();
-                n++;
-            }
-            return n;
-        }
-
-        public static int DOPlayBackwards(this Component target)
-        {
-            int n = 0;
-            foreach (Tween t in TweenManager.Filter(target))
-            {
-                t.PlayBackwards();
-                n++;
-            }
-            return n;
         }
     }
 }

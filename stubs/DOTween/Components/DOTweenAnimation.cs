@@ -37,15 +37,7 @@ namespace DG.Tweening.Core
     /// <summary>Base of the inspector-driven animation components.</summary>
     public abstract class ABSAnimationComponent : MonoBehaviour
     {
-        public UpdateType updateType;
         public bool isSpeedBased;
-        public bool hasOnStart;
-        public bool hasOnPlay;
-        public bool hasOnUpdate;
-        public bool hasOnStepComplete;
-        public bool hasOnComplete;
-        public bool hasOnTweenCreated;
-        public bool hasOnRewind;
         public UnityEvent onStart = new UnityEvent();
         public UnityEvent onPlay = new UnityEvent();
         public UnityEvent onUpdate = new UnityEvent();
@@ -71,34 +63,9 @@ namespace DG.Tweening.Core
             return tween != null;
         }
 
-        public void DOPlay()
-        {
-            if (EnsureTween()) tween.Play();
-        }
-
-        public void DOPlayBackwards()
-        {
-            if (EnsureTween()) tween.PlayBackwards();
-        }
-
-        public void DOPlayForward()
-        {
-            if (EnsureTween()) tween.PlayForward();
-        }
-
         public void DOPause()
         {
             if (tween != null) tween.Pause();
-        }
-
-        public void DOTogglePause()
-        {
-            if (tween != null) tween.TogglePause();
-        }
-
-        public void DORewind()
-        {
-            if (tween != null) tween.Rewind();
         }
 
         /// <summary>Restarts the tween (remade if it was killed, e.g. auto-killed on completion).</summary>
@@ -110,11 +77,6 @@ namespace DG.Tweening.Core
                 tween = null;
             }
             if (EnsureTween()) tween.Restart();
-        }
-
-        public void DOComplete()
-        {
-            if (tween != null) tween.Complete();
         }
 
         public void DOKill()
@@ -163,7 +125,6 @@ namespace DG.Tweening
         public DG.Tweening.Core.DOTweenAnimationType animationType;
         public float endValueFloat;
         public Vector3 endValueV3;
-        public Vector2 endValueV2;
         public Color endValueColor = new Color(1f, 1f, 1f, 1f);
         public Transform endValueTransform;
         public bool useTargetAsV3;
@@ -263,26 +224,6 @@ namespace DG.Tweening
         protected override bool CanCreateTween
         {
             get { return isActive && isValid; }
-        }
-
-        public void DOPlayById(string id)
-        {
-            if (this.id == id) DOPlay();
-        }
-
-        public void DORestartById(string id)
-        {
-            if (this.id == id) DORestart();
-        }
-
-        public void DOPauseAllById(string id)
-        {
-            DOTween.Pause(id);
-        }
-
-        public void DOKillAllById(string id)
-        {
-            DOTween.Kill(id);
         }
     }
 }

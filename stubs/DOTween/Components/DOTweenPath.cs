@@ -59,20 +59,6 @@ namespace DG.Tweening
             if (onTweenCreated != null) onTweenCreated.Invoke();
         }
 
-        /// <summary>The tween of this path (null if none was made).</summary>
-        public Tween GetTween()
-        {
-            return tween;
-        }
-
-        /// <summary>The waypoints, with the object's position as first point.</summary>
-        public Vector3[] GetDrawPoints()
-        {
-            List<Vector3> points = new List<Vector3> { isLocal ? transform.localPosition : transform.position };
-            points.AddRange(wps);
-            return points.ToArray();
-        }
-
         protected override bool CanCreateTween
         {
             get { return wps != null && wps.Count > 0; }

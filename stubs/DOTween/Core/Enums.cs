@@ -116,25 +116,6 @@ namespace DG.Tweening
         Manual
     }
 
-    /// <summary>Characters used by string scramble tweens.</summary>
-    public enum ScrambleMode
-    {
-        None,
-        All,
-        Uppercase,
-        Lowercase,
-        Numerals,
-        Custom
-    }
-
-    /// <summary>How much DOTween logs.</summary>
-    public enum LogBehaviour
-    {
-        Default,
-        Verbose,
-        ErrorsOnly
-    }
-
     /// <summary>Kind of a tween.</summary>
     public enum TweenType
     {
@@ -143,11 +124,6 @@ namespace DG.Tweening
         Callback
     }
 
-    /// <summary>Returned by DOTween.Init; lets the capacity be set (kept, nothing is pooled here).</summary>
-    public interface IDOTweenInit
-    {
-        IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity);
-    }
 }
 
 namespace DG.Tweening.Core
@@ -165,12 +141,6 @@ namespace DG.Tweening.Plugins.Options
     public interface IPlugOptions
     {
         void Reset();
-    }
-
-    /// <summary>Options of tweens without options.</summary>
-    public struct NoOptions : IPlugOptions
-    {
-        public void Reset() { }
     }
 
     /// <summary>Options of float tweens.</summary>

@@ -81,25 +81,6 @@ namespace DG.Tweening.Plugins.Core.PathCore
             }
             return points[points.Length - 1];
         }
-
-        /// <summary>Index of the last waypoint passed at the given fraction.</summary>
-        internal int WaypointIndex(float perc)
-        {
-            if (wps.Length == 0) return 0;
-            Vector3 p = GetPoint(perc);
-            int best = 0;
-            float bestDistance = float.MaxValue;
-            for (int i = 0; i < wps.Length; i++)
-            {
-                float dist = Vector3.Distance(wps[i], p);
-                if (dist < bestDistance)
-                {
-                    bestDistance = dist;
-                    best = i;
-                }
-            }
-            return best;
-        }
     }
 }
 

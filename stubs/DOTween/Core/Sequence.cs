@@ -35,12 +35,6 @@ namespace DG.Tweening
             easeType = Ease.Linear;
         }
 
-        /// <summary>The nested tweens, in timeline order.</summary>
-        internal IEnumerable<Tween> Children
-        {
-            get { return sorted.Where(i => i.tween != null).Select(i => i.tween); }
-        }
-
         // --- building --------------------------------------------------------------------
 
         internal void InsertTween(float at, Tween t)
@@ -72,46 +66,10 @@ namespace DG.Tweening
             InsertTween(lastInsertTime, t);
         }
 
-        internal void PrependTween(Tween t)
-        {
-            if (t == null || !t.active || t.isSequenced) return;
-            float shift = (t.delayComplete ? 0f : t.delay) + t.duration * (t.loops < 0 ? 1 : t.loops);
-            Shift(shift);
-            InsertTween(0f, t);
-        }
-
-        internal void DoInsertCallback(float at, TweenCallback callback)
-        {
-            if (callback == null) return;
-            AddItem(new Item { start = at, callback = callback });
-            lastInsertTime = at;
-            if (at > duration) duration = at;
-        }
-
         internal void DoAppendInterval(float interval)
         {
             lastInsertTime = duration;
             duration += interval;
-        }
-
-        internal void DoPrependInterval(float interval)
-        {
-            Shift(interval);
-            lastInsertTime = 0f;
-        }
-
-        internal void DoPrependCallback(TweenCallback callback)
-        {
-            if (callback == null) return;
-            AddItem(new Item { start = 0f, callback = callback });
-            lastInsertTime = 0f;
-        }
-
-        private void Shift(float by)
-        {
-            foreach (Item i in items) i.start += by;
-            duration += by;
-            Resort();
         }
 
         private void AddItem(Item item)

@@ -29,7 +29,6 @@ namespace DG.Tweening
         public TweenCallback onComplete;
         public TweenCallback onKill;
         public TweenCallback onStart;
-        public TweenCallback<int> onWaypointChange;
         public bool isRelative;
         public float easeOvershootOrAmplitude = DOTween.defaultEaseOvershootOrAmplitude;
         public float easePeriod = DOTween.defaultEasePeriod;
@@ -73,12 +72,6 @@ namespace DG.Tweening
         internal float FullPosition
         {
             get { return loopIndex * duration + position; }
-        }
-
-        /// <summary>Number of loops completed.</summary>
-        internal int CompletedLoopsCount
-        {
-            get { return isComplete && loops > 0 ? loops : loopIndex; }
         }
 
         /// <summary>Captures start values the first time the tween is positioned.</summary>
@@ -312,26 +305,12 @@ namespace DG.Tweening
             isPlaying = true;
             playPending = true;
         }
-
-        internal void DoGoto(float to, bool andPlay)
-        {
-            if (!active) return;
-            delayComplete = true;
-            GotoInternal(to, false, false);
-            if (andPlay) DoPlay();
-            else isPlaying = false;
-        }
     }
 
     /// <summary>A tween that drives one value from its start to its end.</summary>
     public abstract class Tweener : Tween
     {
         internal bool isFrom;
-
-        internal Tweener()
-        {
-            tweenType = TweenType.Tweener;
-        }
 
         /// <summary>Writes the value at the eased percentage; incrementalLoops offsets Incremental loops.</summary>
         internal abstract void ApplyValue(float eased, int incrementalLoops);

@@ -89,13 +89,6 @@ namespace DG.Tweening.Core
             tweens.RemoveAll(t => !t.active || t.isSequenced);
         }
 
-        /// <summary>The free tweens still alive.</summary>
-        internal static List<Tween> Active()
-        {
-            CheckWorldReset();
-            return tweens.Where(t => t.active && !t.isSequenced).ToList();
-        }
-
         /// <summary>Free tweens whose target or id is the given object.</summary>
         internal static List<Tween> Filter(object targetOrId)
         {
@@ -111,13 +104,6 @@ namespace DG.Tweening.Core
             if (t.stringId != null && targetOrId is string s && s == t.stringId) return true;
             if (targetOrId is int i && t.intId == i) return true;
             return false;
-        }
-
-        /// <summary>Kills every tween at once.</summary>
-        internal static void Clear()
-        {
-            foreach (Tween t in tweens.ToArray()) t.KillSilently();
-            tweens.Clear();
         }
     }
 }
