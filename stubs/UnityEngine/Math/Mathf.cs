@@ -84,21 +84,6 @@ namespace UnityEngine
             return delta;
         }
 
-        public static float GammaToLinearSpace(float value)
-        {
-            if (value <= 0.04045f) return value / 12.92f;
-            if (value < 1.0f) return (float)Math.Pow((value + 0.055) / 1.055, 2.4);
-            return (float)Math.Pow(value, 2.2);
-        }
-
-        public static float LinearToGammaSpace(float value)
-        {
-            if (value <= 0.0f) return 0.0f;
-            if (value <= 0.0031308f) return 12.92f * value;
-            if (value < 1.0f) return 1.055f * (float)Math.Pow(value, 0.4166667) - 0.055f;
-            return (float)Math.Pow(value, 0.45454545);
-        }
-
         private static readonly int[] s_Perm = BuildPermutation();
 
         private static int[] BuildPermutation()

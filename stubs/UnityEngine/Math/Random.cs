@@ -31,8 +31,6 @@ namespace UnityEngine
             return bits / (float)0x800000;
         }
 
-        public static float value => NextFloatInclusive();
-
         public static float Range(float minInclusive, float maxInclusive)
         {
             float t = NextFloatInclusive();
@@ -55,60 +53,6 @@ namespace UnityEngine
                 double radius = Math.Sqrt(NextDouble());
                 return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
             }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = NextDouble() * 2.0 - 1.0;
-                double angle = NextDouble() * Math.PI * 2.0;
-                double r = Math.Sqrt(Math.Max(0.0, 1.0 - z * z));
-                return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 dir = onUnitSphere;
-                float radius = (float)Math.Pow(NextDouble(), 1.0 / 3.0);
-                return dir * radius;
-            }
-        }
-
-        public static Quaternion rotation => rotationUniform;
-
-        public static Quaternion rotationUniform
-        {
-            get
-            {
-                double u1 = NextDouble(), u2 = NextDouble(), u3 = NextDouble();
-                double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
-                return new Quaternion(
-                    (float)(a * Math.Sin(2.0 * Math.PI * u2)),
-                    (float)(a * Math.Cos(2.0 * Math.PI * u2)),
-                    (float)(b * Math.Sin(2.0 * Math.PI * u3)),
-                    (float)(b * Math.Cos(2.0 * Math.PI * u3)));
-            }
-        }
-
-        public static Color ColorHSV() => ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax) => ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax)
-            => ColorHSV(hueMin, hueMax, saturationMin, saturationMax, 0f, 1f, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax)
-            => ColorHSV(hueMin, hueMax, saturationMin, saturationMax, valueMin, valueMax, 1f, 1f);
-
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
-        {
-            float h = Mathf.Lerp(hueMin, hueMax, value);
-            float s = Mathf.Lerp(saturationMin, saturationMax, value);
-            float v = Mathf.Lerp(valueMin, valueMax, value);
-            Color result = Color.HSVToRGB(h, s, v, true);
-            result.a = Mathf.Lerp(alphaMin, alphaMax, value);
-            return result;
         }
     }
 }

@@ -81,12 +81,6 @@ namespace UnityEngine
             set { m_Size = value; }
         }
 
-        public float edgeRadius
-        {
-            get { return m_EdgeRadius; }
-            set { m_EdgeRadius = value; }
-        }
-
         internal override Shape2D WorldShape()
         {
             Vector2 h = m_Size * 0.5f;
@@ -105,12 +99,6 @@ namespace UnityEngine
     public sealed class CircleCollider2D : Collider2D
     {
         [SerializeField] private float m_Radius = 0.5f;
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
 
         internal override Shape2D WorldShape()
         {
@@ -155,13 +143,6 @@ namespace UnityEngine
             m_Paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
         }
 
-        public int GetTotalPointCount()
-        {
-            int n = 0;
-            foreach (Vector2[] p in m_Paths) n += p.Length;
-            return n;
-        }
-
         internal override Shape2D WorldShape()
         {
             List<Vector2[]> world = new List<Vector2[]>();
@@ -187,16 +168,6 @@ namespace UnityEngine
                 if (value == null || value.Length < 2) return;
                 m_Points = (Vector2[])value.Clone();
             }
-        }
-
-        public int pointCount
-        {
-            get { return m_Points.Length; }
-        }
-
-        public int edgeCount
-        {
-            get { return m_Points.Length - 1; }
         }
 
         public float edgeRadius

@@ -17,18 +17,6 @@ namespace UnityEngine
             names[8] = "Area";
         }
 
-        /// <summary>Names a layer (a project setting; the host may add layers).</summary>
-        public static void SetLayerName(int layer, string name)
-        {
-            names[layer] = name;
-        }
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask)
         {
             return mask.m_Mask;
@@ -39,11 +27,6 @@ namespace UnityEngine
             LayerMask m;
             m.m_Mask = intVal;
             return m;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         }
 
         public static int NameToLayer(string layerName)

@@ -11,13 +11,10 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         public static bool queriesHitTriggers { get; set; } = true;
 
         public static bool queriesStartInColliders { get; set; } = true;
-
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
         /// <summary>The colliders a query may hit: enabled, on live active objects, in the mask and depth range.</summary>
         private static IEnumerable<Collider2D> Candidates(int layerMask, float minDepth, float maxDepth)
@@ -59,45 +56,15 @@ namespace UnityEngine
             return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-        {
-            return Raycast(origin, direction, distance, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            return Raycast(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth)
-        {
-            return Raycast(origin, direction, distance, layerMask, minDepth, float.PositiveInfinity);
-        }
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
         {
             RaycastHit2D[] all = RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
             return all.Length > 0 ? all[0] : new RaycastHit2D();
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
-        {
-            return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
-        {
-            return RaycastAll(origin, direction, distance, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             return RaycastAll(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth)
-        {
-            return RaycastAll(origin, direction, distance, layerMask, minDepth, float.PositiveInfinity);
         }
 
         /// <summary>Every collider along the ray; a zero direction gives the colliders that contain the origin.</summary>
@@ -120,38 +87,6 @@ namespace UnityEngine
             return Sorted(hits);
         }
 
-        // --- OverlapPoint ----------------------------------------------------------------
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            return OverlapPointAll(point, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity).FirstOrDefault();
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-        {
-            return OverlapPointAll(point, layerMask, float.NegativeInfinity, float.PositiveInfinity).FirstOrDefault();
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth)
-        {
-            return OverlapPointAll(point, layerMask, minDepth, float.PositiveInfinity).FirstOrDefault();
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth, float maxDepth)
-        {
-            return OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point)
-        {
-            return OverlapPointAll(point, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask)
-        {
-            return OverlapPointAll(point, layerMask, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask, float minDepth)
         {
             return OverlapPointAll(point, layerMask, minDepth, float.PositiveInfinity);
@@ -168,16 +103,6 @@ namespace UnityEngine
         public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction)
         {
             return BoxCastAll(origin, size, angle, direction, float.PositiveInfinity, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance)
-        {
-            return BoxCastAll(origin, size, angle, direction, distance, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity);
-        }
-
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
-        {
-            return BoxCastAll(origin, size, angle, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity);
         }
 
         /// <summary>Every collider that the box (centre, size, angle in degrees) touches as it moves along the direction.</summary>
@@ -248,34 +173,6 @@ namespace UnityEngine
         private static float Cross(Vector2 o, Vector2 a, Vector2 b)
         {
             return (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x);
-        }
-
-        // --- GetRayIntersection ----------------------------------------------------------
-
-        public static RaycastHit2D GetRayIntersection(Ray ray)
-        {
-            return GetRayIntersection(ray, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
-        {
-            return GetRayIntersection(ray, distance, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
-        {
-            RaycastHit2D[] all = GetRayIntersectionAll(ray, distance, layerMask);
-            return all.Length > 0 ? all[0] : new RaycastHit2D();
-        }
-
-        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray)
-        {
-            return GetRayIntersectionAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
-        {
-            return GetRayIntersectionAll(ray, distance, DefaultRaycastLayers);
         }
 
         /// <summary>The colliders a 3D ray passes through, each at the depth (z) of its object, nearest first.</summary>

@@ -18,28 +18,10 @@ namespace UnityEngine
             set { m_Point = value; }
         }
 
-        public Vector2 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
-        public Vector2 centroid
-        {
-            get { return m_Centroid; }
-            set { m_Centroid = value; }
-        }
-
         public float distance
         {
             get { return m_Distance; }
             set { m_Distance = value; }
-        }
-
-        public float fraction
-        {
-            get { return m_Fraction; }
-            set { m_Fraction = value; }
         }
 
         public Rigidbody2D rigidbody
@@ -56,11 +38,6 @@ namespace UnityEngine
                 if (body != null) return body.transform;
                 return m_Collider != null ? m_Collider.transform : null;
             }
-        }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.m_Collider != null;
         }
     }
 }

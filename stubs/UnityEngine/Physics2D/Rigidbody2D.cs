@@ -17,40 +17,10 @@ namespace UnityEngine
             set { m_BodyType = value; }
         }
 
-        public bool isKinematic
-        {
-            get { return m_BodyType == RigidbodyType2D.Kinematic; }
-            set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
         public bool simulated
         {
             get { return m_Simulated; }
             set { m_Simulated = value; }
-        }
-
-        public float gravityScale
-        {
-            get { return m_GravityScale; }
-            set { m_GravityScale = value; }
-        }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
-
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
-        }
-
-        public float angularVelocity
-        {
-            get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; }
         }
 
         public Vector2 position
