@@ -13,10 +13,7 @@ namespace EasyEditor
     {
         public string group = "";
         public int order;
-        public bool displayHeader = true;
         public string rendererType = "";
-        public bool foldable = Settings.foldable;
-        public bool expanded = true;
     }
 
     /// <summary>
@@ -55,13 +52,6 @@ namespace EasyEditor
         public MessageAttribute()
         {
         }
-
-        public MessageAttribute(string text, MessageType messageType = MessageType.Info, string id = "")
-        {
-            this.text = text;
-            this.messageType = messageType;
-            this.id = id;
-        }
     }
 
     /// <summary>Shows the member without letting it be changed.</summary>
@@ -74,15 +64,9 @@ namespace EasyEditor
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
     public class EnumFlagAttribute : Attribute
     {
-        public string enumName;
 
         public EnumFlagAttribute()
         {
-        }
-
-        public EnumFlagAttribute(string name)
-        {
-            enumName = name;
         }
     }
 }

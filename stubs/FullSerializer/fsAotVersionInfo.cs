@@ -7,13 +7,6 @@ namespace DRATEREX.Deploy.FullSerializer
     {
         public struct Member
         {
-            public string MemberName;
-            public string JsonName;
-            public string StorageType;
-            public string OverrideConverterType;
         }
-
-        public bool IsConstructorPublic;
-        public Member[] Members;
     }
 }

@@ -11,26 +11,9 @@ namespace DRATEREX.Deploy.FullSerializer
 
         public static readonly fsResult Success = new fsResult { _success = true };
 
-        public static fsResult Warn(string warning)
-        {
-            return new fsResult { _success = true, _messages = new List<string> { warning } };
-        }
-
         public static fsResult Fail(string warning)
         {
             return new fsResult { _success = false, _messages = new List<string> { warning } };
-        }
-
-        /// <summary>Adds the other result's messages; the merged result fails if either failed.</summary>
-        public fsResult AddMessages(fsResult other)
-        {
-            if (other._messages != null)
-            {
-                if (_messages == null) _messages = new List<string>();
-                _messages.AddRange(other._messages);
-            }
-            _success = _success && other._success;
-            return this;
         }
 
         public static fsResult operator +(fsResult a, fsResult b)

@@ -33,9 +33,6 @@ namespace Prime31
         /// <summary>Every logEvent and endTimedEvent call, in order.</summary>
         public static IList<LoggedEvent> Events { get { return events.AsReadOnly(); } }
 
-        /// <summary>Names of timed events started and not yet ended.</summary>
-        public static IList<string> OpenTimedEvents { get { return openTimedEvents.AsReadOnly(); } }
-
         public static void startSession(string apiKey, bool enableCrashReporting)
         {
             SessionKey = apiKey ?? "";

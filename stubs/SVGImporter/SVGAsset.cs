@@ -26,12 +26,6 @@ namespace SVGImporter
             set { m_pivotPoint = value; }
         }
 
-        public SVGLayer[] layers
-        {
-            get { return m_layers; }
-            set { m_layers = value; }
-        }
-
         /// <summary>
         /// A blank asset with the given name and size, standing in for art that is not here.
         /// </summary>

@@ -9,7 +9,6 @@ namespace SVGImporter
     public struct SVGShape
     {
         public Vector2[] vertices;
-        public Color color;
 
         public int vertexCount
         {
@@ -29,7 +28,6 @@ namespace SVGImporter
     /// </summary>
     public struct SVGLayer
     {
-        public string name;
         public SVGShape[] shapes;
 
         public SVGLayer Clone()
@@ -50,6 +48,5 @@ namespace SVGImporter
     /// </summary>
     public struct SVGPath
     {
-        public Vector2[] points;
     }
 }

@@ -99,18 +99,6 @@ namespace SVGImporter
             }
         }
 
-        /// <summary>World bounds: the asset's local bounds under the transform.</summary>
-        public Bounds bounds
-        {
-            get { return meshRenderer != null ? meshRenderer.bounds : new Bounds(transform.position, Vector3.zero); }
-        }
-
-        /// <summary>The layers as the modifiers left them at the last update.</summary>
-        public SVGLayer[] layers
-        {
-            get { return m_layers; }
-        }
-
         public int lastFrameChanged
         {
             get { return m_lastFrameChanged; }

@@ -11,9 +11,6 @@ namespace TypeReferences
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
     public sealed class ClassExtendsAttribute : PropertyAttribute
     {
-        public ClassExtendsAttribute()
-        {
-        }
 
         public ClassExtendsAttribute(Type baseType)
         {
@@ -21,15 +18,5 @@ namespace TypeReferences
         }
 
         public Type BaseType { get; private set; }
-
-        public bool AllowAbstract { get; set; }
-
-        /// <summary>True when the type is a class this attribute allows.</summary>
-        public bool IsConstraintSatisfied(Type type)
-        {
-            if (type == null || !type.IsClass) return false;
-            if (type.IsAbstract && !AllowAbstract) return false;
-            return BaseType == null || BaseType.IsAssignableFrom(type);
-        }
     }
 }

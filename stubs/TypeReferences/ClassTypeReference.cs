@@ -16,16 +16,6 @@ namespace TypeReferences
 
         [NonSerialized] private Type _type;
 
-        public ClassTypeReference()
-        {
-        }
-
-        public ClassTypeReference(string assemblyQualifiedClassName)
-        {
-            Type = string.IsNullOrEmpty(assemblyQualifiedClassName) ? null : Type.GetType(assemblyQualifiedClassName);
-            if (_type == null) _classRef = assemblyQualifiedClassName;
-        }
-
         public ClassTypeReference(Type type)
         {
             Type = type;
@@ -58,16 +48,6 @@ namespace TypeReferences
         public static string GetClassRef(Type type)
         {
             return type != null ? type.FullName + ", " + type.Assembly.GetName().Name : "";
-        }
-
-        public static implicit operator Type(ClassTypeReference typeReference)
-        {
-            return ReferenceEquals(typeReference, null) ? null : typeReference.Type;
-        }
-
-        public static implicit operator ClassTypeReference(Type type)
-        {
-            return new ClassTypeReference(type);
         }
 
         public override string ToString()

@@ -23,9 +23,6 @@ namespace LocalyticsUnity
 
         public static bool IsSessionOpen { get; private set; }
 
-        /// <summary>Every TagEvent call, in order.</summary>
-        public static IList<TaggedEvent> Events { get { return events.AsReadOnly(); } }
-
         public static void Integrate(string appKey)
         {
             AppKey = appKey ?? "";

@@ -30,9 +30,6 @@ namespace SensorsAnalytics
         /// <summary>Properties added to every event (JSON object text).</summary>
         public static string SuperProperties { get; private set; }
 
-        /// <summary>Every track call, in order.</summary>
-        public static IList<TrackedEvent> Events { get { return events.AsReadOnly(); } }
-
         public static void StartWithConfig(string serverURL, bool debugMode)
         {
             ServerURL = serverURL ?? "";

@@ -34,10 +34,5 @@ namespace UnityEditor.Events
         {
             unityEvent.AddPersistentVoid((UnityEngine.Object)call.Target, call.Method.Name);
         }
-
-        public static void AddPersistentListener<T0, T1>(UnityEvent<T0, T1> unityEvent, UnityAction<T0, T1> call)
-        {
-            unityEvent.AddPersistent(call);
-        }
     }
 }

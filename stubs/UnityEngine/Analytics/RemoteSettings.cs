@@ -37,11 +37,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             object v;

@@ -19,12 +19,6 @@ namespace UnityEngine
         [NonSerialized] private readonly float createdAt = Time.time;
         [NonSerialized] private bool touched;
 
-        public Animation()
-        {
-            // Watched from the first frame, so that a clip played automatically fires its events.
-            Track();
-        }
-
         /// <summary>The default clip, played by Play() and automatically.</summary>
         public AnimationClip clip
         {
@@ -130,24 +124,6 @@ namespace UnityEngine
             foreach (AnimationState s in States.Values) s.Halt(true);
         }
 
-        public void Stop(string name)
-        {
-            touched = true;
-            AnimationState s = this[name];
-            if (s != null) s.Halt(true);
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in States.Values) s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) s.time = 0f;
-        }
-
         /// <summary>Applies the current pose of the playing states; the stand-in's clips move nothing.</summary>
         public void Sample()
         {
@@ -169,25 +145,11 @@ namespace UnityEngine
             States[newName] = new AnimationState(this, newName, clip);
         }
 
-        public void RemoveClip(string clipName)
-        {
-            int at = m_ClipNames.IndexOf(clipName);
-            if (at < 0) return;
-            m_Clips.RemoveAt(at);
-            m_ClipNames.RemoveAt(at);
-            States.Remove(clipName);
-        }
-
         public AnimationClip GetClip(string name)
         {
             int at = m_ClipNames.IndexOf(name);
             if (at >= 0) return m_Clips[at];
             return m_Animation != null && m_Animation.name == name ? m_Animation : null;
-        }
-
-        public int GetClipCount()
-        {
-            return States.Count;
         }
 
         public IEnumerator GetEnumerator()
@@ -255,8 +217,6 @@ namespace UnityEngine
 
         public float weight { get; set; }
 
-        public int layer { get; set; }
-
         public float length
         {
             get { return clip != null ? clip.length : 0f; }
@@ -283,22 +243,6 @@ namespace UnityEngine
                 baseTime = value;
                 baseClock = Time.time;
                 lastEventTime = value;
-            }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
-        public bool enabled
-        {
-            get { return IsRunning; }
-            set
-            {
-                if (value && !IsRunning) Begin(Time.time);
-                else if (!value) Halt(false);
             }
         }
 

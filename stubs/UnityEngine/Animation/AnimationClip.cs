@@ -24,18 +24,6 @@ namespace UnityEngine
             set { m_Length = value; }
         }
 
-        public float frameRate
-        {
-            get { return m_FrameRate; }
-            set { m_FrameRate = value; }
-        }
-
-        public bool legacy
-        {
-            get { return m_Legacy; }
-            set { m_Legacy = value; }
-        }
-
         /// <summary>True for a clip that plays on until stopped.</summary>
         public bool isLooping
         {
@@ -47,11 +35,6 @@ namespace UnityEngine
         {
             get { return m_Events.ToArray(); }
             set { m_Events = value == null ? new List<AnimationEvent>() : new List<AnimationEvent>(value); }
-        }
-
-        public void AddEvent(AnimationEvent evt)
-        {
-            if (evt != null) m_Events.Add(evt);
         }
 
         /// <summary>Puts the object into the pose at the given time; the stand-in's clips have no curves.</summary>

@@ -28,20 +28,5 @@ namespace UnityEngine
         {
             get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; }
         }
-
-        public int samples
-        {
-            get { return m_Samples; }
-        }
-
-        public int frequency
-        {
-            get { return m_Frequency; }
-        }
-
-        public int channels
-        {
-            get { return m_Channels; }
-        }
     }
 }

@@ -50,12 +50,6 @@ namespace UnityEngine
             set { m_Loop = value; }
         }
 
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
-        }
-
         public bool playOnAwake
         {
             get { return m_PlayOnAwake; }
@@ -99,24 +93,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                CheckPlayOnAwake();
-                float now = Time.unscaledTime;
-                oneShotEnds.RemoveAll(end => end <= now);
-                if (oneShotEnds.Count > 0 && !paused) return true;
-                if (!playing || paused || m_Clip == null) return false;
-                if (m_Loop) return true;
-                float played = baseTime + (now - baseClock) * Mathf.Abs(m_Pitch);
-                if (played < ClipLength) return true;
-                playing = false;
-                baseTime = 0f;
-                return false;
-            }
-        }
-
         public void Play()
         {
             touched = true;
@@ -129,26 +105,6 @@ namespace UnityEngine
             paused = false;
             baseTime = 0f;
             baseClock = Time.unscaledTime;
-        }
-
-        /// <summary>Plays after the given seconds; it counts as playing from now.</summary>
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            baseClock = Time.unscaledTime + Mathf.Max(0f, delay);
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        /// <summary>Plays the clip beside the source's own clip, once.</summary>
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            touched = true;
-            if (clip == null || !isActiveAndEnabled) return;
-            oneShotEnds.Add(Time.unscaledTime + clip.length / Mathf.Max(0.01f, Mathf.Abs(m_Pitch)));
         }
 
         public void Stop()
@@ -167,13 +123,6 @@ namespace UnityEngine
             baseTime = baseTime + Mathf.Max(0f, Time.unscaledTime - baseClock) * Mathf.Abs(m_Pitch);
             baseClock = Time.unscaledTime;
             paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!paused) return;
-            baseClock = Time.unscaledTime;
-            paused = false;
         }
     }
 }

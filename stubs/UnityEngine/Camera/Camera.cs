@@ -39,28 +39,10 @@ namespace UnityEngine
             set { m_OrthographicSize = value; }
         }
 
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         public float nearClipPlane
         {
             get { return m_NearClipPlane; }
             set { m_NearClipPlane = value; }
-        }
-
-        public float farClipPlane
-        {
-            get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
-        }
-
-        public Color backgroundColor
-        {
-            get { return m_BackgroundColor; }
-            set { m_BackgroundColor = value; }
         }
 
         public int cullingMask
@@ -73,13 +55,6 @@ namespace UnityEngine
         {
             get { return m_Depth; }
             set { m_Depth = value; }
-        }
-
-        /// <summary>The viewport rectangle, in parts of the screen (0..1).</summary>
-        public Rect rect
-        {
-            get { return m_Rect; }
-            set { m_Rect = value; }
         }
 
         public RenderTexture targetTexture
@@ -102,16 +77,6 @@ namespace UnityEngine
         public Rect pixelRect
         {
             get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
-        }
-
-        public int pixelWidth
-        {
-            get { return (int)pixelRect.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return (int)pixelRect.height; }
         }
 
         public float aspect
@@ -187,11 +152,6 @@ namespace UnityEngine
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
             if (m_Orthographic) return new Ray(near, transform.forward);
             return new Ray(near, (near - transform.position).normalized);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return ScreenPointToRay(ViewportToScreenPoint(position));
         }
     }
 }

@@ -81,11 +81,6 @@ namespace UnityEngine
             return gameObjects.Where(g => !g.destroyed).ToArray();
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            return gameObjects.Where(g => !g.destroyed && g.transform.parent == null && g.scene == t.gameObject.scene).ToList().IndexOf(t.gameObject);
-        }
-
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
         {
             foreach (GameObject go in LiveGameObjects())
@@ -508,11 +503,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.Owner == (object)owner && (method == null || i.Method == method));
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.ToArray())
@@ -857,11 +847,6 @@ namespace UnityEngine
     {
         private readonly Func<bool> predicate;
 
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
         public override bool keepWaiting
         {
             get { return !predicate(); }
@@ -871,11 +856,6 @@ namespace UnityEngine
     public sealed class WaitWhile : CustomYieldInstruction
     {
         private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
 
         public override bool keepWaiting
         {
@@ -895,14 +875,7 @@ namespace UnityEngine
             get { return done; }
         }
 
-        public float progress
-        {
-            get { return done ? 1f : 0f; }
-        }
-
         public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         internal void Complete()
         {

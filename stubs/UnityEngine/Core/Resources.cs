@@ -68,10 +68,6 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset() : this(new byte[0])
-        {
-        }
-
         public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text))
         {
         }
@@ -84,11 +80,6 @@ namespace UnityEngine
         public string text
         {
             get { return System.Text.Encoding.UTF8.GetString(data); }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
         }
 
         public override string ToString()

@@ -27,22 +27,13 @@ namespace UnityEngine
         }
 
         public static float time { get { return scaledTime; } }
-        public static float timeSinceLevelLoad { get { return scaledTime; } }
         public static float deltaTime { get { return Engine.FrameStep * scale; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledTime { get { return unscaled; } }
         public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return scaledTime; } }
         public static int frameCount { get { return frames; } }
 
         /// <summary>Follows the player loop's clock, so that waits in real time pass with the frames.</summary>
         public static float realtimeSinceStartup { get { return unscaled; } }
-
-        public static float timeScale
-        {
-            get { return scale; }
-            set { scale = value; }
-        }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine.EventSystems
         private GameObject m_CurrentSelected;
         private bool m_SelectionGuard;
         private PointerEventData m_Pointer;
-
-        public bool sendNavigationEvents = true;
         public int pixelDragThreshold = 10;
 
         public static EventSystem current
@@ -32,13 +30,6 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject
         {
             get { return m_CurrentSelected; }
-        }
-
-        public GameObject firstSelectedGameObject { get; set; }
-
-        public bool alreadySelecting
-        {
-            get { return m_SelectionGuard; }
         }
 
         protected override void OnEnable()
@@ -108,29 +99,11 @@ namespace UnityEngine.EventSystems
             return false;
         }
 
-        /// <summary>Every UI raycast target under the pointer's position, topmost first.</summary>
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-        {
-            raycastResults.Clear();
-            raycastResults.AddRange(UIRaycast.All(eventData.position));
-        }
-
         /// <summary>The topmost UI raycast target at a screen point, or null.</summary>
         public GameObject RaycastTop(Vector2 screenPosition)
         {
             RaycastResult hit = UIRaycast.All(screenPosition).FirstOrDefault();
             return hit.gameObject;
-        }
-
-        /// <summary>
-        /// Sends a whole click (down, up, click) at a screen point to the UI object under it, as a tap would;
-        /// returns the object that took the click, or null.
-        /// </summary>
-        public GameObject Click(Vector2 screenPosition)
-        {
-            PointerEventData data = NewPointer(screenPosition);
-            Press(data);
-            return Release(data);
         }
 
         protected virtual void Update()

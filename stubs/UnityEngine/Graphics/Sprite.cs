@@ -27,15 +27,6 @@ namespace UnityEngine
 
         public Texture2D texture { get { return m_Texture; } }
 
-        public Rect rect { get { return m_Rect; } }
-
-        public Rect textureRect { get { return m_Rect; } }
-
-        /// <summary>The pivot in pixels from the rectangle's bottom-left corner.</summary>
-        public Vector2 pivot { get { return m_Pivot; } }
-
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-
         /// <summary>The sprite's box in world units around its pivot.</summary>
         public Bounds bounds
         {

@@ -22,8 +22,6 @@ namespace UnityEngine
 
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 
-        public int anisoLevel { get; set; } = 1;
-
         internal void SetSize(int w, int h)
         {
             m_Width = w;

@@ -87,54 +87,8 @@ namespace UnityEngine
             return w > 0 && h > 0;
         }
 
-        public void Apply()
-        {
-        }
-
         public void Apply(bool updateMipmaps)
         {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int w, int h)
-        {
-            SetSize(w, h);
-            pixels = null;
-            loadedImage = null;
-            return true;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (base.width == 0 || base.height == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, base.width - 1);
-            y = Mathf.Clamp(y, 0, base.height - 1);
-            return Pixels[y * base.width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= base.width || y >= base.height) return;
-            Pixels[y * base.width + x] = color;
-            loadedImage = null;
-        }
-
-        public Color[] GetPixels()
-        {
-            Color32[] src = Pixels;
-            Color[] result = new Color[src.Length];
-            for (int i = 0; i < src.Length; i++) result[i] = src[i];
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            Color32[] dst = Pixels;
-            for (int i = 0; i < dst.Length && i < colors.Length; i++) dst[i] = colors[i];
-            loadedImage = null;
         }
 
         /// <summary>Reads the active render target into the texture; nothing is drawn, so the area reads as clear black.</summary>

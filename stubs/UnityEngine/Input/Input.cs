@@ -91,12 +91,6 @@ namespace UnityEngine
         }
 
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-        public static int touchCount { get { return current.Length; } }
-
-        public static Touch GetTouch(int index)
-        {
-            return current[index];
-        }
 
         public static Vector3 mousePosition { get { return position; } }
 

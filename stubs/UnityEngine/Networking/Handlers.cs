@@ -22,8 +22,6 @@ namespace UnityEngine.Networking
             get { return GetText(); }
         }
 
-        public string error { get; internal set; }
-
         protected virtual byte[] GetData()
         {
             return m_Data;
@@ -85,10 +83,6 @@ namespace UnityEngine.Networking
     /// <summary>Keeps the response body in memory.</summary>
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www)
-        {
-            return www.downloadHandler == null ? null : www.downloadHandler.text;
-        }
     }
 
     /// <summary>Sends a request body.</summary>

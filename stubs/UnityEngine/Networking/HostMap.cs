@@ -59,14 +59,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        internal static void Clear()
-        {
-            lock (gate)
-            {
-                map = null;
-            }
-        }
-
         /// <summary>The URL with its host rewritten by the map; null with an error when it may not be sent.</summary>
         internal static Uri Resolve(string url, out string error)
         {

@@ -13,11 +13,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
 
         public enum Result
         {
@@ -51,10 +46,6 @@ namespace UnityEngine.Networking
             this.url = url;
         }
 
-        public UnityWebRequest(Uri uri) : this(uri.AbsoluteUri)
-        {
-        }
-
         public UnityWebRequest(string url, string method) : this(url)
         {
             this.method = method;
@@ -72,12 +63,6 @@ namespace UnityEngine.Networking
             HostMap.Set(host, target);
         }
 
-        /// <summary>Forgets the hosts given by MapHost and reads TOWN_HOSTS again.</summary>
-        public static void ClearHostMap()
-        {
-            HostMap.Clear();
-        }
-
         public string url
         {
             get { return m_Url; }
@@ -88,19 +73,11 @@ namespace UnityEngine.Networking
             }
         }
 
-        public Uri uri
-        {
-            get { return new Uri(m_Url); }
-            set { url = value.AbsoluteUri; }
-        }
-
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
         public int redirectLimit { get; set; } = 32;
 
         /// <summary>Seconds before the request is given up (0: no limit).</summary>
@@ -109,11 +86,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; }
-
-        public bool isModifiable
-        {
-            get { return !sent; }
-        }
 
         /// <summary>True once the exchange has finished (checked on the main thread, where the results are applied).</summary>
         public bool isDone
@@ -145,38 +117,12 @@ namespace UnityEngine.Networking
             get { return isDone ? 1f : (sent ? 0f : -1f); }
         }
 
-        public ulong downloadedBytes
-        {
-            get { return downloadHandler == null || downloadHandler.data == null ? 0UL : (ulong)downloadHandler.data.Length; }
-        }
-
-        public ulong uploadedBytes
-        {
-            get { return isDone && uploadHandler != null && uploadHandler.data != null ? (ulong)uploadHandler.data.Length : 0UL; }
-        }
-
         public void SetRequestHeader(string name, string value)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot set a Request Header with a null or empty name");
             if (sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot modify headers");
             requestHeaders.RemoveAll(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase));
             requestHeaders.Add(new KeyValuePair<string, string>(name, value));
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            return requestHeaders.Where(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)).Select(h => h.Value).FirstOrDefault();
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            string v;
-            return responseHeaders != null && responseHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return responseHeaders == null ? null : new Dictionary<string, string>(responseHeaders);
         }
 
         /// <summary>Starts the exchange; the operation is done once the answer (or the failure) has come back.</summary>
@@ -227,15 +173,6 @@ namespace UnityEngine.Networking
             Engine.OnFrameStart -= PollAll;
             Engine.OnFrameStart += PollAll;
             return operation;
-        }
-
-        /// <summary>Cancels an exchange in flight: it ends at once with a connection error.</summary>
-        public void Abort()
-        {
-            if (!sent || done) return;
-            aborted = true;
-            if (cancel != null) cancel.Cancel();
-            Finish(HttpOutcome.Failed("Request aborted"));
         }
 
         public void Dispose()
@@ -318,72 +255,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Get(Uri uri)
-        {
-            return Get(uri.AbsoluteUri);
-        }
-
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
-        }
-
-        public static UnityWebRequest Delete(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbDELETE);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-        }
-
-        /// <summary>Posts the string form-url-encoded, as the engine does.</summary>
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            byte[] data = string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(EscapeURL(postData));
-            UploadHandlerRaw upload = new UploadHandlerRaw(data) { contentType = "application/x-www-form-urlencoded" };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            UnityWebRequest r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
-            if (formData != null)
-            {
-                byte[] data = formData.data;
-                if (data.Length > 0)
-                {
-                    string type;
-                    formData.headers.TryGetValue("Content-Type", out type);
-                    r.uploadHandler = new UploadHandlerRaw(data) { contentType = type ?? "application/x-www-form-urlencoded" };
-                }
-            }
-            return r;
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            WWWForm form = new WWWForm();
-            if (formFields != null) foreach (KeyValuePair<string, string> f in formFields) form.AddField(f.Key, f.Value);
-            return Post(uri, form);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return WWW.EscapeURL(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WWW.UnEscapeURL(s);
         }
     }
 

@@ -52,16 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPaused
-        {
-            get { return paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !isPlaying && !paused; }
-        }
-
         public void Play()
         {
             Play(true);
@@ -95,15 +85,6 @@ namespace UnityEngine
                 ps.touched = true;
                 ps.playing = false;
                 ps.paused = false;
-            }
-        }
-
-        public void Pause()
-        {
-            foreach (ParticleSystem ps in Systems(true))
-            {
-                ps.touched = true;
-                if (ps.isPlaying) ps.paused = true;
             }
         }
 
@@ -144,18 +125,6 @@ namespace UnityEngine
                 this.system = system;
             }
 
-            public float duration
-            {
-                get { return system.m_Duration; }
-                set { system.m_Duration = value; }
-            }
-
-            public bool loop
-            {
-                get { return system.m_Looping; }
-                set { system.m_Looping = value; }
-            }
-
             public bool playOnAwake
             {
                 get { return system.m_PlayOnAwake; }
@@ -186,11 +155,6 @@ namespace UnityEngine
             public ParticleSystem GetSubEmitterSystem(int index)
             {
                 return system.m_SubEmitters[index];
-            }
-
-            public void AddSubEmitter(ParticleSystem subEmitter, ParticleSystemSubEmitterType type, ParticleSystemSubEmitterProperties properties)
-            {
-                system.m_SubEmitters.Add(subEmitter);
             }
         }
 

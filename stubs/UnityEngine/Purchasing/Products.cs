@@ -142,11 +142,6 @@ namespace UnityEngine.Purchasing
             get { return (Product[])products.Clone(); }
         }
 
-        public HashSet<Product> set
-        {
-            get { return new HashSet<Product>(products); }
-        }
-
         public Product WithID(string id)
         {
             return products.FirstOrDefault(p => p.definition.id == id);
@@ -179,11 +174,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product, string payload);
-        void InitiatePurchase(string productId, string payload);
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IExtensionProvider
@@ -194,20 +185,15 @@ namespace UnityEngine.Purchasing
     public interface IAppleExtensions : Extension.IStoreExtension
     {
         void RestoreTransactions(Action<bool> callback);
-        void RefreshAppReceipt(Action<string> successCallback, Action errorCallback);
         void ContinuePromotionalPurchases();
-        Dictionary<string, string> GetIntroductoryPriceDictionary();
     }
 
     public interface IGooglePlayStoreExtensions : Extension.IStoreExtension
     {
-        void RestoreTransactions(Action<bool> callback);
     }
 
     public interface IAppleConfiguration : Extension.IStoreConfiguration
     {
-        string appReceipt { get; }
-        bool canMakePayments { get; }
         void SetApplePromotionalPurchaseInterceptorCallback(Action<Product> callback);
     }
 
@@ -229,7 +215,6 @@ namespace UnityEngine.Purchasing.Extension
 
     public interface IPurchasingModule
     {
-        void Configure(IPurchasingBinder binder);
     }
 
     public interface IPurchasingBinder
@@ -238,11 +223,5 @@ namespace UnityEngine.Purchasing.Extension
 
     public abstract class AbstractPurchasingModule : IPurchasingModule
     {
-        public abstract void Configure();
-
-        public void Configure(IPurchasingBinder binder)
-        {
-            Configure();
-        }
     }
 }

@@ -5,9 +5,6 @@ namespace UnityEngine.Purchasing.Security
 {
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException()
-        {
-        }
 
         public IAPSecurityException(string message) : base(message)
         {
@@ -23,9 +20,7 @@ namespace UnityEngine.Purchasing.Security
 
     public interface IPurchaseReceipt
     {
-        string transactionID { get; }
         string productID { get; }
-        DateTime purchaseDate { get; }
     }
 
     /// <summary>Checks store receipts against the store keys; this build holds no keys, so every receipt is refused.</summary>
@@ -36,11 +31,6 @@ namespace UnityEngine.Purchasing.Security
         public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
         {
             this.appBundleId = appBundleId;
-        }
-
-        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string googleBundleId, string appleBundleId)
-        {
-            appBundleId = googleBundleId;
         }
 
         /// <summary>Refuses the receipt: throws InvalidSignatureException (an IAPSecurityException), always.</summary>

@@ -23,8 +23,6 @@ namespace UnityEngine.Purchasing
 
         public AppStore appStore { get; private set; }
 
-        public bool useFakeStoreAlways { get; set; }
-
         public static StandardPurchasingModule Instance()
         {
             return Instance(AppStore.NotSpecified);
@@ -34,10 +32,6 @@ namespace UnityEngine.Purchasing
         {
             if (instance == null || instance.appStore != androidStore) instance = new StandardPurchasingModule(androidStore);
             return instance;
-        }
-
-        public override void Configure()
-        {
         }
 
         /// <summary>
@@ -111,13 +105,6 @@ namespace UnityEngine.Purchasing
 
         internal IPurchasingModule module { get; private set; }
 
-        internal StoreConfiguration storeConfiguration
-        {
-            get { return configuration; }
-        }
-
-        public bool useCatalogProvider { get; set; }
-
         public HashSet<ProductDefinition> products
         {
             get { return m_Products; }
@@ -133,16 +120,6 @@ namespace UnityEngine.Purchasing
             ProductDefinition d = new ProductDefinition(id, id, type);
             m_Products.Remove(d);
             m_Products.Add(d);
-            return this;
-        }
-
-        public ConfigurationBuilder AddProducts(IEnumerable<ProductDefinition> products)
-        {
-            foreach (ProductDefinition d in products)
-            {
-                m_Products.Remove(d);
-                m_Products.Add(d);
-            }
             return this;
         }
 
@@ -162,16 +139,6 @@ namespace UnityEngine.Purchasing
         public void SetPublicKey(string key)
         {
             publicKey = key;
-        }
-
-        public string appReceipt
-        {
-            get { return string.Empty; }
-        }
-
-        public bool canMakePayments
-        {
-            get { return true; }
         }
 
         public void SetApplePromotionalPurchaseInterceptorCallback(Action<Product> callback)
@@ -275,19 +242,9 @@ namespace UnityEngine.Purchasing
             get { return collection; }
         }
 
-        public void InitiatePurchase(Product product, string payload)
-        {
-            Purchase(product);
-        }
-
         public void InitiatePurchase(string productId, string payload)
         {
             Purchase(collection.WithID(productId) ?? collection.WithStoreSpecificID(productId));
-        }
-
-        public void InitiatePurchase(Product product)
-        {
-            Purchase(product);
         }
 
         public void InitiatePurchase(string productId)
@@ -325,11 +282,6 @@ namespace UnityEngine.Purchasing
             });
         }
 
-        public void ConfirmPendingPurchase(Product product)
-        {
-            if (inFlight == product) inFlight = null;
-        }
-
         private string Receipt(Product product, string transaction)
         {
             return "{\"Store\":\"" + store + "\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"" + product.definition.storeSpecificId + "\"}";
@@ -350,21 +302,8 @@ namespace UnityEngine.Purchasing
             });
         }
 
-        public void RefreshAppReceipt(Action<string> successCallback, Action errorCallback)
-        {
-            UnityPurchasing.NextFrame(() =>
-            {
-                if (errorCallback != null) errorCallback();
-            });
-        }
-
         public void ContinuePromotionalPurchases()
         {
-        }
-
-        public Dictionary<string, string> GetIntroductoryPriceDictionary()
-        {
-            return new Dictionary<string, string>();
         }
     }
 }

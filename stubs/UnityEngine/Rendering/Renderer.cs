@@ -31,63 +31,10 @@ namespace UnityEngine
             set { m_SortingLayerID = value; }
         }
 
-        public string sortingLayerName
-        {
-            get { return SortingLayer.IDToName(m_SortingLayerID) ?? "Default"; }
-            set { m_SortingLayerID = SortingLayer.NameToID(value); }
-        }
-
         /// <summary>True while the renderer is drawn: enabled on an active object.</summary>
         public bool isVisible
         {
             get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set
-            {
-                if (m_Materials.Length == 0) m_Materials = new Material[1];
-                m_Materials[0] = value;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-        }
-
-        /// <summary>The renderer's own copy of its first material, made on first use, as the engine does.</summary>
-        public Material material
-        {
-            get
-            {
-                InstanceMaterials();
-                return m_Materials.Length > 0 ? m_Materials[0] : null;
-            }
-            set { sharedMaterial = value; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                InstanceMaterials();
-                return (Material[])m_Materials.Clone();
-            }
-            set { sharedMaterials = value; }
-        }
-
-        private void InstanceMaterials()
-        {
-            if (materialsInstanced) return;
-            materialsInstanced = true;
-            for (int i = 0; i < m_Materials.Length; i++)
-            {
-                if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
-            }
         }
 
         /// <summary>The bounds of what is drawn, in the object's own space (set by the host for plain renderers).</summary>

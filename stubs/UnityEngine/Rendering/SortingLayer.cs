@@ -48,8 +48,6 @@ namespace UnityEngine
 
         public string name { get { return layerName; } }
 
-        public int value { get { return GetLayerValueFromID(layerId); } }
-
         public static SortingLayer[] layers
         {
             get
@@ -97,11 +95,6 @@ namespace UnityEngine
                 if (p.Key == id) return p.Value;
             }
             return null;
-        }
-
-        public static bool IsValid(int id)
-        {
-            return IDToName(id) != null;
         }
     }
 }

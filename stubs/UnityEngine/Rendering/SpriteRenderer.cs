@@ -22,31 +22,6 @@ namespace UnityEngine
             set { m_Color = value; }
         }
 
-        public bool flipX
-        {
-            get { return m_FlipX; }
-            set { m_FlipX = value; }
-        }
-
-        public bool flipY
-        {
-            get { return m_FlipY; }
-            set { m_FlipY = value; }
-        }
-
-        public SpriteDrawMode drawMode
-        {
-            get { return m_DrawMode; }
-            set { m_DrawMode = value; }
-        }
-
-        /// <summary>The drawn size when tiled or sliced; the sprite's size otherwise.</summary>
-        public Vector2 size
-        {
-            get { return m_DrawMode == SpriteDrawMode.Simple && m_Sprite != null ? (Vector2)m_Sprite.bounds.size : m_Size; }
-            set { m_Size = value; }
-        }
-
         /// <summary>The sprite's box (or the set size when tiled/sliced), in the object's own space.</summary>
         public override Bounds localBounds
         {

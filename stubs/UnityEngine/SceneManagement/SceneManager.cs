@@ -23,7 +23,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return Data == null ? null : Data.Name; } }
         public int buildIndex { get { return Data == null ? -1 : Data.BuildIndex; } }
         public bool isLoaded { get { return Data != null && Data.Loaded; } }
-        public string path { get { return Data == null ? "" : "Assets/Scenes/" + Data.Name + ".unity"; } }
         public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public bool IsValid()
@@ -116,27 +115,9 @@ namespace UnityEngine.SceneManagement
             return known.TryGetValue(handle, out data) ? data : null;
         }
 
-        public static int sceneCount { get { return scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return buildSettings.Count; } }
-
         public static Scene GetActiveScene()
         {
             return new Scene(active.Handle);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneData data = DataOf(scene.handle);
-            if (data == null || !data.Loaded || data == dontDestroy) return false;
-            Scene previous = GetActiveScene();
-            active = data;
-            activeSceneChanged?.Invoke(previous, scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(scenes[index].Handle);
         }
 
         public static Scene GetSceneByName(string name)
@@ -156,29 +137,14 @@ namespace UnityEngine.SceneManagement
             LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            LoadSceneAsync(sceneName, mode);
-        }
-
         public static void LoadScene(int sceneBuildIndex)
         {
             LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            LoadSceneAsync(sceneBuildIndex, mode);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -230,16 +196,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             return QueueUnload(scenes.FirstOrDefault(s => s.Name == sceneName));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-        {
-            return QueueUnload(scenes.FirstOrDefault(s => s.BuildIndex == sceneBuildIndex));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            return QueueUnload(DataOf(scene.handle));
         }
 
         private static AsyncOperation QueueUnload(SceneData data)

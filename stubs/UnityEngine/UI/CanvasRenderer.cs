@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         private Color m_Color = Color.white;
 
-        public bool cull { get; set; }
-
         public void SetColor(Color color)
         {
             m_Color = color;
@@ -20,11 +18,6 @@ namespace UnityEngine
         public void SetAlpha(float alpha)
         {
             m_Color.a = alpha;
-        }
-
-        public float GetAlpha()
-        {
-            return m_Color.a;
         }
     }
 }

@@ -13,24 +13,9 @@ namespace UnityEngine.UI
             [SerializeField] private string m_Text;
             [SerializeField] private Sprite m_Image;
 
-            public OptionData()
-            {
-            }
-
             public OptionData(string text)
             {
                 m_Text = text;
-            }
-
-            public OptionData(Sprite image)
-            {
-                m_Image = image;
-            }
-
-            public OptionData(string text, Sprite image)
-            {
-                m_Text = text;
-                m_Image = image;
             }
 
             public string text
@@ -57,18 +42,6 @@ namespace UnityEngine.UI
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText
-        {
-            get { return m_CaptionText; }
-            set { m_CaptionText = value; RefreshShownValue(); }
-        }
-
-        public Image captionImage
-        {
-            get { return m_CaptionImage; }
-            set { m_CaptionImage = value; RefreshShownValue(); }
-        }
-
         public List<OptionData> options
         {
             get { return m_Options; }
@@ -87,11 +60,6 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
-        }
-
         private void Set(int input, bool sendCallback)
         {
             int v = Mathf.Clamp(input, 0, Math.Max(0, m_Options.Count - 1));
@@ -99,25 +67,6 @@ namespace UnityEngine.UI
             m_Value = v;
             RefreshShownValue();
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
-        }
-
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            m_Options.AddRange(newOptions);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> newOptions)
-        {
-            foreach (string s in newOptions) m_Options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            m_Options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
         }
 
         /// <summary>Shows the chosen option's text and image in the caption.</summary>

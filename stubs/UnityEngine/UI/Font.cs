@@ -3,16 +3,6 @@ namespace UnityEngine
 {
     public sealed class Font : Object
     {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public int fontSize { get; set; }
     }
 
     public enum TextAnchor

@@ -36,16 +36,6 @@ namespace UnityEngine.UI
             get { return null; }
         }
 
-        public virtual Material materialForRendering
-        {
-            get { return material; }
-        }
-
-        public virtual Texture mainTexture
-        {
-            get { return null; }
-        }
-
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
@@ -55,11 +45,6 @@ namespace UnityEngine.UI
         public Canvas canvas
         {
             get { return GetComponentInParent<Canvas>(); }
-        }
-
-        public int depth
-        {
-            get { return transform.GetSiblingIndex(); }
         }
 
         /// <summary>The renderer holding the tint the graphic is shown with (its colour times this tint).</summary>
@@ -135,25 +120,10 @@ namespace UnityEngine.UI
         public virtual void SetMaterialDirty()
         {
         }
-
-        public virtual void SetNativeSize()
-        {
-        }
-
-        public virtual bool Raycast(Vector2 sp, Camera eventCamera)
-        {
-            return isActiveAndEnabled && raycastTarget;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
         [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
     }
 }
