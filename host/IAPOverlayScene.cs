@@ -1,5 +1,5 @@
 // Host: the additive scene "IAPOverlay" that UILoader loads, built with just the views the overlay
-// code looks up (as the editor would have saved them), and the one-button popup prefab. The store is a
+// code looks up (as the editor would have saved them). The store is a
 // screen-space canvas whose list, buy buttons, restore and close buttons sit at fixed screen points
 // (StoreItemPoint, CloseButtonPoint...), clicked through the scene's EventSystem; the parents lock that
 // a purchase opens is laid out the same way (LayOutParentsLock).
@@ -22,7 +22,6 @@ namespace TownHost
     {
         public const string Name = "IAPOverlay";
         public const int BuildIndex = 40;
-        public const string PopupPrefab = "DPGenericOneButtonMessagePopUp";
 
         /// <summary>The screen (input lines' coordinates, 1920 x 1080) and the store's layout on it.</summary>
         public static readonly Vector2 ScreenCentre = new Vector2(960f, 540f);
@@ -58,14 +57,10 @@ namespace TownHost
             return new Vector2(ScreenCentre.x + (digit - 4.5f) * DigitSpacing, DigitY);
         }
 
-        /// <summary>Registers the overlay scene, and the popup prefab when the host has none.</summary>
+        /// <summary>Registers the overlay scene.</summary>
         public static void Register()
         {
             SceneManager.Register(Name, BuildIndex, Build);
-            if (Resources.Load(PopupPrefab) == null)
-            {
-                Resources.Register(PopupPrefab, Engine.BuildAsset(BuildPopup));
-            }
         }
 
         private static void Build()
@@ -249,17 +244,6 @@ namespace TownHost
             circle.Set("_images", new[] { go.Child("Dot1").AddComponent<Image>(), go.Child("Dot2").AddComponent<Image>() });
             go.SetActive(false);
             return circle;
-        }
-
-        private static GameObject BuildPopup()
-        {
-            GameObject go = new GameObject(PopupPrefab);
-            DPGenericMessagePopUpUI ui = go.AddComponent<DPGenericMessagePopUpUI>();
-            ui.messageText = go.Child("Message").AddComponent<Text>();
-            ui.buttonText = go.Child("ButtonLabel").AddComponent<Text>();
-            ui.Set("button1", go.Child("Button").AddComponent<Button>());
-            go.AddComponent<DPGenericMessagePopUp>();
-            return go;
         }
     }
 
