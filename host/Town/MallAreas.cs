@@ -7,7 +7,7 @@
 // PetsAreas, fed pet food at its mouth and then pooping from the pool PetsAreas registers, and a brush that grooms it). The areas' camera lets touches pass through drop areas. Every area's
 // door leads to the shopping mall, the shopping mall's door to the arcade.
 // The shopping mall's violin case, violin and pallet and the cinema's popcorns, bucket and cotton candy are prefabs
-// placed by the Mall default save data (DefaultItems), so they come back from a save; so are the balloons and the toy
+// placed by the Mall default save data, so they come back from a save; so are the balloons and the toy
 // store's, arcade's, playground's and hair salon's items (MallSavedItems.cs). Items with no Mall item id are scene objects.
 // The pet store's items with an item id (its pet too) are such prefabs as well (MallPetStore.cs).
 using System.Collections.Generic;
@@ -40,25 +40,19 @@ namespace TownHost.Town
         public static readonly Vector3 TumblerPosition = new Vector3(0f, 0f, 0f);
         public static readonly Vector3 MoleMachinePosition = new Vector3(-2f, 1f, 0f);
         public static readonly Vector3 CoinSlotPosition = new Vector3(2f, 2f, 0f);
-        public static readonly Vector3 CoinPosition = new Vector3(2f, -2f, 0f);
-        public static readonly Vector3 HammerPosition = new Vector3(-6f, -2f, 0f);
         /// <summary>Cinema: a seat (its tap box, and the place an animal sits above it) and the popcorn machine with its lever.</summary>
         public static readonly Vector3 SeatPosition = new Vector3(4f, 0f, 0f);
         public static readonly Vector3 PopCornMachinePosition = new Vector3(-3f, 0f, 0f);
         public static readonly Vector3 LeverLocal = new Vector3(-2f, 2f, 0f);
-        /// <summary>Cinema snacks along the front row: the popcorn bucket (its three rim slots 1 above it), a loose popcorn, the cotton candy and a movie tape.</summary>
-        public static readonly Vector3 PopcornBucketPosition = new Vector3(0f, -3f, 0f);
+        /// <summary>Cinema snacks along the front row: a loose popcorn, the cotton candy and a movie tape.</summary>
         public static readonly Vector3 LoosePopcornPosition = new Vector3(1.6f, -3.5f, 0f);
         public static readonly Vector3 CottonCandyPosition = new Vector3(3f, -3f, 0f);
         public static readonly Vector3 MovieTapePosition = new Vector3(-2.5f, -3f, 0f);
         /// <summary>Letter cubes Z, O and R side by side; each cube takes another on its top (0.75 above it).</summary>
         public static readonly Vector3[] LetterCubePositions = { new Vector3(-3f, 0f, 0f), new Vector3(0f, 0f, 0f), new Vector3(3f, 0f, 0f) };
-        public static readonly ToyStoreLetterCube.LetterID[] LetterCubeLetters = { ToyStoreLetterCube.LetterID.Z, ToyStoreLetterCube.LetterID.O, ToyStoreLetterCube.LetterID.R };
 
-        /// <summary>Toy store extras below the cubes: a mini toy, a tube and a packed stacking tube stick; the tube holder's attach point above the cubes.</summary>
+        /// <summary>Toy store extras below the cubes: a mini toy; the tube holder's attach point above the cubes.</summary>
         public static readonly Vector3 MiniToyPosition = new Vector3(-3f, -3f, 0f);
-        public static readonly Vector3 TubePosition = new Vector3(0f, -3f, 0f);
-        public static readonly Vector3 StackingTubeStickPosition = new Vector3(3f, -3f, 0f);
         public static readonly Vector3 TubeAttachPointPosition = new Vector3(0f, 3f, 0f);
         /// <summary>Toy store: the mini toy carried 1.5 up.</summary>
         public const string MiniToyLines = "touch 636 216\nwait 0.1\nmove 636 300\nwait 0.1\nmove 636 378\nwait 0.1\nrelease\nwait 1";
@@ -113,10 +107,6 @@ namespace TownHost.Town
         /// <summary>Arcade (after a round): the ticket chain torn off the outputer and put down 1.5 left of it.</summary>
         public const string TicketLines = "touch 1176 486\nwait 0.1\nmove 1100 486\nwait 0.1\nmove 1014 486\nwait 0.1\nrelease\nwait 1";
 
-        /// <summary>Hair salon: the customer (a ZenleTix, its hair area 3.8 above its feet once standing), the scissors and the comb.</summary>
-        public static readonly Vector3 SalonAnimalPosition = new Vector3(0f, -2f, 0f);
-        public static readonly Vector3 ScissorsPosition = new Vector3(-3f, -3f, 0f);
-        public static readonly Vector3 CombPosition = new Vector3(3f, -3f, 0f);
         /// <summary>Hair salon: the scissors held over the customer's hair: the hair is cut off (bald).</summary>
         public const string ScissorsLines = "touch 636 216\nwait 0.1\nmove 800 480\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
         /// <summary>Hair salon: the comb held over the customer's hair: its effect plays in the hair's colour, and stops when it is let go.</summary>
@@ -555,7 +545,7 @@ namespace TownHost.Town
             GameObject machineObject = parent.Child("PopCornMachine", position);
             PopCornMachine machine = TownEditor.Serialize(machineObject.AddComponent<PopCornMachine>());
             ActionAreaAttach pool = Area<ActionAreaAttach>(machineObject, "PopCornPool", new Vector3(0f, 2.5f, 0f), new Vector2(2f, 1f));
-            // Its four popcorns (items 20601) are placed in the pool by the default save data (DefaultItems).
+            // Its four popcorns (items 20601) are placed in the pool by the default save data.
             PopCornArea container = Area<PopCornArea>(machineObject, "PopCornContainer", new Vector3(0f, 0.5f, 0f), new Vector2(2f, 1f));
             container.Set("machine", machine);
             GameObject door = machineObject.Child("Door");
@@ -579,7 +569,7 @@ namespace TownHost.Town
         public static void PlaceCinemaSnacks(GameObject place, List<ObjectInitializer> initializers)
         {
             CandyFood();
-            // The bucket, the loose popcorn and the cotton candy are placed by the default save data (DefaultItems);
+            // The bucket, the loose popcorn and the cotton candy are placed by the default save data;
             // the movie tape has no Mall item id: it stays a scene object.
             ItemDraggable tape = HolidayAreas.MovieTape("MovieTape", MovieType.None);
             HolidayAreas.ListRenderers(tape);
@@ -613,11 +603,8 @@ namespace TownHost.Town
             return item;
         }
 
-        /// <summary>Pet store: the pet (its mouth 1 up and 0.8 right of its feet), the pet food below left and the brush below right.</summary>
-        public static readonly Vector3 StorePetPosition = new Vector3(0f, -2f, 0f);
+        /// <summary>Pet store: the pet's mouth, 1 up and 0.8 right of its feet.</summary>
         public static readonly Vector3 PetMouthLocal = new Vector3(0.8f, 1f, 0f);
-        public static readonly Vector3 PetFoodPosition = new Vector3(-3f, -3f, 0f);
-        public static readonly Vector3 PetBrushPosition = new Vector3(3f, -3f, 0f);
         /// <summary>Pet store: the pet food carried up to the pet's mouth (0.8, -1): the pet eats it (about 1 s after the release, once it has moved into the mouth), and poops 2 s after eating.</summary>
         public const string PetFoodLines = "touch 636 216\nwait 0.1\nmove 800 300\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 4";
         /// <summary>Pet store: the brush carried over the pet: the pet is groomed (happy face, the brush's effect plays), and it stops on release.</summary>
@@ -637,7 +624,7 @@ namespace TownHost.Town
 
         /// <summary>
         /// The pet store: its pet (PetsAreas' prefab), a packet of unwrapped pet food and a grooming brush with
-        /// its effect are placed by the default save data (DefaultItems) with the store's other items; the scene
+        /// its effect are placed by the default save data with the store's other items; the scene
         /// holds the food's looks, the poop bin, the shelves and the items with no item id. The pet's poop pool
         /// is filled when its save data is applied.
         /// </summary>
@@ -669,9 +656,7 @@ namespace TownHost.Town
 
         // Round seven (mall7rest): the shopping mall's violin case and pallet, the playground's egg, drumstick and jigsaw.
 
-        /// <summary>Shopping mall: the violin case (closed) below the present and the violin right of it; the pallet above the present.</summary>
-        public static readonly Vector3 ViolinCasePosition = new Vector3(-0.5f, -3.6f, 0f);
-        public static readonly Vector3 ViolinPosition = new Vector3(1.5f, -3.4f, 0f);
+        /// <summary>Shopping mall: the pallet above the present.</summary>
         public static readonly Vector3 PalletPosition = new Vector3(0f, 3f, 0f);
         /// <summary>The pallet's item area (on its deck) and its slot (at its right end), local to the pallet.</summary>
         public static readonly Vector3 PalletItemAreaLocal = new Vector3(0f, 0.6f, 0f);
@@ -683,19 +668,14 @@ namespace TownHost.Town
         /// <summary>Shopping mall: the present carried onto the pallet's deck: the pallet's slot closes.</summary>
         public const string PalletLines = "touch 960 540\nwait 0.1\nmove 960 700\nwait 0.1\nmove 960 929\nwait 0.1\nrelease\nwait 1";
 
-        /// <summary>Playground: the dinosaur egg (open, its lid beside it below), the drumstick, a jigsaw piece and its slot.</summary>
-        public static readonly Vector3 EggPosition = new Vector3(-3f, -1f, 0f);
+        /// <summary>Playground: the dinosaur egg's top (local), a jigsaw piece and its slot.</summary>
         public static readonly Vector3 EggTopLocal = new Vector3(0f, 0.75f, 0f);
-        public static readonly Vector3 EggLidPosition = new Vector3(-3f, -3.5f, 0f);
-        public static readonly Vector3 DrumstickPosition = new Vector3(3f, -3.5f, 0f);
         public static readonly Vector3 JigsawPiecePosition = new Vector3(-3f, 2.5f, 0f);
         public static readonly Vector3 JigsawSlotPosition = new Vector3(3f, 2.5f, 0f);
         /// <summary>Playground: the egg's lid put on the egg's top: the egg closes.</summary>
         public const string EggLidLines = "touch 636 162\nwait 0.1\nmove 636 350\nwait 0.1\nmove 636 513\nwait 0.1\nrelease\nwait 1";
         /// <summary>Playground (egg closed): the egg tapped below its lid: it opens (its sound) and the lid comes off.</summary>
         public const string EggTapLines = "touch 636 400\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Playground: the drumstick carried 1.5 up.</summary>
-        public const string DrumstickLines = "touch 1284 162\nwait 0.1\nmove 1284 250\nwait 0.1\nmove 1284 324\nwait 0.1\nrelease\nwait 1";
         /// <summary>Playground: the jigsaw piece (index 0) put into the slot of index 0: it locks in.</summary>
         public const string JigsawLines = "touch 636 810\nwait 0.1\nmove 960 810\nwait 0.1\nmove 1284 810\nwait 0.1\nrelease\nwait 1";
 
@@ -829,29 +809,8 @@ namespace TownHost.Town
     
         // Persistence (mallsave): the Mall's draggable items as the Pets and Holiday areas hold theirs: a prefab
         // for each item id (Resources GameItems/Mall/<Scene>/<Item>, as ItemFactory loads them), placed by the
-        // Mall default save data (Resources/defaultsavedataMall.json, written from DefaultItems), so a saved
+        // Mall default save data (Resources/defaultsavedataMall.json), so a saved
         // item is rebuilt from its prefab on the next load and no scene copy stands beside it.
-
-        /// <summary>Where an item of the Mall default save data stands: its area, the area object holding it (null: the area's floor) and its place.</summary>
-        public sealed class DefaultItem
-        {
-            public MallScenes Scene;
-            public int ItemId;
-            /// <summary>The name of the object whose area takes the item: null for the area's floor.</summary>
-            public string Holder;
-            public Vector3 Position;
-            /// <summary>What sets the placed item's own state before it is saved (a letter, a colour), or null.</summary>
-            public System.Action<ItemDraggable> Setup;
-
-            public DefaultItem(MallScenes scene, int itemId, string holder, Vector3 position, System.Action<ItemDraggable> setup = null)
-            {
-                Scene = scene;
-                ItemId = itemId;
-                Holder = holder;
-                Position = position;
-                Setup = setup;
-            }
-        }
 
         /// <summary>
         /// The pallet's stand above the present (a static area: the floor ends at y -1): it holds the pallet (only)
@@ -876,71 +835,6 @@ namespace TownHost.Town
         public static readonly int PopCornId = Id(MallScenes.Cinema, (int)MallCinemaItems.PopCorn);
         public static readonly int PopCornBoxId = Id(MallScenes.Cinema, (int)MallCinemaItems.PopCornBox);
         public static readonly int CottonCandyId = Id(MallScenes.Cinema, (int)MallCinemaItems.CotonCandyStick1);
-
-        /// <summary>The items of the Mall default save data, in the order they are placed.</summary>
-        public static readonly DefaultItem[] DefaultItems =
-        {
-            new DefaultItem(MallScenes.ShoppingMall, ViolinCaseId, null, ViolinCasePosition),
-            new DefaultItem(MallScenes.ShoppingMall, ViolinId, null, ViolinPosition),
-            new DefaultItem(MallScenes.ShoppingMall, PalletId, "PalletStand", PalletPosition),
-            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(-0.6f, 2.5f, 0f)),
-            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(-0.2f, 2.5f, 0f)),
-            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(0.2f, 2.5f, 0f)),
-            new DefaultItem(MallScenes.Cinema, PopCornId, "PopCornPool", PopCornMachinePosition + new Vector3(0.6f, 2.5f, 0f)),
-            new DefaultItem(MallScenes.Cinema, PopCornBoxId, null, PopcornBucketPosition),
-            new DefaultItem(MallScenes.Cinema, PopCornId, null, LoosePopcornPosition),
-            new DefaultItem(MallScenes.Cinema, CottonCandyId, null, CottonCandyPosition),
-            new DefaultItem(MallScenes.Cinema, CottonId, "CottonPool", CottonPoolPlace(0)),
-            new DefaultItem(MallScenes.Cinema, CottonId, "CottonPool", CottonPoolPlace(1)),
-            // mallsave2: shopping mall balloons, toy store, arcade, playground, hair salon (MallSavedItems.cs).
-            new DefaultItem(MallScenes.ShoppingMall, BalloonId, "RedBalloonHolder", HatBalloonPosition, BalloonColour(BalloonTypeEnum.Red)),
-            new DefaultItem(MallScenes.ShoppingMall, BalloonId, "BlueBalloonHolder", TableBalloonPosition, BalloonColour(BalloonTypeEnum.Blue)),
-            new DefaultItem(MallScenes.ToyStore, LetterCubeId, "LetterCubeStand", LetterCubePositions[0], Letter(LetterCubeLetters[0])),
-            new DefaultItem(MallScenes.ToyStore, LetterCubeId, "LetterCubeStand", LetterCubePositions[1], Letter(LetterCubeLetters[1])),
-            new DefaultItem(MallScenes.ToyStore, LetterCubeId, "LetterCubeStand", LetterCubePositions[2], Letter(LetterCubeLetters[2])),
-            new DefaultItem(MallScenes.ToyStore, TubeId, null, TubePosition),
-            new DefaultItem(MallScenes.ToyStore, StackingTubeStickId, null, StackingTubeStickPosition),
-            new DefaultItem(MallScenes.Arcade, CoinId, null, CoinPosition),
-            new DefaultItem(MallScenes.Arcade, HammerId, null, HammerPosition),
-            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(0)),
-            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(1)),
-            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(2)),
-            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(3)),
-            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(4)),
-            new DefaultItem(MallScenes.Arcade, TicketId, "TicketPool", TicketPoolPlace(5)),
-            new DefaultItem(MallScenes.PlayGround, TumblerId, "TumblerStand", TumblerPosition),
-            new DefaultItem(MallScenes.PlayGround, EggId, null, EggPosition),
-            new DefaultItem(MallScenes.PlayGround, EggLidId, null, EggLidPosition),
-            new DefaultItem(MallScenes.PlayGround, DrumstickId, null, DrumstickPosition),
-            new DefaultItem(MallScenes.PlayGround, JigsawPieceId, "JigsawPieceStand", JigsawPiecePosition),
-            new DefaultItem(MallScenes.HairSalon, ScissorsId, null, ScissorsPosition),
-            new DefaultItem(MallScenes.HairSalon, CombId, null, CombPosition),
-            new DefaultItem(MallScenes.ShoppingMall, PlucheToyId, null, PlucheToyPosition, PlucheKind(PlucheToyKind)),
-            new DefaultItem(MallScenes.PetStore, MilkBottleId, "MilkBottleStand", MilkBottlePosition),
-            new DefaultItem(MallScenes.PlayGround, WalkerDinosaurId, "PetArea", EggPosition),
-            new DefaultItem(MallScenes.PlayGround, FlyerDinosaurId, null, FlyerDinosaurPosition),
-            new DefaultItem(MallScenes.PetStore, PetBedId, null, PetBedPosition),
-            new DefaultItem(MallScenes.HairSalon, ShaverId, null, ShaverPosition),
-            new DefaultItem(MallScenes.HairSalon, HairSprayId, null, HairSprayPosition),
-            new DefaultItem(MallScenes.HairSalon, BottleSprayId, null, BottleSprayPosition),
-            // mallsave3: the pet store (MallPetStore.cs); the wrapped pet food is the pet food item, wrapped.
-            new DefaultItem(MallScenes.PetStore, PetsAreas.PetId, null, StorePetPosition),
-            new DefaultItem(MallScenes.PetStore, PetFoodId, null, PetFoodPosition),
-            new DefaultItem(MallScenes.PetStore, PetBrushId, null, PetBrushPosition),
-            new DefaultItem(MallScenes.PetStore, PetFoodId, null, WrappedPetFoodPosition, WrapPetFood),
-            new DefaultItem(MallScenes.PetStore, BubbleBlowerId, null, BubbleBlowerPosition),
-            new DefaultItem(MallScenes.PetStore, HairDryerId, "ToolShelf", HairDryerPosition),
-            new DefaultItem(MallScenes.PetStore, PetCombId, "ToolShelf", PetCombPosition),
-            new DefaultItem(MallScenes.PetStore, ThermometerId, "ToolShelf", ThermometerPosition),
-            new DefaultItem(MallScenes.PetStore, ToyBoneId, "ToyShelf", PetToyPosition),
-            new DefaultItem(MallScenes.PetStore, WoolBallId, "ToyShelf", WoolBallPosition),
-            new DefaultItem(MallScenes.PetStore, FoodBowlId, "ToyShelf", FoodBowlPosition),
-            new DefaultItem(MallScenes.PetStore, PetCarrierId, null, PetCarrierPosition),
-            new DefaultItem(MallScenes.PetStore, MedicineBagId, null, MedicineBagPosition),
-            new DefaultItem(MallScenes.PetStore, SyringeId, "Inside", MedicineBagPosition + new Vector3(0f, 0.25f, 0f)),
-            new DefaultItem(MallScenes.PetStore, ShovelId, null, ShovelPosition),
-            new DefaultItem(MallScenes.PetStore, NecklaceId, "NecklaceHook", PetNecklacePosition),
-        };
 
         /// <summary>The Mall items' prefabs, built with the areas' own builders (PetsAreas.Prefab gives each its id).</summary>
         private static void RegisterItems()

@@ -18,23 +18,12 @@ namespace TownHost.Town
 {
     public static partial class MallAreas
     {
-        /// <summary>Pet store tools (world points; none within a unit of the pet, its food, its brush or their drags).</summary>
-        public static Vector3 WrappedPetFoodPosition => new Vector3(-1.5f, -3.9f, 0f);
-        public static Vector3 BubbleBlowerPosition => new Vector3(-4.5f, -3.5f, 0f);
-        public static Vector3 HairDryerPosition => new Vector3(0f, 3f, 0f);
-        public static Vector3 PetCombPosition => new Vector3(2f, 3f, 0f);
-        public static Vector3 ThermometerPosition => new Vector3(4f, 3f, 0f);
-        public static Vector3 MedicineBagPosition => new Vector3(1.5f, -3.3f, 0f);
-        public static Vector3 FoodBowlPosition => new Vector3(-2f, 1f, 0f);
-        public static Vector3 PetToyPosition => new Vector3(2f, 1f, 0f);
-        public static Vector3 WoolBallPosition => new Vector3(4f, 1f, 0f);
-        public static Vector3 PetCarrierPosition => new Vector3(4f, -1.5f, 0f);
-        public static Vector3 ShovelPosition => new Vector3(-4f, -1.5f, 0f);
+        /// <summary>Pet store: the poop bin and the places of the hat, glasses and necklace (world points).</summary>
         public static Vector3 PoopBinPosition => new Vector3(-2f, -0.3f, 0f);
         public static Vector3 PetHatPosition => new Vector3(-1f, 4.2f, 0f);
         public static Vector3 PetGlassesPosition => new Vector3(1f, 4.2f, 0f);
         public static Vector3 PetNecklacePosition => new Vector3(3f, 4.2f, 0f);
-        /// <summary>The pet's own places for them (world, the pet standing at StorePetPosition).</summary>
+        /// <summary>The pet's own places for them (from its feet).</summary>
         public static Vector3 PetHatLocal => new Vector3(-0.3f, 1.8f, 0f);
         public static Vector3 PetGlassesLocal => new Vector3(-0.5f, 1.1f, 0f);
         public static Vector3 PetNecklaceLocal => new Vector3(-0.2f, 0.4f, 0f);
@@ -114,12 +103,6 @@ namespace TownHost.Town
             PetsAreas.Prefab(SyringeId, () => MakeSyringe(null, Vector3.zero));
             PetsAreas.Prefab(ShovelId, () => MakeShovel(null, Vector3.zero));
             PetsAreas.Prefab(NecklaceId, () => MakeNecklace(null, Vector3.zero));
-        }
-
-        /// <summary>Default save data: the wrapped packet of pet food (the same item as the open one, its food type wrapped).</summary>
-        public static void WrapPetFood(ItemDraggable food)
-        {
-            ((ItemPetFood)food).SetFoodType(FoodItemTypes.PetFoodWrapped);
         }
 
         /// <summary>

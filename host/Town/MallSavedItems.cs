@@ -1,5 +1,5 @@
 // Host: the Mall items of the shopping mall (balloons), toy store, arcade, playground and hair salon as prefabs
-// registered for their item ids (PetsAreas.Prefab), placed by the Mall default save data (MallAreas.DefaultItems)
+// registered for their item ids (PetsAreas.Prefab), placed by the Mall default save data
 // instead of being built in the scene, so one moved into an area comes back from the save on the next load.
 // Items standing above a scene's floor (which ends at y -1) sit in a stand: a static area on the "Area" layer,
 // owned by the scene, that takes only that kind of item where it stands.
@@ -31,13 +31,6 @@ namespace TownHost.Town
         public const int ScissorsId = (int)Games.Mall + (int)MallScenes.HairSalon + (int)MallHairSalonItems.HairScissors;
         public const int CombId = (int)Games.Mall + (int)MallScenes.HairSalon + (int)MallHairSalonItems.HairComb;
 
-        /// <summary>Where the arcade machine's ticket pool lies (off screen) and the place of its i-th ticket there.</summary>
-        public static Vector3 TicketPoolPosition { get { return MoleMachinePosition + new Vector3(30f, 0f, 0f); } }
-        public static Vector3 TicketPoolPlace(int i)
-        {
-            return TicketPoolPosition + new Vector3(i * 0.6f, 0f, 0f);
-        }
-
         /// <summary>The prefabs of the items above, built with the areas' own builders.</summary>
         private static void RegisterSavedItems()
         {
@@ -55,18 +48,6 @@ namespace TownHost.Town
             PetsAreas.Prefab(JigsawPieceId, () => MakeJigsawPiece(null, Vector3.zero, JigsawTypeEnum.RedDinosaur, 0));
             PetsAreas.Prefab(ScissorsId, () => MakeScissors(null, Vector3.zero));
             PetsAreas.Prefab(CombId, () => MakeComb(null, Vector3.zero));
-        }
-
-        /// <summary>A default item's setup: the letter cube's letter.</summary>
-        private static System.Action<ItemDraggable> Letter(ToyStoreLetterCube.LetterID letter)
-        {
-            return item => item.Set("letter", letter);
-        }
-
-        /// <summary>A default item's setup: the balloon's colour.</summary>
-        private static System.Action<ItemDraggable> BalloonColour(BalloonTypeEnum type)
-        {
-            return item => item.Set("balloonType", type);
         }
 
         /// <summary>A stand: a static area (owned by the scene) that holds the items of the types given where they stand.</summary>
@@ -133,7 +114,7 @@ namespace TownHost.Town
 
         // Round eight (mall8): the cinema's cotton candy machine, the arcade timer's number display and progress bar.
 
-        /// <summary>Cinema: the cotton candy machine (its candy area; its switch 1.6 above it), between the popcorn machine and the seat. (Places read by DefaultItems are properties: static fields of the other partial file may not be set yet when DefaultItems is.)</summary>
+        /// <summary>Cinema: the cotton candy machine (its candy area; its switch 1.6 above it), between the popcorn machine and the seat.</summary>
         public static Vector3 CottonCandyMachinePosition { get { return new Vector3(1f, 1f, 0f); } }
         public static readonly Vector3 CottonSwitchLocal = new Vector3(0f, 1.6f, 0f);
         /// <summary>Static id of the cotton candy machine.</summary>
@@ -141,11 +122,6 @@ namespace TownHost.Town
         /// <summary>The cotton (item 20602) the machine spins onto a candy stick: two lie in its pool (off screen).</summary>
         public const int CottonId = (int)Games.Mall + (int)MallScenes.Cinema + (int)MallCinemaItems.CottonHead;
         public const int CottonsInPool = 2;
-        public static Vector3 CottonPoolPosition { get { return CottonCandyMachinePosition + new Vector3(30f, 0f, 0f); } }
-        public static Vector3 CottonPoolPlace(int i)
-        {
-            return CottonPoolPosition + new Vector3(i * 0.8f, 0f, 0f);
-        }
         /// <summary>Where the cotton sits on the candy stick (local to the stick).</summary>
         public static readonly Vector3 CottonSlotLocal = new Vector3(0f, 0.6f, 0f);
         /// <summary>Cinema: the cotton candy machine's switch tapped: it turns on (a second tap turns it off).</summary>
@@ -236,10 +212,7 @@ namespace TownHost.Town
         public const int ShaverId = (int)Games.Mall + (int)MallScenes.HairSalon + (int)MallHairSalonItems.ElectricShaver;
         public const int HairSprayId = (int)Games.Mall + (int)MallScenes.HairSalon + (int)MallHairSalonItems.HairSpray;
         public const int BottleSprayId = (int)Games.Mall + (int)MallScenes.HairSalon + (int)MallHairSalonItems.BottleSpray;
-        /// <summary>Hair salon: the shaver and the hair spray (blue) either side below the customer, the bottle spray right of the comb (the animal dock covers y below -4).</summary>
-        public static Vector3 ShaverPosition { get { return new Vector3(-1.5f, -3.5f, 0f); } }
-        public static Vector3 HairSprayPosition { get { return new Vector3(1.5f, -3.5f, 0f); } }
-        public static Vector3 BottleSprayPosition { get { return new Vector3(4.4f, -3f, 0f); } }
+        /// <summary>Hair salon: the hair spray's colour.</summary>
         public const AnimalHairColorType HairSprayColour = AnimalHairColorType.Blue;
         /// <summary>Hair salon: the shaver held over the customer's hair: it runs (shakes, its effect and sound) and shaves the hair off; let go, it stops.</summary>
         public const string ShaverLines = "touch 798 162\nwait 0.1\nmove 880 450\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
@@ -303,12 +276,6 @@ namespace TownHost.Town
             return toy.Set("visual", toy.gameObject.Child("PlucheArt").AddComponent<SVGImporter.SVGRenderer>());
         }
 
-        /// <summary>A default item's setup: the pluche toy's kind.</summary>
-        private static System.Action<ItemDraggable> PlucheKind(PlucheToyType type)
-        {
-            return item => item.Set("plucheType", type);
-        }
-
         public static int MilkBottleId { get { return Id(MallScenes.PetStore, (int)MallPetStoreItems.PetMilkBottle); } }
         /// <summary>Pet store: the milk bottle on its stand at the top left.</summary>
         public static Vector3 MilkBottlePosition { get { return new Vector3(-3.5f, 3f, 0f); } }
@@ -363,8 +330,6 @@ namespace TownHost.Town
         // Round eight (mall8): the pet store's pet bed.
 
         public static int PetBedId { get { return Id(MallScenes.PetStore, (int)MallPetStoreItems.PetBeds); } }
-        /// <summary>Pet store: the pet bed on the floor left of the pet, between the shovel and the poop bin.</summary>
-        public static Vector3 PetBedPosition { get { return new Vector3(-2.5f, -1.6f, 0f); } }
         /// <summary>Pet store: the pet carried into its bed: it lies in the bed's slot.</summary>
         public const string PetBedLines = "touch 960 324\nwait 0.1\nmove 800 340\nwait 0.1\nmove 690 367\nwait 0.1\nrelease\nwait 1";
 
