@@ -9,12 +9,10 @@
 // on the lawn; the bakery: pastry bag, flour bowl, cupcake and big cake molds in their trays, oven), and the Pets start scene
 // (PetsStartSceneAnimator). The static
 // objects stand in each area's floor; the draggable items are prefabs under GameItems/<Game>/<Scene>/<Item>,
-// placed by Resources/defaultsavedataPets.json (written by the game's own default-data save from DefaultItems).
+// placed by Resources/defaultsavedataPets.json.
 // The tests of tests/Town/Pets build the same purposes with these builders. Missing art is a blank placeholder.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Mall;
@@ -49,33 +47,19 @@ namespace TownHost.Town
 
         #region Layout (world points; the area camera looks at the origin, 108 screen pixels a unit, origin at 960 540;
         // items stand in the floor band, y -5 to -1, within x -5 to 5, where a drag does not pan the camera)
-        public static readonly Vector3 FanPosition = new Vector3(-4f, -2f, 0f);
-        public static readonly Vector3 ParkMapPosition = new Vector3(-1f, -3f, 0f);
-        /// <summary>The park's animal (its left hand slot at (0.7, -2.9), its right at (3.3, -2.9)).</summary>
-        public static readonly Vector3 ParkAnimalPosition = new Vector3(2f, -4.4f, 0f);
 
         public static readonly Vector3 IcecreamContainerPosition = new Vector3(-5f, 2f, 0f);
         public static readonly Vector3 IcecreamPoolPosition = new Vector3(-5f, 3.5f, 0f);
         public static readonly Vector3 IcecreamGeneratePoint = new Vector3(-2f, 2f, 0f);
         public static readonly Vector3 NestPosition = new Vector3(2f, 1f, 0f);
-        public static readonly Vector3 FruitPosition = new Vector3(0f, -3f, 0f);
 
         public static readonly Vector3 SpellBookPosition = new Vector3(-6f, 3f, 0f);
         public static readonly Vector3 CauldronPosition = new Vector3(-6f, 0f, 0f);
         public static readonly Vector3 FlyAreaPosition = new Vector3(-1f, 3.5f, 0f);
         public static readonly Vector3 ThronePosition = new Vector3(2f, 1f, 0f);
-        public static readonly Vector3 FairytalePetPosition = new Vector3(-2f, -2f, 0f);
         public static readonly Vector3 ClockPosition = new Vector3(4f, 3.5f, 0f);
-        public static readonly Vector3 CrystalBallPosition = new Vector3(1f, -3f, 0f);
-        public static readonly Vector3 PotionPosition = new Vector3(-4f, -3f, 0f);
         public static readonly Vector3 GoosePosition = new Vector3(4f, -1.5f, 0f);
         public static readonly Color PotionColor = Color.green;
-        public static readonly Vector3 GoldCoinPosition = new Vector3(-3f, -3.9f, 0f);
-        public static readonly Vector3 GoldEggPosition = new Vector3(-1.5f, -3.9f, 0f);
-        public static readonly Vector3 SwordPosition = new Vector3(0f, -3.9f, 0f);
-        public static readonly Vector3 BoxCapPosition = new Vector3(1.5f, -3.9f, 0f);
-        public static readonly Vector3 WoodPilePosition = new Vector3(3f, -3.9f, 0f);
-        public static readonly Vector3 AxePosition = new Vector3(4.5f, -3.9f, 0f);
         /// <summary>The sword's stand (a seated sword is flipped and raised 4 units above it).</summary>
         public static readonly Vector3 SwordStandPosition = new Vector3(-1f, -1.2f, 0f);
         public static readonly Vector3 StringPosition = new Vector3(-1f, 1f, 0f);
@@ -84,39 +68,22 @@ namespace TownHost.Town
         public static readonly Vector3 BeanStalkPosition = new Vector3(0.2f, 1.2f, 0f);
         public static readonly Vector2 BeanStalkSize = new Vector2(0.8f, 1.6f);
         public static readonly Vector3 BlackBallPosition = new Vector3(-4f, 2f, 0f);
-        /// <summary>The fairytale big cake (its piece slots 0.5 left and right of it).</summary>
-        public static readonly Vector3 FairytaleCakePosition = new Vector3(1.5f, -1.2f, 0f);
-        public static readonly Vector3 FairytaleCakePiecePosition = new Vector3(-0.3f, -2.4f, 0f);
         /// <summary>The rotating door's touch (its platform is 1.3 below).</summary>
         public static readonly Vector3 RotateDoorPosition = new Vector3(3.5f, 1.8f, 0f);
 
-        public static readonly Vector3 InjectorPosition = new Vector3(-4f, -2f, 0f);
         public static readonly Vector3 BottlePosition = new Vector3(1.6f, 1f, 0f);
-        public static readonly Vector3 BandagePosition = new Vector3(-1f, -3f, 0f);
-        public static readonly Vector3 ForfexPosition = new Vector3(3f, -3f, 0f);
-        public static readonly Vector3 BlueBottlePosition = new Vector3(4f, -1f, 0f);
 
-        public static readonly Vector3 PetBoxPosition = new Vector3(-5f, -3f, 0f);
         public static readonly Vector3 MudPoolPosition = new Vector3(-4f, 3.5f, 0f);
         public static readonly Vector3 SwimmingPoolPosition = new Vector3(0f, 3.5f, 0f);
-        public static readonly Vector3 ResortPetPosition = new Vector3(1f, -3f, 0f);
-        public static readonly Vector3 RoomAPosition = new Vector3(-4.5f, -1.5f, 0f);
-        public static readonly Vector3 RoomBPosition = new Vector3(3f, -1.5f, 0f);
-        public static readonly Vector3 CakePosition = new Vector3(4f, -3f, 0f);
-        public static readonly Vector3 CandyPosition = new Vector3(-1.6f, -3f, 0f);
         public static readonly Vector3 LawnPosition = new Vector3(3.5f, 1.5f, 0f);
         public static readonly Vector3 PoopPosition = new Vector3(4f, 1.5f, 0f);
         public static readonly Vector2 LawnSize = new Vector2(3f, 2f);
-        public static readonly Vector3 PoopBagPosition = new Vector3(-3.3f, -3f, 0f);
         public static readonly Vector3 LitterBoxPosition = new Vector3(-1.5f, 0.8f, 0f);
-        public static readonly Vector3 PastryBagPosition = new Vector3(-0.3f, -3.9f, 0f);
         /// <summary>The cupcake tray (its two molds 0.35 left and right of it).</summary>
         public static readonly Vector3 CupcakeTrayPosition = new Vector3(2.2f, -3.9f, 0f);
         public static readonly Vector3 FlourBowlPosition = new Vector3(-4.3f, -3.95f, 0f);
         public static readonly Vector3 BigCakeTrayPosition = new Vector3(-1.9f, -3.9f, 0f);
         public static readonly Vector3 OvenPosition = new Vector3(1.5f, -0.3f, 0f);
-        /// <summary>The cookie mold (CookieMold, a <see cref="PetsResortCakeTools"/> of the cookie mold type).</summary>
-        public static readonly Vector3 CookieMoldPosition = new Vector3(0f, -1.9f, 0f);
         /// <summary>The fairytale ride's bookcase (a 1.2 square to touch): each touch-and-release restarts its little toy's animation.</summary>
         public static readonly Vector3 BookcasePosition = new Vector3(-4.5f, 4.4f, 0f);
         /// <summary>The resort's poop bag tree (the bag hangs here); its hidden pool of bags stands above the screen.</summary>
@@ -128,10 +95,8 @@ namespace TownHost.Town
         /// The resort's room with a door (HotleRoom02: nothing in src/ says which room id is which room class; the host
         /// gives this id the door room). It stands right of room B.
         /// </summary>
-        public static readonly Vector3 DoorRoomPosition = new Vector3(4.5f, -1.2f, 0f);
         public static readonly int DoorRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom02);
         /// <summary>The grass room (HotleRoom03, <see cref="PetResortHotelRoomGrass"/>) left of room A's right slot: a pet in it closes its right connector.</summary>
-        public static readonly Vector3 GrassRoomPosition = new Vector3(-2.8f, -1.4f, 0f);
         public static readonly int GrassRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom03);
         /// <summary>
         /// The hotel room wall above the lawn (a room area saved with the scene as S-HOTELROOMWALL, 3 by 2.2): the hang room
@@ -139,12 +104,9 @@ namespace TownHost.Town
         /// <see cref="PetResortHotelRoomRectangle"/>, its water washes mud) stands on it below.
         /// </summary>
         public static readonly Vector3 HotelRoomWallPosition = new Vector3(3.5f, 3.8f, 0f);
-        public static readonly Vector3 HangRoomPosition = new Vector3(3.8f, 4.3f, 0f);
         public static readonly int HangRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom04);
-        public static readonly Vector3 RectangleRoomPosition = new Vector3(3.3f, 3.2f, 0f);
         public static readonly int RectangleRoomId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.HotleRoom05);
         /// <summary>The magic stone (MagicStone01, a <see cref="FairytaleRideMagicItem"/>): dropped in the cauldron, the liquid takes its colour.</summary>
-        public static readonly Vector3 MagicStonePosition = new Vector3(-4.5f, -1.6f, 0f);
         public static readonly int MagicStoneId = Id(PetsScenes.FairytaleRide, (int)PetsFairytaleRideItems.MagicStone01);
         public static readonly Color MagicStoneColor = new Color(0.6f, 0.2f, 0.9f, 1f);
         #endregion
@@ -220,92 +182,6 @@ namespace TownHost.Town
         public static readonly int CookieMoldId = Id(PetsScenes.PetResort, (int)PetsPetResortItems.CookieMold);
         public static readonly int PetId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.Pet;
         public static readonly int PoopId = (int)Games.Mall + (int)MallScenes.PetStore + (int)MallPetStoreItems.PetPoop;
-
-        /// <summary>Where an item of the default save data stands: its area, the object of the area it is in, its place and pet species.</summary>
-        public sealed class DefaultItem
-        {
-            public PetsScenes Scene;
-            public int ItemId;
-            /// <summary>The object whose area takes the item: null for the area's floor, else a static object's or an earlier item's name.</summary>
-            public string Holder;
-            public Vector3 Position;
-            public ItemPetType PetType;
-
-            public DefaultItem(PetsScenes scene, int itemId, string holder, Vector3 position, ItemPetType petType = ItemPetType.Dog01)
-            {
-                Scene = scene;
-                ItemId = itemId;
-                Holder = holder;
-                Position = position;
-                PetType = petType;
-            }
-        }
-
-        /// <summary>
-        /// The items of the Pets default save data (Resources/defaultsavedataPets.json, written by the game's own
-        /// default-data save from this table), in the order they are placed.
-        /// </summary>
-        public static readonly DefaultItem[] DefaultItems =
-        {
-            new DefaultItem(PetsScenes.AmusementPark, FanId, null, FanPosition),
-            new DefaultItem(PetsScenes.AmusementPark, ParkMapId, null, ParkMapPosition),
-            new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
-            new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
-            new DefaultItem(PetsScenes.EnchantedCafe, IcecreamBallId, "IcecreamContainer", IcecreamPoolPosition),
-            new DefaultItem(PetsScenes.EnchantedCafe, FruitId, null, FruitPosition),
-            new DefaultItem(PetsScenes.EnchantedCafe, EggId, "Nest", NestPosition),
-            new DefaultItem(PetsScenes.EnchantedCafe, PetId, "HatchableEgg", NestPosition, ItemPetType.Chicken01),
-            new DefaultItem(PetsScenes.FairytaleRide, PetId, null, FairytalePetPosition, ItemPetType.Cat01),
-            new DefaultItem(PetsScenes.FairytaleRide, CrystalBallId, null, CrystalBallPosition),
-            new DefaultItem(PetsScenes.FairytaleRide, PotionId, null, PotionPosition),
-            new DefaultItem(PetsScenes.FairytaleRide, GoldCoinId, null, GoldCoinPosition),
-            new DefaultItem(PetsScenes.FairytaleRide, GoldEggId, null, GoldEggPosition),
-            new DefaultItem(PetsScenes.FairytaleRide, SwordId, null, SwordPosition),
-            new DefaultItem(PetsScenes.FairytaleRide, BoxCapId, null, BoxCapPosition),
-            new DefaultItem(PetsScenes.FairytaleRide, WoodPileId, null, WoodPilePosition),
-            new DefaultItem(PetsScenes.FairytaleRide, GiantAxeId, null, AxePosition),
-            new DefaultItem(PetsScenes.FairytaleRide, FairytaleCakeId, null, FairytaleCakePosition),
-            new DefaultItem(PetsScenes.FairytaleRide, FairytaleCakePieceId, null, FairytaleCakePiecePosition),
-            new DefaultItem(PetsScenes.FairytaleRide, MagicStoneId, null, MagicStonePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, InjectorId, null, InjectorPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, BandageId, null, BandagePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, BandagePatchId, "Bandage", BandagePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, ForfexId, null, ForfexPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, BlueBottleId, null, BlueBottlePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, CTFilmId, "CTMachine", CTPrinterPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, WheelChairId, null, WheelChairPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, MedicineChestId, null, MedicineChestPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, MedicineChestCoverId, null, MedicineChestCoverPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, PetId, null, FirstAidPetPosition, ItemPetType.Chicken01),
-            new DefaultItem(PetsScenes.FirstAidCenter, BoneToyId, "FishBonesFrame", FishBonesFramePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, FishBonesHeadId, null, FishBonesHeadPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, FishBonesRibId, null, FishBonesRibPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, FishBonesSpineId, null, FishBonesSpinePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, OrganModelId, null, OrganModelPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, CerebrumId, "OrganModel(Clone)", OrganModelPosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, BreathingMachineId, null, BreathingMachinePosition),
-            new DefaultItem(PetsScenes.FirstAidCenter, SoundMachineId, null, SoundMachinePosition),
-            new DefaultItem(PetsScenes.PetResort, PetBoxId, null, PetBoxPosition),
-            new DefaultItem(PetsScenes.PetResort, PetId, null, ResortPetPosition, ItemPetType.Dog01),
-            new DefaultItem(PetsScenes.PetResort, HotelRoomId, null, RoomAPosition),
-            new DefaultItem(PetsScenes.PetResort, HotelRoomId, null, RoomBPosition),
-            new DefaultItem(PetsScenes.PetResort, BigCakeId, null, CakePosition),
-            new DefaultItem(PetsScenes.PetResort, CandyJarId, null, CandyPosition),
-            new DefaultItem(PetsScenes.PetResort, PoopBagId, null, PoopBagPosition),
-            new DefaultItem(PetsScenes.PetResort, PastryBagId, null, PastryBagPosition),
-            new DefaultItem(PetsScenes.PetResort, CupcakeMoldId, "CupcakeTray", CupcakeTrayPosition + new Vector3(-0.35f, 0f, 0f)),
-            new DefaultItem(PetsScenes.PetResort, CupcakeMoldId, "CupcakeTray", CupcakeTrayPosition + new Vector3(0.35f, 0f, 0f)),
-            new DefaultItem(PetsScenes.PetResort, CakeMoldId, "BigCakeTray", BigCakeTrayPosition),
-            new DefaultItem(PetsScenes.PetResort, PoopId, "Lawn", PoopPosition),
-            new DefaultItem(PetsScenes.PetResort, PoopBagId, "PoopBagTree", PoopBagTreePoolPosition),
-            new DefaultItem(PetsScenes.PetResort, PoopBagId, "PoopBagTree", PoopBagTreePoolPosition),
-            new DefaultItem(PetsScenes.PetResort, DoorRoomId, null, DoorRoomPosition),
-            new DefaultItem(PetsScenes.PetResort, GrassRoomId, null, GrassRoomPosition),
-            new DefaultItem(PetsScenes.PetResort, HangRoomId, "HotelRoomWall", HangRoomPosition),
-            new DefaultItem(PetsScenes.PetResort, RectangleRoomId, "HotelRoomWall", RectangleRoomPosition),
-            new DefaultItem(PetsScenes.PetResort, CookieMoldId, null, CookieMoldPosition),
-        };
 
         /// <summary>
         /// The item prefabs (Resources GameItems/&lt;Game&gt;/&lt;Scene&gt;/&lt;Item&gt;, as ItemFactory loads them), built
@@ -394,7 +270,7 @@ namespace TownHost.Town
             GameObject floor = ((List<ActionArea>)manager.Get("ownedAreas"))[0].gameObject;
             GameObject holder = root.Child("Purposes");
             ObjectInitializer initializer = holder.AddComponent<ObjectInitializer>();
-            Serialized(initializer);
+            TownEditor.Serialize(initializer);
             purposes(floor, holder);
             ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
         }
@@ -490,36 +366,12 @@ namespace TownHost.Town
         #endregion
 
         #region Common builders
-        /// <summary>Null serialized strings, lists and arrays become empty ones, as after a load in Unity.</summary>
-        public static void Serialized(object target)
-        {
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.GetValue(target) != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    if (f.FieldType == typeof(string))
-                    {
-                        f.SetValue(target, string.Empty);
-                    }
-                    else if (f.FieldType.IsArray)
-                    {
-                        f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                    }
-                    else if (f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType))
-                    {
-                        f.SetValue(target, Activator.CreateInstance(f.FieldType));
-                    }
-                }
-            }
-        }
-
         /// <summary>A component on a new object (under a parent when given), its lists made empty as Unity's serializer does.</summary>
         public static T Make<T>(string name, GameObject parent = null) where T : Component
         {
             GameObject go = parent != null ? parent.Child(name) : new GameObject(name);
             T component = go.AddComponent<T>();
-            Serialized(component);
+            TownEditor.Serialize(component);
             return component;
         }
 
@@ -546,9 +398,9 @@ namespace TownHost.Town
         public static T Item<T>(string name, Vector3 position, GameObject parent = null) where T : ItemDraggable
         {
             T item = TownEditor.Draggable<T>(name, position, parent);
-            Serialized(item.Get("effectManager"));
-            Serialized(item.Get("sortedRendererController"));
-            Serialized(item);
+            TownEditor.Serialize((Component)item.Get("effectManager"));
+            TownEditor.Serialize((Component)item.Get("sortedRendererController"));
+            TownEditor.Serialize(item);
             return item;
         }
 

@@ -4,7 +4,7 @@
 // (an item a patient sits in), the medicine chest (an item whose lid in its cover slot closes its item area), the fish
 // bones frame (filled with its three bones it throws out the toy hidden in it), the organ model (organ slots with
 // covers), the breathing and sound machines (a head on a rope dragged through an invisible drag target) and the astral
-// lamp (its arm follows a drag target). Items are placed by the Pets default save data (PetsAreas.DefaultItems).
+// lamp (its arm follows a drag target). Items are placed by the Pets default save data.
 using System;
 using System.Collections.Generic;
 using DRATEREX.Town;
@@ -19,25 +19,14 @@ namespace TownHost.Town
 {
     public static partial class PetsAreas
     {
-        #region First-aid layout (world points; see PetsAreas' layout. Properties, not fields: the default item table of the
-        // other part of this class reads them while its statics are set up, before this part's would be)
+        #region First-aid layout (world points; see PetsAreas' layout)
         public static Vector3 LiftChairPosition => new Vector3(-4f, 2.5f, 0f);
         public static Vector3 LiftBedPosition => new Vector3(-1.5f, 2.5f, 0f);
         public static Vector3 CTStandPosition => new Vector3(1f, 3.2f, 0f);
         public static Vector3 CTPrinterPosition => new Vector3(3f, 3.2f, 0f);
-        public static Vector3 WheelChairPosition => new Vector3(-2.8f, -2.6f, 0f);
-        public static Vector3 MedicineChestPosition => new Vector3(-4f, -3.6f, 0f);
-        public static Vector3 MedicineChestCoverPosition => new Vector3(-2.8f, -3.8f, 0f);
-        public static Vector3 FirstAidPetPosition => new Vector3(1f, -2f, 0f);
         public static Vector3 FishBonesFramePosition => new Vector3(-3f, 0.5f, 0f);
         public static Vector3 FishBonesJumpOutPoint => new Vector3(-3f, -1.5f, 0f);
-        public static Vector3 FishBonesHeadPosition => new Vector3(-1.8f, -1.6f, 0f);
-        public static Vector3 FishBonesRibPosition => new Vector3(-0.3f, -1.6f, 0f);
-        public static Vector3 FishBonesSpinePosition => new Vector3(2.3f, -1.8f, 0f);
-        public static Vector3 BreathingMachinePosition => new Vector3(-0.5f, -1f, 0f);
-        public static Vector3 SoundMachinePosition => new Vector3(3.4f, -1f, 0f);
         public static Vector3 AstralLampPosition => new Vector3(-3f, 4.8f, 0f);
-        public static Vector3 OrganModelPosition => new Vector3(1.9f, -2.9f, 0f);
         #endregion
 
         public static int CTFilmId => Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.CTFilm);
@@ -54,14 +43,6 @@ namespace TownHost.Town
         public static int CerebrumId => Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Cerebrum);
         public static int HeartId => Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Heart);
         public static int LungsId => Id(PetsScenes.FirstAidCenter, (int)PetsFirstAidCenterItems.Lungs);
-
-        /// <summary>The first-aid sounds the furniture and the CT machine play through the scene's sound player (for the tests' players).</summary>
-        public static readonly string[] FirstAidSoundNames =
-        {
-            "OfficeChair", "FirstAidCenter_Bed_Transform_Up", "FirstAidCenter_Bed_Transform_Down", "FirstAidCenter_Bed_Head_Transform_Up",
-            "FirstAidCenter_Bed_Head_Transform_Down", "FirstAidCenter_CTMachine_On", "FirstAidCenter_CTMachine_Off",
-            "FirstAidCenter_CTMachine_Running_Loop",
-        };
 
         /// <summary>The first-aid centre's furniture and CT machine, static objects in the floor (called by the place's builder).</summary>
         private static void BuildFirstAidFurniture(GameObject floor, GameObject holder)
@@ -491,7 +472,7 @@ namespace TownHost.Town
             parts.HeadTap = CorePurposes.Tappable<ObjectTappable>(headObject, new Vector2(0.5f, 0.5f));
             parts.HeadTap.Set("sortingRenderer", headArt);
             parts.Head = headObject.AddComponent<THead>();
-            Serialized(parts.Head);
+            TownEditor.Serialize(parts.Head);
             DPPlane plane = (DPPlane)machine.GetComponent<DPDrag2D>().DragAreaController.fallbackPlane;
             parts.Target = DragTarget(go, headObject.transform.position, plane);
             GameObject top = go.Child("TopLimit");

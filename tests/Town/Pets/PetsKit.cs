@@ -104,7 +104,7 @@ namespace TownTests
         /// <summary>Null serialized lists and arrays become empty ones, as after a load in Unity.</summary>
         public static void Serialized(object target)
         {
-            PetsAreas.Serialized(target);
+            TownEditor.Serialize((Component)target);
         }
 
         /// <summary>Raises the scene manager's "scene initialized" as the end of a scene load does.</summary>
