@@ -25,82 +25,47 @@ namespace TownHost.Town
             HolidayScenes.SwimmingPool
         };
 
-        /// <summary>
-        /// An item of the default save data: its id and where it stands on its place's floor (the floor reaches
-        /// from y = -5 to -1). The camera starts at the origin, so a world point (x, y) is the screen point
-        /// (960 + 108 x, 540 + 108 y); touching an item within |x| &lt; 5.3 keeps the camera still (beyond, the
-        /// camera follows a held item to the edge).
-        /// </summary>
-        public struct Placement
+        /// <summary>The Holiday item prefabs, by item id (the items of the default save data).</summary>
+        public static readonly int[] HolidayItems =
         {
-            public int ItemId;
-            public float X;
-            public float Y;
-            /// <summary>For a clay pot: shaped, coloured, painted and baked (else shaped only).</summary>
-            public bool Finished;
-
-            public Placement(int itemId, float x, float y = -3f, bool finished = false)
-            {
-                ItemId = itemId;
-                X = x;
-                Y = y;
-                Finished = finished;
-            }
-        }
-
-        /// <summary>The Holiday items of the default save data, each placed on its place's floor.</summary>
-        public static readonly Placement[] DefaultItems =
-        {
-            new Placement(Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass), -2f),
-            new Placement(Id(HolidayScenes.Ship, (int)HolidayShipItems.TrollyCase01), 1.5f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot), -5f, -3f, true),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot), -2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot2), 1f, -4.2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryBrush), 2.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.Hammer), 4f, -4.2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup), 1f, -2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest), 3.5f, -2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover), 5.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.DirtBrush), -0.3f, -4.2f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.Lotus), -3.5f, -4.6f),
-            new Placement(Id(HolidayScenes.Desert, (int)HolidayDesertItems.LotusLeaf), -0.3f, -2.2f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco), -4f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap), -1.5f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone), 1f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01), 2.8f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle), 4.3f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBall), -2.75f, -4.2f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Pearls_01), 2.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Conch_01), 4.3f, -4.2f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket), -4.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottle), 1.5f, -1.6f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody), -4.5f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead), -2f, -4.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf), -0.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey), 1.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick), 3f, -4.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin), 4.5f, -4.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki), 0.5f, -2.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile), 3.5f, -2.2f),
-            new Placement(Id(HolidayScenes.Mountain, (int)HolidayMountainItems.CircleSki), -1.5f, -3.2f),
-            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal), -3f),
-            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher), 0f),
-            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet), 2.5f),
-            new Placement(Id(HolidayScenes.Forest, (int)HolidayForestItems.Pot), -1.5f, -4.2f),
-            new Placement(Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.ShakeCup_01), -2f),
-            new Placement(Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.SwimmingPoolWaterGun), 2.5f),
+            Id(HolidayScenes.Ship, (int)HolidayShipItems.ShipCompass),
+            Id(HolidayScenes.Ship, (int)HolidayShipItems.TrollyCase01),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.ClayPot),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryColorPot2),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.PotteryBrush),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.Hammer),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.GoldCup),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChest),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.WoodChestCover),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.DirtBrush),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.Lotus),
+            Id(HolidayScenes.Desert, (int)HolidayDesertItems.LotusLeaf),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_coco),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottleMap),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachMegaphone),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachShovel_01),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_SandCastle),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBall),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Pearls_01),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_Conch_01),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.BeachBucket),
+            Id(HolidayScenes.Beach, (int)HolidayBeachItems.Beach_DriftBottle),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManBody),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManHead),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.SnowManScarf),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockey),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.IceHockeyStick),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Penguin),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.RectangleSki),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.Snowmobile),
+            Id(HolidayScenes.Mountain, (int)HolidayMountainItems.CircleSki),
+            Id(HolidayScenes.Forest, (int)HolidayForestItems.WildAnimal),
+            Id(HolidayScenes.Forest, (int)HolidayForestItems.Extinguisher),
+            Id(HolidayScenes.Forest, (int)HolidayForestItems.ButterflyNet),
+            Id(HolidayScenes.Forest, (int)HolidayForestItems.Pot),
+            Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.ShakeCup_01),
+            Id(HolidayScenes.SwimmingPool, (int)HolidaySwimmingPoolItems.SwimmingPoolWaterGun),
         };
-
-        /// <summary>The Holiday item prefabs, by item id (each item of the default data once).</summary>
-        public static IEnumerable<int> HolidayItems
-        {
-            get
-            {
-                HashSet<int> seen = new HashSet<int>();
-                foreach (Placement p in DefaultItems)
-                    if (seen.Add(p.ItemId)) yield return p.ItemId;
-            }
-        }
 
         /// <summary>Where the desert's brush holder pot stands (world).</summary>
         public static readonly Vector3 BrushHolderPosition = new Vector3(0f, 1f, 0f);
@@ -109,10 +74,6 @@ namespace TownHost.Town
         public static readonly Vector3 RinkPosition = new Vector3(2.5f, 1.5f, 0f);
         public static readonly Vector2 RinkSize = new Vector2(9f, 3f);
         public static readonly Vector3 FrozenCubePosition = new Vector3(-4f, 1.5f, 0f);
-
-        /// <summary>Static ids the editor gave the mountain's own objects.</summary>
-        public const string FrozenCubeId = "S-FROZENCUBE";
-        public const string RinkId = "S-ICERINK01";
 
         /// <summary>The wild animal kinds in the places (the forest's bee, the mountain's penguin).</summary>
         public static readonly WildAnimalTypes[] WildAnimals = { WildAnimalTypes.Bee, WildAnimalTypes.Penguin };
