@@ -5,9 +5,6 @@ namespace TownHost
 {
     public static class Scenes
     {
-        /// <summary>The Town's start scene, right after the splash.</summary>
-        public const string StartScene = "start";
-
         /// <summary>Registers every scene by name and build index, and the prefabs loaded from Resources.</summary>
         public static void RegisterAll()
         {

@@ -32,14 +32,12 @@ namespace TownHost.Town
         // on the wall right of the fan, the animals Zenle and the calf on the floor. The dock lies below the floor: its
         // button (bottom left) lowers the camera by 3.8 to show it.
         public static readonly Vector3 HatPosition = new Vector3(1.5f, 3.5f, 0f);
-        public static readonly Vector3 ApplePosition = new Vector3(2.7f, 3.5f, 0f);
         public static readonly Vector3 BookPosition = new Vector3(3.9f, 3.5f, 0f);
         // Two glasses below the bird and the fan, a violin above the door's entrance.
         public static readonly Vector3 GlassesPosition = new Vector3(-2.2f, 2.3f, 0f);
         public static readonly Vector3 OtherGlassesPosition = new Vector3(-1f, 2.3f, 0f);
         public static readonly Vector3 ViolinPosition = new Vector3(4.5f, 2.2f, 0f);
         public static readonly Vector3 AnimalPosition = new Vector3(4f, -4.4f, 0f);
-        public static readonly Vector3 CalfPosition = new Vector3(-0.5f, -4.4f, 0f);
         public static readonly Vector3 DockPosition = new Vector3(0f, -6f, 0f);
         // The dock button stands in front of the scene (z -1), so a touch on it reaches it before the floor behind.
         public static readonly Vector3 DockButtonLocal = new Vector3(-8f, 2f, -1f);

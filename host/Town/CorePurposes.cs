@@ -50,7 +50,6 @@ namespace TownHost.Town
         public static readonly Vector3 GrillPosition = new Vector3(-14f, 1f, 0f);
         public static readonly Vector3 SausagePosition = new Vector3(-14f, -2f, 0f);
         public static readonly Vector3 CashRegisterPosition = new Vector3(-11f, 1f, 0f);
-        public static readonly Vector3 CoinPosition = new Vector3(-11f, -2f, 0f);
         public static readonly Vector3 BenchPosition = new Vector3(10f, 1f, 0f);
         public static readonly Vector3 BenchLockPosition = new Vector3(10f, 3f, 0f);
         public static readonly Vector3 LockedDoorPosition = new Vector3(12.5f, 2.5f, 0f);

@@ -15,9 +15,6 @@ namespace TownHost.Town
 {
     public static class StreetPurposes
     {
-        public static readonly string Festival = StreetScenes.ChineseNewYear.ToString();
-        public static readonly string School = StreetScenes.School.ToString();
-
         /// <summary>Art of the purposes (blank placeholders), shared by the prefabs and the tests.</summary>
         public static readonly SVGAsset LanternDark = SVGAsset.CreatePlaceholder("LanternDark");
         public static readonly SVGAsset LanternLit = SVGAsset.CreatePlaceholder("LanternLit");
@@ -33,72 +30,6 @@ namespace TownHost.Town
         /// <summary>The scene sounds the purposes play through the area's sound player.</summary>
         public static readonly string[] SceneSoundNames = { "SFX_Prison_Lock_Falls", "SFX_Prison_Lock_Attach", "VendingMachine", "Goldfish", "PizzaBoxOpen", "PizzaBoxClose" };
 
-        /// <summary>
-        /// The two rows items stand in (world y). The floor area spans -5..-1, but the lowest fifth
-        /// of the view (y below -3, the dock's band) sorts into a layer (Range_04) the project
-        /// does not have, below everything: items stand above it.
-        /// </summary>
-        public const float UpperRow = -1.5f;
-        public const float LowerRow = -2.7f;
-
-        /// <summary>
-        /// Where each item stands in its area by default (world). All stand within x -4.5..4.5: a
-        /// dragged item held beyond viewport 0.2..0.8 (x beyond about 5.3) pans the camera.
-        /// </summary>
-        public static readonly Dictionary<StreetScenes, Dictionary<int, Vector2>> Layout = new Dictionary<StreetScenes, Dictionary<int, Vector2>>
-        {
-            {
-                StreetScenes.ChineseNewYear, new Dictionary<int, Vector2>
-                {
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingWrapper), new Vector2(-4.5f, UpperRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffing), new Vector2(-3f, UpperRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Lantern), new Vector2(-1.5f, UpperRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.LuckyBag), new Vector2(0.5f, UpperRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.RedPacket), new Vector2(2.5f, UpperRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.Phone), new Vector2(4f, UpperRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.AlarmClock), new Vector2(-4.5f, LowerRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Sparkler), new Vector2(-3f, LowerRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.Fireworks), new Vector2(-1.5f, LowerRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.FirecrackersLantern), new Vector2(3f, LowerRow) },
-                }
-            },
-            {
-                StreetScenes.School, new Dictionary<int, Vector2>
-                {
-                    { Id(StreetScenes.School, (int)SchoolItems.ExamPaper), new Vector2(-4.5f, UpperRow) },
-                    { Id(StreetScenes.School, (int)SchoolItems.AutoPencil), new Vector2(-3f, UpperRow) },
-                    { Id(StreetScenes.School, (int)SchoolItems.SchoolWorldGlobe), new Vector2(-1.5f, UpperRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock), new Vector2(0f, UpperRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonKey), new Vector2(1.5f, UpperRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.Wanted), new Vector2(-4.5f, LowerRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.GoldBar), new Vector2(-3f, LowerRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.MoneyBag), new Vector2(-1.5f, LowerRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.DiamondRing), new Vector2(0f, LowerRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffingBowl), new Vector2(1.5f, LowerRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingStuffing), new Vector2(3f, LowerRow) },
-                    { Id(StreetScenes.ChineseNewYear, (int)ChineseNewYearItems.DumplingPlate), new Vector2(4.5f, LowerRow) },
-                }
-            },
-            {
-                StreetScenes.Park, new Dictionary<int, Vector2>
-                {
-                    { Id(StreetScenes.House1, (int)House1Items.FishFood), new Vector2(-4.5f, UpperRow) },
-                    { Id(StreetScenes.Park, (int)ParkItems.DuckFood), new Vector2(-3f, UpperRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.Robot), new Vector2(-1.5f, UpperRow) },
-                    { Id(StreetScenes.Supermarket, (int)SupermarketItems.ToyBall), new Vector2(0f, UpperRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.Megaphone), new Vector2(1.5f, UpperRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.XmasTree), new Vector2(4f, UpperRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.WateringCan), new Vector2(-4.5f, LowerRow) },
-                    { Id(StreetScenes.Park, (int)ParkItems.PizzaBox), new Vector2(-2.5f, LowerRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.Star), new Vector2(0f, LowerRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.Umbrella), new Vector2(-1f, LowerRow) },
-                    { Id(StreetScenes.Supermarket, (int)SupermarketItems.ToothbrushBlue), new Vector2(1.5f, LowerRow) },
-                    { Id(StreetScenes.House1, (int)House1Items.ToothPaste), new Vector2(3f, LowerRow) },
-                    { Id(StreetScenes.PoliceStation, (int)PoliceStationItems.WaterGun), new Vector2(4.5f, LowerRow) },
-                }
-            },
-        };
-
         /// <summary>The Park's scene objects: the fish tank (water, feed area) and the vending machine with its tray and button (world).</summary>
         public static readonly Vector3 FishTankPosition = new Vector3(-3f, 1.5f, 0f);
         public static readonly Vector3 FishFeedAreaPosition = new Vector3(-3f, 3f, 0f);
@@ -106,12 +37,7 @@ namespace TownHost.Town
         public static readonly Vector3 VendingTrayPosition = new Vector3(2.5f, -0.5f, 0f);
         public static readonly Vector3 VendingButtonPosition = new Vector3(4.5f, 2f, 0f);
 
-        /// <summary>
-        /// The Park's animal (standing on the floor between the tank and the machine: hands at
-        /// (-1.3, 0.3) and (1.3, 0.3), mouth at (0, 1.3)) and the toothbrush cup, whose slot keeps a
-        /// toothbrush from being readied by a tap (world).
-        /// </summary>
-        public static readonly Vector3 ParkAnimalPosition = new Vector3(0f, -1.2f, 0f);
+        /// <summary>The Park's toothbrush cup, whose slot keeps a toothbrush from being readied by a tap (world).</summary>
         public static readonly Vector3 ToothbrushCupPosition = new Vector3(-0.9f, 3.9f, 0f);
 
         /// <summary>
@@ -151,18 +77,6 @@ namespace TownHost.Town
         public static readonly Vector3 CellDoorPosition = new Vector3(0f, 1.5f, 0f);
         public static readonly Vector3 CellLockPosition = new Vector3(0f, 0.5f, 0f);
         public const string CellLockHolder = "CellLockHolder";
-
-        /// <summary>The scene area an item hangs in by default instead of the floor (by name), or null.</summary>
-        public static string HolderOf(int itemId)
-        {
-            return itemId == Id(StreetScenes.PoliceStation, (int)PoliceStationItems.PrisonLock) ? CellLockHolder : null;
-        }
-
-        /// <summary>Where an item stands by default: its holder, or its place on the floor.</summary>
-        public static Vector2 PlaceOf(StreetScenes scene, int itemId)
-        {
-            return HolderOf(itemId) != null ? (Vector2)CellLockPosition : Layout[scene][itemId];
-        }
 
         public static int Id(StreetScenes scene, int item)
         {
@@ -768,7 +682,7 @@ namespace TownHost.Town
         }
 
         /// <summary>Where the School's car (a scene object) stands (world).</summary>
-        public static readonly Vector3 SchoolCarPosition = new Vector3(3.5f, UpperRow, 0f);
+        public static readonly Vector3 SchoolCarPosition = new Vector3(3.5f, -1.5f, 0f);
 
         /// <summary>
         /// A prison cell door (closed) and the slot its lock hangs in: while the door is closed the
