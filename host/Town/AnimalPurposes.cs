@@ -388,8 +388,8 @@ namespace TownHost.Town
 
         /// <summary>
         /// Adds the animals' objects to a built Street1 (called at the end of CorePurposes.BuildStreet1):
-        /// the part and book data; the dock of these builders in place of the area's plain one (same
-        /// static id), with category buttons; an adult animal and a child animal standing on the floor; a
+        /// the part and book data; the dock of these builders (the area's dock static id; the area builds no
+        /// plain one), with category buttons; an adult animal and a child animal standing on the floor; a
         /// hat, an apple, a book, two glasses and a violin to give them. (Scene animals, not save-data ones: the calf is not parked
         /// in the dock at the start, since a docked animal is saved as travelling with the dock to every area.)
         /// </summary>
@@ -402,17 +402,13 @@ namespace TownHost.Town
             SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
             TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), SoundNames);
 
-            // The dock: ours replaces the area's plain one (same static id, so saved dock data still fits).
-            AnimalDock plainDock = (AnimalDock)manager.Get("animalDock");
-            string dockId = (string)plainDock.Get("staticDataID");
-            SceneUidHelper uidHelper = (SceneUidHelper)plainDock.Get("uidHelper");
-            UnityEngine.Object.DestroyImmediate(plainDock.gameObject);
+            // The dock, with the area's dock static id (so saved dock data fits).
             GameObject animals = root.Child("AnimalPurposes");
             AnimalDockArea dockArea;
             DPRaycastReceiver dockButton;
-            AnimalDock dock = Dock(animals, DockPosition, cameraController, cameraController.MainCamera, sceneSounds, dockId,
+            AnimalDock dock = Dock(animals, DockPosition, cameraController, cameraController.MainCamera, sceneSounds, TownScenes.DockId,
                 out dockArea, out dockButton, new CategoryParts());
-            dock.Set("uidHelper", uidHelper);
+            dock.Set("uidHelper", root.GetComponentInChildren<SceneUidHelper>());
             manager.Set("animalDock", dock);
             builder.Set("animalDock", dock);
 

@@ -165,24 +165,8 @@ namespace TownHost.Town
                 .Set("daySound", "DayNight_Day")
                 .Set("nightSound", "DayNight_Night");
 
-            // The animal dock with its shelf area and button.
-            GameObject dockObject = root.Child("AnimalDock", new Vector3(0f, -4.5f, 0f));
-            TownEditor.Touchable(dockObject, new Vector2(17f, 1f));
-            GameObject dockAreaObject = dockObject.Child("DockArea");
-            dockAreaObject.layer = LayerMask.NameToLayer("Area");
-            dockAreaObject.AddComponent<BoxCollider2D>().size = new Vector2(17f, 1f);
-            AnimalDockArea dockArea = dockAreaObject.AddComponent<AnimalDockArea>();
-            GameObject dockButtonObject = dockObject.Child("DockButton", new Vector3(-8f, 0.5f, 0f));
-            SVGRenderer dockButtonArt = dockButtonObject.AddComponent<SVGRenderer>();
-            AnimalDockButton dockButton = dockButtonObject.AddComponent<AnimalDockButton>()
-                .Set("svgRender", dockButtonArt)
-                .Set("scaleCurve", AnimationCurve.Linear(0f, 1f, 1f, 1f));
-            AnimalDock dock = Static(dockObject.AddComponent<AnimalDock>(), DockId, uidHelper)
-                .Set("cameraController", cameraController)
-                .Set("targetCamera", camera)
-                .Set("soundPlayer", sceneSounds)
-                .Set("animalDockArea", dockArea)
-                .Set("animalDockButton", dockButton);
+            // The animal dock with its shelf area and button (Street1's is the animals' dock, AnimalPurposes.BuildStreet1).
+            AnimalDock dock = sceneName == MainArea ? null : PlainDock(root, cameraController, camera, sceneSounds, uidHelper);
 
             ItemDraggableFrontPlan frontPlan = root.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
             frontPlan.Set("frontPlanTransform", frontPlan.transform);
@@ -208,13 +192,36 @@ namespace TownHost.Town
             floorArea.Set("isFloorArea", true);
             ((System.Collections.Generic.List<CameraFloorLevel>)floorContainer.Get("floorLevels")).Add(floorLevel);
             ((System.Collections.Generic.List<ObjectInitializer>)manager.Get("childInitializers")).Add(door);
-            // The dock owns its shelf area, which takes animals only.
-            ((System.Collections.Generic.List<ActionArea>)dock.Get("ownedAreas")).Add(dockArea);
-            dockArea.Set("acceptedItemFilterType", System.Enum.ToObject(typeof(ActionArea).GetNestedType("AcceptedItemFilterType", System.Reflection.BindingFlags.NonPublic), 2));
-            ((System.Collections.Generic.List<TypeReferences.ClassTypeReference>)dockArea.Get("acceptedItemTypes")).Add(new TypeReferences.ClassTypeReference(typeof(Animal)));
             if (sceneName == MainArea) CorePurposes.BuildStreet1(root);
             if (sceneName == MainArea) SeasonScenery.Build(root, manager);
             if (sceneName == SecondArea) CorePurposes.BuildHouse1(root);
+        }
+
+        /// <summary>An area's plain animal dock: its shelf area (which takes animals only) and button.</summary>
+        private static AnimalDock PlainDock(GameObject root, CameraController cameraController, Camera camera, SoundPlayer sceneSounds, SceneUidHelper uidHelper)
+        {
+            GameObject dockObject = root.Child("AnimalDock", new Vector3(0f, -4.5f, 0f));
+            TownEditor.Touchable(dockObject, new Vector2(17f, 1f));
+            GameObject dockAreaObject = dockObject.Child("DockArea");
+            dockAreaObject.layer = LayerMask.NameToLayer("Area");
+            dockAreaObject.AddComponent<BoxCollider2D>().size = new Vector2(17f, 1f);
+            AnimalDockArea dockArea = dockAreaObject.AddComponent<AnimalDockArea>();
+            GameObject dockButtonObject = dockObject.Child("DockButton", new Vector3(-8f, 0.5f, 0f));
+            SVGRenderer dockButtonArt = dockButtonObject.AddComponent<SVGRenderer>();
+            AnimalDockButton dockButton = dockButtonObject.AddComponent<AnimalDockButton>()
+                .Set("svgRender", dockButtonArt)
+                .Set("scaleCurve", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+            AnimalDock dock = Static(dockObject.AddComponent<AnimalDock>(), DockId, uidHelper)
+                .Set("cameraController", cameraController)
+                .Set("targetCamera", camera)
+                .Set("soundPlayer", sceneSounds)
+                .Set("animalDockArea", dockArea)
+                .Set("animalDockButton", dockButton);
+            TownEditor.Serialize(dockObject);
+            ((System.Collections.Generic.List<ActionArea>)dock.Get("ownedAreas")).Add(dockArea);
+            dockArea.Set("acceptedItemFilterType", System.Enum.ToObject(typeof(ActionArea).GetNestedType("AcceptedItemFilterType", System.Reflection.BindingFlags.NonPublic), 2));
+            ((System.Collections.Generic.List<TypeReferences.ClassTypeReference>)dockArea.Get("acceptedItemTypes")).Add(new TypeReferences.ClassTypeReference(typeof(Animal)));
+            return dock;
         }
 
         /// <summary>
