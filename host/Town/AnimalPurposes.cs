@@ -42,34 +42,8 @@ namespace TownHost.Town
         // The dock button stands in front of the scene (z -1), so a touch on it reaches it before the floor behind.
         public static readonly Vector3 DockButtonLocal = new Vector3(-8f, 2f, -1f);
 
-        // The input lines (screen points of the start view) that drive them, as the README gives them.
-        /// <summary>The dock button: the camera goes down by 3.8 to show the dock.</summary>
-        public const string OpenDockLines = "touch 96 108\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>
-        /// The calf (on the floor, touched at its left, clear of the piglet on the shelf behind it) put back in the open
-        /// dock, which also holds the other areas' animals (the Park's cat and kitten, House1's piglet): it is parked at 3.
-        /// </summary>
-        public const string PutBackLines = "touch 820 626\nwait 0.1\nmove 850 560\nwait 0.1\nmove 906 486\nwait 0.5\nrelease\nwait 1.5";
+        /// <summary>Where the calf put back in the open dock is parked.</summary>
         public static readonly Vector3 CalfDockedPosition = new Vector3(3f, -5.3f, 0f);
-        /// <summary>The open dock's category buttons (below the shelf): grown-ups only (the calf drops out of sight), then children.</summary>
-        public const string AdultsLines = "touch 528 86\nwait 0.1\nrelease\nwait 1";
-        public const string ChildrenLines = "touch 312 86\nwait 0.1\nrelease\nwait 1";
-        /// <summary>The calf (at the screen's centre while the dock shows children only) pulled up and put on the floor.</summary>
-        public const string PullOutLines = "touch 960 540\nwait 0.1\nmove 960 600\nwait 0.1\nmove 960 660\nwait 0.1\nmove 960 760\nwait 0.1\n"
-            + "move 960 860\nwait 0.1\nmove 960 880\nwait 1.5\nrelease\nwait 2";
-        /// <summary>The dock button again (seen 3.8 higher while the camera is down): the dock closes, the camera goes up.</summary>
-        public const string CloseDockLines = "touch 96 518\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>The hat dragged onto Zenle's head.</summary>
-        public const string HatLines = "touch 1122 918\nwait 0.1\nmove 1260 720\nwait 0.1\nmove 1392 518\nwait 0.5\nrelease\nwait 1";
-        /// <summary>The apple held at Zenle's mouth, then let go: it is eaten.</summary>
-        public const string FeedLines = "touch 1252 918\nwait 0.1\nmove 1320 620\nwait 0.1\nmove 1392 335\nwait 0.5\nrelease\nwait 2";
-        /// <summary>The book put in Zenle's left hand: it opens.</summary>
-        public const string BookLines = "touch 1381 918\nwait 0.1\nmove 1320 570\nwait 0.1\nmove 1252 227\nwait 0.5\nrelease\nwait 1";
-        /// <summary>The glasses put on Zenle's eyes; the other glasses put on after them push them off to the floor.</summary>
-        public const string GlassesLines = "touch 722 799\nwait 0.1\nmove 1057 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1";
-        public const string OtherGlassesLines = "touch 852 799\nwait 0.1\nmove 1122 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1.5";
-        /// <summary>The violin put in Zenle's right hand: it plays.</summary>
-        public const string ViolinLines = "touch 1446 778\nwait 0.1\nmove 1489 502\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>The part data every animal reads, and the assets a test compares with.</summary>
         public sealed class PartData

@@ -54,27 +54,15 @@ namespace TownHost.Town
         /// <summary>Toy store extras below the cubes: a mini toy; the tube holder's attach point above the cubes.</summary>
         public static readonly Vector3 MiniToyPosition = new Vector3(-3f, -3f, 0f);
         public static readonly Vector3 TubeAttachPointPosition = new Vector3(0f, 3f, 0f);
-        /// <summary>Toy store: the mini toy carried 1.5 up.</summary>
-        public const string MiniToyLines = "touch 636 216\nwait 0.1\nmove 636 300\nwait 0.1\nmove 636 378\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Toy store: the tube carried past the cubes' right side up into the tube holder's attach point (0, 3).</summary>
-        public const string TubeLines = "touch 960 216\nwait 0.1\nmove 1200 400\nwait 0.1\nmove 1200 700\nwait 0.1\nmove 960 864\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Toy store: the packed stacking tube stick tapped: it unpacks.</summary>
-        public const string StickLines = "touch 1284 216\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>Shopping mall: a big red balloon below left of the present and a big blue one above left; the magic hat below right, the balloon table above right.</summary>
         public static readonly Vector3 HatBalloonPosition = new Vector3(-3f, -3f, 0f);
         public static readonly Vector3 TableBalloonPosition = new Vector3(-3f, 1f, 0f);
         public static readonly Vector3 MagicHatPosition = new Vector3(3f, -2.5f, 0f);
         public static readonly Vector3 BalloonTablePosition = new Vector3(3f, 2f, 0f);
-        /// <summary>Shopping mall: the big red balloon put into the magic hat: it turns special.</summary>
-        public const string MagicHatLines = "touch 636 270\nwait 0.1\nmove 800 270\nwait 0.1\nmove 1284 270\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Shopping mall: the big blue balloon put on the balloon table; it stays big.</summary>
-        public const string BalloonTableLines = "touch 636 702\nwait 0.1\nmove 800 730\nwait 0.1\nmove 1284 756\nwait 0.1\nrelease\nwait 1";
         /// <summary>Shopping mall: the sky (its top band, left of the pallet, 3 by 1.4) where a big balloon let go floats up to the sky line (y 4.7) and bobs there.</summary>
         public static readonly Vector3 SkyPosition = new Vector3(-3f, 4.2f, 0f);
         public static readonly Vector3 SkyLineLocal = new Vector3(0f, 0.5f, 0f);
-        /// <summary>Shopping mall: the big blue balloon carried straight up into the sky and let go.</summary>
-        public const string SkyLines = "touch 636 702\nwait 0.1\nmove 636 850\nwait 0.1\nmove 636 1010\nwait 0.1\nrelease\nwait 3";
 
         /// <summary>Sounds the mall's places play through the scene's sound player.</summary>
         public static readonly string[] SceneSoundNames =
@@ -83,34 +71,8 @@ namespace TownHost.Town
             "General_Door_Plastic_Swing_Open", "General_Door_Plastic_Swing_Close", "Theater_PopcornMachine", "Theater_PopcornPop",
         };
 
-        // The input lines (screen points; screen = (960 + 108 x, 540 + 108 y) for a world point) that drive
-        // the areas' purposes, as the README gives them.
-        /// <summary>Arcade: the coin dragged into the coin slot; the slot slides it in and the round starts.</summary>
-        public const string CoinLines = "touch 1176 324\nwait 0.1\nmove 1176 540\nwait 0.1\nmove 1176 756\nwait 0.5\nrelease\nwait 5";
-        /// <summary>Arcade: the hammer held over the middle mole's hole for 6 s, swinging; a mole up there is hit.</summary>
-        public const string HammerLines = "touch 312 324\nwait 0.1\nmove 500 540\nwait 0.1\nmove 638 760\nwait 6\nrelease\nwait 1";
-
-        /// <summary>Cinema: the folded seat tapped (it folds down); a second tap folds it up again.</summary>
-        public const string SeatLines = "touch 1392 540\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Cinema: the popcorn machine's lever tapped; four popcorns pop from the pool into the container.</summary>
-        public const string PopCornLines = "touch 420 756\nwait 0.1\nrelease\nwait 3";
-
-        /// <summary>Cinema: the loose popcorn dropped on the bucket's right rim slot; it sits in the slot.</summary>
-        public const string BucketLines = "touch 1133 162\nwait 0.1\nmove 1080 250\nwait 0.1\nmove 1025 324\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Cinema: the cotton candy carried from the front row to beside the seat.</summary>
-        public const string CottonCandyLines = "touch 1284 216\nwait 0.1\nmove 1284 300\nwait 0.1\nmove 1284 378\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Cinema: the movie tape carried up the aisle.</summary>
-        public const string MovieTapeLines = "touch 690 216\nwait 0.1\nmove 690 300\nwait 0.1\nmove 690 378\nwait 0.1\nrelease\nwait 1";
-
         /// <summary>Arcade: where the first printed ticket hangs (the outputer's end point).</summary>
         public static readonly Vector3 TicketEndPosition = new Vector3(2f, -0.5f, 0f);
-        /// <summary>Arcade (after a round): the ticket chain torn off the outputer and put down 1.5 left of it.</summary>
-        public const string TicketLines = "touch 1176 486\nwait 0.1\nmove 1100 486\nwait 0.1\nmove 1014 486\nwait 0.1\nrelease\nwait 1";
-
-        /// <summary>Hair salon: the scissors held over the customer's hair: the hair is cut off (bald).</summary>
-        public const string ScissorsLines = "touch 636 216\nwait 0.1\nmove 800 480\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
-        /// <summary>Hair salon: the comb held over the customer's hair: its effect plays in the hair's colour, and stops when it is let go.</summary>
-        public const string CombLines = "touch 1284 216\nwait 0.1\nmove 1120 480\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>Static id of the mole machine, as the editor gave it.</summary>
         public const string MoleMachineId = "S-MOLEMACH";
@@ -605,10 +567,6 @@ namespace TownHost.Town
 
         /// <summary>Pet store: the pet's mouth, 1 up and 0.8 right of its feet.</summary>
         public static readonly Vector3 PetMouthLocal = new Vector3(0.8f, 1f, 0f);
-        /// <summary>Pet store: the pet food carried up to the pet's mouth (0.8, -1): the pet eats it (about 1 s after the release, once it has moved into the mouth), and poops 2 s after eating.</summary>
-        public const string PetFoodLines = "touch 636 216\nwait 0.1\nmove 800 300\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 4";
-        /// <summary>Pet store: the brush carried over the pet: the pet is groomed (happy face, the brush's effect plays), and it stops on release.</summary>
-        public const string PetBrushLines = "touch 1284 216\nwait 0.1\nmove 1100 270\nwait 0.1\nmove 960 324\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>
         /// A pet store pet: PetsAreas' pet (its art from the PetVisualManager PetsAreas registers; its mouth, a box
@@ -661,23 +619,11 @@ namespace TownHost.Town
         /// <summary>The pallet's item area (on its deck) and its slot (at its right end), local to the pallet.</summary>
         public static readonly Vector3 PalletItemAreaLocal = new Vector3(0f, 0.6f, 0f);
         public static readonly Vector3 PalletSlotLocal = new Vector3(1.8f, 0.4f, 0f);
-        /// <summary>Shopping mall: the violin case tapped: it opens (a second tap closes it).</summary>
-        public const string ViolinCaseLines = "touch 906 151\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Shopping mall (case open): the violin put into the case: it snaps into its pose there.</summary>
-        public const string ViolinLines = "touch 1122 173\nwait 0.1\nmove 1030 160\nwait 0.1\nmove 906 151\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Shopping mall: the present carried onto the pallet's deck: the pallet's slot closes.</summary>
-        public const string PalletLines = "touch 960 540\nwait 0.1\nmove 960 700\nwait 0.1\nmove 960 929\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>Playground: the dinosaur egg's top (local), a jigsaw piece and its slot.</summary>
         public static readonly Vector3 EggTopLocal = new Vector3(0f, 0.75f, 0f);
         public static readonly Vector3 JigsawPiecePosition = new Vector3(-3f, 2.5f, 0f);
         public static readonly Vector3 JigsawSlotPosition = new Vector3(3f, 2.5f, 0f);
-        /// <summary>Playground: the egg's lid put on the egg's top: the egg closes.</summary>
-        public const string EggLidLines = "touch 636 162\nwait 0.1\nmove 636 350\nwait 0.1\nmove 636 513\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Playground (egg closed): the egg tapped below its lid: it opens (its sound) and the lid comes off.</summary>
-        public const string EggTapLines = "touch 636 400\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Playground: the jigsaw piece (index 0) put into the slot of index 0: it locks in.</summary>
-        public const string JigsawLines = "touch 636 810\nwait 0.1\nmove 960 810\nwait 0.1\nmove 1284 810\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>
         /// The violin case: closed it shows its closed art and takes touches on its closed box; a tap opens it

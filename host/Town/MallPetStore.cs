@@ -28,43 +28,6 @@ namespace TownHost.Town
         public static Vector3 PetGlassesLocal => new Vector3(-0.5f, 1.1f, 0f);
         public static Vector3 PetNecklaceLocal => new Vector3(-0.2f, 0.4f, 0f);
 
-        /// <summary>Pet store: the wrapped pet food tapped: its packet opens (its food type becomes unwrapped pet food).</summary>
-        public const string UnwrapPetFoodLines = "touch 798 173\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store: the bubble blower tapped: its bubbles play until the next tap.</summary>
-        public const string BubbleBlowerLines = "touch 474 162\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store: the hair dryer carried 1 right and held: it blows (effect, its sound) until let go.</summary>
-        public const string HairDryerLines = "touch 960 864\nwait 0.1\nmove 1014 864\nwait 0.1\nmove 1068 864\nwait 0.5\nrelease\nwait 1";
-        /// <summary>Pet store: the comb carried over the pet: the pet is groomed as by the brush.</summary>
-        public const string PetCombLines = "touch 1176 864\nwait 0.1\nmove 1068 600\nwait 0.1\nmove 960 324\nwait 0.5\nrelease\nwait 1";
-        /// <summary>Pet store: the thermometer carried into the pet's mouth: the pet holds it and it runs its animation.</summary>
-        public const string ThermometerLines = "touch 1392 864\nwait 0.1\nmove 1220 650\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>Pet store: the toy bone carried into the pet's mouth: the pet holds it.</summary>
-        public const string PetToyLines = "touch 1176 648\nwait 0.1\nmove 1110 540\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>Pet store: the pet dropped on the wool ball: it holds the ball and the ball sways.</summary>
-        public const string WoolBallLines = "touch 960 324\nwait 0.1\nmove 1176 500\nwait 0.1\nmove 1392 670\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>Pet store: the pet dropped into the carrier: the door opens, shuts, and the pet sits inside without its hat.</summary>
-        public const string PetCarrierLines = "touch 960 324\nwait 0.1\nmove 1176 340\nwait 0.1\nmove 1392 378\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>Pet store: the medicine bag tapped: its lid opens and the syringe inside shows.</summary>
-        public const string MedicineBagLines = "touch 1122 151\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store (after the bag is open): the syringe taken out of the bag and put down 1.8 higher.</summary>
-        public const string SyringeLines = "touch 1122 211\nwait 0.1\nmove 1122 300\nwait 0.1\nmove 1122 410\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store (after the syringe is out): the syringe put back into the open bag: the bag's inside takes it with its pack sound.</summary>
-        public const string SyringeBackLines = "touch 1122 410\nwait 0.1\nmove 1122 300\nwait 0.1\nmove 1122 211\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store (after the pet has pooped): the poop tapped: it fades away and goes back to the pool.</summary>
-        public const string PoopTapLines = "touch 874 356\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>Pet store: the pet food carried into the bowl: the bowl shows its food and closes its food place.</summary>
-        public const string FoodBowlLines = "touch 636 216\nwait 0.1\nmove 700 400\nwait 0.1\nmove 744 670\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store (after the food is in the bowl): the bowl carried to the pet's mouth: the pet eats the bowl's food and the bowl drops to the floor.</summary>
-        public const string BowlToMouthLines = "touch 744 626\nwait 0.1\nmove 900 500\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 3";
-        /// <summary>Pet store: the hat put on the pet's head.</summary>
-        public const string PetHatLines = "touch 852 1015\nwait 0.1\nmove 880 800\nwait 0.1\nmove 906 529\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store: the glasses put on the pet's eyes.</summary>
-        public const string PetGlassesLines = "touch 1068 1015\nwait 0.1\nmove 1000 800\nwait 0.1\nmove 906 450\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store: the necklace put round the pet's neck.</summary>
-        public const string PetNecklaceLines = "touch 1284 1004\nwait 0.1\nmove 1100 700\nwait 0.1\nmove 938 378\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Pet store (after the pet has pooped): the shovel held over the poop scoops it, then over the poop bin (-2, -0.3) drops it in, and goes back to its place.</summary>
-        public const string ShovelLines = "touch 528 378\nwait 0.1\nmove 670 367\nwait 0.1\nmove 809 356\nwait 0.3\nmove 750 430\nwait 0.1\nmove 679 508\nwait 0.3\nmove 600 450\nwait 0.1\nmove 528 378\nwait 0.1\nrelease\nwait 1";
-
         /// <summary>Pet store items' ids (game + scene + item).</summary>
         public static int PetFoodId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetFood);
         public static int PetBrushId => Id(MallScenes.PetStore, (int)MallPetStoreItems.PetBrush);

@@ -124,10 +124,6 @@ namespace TownHost.Town
         public const int CottonsInPool = 2;
         /// <summary>Where the cotton sits on the candy stick (local to the stick).</summary>
         public static readonly Vector3 CottonSlotLocal = new Vector3(0f, 0.6f, 0f);
-        /// <summary>Cinema: the cotton candy machine's switch tapped: it turns on (a second tap turns it off).</summary>
-        public const string CottonSwitchLines = "touch 1068 821\nwait 0.1\nrelease\nwait 0.5";
-        /// <summary>Cinema (machine on): the cotton candy stick held over the machine's candy area 1.5 s: it takes a cotton from the pool, which grows to full size; let go, the stick stands in the machine.</summary>
-        public const string CottonFillLines = "touch 1284 216\nwait 0.1\nmove 1200 400\nwait 0.1\nmove 1068 648\nwait 1.5\nrelease\nwait 1";
 
         /// <summary>A cotton: its art is its first child (the machine grows it from nothing).</summary>
         public static ItemDraggable MakeCotton(GameObject parent, Vector3 position)
@@ -214,14 +210,6 @@ namespace TownHost.Town
         public const int BottleSprayId = (int)Games.Mall + (int)MallScenes.HairSalon + (int)MallHairSalonItems.BottleSpray;
         /// <summary>Hair salon: the hair spray's colour.</summary>
         public const AnimalHairColorType HairSprayColour = AnimalHairColorType.Blue;
-        /// <summary>Hair salon: the shaver held over the customer's hair: it runs (shakes, its effect and sound) and shaves the hair off; let go, it stops.</summary>
-        public const string ShaverLines = "touch 798 162\nwait 0.1\nmove 880 450\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
-        /// <summary>Hair salon: the shaver tapped: it runs on its own (a second tap stops it).</summary>
-        public const string ShaverTapLines = "touch 798 162\nwait 0.1\nrelease\nwait 1";
-        /// <summary>Hair salon: the hair spray held over the customer's hair: it tilts and sprays, and the hair takes its colour; let go, it stops.</summary>
-        public const string HairSprayLines = "touch 1122 162\nwait 0.1\nmove 1040 450\nwait 0.1\nmove 960 734\nwait 0.8\nrelease\nwait 1";
-        /// <summary>Hair salon: the bottle spray picked up sprays (its effect) and is carried 1 up.</summary>
-        public const string BottleSprayLines = "touch 1435 216\nwait 0.1\nmove 1435 270\nwait 0.1\nmove 1435 324\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>The electric shaver: its art shakes and its effect plays while it runs.</summary>
         public static ShoppingMallHairSalonShaver MakeShaver(GameObject parent, Vector3 position)
@@ -255,8 +243,6 @@ namespace TownHost.Town
         /// <summary>Shopping mall: the pluche toy (a frog) on the floor right of the magic hat.</summary>
         public static Vector3 PlucheToyPosition { get { return new Vector3(4.3f, -3.5f, 0f); } }
         public const PlucheToyType PlucheToyKind = PlucheToyType.Frog;
-        /// <summary>Shopping mall: the pluche toy carried 1.5 up.</summary>
-        public const string PlucheToyLines = "touch 1424 162\nwait 0.1\nmove 1424 250\nwait 0.1\nmove 1424 324\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>The pluche toys' looks, one placeholder a kind.</summary>
         public static PlucheToyManager BuildPlucheToyManager()
@@ -279,8 +265,6 @@ namespace TownHost.Town
         public static int MilkBottleId { get { return Id(MallScenes.PetStore, (int)MallPetStoreItems.PetMilkBottle); } }
         /// <summary>Pet store: the milk bottle on its stand at the top left.</summary>
         public static Vector3 MilkBottlePosition { get { return new Vector3(-3.5f, 3f, 0f); } }
-        /// <summary>Pet store: the milk bottle held at the pet's mouth 1 s (it tips and pours; the pet drinks), and put back on its stand.</summary>
-        public const string MilkBottleLines = "touch 582 864\nwait 0.1\nmove 800 650\nwait 0.1\nmove 1046 432\nwait 1\nmove 800 650\nwait 0.1\nmove 582 864\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>A milk bottle (a drinkable bottle): its model tips and its pour effect plays while it is dragged; held at a pet's mouth the pet drinks its colour.</summary>
         public static ItemDrinkableBottle MakeMilkBottle(GameObject parent, Vector3 position)
@@ -299,8 +283,6 @@ namespace TownHost.Town
         public const int FlyerDinosaurId = (int)Games.Mall + (int)MallScenes.PlayGround + (int)MallPlayGroundItems.SmallDinosaur02;
         /// <summary>Playground: the flyer on the floor below the tumbler (the walker sits in the egg).</summary>
         public static Vector3 FlyerDinosaurPosition { get { return new Vector3(0f, -3.5f, 0f); } }
-        /// <summary>Playground: the flyer carried 1.5 up.</summary>
-        public const string FlyerDinosaurLines = "touch 960 162\nwait 0.1\nmove 960 250\nwait 0.1\nmove 960 324\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>A small dinosaur: its art first (turned to face where it goes), its walk animation.</summary>
         private static T SmallDinosaur<T>(string name) where T : MallPlayGroundSmallDinosaurItem
@@ -330,8 +312,6 @@ namespace TownHost.Town
         // Round eight (mall8): the pet store's pet bed.
 
         public static int PetBedId { get { return Id(MallScenes.PetStore, (int)MallPetStoreItems.PetBeds); } }
-        /// <summary>Pet store: the pet carried into its bed: it lies in the bed's slot.</summary>
-        public const string PetBedLines = "touch 960 324\nwait 0.1\nmove 800 340\nwait 0.1\nmove 690 367\nwait 0.1\nrelease\nwait 1";
 
         /// <summary>A pet bed: its first owned area is the slot a pet lies in (a wrapped bed hides a sleeping pet's particles).</summary>
         public static PetBed MakePetBed(GameObject parent, Vector3 position)

@@ -54,25 +54,6 @@ namespace TownHost.Town
         /// </summary>
         public static readonly Vector3 ParkCalfPosition = new Vector3(3.5f, 3.4f, 0f);
 
-        // The input lines that seat the Park's animal in the car (the animal is touched low on its body, right
-        // of the toy ball, and carried up until its feet stand on the seat), then drag the car with its rider (tyres turn).
-        public const string ParkCarSeatLines = "touch 1035.6 442.8\nwait 0.05\nmove 1035.6 540\nwait 0.05\nmove 1035.6 637.2\nwait 0.05\nmove 1035.6 734.4\nwait 0.05\nmove 1035.6 831.6\nwait 0.05\nmove 1035.6 928.8\nwait 0.05\nrelease\nwait 1";
-        // After ParkCarSeatLines: the calf (touched low on its body) carried left onto the seat, pushing the rider off.
-        public const string ParkCalfSeatLines = "touch 1338 939.6\nwait 0.05\nmove 1243.5 936.9\nwait 0.05\nmove 1149 934.2\nwait 0.05\nmove 1054.5 931.5\nwait 0.05\nmove 960 928.8\nwait 0.05\nrelease\nwait 2";
-        public const string ParkCarDriveLines = "touch 1041 831.6\nwait 0.05\nmove 1014 831.6\nwait 0.05\nmove 987 831.6\nwait 0.05\nmove 960 831.6\nwait 0.05\nmove 933 831.6\nwait 0.05\nrelease\nwait 1";
-
-        // The input lines (screen points, camera at the origin) that drive the Park's animal purposes, as the
-        // README gives them: the umbrella into the animal's left hand; the water gun into its right hand; the
-        // toothbrush into the cup, a tap on it there (the touch lifts it out of the cup, so it is readied), the
-        // toothbrush then the toothpaste held at the animal's mouth (each followed by ParkReleaseLines).
-        public const string ParkUmbrellaLines = "touch 852 248.4\nwait 0.05\nmove 843.9 329.4\nwait 0.05\nmove 835.8 410.4\nwait 0.05\nmove 827.7 491.4\nwait 0.05\nmove 819.6 572.4\nwait 0.05\nrelease\nwait 1";
-        public const string ParkWaterGunLines = "touch 1446 248.4\nwait 0.05\nmove 1359.6 248.4\nwait 0.05\nmove 1273.2 248.4\nwait 0.05\nmove 1186.8 248.4\nwait 0.05\nmove 1100.4 248.4\nwait 0.05\nmove 1100.4 329.4\nwait 0.05\nmove 1100.4 410.4\nwait 0.05\nmove 1100.4 491.4\nwait 0.05\nmove 1100.4 572.4\nwait 0.05\nrelease\nwait 1";
-        public const string ParkCupLines = "touch 1122 248.4\nwait 0.05\nmove 1078.8 367.2\nwait 0.05\nmove 1035.6 486\nwait 0.05\nmove 992.4 604.8\nwait 0.05\nmove 949.2 723.6\nwait 0.05\nmove 906 842.4\nwait 0.05\nmove 862.8 961.2\nwait 0.05\nrelease\nwait 1";
-        public const string ParkReadyLines = "touch 862.8 961.2\nwait 0.1\nrelease\nwait 0.5";
-        public const string ParkBrushLines = "touch 862.8 961.2\nwait 0.05\nmove 897.9 891\nwait 0.05\nmove 933 820.8\nwait 0.05\nmove 968.1 750.6\nwait 0.05\nmove 1003.2 680.4\nwait 0.05\nwait 0.5";
-        public const string ParkPasteLines = "touch 1284 248.4\nwait 0.05\nmove 1203 356.4\nwait 0.05\nmove 1122 464.4\nwait 0.05\nmove 1041 572.4\nwait 0.05\nmove 960 680.4\nwait 0.05\nwait 0.5";
-        public const string ParkReleaseLines = "release\nwait 1";
-
         /// <summary>The School's prison cell door and where its lock hangs (world).</summary>
         public static readonly Vector3 CellDoorPosition = new Vector3(0f, 1.5f, 0f);
         public static readonly Vector3 CellLockPosition = new Vector3(0f, 0.5f, 0f);

@@ -19,6 +19,26 @@ namespace TownTests
     /// <summary>Helpers the Town test worlds and tests share.</summary>
     public static class TownTestKit
     {
+        // Input lines that tests of several files run (screen points; screen = (960 + 108 x, 540 + 108 y) for a
+        // world point at the start view), as the README gives them.
+        /// <summary>Arcade: the coin dragged into the coin slot; the slot slides it in and the round starts.</summary>
+        public const string CoinLines = "touch 1176 324\nwait 0.1\nmove 1176 540\nwait 0.1\nmove 1176 756\nwait 0.5\nrelease\nwait 5";
+        /// <summary>Pet store: the pet food carried up to the pet's mouth (0.8, -1): the pet eats it (about 1 s after the release, once it has moved into the mouth), and poops 2 s after eating.</summary>
+        public const string PetFoodLines = "touch 636 216\nwait 0.1\nmove 800 300\nwait 0.1\nmove 1046 432\nwait 0.1\nrelease\nwait 4";
+        /// <summary>Shopping mall: the violin case tapped: it opens (a second tap closes it).</summary>
+        public const string ViolinCaseLines = "touch 906 151\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall (case open): the violin put into the case: it snaps into its pose there.</summary>
+        public const string ViolinLines = "touch 1122 173\nwait 0.1\nmove 1030 160\nwait 0.1\nmove 906 151\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground: the egg's lid put on the egg's top: the egg closes.</summary>
+        public const string EggLidLines = "touch 636 162\nwait 0.1\nmove 636 350\nwait 0.1\nmove 636 513\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground (egg closed): the egg tapped below its lid: it opens (its sound) and the lid comes off.</summary>
+        public const string EggTapLines = "touch 636 400\nwait 0.1\nrelease\nwait 1";
+        // Park: the input lines that seat the animal in the car (the animal is touched low on its body, right
+        // of the toy ball, and carried up until its feet stand on the seat), then drag the car with its rider (tyres turn).
+        public const string ParkCarSeatLines = "touch 1035.6 442.8\nwait 0.05\nmove 1035.6 540\nwait 0.05\nmove 1035.6 637.2\nwait 0.05\nmove 1035.6 734.4\nwait 0.05\nmove 1035.6 831.6\nwait 0.05\nmove 1035.6 928.8\nwait 0.05\nrelease\nwait 1";
+        /// <summary>Street1: the hat dragged onto Zenle's head.</summary>
+        public const string HatLines = "touch 1122 918\nwait 0.1\nmove 1260 720\nwait 0.1\nmove 1392 518\nwait 0.5\nrelease\nwait 1";
+
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>

@@ -14,6 +14,17 @@ namespace TownTests
     [Collection("Engine")]
     public class MallExtrasTests
     {
+        /// <summary>Toy store: the mini toy carried 1.5 up.</summary>
+        private const string MiniToyLines = "touch 636 216\nwait 0.1\nmove 636 300\nwait 0.1\nmove 636 378\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Toy store: the tube carried past the cubes' right side up into the tube holder's attach point (0, 3).</summary>
+        private const string TubeLines = "touch 960 216\nwait 0.1\nmove 1200 400\nwait 0.1\nmove 1200 700\nwait 0.1\nmove 960 864\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Toy store: the packed stacking tube stick tapped: it unpacks.</summary>
+        private const string StickLines = "touch 1284 216\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall: the big red balloon put into the magic hat: it turns special.</summary>
+        private const string MagicHatLines = "touch 636 270\nwait 0.1\nmove 800 270\nwait 0.1\nmove 1284 270\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall: the big blue balloon put on the balloon table; it stays big.</summary>
+        private const string BalloonTableLines = "touch 636 702\nwait 0.1\nmove 800 730\nwait 0.1\nmove 1284 756\nwait 0.1\nrelease\nwait 1";
+
         /// <summary>The shopping mall's balloon of the colour given (balloons are placed by the default save data).</summary>
         private static MallFloor4BalloonItem Find(BalloonTypeEnum type)
         {
@@ -34,7 +45,7 @@ namespace TownTests
                 SortingGroup group = tube.GetComponent<SortingGroup>();
                 Assert.True(group.enabled);
 
-                TownTestKit.Lines(MallAreas.TubeLines);
+                TownTestKit.Lines(TubeLines);
                 Assert.Contains(tube, point.PossessedObjects);
                 Assert.False(group.enabled);
 
@@ -44,12 +55,12 @@ namespace TownTests
                 Assert.True(group.enabled);
 
                 ToyStoreMiniToy toy = UnityEngine.Object.FindObjectOfType<ToyStoreMiniToy>();
-                TownTestKit.Lines(MallAreas.MiniToyLines);
+                TownTestKit.Lines(MiniToyLines);
                 Assert.True(toy.transform.position.y > MallAreas.MiniToyPosition.y + 1f);
 
                 StackingTubeStick stick = UnityEngine.Object.FindObjectOfType<StackingTubeStick>();
                 Assert.True(((ItemPackableSaveData)stick.GetSaveData()).Packed);
-                TownTestKit.Lines(MallAreas.StickLines);
+                TownTestKit.Lines(StickLines);
                 Assert.False(((ItemPackableSaveData)stick.GetSaveData()).Packed);
             });
         }
@@ -64,11 +75,11 @@ namespace TownTests
                 Floor4MagicHatArea hat = UnityEngine.Object.FindObjectOfType<Floor4MagicHatArea>();
                 Assert.Equal(BalloonLevelEnum.Big, red.CurrentBalloonLevel);
 
-                TownTestKit.Lines(MallAreas.MagicHatLines);
+                TownTestKit.Lines(MagicHatLines);
                 Assert.Contains(red, hat.PossessedObjects);
                 Assert.Equal(BalloonLevelEnum.Special, red.CurrentBalloonLevel);
 
-                TownTestKit.Lines(MallAreas.BalloonTableLines);
+                TownTestKit.Lines(BalloonTableLines);
                 ActionAreaAttach table = (ActionAreaAttach)GameObject.Find("BalloonTable").GetComponent(typeof(ActionAreaAttach));
                 Assert.Contains(blue, table.PossessedObjects);
                 Assert.Equal(BalloonLevelEnum.Big, blue.CurrentBalloonLevel);

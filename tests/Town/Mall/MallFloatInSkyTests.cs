@@ -12,6 +12,9 @@ namespace TownTests
     [Collection("Engine")]
     public class MallFloatInSkyTests
     {
+        /// <summary>Shopping mall: the big blue balloon carried straight up into the sky and let go.</summary>
+        private const string SkyLines = "touch 636 702\nwait 0.1\nmove 636 850\nwait 0.1\nmove 636 1010\nwait 0.1\nrelease\nwait 3";
+
         private static MallFloor4BalloonItem Blue()
         {
             MallFloor4BalloonItem blue = null;
@@ -30,7 +33,7 @@ namespace TownTests
             {
                 MallFloor4BalloonItem blue = Blue();
                 float skyLine = MallAreas.SkyPosition.y + MallAreas.SkyLineLocal.y;
-                TownTestKit.Lines(MallAreas.SkyLines);
+                TownTestKit.Lines(SkyLines);
                 Assert.Contains(blue, Object.FindObjectOfType<ActionAreaFloatInSky>().PossessedObjects);
                 Assert.InRange(blue.transform.position.y, skyLine - 0.6f, skyLine + 0.6f);
 

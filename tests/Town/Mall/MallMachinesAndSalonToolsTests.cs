@@ -15,6 +15,27 @@ namespace TownTests
     [Collection("Engine")]
     public class MallMachinesAndSalonToolsTests
     {
+        /// <summary>Cinema: the cotton candy machine's switch tapped: it turns on (a second tap turns it off).</summary>
+        private const string CottonSwitchLines = "touch 1068 821\nwait 0.1\nrelease\nwait 0.5";
+        /// <summary>Cinema (machine on): the cotton candy stick held over the machine's candy area 1.5 s: it takes a cotton from the pool, which grows to full size; let go, the stick stands in the machine.</summary>
+        private const string CottonFillLines = "touch 1284 216\nwait 0.1\nmove 1200 400\nwait 0.1\nmove 1068 648\nwait 1.5\nrelease\nwait 1";
+        /// <summary>Hair salon: the shaver held over the customer's hair: it runs (shakes, its effect and sound) and shaves the hair off; let go, it stops.</summary>
+        private const string ShaverLines = "touch 798 162\nwait 0.1\nmove 880 450\nwait 0.1\nmove 960 734\nwait 0.5\nrelease\nwait 1";
+        /// <summary>Hair salon: the shaver tapped: it runs on its own (a second tap stops it).</summary>
+        private const string ShaverTapLines = "touch 798 162\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Hair salon: the hair spray held over the customer's hair: it tilts and sprays, and the hair takes its colour; let go, it stops.</summary>
+        private const string HairSprayLines = "touch 1122 162\nwait 0.1\nmove 1040 450\nwait 0.1\nmove 960 734\nwait 0.8\nrelease\nwait 1";
+        /// <summary>Hair salon: the bottle spray picked up sprays (its effect) and is carried 1 up.</summary>
+        private const string BottleSprayLines = "touch 1435 216\nwait 0.1\nmove 1435 270\nwait 0.1\nmove 1435 324\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Shopping mall: the pluche toy carried 1.5 up.</summary>
+        private const string PlucheToyLines = "touch 1424 162\nwait 0.1\nmove 1424 250\nwait 0.1\nmove 1424 324\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Pet store: the milk bottle held at the pet's mouth 1 s (it tips and pours; the pet drinks), and put back on its stand.</summary>
+        private const string MilkBottleLines = "touch 582 864\nwait 0.1\nmove 800 650\nwait 0.1\nmove 1046 432\nwait 1\nmove 800 650\nwait 0.1\nmove 582 864\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground: the flyer carried 1.5 up.</summary>
+        private const string FlyerDinosaurLines = "touch 960 162\nwait 0.1\nmove 960 250\nwait 0.1\nmove 960 324\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Pet store: the pet carried into its bed: it lies in the bed's slot.</summary>
+        private const string PetBedLines = "touch 960 324\nwait 0.1\nmove 800 340\nwait 0.1\nmove 690 367\nwait 0.1\nrelease\nwait 1";
+
         [Fact]
         public void TheCottonCandyMachineSpinsACottonFromItsPoolOntoAStickHeldOverIt()
         {
@@ -30,12 +51,12 @@ namespace TownTests
                 // Off, the machine's candy area takes nothing: a stick held there stays empty.
                 Assert.False((bool)machine.Get("on"));
                 Assert.False(((Collider2D)machine.Get("candyAreaCollider")).enabled);
-                TownTestKit.Lines(MallAreas.CottonSwitchLines);
+                TownTestKit.Lines(CottonSwitchLines);
                 Assert.True((bool)machine.Get("on"));
                 Assert.True(((Collider2D)machine.Get("candyAreaCollider")).enabled);
 
                 // On, the stick held over it takes the pool's first cotton, which grows to full size.
-                TownTestKit.Lines(MallAreas.CottonFillLines);
+                TownTestKit.Lines(CottonFillLines);
                 Assert.Single(pool.PossessedObjects);
                 Assert.Single(slot.PossessedObjects);
                 ItemDraggable cotton = (ItemDraggable)slot.PossessedObjects[0];
@@ -44,7 +65,7 @@ namespace TownTests
                 Assert.Contains(stick, candyArea.PossessedObjects);
 
                 // A second tap turns it off: its candy area no longer takes touches of items.
-                TownTestKit.Lines(MallAreas.CottonSwitchLines);
+                TownTestKit.Lines(CottonSwitchLines);
                 Assert.False((bool)machine.Get("on"));
                 Assert.False(((Collider2D)machine.Get("candyAreaCollider")).enabled);
             });
@@ -62,7 +83,7 @@ namespace TownTests
 
                 // The coin starts the 20 s round (once the moles rest): the display counts down through 1x and the bar
                 // is part way down.
-                TownTestKit.Lines(MallAreas.CoinLines);
+                TownTestKit.Lines(TownTestKit.CoinLines);
                 Assert.True(TownStartWorld.RunUntil(() => ((SVGRenderer)numbers.Get("leftNumber")).vectorGraphics.name == "Digit1", 5f));
                 Assert.InRange(bar.localScale.x, 0.4f, 0.99f);
 
@@ -85,25 +106,25 @@ namespace TownTests
                 Assert.Equal(MallAreas.HairSprayColour, spray.Color);
 
                 // A tap runs the shaver on its own (its effect plays); a second tap stops it.
-                TownTestKit.Lines(MallAreas.ShaverTapLines);
+                TownTestKit.Lines(ShaverTapLines);
                 Assert.True((bool)shaver.Get("isOn"));
                 Assert.True(((EffectController)shaver.Get("effect")).isPlaying());
-                TownTestKit.Lines(MallAreas.ShaverTapLines);
+                TownTestKit.Lines(ShaverTapLines);
                 Assert.False((bool)shaver.Get("isOn"));
 
                 // The spray held over the hair colours it.
                 Assert.NotEqual(MallAreas.HairSprayColour, visual.GetHairColor());
-                TownTestKit.Lines(MallAreas.HairSprayLines);
+                TownTestKit.Lines(HairSprayLines);
                 Assert.Equal(MallAreas.HairSprayColour, visual.GetHairColor());
 
                 // The shaver held over the hair shaves it off, and stops when let go.
                 Assert.NotEqual(AnimalHairType.Bald, visual.GetHairType());
-                TownTestKit.Lines(MallAreas.ShaverLines);
+                TownTestKit.Lines(ShaverLines);
                 Assert.Equal(AnimalHairType.Bald, visual.GetHairType());
                 Assert.False((bool)shaver.Get("isOn"));
 
                 // The bottle spray sprays when picked up.
-                TownTestKit.Lines(MallAreas.BottleSprayLines);
+                TownTestKit.Lines(BottleSprayLines);
                 Assert.True(((EffectController)bottle.Get("effect")).isPlaying());
             });
         }
@@ -117,7 +138,7 @@ namespace TownTests
                 ItemPlucheToy toy = Object.FindObjectOfType<ItemPlucheToy>();
                 Assert.Equal(MallAreas.PlucheToyKind, (PlucheToyType)toy.Get("plucheType"));
                 Assert.Equal("Pluche" + MallAreas.PlucheToyKind, ((SVGRenderer)toy.Get("visual")).vectorGraphics.name);
-                TownTestKit.Lines(MallAreas.PlucheToyLines);
+                TownTestKit.Lines(PlucheToyLines);
                 Assert.True(Vector3.Distance(toy.transform.position, MallAreas.PlucheToyPosition + new Vector3(0f, 1.5f, 0f)) < 0.3f);
                 Assert.Equal(MallAreas.PlucheToyKind, ((PlucheToySaveData)toy.GetSaveData()).plucheType);
             });
@@ -128,7 +149,7 @@ namespace TownTests
                 EffectController drink = (EffectController)mouth.Get("drinkEffect");
                 Assert.False(drink.isPlaying());
                 // Held at the pet's mouth, the bottle tips and pours, and the pet drinks.
-                string[] lines = MallAreas.MilkBottleLines.Split('\n');
+                string[] lines = MilkBottleLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, 6));
                 Assert.True(drink.isPlaying());
                 Assert.True(((EffectController)bottle.Get("particle")).isPlaying());
@@ -139,7 +160,7 @@ namespace TownTests
 
                 // The pet carried into its bed lies in the bed's slot (the bed's first area).
                 PetBed bed = Object.FindObjectOfType<PetBed>();
-                TownTestKit.Lines(MallAreas.PetBedLines);
+                TownTestKit.Lines(PetBedLines);
                 Assert.Contains(Object.FindObjectOfType<ItemPet>(), ((ActionAreaAttachSlot)((List<ActionArea>)bed.Get("ownedAreas"))[0]).PossessedObjects);
             });
         }
@@ -157,12 +178,12 @@ namespace TownTests
                 Assert.Equal("WalkerDinosaurStand", ((SVGRenderer)walker.Get("bodyRenderer")).vectorGraphics.name);
 
                 // The egg closed under its lid and opened by a tap keeps its dinosaur.
-                TownTestKit.Lines(MallAreas.EggLidLines);
-                TownTestKit.Lines(MallAreas.EggTapLines);
+                TownTestKit.Lines(TownTestKit.EggLidLines);
+                TownTestKit.Lines(TownTestKit.EggTapLines);
                 Assert.Equal(PetEggStateEnum.Open, egg.Get("petEggState"));
                 Assert.Contains(walker, petArea.PossessedObjects);
 
-                TownTestKit.Lines(MallAreas.FlyerDinosaurLines);
+                TownTestKit.Lines(FlyerDinosaurLines);
                 Assert.True(Vector3.Distance(flyer.transform.position, MallAreas.FlyerDinosaurPosition + new Vector3(0f, 1.5f, 0f)) < 0.3f);
             });
         }

@@ -14,6 +14,11 @@ namespace TownTests
     [Collection("Engine")]
     public class MallRestTests
     {
+        /// <summary>Shopping mall: the present carried onto the pallet's deck: the pallet's slot closes.</summary>
+        private const string PalletLines = "touch 960 540\nwait 0.1\nmove 960 700\nwait 0.1\nmove 960 929\nwait 0.1\nrelease\nwait 1";
+        /// <summary>Playground: the jigsaw piece (index 0) put into the slot of index 0: it locks in.</summary>
+        private const string JigsawLines = "touch 636 810\nwait 0.1\nmove 960 810\nwait 0.1\nmove 1284 810\nwait 0.1\nrelease\nwait 1";
+
         [Fact]
         public void TheViolinCaseOpensOnATapAndTheViolinSnapsIntoIt()
         {
@@ -27,10 +32,10 @@ namespace TownTests
                 // Closed, the case keeps the violin out.
                 Assert.False(inside.CanItemTriggerArea(violin));
 
-                TownTestKit.Lines(MallAreas.ViolinCaseLines);
+                TownTestKit.Lines(TownTestKit.ViolinCaseLines);
                 Assert.True((bool)box.Get("isOpen"));
                 Assert.Equal(1.4f, touchBox.size.y, 3);
-                TownTestKit.Lines(MallAreas.ViolinLines);
+                TownTestKit.Lines(TownTestKit.ViolinLines);
                 Assert.Contains(violin, inside.PossessedObjects);
                 Assert.Equal(-1.4f, violin.transform.localPosition.x, 3);
                 Assert.Equal(270f, violin.transform.localEulerAngles.z, 1);
@@ -53,7 +58,7 @@ namespace TownTests
                 ItemPackable present = Object.FindObjectOfType<ItemPackable>();
                 MallFloor4VionlinBoxItem box = Object.FindObjectOfType<MallFloor4VionlinBoxItem>();
 
-                TownTestKit.Lines(MallAreas.PalletLines);
+                TownTestKit.Lines(PalletLines);
                 Assert.Contains(present, deck.PossessedObjects);
                 Assert.False(slot.CanItemTriggerArea(box));
 
@@ -97,16 +102,16 @@ namespace TownTests
                 ActionAreaAttach top = (ActionAreaAttach)egg.Get("eggTopArea");
                 Assert.Equal(PetEggStateEnum.Open, egg.Get("petEggState"));
 
-                TownTestKit.Lines(MallAreas.EggLidLines);
+                TownTestKit.Lines(TownTestKit.EggLidLines);
                 Assert.Contains(lid, top.PossessedObjects);
                 Assert.Equal(PetEggStateEnum.Close, egg.Get("petEggState"));
 
-                TownTestKit.Lines(MallAreas.EggTapLines);
+                TownTestKit.Lines(TownTestKit.EggTapLines);
                 Assert.Equal(PetEggStateEnum.Open, egg.Get("petEggState"));
                 Assert.DoesNotContain(lid, top.PossessedObjects);
 
                 MallPlayGroundJigsawItem piece = Object.FindObjectOfType<MallPlayGroundJigsawItem>();
-                TownTestKit.Lines(MallAreas.JigsawLines);
+                TownTestKit.Lines(JigsawLines);
                 Assert.True(((JigsawSaveData)piece.GetSaveData()).RightPosition);
                 Assert.Equal(ObjectState.InActive, piece.CurrentState);
                 Assert.Equal(MallAreas.JigsawSlotPosition.x, piece.transform.position.x, 2);

@@ -18,8 +18,8 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Mall, MallScenes.ShoppingMall, town =>
             {
-                TownTestKit.Lines(MallAreas.ViolinCaseLines);
-                TownTestKit.Lines(MallAreas.ViolinLines);
+                TownTestKit.Lines(TownTestKit.ViolinCaseLines);
+                TownTestKit.Lines(TownTestKit.ViolinLines);
 
                 // Out to the arcade and back: the case and the violin come back from the save data.
                 TownTestKit.Enter(Games.Mall, MallScenes.Arcade);

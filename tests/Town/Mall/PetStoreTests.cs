@@ -14,6 +14,9 @@ namespace TownTests
     [Collection("Engine")]
     public class PetStoreTests
     {
+        /// <summary>Pet store: the brush carried over the pet: the pet is groomed (happy face, the brush's effect plays), and it stops on release.</summary>
+        private const string PetBrushLines = "touch 1284 216\nwait 0.1\nmove 1100 270\nwait 0.1\nmove 960 324\nwait 0.5\nrelease\nwait 1";
+
         private static int ActivePoops()
         {
             int count = 0;
@@ -34,7 +37,7 @@ namespace TownTests
                 Assert.Equal(0, ActivePoops());
 
                 // Up to the mouth: the food is taken and starts shrinking away; no poop yet.
-                string[] lines = MallAreas.PetFoodLines.Split('\n');
+                string[] lines = TownTestKit.PetFoodLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 1) + "\nwait 1.5");
                 Assert.True(food.transform.localScale.x < 1f);
                 Assert.Equal(0, ActivePoops());
@@ -53,7 +56,7 @@ namespace TownTests
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ItemPetStoreTools brush = UnityEngine.Object.FindObjectOfType<ItemPetStoreTools>();
-                string[] lines = MallAreas.PetBrushLines.Split('\n');
+                string[] lines = PetBrushLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True((bool)brush.Get("IsDraggingOverPet"));
                 Assert.Equal(ItemPetFaceType.Happy, UnityEngine.Object.FindObjectOfType<ItemPet>().PetVisual.GetPetFaceType());

@@ -52,7 +52,7 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 TownStartWorld.PlayFromStart();
-                TownTestKit.Lines(AnimalPurposes.HatLines);
+                TownTestKit.Lines(TownTestKit.HatLines);
                 TownStartWorld.DragWorld(CorePurposes.BallPosition, CorePurposes.SlotPosition);
                 TownStartWorld.NewRun();
 

@@ -15,6 +15,18 @@ namespace TownTests
     [Collection("Engine")]
     public class StreetParkAnimalTests
     {
+        // The input lines (screen points, camera at the origin) that drive the Park's animal purposes, as the
+        // README gives them: the umbrella into the animal's left hand; the water gun into its right hand; the
+        // toothbrush into the cup, a tap on it there (the touch lifts it out of the cup, so it is readied), the
+        // toothbrush then the toothpaste held at the animal's mouth (each followed by ParkReleaseLines).
+        private const string ParkUmbrellaLines = "touch 852 248.4\nwait 0.05\nmove 843.9 329.4\nwait 0.05\nmove 835.8 410.4\nwait 0.05\nmove 827.7 491.4\nwait 0.05\nmove 819.6 572.4\nwait 0.05\nrelease\nwait 1";
+        private const string ParkWaterGunLines = "touch 1446 248.4\nwait 0.05\nmove 1359.6 248.4\nwait 0.05\nmove 1273.2 248.4\nwait 0.05\nmove 1186.8 248.4\nwait 0.05\nmove 1100.4 248.4\nwait 0.05\nmove 1100.4 329.4\nwait 0.05\nmove 1100.4 410.4\nwait 0.05\nmove 1100.4 491.4\nwait 0.05\nmove 1100.4 572.4\nwait 0.05\nrelease\nwait 1";
+        private const string ParkCupLines = "touch 1122 248.4\nwait 0.05\nmove 1078.8 367.2\nwait 0.05\nmove 1035.6 486\nwait 0.05\nmove 992.4 604.8\nwait 0.05\nmove 949.2 723.6\nwait 0.05\nmove 906 842.4\nwait 0.05\nmove 862.8 961.2\nwait 0.05\nrelease\nwait 1";
+        private const string ParkReadyLines = "touch 862.8 961.2\nwait 0.1\nrelease\nwait 0.5";
+        private const string ParkBrushLines = "touch 862.8 961.2\nwait 0.05\nmove 897.9 891\nwait 0.05\nmove 933 820.8\nwait 0.05\nmove 968.1 750.6\nwait 0.05\nmove 1003.2 680.4\nwait 0.05\nwait 0.5";
+        private const string ParkPasteLines = "touch 1284 248.4\nwait 0.05\nmove 1203 356.4\nwait 0.05\nmove 1122 464.4\nwait 0.05\nmove 1041 572.4\nwait 0.05\nmove 960 680.4\nwait 0.05\nwait 0.5";
+        private const string ParkReleaseLines = "release\nwait 1";
+
         private static T Find<T>(string name) where T : Component
         {
             foreach (T found in Object.FindObjectsOfType<T>())
@@ -37,41 +49,41 @@ namespace TownTests
                 // The umbrella put in the animal's left hand opens.
                 Umbrella umbrella = Find<Umbrella>("Umbrella");
                 StreetSVGAnimator canopy = (StreetSVGAnimator)umbrella.Get("animation");
-                TownTestKit.Lines(StreetPurposes.ParkUmbrellaLines);
+                TownTestKit.Lines(ParkUmbrellaLines);
                 Assert.Contains(umbrella, animal.LeftHandArea.PossessedObjects);
                 Assert.True(canopy.direction);
 
                 // The water gun put in its right hand sprays.
                 ItemWaterGun gun = Find<ItemWaterGun>("WaterGun");
-                TownTestKit.Lines(StreetPurposes.ParkWaterGunLines);
+                TownTestKit.Lines(ParkWaterGunLines);
                 Assert.Contains(gun, animal.RightHandArea.PossessedObjects);
                 Assert.True(((EffectController)gun.Get("effect")).isPlaying());
 
                 // The toothbrush in the cup: the cup's watcher makes it untappable while it sits there.
                 ItemToothbrush brush = Find<ItemToothbrush>("ToothbrushBlue");
                 ActionAreaAttachSlot cup = GameObject.Find("CupSlot").GetComponent<ActionAreaAttachSlot>();
-                TownTestKit.Lines(StreetPurposes.ParkCupLines);
+                TownTestKit.Lines(ParkCupLines);
                 Assert.Contains(brush, cup.PossessedObjects);
                 Assert.False((bool)brush.Get("isClickable"));
                 brush.SetToClicked();
                 Assert.False((bool)brush.Get("isClicked"));
 
                 // A tap lifts it out of the cup first (clickable again): it is readied.
-                TownTestKit.Lines(StreetPurposes.ParkReadyLines);
+                TownTestKit.Lines(ParkReadyLines);
                 Assert.True((bool)brush.Get("isClicked"));
 
                 // Held with its bristles at the mouth, it brushes; the brushing stops a second later.
                 Assert.False(brushing.isPlaying());
-                TownTestKit.Lines(StreetPurposes.ParkBrushLines);
+                TownTestKit.Lines(ParkBrushLines);
                 Assert.True(brushing.isPlaying());
-                TownTestKit.Lines(StreetPurposes.ParkReleaseLines);
+                TownTestKit.Lines(ParkReleaseLines);
                 Engine.RunFor(1f);
                 Assert.False(brushing.isPlaying());
 
                 // The toothpaste held at the mouth brushes too.
-                TownTestKit.Lines(StreetPurposes.ParkPasteLines);
+                TownTestKit.Lines(ParkPasteLines);
                 Assert.True(brushing.isPlaying());
-                TownTestKit.Lines(StreetPurposes.ParkReleaseLines);
+                TownTestKit.Lines(ParkReleaseLines);
             }
         }
     }

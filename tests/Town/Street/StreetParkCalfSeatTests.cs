@@ -13,6 +13,9 @@ namespace TownTests
     [Collection("Engine")]
     public class StreetParkCalfSeatTests
     {
+        // After ParkCarSeatLines: the calf (touched low on its body) carried left onto the seat, pushing the rider off.
+        private const string ParkCalfSeatLines = "touch 1338 939.6\nwait 0.05\nmove 1243.5 936.9\nwait 0.05\nmove 1149 934.2\nwait 0.05\nmove 1054.5 931.5\nwait 0.05\nmove 960 928.8\nwait 0.05\nrelease\nwait 2";
+
         [Fact]
         public void CalfCarriedOntoTheSeatPushesTheRiderOffAndSitsAtTheChildPoint()
         {
@@ -24,11 +27,11 @@ namespace TownTests
                 Animal calf = TownTestKit.Animal(AnimalType.ChildCat);
                 StreetStreet1CarAttachArea seat = GameObject.Find("SeatedCar").GetComponentInChildren<StreetStreet1CarAttachArea>();
 
-                TownTestKit.Lines(StreetPurposes.ParkCarSeatLines);
+                TownTestKit.Lines(TownTestKit.ParkCarSeatLines);
                 Assert.Contains(zenle, seat.PossessedObjects);
                 float adultY = zenle.transform.position.y;
 
-                TownTestKit.Lines(StreetPurposes.ParkCalfSeatLines);
+                TownTestKit.Lines(ParkCalfSeatLines);
                 Assert.Contains(calf, seat.PossessedObjects);
                 Assert.DoesNotContain(zenle, seat.PossessedObjects);
                 Assert.Equal("FloorArea", zenle.transform.parent.name);

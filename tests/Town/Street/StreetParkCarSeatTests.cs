@@ -16,6 +16,8 @@ namespace TownTests
     [Collection("Engine")]
     public class StreetParkCarSeatTests
     {
+        private const string ParkCarDriveLines = "touch 1041 831.6\nwait 0.05\nmove 1014 831.6\nwait 0.05\nmove 987 831.6\nwait 0.05\nmove 960 831.6\nwait 0.05\nmove 933 831.6\nwait 0.05\nrelease\nwait 1";
+
         [Fact]
         public void AnimalSeatedFromTheHostsLinesDrivesTheCarAndASecondAnimalPushesItOff()
         {
@@ -33,14 +35,14 @@ namespace TownTests
                 // Nobody rides: the car cannot be touched.
                 Assert.False(body.enabled);
 
-                TownTestKit.Lines(StreetPurposes.ParkCarSeatLines);
+                TownTestKit.Lines(TownTestKit.ParkCarSeatLines);
                 Assert.Contains(zenle, seat.PossessedObjects);
                 Assert.True(body.enabled);
 
                 // Dragged with its rider, the car moves left and its tyres turn.
                 float x = car.transform.position.x;
                 float angle = tyre.eulerAngles.z;
-                TownTestKit.Lines(StreetPurposes.ParkCarDriveLines);
+                TownTestKit.Lines(ParkCarDriveLines);
                 Assert.True(car.transform.position.x < x - 0.5f);
                 Assert.NotEqual(angle, tyre.eulerAngles.z);
                 Assert.Contains(zenle, seat.PossessedObjects);
