@@ -32,46 +32,18 @@ namespace TownHost.Town
         // on the wall right of the fan, the animals Zenle and the calf on the floor. The dock lies below the floor: its
         // button (bottom left) lowers the camera by 3.8 to show it.
         public static readonly Vector3 HatPosition = new Vector3(1.5f, 3.5f, 0f);
-        public static readonly Vector3 ApplePosition = new Vector3(2.7f, 3.5f, 0f);
         public static readonly Vector3 BookPosition = new Vector3(3.9f, 3.5f, 0f);
         // Two glasses below the bird and the fan, a violin above the door's entrance.
         public static readonly Vector3 GlassesPosition = new Vector3(-2.2f, 2.3f, 0f);
         public static readonly Vector3 OtherGlassesPosition = new Vector3(-1f, 2.3f, 0f);
         public static readonly Vector3 ViolinPosition = new Vector3(4.5f, 2.2f, 0f);
         public static readonly Vector3 AnimalPosition = new Vector3(4f, -4.4f, 0f);
-        public static readonly Vector3 CalfPosition = new Vector3(-0.5f, -4.4f, 0f);
         public static readonly Vector3 DockPosition = new Vector3(0f, -6f, 0f);
         // The dock button stands in front of the scene (z -1), so a touch on it reaches it before the floor behind.
         public static readonly Vector3 DockButtonLocal = new Vector3(-8f, 2f, -1f);
 
-        // The input lines (screen points of the start view) that drive them, as the README gives them.
-        /// <summary>The dock button: the camera goes down by 3.8 to show the dock.</summary>
-        public const string OpenDockLines = "touch 96 108\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>
-        /// The calf (on the floor, touched at its left, clear of the piglet on the shelf behind it) put back in the open
-        /// dock, which also holds the other areas' animals (the Park's cat and kitten, House1's piglet): it is parked at 3.
-        /// </summary>
-        public const string PutBackLines = "touch 820 626\nwait 0.1\nmove 850 560\nwait 0.1\nmove 906 486\nwait 0.5\nrelease\nwait 1.5";
+        /// <summary>Where the calf put back in the open dock is parked.</summary>
         public static readonly Vector3 CalfDockedPosition = new Vector3(3f, -5.3f, 0f);
-        /// <summary>The open dock's category buttons (below the shelf): grown-ups only (the calf drops out of sight), then children.</summary>
-        public const string AdultsLines = "touch 528 86\nwait 0.1\nrelease\nwait 1";
-        public const string ChildrenLines = "touch 312 86\nwait 0.1\nrelease\nwait 1";
-        /// <summary>The calf (at the screen's centre while the dock shows children only) pulled up and put on the floor.</summary>
-        public const string PullOutLines = "touch 960 540\nwait 0.1\nmove 960 600\nwait 0.1\nmove 960 660\nwait 0.1\nmove 960 760\nwait 0.1\n"
-            + "move 960 860\nwait 0.1\nmove 960 880\nwait 1.5\nrelease\nwait 2";
-        /// <summary>The dock button again (seen 3.8 higher while the camera is down): the dock closes, the camera goes up.</summary>
-        public const string CloseDockLines = "touch 96 518\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>The hat dragged onto Zenle's head.</summary>
-        public const string HatLines = "touch 1122 918\nwait 0.1\nmove 1260 720\nwait 0.1\nmove 1392 518\nwait 0.5\nrelease\nwait 1";
-        /// <summary>The apple held at Zenle's mouth, then let go: it is eaten.</summary>
-        public const string FeedLines = "touch 1252 918\nwait 0.1\nmove 1320 620\nwait 0.1\nmove 1392 335\nwait 0.5\nrelease\nwait 2";
-        /// <summary>The book put in Zenle's left hand: it opens.</summary>
-        public const string BookLines = "touch 1381 918\nwait 0.1\nmove 1320 570\nwait 0.1\nmove 1252 227\nwait 0.5\nrelease\nwait 1";
-        /// <summary>The glasses put on Zenle's eyes; the other glasses put on after them push them off to the floor.</summary>
-        public const string GlassesLines = "touch 722 799\nwait 0.1\nmove 1057 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1";
-        public const string OtherGlassesLines = "touch 852 799\nwait 0.1\nmove 1122 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1.5";
-        /// <summary>The violin put in Zenle's right hand: it plays.</summary>
-        public const string ViolinLines = "touch 1446 778\nwait 0.1\nmove 1489 502\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>The part data every animal reads, and the assets a test compares with.</summary>
         public sealed class PartData
@@ -390,8 +362,8 @@ namespace TownHost.Town
 
         /// <summary>
         /// Adds the animals' objects to a built Street1 (called at the end of CorePurposes.BuildStreet1):
-        /// the part and book data; the dock of these builders in place of the area's plain one (same
-        /// static id), with category buttons; an adult animal and a child animal standing on the floor; a
+        /// the part and book data; the dock of these builders (the area's dock static id; the area builds no
+        /// plain one), with category buttons; an adult animal and a child animal standing on the floor; a
         /// hat, an apple, a book, two glasses and a violin to give them. (Scene animals, not save-data ones: the calf is not parked
         /// in the dock at the start, since a docked animal is saved as travelling with the dock to every area.)
         /// </summary>
@@ -404,17 +376,13 @@ namespace TownHost.Town
             SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
             TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), SoundNames);
 
-            // The dock: ours replaces the area's plain one (same static id, so saved dock data still fits).
-            AnimalDock plainDock = (AnimalDock)manager.Get("animalDock");
-            string dockId = (string)plainDock.Get("staticDataID");
-            SceneUidHelper uidHelper = (SceneUidHelper)plainDock.Get("uidHelper");
-            UnityEngine.Object.DestroyImmediate(plainDock.gameObject);
+            // The dock, with the area's dock static id (so saved dock data fits).
             GameObject animals = root.Child("AnimalPurposes");
             AnimalDockArea dockArea;
             DPRaycastReceiver dockButton;
-            AnimalDock dock = Dock(animals, DockPosition, cameraController, cameraController.MainCamera, sceneSounds, dockId,
+            AnimalDock dock = Dock(animals, DockPosition, cameraController, cameraController.MainCamera, sceneSounds, TownScenes.DockId,
                 out dockArea, out dockButton, new CategoryParts());
-            dock.Set("uidHelper", uidHelper);
+            dock.Set("uidHelper", root.GetComponentInChildren<SceneUidHelper>());
             manager.Set("animalDock", dock);
             builder.Set("animalDock", dock);
 
