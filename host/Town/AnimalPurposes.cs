@@ -34,10 +34,10 @@ namespace TownHost.Town
         public static readonly Vector3 HatPosition = new Vector3(1.5f, 3.5f, 0f);
         public static readonly Vector3 ApplePosition = new Vector3(2.7f, 3.5f, 0f);
         public static readonly Vector3 BookPosition = new Vector3(3.9f, 3.5f, 0f);
-        // Two glasses below the bird and the fan, a violin above the door's entrance.
+        // Two glasses and a violin on a shelf below the bird and the fan.
         public static readonly Vector3 GlassesPosition = new Vector3(-2.2f, 2.3f, 0f);
         public static readonly Vector3 OtherGlassesPosition = new Vector3(-1f, 2.3f, 0f);
-        public static readonly Vector3 ViolinPosition = new Vector3(4.5f, 2.2f, 0f);
+        public static readonly Vector3 ViolinPosition = new Vector3(0.2f, 2.3f, 0f);
         public static readonly Vector3 AnimalPosition = new Vector3(4f, -4.4f, 0f);
         public static readonly Vector3 CalfPosition = new Vector3(-0.5f, -4.4f, 0f);
         public static readonly Vector3 DockPosition = new Vector3(0f, -6f, 0f);
@@ -71,7 +71,7 @@ namespace TownHost.Town
         public const string GlassesLines = "touch 722 799\nwait 0.1\nmove 1057 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1";
         public const string OtherGlassesLines = "touch 852 799\nwait 0.1\nmove 1122 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1.5";
         /// <summary>The violin put in Zenle's right hand: it plays.</summary>
-        public const string ViolinLines = "touch 1446 778\nwait 0.1\nmove 1489 502\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
+        public const string ViolinLines = "touch 982 788\nwait 0.1\nmove 1257 508\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
 
         /// <summary>The part data every animal reads, and the assets a test compares with.</summary>
         public sealed class PartData
@@ -390,15 +390,13 @@ namespace TownHost.Town
 
         /// <summary>
         /// Adds the animals' objects to a built Street1 (called at the end of CorePurposes.BuildStreet1):
-        /// the part and book data; the dock of these builders in place of the area's plain one (same
-        /// static id), with category buttons; an adult animal and a child animal standing on the floor; a
-        /// hat, an apple, a book, two glasses and a violin to give them. (Scene animals, not save-data ones: the calf is not parked
-        /// in the dock at the start, since a docked animal is saved as travelling with the dock to every area.)
+        /// the dock of these builders in place of the area's plain one (same static id), with category
+        /// buttons, and the wall shelves of the things to give the animals. (The calf is not parked in the dock
+        /// at the start, since a docked animal is saved as travelling with the dock to every area.)
         /// </summary>
         public static void BuildStreet1(GameObject root)
         {
             LocalSceneManager manager = root.GetComponentInChildren<LocalSceneManager>();
-            DPPlane plane = root.GetComponentInChildren<DPPlane>();
             CameraController cameraController = root.GetComponentInChildren<CameraController>();
             SceneBuilder builder = root.GetComponentInChildren<SceneBuilder>();
             SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
@@ -418,16 +416,12 @@ namespace TownHost.Town
             manager.Set("animalDock", dock);
             builder.Set("animalDock", dock);
 
-            // Zenle and the calf (the shared animal prefab), the hat, the apple and the book are placed by the default
-            // save data: the animals on the floor, the things to give on a wall shelf (the scene's area).
-            List<Component> init = new List<Component>();
-            init.Add(Glasses(animals, "Glasses", GlassesPosition, plane, 0));
-            init.Add(Glasses(animals, "OtherGlasses", OtherGlassesPosition, plane, 1));
-            init.Add(CorePurposes.Item<ItemInstrument>(animals, "Violin", ViolinPosition, plane, (go, v) => v.Set("instrumentType", InstrumentType.Violin)));
+            // Zenle and the calf (the shared animal prefab), the hat, the apple, the book, the glasses and the violin are
+            // placed by the default save data: the animals on the floor, the things to give on wall shelves (the scene's areas).
             ActionAreaAttach wall = CorePurposes.Area<ActionAreaAttach>(animals, "AnimalWall", (HatPosition + BookPosition) / 2f, new Vector2(3.6f, 1f));
+            ActionAreaAttach shelf = CorePurposes.Area<ActionAreaAttach>(animals, "AnimalShelf", (GlassesPosition + ViolinPosition) / 2f, new Vector2(3.6f, 0.8f));
             TownEditor.Serialize(animals);
-            ((List<Component>)manager.Get("initializeableComponents")).AddRange(init);
-            ((List<ActionArea>)manager.Get("ownedAreas")).Add(wall);
+            ((List<ActionArea>)manager.Get("ownedAreas")).AddRange(new[] { wall, shelf });
         }
 
         #endregion

@@ -96,6 +96,8 @@ namespace TownHost.Town
         public static readonly int RattleId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Spoon);
         public static readonly int PotId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.CookingPan);
         public static readonly int PlateId = StreetPurposes.Id(StreetScenes.House1, (int)House1Items.Plate);
+        // The violin is the Street restaurant's (the Street's one instrument).
+        public static readonly int ViolinId = StreetPurposes.Id(StreetScenes.Restaurant, (int)RestaurantItems.Violin);
         public const int AnimalId = (int)SharedType.Animal;
         public const int ClothId = (int)SharedType.ItemCloth;
         public const int FoodId = (int)SharedType.ItemFood;
@@ -133,6 +135,8 @@ namespace TownHost.Town
             Prefab(GlassesId, () => Item<ItemGlasses>(null, "ItemGlasses", Vector3.zero, null, (go, g) =>
                 g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", 0)));
             Prefab(BookId, () => AnimalPurposes.Book(null, "ItemBook", Vector3.zero, null));
+            Prefab(ViolinId, () => Item<DRATEREX.Town.Street.StreetRestaurantViolin>(null, "Violin", Vector3.zero, null, (go, v) =>
+                v.Set("instrumentType", InstrumentType.Violin).Set("particles", TownEditor.Effect(go, "Notes", TownEditor.Sorting(v)))));
             // The salon's comb combs an animal's hair (its hair area takes it, as the hair changers).
             Prefab(AnimalId, () => AnimalPurposes.Animal(null, "Animal", Vector3.zero, null, AnimalType.ZenleTix, false, (go, animal) =>
                 AcceptTypes(go.GetComponentInChildren<ActionAreaChangeHair>(true), typeof(ItemHairCutter), typeof(ItemHairColorChanger), typeof(DRATEREX.Town.Mall.ShoppingMallHairSalonComb))));

@@ -79,9 +79,10 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 TownTestKit.Enter(Games.Street, StreetScenes.Street1);
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
-                ItemGlasses glasses = GameObject.Find("Glasses").GetComponent<ItemGlasses>();
-                ItemGlasses other = GameObject.Find("OtherGlasses").GetComponent<ItemGlasses>();
+                Animal zenle = TownTestKit.Animal(AnimalType.ZenleTix);
+                ItemGlasses glasses = TownTestKit.Item<ItemGlasses>(CorePurposes.GlassesId, g => g.GlassType == 0);
+                ItemGlasses other = TownTestKit.Item<ItemGlasses>(CorePurposes.GlassesId, g => g.GlassType == 1);
+                ItemInstrument violin = TownTestKit.Item<ItemInstrument>(CorePurposes.ViolinId);
 
                 // Worn: on the eyes, and they cannot be wrapped meanwhile.
                 TownTestKit.Lines(AnimalPurposes.GlassesLines);
@@ -95,7 +96,7 @@ namespace TownTests
 
                 // The violin in its right hand plays its music.
                 TownTestKit.Lines(AnimalPurposes.ViolinLines);
-                Assert.Contains(GameObject.Find("Violin").GetComponent<ItemInstrument>(), zenle.RightHandArea.PossessedObjects);
+                Assert.Contains(violin, zenle.RightHandArea.PossessedObjects);
                 Assert.True(town.World.Logged("no sound named BGM_Instrument_Violin"));
                 Assert.DoesNotContain(town.World.Log, line => line.StartsWith("System."));
             }
