@@ -132,8 +132,7 @@ namespace TownHost.Town
             Prefab(FoodId, () => Food(null, "ItemFood", Vector3.zero, null, FoodItemTypes.Apple, SVGAsset.CreatePlaceholder("Food", 0.8f, 0.8f)));
             Prefab(ClothId, () => Shirt(null, Vector3.zero, null));
             Prefab(HatId, () => AnimalPurposes.Hat(null, "ItemHat", Vector3.zero, null, 0));
-            Prefab(GlassesId, () => Item<ItemGlasses>(null, "ItemGlasses", Vector3.zero, null, (go, g) =>
-                g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", 0)));
+            Prefab(GlassesId, () => AnimalPurposes.Glasses(null, "ItemGlasses", Vector3.zero, null, 0));
             Prefab(BookId, () => AnimalPurposes.Book(null, "ItemBook", Vector3.zero, null));
             Prefab(ViolinId, () => Item<DRATEREX.Town.Street.StreetRestaurantViolin>(null, "Violin", Vector3.zero, null, (go, v) =>
                 v.Set("instrumentType", InstrumentType.Violin).Set("particles", TownEditor.Effect(go, "Notes", TownEditor.Sorting(v)))));
