@@ -38,7 +38,7 @@ namespace TownTests
         private const string GlassesLines = "touch 722 799\nwait 0.1\nmove 1057 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1";
         private const string OtherGlassesLines = "touch 852 799\nwait 0.1\nmove 1122 616\nwait 0.1\nmove 1392 432\nwait 0.5\nrelease\nwait 1.5";
         /// <summary>The violin put in Zenle's right hand: it plays.</summary>
-        private const string ViolinLines = "touch 1446 778\nwait 0.1\nmove 1489 502\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
+        private const string ViolinLines = "touch 982 788\nwait 0.1\nmove 1257 508\nwait 0.1\nmove 1532 227\nwait 0.5\nrelease\nwait 1";
 
         [Fact]
         public void DockAnimalHatFoodAndBookRunFromTheHostsInputLines()
@@ -105,9 +105,10 @@ namespace TownTests
             using (TownStartWorld town = new TownStartWorld())
             {
                 TownTestKit.Enter(Games.Street, StreetScenes.Street1);
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
-                ItemGlasses glasses = GameObject.Find("Glasses").GetComponent<ItemGlasses>();
-                ItemGlasses other = GameObject.Find("OtherGlasses").GetComponent<ItemGlasses>();
+                Animal zenle = TownTestKit.Animal(AnimalType.ZenleTix);
+                ItemGlasses glasses = TownTestKit.Item<ItemGlasses>(CorePurposes.GlassesId, g => g.GlassType == 0);
+                ItemGlasses other = TownTestKit.Item<ItemGlasses>(CorePurposes.GlassesId, g => g.GlassType == 1);
+                ItemInstrument violin = TownTestKit.Item<ItemInstrument>(CorePurposes.ViolinId);
 
                 // Worn: on the eyes, and they cannot be wrapped meanwhile.
                 TownTestKit.Lines(GlassesLines);
@@ -121,7 +122,7 @@ namespace TownTests
 
                 // The violin in its right hand plays its music.
                 TownTestKit.Lines(ViolinLines);
-                Assert.Contains(GameObject.Find("Violin").GetComponent<ItemInstrument>(), zenle.RightHandArea.PossessedObjects);
+                Assert.Contains(violin, zenle.RightHandArea.PossessedObjects);
                 Assert.True(town.World.Logged("no sound named BGM_Instrument_Violin"));
                 Assert.DoesNotContain(town.World.Log, line => line.StartsWith("System."));
             }
