@@ -131,8 +131,6 @@ namespace TownHost.Town
         // The input lines that seat the Park's animal in the car (the animal is touched low on its body, right
         // of the toy ball, and carried up until its feet stand on the seat), then drag the car with its rider (tyres turn).
         public const string ParkCarSeatLines = "touch 1035.6 442.8\nwait 0.05\nmove 1035.6 540\nwait 0.05\nmove 1035.6 637.2\nwait 0.05\nmove 1035.6 734.4\nwait 0.05\nmove 1035.6 831.6\nwait 0.05\nmove 1035.6 928.8\nwait 0.05\nrelease\nwait 1";
-        // After ParkCarSeatLines: the calf (touched low on its body) carried left onto the seat, pushing the rider off.
-        public const string ParkCalfSeatLines = "touch 1338 939.6\nwait 0.05\nmove 1243.5 936.9\nwait 0.05\nmove 1149 934.2\nwait 0.05\nmove 1054.5 931.5\nwait 0.05\nmove 960 928.8\nwait 0.05\nrelease\nwait 2";
         public const string ParkCarDriveLines = "touch 1041 831.6\nwait 0.05\nmove 1014 831.6\nwait 0.05\nmove 987 831.6\nwait 0.05\nmove 960 831.6\nwait 0.05\nmove 933 831.6\nwait 0.05\nrelease\nwait 1";
 
         // The input lines (screen points, camera at the origin) that drive the Park's animal purposes, as the

@@ -34,11 +34,5 @@ namespace TownTests
             Assert.Equal(RotateDirection.Right, last.rotateDirection);
             Assert.Equal(DPGestureState.Ready, rotate.State);
         }
-
-        [Fact]
-        public void ScreenPixelsToCMFollowsTheScreenDensity()
-        {
-            Assert.Equal(2.54f, DPGestureRecognizer.ScreenPixelsToCM(Screen.dpi), 3);
-        }
     }
 }

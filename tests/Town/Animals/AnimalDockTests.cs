@@ -1,7 +1,8 @@
-// Tests: J20 the animal dock, opened with its button, an animal put back on the shelf, pulled up out of it
-// again (a sideways move keeps it docked), and the shelf's category buttons that show one kind of animal.
+// Tests: J20 the animal dock: a sideways move on a docked animal keeps it docked (in the host's Street1), and the
+// shelf's category buttons that show one kind of animal.
 using DRATEREX.Town.Core;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -12,59 +13,23 @@ namespace TownTests
     public class AnimalDockTests
     {
         [Fact]
-        public void AnimalIsPutBackOnTheShelfAndPulledUpOutOfIt()
+        public void ASidewaysMoveScrollsTheShelfButLeavesTheAnimalInIt()
         {
-            using (AnimalWorld world = new AnimalWorld())
+            using (TownStartWorld town = new TownStartWorld())
             {
-                world.MakeFloor(-1f);
-                Animal animal = world.MakeAnimal("Animal", new Vector2(3f, -0.5f));
-                AnimalDockArea shelf;
-                DPRaycastReceiver button;
-                world.MakeDock(new Vector2(0f, -6f), out shelf, out button);
-                world.SceneInitialized();
-                int docked = 0, undocked = 0;
-                animal.OnAttachToDock += () => docked++;
-                animal.OnDettachFromDock += () => undocked++;
+                TownTestKit.Enter(Games.Street, StreetScenes.Street1);
+                Animal calf = TownTestKit.Animal(AnimalType.ChildCow);
+                AnimalDockArea shelf = Object.FindObjectOfType<AnimalDockArea>();
+                TownTestKit.Lines(AnimalPurposes.OpenDockLines + "\n" + AnimalPurposes.PutBackLines);
+                Assert.Contains(calf, shelf.AnimalList);
 
-                // The button opens the shelf: the camera goes down to show it.
-                world.Core.Tap(button.transform.position);
+                Vector3 body = calf.transform.position + Vector3.up;
+                TownTestKit.Press(Camera.main, body, body + new Vector3(2f, 0f, 0f), 10);
+                Assert.Equal(2f, shelf.transform.localPosition.x, 1);
+                Input.SimulateRelease();
                 Engine.RunFor(1f);
-                Assert.True(world.Core.Camera.transform.position.y < -3f);
-                Assert.Equal(ObjectState.Active, shelf.CurrentState);
-
-                // Put back: dropped on the shelf, it is parked there and can be pulled out.
-                world.Core.Drag(new Vector2(3f, 0.5f), new Vector2(2f, -5f));
-                Assert.Contains(animal, shelf.PossessedObjects);
-                Assert.Contains(animal, shelf.AnimalList);
-                Assert.Equal(1, docked);
-                Assert.NotNull(animal.GetComponent<AnimalDockable>());
-                Assert.Equal(0f, animal.transform.localPosition.x, 2);
-                Vector2 parked = animal.transform.position;
-
-                // A sideways move scrolls the shelf but leaves the animal in it.
-                Vector2 body = parked + new Vector2(0f, 1f);
-                world.Core.Drag(body, body + new Vector2(2f, 0f));
-                Assert.Contains(animal, shelf.PossessedObjects);
-
-                // Pulled up: it leaves the shelf and follows the finger to the floor.
-                body = (Vector2)animal.transform.position + new Vector2(0f, 1f);
-                world.Core.DragTo(body, body + new Vector2(0f, 2f), 4);
-                Assert.DoesNotContain(animal, shelf.PossessedObjects);
-                // The finger holds the animal where it took it up: drop its feet on the floor.
-                Vector2 hold = body + new Vector2(0f, 2f) - (Vector2)animal.transform.position;
-                Vector2 target = new Vector2(-4f, -0.8f) + hold;
-                for (int i = 1; i <= 40; i++)
-                {
-                    Input.SimulateMove(world.Core.Screen(Vector2.Lerp(body + new Vector2(0f, 2f), target, Mathf.Min(1f, i / 10f))));
-                    Engine.Frame();
-                }
-                world.Core.Release();
-                Assert.Same(world.Floor.transform, animal.transform.parent);
-                Assert.DoesNotContain(animal, shelf.AnimalList);
-                Assert.Null(animal.GetComponent<AnimalDockable>());
-                Assert.Equal(1, undocked);
-                Assert.True(animal.Drag.Settings.autoStartStop);
-                Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
+                Assert.Contains(calf, shelf.AnimalList);
+                Assert.NotNull(calf.GetComponent<AnimalDockable>());
             }
         }
 

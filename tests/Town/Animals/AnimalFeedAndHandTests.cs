@@ -1,5 +1,5 @@
-// Tests: J20 feeding an animal (food dropped at its mouth is eaten), a book in its hand (it opens, and closes out
-// of it), and its limbs swinging while it is dragged. (The instrument in a hand: Street1AnimalTests.)
+// Tests: J20 a book in an animal's hand (it opens, and closes out of it), and its limbs swinging while it is
+// dragged. (Feeding and the instrument in a hand: Street1AnimalTests.)
 using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
@@ -15,34 +15,6 @@ namespace TownTests
     [Collection("Engine")]
     public class AnimalFeedAndHandTests
     {
-        [Fact]
-        public void FoodDroppedAtTheMouthIsEatenWithAHappyFace()
-        {
-            using (AnimalWorld world = new AnimalWorld())
-            {
-                world.MakeFloor();
-                Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
-                Vector3 mouth = animal.AnimalVisual.transform.Find("Body/Head/MouthPoint").position;
-                ItemConsumable apple = world.MakeFood("Apple", new Vector2(-5f, 0f));
-                List<SVGAsset> faces = new List<SVGAsset>();
-                SVGRenderer face = (SVGRenderer)animal.AnimalVisual.Get("face");
-                animal.AnimalVisual.OnFaceTypeChanged += f => faces.Add(face.vectorGraphics);
-
-                world.Core.DragTo(new Vector2(-5f, 0f), mouth);
-                world.Core.Release(0.3f);
-                // Being eaten: it shrinks at the mouth while the animal munches.
-                Assert.Contains(world.Faces[AnimalFaceType.Happy], faces);
-                Assert.True(apple.transform.localScale.x < 1f, "apple scale " + apple.transform.localScale.x);
-                Engine.RunFor(1.5f);
-
-                // Eaten: gone from the scene, and no longer in any area.
-                Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
-                Assert.True(apple.transform.localScale.x < 0.01f);
-                Assert.Null(apple.transform.parent);
-                Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
-            }
-        }
-
         [Fact]
         public void BookOpensInTheAnimalsHandAndClosesOutOfIt()
         {

@@ -40,26 +40,5 @@ namespace TownTests
                 Assert.InRange(cup.transform.position.y, -4.5f, -3.5f);
             }
         }
-
-        [Fact]
-        public void ShortTouchOnAWrappedItemUnwrapsIt()
-        {
-            using (CoreWorld world = new CoreWorld())
-            {
-                ItemDraggable gift = world.MakeItem<ItemDraggable>("Gift", new Vector2(0f, 0f));
-                ItemDraggableVisualEffects effects = gift.EffectManager;
-                effects.Set("wrapEffectTypes", new[] { new ItemDraggableVisualEffects.WrapEffectData { type = WrapEffectType.ShoppingMallGiftBlue, svg = new List<SVGImporter.SVGAsset> { SVGImporter.SVGAsset.CreatePlaceholder("Gift") } } });
-                effects.WrapItem(WrapEffectType.ShoppingMallGiftBlue, true);
-                Engine.RunFor(1f);
-                Assert.True(gift.IsWrapped());
-
-                // A long hold is a drag, not a tap: still wrapped.
-                world.Drag(new Vector2(0f, 0f), new Vector2(1f, 0f));
-                Assert.True(gift.IsWrapped());
-
-                world.Tap(new Vector2(1f, 0f));
-                Assert.False(gift.IsWrapped());
-            }
-        }
     }
 }

@@ -34,6 +34,16 @@ namespace TownTests
                 TownTestKit.Lines(MallAreas.HammerLines);
                 Assert.True((int)machine.Get("score") >= 1);
 
+                // A mole up is hit once: stunned, a second hit does not count.
+                List<MallArcadeMoleMachineItemMole> moles = (List<MallArcadeMoleMachineItemMole>)machine.Get("moleList");
+                Assert.True(TownStartWorld.RunUntil(() => moles.Exists(m => m.CurrentState == ItemMoleState.Stay)));
+                MallArcadeMoleMachineItemMole mole = moles.Find(m => m.CurrentState == ItemMoleState.Stay);
+                int score = (int)machine.Get("score");
+                mole.OnHit();
+                mole.OnHit();
+                Assert.Equal(ItemMoleState.Dizziness, mole.CurrentState);
+                Assert.Equal(score + 1, (int)machine.Get("score"));
+
                 // The 20 s round ends: the machine rests again and the slot takes the next coin.
                 Assert.True(TownStartWorld.RunUntil(() => machine.MachineState == MallArcadeMachineState.Idle, 25f));
                 Assert.True(slot.GetComponent<Collider2D>().enabled);

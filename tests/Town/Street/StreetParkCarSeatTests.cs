@@ -1,7 +1,7 @@
 // Tests: the Park's car with a seat (issue 12): the README's input lines seat the Park's animal in the car
 // (the car can be dragged only while someone rides it; its tyres turn while dragged), and a second animal
 // seated pushes the rider off along the arched path (StreetUtils.Get3PointPathFrom2Point) to the ground left
-// of the car.
+// of the car; a child sits at the seat's child point.
 using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Street;
@@ -45,10 +45,8 @@ namespace TownTests
                 Assert.NotEqual(angle, tyre.eulerAngles.z);
                 Assert.Contains(zenle, seat.PossessedObjects);
 
-                // A second animal seated: the rider is moved off the car to the ground line, the new one rides.
-                Animal calf = AnimalPurposes.Animal(null, "Calf", new Vector3(-3.5f, -1.2f, 0f), null);
-                calf.Initialize();
-                Engine.Frame();
+                // A second animal seated (the kitten, a child): the rider is moved off the car to the ground line, the new one rides.
+                Animal calf = TownTestKit.Animal(AnimalType.ChildCat);
                 Assert.True(seat.ForceTriggerAction(calf));
                 Engine.RunFor(0.2f);
                 // While it moves off (half a second) it is still held, off the car, and cannot be seated again.
@@ -63,6 +61,7 @@ namespace TownTests
                 Assert.True(Mathf.Abs(zenle.transform.position.x - ground.x) < 1f);
                 Assert.Equal("FloorArea", zenle.transform.parent.name);
                 Assert.Contains(calf, seat.PossessedObjects);
+                Assert.Equal(seat.transform.Find("ChildPoint").position.y, calf.transform.position.y, 2);
                 Assert.True(body.enabled);
             }
         }
