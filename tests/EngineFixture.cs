@@ -34,7 +34,7 @@ namespace TownTests
         /// its singletons, the event aggregator's events (and their subscribers), the loaded-resource cache,
         /// the input's and Flurry's set-up flags, the store's on-screen flag and the WeChat module's static events. Forgets them.
         /// </summary>
-        private static void ForgetProcessState()
+        internal static void ForgetProcessState()
         {
             const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             foreach (Type type in typeof(DRATEREX.Town.Core.TownLoader).Assembly.GetTypes())

@@ -75,14 +75,14 @@ namespace TownTests.Modules
                 SceneManager.LoadScene(TownScenes.Start);
                 Engine.Frame();
                 Engine.Frame();
-                TownStartWorld.Tap(new Vector2(960f, 540f));
+                TownTestKit.Tap(new Vector2(960f, 540f));
                 Engine.RunFor(1f);
                 Assert.Equal(CrossPromotionStatus.Show, CPController.Status);
                 Assert.Equal(CP3PanelIconState.Showing, CP3Controller.PanelState);
                 Assert.True(Engine.RunUntil(() => CPController.Instance.Categories.Count > 0, 10f));
                 Assert.Equal(1f, CPController.Instance.Categories[0].categoryId);
 
-                TownStartWorld.TapWorld(TownScenes.PlayButtonPosition);
+                TownTestKit.Tap(Camera.main, TownScenes.PlayButtonPosition);
                 Engine.RunFor(1f);
                 Assert.Equal(CrossPromotionStatus.Hide, CPController.Status);
                 Assert.Equal(CP3PanelIconState.Hidden, CP3Controller.PanelState);

@@ -162,11 +162,11 @@ namespace TownTests.Modules
                     Assert.True(DPWeChat.Instance.IsModuleOnScreen(), string.Join("\n", town.World.Log));
                     Engine.RunFor(1f);
 
-                    TownStartWorld.Tap(ModulePrefabs.WeChatImagePoint);
+                    TownTestKit.Tap(ModulePrefabs.WeChatImagePoint);
                     Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
                     foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
                     {
-                        TownStartWorld.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
+                        TownTestKit.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
                     }
                     Engine.RunFor(1f);
                     Assert.Contains("WeChatOneTimeSubscriptionMsg", AndroidStandIns.WeChatHelper.Calls);
@@ -178,7 +178,7 @@ namespace TownTests.Modules
                     Assert.True(BackendServer.GetWeChatUser("o-user-2").Subscribed);
                     Assert.Equal("Thank you! Your gift is unlocked.", reward.txt_Message.text);
                     Engine.RunFor(1f);
-                    TownStartWorld.Tap(ModulePrefabs.WeChatOKPoint);
+                    TownTestKit.Tap(ModulePrefabs.WeChatOKPoint);
                     Engine.RunFor(1f);
                     Assert.False(DPWeChat.Instance.IsModuleOnScreen());
                 }

@@ -1,8 +1,8 @@
-// Tests: what the Town test worlds (Core, Street, Mall, Pets, Holiday) and the host-scene tests share: input lines
-// read as the host reads them, touches on world points, the sound players and manager prefabs a scene holds,
-// static singletons reset, and a save-data round trip.
+// Tests: what the Town test worlds (Core, Street, Pets, Holiday), the host-scene tests and the touch tests share:
+// entering an area, input lines read as the host reads them, touches on world and screen points, the main camera,
+// finding items and scene objects, the sound players and manager prefabs a scene holds, statics forgotten, and a
+// save-data round trip.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -88,21 +88,42 @@ namespace TownTests
         /// <summary>A finger put down on a world point and lifted the next frame, then the frames given to settle.</summary>
         public static void Tap(Camera camera, Vector3 world, int settleFrames = 1)
         {
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(camera, world.x, world.y));
+            Tap(ScreenPoint(camera, world.x, world.y), settleFrames);
+        }
+
+        /// <summary>A finger put down on a screen point and lifted the next frame, then the frames given to settle.</summary>
+        public static void Tap(Vector2 screen, int settleFrames = 1)
+        {
+            Input.SimulateTouch(screen);
             Engine.Frame();
             Input.SimulateRelease();
             for (int i = 0; i < settleFrames; i++) Engine.Frame();
         }
 
+        /// <summary>A drag across the screen in steps a tenth of a second apart, as input lines give it.</summary>
+        public static void DragScreen(Vector2 from, Vector2 to, float hold = 0.1f, float after = 2f)
+        {
+            Input.SimulateTouch(from);
+            Engine.RunFor(0.1f);
+            for (int i = 1; i <= 4; i++)
+            {
+                Input.SimulateMove(Vector2.Lerp(from, to, i / 4f));
+                Engine.RunFor(0.1f);
+            }
+            Engine.RunFor(hold);
+            Input.SimulateRelease();
+            Engine.RunFor(after);
+        }
+
         /// <summary>A finger put down on one world point and moved in steps (a frame each) to another, still down.</summary>
         public static void Press(Camera camera, Vector3 from, Vector3 to, int steps)
         {
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(camera, from.x, from.y));
+            Input.SimulateTouch(ScreenPoint(camera, from.x, from.y));
             Engine.Frame();
             for (int i = 1; i <= steps; i++)
             {
                 Vector3 p = Vector3.Lerp(from, to, i / (float)steps);
-                Input.SimulateMove(TouchTestScene.ScreenPoint(camera, p.x, p.y));
+                Input.SimulateMove(ScreenPoint(camera, p.x, p.y));
                 Engine.Frame();
             }
         }
@@ -123,25 +144,59 @@ namespace TownTests
         }
 
         /// <summary>
-        /// The singletons every Town scene's last test left behind, pointing at destroyed objects: the input object,
-        /// the loaded-resource cache, the scene manager and the item sound manager.
+        /// Forgets what a game keeps for the process's life (World's reset: the singletons, events and caches) and the
+        /// Town's other statics that outlive a scene, left pointing at an emptied world's objects or holding its state.
         /// </summary>
-        public static void ForgetSceneStatics()
+        public static void ForgetStatics()
         {
-            typeof(DPInput).GetField("initialized", Any).SetValue(null, false);
-            typeof(DPInput).GetField("instance", Any).SetValue(null, null);
-            ((IDictionary)typeof(ResourceManager).GetField("_loadedObjects", Any).GetValue(null)).Clear();
-            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, null);
-            typeof(ItemSoundManager).GetField("_instance", Any).SetValue(null, null);
+            World.ForgetProcessState();
+            SetStatic(typeof(InvokeHelper), "runner", null);
+            SetStatic(typeof(TownLoader), "isLoading", false);
+            SetStatic(typeof(TownLoader), "previousSceneName", null);
+            SetStatic(typeof(TownLoader), "pauseLoadWhiteScene", false);
+            SetStatic(typeof(SaveDataManager), "saveDatabaseCache", null);
+            SetStatic(typeof(SaveDataManager), "defaultDatabaseCache", string.Empty);
+            SetStatic(typeof(ScenePortal), "SwitchScenePortalID", -1);
+            typeof(DRATEREX.Town.Street.StreetMusicPlayer).GetProperty("Instance").SetValue(null, null);
+            typeof(TownMusicPlayer).GetProperty("IMusicPlayerInsance").SetValue(null, null);
+            CameraControllerNavigationItem.ItemQueue.Clear();
+            TownGameSettings.DPBaseLaunched = false;
+            LinkerGameGlobalManager.CurrentSeason = TownSeason.Normal;
+            LinkerGameGlobalManager.TargetPlatform = PlatformType.IOS;
+            // The launch's WeChat follow popup would come over whatever a test drives once its image is
+            // downloaded; the WeChat test turns it back on.
+            LinkerGameGlobalManager.IsFirstWeChatPopUp = false;
         }
 
-        /// <summary>An emptied world (TouchTestScene.Reset) with no invoke runner, scene manager or item sound manager left.</summary>
+        /// <summary>An emptied engine with the statics forgotten.</summary>
         public static void ResetWorld()
         {
-            TouchTestScene.Reset();
-            SetStatic(typeof(InvokeHelper), "runner", null);
-            SetStatic(typeof(LocalSceneManager), "_instance", null);
-            SetStatic(typeof(ItemSoundManager), "_instance", null);
+            Engine.Reset();
+            ForgetStatics();
+        }
+
+        /// <summary>An orthographic main camera at (0, 0, -10) looking along +z, 10 units high.</summary>
+        public static Camera MakeCamera()
+        {
+            GameObject go = new GameObject("Main Camera");
+            go.tag = "MainCamera";
+            go.transform.position = new Vector3(0f, 0f, -10f);
+            Camera cam = go.AddComponent<Camera>();
+            cam.orthographic = true;
+            cam.orthographicSize = 5f;
+            return cam;
+        }
+
+        public static Vector2 ScreenPoint(Camera cam, float x, float y)
+        {
+            Vector3 p = cam.WorldToScreenPoint(new Vector3(x, y, 0f));
+            return new Vector2(p.x, p.y);
+        }
+
+        /// <summary>The component T of the scene object of this name.</summary>
+        public static T Find<T>(string name) where T : Component
+        {
+            return GameObject.Find(name).GetComponent<T>();
         }
 
         /// <summary>The scene manager's front plan (where a carried item is drawn), initialized.</summary>
@@ -156,7 +211,7 @@ namespace TownTests
         /// <summary>Sets a static field (a singleton the last test's world left behind).</summary>
         public static void SetStatic(Type type, string field, object value)
         {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
         }
 
         /// <summary>A sound player with one list ("Sounds") of looping placeholder sounds, initialized.</summary>

@@ -12,8 +12,8 @@ namespace TownTests
         [Fact]
         public void DragMovesTheObjectOnThePlaneAndRaisesItsEvents()
         {
-            TouchTestScene.Reset();
-            Camera cam = TouchTestScene.MakeCamera();
+            TownTestKit.ResetWorld();
+            Camera cam = TownTestKit.MakeCamera();
 
             GameObject planeObject = new GameObject("DragPlane");
             DPPlane plane = planeObject.AddComponent<DPPlane>();
@@ -31,17 +31,17 @@ namespace TownTests
             drag.OnDragEnd += d => events.Add("end");
 
             // Held a little right of the centre: the offset is kept while dragging.
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(cam, 0.25f, 0f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(cam, 0.25f, 0f));
             Engine.Frame();
             Assert.Equal(DPDrag.DragState.Dragging, drag.State);
 
-            Input.SimulateMove(TouchTestScene.ScreenPoint(cam, 2.25f, 1f));
+            Input.SimulateMove(TownTestKit.ScreenPoint(cam, 2.25f, 1f));
             Engine.Frame();
             Assert.Equal(2f, item.transform.position.x, 3);
             Assert.Equal(1f, item.transform.position.y, 3);
 
             // Beyond the plane's right edge (x = 3) the object stops at the edge.
-            Input.SimulateMove(TouchTestScene.ScreenPoint(cam, 10f, 1f));
+            Input.SimulateMove(TownTestKit.ScreenPoint(cam, 10f, 1f));
             Engine.Frame();
             Assert.Equal(3f, item.transform.position.x, 3);
             Assert.Equal(1f, item.transform.position.y, 3);

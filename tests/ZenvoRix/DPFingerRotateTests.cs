@@ -12,7 +12,7 @@ namespace TownTests
         [Fact]
         public void ATwoPointTurnRotatesClockwise()
         {
-            TouchTestScene.Reset();
+            TownTestKit.ResetWorld();
             DPFingerRotate rotate = new DPFingerRotate(0f, 0f, 0f);
             List<DPFingerRotateResult> results = new List<DPFingerRotateResult>();
             rotate.OnRotate += r => results.Add(r);

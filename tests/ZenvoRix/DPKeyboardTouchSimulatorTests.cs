@@ -11,8 +11,8 @@ namespace TownTests
         [Fact]
         public void OutsideTheEditorItRemovesItselfAndSimulatesNothing()
         {
-            TouchTestScene.Reset();
-            TouchTestScene.MakeCamera();
+            TownTestKit.ResetWorld();
+            TownTestKit.MakeCamera();
             GameObject go = new GameObject("Simulator");
             go.AddComponent<DPKeyboardTouchSimulator>();
             Engine.Frame();

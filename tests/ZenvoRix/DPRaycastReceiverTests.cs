@@ -24,16 +24,16 @@ namespace TownTests
         [Fact]
         public void TouchOverTheColliderRaisesTouchTouchingAndTouchAndRelease()
         {
-            TouchTestScene.Reset();
-            Camera cam = TouchTestScene.MakeCamera();
+            TownTestKit.ResetWorld();
+            Camera cam = TownTestKit.MakeCamera();
             List<string> events = new List<string>();
             DPRaycastReceiver receiver = MakeButton(events);
             DPRaycastHit touched = default(DPRaycastHit);
             receiver.OnTouch += hit => touched = hit;
 
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(cam, 0.2f, 0.3f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(cam, 0.2f, 0.3f));
             Engine.Frame();
-            Input.SimulateMove(TouchTestScene.ScreenPoint(cam, 0.5f, 0.3f));
+            Input.SimulateMove(TownTestKit.ScreenPoint(cam, 0.5f, 0.3f));
             Engine.Frame();
             Input.SimulateRelease();
             Engine.Frame();
@@ -48,14 +48,14 @@ namespace TownTests
         [Fact]
         public void TouchBesideTheColliderRaisesNothing()
         {
-            TouchTestScene.Reset();
-            Camera cam = TouchTestScene.MakeCamera();
+            TownTestKit.ResetWorld();
+            Camera cam = TownTestKit.MakeCamera();
             List<string> events = new List<string>();
             MakeButton(events);
 
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(cam, 3f, 0f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(cam, 3f, 0f));
             Engine.Frame();
-            Input.SimulateMove(TouchTestScene.ScreenPoint(cam, 0f, 0f));
+            Input.SimulateMove(TownTestKit.ScreenPoint(cam, 0f, 0f));
             Engine.Frame();
             Input.SimulateRelease();
             Engine.Frame();
@@ -66,14 +66,14 @@ namespace TownTests
         [Fact]
         public void ReleaseAwayFromTheColliderIsNoTap()
         {
-            TouchTestScene.Reset();
-            Camera cam = TouchTestScene.MakeCamera();
+            TownTestKit.ResetWorld();
+            Camera cam = TownTestKit.MakeCamera();
             List<string> events = new List<string>();
             MakeButton(events);
 
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(cam, 0f, 0f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(cam, 0f, 0f));
             Engine.Frame();
-            Input.SimulateMove(TouchTestScene.ScreenPoint(cam, 4f, 0f));
+            Input.SimulateMove(TownTestKit.ScreenPoint(cam, 4f, 0f));
             Engine.Frame();
             Input.SimulateRelease();
             Engine.Frame();

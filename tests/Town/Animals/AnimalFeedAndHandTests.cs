@@ -1,6 +1,5 @@
 // Tests: J20 a book in an animal's hand (it opens, and closes out of it), and its limbs swinging while it is
 // dragged. (Feeding and the instrument in a hand: Street1AnimalTests.)
-using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using SVGImporter;

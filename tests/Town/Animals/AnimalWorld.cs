@@ -32,7 +32,6 @@ namespace TownTests
         public AnimalWorld()
         {
             Core = new CoreWorld(AnimalPurposes.SoundNames);
-            ForgetStatics();
             AnimalPurposes.PartData data = AnimalPurposes.Parts();
             Parts = data.Manager;
             Faces = data.Faces;
@@ -42,14 +41,6 @@ namespace TownTests
             CategoryButtons = categories.Buttons;
             CategoryArt = categories.Art;
             Resources.Register(AnimalPurposes.PartsPath, Parts);
-        }
-
-        public static void ForgetStatics()
-        {
-            typeof(AnimalPartsManager).GetField("instance", CoreWorld.Any).SetValue(null, null);
-            typeof(BookManager).GetField("instance", CoreWorld.Any).SetValue(null, null);
-            typeof(FocusOnObjectHelper).GetField("instance", CoreWorld.Any).SetValue(null, null);
-            typeof(DRATEREX.Town.InstrumentMusicPlayer).GetField("_instance", CoreWorld.Any).SetValue(null, null);
         }
 
         /// <summary>A wide floor that takes every item, as a room's floor area.</summary>
@@ -121,7 +112,6 @@ namespace TownTests
         public void Dispose()
         {
             Core.Dispose();
-            ForgetStatics();
         }
     }
 }

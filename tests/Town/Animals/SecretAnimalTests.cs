@@ -3,6 +3,7 @@
 using DRATEREX.Town.Core;
 using SVGImporter;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 using ZenvoRix;
@@ -42,7 +43,7 @@ namespace TownTests
                     buttonObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
                     button = buttonObject.AddComponent<DPRaycastReceiver>();
                     holder = go.AddComponent<SecretAnimalHolder>().Set("holdAnimalArea", box)
-                        .Set("jumpOutPoint", go.Child("JumpOut").transform).Set("knockEffect", CoreWorld.MakeEffect(go, "Knock", CoreWorld.MakeSorted(go)))
+                        .Set("jumpOutPoint", go.Child("JumpOut").transform).Set("knockEffect", TownEditor.Effect(go, "Knock", CorePurposes.Sorted(go)))
                         .Set("releaseButton", button);
                     holder.transform.Find("JumpOut").position = new Vector3(2f, -0.8f, 0f);
                 });

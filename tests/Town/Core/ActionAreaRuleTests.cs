@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using TownHost;
+using TownHost.Town;
 using UnityEngine;
 using Xunit;
 
@@ -23,15 +24,15 @@ namespace TownTests
                 big.ItemId = 10002;
                 food.ItemId = 10003;
 
-                ActionAreaAttach shelf = world.MakeArea<ActionAreaAttach>("Shelf", new Vector2(4f, 3f), new Vector2(2f, 1f), (go, a) => CoreWorld.AcceptSizes(a, ItemDraggableSize.ItemSmall));
+                ActionAreaAttach shelf = world.MakeArea<ActionAreaAttach>("Shelf", new Vector2(4f, 3f), new Vector2(2f, 1f), (go, a) => CorePurposes.AcceptSizes(a, ItemDraggableSize.ItemSmall));
                 Assert.True(shelf.CanItemTriggerArea(small));
                 Assert.False(shelf.CanItemTriggerArea(big));
 
-                ActionAreaAttach plate = world.MakeArea<ActionAreaAttach>("Plate", new Vector2(4f, 0f), new Vector2(2f, 1f), (go, a) => CoreWorld.AcceptTypes(a, typeof(ItemConsumable)));
+                ActionAreaAttach plate = world.MakeArea<ActionAreaAttach>("Plate", new Vector2(4f, 0f), new Vector2(2f, 1f), (go, a) => CorePurposes.AcceptTypes(a, typeof(ItemConsumable)));
                 Assert.True(plate.CanItemTriggerArea(food));
                 Assert.False(plate.CanItemTriggerArea(small));
 
-                ActionAreaAttach hook = world.MakeArea<ActionAreaAttach>("Hook", new Vector2(4f, -3f), new Vector2(2f, 1f), (go, a) => CoreWorld.AcceptIds(a, new List<ItemDraggable> { big }));
+                ActionAreaAttach hook = world.MakeArea<ActionAreaAttach>("Hook", new Vector2(4f, -3f), new Vector2(2f, 1f), (go, a) => CorePurposes.AcceptIds(a, new List<ItemDraggable> { big }));
                 Assert.True(hook.CanItemTriggerArea(big));
                 Assert.False(hook.CanItemTriggerArea(small));
 

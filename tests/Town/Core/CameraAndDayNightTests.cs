@@ -32,7 +32,7 @@ namespace TownTests
                 floor = floorObject.AddComponent<CameraFloorLevel>();
                 floor.Set("floorCollider", floorCollider);
                 container.Set("floorLevels", new List<CameraFloorLevel> { floor });
-                CoreWorld.Serialized(world.CameraController);
+                TownEditor.Serialize(world.CameraController);
                 // A scene object's static save id, given by the editor when the scene is saved.
                 world.CameraController.Set("staticDataID", "camera-1").Set("floorLevelContainer", container).Set("currentFloorLevel", floor);
             });
@@ -110,7 +110,7 @@ namespace TownTests
                     Engine.Build(() =>
                     {
                         GameObject go = new GameObject("DayNight");
-                        dayNight = CoreWorld.Serialized(go.AddComponent<DayNightController>());
+                        dayNight = TownEditor.Serialize(go.AddComponent<DayNightController>());
                         worldCenter = go.Child("WorldCenter").transform;
                         daySky = go.Child("DaySky").AddComponent<SVGRenderer>();
                         nightSky = go.Child("NightSky").AddComponent<SVGRenderer>();

@@ -13,21 +13,10 @@ namespace TownTests
     [Collection("Engine")]
     public class CoreAreaKindsTests
     {
-        private static T Find<T>(string name) where T : Component
-        {
-            return GameObject.Find(name).GetComponent<T>();
-        }
-
         /// <summary>The bandage patch (the first-aid centre's prefab) lying at a point.</summary>
         private static ItemDraggable Patch(Vector3 at)
         {
             return TownTestKit.Item<ItemDraggable>(PetsAreas.BandagePatchId, p => Vector2.Distance(p.transform.position, at) < 0.1f);
-        }
-
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            TownStartWorld.DragWorld(from, to);
-            Engine.RunFor(1f);
         }
 
         [Fact]
@@ -43,18 +32,18 @@ namespace TownTests
                 ItemDraggable scarf = TownTestKit.Item<ItemDraggable>(CorePurposes.ScarfId);
 
                 // Toilet: the sock is flushed away (hidden, given up as an orphan).
-                Drag(CorePurposes.SockPosition, CorePurposes.ToiletPosition);
+                TownStartWorld.DragWorld(CorePurposes.SockPosition, CorePurposes.ToiletPosition, 2f);
                 Assert.False(sock.gameObject.activeSelf);
-                Assert.DoesNotContain(sock, Find<ActionAreaAttach>("Toilet").PossessedObjects);
+                Assert.DoesNotContain(sock, TownTestKit.Find<ActionAreaAttach>("Toilet").PossessedObjects);
 
                 // Toy box: the teddy is kept inside the box's bounds, above where it was dropped.
-                Drag(CorePurposes.TeddyPosition, CorePurposes.ToyBoxPosition);
-                Assert.Contains(teddy, Find<ActionAreaAttach>("ToyBox").PossessedObjects);
+                TownStartWorld.DragWorld(CorePurposes.TeddyPosition, CorePurposes.ToyBoxPosition, 2f);
+                Assert.Contains(teddy, TownTestKit.Find<ActionAreaAttach>("ToyBox").PossessedObjects);
                 Assert.InRange(teddy.transform.position.y, CorePurposes.ToyBoxInsidePosition.y - 0.25f, CorePurposes.ToyBoxInsidePosition.y + 0.25f);
 
                 // Hanger: the shirt hangs by its own hanger point on the hook
-                Drag(CorePurposes.ShirtPosition, CorePurposes.HangerPosition);
-                ActionAreaAttach hanger = Find<ActionAreaAttach>("Hanger");
+                TownStartWorld.DragWorld(CorePurposes.ShirtPosition, CorePurposes.HangerPosition, 2f);
+                ActionAreaAttach hanger = TownTestKit.Find<ActionAreaAttach>("Hanger");
                 Assert.Contains(shirt, hanger.PossessedObjects);
                 // (the costume sets the hanger point's height)
                 Vector3 hangerPoint = shirt.transform.TransformPoint(shirt.HangerAttachOffset);
@@ -62,19 +51,19 @@ namespace TownTests
                 Assert.True(shirt.transform.position.y < CorePurposes.HangerHookPosition.y - 0.5f);
 
                 // A second item swaps it off: the shirt falls at the fall point, past the rug, onto the floor.
-                Drag(CorePurposes.ScarfPosition, CorePurposes.HangerPosition);
+                TownStartWorld.DragWorld(CorePurposes.ScarfPosition, CorePurposes.HangerPosition, 2f);
                 Engine.RunFor(2f);
                 Assert.Contains(scarf, hanger.PossessedObjects);
                 Assert.DoesNotContain(shirt, hanger.PossessedObjects);
-                Assert.DoesNotContain(shirt, Find<ActionAreaAttach>("Rug").PossessedObjects);
-                Assert.Contains(shirt, Find<ActionAreaAttach>("FloorArea").PossessedObjects);
+                Assert.DoesNotContain(shirt, TownTestKit.Find<ActionAreaAttach>("Rug").PossessedObjects);
+                Assert.Contains(shirt, TownTestKit.Find<ActionAreaAttach>("FloorArea").PossessedObjects);
             }
         }
     
         private static void ToHouse1()
         {
             TownStartWorld.PlayFromStart();
-            TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+            TownTestKit.Tap(Camera.main, TownScenes.DoorEntrancePosition);
             Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
             Engine.RunFor(1f);
         }
@@ -88,7 +77,7 @@ namespace TownTests
                 string ball = TownTestKit.Item<ItemDraggable>(CorePurposes.PortalBallId).UniqueDataID;
 
                 // Dropped in the door's portal area, the ball goes through the door with the player.
-                Drag(CorePurposes.PortalBallPosition, CorePurposes.DoorPortalPosition);
+                TownStartWorld.DragWorld(CorePurposes.PortalBallPosition, CorePurposes.DoorPortalPosition, 2f);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
 
                 // The save data moved it from House1 to Street1's top level (the door's area there).
@@ -110,7 +99,7 @@ namespace TownTests
                 ToHouse1();
 
                 // Both blocks started in the filler; once the scene was up, each went to one of the shelf's places.
-                ActionAreaAttach shelf = Find<ActionAreaAttach>("FillerShelf");
+                ActionAreaAttach shelf = TownTestKit.Find<ActionAreaAttach>("FillerShelf");
                 Assert.Equal(2, shelf.PossessedObjects.Count);
                 List<float> xs = new List<float>();
                 foreach (ItemBase item in shelf.PossessedObjects) xs.Add(item.transform.position.x);
@@ -131,9 +120,9 @@ namespace TownTests
                 ItemDraggable shell = TownTestKit.Item<ItemDraggable>(CorePurposes.ShellId);
 
                 // Dropped on the link, the shell moves up into the sea bed, which takes it once it is there.
-                Drag(CorePurposes.ShellPosition, CorePurposes.DeepSeaLinkPosition);
+                TownStartWorld.DragWorld(CorePurposes.ShellPosition, CorePurposes.DeepSeaLinkPosition, 2f);
                 Engine.RunFor(2f);
-                Assert.Contains(shell, Find<ActionAreaAttach>("SeaBed").PossessedObjects);
+                Assert.Contains(shell, TownTestKit.Find<ActionAreaAttach>("SeaBed").PossessedObjects);
                 Assert.InRange(shell.transform.position.y, CorePurposes.SeaBedPosition.y - CorePurposes.SeaBedSize.y / 2f - 0.05f, CorePurposes.SeaBedPosition.y + CorePurposes.SeaBedSize.y / 2f + 0.05f);
             }
         }
@@ -148,9 +137,9 @@ namespace TownTests
                 ItemDraggable rattle = TownTestKit.Item<ItemDraggable>(CorePurposes.RattleId);
 
                 // Handed to the portal when the scene was up, the calf lost the rattle from its hand: it dropped to the floor.
-                Assert.Contains(calf, Find<ActionAreaAttach>("CalfPortal").PossessedObjects);
+                Assert.Contains(calf, TownTestKit.Find<ActionAreaAttach>("CalfPortal").PossessedObjects);
                 Assert.DoesNotContain(rattle, calf.RightHandArea.PossessedObjects);
-                Assert.Contains(rattle, Find<ActionAreaAttach>("FloorArea").PossessedObjects);
+                Assert.Contains(rattle, TownTestKit.Find<ActionAreaAttach>("FloorArea").PossessedObjects);
             }
         }
 
@@ -161,10 +150,10 @@ namespace TownTests
             {
                 ToHouse1();
                 Animal calf = TownTestKit.Animal(AnimalType.ChildPig);
-                ActionAreaAttach slot = Find<ActionAreaAttach>("CalfSlot");
+                ActionAreaAttach slot = TownTestKit.Find<ActionAreaAttach>("CalfSlot");
                 Assert.False(slot.CanItemTriggerArea(TownTestKit.Item<ItemDraggable>(CorePurposes.PotId)));
 
-                Drag(CorePurposes.CalfTouchPosition, CorePurposes.CalfSlotDropPosition);
+                TownStartWorld.DragWorld(CorePurposes.CalfTouchPosition, CorePurposes.CalfSlotDropPosition, 2f);
                 Assert.Contains(calf, slot.PossessedObjects);
             }
         }
@@ -177,14 +166,14 @@ namespace TownTests
                 ToHouse1();
                 ItemDraggable pot = TownTestKit.Item<ItemDraggable>(CorePurposes.PotId);
                 ItemDraggable plate = TownTestKit.Item<ItemDraggable>(CorePurposes.PlateId);
-                ActionAreaAttach stove = Find<ActionAreaAttach>("Stove");
+                ActionAreaAttach stove = TownTestKit.Find<ActionAreaAttach>("Stove");
 
                 // The plate cannot cook: the stove refuses it.
-                Drag(CorePurposes.PlatePosition, CorePurposes.StovePosition);
+                TownStartWorld.DragWorld(CorePurposes.PlatePosition, CorePurposes.StovePosition, 2f);
                 Assert.DoesNotContain(plate, stove.PossessedObjects);
                 // The pot is taken and cooks.
                 Assert.False(pot.EffectManager.IsCooking);
-                Drag(CorePurposes.PotPosition, CorePurposes.StovePosition);
+                TownStartWorld.DragWorld(CorePurposes.PotPosition, CorePurposes.StovePosition, 2f);
                 Assert.Contains(pot, stove.PossessedObjects);
                 Assert.True(pot.EffectManager.IsCooking);
             }
@@ -198,16 +187,16 @@ namespace TownTests
                 ToHouse1();
                 ItemDraggable first = Patch(CorePurposes.Patch1Position);
                 ItemDraggable second = Patch(CorePurposes.Patch2Position);
-                ActionAreaAttach treatment = Find<ActionAreaAttach>("Treatment");
+                ActionAreaAttach treatment = TownTestKit.Find<ActionAreaAttach>("Treatment");
 
                 // The patch's centre lands on the treat point.
-                Drag(CorePurposes.Patch1Position, CorePurposes.TreatmentPosition);
+                TownStartWorld.DragWorld(CorePurposes.Patch1Position, CorePurposes.TreatmentPosition, 2f);
                 Assert.Contains(first, treatment.PossessedObjects);
                 Vector3 centre = ((Transform)first.Get("centerPoint")).position;
                 Assert.Equal(CorePurposes.TreatmentPosition.x, centre.x, 1);
                 Assert.Equal(CorePurposes.TreatmentPosition.y, centre.y, 1);
                 // A second patch is refused.
-                Drag(CorePurposes.Patch2Position, CorePurposes.TreatmentPosition + new Vector3(0.4f, 0f, 0f));
+                TownStartWorld.DragWorld(CorePurposes.Patch2Position, CorePurposes.TreatmentPosition + new Vector3(0.4f, 0f, 0f), 2f);
                 Assert.DoesNotContain(second, treatment.PossessedObjects);
             }
         }

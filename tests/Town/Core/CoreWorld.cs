@@ -3,7 +3,6 @@
 // touch helpers that go through DPInput like a finger.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using DRATEREX.Town.Core;
 using TownHost;
 using TownHost.Town;
@@ -18,8 +17,6 @@ namespace TownTests
     /// </summary>
     public sealed class CoreWorld : IDisposable
     {
-        public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
         public readonly World World;
         public readonly Camera Camera;
         public readonly DPPlane Plane;
@@ -30,9 +27,9 @@ namespace TownTests
         public CoreWorld(params string[] soundNames)
         {
             World = new World();
-            ForgetStatics();
+            TownTestKit.ForgetStatics();
 
-            Camera = TouchTestScene.MakeCamera();
+            Camera = TownTestKit.MakeCamera();
             // Action areas are invisible colliders on the "Area" layer: the camera does not see
             // that layer, so a touch over an item lying in an area reaches the item.
             Camera.cullingMask = ~(1 << LayerMask.NameToLayer("Area"));
@@ -55,49 +52,11 @@ namespace TownTests
             CameraController = Camera.gameObject.AddComponent<CameraController>();
             CameraController.MainCamera = Camera;
             ItemDraggableFrontPlan frontPlan = sceneObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
-            Serialized(frontPlan);
+            TownEditor.Serialize(frontPlan);
             SceneSounds = TownTestKit.MakeSoundPlayer(sceneObject.Child("SceneSounds"), allSounds);
-            Serialized(Scene);
+            TownEditor.Serialize(Scene);
             Scene.Set("cameraController", CameraController).Set("frontPlan", frontPlan).Set("dragPlane", Plane).Set("soundPlayer", SceneSounds);
-            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, Scene);
-        }
-
-        /// <summary>Static singletons of the last test's world point at destroyed objects: forget them.</summary>
-        public static void ForgetStatics()
-        {
-            TownTestKit.ForgetSceneStatics();
-            CameraControllerNavigationItem.ItemQueue.Clear();
-            typeof(IAPManager).GetField("_instance", Any).SetValue(null, null);
-            typeof(IAPItemDictionary).GetField("instance", Any).SetValue(null, null);
-            TownGameSettings.DPBaseLaunched = false;
-        }
-
-        /// <summary>
-        /// Fills the serialized lists, arrays and plain serializable objects left null, as the
-        /// engine does when it loads a component from a scene or prefab.
-        /// </summary>
-        public static T Serialized<T>(T component) where T : Component
-        {
-            for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.GetValue(component) != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft.IsArray)
-                        f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-                        f.SetValue(component, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && ft != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(ft)
-                             && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(component, Activator.CreateInstance(ft));
-                    else if (ft == typeof(string))
-                        f.SetValue(component, "");
-                }
-            }
-            return component;
+            TownTestKit.SetStatic(typeof(LocalSceneManager), "_instance", Scene);
         }
 
         /// <summary>A draggable item of type T built by the host's builder (CorePurposes.Item), initialized.</summary>
@@ -109,11 +68,6 @@ namespace TownTests
             return item;
         }
 
-        public static SortedRendererController MakeSorted(GameObject go)
-        {
-            return CorePurposes.Sorted(go);
-        }
-
         /// <summary>An action area of kind T built by the host's builder (CorePurposes.Area), initialized.</summary>
         public T MakeArea<T>(string name, Vector2 position, Vector2 size, Action<GameObject, T> setUp = null) where T : ActionArea
         {
@@ -123,29 +77,9 @@ namespace TownTests
             return area;
         }
 
-        public static void AcceptSizes(ActionArea area, ItemDraggableSize sizes)
-        {
-            CorePurposes.AcceptSizes(area, sizes);
-        }
-
-        public static void AcceptTypes(ActionArea area, params Type[] types)
-        {
-            CorePurposes.AcceptTypes(area, types);
-        }
-
-        public static void AcceptIds(ActionArea area, List<ItemDraggable> accepted, List<ItemDraggable> excluded = null)
-        {
-            CorePurposes.AcceptIds(area, accepted, excluded);
-        }
-
-        public static EffectController MakeEffect(GameObject parent, string name, SortedRendererController sorting = null)
-        {
-            return TownEditor.Effect(parent, name, sorting);
-        }
-
         public Vector2 Screen(Vector2 world)
         {
-            return TouchTestScene.ScreenPoint(Camera, world.x, world.y);
+            return TownTestKit.ScreenPoint(Camera, world.x, world.y);
         }
 
         /// <summary>A quick touch and release on a world point: an item takes it as a tap.</summary>
@@ -184,7 +118,7 @@ namespace TownTests
         public void Dispose()
         {
             World.Dispose();
-            ForgetStatics();
+            TownTestKit.ForgetStatics();
         }
     }
 }

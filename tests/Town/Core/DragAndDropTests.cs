@@ -1,7 +1,6 @@
 // Tests: J18 drag and drop, an ItemDraggable picked up by a touch (DPDrag2D), moved and dropped on action areas.
 using System.Collections.Generic;
 using DRATEREX.Town.Core;
-using TownHost;
 using UnityEngine;
 using Xunit;
 

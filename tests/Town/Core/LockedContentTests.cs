@@ -66,20 +66,6 @@ namespace TownTests
             Engine.RunFor(after);
         }
 
-        /// <summary>A drag across the screen in steps a tenth of a second apart, as input lines give it.</summary>
-        private static void Drag(Vector2 from, Vector2 to)
-        {
-            Input.SimulateTouch(from);
-            Engine.RunFor(0.1f);
-            for (int i = 1; i <= 4; i++)
-            {
-                Input.SimulateMove(Vector2.Lerp(from, to, i / 4f));
-                Engine.RunFor(0.1f);
-            }
-            Input.SimulateRelease();
-            Engine.RunFor(2f);
-        }
-
         [Fact]
         public void Street1LocksStayLockedOpenTheStoreAndAPurchaseEndsUnpaid()
         {
@@ -108,8 +94,8 @@ namespace TownTests
 
                     // Pan to the floor's right end, where the locks are; a tap on the park lock opens the store.
                     Engine.RunFor(3f);
-                    Drag(new Vector2(1700f, 600f), new Vector2(200f, 600f));
-                    Drag(new Vector2(1700f, 600f), new Vector2(200f, 600f));
+                    TownTestKit.DragScreen(new Vector2(1700f, 600f), new Vector2(200f, 600f), 0f);
+                    TownTestKit.DragScreen(new Vector2(1700f, 600f), new Vector2(200f, 600f), 0f);
                     Vector2 parkPoint = TownEditor.ScreenPoint(Camera.main, CorePurposes.BenchLockPosition);
                     Assert.Equal(1380f, parkPoint.x, 0);
                     Assert.Equal(864f, parkPoint.y, 0);

@@ -10,17 +10,6 @@ namespace TownTests
     [Collection("Engine")]
     public class Street1CoreTests
     {
-        private static GameObject Find(string name)
-        {
-            return GameObject.Find(name);
-        }
-
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            TownStartWorld.DragWorld(from, to);
-            Engine.RunFor(1f);
-        }
-
         [Fact]
         public void Street1ItemsDropOnItsAreasAndItsTapObjectsAnswer()
         {
@@ -35,52 +24,52 @@ namespace TownTests
                 ItemDraggable gift = TownTestKit.Item<ItemDraggable>(CorePurposes.GiftId);
 
                 // Slot: the ball snaps to it.
-                Drag(CorePurposes.BallPosition, CorePurposes.SlotPosition + new Vector3(0.3f, 0.3f, 0f));
-                Assert.Contains(ball, Find("Slot").GetComponent<ActionAreaAttach>().PossessedObjects);
+                TownStartWorld.DragWorld(CorePurposes.BallPosition, CorePurposes.SlotPosition + new Vector3(0.3f, 0.3f, 0f), 2f);
+                Assert.Contains(ball, GameObject.Find("Slot").GetComponent<ActionAreaAttach>().PossessedObjects);
                 Assert.Equal(CorePurposes.SlotPosition.x, ball.transform.position.x, 1);
 
                 // Multipoint slot: a big box goes to the point for big items.
-                Drag(CorePurposes.BoxPosition, CorePurposes.MultiPointPosition);
-                Assert.Contains(box, Find("MultiPointSlot").GetComponent<ActionAreaAttach>().PossessedObjects);
-                Assert.Equal(Find("MultiPointBig").transform.position.x, box.transform.position.x, 1);
+                TownStartWorld.DragWorld(CorePurposes.BoxPosition, CorePurposes.MultiPointPosition, 2f);
+                Assert.Contains(box, GameObject.Find("MultiPointSlot").GetComponent<ActionAreaAttach>().PossessedObjects);
+                Assert.Equal(GameObject.Find("MultiPointBig").transform.position.x, box.transform.position.x, 1);
 
                 // Link: dropped on it, the ball lands on the shelf it links to.
-                Drag(CorePurposes.SlotPosition, CorePurposes.LinkPosition);
-                Assert.Contains(ball, Find("Shelf").GetComponent<ActionAreaAttach>().PossessedObjects);
+                TownStartWorld.DragWorld(CorePurposes.SlotPosition, CorePurposes.LinkPosition, 2f);
+                Assert.Contains(ball, GameObject.Find("Shelf").GetComponent<ActionAreaAttach>().PossessedObjects);
 
                 // The gift comes wrapped; a short touch unwraps it.
                 Assert.True(gift.IsWrapped());
-                TownStartWorld.TapWorld(CorePurposes.GiftPosition);
+                TownTestKit.Tap(Camera.main, CorePurposes.GiftPosition);
                 Engine.RunFor(1f);
                 Assert.False(gift.IsWrapped());
 
                 // The sun turns day to night.
                 DayNightController dayNight = Object.FindObjectOfType<DayNightController>();
                 TimeState before = dayNight.GetTimeState();
-                TownStartWorld.TapWorld(CorePurposes.SunPosition);
+                TownTestKit.Tap(Camera.main, CorePurposes.SunPosition);
                 Engine.RunFor(3f);
                 Assert.NotEqual(before, dayNight.GetTimeState());
 
                 // The fan: a tap starts its animation, it turns until another tap stops it.
-                StreetSVGAnimator fan = Find("FanPlaying").GetComponent<StreetSVGAnimator>();
-                TownStartWorld.TapWorld(CorePurposes.FanPosition);
+                StreetSVGAnimator fan = GameObject.Find("FanPlaying").GetComponent<StreetSVGAnimator>();
+                TownTestKit.Tap(Camera.main, CorePurposes.FanPosition);
                 Engine.RunFor(1f);
                 Assert.True(fan.isPlaying);
-                TownStartWorld.TapWorld(CorePurposes.FanPosition);
+                TownTestKit.Tap(Camera.main, CorePurposes.FanPosition);
                 Engine.Frame();
                 Assert.False(fan.isPlaying);
 
                 // The trash bin's lid: a tap opens it, another closes it.
-                Transform lid = Find("Trashbin").transform.Find("Lid");
-                TownStartWorld.TapWorld(CorePurposes.TrashbinPosition);
+                Transform lid = GameObject.Find("Trashbin").transform.Find("Lid");
+                TownTestKit.Tap(Camera.main, CorePurposes.TrashbinPosition);
                 Engine.RunFor(1f);
                 Assert.Equal(-90f, Mathf.DeltaAngle(0f, lid.eulerAngles.z), 1);
-                TownStartWorld.TapWorld(CorePurposes.TrashbinPosition);
+                TownTestKit.Tap(Camera.main, CorePurposes.TrashbinPosition);
                 Engine.RunFor(1f);
                 Assert.Equal(0f, Mathf.DeltaAngle(0f, lid.eulerAngles.z), 1);
 
                 // The trash bin takes the ball away.
-                Drag(ball.transform.position, CorePurposes.TrashbinPosition);
+                TownStartWorld.DragWorld(ball.transform.position, CorePurposes.TrashbinPosition, 2f);
                 Assert.False(ball.gameObject.activeSelf);
             }
         }

@@ -14,42 +14,22 @@ namespace TownTests
     [Collection("Engine")]
     public class Street1EndsTests
     {
-        private static T Find<T>(string name) where T : Component
-        {
-            return GameObject.Find(name).GetComponent<T>();
-        }
-
-        /// <summary>A drag across the screen in steps a tenth of a second apart, as input lines give it.</summary>
-        private static void Drag(Vector2 from, Vector2 to, float hold = 0.1f, float after = 2f)
-        {
-            Input.SimulateTouch(from);
-            Engine.RunFor(0.1f);
-            for (int i = 1; i <= 4; i++)
-            {
-                Input.SimulateMove(Vector2.Lerp(from, to, i / 4f));
-                Engine.RunFor(0.1f);
-            }
-            Engine.RunFor(hold);
-            Input.SimulateRelease();
-            Engine.RunFor(after);
-        }
-
         private static void DragWorld(Vector3 from, Vector3 to)
         {
-            Drag(TownEditor.ScreenPoint(Camera.main, from), TownEditor.ScreenPoint(Camera.main, to), 1f);
+            TownTestKit.DragScreen(TownEditor.ScreenPoint(Camera.main, from), TownEditor.ScreenPoint(Camera.main, to), 1f);
         }
 
         private static void PanToLeftEnd()
         {
             Engine.RunFor(3f);
-            for (int i = 0; i < 3; i++) Drag(new Vector2(300f, 600f), new Vector2(1500f, 600f));
+            for (int i = 0; i < 3; i++) TownTestKit.DragScreen(new Vector2(300f, 600f), new Vector2(1500f, 600f));
             Engine.RunFor(3f);
         }
 
         private static void PanToRightEnd()
         {
             Engine.RunFor(3f);
-            for (int i = 0; i < 2; i++) Drag(new Vector2(1700f, 600f), new Vector2(200f, 600f));
+            for (int i = 0; i < 2; i++) TownTestKit.DragScreen(new Vector2(1700f, 600f), new Vector2(200f, 600f));
             Engine.RunFor(3f);
         }
 
@@ -67,7 +47,7 @@ namespace TownTests
                 ItemDraggable sausage = TownTestKit.Item<ItemDraggable>(CorePurposes.SausageId);
                 Assert.False(sausage.EffectManager.IsCooking);
                 DragWorld(CorePurposes.SausagePosition, CorePurposes.GrillPosition);
-                Assert.Contains(sausage, Find<ActionAreaCook>("Grill").PossessedObjects);
+                Assert.Contains(sausage, TownTestKit.Find<ActionAreaCook>("Grill").PossessedObjects);
                 Assert.True(sausage.EffectManager.IsCooking);
 
                 // Taken off the grill onto the floor, it stops cooking.
@@ -108,7 +88,7 @@ namespace TownTests
                 // The duck, dropped above the pool's surface, stays in the pool at most at the surface.
                 ItemDraggable duck = TownTestKit.Item<ItemDraggable>(CorePurposes.DuckId);
                 DragWorld(CorePurposes.DuckPosition, CorePurposes.PoolPosition + new Vector3(0.4f, 0.5f, 0f));
-                Assert.Contains(duck, Find<ActionAreaDiving>("Pool").PossessedObjects);
+                Assert.Contains(duck, TownTestKit.Find<ActionAreaDiving>("Pool").PossessedObjects);
                 Assert.True(duck.transform.position.y <= CorePurposes.PoolSurfacePosition.y + 0.3f, "duck at " + duck.transform.position);
 
                 // An item dropped on the stairs: the camera moves up a floor, the item lands on the upper floor.
@@ -119,7 +99,7 @@ namespace TownTests
                 Assert.NotEqual(lower, cameraController.CurrentFloorLevel);
                 Assert.Equal("FloorLevel1", cameraController.CurrentFloorLevel.name);
                 Assert.InRange(Camera.main.transform.position.y, 9f, 11f);
-                Assert.Contains(cup, Find<ActionAreaAttach>("UpperFloorArea").PossessedObjects);
+                Assert.Contains(cup, TownTestKit.Find<ActionAreaAttach>("UpperFloorArea").PossessedObjects);
             }
         }
 

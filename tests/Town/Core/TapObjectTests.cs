@@ -32,8 +32,8 @@ namespace TownTests
                 {
                     GameObject go = new GameObject("Mailbox");
                     Touchable(go, new Vector2(2f, 2f));
-                    tappable = CoreWorld.Serialized(go.AddComponent<ObjectTappable>());
-                    tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", CoreWorld.Any), 0));
+                    tappable = TownEditor.Serialize(go.AddComponent<ObjectTappable>());
+                    tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
                     UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchAction"), h => events.Add("touch"));
                     UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchAndReleaseAction"), h => events.Add("tap"));
                     UnityEventTools.AddPersistentListener((DPTouchEvent)tappable.Get("TouchUpAction"), t => events.Add("up"));

@@ -53,7 +53,7 @@ namespace TownTests
                 Assert.Equal(Milk, milk.color);
                 Assert.True(world.Logged("FillDrinkable"));
 
-                ItemPackableSaveData saved = Assert.IsType<ItemPackableSaveData>(HolidayTestScene.RoundTrip(coconut.GetSaveData()));
+                ItemPackableSaveData saved = Assert.IsType<ItemPackableSaveData>(TownTestKit.RoundTrip(coconut.GetSaveData()));
                 Assert.False(saved.Packed);
                 Assert.False(saved.isEmpty);
                 Assert.Equal(Milk, saved.liquidColor);

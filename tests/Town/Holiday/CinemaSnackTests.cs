@@ -63,7 +63,7 @@ namespace TownTests
             {
                 HolidayTestScene scene = new HolidayTestScene();
                 // The food data asset: the candy's looks, whole first, then bitten, then the bare stick.
-                List<SVGAsset> looks = HolidayTestScene.Art("cotton", 3, 1f, 2f);
+                List<SVGAsset> looks = HolidayAreas.Art("cotton", 3, 1f, 2f);
                 HolidayAreas.RegisterCottonCandyFood(looks);
 
                 CinemaCottonCandy candy = null;

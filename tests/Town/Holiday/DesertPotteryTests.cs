@@ -69,7 +69,7 @@ namespace TownTests
                 Assert.Equal(3f, go.transform.Find("Pivot").localPosition.y, 3);
 
                 // Saved and read back: shape, colours and the baked flag.
-                DesertPotteryPotSaveData saved = (DesertPotteryPotSaveData)HolidayTestScene.RoundTrip(pot.GetSaveData());
+                DesertPotteryPotSaveData saved = (DesertPotteryPotSaveData)TownTestKit.RoundTrip(pot.GetSaveData());
                 Assert.True(saved.baked);
                 Assert.False(saved.broken);
                 Assert.Equal(2, saved.colorList[0]);
@@ -81,7 +81,7 @@ namespace TownTests
                 Assert.Contains("-broken2-", renderers[0].vectorGraphics.name);
                 Assert.True(world.Logged("Desert_Pot_Break"));
                 Assert.Null(renderers[1].vectorGraphics);
-                saved = (DesertPotteryPotSaveData)HolidayTestScene.RoundTrip(pot.GetSaveData());
+                saved = (DesertPotteryPotSaveData)TownTestKit.RoundTrip(pot.GetSaveData());
                 Assert.True(saved.broken);
 
                 // A pot read from the save shows the same broken state.

@@ -37,12 +37,12 @@ namespace TownTests
             using (World world = new World())
             {
                 HolidayTestScene scene = new HolidayTestScene();
-                List<SVGAsset> pucks = HolidayTestScene.Art("puck", 3);
-                List<SVGAsset> skis = HolidayTestScene.Art("ski", 3);
+                List<SVGAsset> pucks = HolidayAreas.Art("puck", 3);
+                List<SVGAsset> skis = HolidayAreas.Art("ski", 3);
 
                 ItemHolidayMountainIceHockey puck = GraphicItem<ItemHolidayMountainIceHockey>(scene, "Puck", pucks, 2);
                 Assert.Same(pucks[2], puck.GetComponentInChildren<SVGRenderer>().vectorGraphics);
-                IceHockeySaveData puckData = Assert.IsType<IceHockeySaveData>(HolidayTestScene.RoundTrip(puck.GetSaveData()));
+                IceHockeySaveData puckData = Assert.IsType<IceHockeySaveData>(TownTestKit.RoundTrip(puck.GetSaveData()));
                 Assert.Equal(2, puckData.SVGIndex);
                 Assert.False(string.IsNullOrEmpty(puckData.UniqueId));
 
@@ -51,7 +51,7 @@ namespace TownTests
                 Assert.Same(pucks[2], otherPuck.GetComponentInChildren<SVGRenderer>().vectorGraphics);
 
                 ItemHolidayMountainRectangleSki ski = GraphicItem<ItemHolidayMountainRectangleSki>(scene, "Ski", skis, 1);
-                SkiSaveData skiData = Assert.IsType<SkiSaveData>(HolidayTestScene.RoundTrip(ski.GetSaveData()));
+                SkiSaveData skiData = Assert.IsType<SkiSaveData>(TownTestKit.RoundTrip(ski.GetSaveData()));
                 Assert.Equal(1, skiData.SVGIndex);
                 Assert.Equal(ski.ItemId, skiData.ItemId);
 
@@ -70,7 +70,7 @@ namespace TownTests
                 WildAnimalTestData.Register(WildAnimalTypes.Bee, WildAnimalTypes.Ladybug);
 
                 ItemWildAnimal bee = WildAnimalTestData.Build(scene, "Bee", WildAnimalTypes.Bee);
-                WildAnimalSaveData beeData = Assert.IsType<WildAnimalSaveData>(HolidayTestScene.RoundTrip(bee.GetSaveData()));
+                WildAnimalSaveData beeData = Assert.IsType<WildAnimalSaveData>(TownTestKit.RoundTrip(bee.GetSaveData()));
                 Assert.Equal(WildAnimalTypes.Bee, beeData.wildAnimalType);
 
                 // A ladybug given the bee's data becomes a bee, with the bee's resting art.
@@ -85,7 +85,7 @@ namespace TownTests
                 {
                     tape = scene.Place(HolidayAreas.MovieTape("Tape", MovieType.None), Vector2.zero);
                 });
-                CinemaMovieTapeSaveData tapeData = Assert.IsType<CinemaMovieTapeSaveData>(HolidayTestScene.RoundTrip(tape.GetSaveData()));
+                CinemaMovieTapeSaveData tapeData = Assert.IsType<CinemaMovieTapeSaveData>(TownTestKit.RoundTrip(tape.GetSaveData()));
                 Assert.Equal(MovieType.None, tapeData.Type);
                 CinemaMovieTape otherTape = null;
                 Engine.Build(() => otherTape = scene.Place(HolidayAreas.MovieTape("Tape2", MovieType.None), Vector2.zero));

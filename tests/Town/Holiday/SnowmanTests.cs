@@ -52,7 +52,7 @@ namespace TownTests
                 Engine.RunFor(1f);
                 Assert.Same(scarfWorn, scarf.GetComponentInChildren<SVGRenderer>().vectorGraphics);
                 Assert.Contains(scarf, scarfSlot.PossessedObjects);
-                SnowManScarfSaveData saved = Assert.IsType<SnowManScarfSaveData>(HolidayTestScene.RoundTrip(scarf.GetSaveData()));
+                SnowManScarfSaveData saved = Assert.IsType<SnowManScarfSaveData>(TownTestKit.RoundTrip(scarf.GetSaveData()));
                 Assert.True(saved.isWeared);
 
                 scene.Drag(scarf.transform.position, new Vector3(-4f, 2f, 0f));

@@ -76,7 +76,7 @@ namespace TownTests
 
                 // Caught in the net's area: from now on only idle animations, every 2 to 3 seconds.
                 GameObject net = new GameObject("Net");
-                HolidayButterflyArea netArea = HolidayTestScene.Editor(net.AddComponent<HolidayButterflyArea>());
+                HolidayButterflyArea netArea = HolidayAreas.Editor(net.AddComponent<HolidayButterflyArea>());
                 bee.OnAttachedToArea(netArea);
                 // (an animation already scheduled before the catch still plays)
                 Engine.RunFor(3.5f);

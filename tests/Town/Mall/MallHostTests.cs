@@ -85,7 +85,7 @@ namespace TownTests
                 Assert.Equal(0, candy.FoodSVGIndex);
 
                 // The loose popcorn (an item 20601 of the default save data, on the floor) dropped on the bucket's right rim slot sits in it.
-                ItemDraggable loose = System.Array.Find(UnityEngine.Object.FindObjectsOfType<ItemDraggable>(), i => i.ItemId == MallAreas.PopCornId && Vector3.Distance(i.transform.position, MallAreas.LoosePopcornPosition) < 0.1f);
+                ItemDraggable loose = TownTestKit.Item<ItemDraggable>(MallAreas.PopCornId, i => Vector3.Distance(i.transform.position, MallAreas.LoosePopcornPosition) < 0.1f);
                 TownTestKit.Lines(MallAreas.BucketLines);
                 Assert.Equal(2, bucket.GetEmptySlotCount());
                 ActionAreaAttachSlot slot = (ActionAreaAttachSlot)((List<ActionArea>)bucket.Get("ownedAreas"))[2];

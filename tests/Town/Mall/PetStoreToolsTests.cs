@@ -17,15 +17,6 @@ namespace TownTests
     [Collection("Engine")]
     public class PetStoreToolsTests
     {
-        private static T Find<T>(int itemId) where T : ItemDraggable
-        {
-            foreach (T item in Object.FindObjectsOfType<T>())
-            {
-                if (item.ItemId == itemId) return item;
-            }
-            return null;
-        }
-
         /// <summary>The pet food of the food type given (the wrapped packet and the open one are the same item).</summary>
         private static ItemPetFood Food(FoodItemTypes type)
         {
@@ -59,13 +50,13 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                EffectController bubbles = (EffectController)Find<MallPetStoreBubbleBlower>(MallAreas.BubbleBlowerId).Get("particle");
+                EffectController bubbles = (EffectController)TownTestKit.Item<MallPetStoreBubbleBlower>(MallAreas.BubbleBlowerId).Get("particle");
                 TownTestKit.Lines(MallAreas.BubbleBlowerLines);
                 Assert.True(bubbles.isPlaying());
                 TownTestKit.Lines(MallAreas.BubbleBlowerLines);
                 Assert.False(bubbles.isPlaying());
 
-                MallPetStoreHairDryer dryer = Find<MallPetStoreHairDryer>(MallAreas.HairDryerId);
+                MallPetStoreHairDryer dryer = TownTestKit.Item<MallPetStoreHairDryer>(MallAreas.HairDryerId);
                 string[] lines = MallAreas.HairDryerLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True(((EffectController)dryer.Get("particle")).isPlaying());
@@ -73,7 +64,7 @@ namespace TownTests
                 TownTestKit.Lines(string.Join("\n", lines, lines.Length - 2, 2));
                 Assert.False((bool)dryer.Get("isOn"));
 
-                ItemPetStoreTools comb = Find<ItemPetStoreTools>(MallAreas.PetCombId);
+                ItemPetStoreTools comb = TownTestKit.Item<ItemPetStoreTools>(MallAreas.PetCombId);
                 lines = MallAreas.PetCombLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True((bool)comb.Get("IsDraggingOverPet"));
@@ -89,7 +80,7 @@ namespace TownTests
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ActionAreaPetMouth mouth = Object.FindObjectOfType<ActionAreaPetMouth>();
-                ItemPetThermometer thermometer = Find<ItemPetThermometer>(MallAreas.ThermometerId);
+                ItemPetThermometer thermometer = TownTestKit.Item<ItemPetThermometer>(MallAreas.ThermometerId);
                 TownTestKit.Lines(MallAreas.ThermometerLines);
                 Assert.Contains(thermometer, mouth.PossessedObjects);
                 Assert.True((bool)((StreetSVGAnimator)thermometer.Get("animator")).Get("_isPlaying"));
@@ -97,7 +88,7 @@ namespace TownTests
             });
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                ItemPetToy bone = Find<ItemPetToy>(MallAreas.ToyBoneId);
+                ItemPetToy bone = TownTestKit.Item<ItemPetToy>(MallAreas.ToyBoneId);
                 TownTestKit.Lines(MallAreas.PetToyLines);
                 Assert.Contains(bone, Object.FindObjectOfType<ActionAreaPetMouth>().PossessedObjects);
             });

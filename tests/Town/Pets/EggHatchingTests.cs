@@ -38,7 +38,7 @@ namespace TownTests
             Assert.NotSame(frames[0], crack.SvgRender.vectorGraphics);
 
             // The egg is saved and loaded back as a scene load does, then the scene finishes loading.
-            HatchableEggSaveData saved = (HatchableEggSaveData)PetsKit.RoundTrip(egg.GetSaveData());
+            HatchableEggSaveData saved = (HatchableEggSaveData)TownTestKit.RoundTrip(egg.GetSaveData());
             Assert.Equal(0.5f, saved.HatchProgress);
             egg.SetHatchProgress(0f);
             egg.ApplySaveData(saved);

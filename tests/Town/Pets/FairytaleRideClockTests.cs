@@ -15,7 +15,7 @@ namespace TownTests
         {
             PetsKit kit = new PetsKit("General_Clock_Cuckoo");
             PetsAreas.CuckooClockParts parts = PetsAreas.CuckooClock(null, new Vector3(1f, 0f, 0f));
-            PetsKit.Run(0.2f);
+            TownTestKit.Wait(0.2f);
             Assert.False(kit.Playing("General_Clock_Cuckoo"));
 
             kit.Tap(1f, 1f);
@@ -23,7 +23,7 @@ namespace TownTests
             Assert.False(parts.BirdClose.SvgRender.enabled);
             Assert.True(kit.Playing("General_Clock_Cuckoo"));
 
-            PetsKit.Run(parts.BirdOpen.Duration + 0.3f);
+            TownTestKit.Wait(parts.BirdOpen.Duration + 0.3f);
             Assert.False(parts.BirdOpen.SvgRender.enabled);
             Assert.True(parts.BirdClose.SvgRender.enabled);
 

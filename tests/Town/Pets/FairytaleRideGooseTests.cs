@@ -22,7 +22,7 @@ namespace TownTests
             ball.Initialize();
 
             kit.Drag(new Vector3(3f, 0f, 0f), parts.Goose.transform.position, 8);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(ball, parts.Pool.PossessedObjects);
 
             // The floor the laid item lands on.
@@ -34,7 +34,7 @@ namespace TownTests
             kit.Tap(goose.x, goose.y);
             Engine.Frame();
             Assert.True(kit.Playing("FairyTailRide_Goose_Laying"));
-            PetsKit.Run(3f);
+            TownTestKit.Wait(3f);
 
             Assert.Empty(parts.Pool.PossessedObjects);
             Assert.Contains(ball, floor.PossessedObjects);

@@ -44,22 +44,22 @@ namespace TownTests
             // The sword's stand takes the sword only; it sits upside down, raised 4 units.
             Assert.False(stand.CanItemTriggerArea(cap));
             kit.Drag(new Vector3(0f, -3.9f, 0f), stand.transform.position);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(sword, stand.PossessedObjects);
             Assert.Equal(180f, sword.transform.localEulerAngles.z, 1);
             Assert.Equal(4f, sword.transform.localPosition.y, 2);
 
             // The string holds an item: the coin goes on it.
             kit.Drag(new Vector3(-3f, -3.9f, 0f), stringSlot.transform.position);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(coin, stringSlot.PossessedObjects);
 
             // The egg put in the wood box, then the cap on it: the inside and the egg hide.
             kit.Drag(egg.transform.position, box.Inside.transform.position);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(egg, box.Inside.PossessedObjects);
             kit.Drag(cap.transform.position, box.Lid.transform.position);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(cap, box.Lid.PossessedObjects);
             Assert.Equal(ObjectState.InActiveAndHiding, box.Inside.CurrentState);
         }
@@ -81,19 +81,19 @@ namespace TownTests
             egg.Initialize();
 
             kit.Tap(3f, -3f);
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.False(pile.Packed.enabled);
             Assert.True(pile.Unpacked.enabled);
             Assert.True(kit.Playing("Clock"));
-            Assert.False(((ItemPackableSaveData)PetsKit.RoundTrip(pile.Pile.GetSaveData())).Packed);
+            Assert.False(((ItemPackableSaveData)TownTestKit.RoundTrip(pile.Pile.GetSaveData())).Packed);
 
             TownTestKit.Press(kit.Camera, new Vector3(-3f, -3f, 0f), new Vector3(-2f, -3f, 0f), 4);
             Assert.Same(coin.Stand, coin.Art.vectorGraphics);
             Input.SimulateRelease();
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.Same(coin.Lie, coin.Art.vectorGraphics);
 
-            GoldEggSaveData saved = (GoldEggSaveData)PetsKit.RoundTrip(egg.GetSaveData());
+            GoldEggSaveData saved = (GoldEggSaveData)TownTestKit.RoundTrip(egg.GetSaveData());
             Assert.Equal(PetsAreas.GoldEggColor, saved.EggColor);
         }
 
@@ -117,19 +117,19 @@ namespace TownTests
             kit.Tap(-4f, 2f);
             Assert.True(ball.Move.IsPlaying("SmallBlackBallMoveOut"));
             Assert.Equal(1f, ball.Move["SmallBlackBallMoveOut"].speed);
-            PetsKit.Run(5.2f);
+            TownTestKit.Wait(5.2f);
             Assert.True(ball.Move.IsPlaying("SmallBlackBallMoveOut"));
             Assert.Equal(-1f, ball.Move["SmallBlackBallMoveOut"].speed);
 
             TownTestKit.Press(kit.Camera, new Vector3(4f, -3f, 0f), new Vector3(0f, 1f, 0f), 6);
-            PetsKit.Run(0.3f);
+            TownTestKit.Wait(0.3f);
             Assert.True(axe.Cut.isPlaying);
             Assert.True(kit.Playing("FairyTailRide_AxeSword_Swing"));
-            Input.SimulateMove(TouchTestScene.ScreenPoint(kit.Camera, 3f, -3f));
-            PetsKit.Run(0.3f);
+            Input.SimulateMove(TownTestKit.ScreenPoint(kit.Camera, 3f, -3f));
+            TownTestKit.Wait(0.3f);
             Assert.False(axe.Cut.isPlaying);
             Input.SimulateRelease();
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
         }
         [Fact]
         public void TheRibbonUnlocksTheCakeAndAPieceFitsOnlyItsOwnSlot()
@@ -154,17 +154,17 @@ namespace TownTests
             Assert.False(cake.Slots[0].CanItemTriggerArea(first));
 
             kit.Tap(0f, -0.3f);
-            PetsKit.Run(0.3f);
+            TownTestKit.Wait(0.3f);
             Assert.True(cake.Cake.IsUnlocked);
-            Assert.True(((FairytaleRideBigCakeSaveData)PetsKit.RoundTrip(cake.Cake.GetSaveData())).isUnlock);
+            Assert.True(((FairytaleRideBigCakeSaveData)TownTestKit.RoundTrip(cake.Cake.GetSaveData())).isUnlock);
 
             // The scene entered again: the slots wake; a piece fits only the slot of its index.
             kit.SceneInitialized();
             kit.Drag(new Vector3(3f, -3f, 0f), cake.Slots[0].transform.position);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.DoesNotContain(second, cake.Slots[0].PossessedObjects);
             kit.Drag(new Vector3(-3f, -3f, 0f), cake.Slots[0].transform.position);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             // The piece stays on the cake: its slot is off, and the piece in it with it.
             Assert.Contains(first, cake.Slots[0].PossessedObjects);
             Assert.Equal(ObjectState.InActive, cake.Slots[0].CurrentState);

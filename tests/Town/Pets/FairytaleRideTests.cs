@@ -41,7 +41,7 @@ namespace TownTests
             Assert.False(closed.activeSelf);
             Assert.Equal(ObjectState.InActive, area.CurrentState);
 
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
             Vector3 p = flyBook.transform.position;
             Assert.InRange(p.x, 0.9f, 5.1f);
             Assert.InRange(p.y, 1.9f, 4.1f);
@@ -50,7 +50,7 @@ namespace TownTests
             Assert.False(book.IsOpen);
             Assert.Equal(ObjectState.Active, area.CurrentState);
             Vector3 stopped = flyBook.transform.position;
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.Equal(stopped, flyBook.transform.position);
         }
             [Fact]
@@ -67,13 +67,13 @@ namespace TownTests
             EffectController sunray = set.Sunray;
             throne.Initialize();
 
-            ItemPet pet = kit.Pet("Cat", new Vector3(-3f, 0f, 0f));
+            ItemPet pet = PetsAreas.Pet("Cat", new Vector3(-3f, 0f, 0f));
             pet.Initialize();
             Engine.Frame();
             Assert.False(mirrorFace.enabled);
 
             kit.Drag(new Vector3(-3f, 0f, 0f), new Vector3(3f, 0f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, throne.PossessedObjects);
             Assert.True(mirror.IsShowingFace);
             Assert.True(mirrorFace.enabled);
@@ -83,7 +83,7 @@ namespace TownTests
             Assert.False(guard.IsMoved);
 
             kit.Drag(new Vector3(3f, 0f, 0f), new Vector3(-2f, 3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.DoesNotContain(pet, throne.PossessedObjects);
             Assert.False(mirror.IsShowingFace);
             Assert.False(mirrorFace.enabled);

@@ -37,7 +37,7 @@ namespace TownTests
 
             // The touch on the patch end takes the first patch and the same finger carries it away.
             kit.Drag(new Vector3(0.9f, 0f, 0f), new Vector3(3f, 2f, 0f), 8);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Single(roll.PatchCache.PossessedObjects);
             Assert.Contains(first, floor.PossessedObjects);
             Assert.Equal(3f, first.transform.position.x, 1);
@@ -46,17 +46,17 @@ namespace TownTests
             // Scissors whose tip (0.5 left of their centre) is held over the roll cut the other patch off, one unit right.
             FirstAidCenterForfex forfex = PetsAreas.Forfex(null, new Vector3(4f, -2f, 0f)).Forfex;
             forfex.Initialize();
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(kit.Camera, 4f, -2f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(kit.Camera, 4f, -2f));
             Engine.Frame();
             for (int i = 1; i <= 8; i++)
             {
-                Input.SimulateMove(TouchTestScene.ScreenPoint(kit.Camera, 4f - 3.5f * i / 8f, -2f + 2f * i / 8f));
+                Input.SimulateMove(TownTestKit.ScreenPoint(kit.Camera, 4f - 3.5f * i / 8f, -2f + 2f * i / 8f));
                 Engine.Frame();
             }
-            PetsKit.Run(1.2f);
+            TownTestKit.Wait(1.2f);
             Input.SimulateRelease();
             Engine.Frame();
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
 
             Assert.Empty(roll.PatchCache.PossessedObjects);
             Assert.Contains(second, floor.PossessedObjects);
@@ -77,26 +77,26 @@ namespace TownTests
             FirstAidCenterMedicineBottle bottle = bottleParts.Bottle;
             bottle.Initialize();
 
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(kit.Camera, 3f, 0f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(kit.Camera, 3f, 0f));
             Engine.Frame();
             for (int i = 1; i <= 8; i++)
             {
-                Input.SimulateMove(TouchTestScene.ScreenPoint(kit.Camera, 3f - 3f * i / 8f, 0f));
+                Input.SimulateMove(TownTestKit.ScreenPoint(kit.Camera, 3f - 3f * i / 8f, 0f));
                 Engine.Frame();
             }
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.False(bottleParts.Cover.activeSelf);
             Assert.True(bottleParts.Tilt.localEulerAngles.z > 1f);
             Assert.True(parts.Effect.isPlaying());
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Input.SimulateRelease();
             Engine.Frame();
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
 
             // The art follows a second after the tint; the cover is back once the bottle no longer pours.
             Assert.Same(parts.Svgs[(int)BandagePatchColor.Blue], parts.Render.vectorGraphics);
             Assert.True(bottleParts.Cover.activeSelf);
-            BandagePatchSaveData saved = (BandagePatchSaveData)PetsKit.RoundTrip(patch.GetSaveData());
+            BandagePatchSaveData saved = (BandagePatchSaveData)TownTestKit.RoundTrip(patch.GetSaveData());
             Assert.Equal((int)BandagePatchColor.Blue, saved.color);
             patch.ApplySaveData(saved);
             Assert.Same(parts.Svgs[(int)BandagePatchColor.Blue], parts.Render.vectorGraphics);

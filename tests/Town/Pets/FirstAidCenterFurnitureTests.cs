@@ -54,7 +54,7 @@ namespace TownTests
                 Assert.DoesNotContain(film, printer.PossessedObjects);
                 Assert.Equal(FilmType.Chicken, (FilmType)film.Get("filmType"));
                 Assert.True(film.gameObject.activeInHierarchy);
-                Assert.Equal(3, ((CTFilmSaveData)PetsKit.RoundTrip(film.GetSaveData())).filmType);
+                Assert.Equal(3, ((CTFilmSaveData)TownTestKit.RoundTrip(film.GetSaveData())).filmType);
             });
         }
 
@@ -163,7 +163,7 @@ namespace TownTests
             Assert.True(kit.Playing("Pet_Cat_Meow"));
             Assert.False(pet.PetVisual.IsSleeping);
             Input.SimulateRelease();
-            PetsKit.Run(2f);
+            TownTestKit.Wait(2f);
 
             // The breathing machine's head: its screen is on while it is held, the pet falls asleep.
             HoldHead(kit, new Vector3(-0.2f, -0.7f, 0f), new Vector3(2.8f, 0f, 0f));
@@ -171,7 +171,7 @@ namespace TownTests
             Assert.True(kit.Playing("BreathingMachine_Running"));
             Assert.True(pet.PetVisual.IsSleeping);
             Input.SimulateRelease();
-            PetsKit.Run(2f);
+            TownTestKit.Wait(2f);
             Assert.False(breathing.Screen.activeSelf);
             Assert.Equal(-0.2f, breathing.Head.transform.position.x, 1);
         }
@@ -179,15 +179,15 @@ namespace TownTests
         /// <summary>Touches a machine's head, carries the finger to a point and holds it there a second.</summary>
         private static void HoldHead(PetsKit kit, Vector3 head, Vector3 to)
         {
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(kit.Camera, head.x, head.y));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(kit.Camera, head.x, head.y));
             Engine.Frame();
             for (int i = 1; i <= 8; i++)
             {
                 Vector3 p = Vector3.Lerp(head, to, i / 8f);
-                Input.SimulateMove(TouchTestScene.ScreenPoint(kit.Camera, p.x, p.y));
+                Input.SimulateMove(TownTestKit.ScreenPoint(kit.Camera, p.x, p.y));
                 Engine.Frame();
             }
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
         }
     }
 }

@@ -28,14 +28,14 @@ namespace TownTests
             injector.Initialize();
 
             // Picked up and carried until the tip is over the bottle, then held there.
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(kit.Camera, -3f, 0f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(kit.Camera, -3f, 0f));
             Engine.Frame();
             for (int i = 1; i <= 10; i++)
             {
-                Input.SimulateMove(TouchTestScene.ScreenPoint(kit.Camera, -3f + 0.56f * i, 0f));
+                Input.SimulateMove(TownTestKit.ScreenPoint(kit.Camera, -3f + 0.56f * i, 0f));
                 Engine.Frame();
             }
-            PetsKit.Run(2f);
+            TownTestKit.Wait(2f);
             Input.SimulateRelease();
             Engine.Frame();
 
@@ -43,13 +43,13 @@ namespace TownTests
             Assert.Equal(Color.red, water.color);
             Assert.Equal(1f, water.transform.localScale.x, 2);
 
-            FirstAidCenterInjectorSaveData saved = (FirstAidCenterInjectorSaveData)PetsKit.RoundTrip(injector.GetSaveData());
+            FirstAidCenterInjectorSaveData saved = (FirstAidCenterInjectorSaveData)TownTestKit.RoundTrip(injector.GetSaveData());
             Assert.Equal(-1f, saved.pistonLocalPosition.x, 2);
             Assert.Equal(Color.red, saved.color);
 
             injector.OnPistonTap();
             Assert.True(effect.isPlaying());
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
             Assert.False(effect.isPlaying());
             Assert.Equal(0f, piston.localPosition.x, 2);
             Assert.Equal(0f, water.transform.localScale.x, 2);

@@ -34,7 +34,7 @@ namespace TownTests
             float angle = Mathf.DeltaAngle(0f, slotParent.localEulerAngles.z);
             Assert.True(angle < -1f && angle >= -45.01f, "slot angle " + angle);
 
-            CafeIcecreamBallSaveData saved = (CafeIcecreamBallSaveData)PetsKit.RoundTrip(ball.GetSaveData());
+            CafeIcecreamBallSaveData saved = (CafeIcecreamBallSaveData)TownTestKit.RoundTrip(ball.GetSaveData());
             Assert.Equal(angle, Mathf.DeltaAngle(0f, saved.SlotAngle), 2);
             slotParent.localEulerAngles = Vector3.zero;
             ball.ApplySaveData(saved);

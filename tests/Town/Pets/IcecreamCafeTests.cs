@@ -25,7 +25,7 @@ namespace TownTests
             Transform fill = counter.Fill;
             container.Initialize();
             kit.SceneInitialized();
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
 
             Assert.Equal(3, pool.PossessedObjects.Count);
             Assert.Equal(ObjectState.InActiveAndHiding, balls[0].CurrentState);
@@ -33,7 +33,7 @@ namespace TownTests
             Assert.Equal(1f, fill.position.y, 3);
 
             kit.Tap(0f, 0f);
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
 
             Assert.Equal(2, pool.PossessedObjects.Count);
             CafeIcecreamBall handedOut = balls[0];
@@ -48,7 +48,7 @@ namespace TownTests
         public void ABallShowsItsSyrupAndKeepsItInItsSaveData()
         {
             PetsKit kit = new PetsKit();
-            ActionAreaAttach pool = kit.Make<ActionAreaAttach>("Counter");
+            ActionAreaAttach pool = PetsAreas.Make<ActionAreaAttach>("Counter");
             SVGAsset[] syrups = PetsAreas.Syrups();
             CafeIcecreamBall ball = PetsAreas.IcecreamBall("Ball", pool, syrups);
             ball.Initialize();
@@ -58,7 +58,7 @@ namespace TownTests
             ball.SetFlavor(SyrupFlavor.Blue);
             Assert.Same(syrups[1], syrup.vectorGraphics);
 
-            CafeIcecreamBallSaveData saved = (CafeIcecreamBallSaveData)PetsKit.RoundTrip(ball.GetSaveData());
+            CafeIcecreamBallSaveData saved = (CafeIcecreamBallSaveData)TownTestKit.RoundTrip(ball.GetSaveData());
             Assert.Equal(SyrupFlavor.Blue, saved.Flavor);
 
             ball.SetFlavor(SyrupFlavor.None);

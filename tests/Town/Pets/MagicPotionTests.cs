@@ -37,18 +37,18 @@ namespace TownTests
 
             // The stopper put on the second potion: held over the cauldron it keeps its liquid.
             kit.Drag(new Vector3(4f, -3f, 0f), stoppered.StopperArea.transform.position);
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.Contains(stopper, stoppered.StopperArea.PossessedObjects);
             Assert.True(stoppered.Potion.HasStopper);
             Vector3 over = set.PourArea.transform.position;
             kit.Drag(stoppered.Potion.transform.position, over);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.False(stoppered.Potion.IsEmpty);
             Assert.Equal(before, set.Liquid.color);
 
             // The open potion pours: empty, and the cauldron's liquid green.
             kit.Drag(new Vector3(-2f, -3f, 0f), over);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.True(potion.Potion.IsEmpty);
             Assert.Equal(Color.green.r, set.Liquid.color.r, 2);
             Assert.Equal(Color.green.g, set.Liquid.color.g, 2);

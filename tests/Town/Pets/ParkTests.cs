@@ -20,17 +20,17 @@ namespace TownTests
             fan.Initialize();
 
             kit.Tap(0f, 0f);
-            PetsKit.Run(1.2f);
+            TownTestKit.Wait(1.2f);
             Assert.Equal(1080f, (float)fan.Get("currentSpeed"), 1);
             float before = blades.eulerAngles.z;
             Engine.Frame();
             Assert.NotEqual(before, blades.eulerAngles.z);
 
             kit.Tap(0f, 0f);
-            PetsKit.Run(1.2f);
+            TownTestKit.Wait(1.2f);
             Assert.Equal(0f, (float)fan.Get("currentSpeed"));
             float stopped = blades.eulerAngles.z;
-            PetsKit.Run(0.3f);
+            TownTestKit.Wait(0.3f);
             Assert.Equal(stopped, blades.eulerAngles.z);
         }
     }

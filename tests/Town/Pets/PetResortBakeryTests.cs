@@ -30,18 +30,18 @@ namespace TownTests
             candy.Initialize();
 
             // Picked up and held over the cake for a little over two seconds.
-            Input.SimulateTouch(TouchTestScene.ScreenPoint(kit.Camera, -3f, 0f));
+            Input.SimulateTouch(TownTestKit.ScreenPoint(kit.Camera, -3f, 0f));
             Engine.Frame();
             for (int i = 1; i <= 6; i++)
             {
-                Input.SimulateMove(TouchTestScene.ScreenPoint(kit.Camera, -3f + i, 0.3f));
+                Input.SimulateMove(TownTestKit.ScreenPoint(kit.Camera, -3f + i, 0.3f));
                 Engine.Frame();
             }
             Assert.True(sprinkle.isPlaying());
-            PetsKit.Run(1.2f);
+            TownTestKit.Wait(1.2f);
             int midway = System.Array.FindAll(candies, c => c.enabled).Length;
             Assert.InRange(midway, 1, 3);
-            PetsKit.Run(2f);
+            TownTestKit.Wait(2f);
             Input.SimulateRelease();
             Engine.Frame();
 
@@ -50,7 +50,7 @@ namespace TownTests
             Assert.True(cake.HaveNotDecoration);
             Assert.DoesNotContain(decorations, d => d.enabled);
 
-            CakeDecorationSaveData saved = (CakeDecorationSaveData)PetsKit.RoundTrip(cake.GetSaveData());
+            CakeDecorationSaveData saved = (CakeDecorationSaveData)TownTestKit.RoundTrip(cake.GetSaveData());
             Assert.Equal(4, saved.CandyCount);
             Assert.Equal(-1, saved.DecorateIndex);
 

@@ -31,7 +31,7 @@ namespace TownTests
                 PetResortBigCakeItem cake = Object.FindObjectOfType<PetResortBigCakeItem>();
                 Assert.True(cake.HaveNotDecoration);
                 TownTestKit.Lines(BagOverCake);
-                Assert.Equal(1, ((CakeDecorationSaveData)PetsKit.RoundTrip(cake.GetSaveData())).DecorateIndex);
+                Assert.Equal(1, ((CakeDecorationSaveData)TownTestKit.RoundTrip(cake.GetSaveData())).DecorateIndex);
 
                 PetsResortCakeBowlTool bowl = Object.FindObjectOfType<PetsResortCakeBowlTool>();
                 PetsResortCupcakeMoldTool left = null, right = null;

@@ -25,7 +25,7 @@ namespace TownTests
             ball.Initialize();
 
             kit.Drag(new Vector3(-3f, -2f, 0f), new Vector3(3f, 2f, 0f));
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.Contains(ball, water.PossessedObjects);
             Assert.True(kit.Playing("DeepSea_WaterSurface_Splash"));
 

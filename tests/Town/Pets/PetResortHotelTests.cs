@@ -31,7 +31,7 @@ namespace TownTests
             ActionAreaAttach secondLeft = (ActionAreaAttach)second.Get("roomLeftSlotArea");
 
             kit.Drag(new Vector3(2f, -3f, 0f), new Vector3(-0.5f, 2f, 0f));
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
 
             Assert.Contains(second, firstRight.PossessedObjects);
             Assert.True(first.GetRightAreaHaveChild());
@@ -42,7 +42,7 @@ namespace TownTests
             Assert.True(kit.Playing("PetResort_PetHouse_Attach"));
 
             kit.Drag(new Vector3(1f, 2f, 0f), new Vector3(3f, -3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.DoesNotContain(second, firstRight.PossessedObjects);
             Assert.Equal(ObjectState.Active, secondLeft.CurrentState);
         }

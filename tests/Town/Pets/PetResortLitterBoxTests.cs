@@ -19,7 +19,6 @@ namespace TownTests
             PetsKit kit = new PetsKit();
             // The item pool adds its items' sounds to the item sound manager's custom list.
             kit.ItemSounds.gameObject.Child("Custom").AddComponent<SoundList>();
-            TownTestKit.SetStatic(typeof(ItemDraggablePoolManager), "instance", null);
             Resources.Register(TownPrefabs.ItemPath(PetsAreas.PoopId), Engine.BuildAsset(() =>
             {
                 ItemDraggable prefab = PetsAreas.Poop(null, Vector3.zero);
@@ -29,14 +28,14 @@ namespace TownTests
             PetsAreas.LitterBoxParts box = PetsAreas.LitterBox(null, new Vector3(-2f, 1f, 0f));
             box.Box.Initialize();
 
-            ItemPet pet = kit.Pet("Dog", new Vector3(2f, -2f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(2f, -2f, 0f));
             pet.Initialize();
             // A pet's poops are pooled when its data is applied, as a load does.
-            pet.ApplySaveData(PetsKit.RoundTrip(pet.GetSaveData()));
+            pet.ApplySaveData(TownTestKit.RoundTrip(pet.GetSaveData()));
             Assert.Empty(box.Litter.PossessedObjects);
 
             kit.Drag(new Vector3(2f, -2f, 0f), new Vector3(-2f, 1f, 0f));
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
             Assert.Contains(pet, box.Area.PossessedObjects);
             Assert.Single(box.Litter.PossessedObjects);
             Assert.IsType<ItemPetPoop>(box.Litter.PossessedObjects[0]);

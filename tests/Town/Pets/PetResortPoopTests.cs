@@ -32,7 +32,7 @@ namespace TownTests
             Assert.False(bag.Packed);
 
             kit.Drag(new Vector3(-3f, 0f, 0f), new Vector3(2f, 0f, 0f), 10);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
 
             Assert.DoesNotContain(poop, floor.PossessedObjects);
             Assert.Contains(poop, bagInside.PossessedObjects);
@@ -42,7 +42,7 @@ namespace TownTests
             Assert.False(bagInside.gameObject.activeSelf);
             Assert.True(kit.Playing("PetResort_Poop_Wrap"));
 
-            PoopBagSaveData saved = (PoopBagSaveData)PetsKit.RoundTrip(bag.GetSaveData());
+            PoopBagSaveData saved = (PoopBagSaveData)TownTestKit.RoundTrip(bag.GetSaveData());
             Assert.True(saved.Packed);
             bag.ResetData();
             Assert.False(bag.Packed);

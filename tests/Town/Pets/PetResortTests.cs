@@ -31,7 +31,7 @@ namespace TownTests
             Assert.True(closed.activeSelf);
             Assert.False(petArea.gameObject.activeSelf);
 
-            PetResortPetBoxSaveData saved = (PetResortPetBoxSaveData)PetsKit.RoundTrip(box.GetSaveData());
+            PetResortPetBoxSaveData saved = (PetResortPetBoxSaveData)TownTestKit.RoundTrip(box.GetSaveData());
             Assert.False(saved.isOpen);
 
             kit.Tap(1f, 1f);
@@ -48,19 +48,19 @@ namespace TownTests
             PetsKit kit = new PetsKit();
             PetsAreas.PetBoxParts parts = PetsAreas.PetBox(null, new Vector3(1f, 1f, 0f));
             parts.Box.Initialize();
-            ItemPet dog = kit.Pet("Dog", new Vector3(-3f, -2f, 0f));
-            ItemPet cat = kit.Pet("Cat", new Vector3(3f, -2f, 0f));
+            ItemPet dog = PetsAreas.Pet("Dog", new Vector3(-3f, -2f, 0f));
+            ItemPet cat = PetsAreas.Pet("Cat", new Vector3(3f, -2f, 0f));
             dog.Initialize();
             cat.Initialize();
 
             kit.Tap(1f, 1f);
             kit.Drag(new Vector3(-3f, -2f, 0f), new Vector3(1.3f, 1.3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.DoesNotContain(dog, parts.PetArea.PossessedObjects);
 
             kit.Tap(0.6f, 0.6f);
             kit.Drag(new Vector3(3f, -2f, 0f), new Vector3(1f, 1f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(cat, parts.PetArea.PossessedObjects);
         }
 
@@ -78,18 +78,18 @@ namespace TownTests
             ActionAreaAttach water = swimming.Area;
             swimming.Owner.Initialize();
 
-            ItemPet pet = kit.Pet("Dog", new Vector3(0f, -2f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(0f, -2f, 0f));
             pet.Initialize();
             Assert.False(pet.PetVisual.HaveMud);
 
             kit.Drag(new Vector3(0f, -2f, 0f), new Vector3(-3f, 2f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, mudArea.PossessedObjects);
             Assert.True(pet.PetVisual.HaveMud);
-            Assert.True(((PetSaveData)PetsKit.RoundTrip(pet.GetSaveData())).HaveMud);
+            Assert.True(((PetSaveData)TownTestKit.RoundTrip(pet.GetSaveData())).HaveMud);
 
             kit.Drag(pet.transform.position, new Vector3(3f, 2f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, water.PossessedObjects);
             Assert.False(pet.PetVisual.HaveMud);
             Assert.True(kit.Playing("SwimmingPool_WaterSplash"));

@@ -26,7 +26,7 @@ namespace TownTests
 
             kit.Tap(-4.5f, 4.4f);
             Assert.True(parts.Toy.isPlaying);
-            PetsKit.Run(0.1f);
+            TownTestKit.Wait(0.1f);
             float progress = parts.Toy.progress;
             Assert.True(progress > 0f);
 
@@ -53,21 +53,21 @@ namespace TownTests
             }
 
             kit.SceneInitialized();
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Equal(1, tree.Branch.PossessedObjects.Count);
             Assert.Equal(1, tree.Pool.PossessedObjects.Count);
 
             // The bag taken off the branch: the next one hangs there half a second later; then the pool is empty.
             ItemDraggable first = tree.Branch.PossessedObjects[0] as ItemDraggable;
             kit.Drag(new Vector3(-3f, 1f, 0f), new Vector3(2f, -2f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(first, floor.PossessedObjects);
             Assert.Equal(1, tree.Branch.PossessedObjects.Count);
             Assert.DoesNotContain(first, tree.Branch.PossessedObjects);
             Assert.Empty(tree.Pool.PossessedObjects);
 
             kit.Drag(new Vector3(-3f, 1f, 0f), new Vector3(0f, -2f, 0f));
-            PetsKit.Run(1.5f);
+            TownTestKit.Wait(1.5f);
             Assert.Empty(tree.Branch.PossessedObjects);
         }
 
@@ -80,16 +80,16 @@ namespace TownTests
             PetsAreas.DivingBoardParts board = PetsAreas.DivingBoard(null, new Vector3(-2f, 3.5f, 0f), mud.Area);
             board.Board.Initialize();
             board.Landing.Initialize();
-            ItemPet pet = kit.Pet("Dog", new Vector3(1f, -3f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(1f, -3f, 0f));
             pet.Initialize();
 
             UnityEngine.Random.InitState(8);
             kit.Drag(new Vector3(1f, -3f, 0f), new Vector3(-2f, 3.5f, 0f));
-            PetsKit.Run(0.3f);
+            TownTestKit.Wait(0.3f);
             Assert.Contains(pet, board.Board.PossessedObjects);
             Assert.False(pet.PetVisual.HaveMud);
 
-            PetsKit.Run(3f);
+            TownTestKit.Wait(3f);
             Assert.DoesNotContain(pet, board.Board.PossessedObjects);
             Assert.Contains(pet, mud.Area.PossessedObjects);
             Assert.True(pet.PetVisual.HaveMud);
@@ -103,20 +103,20 @@ namespace TownTests
             room.Room.Initialize();
             ActionAreaAttach floor = PetsAreas.Area<ActionAreaAttach>("Floor", null, new Vector3(0f, -2f, 0f), new Vector2(10f, 2f));
             floor.Initialize();
-            ItemPet pet = kit.Pet("Dog", new Vector3(-2f, -2f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(-2f, -2f, 0f));
             pet.Initialize();
             Assert.False(room.Inside.CanItemTriggerArea(pet));
 
             kit.Tap(3f, -1.5f);
             Assert.True(kit.Playing("HotelRoom_Door_Open"));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             kit.Drag(new Vector3(-2f, -2f, 0f), new Vector3(3f, -1.5f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, room.Inside.PossessedObjects);
 
             kit.Tap(3.7f, -0.9f);
             Assert.True(kit.Playing("HotelRoom_Door_Close"));
-            Assert.False(room.Inside.CanItemTriggerArea(kit.Pet("Cat", new Vector3(-4f, -2f, 0f))));
+            Assert.False(room.Inside.CanItemTriggerArea(PetsAreas.Pet("Cat", new Vector3(-4f, -2f, 0f))));
         }
     }
 }

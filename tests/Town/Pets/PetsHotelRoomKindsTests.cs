@@ -30,23 +30,23 @@ namespace TownTests
             PetResortHotelRoomNormal other = PetsAreas.HotelRoom("Other", new Vector3(3f, -3f, 0f));
             other.Initialize();
             ActionAreaAttach floor = Floor();
-            ItemPet pet = kit.Pet("Dog", new Vector3(-1f, -3f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(-1f, -3f, 0f));
             pet.Initialize();
             kit.SceneInitialized();
 
             kit.Drag(new Vector3(-1f, -3f, 0f), new Vector3(-3f, 1f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, grass.PetSlot.PossessedObjects);
             Assert.Equal(ObjectState.InActive, grass.Connector.CurrentState);
             kit.Drag(new Vector3(3f, -3f, 0f), new Vector3(-2.3f, 1f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.DoesNotContain(other, grass.Connector.PossessedObjects);
 
             kit.Drag(new Vector3(-3f, 0.4f, 0f), new Vector3(-1f, -3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Equal(ObjectState.Active, grass.Connector.CurrentState);
             kit.Drag(other.transform.position, new Vector3(-2.3f, 1f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(other, grass.Connector.PossessedObjects);
             Assert.Equal(1.2f, other.transform.position.x, 2);
         }
@@ -60,30 +60,30 @@ namespace TownTests
             PetResortHotelRoomArea wall = PetsAreas.HotelRoomWall(null, new Vector3(3f, 2f, 0f));
             wall.Initialize();
             ActionAreaAttach floor = Floor();
-            ItemPet pet = kit.Pet("Dog", new Vector3(1f, -3f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(1f, -3f, 0f));
             pet.Initialize();
             kit.SceneInitialized();
 
             kit.Drag(new Vector3(1f, -3f, 0f), new Vector3(-3f, -3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, hang.PetSlot.PossessedObjects);
             Assert.False(hang.Swing.isPlaying);
 
             kit.Drag(new Vector3(-3f, -3.6f, 0f), new Vector3(1f, -3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             kit.Drag(new Vector3(-3f, -3f, 0f), new Vector3(3f, 2f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(hang.Room, wall.PossessedObjects);
             Assert.False(hang.Swing.isPlaying);
 
             kit.Drag(new Vector3(1f, -3f, 0f), hang.Room.transform.position + PetsAreas.PetSlotOffset);
-            PetsKit.Run(2f);
+            TownTestKit.Wait(2f);
             Assert.Contains(pet, hang.PetSlot.PossessedObjects);
             Assert.True(hang.Swing.isPlaying);
             Assert.True(hang.Hook.gameObject.activeSelf);
 
             kit.Drag(hang.Room.transform.position + new Vector3(0f, -0.7f, 0f), new Vector3(1f, -3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.False(hang.Swing.isPlaying);
         }
 
@@ -96,15 +96,15 @@ namespace TownTests
             PetsAreas.RectangleRoomParts rectangle = PetsAreas.RectangleRoom("Rectangle", new Vector3(3f, 2f, 0f));
             rectangle.Room.Initialize();
             ActionAreaAttach floor = Floor();
-            ItemPet pet = kit.Pet("Dog", new Vector3(1f, -3f, 0f));
+            ItemPet pet = PetsAreas.Pet("Dog", new Vector3(1f, -3f, 0f));
             pet.Initialize();
             kit.SceneInitialized();
 
             kit.Drag(new Vector3(1f, -3f, 0f), new Vector3(-4f, 2f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.True(pet.PetVisual.HaveMud);
             kit.Drag(new Vector3(-4f, 2f, 0f), new Vector3(3f, 2f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(pet, rectangle.Water.PossessedObjects);
             Assert.False(pet.PetVisual.HaveMud);
 
@@ -112,7 +112,7 @@ namespace TownTests
             PetResortHotelRoomNormal room = PetsAreas.HotelRoom("Room", new Vector3(-2f, -3f, 0f));
             room.Initialize();
             kit.Drag(new Vector3(3.9f, 2f, 0f), new Vector3(2.6f, -3f, 0f));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Contains(rectangle.Room, ((ActionAreaAttach)room.Get("roomRightSlotArea")).PossessedObjects);
             Assert.Equal(4f, rectangle.Room.transform.position.x, 2);
             Assert.False(rectangle.Left.gameObject.activeSelf);

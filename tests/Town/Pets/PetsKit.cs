@@ -1,11 +1,10 @@
-// Tests: builders for the Pets area tests (a camera, a scene manager with a sound player, town objects set up
+// Tests: builders for the Pets and Mall item tests (a camera, a scene manager with a sound player, town objects set up
 // as the editor leaves them: empty lists, a static id).
 using System;
 using System.Collections;
 using System.Reflection;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
-using DRATEREX.Town.Mall;
 using TownHost;
 using TownHost.Town;
 using UnityEngine;
@@ -24,24 +23,19 @@ namespace TownTests
         public readonly SoundPlayer SceneSounds;
         public readonly SoundPlayer ItemSounds;
 
-        /// <summary>The layer of drop areas: items raycast it, the camera's touches do not.</summary>
-        public const int AreaLayer = PetsAreas.AreaLayer;
-
         public PetsKit(params string[] soundNames)
         {
             TownTestKit.ResetWorld();
-            ResourceManager.ClearLoadedAssets();
-            TownTestKit.SetStatic(typeof(FoodManager), "instance", null);
             Resources.Register("Managers/FoodManager", ScriptableObject.CreateInstance<FoodManager>());
-            TownTestKit.SetStatic(typeof(PetVisualManager), "instance", null);
             Resources.Register("Managers/PetVisualManager", PetsAreas.PetVisuals());
-            Camera = TouchTestScene.MakeCamera();
-            Camera.cullingMask = ~(1 << AreaLayer);
+            Camera = TownTestKit.MakeCamera();
+            // Drop areas are on the Area layer: items raycast it, the camera's touches do not.
+            Camera.cullingMask = ~(1 << PetsAreas.AreaLayer);
 
             GameObject managerObject = new GameObject("LocalSceneManager");
             SceneSounds = TownTestKit.MakePlayer(managerObject, soundNames);
             SceneManager = managerObject.AddComponent<LocalSceneManager>();
-            Serialized(SceneManager);
+            TownEditor.Serialize(SceneManager);
             SceneManager.Set("soundPlayer", SceneSounds);
             CameraController cameraController = managerObject.Child("Camera").AddComponent<CameraController>();
             cameraController.MainCamera = Camera;
@@ -59,52 +53,10 @@ namespace TownTests
             return SceneSounds.IsSoundPlaying(soundName) || ItemSounds.IsSoundPlaying(soundName);
         }
 
-        /// <summary>A draggable item as its prefab holds it (the host's builder).</summary>
-        public T Item<T>(string name, Vector3 position, GameObject parent = null) where T : ItemDraggable
-        {
-            return PetsAreas.Item<T>(name, position, parent);
-        }
-
-        /// <summary>An effect controller with a one-particle effect prefab (the host's builder).</summary>
-        public static EffectController Effect(GameObject parent, string name)
-        {
-            return PetsAreas.Effect(parent, name);
-        }
-
-        /// <summary>A pet as its prefab holds it (the host's builder).</summary>
-        public ItemPet Pet(string name, Vector3 position, GameObject parent = null)
-        {
-            return PetsAreas.Pet(name, position, parent);
-        }
-
         /// <summary>Touches a world point, carries the finger to another over a few frames, and lets go.</summary>
         public void Drag(Vector3 from, Vector3 to, int steps = 8)
         {
             TownTestKit.Drag(Camera, from, to, steps);
-        }
-
-        /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>
-        public static SaveData RoundTrip(SaveData data)
-        {
-            return TownTestKit.RoundTrip(data);
-        }
-
-        /// <summary>A component on a new object, its lists made empty (the host's builder).</summary>
-        public T Make<T>(string name, GameObject parent = null) where T : Component
-        {
-            return PetsAreas.Make<T>(name, parent);
-        }
-
-        /// <summary>Gives a static object its id, as the scene's uid helper would.</summary>
-        public static T StaticId<T>(T target, string id) where T : SaveableObjectStatic
-        {
-            return PetsAreas.StaticId(target, id);
-        }
-
-        /// <summary>Null serialized lists and arrays become empty ones, as after a load in Unity.</summary>
-        public static void Serialized(object target)
-        {
-            PetsAreas.Serialized(target);
         }
 
         /// <summary>Raises the scene manager's "scene initialized" as the end of a scene load does.</summary>
@@ -117,12 +69,6 @@ namespace TownTests
         public void Tap(float x, float y)
         {
             TownTestKit.Tap(Camera, new Vector3(x, y, 0f));
-        }
-
-        /// <summary>Runs frames for about the given seconds.</summary>
-        public static void Run(float seconds)
-        {
-            TownTestKit.Wait(seconds);
         }
     }
 }

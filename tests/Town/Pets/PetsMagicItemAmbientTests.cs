@@ -28,7 +28,7 @@ namespace TownTests
             stone.Initialize();
 
             kit.Drag(new Vector3(2f, -3f, 0f), new Vector3(-2f, 0f, 0f));
-            PetsKit.Run(0.5f);
+            TownTestKit.Wait(0.5f);
             Assert.Contains(stone, set.Area.PossessedObjects);
             Assert.Equal(color.r, set.Liquid.color.r, 3);
             Assert.Equal(color.g, set.Liquid.color.g, 3);
@@ -45,23 +45,23 @@ namespace TownTests
             {
                 GameObject holder = new GameObject("Holder");
                 door = TownScenes.Door(holder, "Door", new Vector3(0f, 2f, 0f), new Vector3(0f, -2f, 0f), 0);
-                PetsKit.Serialized(door);
-                PetsKit.StaticId((SceneDoorByTweener)door, "S-DOOR");
+                TownEditor.Serialize(door);
+                PetsAreas.StaticId((SceneDoorByTweener)door, "S-DOOR");
                 player = PetsAreas.ParkAmbient(holder, door);
             });
             door.Initialize();
             player.Initialize();
             Assert.False(kit.Playing(PetsAreas.ParkAmbientClosed));
-            PetsKit.Run(0.7f);
+            TownTestKit.Wait(0.7f);
             Assert.True(kit.Playing(PetsAreas.ParkAmbientClosed));
 
             // The door is open at first: a tap on its open leaf closes it (the closed loop again), a tap on the
             // closed leaf opens it (the open loop instead).
             kit.Tap(1.5f, 2f);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.True(kit.Playing(PetsAreas.ParkAmbientClosed));
             kit.Tap(0f, 2f);
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.True(kit.Playing(PetsAreas.ParkAmbientOpen));
             Assert.False(kit.Playing(PetsAreas.ParkAmbientClosed));
         }

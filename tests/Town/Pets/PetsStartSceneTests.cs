@@ -53,14 +53,14 @@ namespace TownTests
             Assert.False(intro.Parts.Logo.gameObject.activeSelf);
 
             intro.Parts.Animator.StartAnimation();
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.True(intro.Parts.Slide.isPlaying);
             Assert.True(intro.Parts.Giant.isPlaying);
             Assert.False(intro.Completed);
-            PetsKit.Run(1.8f);
+            TownTestKit.Wait(1.8f);
             Assert.True(intro.Parts.Sounds.IsPlaying("Playground_DinoSlide"));
 
-            PetsKit.Run(3f);
+            TownTestKit.Wait(3f);
             AssertEnd(intro);
             Assert.Equal(intro.Parts.LogoFinal.position.y, intro.Parts.Logo.position.y, 2);
             Assert.True(intro.Parts.PlayButton.localScale.x >= 0.89f);
@@ -68,7 +68,7 @@ namespace TownTests
             intro.Parts.Animator.AnimateOutPlayButton();
             Assert.True(intro.Parts.Train.isPlaying);
             Assert.True(intro.Parts.Sounds.IsPlaying("AmusementPark_Train_Out"));
-            PetsKit.Run(1f);
+            TownTestKit.Wait(1f);
             Assert.Equal(0f, intro.Parts.PlayButton.localScale.x, 3);
         }
 
@@ -78,11 +78,11 @@ namespace TownTests
             PetsKit kit = new PetsKit();
             Intro intro = Build(kit);
             intro.Parts.Animator.StartAnimation();
-            PetsKit.Run(0.3f);
+            TownTestKit.Wait(0.3f);
 
             Assert.True(intro.Parts.Animator.TrySkipAnimation(null, null));
             AssertEnd(intro);
-            PetsKit.Run(5f);
+            TownTestKit.Wait(5f);
             Assert.False(intro.Parts.Sounds.IsPlaying("Playground_DinoSlide"));
             Assert.Equal(intro.Parts.CameraFinal.position, intro.Parts.Camera.position);
         }

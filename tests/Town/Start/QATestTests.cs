@@ -79,22 +79,22 @@ namespace TownTests
                     TownStartWorld.PlayFromStart();
                     QATestUIController.Instance.ToggleQAUI();
                     int items = LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy);
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(1));
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(1));
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
                     Assert.True(LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy) > items);
 
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
                     QATest qaTest = UnityEngine.Object.FindObjectOfType<QATest>();
                     Assert.True(qaTest.IsRunning);
                     Engine.RunFor(3f);
                     Assert.Contains(town.World.Log, l => l.StartsWith("Drag "));
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(0));
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
                     Assert.False(qaTest.IsRunning);
 
-                    TownStartWorld.Tap(QATestPanel.TogglePoint);
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(2));
-                    TownStartWorld.Tap(QATestPanel.ButtonPoint(1));
+                    TownTestKit.Tap(QATestPanel.TogglePoint);
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(2));
+                    TownTestKit.Tap(QATestPanel.ButtonPoint(1));
                     Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("House1")));
                 }
             }

@@ -22,12 +22,12 @@ namespace TownTests
             {
                 int ballId = TownPrefabs.StreetItems[0];
                 TownStartWorld.PlayFromStart();
-                ItemDraggable ball = TownStartWorld.FindItem(ballId);
+                ItemDraggable ball = TownTestKit.Item<ItemDraggable>(ballId);
                 TownStartWorld.DragWorld(ball.transform.position, new Vector3(2f, TownScenes.FloorPosition.y, 0f));
                 float movedTo = ball.transform.position.x;
 
                 // Through the open door's entrance to House1.
-                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                TownTestKit.Tap(Camera.main, TownScenes.DoorEntrancePosition);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
                 Assert.Equal((int)Games.Street + (int)StreetScenes.House1, LocationTypeHelper.GetCurrentLocationId());
                 Assert.True(((MainUIButton)MainUI.Instance.Get("backButton")).InScreen());
@@ -36,17 +36,17 @@ namespace TownTests
                 // MainUI's back button: to the main area, where the ball is where it was left.
                 TownStartWorld.PressMainUI(TownPrefabs.TopLeft);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
-                Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
+                Assert.Equal(movedTo, TownTestKit.Item<ItemDraggable>(ballId).transform.position.x, 2);
 
                 // And by the doors: there and back again (the entrance's right half: Zenle's hat area reaches its middle).
-                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition + new Vector3(0.5f, 0f, 0f));
+                TownTestKit.Tap(Camera.main, TownScenes.DoorEntrancePosition + new Vector3(0.5f, 0f, 0f));
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
                 // The camera glides to the door you came in by; then its entrance leads back.
                 Engine.RunFor(2f);
-                TownStartWorld.TapWorld(TownScenes.DoorEntrancePosition);
+                TownTestKit.Tap(Camera.main, TownScenes.DoorEntrancePosition);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
                 Assert.Equal(TownScenes.SecondArea, TownLoader.PreviousSceneName);
-                Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
+                Assert.Equal(movedTo, TownTestKit.Item<ItemDraggable>(ballId).transform.position.x, 2);
             }
         }
 
@@ -70,7 +70,7 @@ namespace TownTests
                 TownStartWorld.PressMainUI(TownPrefabs.TopRight);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownLoader.SHARED_STREET_SCENE_NAME)));
                 Engine.RunFor(0.5f);
-                TownStartWorld.TapWorld(TownScenes.SharedStreetPortalPosition);
+                TownTestKit.Tap(Camera.main, TownScenes.SharedStreetPortalPosition);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.SecondArea)));
             }
         }
@@ -89,7 +89,7 @@ namespace TownTests
                 Assert.Null(GameObject.Find("PortalHoliday"));
                 Assert.NotNull(GameObject.Find("PortalMall"));
                 AppLinker.Requests.Clear();
-                TownStartWorld.TapWorld(TownScenes.SharedStreetMallPortalPosition);
+                TownTestKit.Tap(Camera.main, TownScenes.SharedStreetMallPortalPosition);
                 Engine.RunFor(0.5f);
                 ParentsLockDriver.PassParentsLock();
                 Engine.RunFor(0.5f);

@@ -26,7 +26,7 @@ namespace TownTests
                 Assert.True(music.IsPlaying("BGM_Day"));
 
                 // A finger on the ball picks it up.
-                ItemDraggable ball = TownStartWorld.FindItem(TownPrefabs.StreetItems[0]);
+                ItemDraggable ball = TownTestKit.Item<ItemDraggable>(TownPrefabs.StreetItems[0]);
                 Input.SimulateTouch(TownEditor.ScreenPoint(Camera.main, ball.transform.position));
                 Engine.Frame();
                 Assert.True(ItemSoundManager.Instance.GetComponent<SoundPlayer>().IsPlaying("PickUpItem"));
@@ -34,7 +34,7 @@ namespace TownTests
                 Engine.RunFor(1f);
 
                 // A tap on the open door closes it with its sound.
-                TownStartWorld.TapWorld(TownScenes.DoorPosition + new Vector3(1.5f, 0f, 0f));
+                TownTestKit.Tap(Camera.main, TownScenes.DoorPosition + new Vector3(1.5f, 0f, 0f));
                 Assert.True(LocalSceneManager.Instance.SoundPlayer.IsPlaying("Door_Close"));
 
                 // While the next area loads the music stops; it plays again once the area is in.

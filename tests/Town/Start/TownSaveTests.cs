@@ -19,7 +19,7 @@ namespace TownTests
             {
                 int ballId = TownPrefabs.StreetItems[0];
                 TownStartWorld.PlayFromStart();
-                ItemDraggable ball = TownStartWorld.FindItem(ballId);
+                ItemDraggable ball = TownTestKit.Item<ItemDraggable>(ballId);
                 TownStartWorld.DragWorld(ball.transform.position, new Vector3(2f, TownScenes.FloorPosition.y, 0f));
                 float movedTo = ball.transform.position.x;
                 Assert.True(movedTo > 1f, "the ball was dragged to x = " + movedTo);
@@ -29,7 +29,7 @@ namespace TownTests
                 Assert.Contains("\"ItemId\": " + ballId, File.ReadAllText(TownStartWorld.SaveFile));
 
                 TownStartWorld.PlayFromStart();
-                Assert.Equal(movedTo, TownStartWorld.FindItem(ballId).transform.position.x, 2);
+                Assert.Equal(movedTo, TownTestKit.Item<ItemDraggable>(ballId).transform.position.x, 2);
 
                 // Home to the start scene; in a new run's first visit to it, MainUI's reset button is pressed.
                 TownStartWorld.PressMainUI(TownPrefabs.TopLeft);
@@ -42,7 +42,7 @@ namespace TownTests
 
                 TownStartWorld.NewRun();
                 TownStartWorld.PlayFromStart();
-                Assert.Equal(-4f, TownStartWorld.FindItem(ballId).transform.position.x, 1);
+                Assert.Equal(-4f, TownTestKit.Item<ItemDraggable>(ballId).transform.position.x, 1);
             }
         }
 
@@ -72,7 +72,7 @@ namespace TownTests
                 // the trash bin takes it, and the game is closed (it saves).
                 TownStartWorld.PlayFromStart();
                 Engine.RunFor(1f);
-                ItemDraggable ball = TownStartWorld.FindItem(TownPrefabs.StreetItems[0]);
+                ItemDraggable ball = TownTestKit.Item<ItemDraggable>(TownPrefabs.StreetItems[0]);
                 TownStartWorld.DragWorld(ball.transform.position, CorePurposes.TrashbinPosition);
                 Assert.False(ball.gameObject.activeSelf);
                 TownStartWorld.NewRun();

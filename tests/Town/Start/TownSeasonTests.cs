@@ -45,14 +45,14 @@ namespace TownTests
                 TownTests.Starter.StarterTests.UseBuildPlatform("IOS");
                 SceneManager.LoadScene(BootScene.Name);
                 Assert.True(TownStartWorld.RunUntil(() => town.World.Logged("StartSceneManager: intro started.")));
-                TownStartWorld.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+                TownTestKit.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
                 Engine.RunFor(0.5f);
-                TownStartWorld.TapWorld(TownScenes.PlayButtonPosition);
+                TownTestKit.Tap(Camera.main, TownScenes.PlayButtonPosition);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
 
                 int scooterId = TownPrefabs.StreetItems[1];
                 Assert.Equal(TownSeason.Halloween, LinkerGameGlobalManager.CurrentSeason);
-                Assert.NotNull(TownStartWorld.FindItem(scooterId));
+                Assert.NotNull(TownTestKit.Item<ItemDraggable>(scooterId));
                 Assert.True(Decoration("Pumpkins").activeSelf);
                 Assert.False(Decoration("Lanterns").activeSelf);
                 Assert.Equal("ShopSignHalloween", Object.FindObjectOfType<RemoteSettingsChangeItemVisual>().GetComponent<SVGRenderer>().vectorGraphics.name);
@@ -60,8 +60,8 @@ namespace TownTests
                 // A start behind the check keeps the normal season: the scooter is left out, the pumpkins hidden.
                 TownStartWorld.NewRun();
                 TownStartWorld.PlayFromStart();
-                Assert.Null(TownStartWorld.FindItem(scooterId));
-                Assert.NotNull(TownStartWorld.FindItem(TownPrefabs.StreetItems[0]));
+                Assert.Null(TownTestKit.Item<ItemDraggable>(scooterId));
+                Assert.NotNull(TownTestKit.Item<ItemDraggable>(TownPrefabs.StreetItems[0]));
                 Assert.False(Decoration("Pumpkins").activeSelf);
             }
         }

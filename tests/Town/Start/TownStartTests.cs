@@ -23,7 +23,7 @@ namespace TownTests
                 Assert.Equal(TownGameName.MainSceneID, LocationTypeHelper.GetCurrentLocationId());
                 Assert.True(town.World.Logged("TownLoader: loaded " + TownScenes.MainArea));
                 // The default data's basketball stands on the floor where the editor put it.
-                ItemDraggable ball = TownStartWorld.FindItem(TownPrefabs.StreetItems[0]);
+                ItemDraggable ball = TownTestKit.Item<ItemDraggable>(TownPrefabs.StreetItems[0]);
                 Assert.NotNull(ball);
                 Assert.Equal(-4f, ball.transform.position.x, 2);
                 Assert.Equal(TownScenes.FloorPosition.y, ball.transform.position.y, 2);

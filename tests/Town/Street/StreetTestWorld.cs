@@ -2,7 +2,6 @@
 // item uses, the item sound and visual-effect prefabs), and helpers to build items and touch them.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using DRATEREX.Town.Core;
 using TownHost;
 using TownHost.Town;
@@ -16,8 +15,6 @@ namespace TownTests
     /// </summary>
     public sealed class StreetTestWorld : IDisposable
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
         public readonly World World;
         public readonly Camera Camera;
         public readonly DPPlane Plane;
@@ -27,9 +24,9 @@ namespace TownTests
         public StreetTestWorld(params string[] soundNames)
         {
             World = new World();
-            ForgetStatics();
+            TownTestKit.ForgetStatics();
 
-            Camera = TouchTestScene.MakeCamera();
+            Camera = TownTestKit.MakeCamera();
 
             GameObject planeObject = new GameObject("DragPlane");
             Plane = planeObject.AddComponent<DPPlane>();
@@ -50,33 +47,19 @@ namespace TownTests
             BoxCollider2D floorCollider = floorObject.AddComponent<BoxCollider2D>();
             floorCollider.size = new Vector2(16f, 10f);
             floorCollider.enabled = false;
-            CameraFloorLevel floorLevel = Serialized(floorObject.AddComponent<CameraFloorLevel>())
+            CameraFloorLevel floorLevel = TownEditor.Serialize(floorObject.AddComponent<CameraFloorLevel>())
                 .Set("floorRelativeRenderer", floorObject.AddComponent<SpriteRenderer>())
                 .Set("floorCollider", floorCollider);
             floorLevel.OnValidate();
-            CameraFloorLevelContainer floors = Serialized(sceneObject.Child("FloorLevels").AddComponent<CameraFloorLevelContainer>());
+            CameraFloorLevelContainer floors = TownEditor.Serialize(sceneObject.Child("FloorLevels").AddComponent<CameraFloorLevelContainer>());
             ((List<CameraFloorLevel>)floors.Get("floorLevels")).Add(floorLevel);
             cameraController.Set("currentFloorLevel", floorLevel).Set("floorLevelContainer", floors);
             ItemDraggableFrontPlan frontPlan = sceneObject.Child("FrontPlan").AddComponent<ItemDraggableFrontPlan>();
-            Serialized(frontPlan);
+            TownEditor.Serialize(frontPlan);
             SceneSounds = TownTestKit.MakeSoundPlayer(sceneObject.Child("SceneSounds"), soundNames);
-            Serialized(Scene);
+            TownEditor.Serialize(Scene);
             Scene.Set("cameraController", cameraController).Set("frontPlan", frontPlan).Set("dragPlane", Plane).Set("soundPlayer", SceneSounds);
-            typeof(LocalSceneManager).GetField("_instance", Any).SetValue(null, Scene);
-        }
-
-        /// <summary>Static singletons of the last test's world point at destroyed objects: forget them.</summary>
-        private static void ForgetStatics()
-        {
-            TownTestKit.ForgetSceneStatics();
-            typeof(FoodManager).GetField("instance", Any).SetValue(null, null);
-            typeof(ItemBlotPoolManager).GetField("instance", Any).SetValue(null, null);
-        }
-
-        /// <summary>What the editor gives a saved script: serialized collections and field classes never null.</summary>
-        public static T Serialized<T>(T component) where T : Component
-        {
-            return TownHost.Town.TownEditor.Serialize(component);
+            TownTestKit.SetStatic(typeof(LocalSceneManager), "_instance", Scene);
         }
 
         /// <summary>
@@ -95,15 +78,9 @@ namespace TownTests
             return item;
         }
 
-        /// <summary>An effect controller whose effect prefab holds one particle system.</summary>
-        public static EffectController MakeEffect(GameObject parent, string name, SortedRendererController sorting = null)
-        {
-            return TownEditor.Effect(parent, name, sorting);
-        }
-
         public Vector2 Screen(Vector2 world)
         {
-            return TouchTestScene.ScreenPoint(Camera, world.x, world.y);
+            return TownTestKit.ScreenPoint(Camera, world.x, world.y);
         }
 
         /// <summary>A quick touch and release on a world point: an item takes it as a tap.</summary>
@@ -121,7 +98,7 @@ namespace TownTests
         public void Dispose()
         {
             World.Dispose();
-            ForgetStatics();
+            TownTestKit.ForgetStatics();
         }
     }
 }
