@@ -82,12 +82,9 @@ namespace DRATEREX.CrossPromotion
             get { return _animation; }
         }
 
-        public CPDataNewsPage NewsPage { get { return _newsPage; } }
         public CPDataPromoPage PromoPage { get { return _promoPage; } }
         public CPDataAboutUs AboutUs { get { return _aboutUs; } }
-        public CPDataRateApp RateApp { get { return _rateApp; } }
         public CPDataSplash Splash { get { return _splash; } }
-        public IList<CPDataCategory> Categories { get { return _categories.AsReadOnly(); } }
 
         private Transform Panel
         {

@@ -62,14 +62,6 @@ namespace DRATEREX.CrossPromotion3
             get { return _instance == null ? CP3PanelIconState.Hidden : _instance._panelState; }
         }
 
-        /// <summary>
-        /// Icons the panel shows, in backend order.
-        /// </summary>
-        public IList<CP3IconData> ShownIcons
-        {
-            get { return _shownIcons.AsReadOnly(); }
-        }
-
         private Transform Panel
         {
             get { return panel != null ? panel : transform; }

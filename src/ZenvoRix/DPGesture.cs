@@ -25,8 +25,6 @@ namespace ZenvoRix
         /// </summary>
         public bool enabled = true;
 
-        public DPGestureState State { get { return state; } }
-
         /// <summary>
         /// A touch began.
         /// </summary>

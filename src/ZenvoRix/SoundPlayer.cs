@@ -169,14 +169,6 @@ namespace ZenvoRix
 
         #region Queries
         /// <summary>
-        /// True while a sound with this name plays.
-        /// </summary>
-        public bool IsPlaying(string soundName)
-        {
-            return IsSoundPlaying(soundName);
-        }
-
-        /// <summary>
         /// True while the sound with this id plays (paused counts as not playing).
         /// </summary>
         public bool IsSoundPlaying(int id)

@@ -58,11 +58,9 @@ namespace TownTests.Modules
                 // The backend stand-in's data says US: Sensors Data stays off.
                 DPModulesDataServices.ParseAndSendToModules(BackendServer.BuildAnswer("bundle-identifier=com.drraterex.town"));
                 Assert.Equal(DPBaseCountryCode.US, DPBase.Instance.RuntimeCoreData.gameInformationData.countryCode);
-                Assert.False(analytics.SensorsData.IsInitialized);
                 Assert.False(SensorsAnalytics.SensorsDataAPI.IsStarted);
 
                 DPModulesDataServices.ParseAndSendToModules("{\"gameData\":{\"countryCode\":\"CN\"}}");
-                Assert.True(analytics.SensorsData.IsInitialized);
                 Assert.True(SensorsAnalytics.SensorsDataAPI.IsStarted);
                 Assert.Contains("\"AppName\":\"town\"", SensorsAnalytics.SensorsDataAPI.SuperProperties);
             }

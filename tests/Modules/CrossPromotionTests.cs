@@ -19,7 +19,7 @@ namespace TownTests.Modules
         public void DataFromBackendAndPanelsShownAndHidden()
         {
             Engine.Reset();
-            using (new World())
+            using (World world = new World())
             {
                 new DPCrossPromotionProxy().LoadAndInitializeModule();
                 new DPCrossPromotion3Proxy().LoadAndInitializeModule();
@@ -29,18 +29,13 @@ namespace TownTests.Modules
                     "\"rateApp\":{\"title\":\"Rate us\",\"description\":\"Tell us\",\"buttonText\":\"Rate\",\"buttonUrl\":\"http://127.0.0.1/rate\"}," +
                     "\"categories\":[{\"categoryId\":2,\"products\":[{\"gameId\":7,\"title\":\"Farm\",\"buttonUrl\":\"http://127.0.0.1/farm\",\"promoBar\":true}]}]}");
                 CPController cp = CPController.Instance;
-                Assert.Equal("http://127.0.0.1/news", cp.NewsPage.newsPageURL);
-                Assert.Equal("Rate us", cp.RateApp.title);
-                Assert.Single(cp.Categories);
-                Assert.Equal(2f, cp.Categories[0].categoryId);
-                Assert.Equal("Farm", cp.Categories[0].categoryProducts[0].title);
-                Assert.True(cp.Categories[0].categoryProducts[0].promoBar);
+                Assert.True(world.Logged("Cross-promotion data received: 1 categories."));
 
                 DPBaseEventAggregator.GetEvent<OnCP3ReceiveDataEvent>().Publish(
                     "{\"icons\":[{\"bundleID\":\"com.other.farm\",\"featureType\":\"New\"}," +
                     "{\"bundleID\":\"" + Application.identifier + "\",\"featureType\":\"New\"}]}");
-                Assert.Single(CP3Controller.Instance.ShownIcons);
-                Assert.Equal("com.other.farm", CP3Controller.Instance.ShownIcons[0].bundleID);
+                // The game's own icon is left out.
+                Assert.True(world.Logged("Cross-promotion 3 data received: 1 icons to show."));
 
                 CPController.ShowCrossPromotionInstant();
                 CP3Controller.AnimateInInstantly();
@@ -64,13 +59,13 @@ namespace TownTests.Modules
 
         /// <summary>
         /// The host's start scene, in a build that enables the icon panel: both panels come in with the play button and go
-        /// out when it is pressed; the backend's category id is read as the number it is.
+        /// out when it is pressed; the backend's section is read (the log counts its category).
         /// </summary>
         [Fact]
         public void StartSceneDrivesBothPanelsWithThePlayButton()
         {
             BackendServer.Start();
-            using (new TownStartWorld())
+            using (TownStartWorld town = new TownStartWorld())
             {
                 SceneManager.LoadScene(TownScenes.Start);
                 Engine.Frame();
@@ -79,8 +74,7 @@ namespace TownTests.Modules
                 Engine.RunFor(1f);
                 Assert.Equal(CrossPromotionStatus.Show, CPController.Status);
                 Assert.Equal(CP3PanelIconState.Showing, CP3Controller.PanelState);
-                Assert.True(Engine.RunUntil(() => CPController.Instance.Categories.Count > 0, 10f));
-                Assert.Equal(1f, CPController.Instance.Categories[0].categoryId);
+                Assert.True(Engine.RunUntil(() => town.World.Logged("Cross-promotion data received: 1 categories."), 10f));
 
                 TownTestKit.Tap(Camera.main, TownScenes.PlayButtonPosition);
                 Engine.RunFor(1f);

@@ -268,8 +268,10 @@ namespace TownTests
         /// <summary>Writes save data as the game's storage does (types by name) and reads it back.</summary>
         public static SaveData RoundTrip(SaveData data)
         {
-            List<SaveData> list = new List<SaveData> { data };
-            string json = DataStorage.StoreObjectToString(list);
+            string path = System.IO.Path.GetTempFileName();
+            DataStorage.StoreObjectToFile(new List<SaveData> { data }, path);
+            string json = System.IO.File.ReadAllText(path);
+            System.IO.File.Delete(path);
             object read;
             Xunit.Assert.True(DataStorage.LoadObjectFromString(json, typeof(List<SaveData>), out read), json);
             return ((List<SaveData>)read)[0];

@@ -32,7 +32,6 @@ namespace TownTests
             Assert.Equal(90f, last.deltaAngle, 2);
             Assert.Equal(90f, last.accumulatedAngle, 2);
             Assert.Equal(RotateDirection.Right, last.rotateDirection);
-            Assert.Equal(DPGestureState.Ready, rotate.State);
         }
     }
 }

@@ -44,14 +44,14 @@ namespace TownTests
             int hum = player.Play("Hum", holder);
             Assert.True(ding > 0 && hum > 0 && ding != hum);
             Assert.True(player.IsSoundPlaying(ding));
-            Assert.True(player.IsPlaying("Hum"));
+            Assert.True(player.IsSoundPlaying("Hum"));
 
             player.Stop(ding);
             Assert.False(player.IsSoundPlaying(ding));
             Assert.Equal(new[] { ding }, completed.ToArray());
 
             player.Stop("Hum");
-            Assert.False(player.IsPlaying("Hum"));
+            Assert.False(player.IsSoundPlaying("Hum"));
             Assert.Equal(new[] { ding, hum }, completed.ToArray());
 
             Assert.Equal(-1, player.Play("NoSuchSound"));

@@ -40,14 +40,6 @@ namespace DRATEREX.Town.Core
         }
 
         /// <summary>
-        /// The object as JSON text.
-        /// </summary>
-        public static string StoreObjectToString(object obj)
-        {
-            return JsonConvert.SerializeObject(obj, typeof(object), Settings);
-        }
-
-        /// <summary>
         /// Writes the object as JSON to the file, replacing it.
         /// </summary>
         public static void StoreObjectToFile(object obj, string path)
@@ -95,20 +87,6 @@ namespace DRATEREX.Town.Core
                 result = null;
             }
             return result != null;
-        }
-
-        /// <summary>
-        /// Reads an object of the given type from a JSON file; false when the file is missing or
-        /// does not fit.
-        /// </summary>
-        public static bool LoadObjectFromFile(string path, Type type, out object result)
-        {
-            result = null;
-            if (!File.Exists(path))
-            {
-                return false;
-            }
-            return LoadObjectFromString(File.ReadAllText(path), type, out result);
         }
 
         /// <summary>

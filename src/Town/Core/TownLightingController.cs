@@ -19,8 +19,6 @@ namespace DRATEREX.Town.Core
         private Coroutine transition;
         private bool isDay = true;
 
-        public bool IsDay { get { return isDay; } }
-
         /// <summary>
         /// Blends to the day or night tint over time seconds; 0 switches at once.
         /// </summary>

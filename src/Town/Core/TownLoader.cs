@@ -42,14 +42,6 @@ namespace DRATEREX.Town.Core
             get { return SceneManager.GetActiveScene().name; }
         }
 
-        /// <summary>
-        /// The scene that was active before the current one, or null.
-        /// </summary>
-        public static string PreviousSceneName
-        {
-            get { return previousSceneName; }
-        }
-
         public static bool IsLoading()
         {
             return isLoading;

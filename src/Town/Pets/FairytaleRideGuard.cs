@@ -9,14 +9,6 @@ namespace DRATEREX.Town.Pets
 	/// </summary>
 	public class FairytaleRideGuard : MonoBehaviour
 	{
-		public bool IsMoved
-		{
-			get
-			{
-				return isMoved;
-			}
-		}
-
 		[SerializeField]
 		private Transform guardBody;
 
@@ -27,8 +19,6 @@ namespace DRATEREX.Town.Pets
 		private float moveTime = 0.5f;
 
 		private Vector3 backLocalPosition;
-
-		private bool isMoved;
 
 		private void Awake()
 		{
@@ -44,7 +34,6 @@ namespace DRATEREX.Town.Pets
 		/// </summary>
 		public void GuardMove(bool immediately)
 		{
-			this.isMoved = true;
 			MoveTo(this.guardBody.parent != null ? this.guardBody.parent.InverseTransformPoint(this.movePosition.position) : this.movePosition.position, immediately);
 		}
 
@@ -53,7 +42,6 @@ namespace DRATEREX.Town.Pets
 		/// </summary>
 		public void GuardBack(bool immediately)
 		{
-			this.isMoved = false;
 			MoveTo(this.backLocalPosition, immediately);
 		}
 

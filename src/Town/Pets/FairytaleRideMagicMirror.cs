@@ -10,14 +10,6 @@ namespace DRATEREX.Town.Pets
 	/// </summary>
 	public class FairytaleRideMagicMirror : MonoBehaviour
 	{
-		public bool IsShowingFace
-		{
-			get
-			{
-				return isShowingFace;
-			}
-		}
-
 		[SerializeField]
 		private SVGRenderer faceRenderer;
 

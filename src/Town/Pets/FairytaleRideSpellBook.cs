@@ -21,14 +21,6 @@ namespace DRATEREX.Town.Pets
 			}
 		}
 
-		public bool IsOpen
-		{
-			get
-			{
-				return isOpen;
-			}
-		}
-
 		[SerializeField]
 		private DPRaycastReceiver touchEvent;
 

@@ -1,5 +1,5 @@
 // Tests: a town scene with animals for the J20 tests, on top of the Core tests' CoreWorld: the animal part
-// data (AnimalPartManager resource), animals, the hat, food and book items and the animal dock, all built by
+// data (AnimalPartManager resource), animals, the hat and book items and the animal dock, all built by
 // the host's builders (TownHost.Town.AnimalPurposes), so the tests run the layout the host's Street1 holds.
 using System;
 using System.Collections.Generic;
@@ -18,8 +18,6 @@ namespace TownTests
         public readonly CoreWorld Core;
         public readonly AnimalPartsManager Parts;
 
-        /// <summary>Faces by type, so a test can tell which face an animal shows.</summary>
-        public readonly Dictionary<AnimalFaceType, SVGAsset> Faces;
         public readonly Dictionary<AnimalCostumeType, AnimalCostume> Costumes;
         public readonly Dictionary<AnimalHairType, AnimalHairData> Hair;
         public readonly List<SVGAsset> Hats;
@@ -34,7 +32,6 @@ namespace TownTests
             Core = new CoreWorld(AnimalPurposes.SoundNames);
             AnimalPurposes.PartData data = AnimalPurposes.Parts();
             Parts = data.Manager;
-            Faces = data.Faces;
             Costumes = data.Costumes;
             Hair = data.Hair;
             Hats = data.Hats;
@@ -63,12 +60,6 @@ namespace TownTests
         public ItemHat MakeHat(string name, Vector2 position, int hatType)
         {
             return Initialized(() => AnimalPurposes.Hat(null, name, position, Core.Plane, hatType));
-        }
-
-        /// <summary>Food (AnimalPurposes.Food), initialized.</summary>
-        public ItemConsumable MakeFood(string name, Vector2 position)
-        {
-            return Initialized(() => AnimalPurposes.Food(null, name, position, Core.Plane));
         }
 
         /// <summary>A book (AnimalPurposes.Book), initialized.</summary>

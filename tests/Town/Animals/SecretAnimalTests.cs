@@ -73,7 +73,7 @@ namespace TownTests
                 Assert.Same(world.Floor.transform, monster.transform.parent);
                 Assert.Equal(2f, monster.transform.position.x, 1);
                 Assert.True(monster.Drag.enabled);
-                Assert.True(world.Core.World.Logged("General_Monster_Unlock") || world.Core.SceneSounds.IsPlaying("General_Monster_Unlock"));
+                Assert.True(world.Core.World.Logged("General_Monster_Unlock") || world.Core.SceneSounds.IsSoundPlaying("General_Monster_Unlock"));
                 Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
             }
         }

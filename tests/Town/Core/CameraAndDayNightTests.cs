@@ -128,7 +128,7 @@ namespace TownTests
                     world.Scene.OnSceneInitialized();
                     Assert.Equal(new[] { true }, music.Days.ToArray());
                     music.Days.Clear();
-                    Assert.True(world.SceneSounds.IsPlaying("DayBGM"));
+                    Assert.True(world.SceneSounds.IsSoundPlaying("DayBGM"));
                     Assert.True(daySky.enabled);
                     Assert.False(nightSky.enabled);
 
@@ -139,18 +139,17 @@ namespace TownTests
                     Assert.False(daySky.enabled);
                     Assert.True(nightSky.enabled);
                     Assert.Equal(1f, nightSky.color.a, 2);
-                    Assert.False(lighting.IsDay);
                     Assert.NotEqual(Color.white, house.color);
                     Assert.Equal(new[] { false }, music.Days.ToArray());
-                    Assert.True(world.SceneSounds.IsPlaying("NightBGM"));
-                    Assert.False(world.SceneSounds.IsPlaying("DayBGM"));
+                    Assert.True(world.SceneSounds.IsSoundPlaying("NightBGM"));
+                    Assert.False(world.SceneSounds.IsSoundPlaying("DayBGM"));
 
                     world.Tap(new Vector2(5f, 3f));
                     Engine.RunFor(3f);
                     Assert.Equal(TimeState.Day, dayNight.GetTimeState());
                     Assert.True(daySky.enabled);
                     Assert.False(nightSky.enabled);
-                    Assert.True(lighting.IsDay);
+                    Assert.Equal(Color.white, house.color);
                     Assert.Equal(new[] { false, true }, music.Days.ToArray());
                 }
                 finally

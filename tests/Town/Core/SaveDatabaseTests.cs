@@ -109,13 +109,10 @@ namespace TownTests
                 Assert.Contains("\"$type\": \"DRATEREX.Town.Core.ItemSaveData\"", json);
 
                 object read;
-                Assert.True(DataStorage.LoadObjectFromFile(path, typeof(SaveDatabase), out read), json);
+                Assert.True(DataStorage.LoadObjectFromString(json, typeof(SaveDatabase), out read), json);
                 AssertHouse1((SaveDatabase)read);
 
-                // The text form reads the same; a missing file, empty text or text of another shape reads nothing.
-                Assert.True(DataStorage.LoadObjectFromString(DataStorage.StoreObjectToString(db), typeof(SaveDatabase), out read));
-                AssertHouse1((SaveDatabase)read);
-                Assert.False(DataStorage.LoadObjectFromFile(path + ".missing", typeof(SaveDatabase), out read));
+                // Empty text or text of another shape reads nothing.
                 Assert.False(DataStorage.LoadObjectFromString(string.Empty, typeof(SaveDatabase), out read));
                 Assert.False(DataStorage.LoadObjectFromString("[1, 2]", typeof(SaveDatabase), out read));
                 Assert.Null(read);

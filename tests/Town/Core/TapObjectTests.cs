@@ -110,7 +110,7 @@ namespace TownTests
 
                 Input.SimulateTouch(world.Screen(Vector2.zero));
                 Engine.Frame();
-                Assert.True(world.SceneSounds.IsPlaying("Clock"));
+                Assert.True(world.SceneSounds.IsSoundPlaying("Clock"));
                 Engine.RunFor(1.6f);
                 Input.SimulateRelease();
                 Engine.Frame();
@@ -120,7 +120,7 @@ namespace TownTests
                 float turned = Mathf.DeltaAngle(hour.localEulerAngles.z, hourBefore);
                 Assert.True(turned >= 29f || turned < 0f, "hour hand turned " + turned);
                 Assert.Equal(0f, Mathf.DeltaAngle(minute.localEulerAngles.z, 0f), 1);
-                Assert.False(world.SceneSounds.IsPlaying("Clock"));
+                Assert.False(world.SceneSounds.IsSoundPlaying("Clock"));
             }
         }
 
@@ -150,7 +150,7 @@ namespace TownTests
                 // on its own soon after and the coin is taken.
                 ItemDraggable coin = world.MakeItem<ItemDraggable>("Coin", new Vector2(-6f, 2f));
                 world.DragTo(new Vector2(-6f, 2f), new Vector2(3f, -3f));
-                Assert.True(world.SceneSounds.IsPlaying("General_CashRegister_Open"));
+                Assert.True(world.SceneSounds.IsSoundPlaying("General_CashRegister_Open"));
                 Input.SimulateRelease();
                 Engine.Frame();
                 Assert.Contains(coin, coinArea.PossessedObjects);
@@ -162,7 +162,7 @@ namespace TownTests
                 // An item held over the scanner is scanned: the scanner beeps and a price shows.
                 ItemDraggable box = world.MakeItem<ItemDraggable>("Box", new Vector2(-6f, 0f));
                 world.DragTo(new Vector2(-6f, 0f), new Vector2(-3f, -3f));
-                Assert.True(world.SceneSounds.IsPlaying("General_Scanner"));
+                Assert.True(world.SceneSounds.IsSoundPlaying("General_Scanner"));
                 world.Release();
             }
         }
@@ -189,7 +189,7 @@ namespace TownTests
                 Assert.Equal(-90f, Mathf.DeltaAngle(0f, lid.eulerAngles.z), 1);
                 world.Release();
                 Assert.False(paper.gameObject.activeSelf);
-                Assert.True(world.SceneSounds.IsPlaying("Destroy"));
+                Assert.True(world.SceneSounds.IsSoundPlaying("Destroy"));
                 Engine.RunFor(1f);
                 Assert.Equal(0f, Mathf.DeltaAngle(0f, lid.eulerAngles.z), 1);
             }

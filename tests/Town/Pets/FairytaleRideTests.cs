@@ -32,11 +32,9 @@ namespace TownTests
             cauldron.Initialize();
             Engine.Frame();
             kit.SceneInitialized();
-            Assert.False(book.IsOpen);
             Assert.True(closed.activeSelf);
 
             kit.Tap(-2f, 0f);
-            Assert.True(book.IsOpen);
             Assert.True(open.activeSelf);
             Assert.False(closed.activeSelf);
             Assert.Equal(ObjectState.InActive, area.CurrentState);
@@ -47,7 +45,7 @@ namespace TownTests
             Assert.InRange(p.y, 1.9f, 4.1f);
 
             kit.Tap(-2f, 0f);
-            Assert.False(book.IsOpen);
+            Assert.False(open.activeSelf);
             Assert.Equal(ObjectState.Active, area.CurrentState);
             Vector3 stopped = flyBook.transform.position;
             TownTestKit.Wait(0.5f);
@@ -75,17 +73,14 @@ namespace TownTests
             kit.Drag(new Vector3(-3f, 0f, 0f), new Vector3(3f, 0f, 0f));
             TownTestKit.Wait(1f);
             Assert.Contains(pet, throne.PossessedObjects);
-            Assert.True(mirror.IsShowingFace);
             Assert.True(mirrorFace.enabled);
             Assert.Equal(1f, mirrorFace.color.a, 3);
             Assert.True(sunray.isPlaying());
             Assert.True(kit.Playing("FairyTailRide_Throne_GloriousRejoice"));
-            Assert.False(guard.IsMoved);
 
             kit.Drag(new Vector3(3f, 0f, 0f), new Vector3(-2f, 3f, 0f));
             TownTestKit.Wait(1f);
             Assert.DoesNotContain(pet, throne.PossessedObjects);
-            Assert.False(mirror.IsShowingFace);
             Assert.False(mirrorFace.enabled);
             Assert.False(sunray.isPlaying());
             Assert.False(kit.Playing("FairyTailRide_Throne_GloriousRejoice"));

@@ -58,7 +58,7 @@ namespace TownTests
             Assert.True(intro.Parts.Giant.isPlaying);
             Assert.False(intro.Completed);
             TownTestKit.Wait(1.8f);
-            Assert.True(intro.Parts.Sounds.IsPlaying("Playground_DinoSlide"));
+            Assert.True(intro.Parts.Sounds.IsSoundPlaying("Playground_DinoSlide"));
 
             TownTestKit.Wait(3f);
             AssertEnd(intro);
@@ -67,7 +67,7 @@ namespace TownTests
 
             intro.Parts.Animator.AnimateOutPlayButton();
             Assert.True(intro.Parts.Train.isPlaying);
-            Assert.True(intro.Parts.Sounds.IsPlaying("AmusementPark_Train_Out"));
+            Assert.True(intro.Parts.Sounds.IsSoundPlaying("AmusementPark_Train_Out"));
             TownTestKit.Wait(1f);
             Assert.Equal(0f, intro.Parts.PlayButton.localScale.x, 3);
         }
@@ -83,7 +83,7 @@ namespace TownTests
             Assert.True(intro.Parts.Animator.TrySkipAnimation(null, null));
             AssertEnd(intro);
             TownTestKit.Wait(5f);
-            Assert.False(intro.Parts.Sounds.IsPlaying("Playground_DinoSlide"));
+            Assert.False(intro.Parts.Sounds.IsSoundPlaying("Playground_DinoSlide"));
             Assert.Equal(intro.Parts.CameraFinal.position, intro.Parts.Camera.position);
         }
     }

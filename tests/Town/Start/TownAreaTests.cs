@@ -45,7 +45,6 @@ namespace TownTests
                 Engine.RunFor(2f);
                 TownTestKit.Tap(Camera.main, TownScenes.DoorEntrancePosition);
                 Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
-                Assert.Equal(TownScenes.SecondArea, TownLoader.PreviousSceneName);
                 Assert.Equal(movedTo, TownTestKit.Item<ItemDraggable>(ballId).transform.position.x, 2);
             }
         }

@@ -23,27 +23,27 @@ namespace TownTests
                 TownStartWorld.PlayFromStart();
                 SoundPlayer music = StreetMusicPlayer.Instance.GetComponent<SoundPlayer>();
                 Assert.Same(StreetMusicPlayer.Instance, TownMusicPlayer.IMusicPlayerInsance);
-                Assert.True(music.IsPlaying("BGM_Day"));
+                Assert.True(music.IsSoundPlaying("BGM_Day"));
 
                 // A finger on the ball picks it up.
                 ItemDraggable ball = TownTestKit.Item<ItemDraggable>(TownPrefabs.StreetItems[0]);
                 Input.SimulateTouch(TownEditor.ScreenPoint(Camera.main, ball.transform.position));
                 Engine.Frame();
-                Assert.True(ItemSoundManager.Instance.GetComponent<SoundPlayer>().IsPlaying("PickUpItem"));
+                Assert.True(ItemSoundManager.Instance.GetComponent<SoundPlayer>().IsSoundPlaying("PickUpItem"));
                 Input.SimulateRelease();
                 Engine.RunFor(1f);
 
                 // A tap on the open door closes it with its sound.
                 TownTestKit.Tap(Camera.main, TownScenes.DoorPosition + new Vector3(1.5f, 0f, 0f));
-                Assert.True(LocalSceneManager.Instance.SoundPlayer.IsPlaying("Door_Close"));
+                Assert.True(LocalSceneManager.Instance.SoundPlayer.IsSoundPlaying("Door_Close"));
 
                 // While the next area loads the music stops; it plays again once the area is in.
                 TownLoader.LoadSceneWithId((int)Games.Street + (int)StreetScenes.House1);
                 Engine.RunFor(0.2f);
-                Assert.False(music.IsPlaying("BGM_Day"));
+                Assert.False(music.IsSoundPlaying("BGM_Day"));
                 bool silent = false;
                 Assert.True(TownStartWorld.RunUntil(() => (silent |= AudioListener.volume == 0f) && TownStartWorld.InScene(TownScenes.SecondArea)));
-                Assert.True(music.IsPlaying("BGM_Day"));
+                Assert.True(music.IsSoundPlaying("BGM_Day"));
                 // Silent from the area's start until a tenth of a second after it is up.
                 Assert.True(silent);
                 Engine.RunFor(0.2f);

@@ -17,14 +17,6 @@ namespace DRATEREX.Analytics.Core.Platforms.SensorsDataSDK
         private ISensorsDataPlatform _sensorsDataPlatform;
         private bool _isInitialized;
 
-        /// <summary>
-        /// True once Initialize has run.
-        /// </summary>
-        public bool IsInitialized
-        {
-            get { return _isInitialized; }
-        }
-
         #region public
 
         public void Initialize()
