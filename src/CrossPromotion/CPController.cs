@@ -74,11 +74,8 @@ namespace DRATEREX.CrossPromotion
             get { return _instance == null ? CrossPromotionStatus.Hide : _instance._status; }
         }
 
-        public CPDataNewsPage NewsPage { get { return _newsPage; } }
         public CPDataAboutUs AboutUs { get { return _aboutUs; } }
-        public CPDataRateApp RateApp { get { return _rateApp; } }
         public CPDataSplash Splash { get { return _splash; } }
-        public IList<CPDataCategory> Categories { get { return _categories.AsReadOnly(); } }
 
         private Transform Panel
         {

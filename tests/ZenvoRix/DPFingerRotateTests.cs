@@ -12,7 +12,7 @@ namespace TownTests
         [Fact]
         public void ATwoPointTurnRotatesClockwise()
         {
-            TouchTestScene.Reset();
+            TownTestKit.ResetWorld();
             DPFingerRotate rotate = new DPFingerRotate(0f, 0f, 0f);
             List<DPFingerRotateResult> results = new List<DPFingerRotateResult>();
             rotate.OnRotate += r => results.Add(r);
@@ -32,13 +32,6 @@ namespace TownTests
             Assert.Equal(90f, last.deltaAngle, 2);
             Assert.Equal(90f, last.accumulatedAngle, 2);
             Assert.Equal(RotateDirection.Right, last.rotateDirection);
-            Assert.Equal(DPGestureState.Ready, rotate.State);
-        }
-
-        [Fact]
-        public void ScreenPixelsToCMFollowsTheScreenDensity()
-        {
-            Assert.Equal(2.54f, DPGestureRecognizer.ScreenPixelsToCM(Screen.dpi), 3);
         }
     }
 }

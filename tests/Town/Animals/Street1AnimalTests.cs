@@ -15,13 +15,6 @@ namespace TownTests
     public class Street1AnimalTests
     {
         // The input lines (screen points of the start view) that drive Street1's animals, as the README gives them.
-        /// <summary>The dock button: the camera goes down by 3.8 to show the dock.</summary>
-        private const string OpenDockLines = "touch 96 108\nwait 0.1\nrelease\nwait 1.5";
-        /// <summary>
-        /// The calf (on the floor, touched at its left, clear of the piglet on the shelf behind it) put back in the open
-        /// dock, which also holds the other areas' animals (the Park's cat and kitten, House1's piglet): it is parked at 3.
-        /// </summary>
-        private const string PutBackLines = "touch 820 626\nwait 0.1\nmove 850 560\nwait 0.1\nmove 906 486\nwait 0.5\nrelease\nwait 1.5";
         /// <summary>The open dock's category buttons (below the shelf): grown-ups only (the calf drops out of sight), then children.</summary>
         private const string AdultsLines = "touch 528 86\nwait 0.1\nrelease\nwait 1";
         private const string ChildrenLines = "touch 312 86\nwait 0.1\nrelease\nwait 1";
@@ -51,12 +44,12 @@ namespace TownTests
                 AnimalDockArea shelf = Object.FindObjectOfType<AnimalDockArea>();
 
                 // The dock button (bottom left) opens the dock: the camera goes down.
-                TownTestKit.Lines(OpenDockLines);
+                TownTestKit.Lines(TownTestKit.OpenDockLines);
                 Assert.Equal(-3.8f, Camera.main.transform.position.y, 1);
                 Assert.Equal(ObjectState.Active, shelf.CurrentState);
 
                 // The calf put back in the dock (beside the other areas' animals it shows): parked on the shelf.
-                TownTestKit.Lines(PutBackLines);
+                TownTestKit.Lines(TownTestKit.PutBackLines);
                 Assert.Contains(calf, shelf.AnimalList);
                 Assert.NotNull(calf.GetComponent<AnimalDockable>());
                 Assert.Equal(AnimalPurposes.CalfDockedPosition.x, calf.transform.position.x, 1);

@@ -53,6 +53,16 @@ namespace TownTests
                 TownTestKit.Lines(HammerLines);
                 Assert.True((int)machine.Get("score") >= 1);
 
+                // A mole up is hit once: stunned, a second hit does not count.
+                List<MallArcadeMoleMachineItemMole> moles = (List<MallArcadeMoleMachineItemMole>)machine.Get("moleList");
+                Assert.True(TownStartWorld.RunUntil(() => moles.Exists(m => m.CurrentState == ItemMoleState.Stay)));
+                MallArcadeMoleMachineItemMole mole = moles.Find(m => m.CurrentState == ItemMoleState.Stay);
+                int score = (int)machine.Get("score");
+                mole.OnHit();
+                mole.OnHit();
+                Assert.Equal(ItemMoleState.Dizziness, mole.CurrentState);
+                Assert.Equal(score + 1, (int)machine.Get("score"));
+
                 // The 20 s round ends: the machine rests again and the slot takes the next coin.
                 Assert.True(TownStartWorld.RunUntil(() => machine.MachineState == MallArcadeMachineState.Idle, 25f));
                 Assert.True(slot.GetComponent<Collider2D>().enabled);
@@ -94,7 +104,7 @@ namespace TownTests
                 Assert.Equal(0, candy.FoodSVGIndex);
 
                 // The loose popcorn (an item 20601 of the default save data, on the floor) dropped on the bucket's right rim slot sits in it.
-                ItemDraggable loose = System.Array.Find(UnityEngine.Object.FindObjectsOfType<ItemDraggable>(), i => i.ItemId == MallAreas.PopCornId && Vector3.Distance(i.transform.position, MallAreas.LoosePopcornPosition) < 0.1f);
+                ItemDraggable loose = TownTestKit.Item<ItemDraggable>(MallAreas.PopCornId, i => Vector3.Distance(i.transform.position, MallAreas.LoosePopcornPosition) < 0.1f);
                 TownTestKit.Lines(BucketLines);
                 Assert.Equal(2, bucket.GetEmptySlotCount());
                 ActionAreaAttachSlot slot = (ActionAreaAttachSlot)((List<ActionArea>)bucket.Get("ownedAreas"))[2];

@@ -54,15 +54,6 @@ namespace TownTests
         /// <summary>Pet store (after the pet has pooped): the shovel held over the poop scoops it, then over the poop bin (-2, -0.3) drops it in, and goes back to its place.</summary>
         private const string ShovelLines = "touch 528 378\nwait 0.1\nmove 670 367\nwait 0.1\nmove 809 356\nwait 0.3\nmove 750 430\nwait 0.1\nmove 679 508\nwait 0.3\nmove 600 450\nwait 0.1\nmove 528 378\nwait 0.1\nrelease\nwait 1";
 
-        private static T Find<T>(int itemId) where T : ItemDraggable
-        {
-            foreach (T item in Object.FindObjectsOfType<T>())
-            {
-                if (item.ItemId == itemId) return item;
-            }
-            return null;
-        }
-
         /// <summary>The pet food of the food type given (the wrapped packet and the open one are the same item).</summary>
         private static ItemPetFood Food(FoodItemTypes type)
         {
@@ -96,13 +87,13 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                EffectController bubbles = (EffectController)Find<MallPetStoreBubbleBlower>(MallAreas.BubbleBlowerId).Get("particle");
+                EffectController bubbles = (EffectController)TownTestKit.Item<MallPetStoreBubbleBlower>(MallAreas.BubbleBlowerId).Get("particle");
                 TownTestKit.Lines(BubbleBlowerLines);
                 Assert.True(bubbles.isPlaying());
                 TownTestKit.Lines(BubbleBlowerLines);
                 Assert.False(bubbles.isPlaying());
 
-                MallPetStoreHairDryer dryer = Find<MallPetStoreHairDryer>(MallAreas.HairDryerId);
+                MallPetStoreHairDryer dryer = TownTestKit.Item<MallPetStoreHairDryer>(MallAreas.HairDryerId);
                 string[] lines = HairDryerLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True(((EffectController)dryer.Get("particle")).isPlaying());
@@ -110,7 +101,7 @@ namespace TownTests
                 TownTestKit.Lines(string.Join("\n", lines, lines.Length - 2, 2));
                 Assert.False((bool)dryer.Get("isOn"));
 
-                ItemPetStoreTools comb = Find<ItemPetStoreTools>(MallAreas.PetCombId);
+                ItemPetStoreTools comb = TownTestKit.Item<ItemPetStoreTools>(MallAreas.PetCombId);
                 lines = PetCombLines.Split('\n');
                 TownTestKit.Lines(string.Join("\n", lines, 0, lines.Length - 2));
                 Assert.True((bool)comb.Get("IsDraggingOverPet"));
@@ -126,7 +117,7 @@ namespace TownTests
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
                 ActionAreaPetMouth mouth = Object.FindObjectOfType<ActionAreaPetMouth>();
-                ItemPetThermometer thermometer = Find<ItemPetThermometer>(MallAreas.ThermometerId);
+                ItemPetThermometer thermometer = TownTestKit.Item<ItemPetThermometer>(MallAreas.ThermometerId);
                 TownTestKit.Lines(ThermometerLines);
                 Assert.Contains(thermometer, mouth.PossessedObjects);
                 Assert.True((bool)((StreetSVGAnimator)thermometer.Get("animator")).Get("_isPlaying"));
@@ -134,7 +125,7 @@ namespace TownTests
             });
             TownTestKit.InArea(Games.Mall, MallScenes.PetStore, town =>
             {
-                ItemPetToy bone = Find<ItemPetToy>(MallAreas.ToyBoneId);
+                ItemPetToy bone = TownTestKit.Item<ItemPetToy>(MallAreas.ToyBoneId);
                 TownTestKit.Lines(PetToyLines);
                 Assert.Contains(bone, Object.FindObjectOfType<ActionAreaPetMouth>().PossessedObjects);
             });
