@@ -35,7 +35,6 @@ namespace TownHost.Town
         public static readonly Vector3 BookPosition = new Vector3(3.9f, 3.5f, 0f);
         // Two glasses and a violin on a shelf below the bird and the fan.
         public static readonly Vector3 GlassesPosition = new Vector3(-2.2f, 2.3f, 0f);
-        public static readonly Vector3 OtherGlassesPosition = new Vector3(-1f, 2.3f, 0f);
         public static readonly Vector3 ViolinPosition = new Vector3(0.2f, 2.3f, 0f);
         public static readonly Vector3 AnimalPosition = new Vector3(4f, -4.4f, 0f);
         public static readonly Vector3 DockPosition = new Vector3(0f, -6f, 0f);
@@ -49,7 +48,6 @@ namespace TownHost.Town
         public sealed class PartData
         {
             public AnimalPartsManager Manager;
-            public readonly Dictionary<AnimalFaceType, SVGAsset> Faces = new Dictionary<AnimalFaceType, SVGAsset>();
             public readonly Dictionary<AnimalCostumeType, AnimalCostume> Costumes = new Dictionary<AnimalCostumeType, AnimalCostume>();
             public readonly Dictionary<AnimalHairType, AnimalHairData> Hair = new Dictionary<AnimalHairType, AnimalHairData>();
             public readonly List<SVGAsset> Hats = new List<SVGAsset>();
@@ -81,8 +79,7 @@ namespace TownHost.Town
             List<AnimalSVGs.AnimalFace> faces = new List<AnimalSVGs.AnimalFace>();
             foreach (AnimalFaceType type in Enum.GetValues(typeof(AnimalFaceType)))
             {
-                data.Faces[type] = SVGAsset.CreatePlaceholder("Face" + type);
-                faces.Add(new AnimalSVGs.AnimalFace { type = type, SVG = data.Faces[type] });
+                faces.Add(new AnimalSVGs.AnimalFace { type = type, SVG = SVGAsset.CreatePlaceholder("Face" + type) });
             }
             List<AnimalSVGs> bodies = new List<AnimalSVGs>();
             foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow, AnimalType.Monster01, AnimalType.Cat, AnimalType.ChildCat, AnimalType.ChildPig })
@@ -266,18 +263,6 @@ namespace TownHost.Town
         {
             return CorePurposes.Item<ItemGlasses>(parent, name, position, plane, (go, g) =>
                 g.Set("glassSVG", go.Child("GlassesArt").AddComponent<SVGRenderer>()).Set("glassType", glassType));
-        }
-
-        /// <summary>Food an animal eats when it is dropped at its mouth.</summary>
-        public static ItemConsumable Food(GameObject parent, string name, Vector3 position, DPPlane plane)
-        {
-            return CorePurposes.Item<ItemConsumable>(parent, name, position, plane, (go, c) =>
-            {
-                // Its art (the food data's picture): the item's colliders take its size when the scene is up.
-                SVGRenderer art = go.Child(name + "Art").AddComponent<SVGRenderer>();
-                art.vectorGraphics = SVGAsset.CreatePlaceholder(name, 0.8f, 0.8f);
-                c.Set("visual", art);
-            });
         }
 
         /// <summary>A book (Books01 of the book data): opened in an animal's hand, closed out of it.</summary>
