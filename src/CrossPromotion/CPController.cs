@@ -74,9 +74,6 @@ namespace DRATEREX.CrossPromotion
             get { return _instance == null ? CrossPromotionStatus.Hide : _instance._status; }
         }
 
-        public CPDataAboutUs AboutUs { get { return _aboutUs; } }
-        public CPDataSplash Splash { get { return _splash; } }
-
         private Transform Panel
         {
             get { return panel != null ? panel : transform; }

@@ -20,19 +20,9 @@ public static class DPLogger
         if (IsEnabled) Debug.Log(tag + ": " + message);
     }
 
-    public static void LogWarning(object message)
-    {
-        if (IsEnabled) Debug.LogWarning(message);
-    }
-
     public static void LogWarning(string tag, object message)
     {
         if (IsEnabled) Debug.LogWarning(tag + ": " + message);
-    }
-
-    public static void LogError(object message)
-    {
-        Debug.LogError(message);
     }
 
     public static void LogError(string tag, object message)

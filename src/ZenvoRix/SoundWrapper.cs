@@ -61,21 +61,4 @@ public class SoundWrapper
     {
         get { return source != null && source.clip != null ? source.clip.length : 0.0f; }
     }
-
-    /// <summary>
-    /// Stops the sound at once.
-    /// </summary>
-    public void Stop()
-    {
-        if (player != null) player.Stop(id);
-    }
-
-    /// <summary>
-    /// Pauses the sound; it keeps its source and can be stopped later.
-    /// </summary>
-    public void Pause()
-    {
-        paused = true;
-        if (source != null) source.Pause();
-    }
 }

@@ -10,10 +10,5 @@ namespace DRATEREX.Analytics.Core
         {
             DPLogger.Log("<color=cyan>" + messengerName + "</color>", message);
         }
-
-        public static void LogWarning(string messengerName, string message)
-        {
-            DPLogger.LogWarning("<color=cyan>" + messengerName + "</color>", message);
-        }
     }
 }

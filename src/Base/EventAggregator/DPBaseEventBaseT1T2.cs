@@ -28,14 +28,6 @@ namespace DRATEREX.Base.EventAggregator
         }
 
         /// <summary>
-        /// Unsubscribes the method from being called when the event is published.
-        /// </summary>
-        public void Unsubscribe(EventAction action)
-        {
-            _subscriptions.Remove(action);
-        }
-
-        /// <summary>
         /// Calls every method subscribed to this event.
         /// </summary>
         public void Publish(T1 arg1, T2 arg2)

@@ -101,12 +101,6 @@ namespace DRATEREX.Base.Language
 
         #region Public Methods
 
-        public void SetLanguage(DPBaseLanguage language)
-        {
-            CurrentLanguage = language;
-            DPLogger.Log(languageLogTag, "Language set to " + language);
-        }
-
         /// <summary>
         /// Loads the module's texts once and then calls onLoaded; a module without a language
         /// resource loads as English only.

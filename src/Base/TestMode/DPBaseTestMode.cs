@@ -101,11 +101,6 @@ namespace DRATEREX.Base.TestMode
             }
         }
 
-        public void ToggleTestMode()
-        {
-            SetIsEnabled(!IsEnabled);
-        }
-
         /// <summary>
         /// Only test mode may leave Production; the call is ignored while test mode is off.
         /// </summary>

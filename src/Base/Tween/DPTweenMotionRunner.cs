@@ -20,15 +20,6 @@ namespace DRATEREX.Base.Tween
 
         #endregion
 
-        #region Properties
-
-        public bool IsRunning
-        {
-            get { return hasCurrentMotion || waitingMotions.Count > 0; }
-        }
-
-        #endregion
-
         #region Public Methods
 
         public static DPTweenMotionRunner Get(Transform target)

@@ -64,11 +64,6 @@ namespace DRATEREX.Base.WWWSupport
         /// </summary>
         public WWW RequestWWW { get; private set; }
 
-        public string Error
-        {
-            get { return requestError; }
-        }
-
         #endregion
 
         #region Public Methods

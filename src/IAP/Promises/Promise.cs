@@ -87,27 +87,6 @@ namespace DRATEREX.IAP.Promises
 
         #region Chaining
 
-        public IPromise WithName(string name)
-        {
-            Name = name;
-            return this;
-        }
-
-        public void Done(Action onResolved, Action<Exception> onRejected)
-        {
-            Then(onResolved, onRejected).Done();
-        }
-
-        public void Done(Action onResolved)
-        {
-            Then(onResolved).Done();
-        }
-
-        public void Done()
-        {
-            Catch(ex => PropagateUnhandledException(this, ex));
-        }
-
         public IPromise Catch(Action<Exception> onRejected)
         {
             var resultPromise = new Promise();
@@ -143,72 +122,9 @@ namespace DRATEREX.IAP.Promises
             return resultPromise;
         }
 
-        public IPromise Then(Func<IPromise> onResolved)
-        {
-            return Then(onResolved, null);
-        }
-
-        public IPromise Then(Func<IPromise> onResolved, Action<Exception> onRejected)
-        {
-            var resultPromise = new Promise();
-            AddHandlers(resultPromise,
-                () => onResolved().Then(() => resultPromise.Resolve(), ex => resultPromise.Reject(ex)),
-                ex => HandleRejection(resultPromise, onRejected, ex));
-            return resultPromise;
-        }
-
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved)
-        {
-            return Then(onResolved, null);
-        }
-
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved, Action<Exception> onRejected)
-        {
-            var resultPromise = new Promise<ConvertedT>();
-            AddHandlers(resultPromise,
-                () => onResolved().Then(value => resultPromise.Resolve(value), ex => resultPromise.Reject(ex)),
-                ex =>
-                {
-                    if (onRejected == null)
-                    {
-                        resultPromise.Reject(ex);
-                        return;
-                    }
-
-                    onRejected(ex);
-                    resultPromise.Resolve(default(ConvertedT));
-                });
-            return resultPromise;
-        }
-
-        public IPromise ThenAll(Func<IEnumerable<IPromise>> chain)
-        {
-            return Then(() => All(chain()));
-        }
-
-        public IPromise<IEnumerable<ConvertedT>> ThenAll<ConvertedT>(Func<IEnumerable<IPromise<ConvertedT>>> chain)
-        {
-            return Then<IEnumerable<ConvertedT>>(() => Promise<ConvertedT>.All(chain()));
-        }
-
-        public IPromise ThenRace(Func<IEnumerable<IPromise>> chain)
-        {
-            return Then(() => Race(chain()));
-        }
-
-        public IPromise<ConvertedT> ThenRace<ConvertedT>(Func<IEnumerable<IPromise<ConvertedT>>> chain)
-        {
-            return Then<ConvertedT>(() => Promise<ConvertedT>.Race(chain()));
-        }
-
         #endregion
 
         #region Combining
-
-        public static IPromise All(params IPromise[] promises)
-        {
-            return All((IEnumerable<IPromise>) promises);
-        }
 
         /// <summary>
         /// Resolves once every promise has resolved (at once for none) and rejects with the first
@@ -247,11 +163,6 @@ namespace DRATEREX.IAP.Promises
             }
 
             return resultPromise;
-        }
-
-        public static IPromise Race(params IPromise[] promises)
-        {
-            return Race((IEnumerable<IPromise>) promises);
         }
 
         /// <summary>

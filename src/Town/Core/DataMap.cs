@@ -50,7 +50,5 @@ namespace DRATEREX.Town.Core
             }
             return null;
         }
-
-        public int Count { get { return paths.Count; } }
     }
 }

@@ -23,8 +23,6 @@ namespace DRATEREX.Town.Core
 
         private DPBaseLanguage language;
 
-        public DPBaseLanguage Language { get { return language; } }
-
         public void Initialize()
         {
             language = DPBaseLanguageChecker.GetLanguage();

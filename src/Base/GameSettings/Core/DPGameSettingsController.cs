@@ -52,24 +52,6 @@ namespace DRATEREX.Base.GameSettings.Core
         #region Public functions
 
         /// <summary>
-        /// Reset buttons (RESETIAP, RESETGAME) and NONE have no on/off state and read as false.
-        /// </summary>
-        public bool IsEnabled(DPGameSettingsModuleType moduleType)
-        {
-            switch (moduleType)
-            {
-                case DPGameSettingsModuleType.SFX:
-                    return Settings.sfxEnabled;
-                case DPGameSettingsModuleType.MUSIC:
-                    return Settings.musicEnabled;
-                case DPGameSettingsModuleType.CUSTOM:
-                    return Settings.customEnabled;
-                default:
-                    return false;
-            }
-        }
-
-        /// <summary>
         /// Changes one toggle and saves the settings at once.
         /// </summary>
         public void SetEnabled(DPGameSettingsModuleType moduleType, bool isEnabled)
