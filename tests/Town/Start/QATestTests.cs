@@ -17,48 +17,35 @@ namespace TownTests
         [Fact]
         public void RandomDragsRunThroughFakeTouchesUntilTheAreaSaves()
         {
-            // The tapper writes its session log to a folder of the working directory.
-            string workingDirectory = Directory.GetCurrentDirectory();
-            string qaFolder = Path.Combine(Path.GetTempPath(), "town-qa-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(qaFolder);
-            Directory.SetCurrentDirectory(qaFolder);
-            try
+            InQAFolder(town =>
             {
-                using (TownStartWorld town = new TownStartWorld())
+                TownStartWorld.PlayFromStart();
+                // Any of the area's items may be the one the tapper picks.
+                ItemBase[] items = LocalSceneManager.Instance.ActiveItems.ToArray();
+                Vector3[] starts = items.Select(i => i.transform.position).ToArray();
+
+                // The tapper's picks are random; a fixed seed makes each run the same.
+                UnityEngine.Random.InitState(7);
+                QATest qaTest = new GameObject("QATest").AddComponent<QATest>();
+                qaTest.StartTest();
+                Assert.True(qaTest.IsRunning);
+                bool moved = false;
+                for (int i = 0; i < 300 && !moved; i++)
                 {
-                    TownStartWorld.PlayFromStart();
-                    // Any of the area's items may be the one the tapper picks.
-                    ItemBase[] items = LocalSceneManager.Instance.ActiveItems.ToArray();
-                    Vector3[] starts = items.Select(i => i.transform.position).ToArray();
-
-                    // The tapper's picks are random; a fixed seed makes each run the same.
-                    UnityEngine.Random.InitState(7);
-                    QATest qaTest = new GameObject("QATest").AddComponent<QATest>();
-                    qaTest.StartTest();
-                    Assert.True(qaTest.IsRunning);
-                    bool moved = false;
-                    for (int i = 0; i < 300 && !moved; i++)
-                    {
-                        Engine.Frame();
-                        moved = items.Where((item, n) => item.transform.position != starts[n]).Any();
-                    }
-                    Engine.RunFor(6f);
-
-                    Assert.True(moved, "the tapper moved no item");
-                    Assert.True(town.World.Log.Count(l => l.StartsWith("Drag ") || l.StartsWith("Tap ")) >= 2);
-
-                    // The game losing focus saves the area, which stops the tapper.
-                    int logged = town.World.Log.Count;
-                    Engine.SendApplicationMessage("OnApplicationFocus", false);
-                    Assert.False(qaTest.IsRunning, string.Join("\n", town.World.Log.Skip(logged)));
-                    Assert.True(File.Exists(TownStartWorld.SaveFile));
+                    Engine.Frame();
+                    moved = items.Where((item, n) => item.transform.position != starts[n]).Any();
                 }
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(workingDirectory);
-                try { Directory.Delete(qaFolder, true); } catch (IOException) { }
-            }
+                Engine.RunFor(6f);
+
+                Assert.True(moved, "the tapper moved no item");
+                Assert.True(town.World.Log.Count(l => l.StartsWith("Drag ") || l.StartsWith("Tap ")) >= 2);
+
+                // The game losing focus saves the area, which stops the tapper.
+                int logged = town.World.Log.Count;
+                Engine.SendApplicationMessage("OnApplicationFocus", false);
+                Assert.False(qaTest.IsRunning, string.Join("\n", town.World.Log.Skip(logged)));
+                Assert.True(File.Exists(TownStartWorld.SaveFile));
+            });
         }
 
         /// <summary>
@@ -68,6 +55,34 @@ namespace TownTests
         [Fact]
         public void PanelMenusSpawnStartTheTapperAndLoadAScene()
         {
+            InQAFolder(town =>
+            {
+                TownStartWorld.PlayFromStart();
+                QATestUIController.Instance.ToggleQAUI();
+                int items = LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy);
+                TownTestKit.Tap(QATestPanel.ButtonPoint(1));
+                TownTestKit.Tap(QATestPanel.ButtonPoint(0));
+                Assert.True(LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy) > items);
+
+                TownTestKit.Tap(QATestPanel.ButtonPoint(0));
+                TownTestKit.Tap(QATestPanel.ButtonPoint(0));
+                QATest qaTest = UnityEngine.Object.FindObjectOfType<QATest>();
+                Assert.True(qaTest.IsRunning);
+                Engine.RunFor(3f);
+                Assert.Contains(town.World.Log, l => l.StartsWith("Drag "));
+                TownTestKit.Tap(QATestPanel.ButtonPoint(0));
+                Assert.False(qaTest.IsRunning);
+
+                TownTestKit.Tap(QATestPanel.TogglePoint);
+                TownTestKit.Tap(QATestPanel.ButtonPoint(2));
+                TownTestKit.Tap(QATestPanel.ButtonPoint(1));
+                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("House1")));
+            });
+        }
+
+        /// <summary>Runs a test in a started Town whose working folder (where the tapper writes its session log) is a fresh one.</summary>
+        private static void InQAFolder(Action<TownStartWorld> test)
+        {
             string workingDirectory = Directory.GetCurrentDirectory();
             string qaFolder = Path.Combine(Path.GetTempPath(), "town-qa-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(qaFolder);
@@ -76,26 +91,7 @@ namespace TownTests
             {
                 using (TownStartWorld town = new TownStartWorld())
                 {
-                    TownStartWorld.PlayFromStart();
-                    QATestUIController.Instance.ToggleQAUI();
-                    int items = LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy);
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(1));
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
-                    Assert.True(LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy) > items);
-
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
-                    QATest qaTest = UnityEngine.Object.FindObjectOfType<QATest>();
-                    Assert.True(qaTest.IsRunning);
-                    Engine.RunFor(3f);
-                    Assert.Contains(town.World.Log, l => l.StartsWith("Drag "));
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(0));
-                    Assert.False(qaTest.IsRunning);
-
-                    TownTestKit.Tap(QATestPanel.TogglePoint);
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(2));
-                    TownTestKit.Tap(QATestPanel.ButtonPoint(1));
-                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene("House1")));
+                    test(town);
                 }
             }
             finally
