@@ -70,7 +70,7 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// The part data: adults (ZenleTix, Cat), children (ChildCow, ChildCat, ChildPig) and a monster (Monster01), a face per face
+        /// The part data: adults (ZenleTix, Cat), humans (Human01, Human02), children (ChildCow, ChildCat, ChildPig) and a monster (Monster01), a face per face
         /// type, default hair and a bald look, hair colours, two costumes, two hats and two glasses.
         /// </summary>
         public static PartData Parts()
@@ -82,7 +82,7 @@ namespace TownHost.Town
                 faces.Add(new AnimalSVGs.AnimalFace { type = type, SVG = SVGAsset.CreatePlaceholder("Face" + type) });
             }
             List<AnimalSVGs> bodies = new List<AnimalSVGs>();
-            foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow, AnimalType.Monster01, AnimalType.Cat, AnimalType.ChildCat, AnimalType.ChildPig })
+            foreach (AnimalType type in new[] { AnimalType.ZenleTix, AnimalType.ChildCow, AnimalType.Monster01, AnimalType.Cat, AnimalType.ChildCat, AnimalType.ChildPig, AnimalType.Human01, AnimalType.Human02 })
             {
                 bodies.Add(Asset<AnimalSVGs>(type + "SVGs").Set("animalType", type).Set("face", faces)
                     .Set("head", SVGAsset.CreatePlaceholder(type + "Head", 2f, 2f)).Set("arm", SVGAsset.CreatePlaceholder(type + "Arm"))

@@ -1,7 +1,8 @@
 // Host: the Holiday game's places with one of each item purpose the Holiday code holds, and the cinema snacks'
 // builders. Items are prefabs under GameItems/Holiday/<Scene>/<Item>, placed by the Holiday's default save data
-// (Resources/defaultsavedataHoliday.json); a place's own objects (the ice rink, the frozen cube, the ski run and
-// rack, the beach's plane and sea water, the animals) stand in its scene. The item builders make the object tree at the origin, with the fields the item's code uses; the Holiday
+// (Resources/defaultsavedataHoliday.json), as are the places' animals (the shared animal prefab); a place's own
+// objects (the ice rink, the frozen cube, the ski run and rack, the beach's plane and sea water) stand in its scene.
+// The item builders make the object tree at the origin, with the fields the item's code uses; the Holiday
 // tests build their items with them too.
 using System.Collections.Generic;
 using DRATEREX.Town;
@@ -115,9 +116,10 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// A place: a Town area with a door to the next place; the desert also has its brush holder and a child
-        /// animal, the beach its animal, boat, sea water and plane, the mountain its rink, frozen cube, animal, ski
-        /// run and ski rack, the swimming pool its shake dispenser and animal.
+        /// A place: a Town area with a door to the next place; the desert also has its brush holder, the beach its
+        /// boat, sea water and plane, the mountain its rink, frozen cube, ski run and ski rack, the swimming pool its
+        /// shake dispenser. The places' animals (the desert's calf, the beach's sailor, the mountain's skier, the
+        /// pool's swimmer: the shared animal prefab) are placed by the default save data.
         /// </summary>
         public static void BuildPlace(HolidayScenes scene, HolidayScenes next)
         {
@@ -129,19 +131,20 @@ namespace TownHost.Town
                 HolidayDesertPotteryBrushHolderPot holder = BrushHolder(root, 3);
                 holder.transform.position = BrushHolderPosition;
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(holder);
-                // A child animal standing on the floor, small enough to sit on the lotus leaf.
-                SceneAnimal(root, manager, "Visitors", CalfPosition, "Calf", AnimalType.ChildCow);
+                AnimalSounds(manager);
             }
             if (scene == HolidayScenes.Beach)
             {
-                // An animal on the sand and a boat it can ride (scene objects, not saved, as the mountain's skier).
-                SceneAnimal(root, manager, "Sailors", SailorPosition);
+                AnimalSounds(manager);
+                // The boat and the plane are scene objects (not saved); their seats are the beach's, so a rider is saved.
                 BeachOnSeaItem boat = Boat(root);
                 boat.transform.position = BoatPosition;
                 ((List<Component>)manager.Get("initializeableComponents")).Add(boat);
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(SeaWater(root));
                 BeachFlyPlane plane = FlyPlane(root, PlanePosition, PlaneFlyPosition);
                 ((List<Component>)manager.Get("initializeableComponents")).Add(plane);
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(((List<ActionArea>)boat.Get("ownedAreas"))[0]);
+                ((List<ActionArea>)manager.Get("ownedAreas")).Add(((List<ActionArea>)plane.Get("ownedAreas"))[0]);
                 // The surfboard never attaches to an area (BeachSurfboard.TryToAttach), so it is a scene object, not
                 // saved: it stays where it is dropped until the beach is loaded again.
                 ItemDraggable board = BuildHolidayItem(Id(HolidayScenes.Beach, (int)HolidayBeachItems.SurfBoard));
@@ -152,9 +155,9 @@ namespace TownHost.Town
             }
             if (scene == HolidayScenes.SwimmingPool)
             {
-                // The pool bar's dispenser fills a cup held under it; an animal to hold the water gun.
+                // The pool bar's dispenser fills a cup held under it.
                 ((List<ActionArea>)manager.Get("ownedAreas")).Add(CorePurposes.WaterTap(root, ShakeDispenserPosition, ShakeColor));
-                SceneAnimal(root, manager, "Swimmers", SwimmerPosition);
+                AnimalSounds(manager);
                 return;
             }
             if (scene == HolidayScenes.Forest)
@@ -184,8 +187,7 @@ namespace TownHost.Town
             ((List<Component>)initializer.Get("initializeableComponents")).Add(tappable);
             ((List<ObjectInitializer>)manager.Get("childInitializers")).Add(initializer);
 
-            // An animal standing on the floor, to sit on the ski and the snowmobile.
-            SceneAnimal(root, manager, "Skiers", SkierPosition);
+            AnimalSounds(manager);
 
             // The ski run: its start (a seated ski dropped there runs down) and its bottom, with the camera's tweener.
             CameraTweenerController tweener = SkiCameraTweener(root, manager.CameraController);
@@ -198,36 +200,15 @@ namespace TownHost.Town
             ((List<ActionArea>)manager.Get("ownedAreas")).Add(SkiRack(root));
         }
 
-        /// <summary>
-        /// A place's animal (Zenle, or the one named) standing on the floor under a group object, initialized by the
-        /// scene (a scene animal, as the Street's: the part data it reads is registered with it).
-        /// </summary>
-        private static Animal SceneAnimal(GameObject root, LocalSceneManager manager, string group, Vector3 position,
-            string name = "Zenle", AnimalType type = AnimalType.ZenleTix)
+        /// <summary>The sounds a place's animals play, in the scene's sound player.</summary>
+        private static void AnimalSounds(LocalSceneManager manager)
         {
-            Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
-            Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
-            SoundPlayer sceneSounds = (SoundPlayer)manager.Get("soundPlayer");
-            TownEditor.Sounds(sceneSounds.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
-            GameObject animals = root.Child(group);
-            Animal animal = AnimalPurposes.Animal(animals, name, position, root.GetComponentInChildren<DPPlane>(), type);
-            TownEditor.Serialize(animals);
-            ((List<Component>)manager.Get("initializeableComponents")).Add(animal);
-            return animal;
+            TownEditor.Sounds(manager.SoundPlayer.gameObject.Child("AnimalSounds"), AnimalPurposes.SoundNames);
         }
-
-        /// <summary>Where the desert's child animal stands (world; its touch box reaches 3 up from there).</summary>
-        public static readonly Vector3 CalfPosition = new Vector3(-3.5f, -1.2f, 0f);
 
         /// <summary>Where the swimming pool's shake dispenser stands (world, an area 1.2 x 1.2) and what it pours.</summary>
         public static readonly Vector3 ShakeDispenserPosition = new Vector3(-2f, 1.5f, 0f);
         public static readonly Color ShakeColor = new Color(1f, 0.6f, 0.7f, 1f);
-
-        /// <summary>Where the swimming pool's animal stands (world; its touch box reaches 3 up from there).</summary>
-        public static readonly Vector3 SwimmerPosition = new Vector3(0.5f, -1.2f, 0f);
-
-        /// <summary>Where the beach's animal stands (world; its touch box reaches 3 up from there).</summary>
-        public static readonly Vector3 SailorPosition = new Vector3(-2.5f, -1.2f, 0f);
 
         /// <summary>Where the beach's boat floats (world), above the sand's items.</summary>
         public static readonly Vector3 BoatPosition = new Vector3(2f, 0.5f, 0f);
@@ -272,9 +253,6 @@ namespace TownHost.Town
                 .Set("cameraTweenerController", tweener).Set("soundName", SkiRunSound);
             return start;
         }
-
-        /// <summary>Where the mountain's animal stands (world; its touch box reaches 3 up from there).</summary>
-        public static readonly Vector3 SkierPosition = new Vector3(-2.2f, -2.5f, 0f);
 
         /// <summary>The Holiday item prefab of an item id.</summary>
         public static ItemDraggable BuildHolidayItem(int itemId)

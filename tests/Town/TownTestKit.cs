@@ -183,6 +183,8 @@ namespace TownTests
             SetStatic(typeof(TownLoader), "pauseLoadWhiteScene", false);
             SetStatic(typeof(SaveDataManager), "saveDatabaseCache", null);
             SetStatic(typeof(SaveDataManager), "defaultDatabaseCache", string.Empty);
+            // The game a process starts as (a new run of another game is another app).
+            SetStatic(typeof(SaveDataManager), "CurrentGameName", LinkerGameGlobalManager.GameName.ToString());
             SetStatic(typeof(ScenePortal), "SwitchScenePortalID", -1);
             typeof(DRATEREX.Town.Street.StreetMusicPlayer).GetProperty("Instance").SetValue(null, null);
             typeof(TownMusicPlayer).GetProperty("IMusicPlayerInsance").SetValue(null, null);

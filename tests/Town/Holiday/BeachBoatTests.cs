@@ -21,7 +21,7 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.Beach, town =>
             {
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal sailor = TownTestKit.Animal(AnimalType.Human01);
                 BeachOnSeaItem boat = Object.FindObjectOfType<BeachOnSeaItem>(true);
                 float x = boat.transform.position.x;
 
@@ -29,13 +29,13 @@ namespace TownTests
                 Assert.False(boat.GetComponent<BoxCollider2D>().enabled);
 
                 TownTestKit.Lines(SeatInBoat);
-                Assert.Same(boat, zenle.transform.parent.GetComponentInParent<BeachOnSeaItem>());
+                Assert.Same(boat, sailor.transform.parent.GetComponentInParent<BeachOnSeaItem>());
                 Assert.True(town.World.Logged(HolidayAreas.BoatSound));
                 Assert.True(boat.GetComponent<BoxCollider2D>().enabled);
 
                 TownTestKit.Lines(DragBoat);
                 Assert.True(boat.transform.position.x < x - 0.5f);
-                Assert.Same(boat, zenle.transform.parent.GetComponentInParent<BeachOnSeaItem>());
+                Assert.Same(boat, sailor.transform.parent.GetComponentInParent<BeachOnSeaItem>());
             });
         }
     }

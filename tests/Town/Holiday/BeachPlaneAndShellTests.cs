@@ -24,20 +24,20 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.Beach, town =>
             {
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal sailor = TownTestKit.Animal(AnimalType.Human01);
                 BeachFlyPlane plane = Object.FindObjectOfType<BeachFlyPlane>(true);
                 Transform body = (Transform)plane.Get("thePlane");
                 Assert.False(body.GetComponent<BoxCollider2D>().enabled);
 
                 TownTestKit.Lines(SeatInPlane);
-                Assert.Same(plane, zenle.GetComponentInParent<BeachFlyPlane>());
+                Assert.Same(plane, sailor.GetComponentInParent<BeachFlyPlane>());
                 Assert.InRange(body.position.y, HolidayAreas.PlaneFlyPosition.y - 0.6f, HolidayAreas.PlaneFlyPosition.y + 0.6f);
                 Assert.Equal(0.5f, body.localScale.x, 2);
                 Assert.True(body.GetComponent<BoxCollider2D>().enabled);
 
                 TownTestKit.Lines(DragPlane);
                 Assert.True(body.position.x > HolidayAreas.PlaneFlyPosition.x + 1.5f);
-                Assert.Same(plane, zenle.GetComponentInParent<BeachFlyPlane>());
+                Assert.Same(plane, sailor.GetComponentInParent<BeachFlyPlane>());
             });
         }
 

@@ -1,5 +1,5 @@
 // Tests (issue 13), driven by the host's input lines: the desert's temple lotus set on its leaf rests in the leaf's
-// slot (and saves its look), as does the desert's child animal; the dirt brush asks for its wipe sound while it moves; the forest pot bubbles once
+// slot (and saves its look), as does the desert's child animal (kept there in a new run); the dirt brush asks for its wipe sound while it moves; the forest pot bubbles once
 // its stove knob is tapped (inspector-wired Toggle(true)) and stops when it is lifted.
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;
@@ -46,12 +46,19 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.Desert, town =>
             {
-                Animal calf = GameObject.Find("Calf").GetComponent<Animal>();
+                Animal calf = TownTestKit.Animal(AnimalType.ChildCow);
                 HolidayDesertTempleLotusLeaf leaf = Object.FindObjectOfType<HolidayDesertTempleLotusLeaf>(true);
                 Assert.True(calf.AnimalVisual.IsChild);
 
                 TownTestKit.Lines("touch 582 453.6\nwait 0.1\nmove 750 430\nwait 0.1\nmove 927.6 410.4\nwait 0.3\nrelease\nwait 1");
                 Assert.Same(leaf, calf.transform.parent.GetComponentInParent<HolidayDesertTempleLotusLeaf>());
+
+                // Saved there: a new run finds it on the leaf again.
+                TownStartWorld.NewRun();
+                TownTestKit.Enter(Games.Holiday, HolidayScenes.Desert);
+                calf = TownTestKit.Animal(AnimalType.ChildCow);
+                Assert.Same(Object.FindObjectOfType<HolidayDesertTempleLotusLeaf>(true), calf.transform.parent.GetComponentInParent<HolidayDesertTempleLotusLeaf>());
+                Assert.False(town.World.Logged("can't be found"));
             });
         }
 

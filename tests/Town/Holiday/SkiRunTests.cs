@@ -22,7 +22,7 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.Mountain, town =>
             {
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal zenle = TownTestKit.Animal(AnimalType.ZenleTix);
                 ItemHolidayMountainRectangleSki ski = Object.FindObjectOfType<ItemHolidayMountainRectangleSki>(true);
                 HolidayMountainSkiReadyArea start = Object.FindObjectOfType<HolidayMountainSkiReadyArea>(true);
 
@@ -52,7 +52,7 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.Mountain, town =>
             {
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal zenle = TownTestKit.Animal(AnimalType.ZenleTix);
                 ItemHolidayMountainCircleSki ski = Object.FindObjectOfType<ItemHolidayMountainCircleSki>(true);
                 CircleSkiSlotArea rack = Object.FindObjectOfType<CircleSkiSlotArea>(true);
 

@@ -23,7 +23,7 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.Mountain, town =>
             {
-                Animal zenle = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal zenle = TownTestKit.Animal(AnimalType.ZenleTix);
                 ItemHolidayMountainRectangleSki ski = Object.FindObjectOfType<ItemHolidayMountainRectangleSki>(true);
                 ItemHolidayMountainSnowmobile snowmobile = Object.FindObjectOfType<ItemHolidayMountainSnowmobile>(true);
                 Assert.False(ski.IsAnimalInside);

@@ -55,7 +55,7 @@ namespace TownTests
         {
             TownTestKit.InArea(Games.Holiday, HolidayScenes.SwimmingPool, town =>
             {
-                Animal animal = GameObject.Find("Zenle").GetComponent<Animal>();
+                Animal animal = TownTestKit.Animal(AnimalType.Human02);
                 ItemWaterGun gun = Object.FindObjectOfType<ItemWaterGun>(true);
                 TownTestKit.Lines(GunToHand);
                 Assert.Contains(gun, animal.RightHandArea.PossessedObjects);
