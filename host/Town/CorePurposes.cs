@@ -107,47 +107,37 @@ namespace TownHost.Town
         /// <summary>The prefabs of Street1's and House1's draggables and of the shared items (Resources GameItems/..., as ItemFactory loads them).</summary>
         public static void RegisterPrefabs()
         {
-            Prefab(BallId, () => Item<ItemDraggable>(null, "Ball", Vector3.zero, null));
-            Prefab(GiftId, () => Item<ItemDraggable>(null, "Gift", Vector3.zero, null));
-            Prefab(BoxId, () => Item<ItemDraggable>(null, "Box", Vector3.zero, null, (go, i) => i.Set("size", ItemDraggableSize.ItemBig)));
-            Prefab(SausageId, () => Item<ItemDraggable>(null, "Sausage", Vector3.zero, null));
-            Prefab(CoinId, () => Item<ItemDraggable>(null, "Coin", Vector3.zero, null));
-            Prefab(CupId, () => Cup(null, "Cup", Vector3.zero, null));
-            Prefab(DuckId, () => Item<ItemDraggable>(null, "Duck", Vector3.zero, null, (go, i) => i.Set("density", ItemDraggableDensity.Float)));
-            Prefab(SockId, () => Item<ItemDraggable>(null, "Sock", Vector3.zero, null));
-            Prefab(TeddyId, () => Item<ItemDraggable>(null, "Teddy", Vector3.zero, null));
-            Prefab(ScarfId, () => Item<ItemDraggable>(null, "Scarf", Vector3.zero, null));
-            Prefab(PortalBallId, () => Item<ItemDraggable>(null, "PortalBall", Vector3.zero, null));
-            Prefab(FillerBlock1Id, () => Item<ItemDraggable>(null, "FillerBlock1", Vector3.zero, null));
-            Prefab(FillerBlock2Id, () => Item<ItemDraggable>(null, "FillerBlock2", Vector3.zero, null));
-            Prefab(ShellId, () => Item<ItemDraggable>(null, "Shell", Vector3.zero, null));
-            Prefab(RattleId, () => Item<ItemDraggable>(null, "CalfRattle", Vector3.zero, null, (go, i) => i.Set("size", ItemDraggableSize.ItemSmall)));
-            Prefab(PotId, () => Item<ItemDraggable>(null, "Pot", Vector3.zero, null));
-            Prefab(PlateId, () => Item<ItemDraggable>(null, "Plate", Vector3.zero, null, (go, i) => i.Set("canCook", false)));
+            PetsAreas.Prefab(BallId, () => Item<ItemDraggable>(null, "Ball", Vector3.zero, null));
+            PetsAreas.Prefab(GiftId, () => Item<ItemDraggable>(null, "Gift", Vector3.zero, null));
+            PetsAreas.Prefab(BoxId, () => Item<ItemDraggable>(null, "Box", Vector3.zero, null, (go, i) => i.Set("size", ItemDraggableSize.ItemBig)));
+            PetsAreas.Prefab(SausageId, () => Item<ItemDraggable>(null, "Sausage", Vector3.zero, null));
+            PetsAreas.Prefab(CoinId, () => Item<ItemDraggable>(null, "Coin", Vector3.zero, null));
+            PetsAreas.Prefab(CupId, () => Cup(null, "Cup", Vector3.zero, null));
+            PetsAreas.Prefab(DuckId, () => Item<ItemDraggable>(null, "Duck", Vector3.zero, null, (go, i) => i.Set("density", ItemDraggableDensity.Float)));
+            PetsAreas.Prefab(SockId, () => Item<ItemDraggable>(null, "Sock", Vector3.zero, null));
+            PetsAreas.Prefab(TeddyId, () => Item<ItemDraggable>(null, "Teddy", Vector3.zero, null));
+            PetsAreas.Prefab(ScarfId, () => Item<ItemDraggable>(null, "Scarf", Vector3.zero, null));
+            PetsAreas.Prefab(PortalBallId, () => Item<ItemDraggable>(null, "PortalBall", Vector3.zero, null));
+            PetsAreas.Prefab(FillerBlock1Id, () => Item<ItemDraggable>(null, "FillerBlock1", Vector3.zero, null));
+            PetsAreas.Prefab(FillerBlock2Id, () => Item<ItemDraggable>(null, "FillerBlock2", Vector3.zero, null));
+            PetsAreas.Prefab(ShellId, () => Item<ItemDraggable>(null, "Shell", Vector3.zero, null));
+            PetsAreas.Prefab(RattleId, () => Item<ItemDraggable>(null, "CalfRattle", Vector3.zero, null, (go, i) => i.Set("size", ItemDraggableSize.ItemSmall)));
+            PetsAreas.Prefab(PotId, () => Item<ItemDraggable>(null, "Pot", Vector3.zero, null));
+            PetsAreas.Prefab(PlateId, () => Item<ItemDraggable>(null, "Plate", Vector3.zero, null, (go, i) => i.Set("canCook", false)));
             // Shared items: their kind (food type, costume, hat, book, animal type) comes with their save data, and their
             // looks from the animals' part data and the book data (any area's dock shows the animals of the others).
             Resources.Register(AnimalPurposes.PartsPath, AnimalPurposes.Parts().Manager);
             Resources.Register(AnimalPurposes.BooksPath, AnimalPurposes.Books(SVGAsset.CreatePlaceholder("BookClosed", 0.6f, 0.8f), SVGAsset.CreatePlaceholder("BookOpen", 1.2f, 0.8f)));
-            Prefab(FoodId, () => Food(null, "ItemFood", Vector3.zero, null, FoodItemTypes.Apple, SVGAsset.CreatePlaceholder("Food", 0.8f, 0.8f)));
-            Prefab(ClothId, () => Shirt(null, Vector3.zero, null));
-            Prefab(HatId, () => AnimalPurposes.Hat(null, "ItemHat", Vector3.zero, null, 0));
-            Prefab(GlassesId, () => AnimalPurposes.Glasses(null, "ItemGlasses", Vector3.zero, null, 0));
-            Prefab(BookId, () => AnimalPurposes.Book(null, "ItemBook", Vector3.zero, null));
-            Prefab(ViolinId, () => Item<DRATEREX.Town.Street.StreetRestaurantViolin>(null, "Violin", Vector3.zero, null, (go, v) =>
+            PetsAreas.Prefab(FoodId, () => Food(null, "ItemFood", Vector3.zero, null, FoodItemTypes.Apple, SVGAsset.CreatePlaceholder("Food", 0.8f, 0.8f)));
+            PetsAreas.Prefab(ClothId, () => Shirt(null, Vector3.zero, null));
+            PetsAreas.Prefab(HatId, () => AnimalPurposes.Hat(null, "ItemHat", Vector3.zero, null, 0));
+            PetsAreas.Prefab(GlassesId, () => AnimalPurposes.Glasses(null, "ItemGlasses", Vector3.zero, null, 0));
+            PetsAreas.Prefab(BookId, () => AnimalPurposes.Book(null, "ItemBook", Vector3.zero, null));
+            PetsAreas.Prefab(ViolinId, () => Item<DRATEREX.Town.Street.StreetRestaurantViolin>(null, "Violin", Vector3.zero, null, (go, v) =>
                 v.Set("instrumentType", InstrumentType.Violin).Set("particles", TownEditor.Effect(go, "Notes", TownEditor.Sorting(v)))));
             // The salon's comb combs an animal's hair (its hair area takes it, as the hair changers).
-            Prefab(AnimalId, () => AnimalPurposes.Animal(null, "Animal", Vector3.zero, null, AnimalType.ZenleTix, false, (go, animal) =>
+            PetsAreas.Prefab(AnimalId, () => AnimalPurposes.Animal(null, "Animal", Vector3.zero, null, AnimalType.ZenleTix, false, (go, animal) =>
                 AcceptTypes(go.GetComponentInChildren<ActionAreaChangeHair>(true), typeof(ItemHairCutter), typeof(ItemHairColorChanger), typeof(DRATEREX.Town.Mall.ShoppingMallHairSalonComb))));
-        }
-
-        private static void Prefab(int itemId, Func<ItemDraggable> build)
-        {
-            Resources.Register(TownPrefabs.ItemPath(itemId), Engine.BuildAsset(() =>
-            {
-                ItemDraggable item = build();
-                item.ItemId = itemId;
-                return item.gameObject;
-            }));
         }
 
         #region Builders shared with the tests

@@ -192,8 +192,11 @@ namespace TownHost.Town
             floorArea.Set("isFloorArea", true);
             ((System.Collections.Generic.List<CameraFloorLevel>)floorContainer.Get("floorLevels")).Add(floorLevel);
             ((System.Collections.Generic.List<ObjectInitializer>)manager.Get("childInitializers")).Add(door);
-            if (sceneName == MainArea) CorePurposes.BuildStreet1(root);
-            if (sceneName == MainArea) SeasonScenery.Build(root, manager);
+            if (sceneName == MainArea)
+            {
+                CorePurposes.BuildStreet1(root);
+                SeasonScenery.Build(root, manager);
+            }
             if (sceneName == SecondArea) CorePurposes.BuildHouse1(root);
         }
 

@@ -37,9 +37,10 @@ namespace DRATEREX.Base
         private readonly List<IDPBaseModuleProxy> loadedModules = new List<IDPBaseModuleProxy>();
 
         /// <summary>
-        /// The last backend answer, kept for a module that announces itself after it came.
+        /// The sections of the last backend answer, kept for a module that announces itself after
+        /// it came.
         /// </summary>
-        private string fetchedData;
+        private Dictionary<string, fsData> fetchedSections;
 
         /// <summary>
         /// The backend section of each module key, as DPModulesDataServices publishes them.
@@ -346,7 +347,7 @@ namespace DRATEREX.Base
 
             // A module that announces itself from now on (IAP, after reading its cache on a thread)
             // missed this answer and is handed its section.
-            Instance.fetchedData = json;
+            Instance.fetchedSections = parsedData.AsDictionary;
             DPBaseEventAggregator.GetEvent<OnModuleInitializedEvent>().Subscribe(HandleOnModuleInitialized);
 
             try
@@ -365,7 +366,7 @@ namespace DRATEREX.Base
             string dataKey;
             fsData section;
             if (moduleDataKeys.TryGetValue(moduleKey, out dataKey)
-                && fsJsonParser.Parse(Instance.fetchedData).AsDictionary.TryGetValue(dataKey, out section))
+                && Instance.fetchedSections.TryGetValue(dataKey, out section))
             {
                 DPModulesDataServices.ParseAndSendToModules("{\"" + dataKey + "\":" + section + "}");
             }
