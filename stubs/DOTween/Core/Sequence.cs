@@ -1,4 +1,4 @@
-// Stand-in for DOTween: Sequence, a timeline of nested tweens, callbacks and intervals.
+// Stand-in for DOTween: Sequence, a timeline of nested tweens and intervals.
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening.Core;
@@ -7,19 +7,17 @@ using DG.Tweening.Core.Easing;
 namespace DG.Tweening
 {
     /// <summary>
-    /// A timeline: nested tweens placed at positions (Append, Join, Insert, Prepend), callbacks and
+    /// A timeline: nested tweens placed at positions (Append, Join, Insert) and
     /// intervals. The sequence's own ease, loops and callbacks apply to the whole timeline.
     /// </summary>
     public sealed class Sequence : Tween
     {
-        /// <summary>An element of the timeline: a nested tween or a callback.</summary>
+        /// <summary>An element of the timeline: a nested tween.</summary>
         internal sealed class Item
         {
             public float start;
             public float length;
             public Tween tween;
-            public TweenCallback callback;
-            public bool fired;
             public int order;
         }
 
@@ -134,15 +132,6 @@ namespace DG.Tweening
                 foreach (Item item in snapshot)
                 {
                     if (!active) return;
-                    if (item.callback != null)
-                    {
-                        if (!item.fired && item.start <= to)
-                        {
-                            item.fired = true;
-                            if (callbacks) Fire(item.callback);
-                        }
-                        continue;
-                    }
                     Tween tw = item.tween;
                     if (!tw.active || tw.TargetDestroyed) continue;
                     if (to < item.start) continue;
@@ -158,11 +147,6 @@ namespace DG.Tweening
                 {
                     if (!active) return;
                     Item item = snapshot[k];
-                    if (item.callback != null)
-                    {
-                        if (item.start > to || to <= 0f) item.fired = false;
-                        continue;
-                    }
                     Tween tw = item.tween;
                     if (!tw.active || !tw.startupDone || tw.TargetDestroyed) continue;
                     float local = to - item.start;
@@ -176,7 +160,6 @@ namespace DG.Tweening
 
         internal override void OnRewound()
         {
-            foreach (Item item in items) item.fired = false;
             lastTime = 0f;
             lastLoop = 0;
         }

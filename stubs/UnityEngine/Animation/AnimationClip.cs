@@ -7,8 +7,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private float m_FrameRate = 60f;
-        [SerializeField] private bool m_Legacy = true;
         [SerializeField] private bool m_IsLooping;
         [SerializeField] private List<AnimationEvent> m_Events = new List<AnimationEvent>();
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: AudioSource. A clip "plays" for its length of player-loop time (on for ever
-// when looping); volume, pitch, mute and the rest are kept. Nothing is heard.
+// when looping); volume, pitch and looping are kept. Nothing is heard.
 using System;
 using System.Collections.Generic;
 
@@ -11,13 +11,11 @@ namespace UnityEngine
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
         [SerializeField] private bool m_PlayOnAwake = true;
         [NonSerialized] private readonly float createdAt = Time.unscaledTime;
         [NonSerialized] private readonly List<float> oneShotEnds = new List<float>();
         [NonSerialized] private bool touched;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private float baseTime;
         [NonSerialized] private float baseClock;
 
@@ -80,7 +78,7 @@ namespace UnityEngine
             {
                 CheckPlayOnAwake();
                 float t = baseTime;
-                if (playing && !paused) t += Mathf.Max(0f, Time.unscaledTime - baseClock) * Mathf.Abs(m_Pitch);
+                if (playing) t += Mathf.Max(0f, Time.unscaledTime - baseClock) * Mathf.Abs(m_Pitch);
                 float len = ClipLength;
                 if (len <= 0f) return 0f;
                 return m_Loop ? t % len : Mathf.Min(t, len);
@@ -102,7 +100,6 @@ namespace UnityEngine
                 return;
             }
             playing = true;
-            paused = false;
             baseTime = 0f;
             baseClock = Time.unscaledTime;
         }
@@ -111,18 +108,8 @@ namespace UnityEngine
         {
             touched = true;
             playing = false;
-            paused = false;
             baseTime = 0f;
             oneShotEnds.Clear();
-        }
-
-        public void Pause()
-        {
-            touched = true;
-            if (paused || !playing) return;
-            baseTime = baseTime + Mathf.Max(0f, Time.unscaledTime - baseClock) * Mathf.Abs(m_Pitch);
-            baseClock = Time.unscaledTime;
-            paused = true;
         }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
         private float m_Value;
         private float m_InTangent;
         private float m_OutTangent;
-        private float m_InWeight;
-        private float m_OutWeight;
 
         public Keyframe(float time, float value)
         {
@@ -19,8 +17,6 @@ namespace UnityEngine
             m_Value = value;
             m_InTangent = 0f;
             m_OutTangent = 0f;
-            m_InWeight = 1f / 3f;
-            m_OutWeight = 1f / 3f;
         }
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
@@ -29,8 +25,6 @@ namespace UnityEngine
             m_Value = value;
             m_InTangent = inTangent;
             m_OutTangent = outTangent;
-            m_InWeight = 1f / 3f;
-            m_OutWeight = 1f / 3f;
         }
 
         public float time { get => m_Time; set => m_Time = value; }

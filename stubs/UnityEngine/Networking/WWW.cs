@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm, the older web request API, handed on to UnityWebRequest
+// Stand-in for the Unity engine: WWW, the older web request API, handed on to UnityWebRequest
 // (loopback only, see HostMap).
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,6 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly UnityWebRequest request;
-        private Texture2D m_Texture;
 
         public WWW(string url)
         {
@@ -74,13 +73,5 @@ namespace UnityEngine
         {
             return s == null ? null : WebUtility.UrlDecode(s);
         }
-    }
-
-    /// <summary>Form fields, sent url-encoded, or as multipart when binary data is added.</summary>
-    public class WWWForm
-    {
-        private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-        private readonly List<Tuple<string, byte[], string, string>> files = new List<Tuple<string, byte[], string, string>>();
-        private readonly string boundary = "----TownFormBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
     }
 }

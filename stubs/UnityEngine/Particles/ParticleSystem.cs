@@ -180,21 +180,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ParticleSystemSubEmitterType
-    {
-        Birth = 0,
-        Collision = 1,
-        Death = 2
-    }
-
-    [Flags]
-    public enum ParticleSystemSubEmitterProperties
-    {
-        InheritNothing = 0,
-        InheritEverything = 31,
-        InheritColor = 1
-    }
-
     /// <summary>Draws a particle system; the stand-in keeps only the renderer state.</summary>
     public sealed class ParticleSystemRenderer : Renderer
     {

@@ -73,7 +73,6 @@ namespace UnityEngine
     public sealed class BoxCollider2D : Collider2D
     {
         [SerializeField] private Vector2 m_Size = Vector2.one;
-        [SerializeField] private float m_EdgeRadius;
 
         public Vector2 size
         {
@@ -92,7 +91,7 @@ namespace UnityEngine
                 ToWorld(new Vector2(o.x + h.x, o.y + h.y)),
                 ToWorld(new Vector2(o.x - h.x, o.y + h.y))
             };
-            return Shape2D.Polygons(new[] { corners }, m_EdgeRadius * WorldScale);
+            return Shape2D.Polygons(new[] { corners }, 0f);
         }
     }
 

@@ -6,10 +6,6 @@ namespace UnityEngine
     {
         [SerializeField] private RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
         [SerializeField] private bool m_Simulated = true;
-        [SerializeField] private float m_GravityScale = 1f;
-        [SerializeField] private float m_Mass = 1f;
-        [SerializeField] private Vector2 m_Velocity;
-        [SerializeField] private float m_AngularVelocity;
 
         public RigidbodyType2D bodyType
         {

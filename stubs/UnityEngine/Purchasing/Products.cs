@@ -217,10 +217,6 @@ namespace UnityEngine.Purchasing.Extension
     {
     }
 
-    public interface IPurchasingBinder
-    {
-    }
-
     public abstract class AbstractPurchasingModule : IPurchasingModule
     {
     }

@@ -11,7 +11,6 @@ namespace UnityEngine
         [SerializeField] private int m_SortingOrder;
         [SerializeField] private Material[] m_Materials = new Material[0];
         [SerializeField] private Bounds m_LocalBounds;
-        [NonSerialized] private bool materialsInstanced;
 
         public bool enabled
         {

@@ -74,7 +74,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         /// <summary>Registers a scene as the build settings would list it; the builder makes its objects.</summary>
         public static void Register(string name, int buildIndex, Action build)
@@ -91,7 +90,6 @@ namespace UnityEngine.SceneManagement
             pending.Clear();
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
             dontDestroy = new SceneData { Handle = -1, Name = "DontDestroyOnLoad", BuildIndex = -1, Loaded = true };
             active = new SceneData { Handle = nextHandle++, Name = "Untitled", BuildIndex = -1, Loaded = true };
             scenes.Add(active);
