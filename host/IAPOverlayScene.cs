@@ -177,7 +177,7 @@ namespace TownHost
         /// A UI object at a point: on the store or lock canvas a screen point, inside another UI
         /// object a point from that object's centre.
         /// </summary>
-        private static RectTransform Place(GameObject go, Vector2 point, Vector2 size)
+        internal static RectTransform Place(GameObject go, Vector2 point, Vector2 size)
         {
             RectTransform rect = go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>();
             bool onCanvas = go.transform.parent != null && go.transform.parent.GetComponent<Canvas>() != null;

@@ -175,9 +175,7 @@ namespace TownHost
             {
                 button.gameObject.AddComponent<Image>();
             }
-            RectTransform rect = button.gameObject.AddComponent<RectTransform>();
-            rect.sizeDelta = size;
-            rect.localPosition = new Vector3(point.x - 960f, point.y - 540f, 0f);
+            IAPOverlayScene.Place(button.gameObject, point, size);
         }
     }
 }
