@@ -35,7 +35,7 @@ namespace TownTests.IAP
         private static Listener StartModule(World world)
         {
             Listener listener = Launch();
-            Assert.True(RunUntil(() => listener.SetupCompleted), string.Join("\n", world.Log));
+            Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.SetupCompleted), string.Join("\n", world.Log));
             return listener;
         }
 
@@ -58,27 +58,11 @@ namespace TownTests.IAP
             Scenes.RegisterAll();
         }
 
-        /// <summary>
-        /// Runs frames until the condition holds, for at most 20 s of wall-clock time: the module reads and writes its
-        /// cache on pool threads, which may start later than a burst of frames ends.
-        /// </summary>
-        private static bool RunUntil(System.Func<bool> condition)
-        {
-            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > 20 || Engine.QuitRequested) return false;
-                Engine.Frame();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
-
         private static void BuyPaid(Listener listener, string id)
         {
             StandardPurchasingModule.TestMarkPaid(id);
             IAPModule.PurchaseItem(id);
-            Assert.True(RunUntil(() => listener.Bought.Contains(id)));
+            Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.Bought.Contains(id)));
         }
 
         /// <summary>
@@ -99,12 +83,12 @@ namespace TownTests.IAP
                     ForgetStartedModule();
                     world.Log.Clear();
                     SceneManager.LoadScene(TownScenes.Start);
-                    Assert.True(RunUntil(() => world.Logged("IAPInputProcessor IAPBaseSetupSucceeded")), string.Join("\n", world.Log));
+                    Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => world.Logged("IAPInputProcessor IAPBaseSetupSucceeded")), string.Join("\n", world.Log));
                 }
                 Assert.True(world.Logged("Load backend iap data from cache"));
 
                 IAPModule.PurchaseItem(TownPrefabs.SupermarketId);
-                Assert.True(RunUntil(() => DPGenericMessagePopUp.IsActiveAndVisible));
+                Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => DPGenericMessagePopUp.IsActiveAndVisible));
                 Assert.True(world.Logged("Purchase failed with error : PaymentDeclined"));
                 Assert.False(world.Logged("StoreNotSetup"));
             }
@@ -151,7 +135,7 @@ namespace TownTests.IAP
                 listener = Launch();
                 Assert.True(IAPModule.HasPurchasedItem("town.pets"));
 
-                Assert.True(RunUntil(() => listener.SetupCompleted));
+                Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.SetupCompleted));
                 Assert.True(world.Logged("Invalid receipt"));
                 Assert.False(IAPModule.HasPurchasedItem("town.pets"));
             }
@@ -173,7 +157,7 @@ namespace TownTests.IAP
 
                 // Nothing paid: the store restores nothing.
                 restore.Button_Click();
-                Assert.True(RunUntil(() => listener.Restored != null));
+                Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.Restored != null));
                 Assert.Empty(listener.Restored);
 
                 // Paid and bought, then the game starts again: restore gives the product back.
@@ -184,7 +168,7 @@ namespace TownTests.IAP
                 listener = StartModule(world);
                 IAPModule.ShowStoreUI("mainscene_cart");
                 ((UnityButton)Object.FindObjectOfType<UnityStoreUI>().RestoreButton).Button_Click();
-                Assert.True(RunUntil(() => listener.Restored != null));
+                Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => listener.Restored != null));
                 Assert.Equal(new[] { "town.pets" }, listener.Restored.ToArray());
             }
         }
