@@ -115,7 +115,7 @@ namespace DRATEREX.Town
         /// </summary>
         private void HandleOnSkipAreaTouch(DPRaycastHit hit)
         {
-            if (playButtonReady || !introStarted)
+            if (playButtonReady || !introStarted || DPWeChat.Instance.IsModuleOnScreen() || DPParentsLock.DPParentsLockManager.IsActiveAndVisible)
             {
                 return;
             }
@@ -132,11 +132,12 @@ namespace DRATEREX.Town
         }
 
         /// <summary>
-        /// A tap on the ready play button starts the game.
+        /// A tap on the ready play button starts the game, unless the WeChat popup or the parents lock is over it
+        /// (not DPBase.IsOnScreen, which counts the cross-promotion panels that come in with the play button).
         /// </summary>
         private void HandleOnPlayButtonTouch(DPRaycastHit hit)
         {
-            if (!playButtonReady || playPressed || TownLoader.IsLoading())
+            if (!playButtonReady || playPressed || TownLoader.IsLoading() || DPWeChat.Instance.IsModuleOnScreen() || DPParentsLock.DPParentsLockManager.IsActiveAndVisible)
             {
                 return;
             }

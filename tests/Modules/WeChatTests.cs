@@ -148,20 +148,7 @@ namespace TownTests.Modules
             {
                 using (TownStartWorld town = new TownStartWorld())
                 {
-                    DRATEREX.Town.Core.LinkerGameGlobalManager.IsFirstWeChatPopUp = true;
-                    // The store's overlay (its EventSystem turns taps into clicks) is set up afresh.
-                    TownTests.IAP.IAPTestKit.ForgetStartedModule();
-                    UnityEngine.SceneManagement.SceneManager.LoadScene(TownHost.Town.TownScenes.Start);
-                    // In real time, as the host runs: the popup comes once its image is downloaded, while the intro plays.
-                    System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-                    while (!(DPWeChat.Instance != null && DPWeChat.Instance.IsModuleOnScreen()) && clock.Elapsed.TotalSeconds < 10)
-                    {
-                        Engine.Frame();
-                        System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000));
-                    }
-                    Assert.True(DPWeChat.Instance.IsModuleOnScreen(), string.Join("\n", town.World.Log));
-                    Engine.RunFor(1f);
-
+                    ShowTheLaunchPopupInTheStartScene(town);
                     TownTestKit.Tap(ModulePrefabs.WeChatImagePoint);
                     Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
                     foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
@@ -187,6 +174,62 @@ namespace TownTests.Modules
             {
                 AndroidStandIns.WeChatHelper.Installed = false;
             }
+        }
+
+        /// <summary>
+        /// Taps meant for the launch's popup and the parents lock over the start scene neither skip the intro nor
+        /// press the play button; once the lock is passed, a tap skips the intro and the play button plays.
+        /// </summary>
+        [Fact]
+        public void StartScenePlayButtonWaitsForThePopupAndTheParentsLock()
+        {
+            BackendServer.Start();
+            AndroidStandIns.WeChatHelper.Installed = true;
+            try
+            {
+                using (TownStartWorld town = new TownStartWorld())
+                {
+                    ShowTheLaunchPopupInTheStartScene(town);
+                    TownTestKit.Tap(ModulePrefabs.WeChatImagePoint);
+                    Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
+                    TownTestKit.Tap(Camera.main, TownHost.Town.TownScenes.PlayButtonPosition);
+                    Engine.RunFor(1f);
+                    Assert.False(town.World.Logged("StartSceneManager: play"));
+
+                    foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
+                    {
+                        TownTestKit.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
+                    }
+                    Engine.RunFor(1f);
+                    Assert.False(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
+                    TownTestKit.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+                    Engine.RunFor(0.5f);
+                    TownTestKit.Tap(Camera.main, TownHost.Town.TownScenes.PlayButtonPosition);
+                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownHost.Town.TownScenes.MainArea)));
+                }
+            }
+            finally
+            {
+                AndroidStandIns.WeChatHelper.Installed = false;
+            }
+        }
+
+        /// <summary>Loads the host's start scene on the launch's first popup and runs, in real time as the host does, until it shows.</summary>
+        private static void ShowTheLaunchPopupInTheStartScene(TownStartWorld town)
+        {
+            DRATEREX.Town.Core.LinkerGameGlobalManager.IsFirstWeChatPopUp = true;
+            // The store's overlay (its EventSystem turns taps into clicks) is set up afresh.
+            TownTests.IAP.IAPTestKit.ForgetStartedModule();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(TownHost.Town.TownScenes.Start);
+            // The popup comes once its image is downloaded, while the intro plays.
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!(DPWeChat.Instance != null && DPWeChat.Instance.IsModuleOnScreen()) && clock.Elapsed.TotalSeconds < 10)
+            {
+                Engine.Frame();
+                System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000));
+            }
+            Assert.True(DPWeChat.Instance.IsModuleOnScreen(), string.Join("\n", town.World.Log));
+            Engine.RunFor(1f);
         }
     }
 }
