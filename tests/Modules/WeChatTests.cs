@@ -148,14 +148,8 @@ namespace TownTests.Modules
             {
                 using (TownStartWorld town = new TownStartWorld())
                 {
-                    ShowTheLaunchPopupInTheStartScene(town);
-                    TownTestKit.Tap(ModulePrefabs.WeChatImagePoint);
-                    Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
-                    foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
-                    {
-                        TownTestKit.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
-                    }
-                    Engine.RunFor(1f);
+                    OpenTheLockFromTheLaunchPopup(town);
+                    TapTheLockAnswer();
                     Assert.Contains("WeChatOneTimeSubscriptionMsg", AndroidStandIns.WeChatHelper.Calls);
 
                     BackendServer.SetWeChatFollowing("o-user-2", true);
@@ -189,23 +183,14 @@ namespace TownTests.Modules
             {
                 using (TownStartWorld town = new TownStartWorld())
                 {
-                    ShowTheLaunchPopupInTheStartScene(town);
-                    TownTestKit.Tap(ModulePrefabs.WeChatImagePoint);
-                    Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
+                    OpenTheLockFromTheLaunchPopup(town);
                     TownTestKit.Tap(Camera.main, TownHost.Town.TownScenes.PlayButtonPosition);
                     Engine.RunFor(1f);
                     Assert.False(town.World.Logged("StartSceneManager: play"));
 
-                    foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
-                    {
-                        TownTestKit.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
-                    }
-                    Engine.RunFor(1f);
+                    TapTheLockAnswer();
                     Assert.False(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
-                    TownTestKit.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-                    Engine.RunFor(0.5f);
-                    TownTestKit.Tap(Camera.main, TownHost.Town.TownScenes.PlayButtonPosition);
-                    Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownHost.Town.TownScenes.MainArea)));
+                    Assert.True(TownStartWorld.SkipIntroAndPlay());
                 }
             }
             finally
@@ -214,8 +199,11 @@ namespace TownTests.Modules
             }
         }
 
-        /// <summary>Loads the host's start scene on the launch's first popup and runs, in real time as the host does, until it shows.</summary>
-        private static void ShowTheLaunchPopupInTheStartScene(TownStartWorld town)
+        /// <summary>
+        /// Loads the host's start scene on the launch's first popup, runs, in real time as the host does, until it shows,
+        /// and taps its image: the parents lock asks.
+        /// </summary>
+        private static void OpenTheLockFromTheLaunchPopup(TownStartWorld town)
         {
             DRATEREX.Town.Core.LinkerGameGlobalManager.IsFirstWeChatPopUp = true;
             // The store's overlay (its EventSystem turns taps into clicks) is set up afresh.
@@ -229,6 +217,18 @@ namespace TownTests.Modules
                 System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000));
             }
             Assert.True(DPWeChat.Instance.IsModuleOnScreen(), string.Join("\n", town.World.Log));
+            Engine.RunFor(1f);
+            TownTestKit.Tap(ModulePrefabs.WeChatImagePoint);
+            Assert.True(DPParentsLock.DPParentsLockManager.IsActiveAndVisible);
+        }
+
+        /// <summary>Taps the parents lock's answer on its digits' screen points.</summary>
+        private static void TapTheLockAnswer()
+        {
+            foreach (int digit in ParentsLockDriver.ParentsLockAnswer(ParentsLockDriver.FindParentsLock()))
+            {
+                TownTestKit.Tap(TownHost.IAPOverlayScene.DigitPoint(digit));
+            }
             Engine.RunFor(1f);
         }
     }

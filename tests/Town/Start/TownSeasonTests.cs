@@ -45,10 +45,7 @@ namespace TownTests
                 TownTests.Starter.StarterTests.UseBuildPlatform("IOS");
                 SceneManager.LoadScene(BootScene.Name);
                 Assert.True(TownStartWorld.RunUntil(() => town.World.Logged("StartSceneManager: intro started.")));
-                TownTestKit.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-                Engine.RunFor(0.5f);
-                TownTestKit.Tap(Camera.main, TownScenes.PlayButtonPosition);
-                Assert.True(TownStartWorld.RunUntil(() => TownStartWorld.InScene(TownScenes.MainArea)));
+                Assert.True(TownStartWorld.SkipIntroAndPlay());
 
                 int scooterId = TownPrefabs.StreetItems[1];
                 Assert.Equal(TownSeason.Halloween, LinkerGameGlobalManager.CurrentSeason);

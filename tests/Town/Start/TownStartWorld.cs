@@ -47,10 +47,19 @@ namespace TownTests
             SceneManager.LoadScene(TownScenes.Start);
             Engine.Frame();
             Engine.Frame();
+            SkipIntroAndPlay();
+        }
+
+        /// <summary>
+        /// In the start scene, a tap skips the intro and a tap on the play button plays; true once the main
+        /// area is loaded.
+        /// </summary>
+        public static bool SkipIntroAndPlay()
+        {
             TownTestKit.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
             Engine.RunFor(0.5f);
             TownTestKit.Tap(Camera.main, TownScenes.PlayButtonPosition);
-            RunUntil(() => InScene(TownScenes.MainArea));
+            return RunUntil(() => InScene(TownScenes.MainArea));
         }
 
         /// <summary>
