@@ -54,7 +54,7 @@ namespace DRATEREX.Deploy.Runtime
 				}
 				
 				line[1] = WWW.UnEscapeURL(line[1]);
-				dictionary.Add(line[0], line[1]);
+				dictionary[line[0]] = line[1];
 			}
 			return true;
 		}
