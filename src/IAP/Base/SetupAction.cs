@@ -26,7 +26,7 @@ namespace DRATEREX.IAP.Base {
 		
 		public void Setup(IAPItemDatabase itemDatabase) {
 			// A call made while setup is running or after it succeeded is ignored, so listeners
-			// are attached only once.
+			// are never attached twice.
 			if (_hasSetupStore || _isSettingUp) {
 				IAPBaseLogger.Log("Store is already setup or being setup, will not setup again.");
 				return;
@@ -83,11 +83,14 @@ namespace DRATEREX.IAP.Base {
 		}
 		
 		/// <summary>
-		/// _isSettingUp stays set after a failure, so a later Setup call on this instance returns
-		/// without trying again.
+		/// _isSettingUp is cleared and listeners detached after a failure, so a later Setup call
+		/// on this instance tries again.
 		/// </summary>
 		private void OnSetupFailed(InitializeIAPBaseError initializeIAPError) {
 			IAPBaseLogger.Log("Store setup for " + _chosenStore.GetType() + " was unsuccessful! Error: " + initializeIAPError);
+			_chosenStore.OnSetupSucceeded -= OnSetupSucceeded;
+			_chosenStore.OnSetupFailed -= OnSetupFailed;
+			_isSettingUp = false;
 			OnFailed(initializeIAPError);
 		}
 	}
