@@ -133,10 +133,10 @@ namespace DRATEREX.IAP.Overlay
 				.Then((_) => { return _dataLoader.SaveToCache(_iapBackendData); })
 				.Catch((exception) =>
 				{
-					// The cast assumes setup only fails with SetupFailedException. Setup then
-					// retries every 4 seconds with no limit.
-					IAP.Logger.Log("Setup of IAP Base failed. Will retry in " + CheckInternetInterval + "s");
-					var errorType = ((SetupFailedException) exception).Error;
+					// Only a SetupFailedException carries an error type; any other exception is
+					// reported as Unknown. Setup then retries every 4 seconds with no limit.
+					IAP.Logger.Log("Setup of IAP Base failed. Will retry in " + CheckInternetInterval + "s : \n" + exception.Message + "\n" + exception.StackTrace);
+					var errorType = exception is SetupFailedException setupFailed ? setupFailed.Error : Base.InitializeIAPBaseError.Unknown;
 					_client.DoIAPBaseSetupFailed(errorType);
 					_scheduler.WaitSeconds(CheckInternetInterval, SetupStore);
 				});
