@@ -98,9 +98,10 @@ namespace DRATEREX.IAP.Overlay.UI
                             {
                                 Logger.Log("Loading sprite from disk failed with following error : " + x.Message +
                                            "\n" + x.StackTrace);
-                                // A disk failure retries from the web, and its URL stays marked as
-                                // loading from disk. A later disk request for that URL starts no
+                                // A disk failure retries from the web, and its URL is no longer
+                                // marked as loading from disk, so a later disk request starts a
                                 // new load.
+                                _loadingFromDiskImages.Remove(client.ImageURL);
                                 _scheduler.WaitSeconds(TimeBeforeReload,
                                     () => RetryLoadImageFor(client, Source.Web));
                             });
