@@ -16,7 +16,7 @@ namespace DRATEREX.IAP.Overlay.Unity
             _contentTransform.anchorMax = anchor;
 
             //default the sizes to 0, 0 so that it will attach to the anchor
-            _contentTransform.rect.Set(0, 0, 0, 0);
+            _contentTransform.sizeDelta = Vector2.zero;
         }
     }
 }
