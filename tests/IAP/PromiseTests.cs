@@ -52,6 +52,18 @@ namespace TownTests.IAP
         }
 
         [Fact]
+        public void ThreadPromiseWhoseActionThrowsIsRejected()
+        {
+            Engine.Reset();
+            Exception caught = null;
+
+            new ThreadPromise(() => Fail("disk full")).Catch(e => caught = e);
+
+            Assert.True(Tests.Base.BaseTestSupport.RunUntil(() => caught != null, 5));
+            Assert.EndsWith("disk full", caught.Message);
+        }
+
+        [Fact]
         public void PromiseSettlesOnlyOnce()
         {
             Engine.Reset();

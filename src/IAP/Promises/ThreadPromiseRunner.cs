@@ -19,7 +19,15 @@ namespace DRATEREX.IAP.Promises
         {
             return () =>
             {
-                threadPromise.Action();
+                try
+                {
+                    threadPromise.Action();
+                }
+                catch (Exception e)
+                {
+                    DPBaseThreadManager.QueueOnMainThread(() => threadPromise.Reject(new PromiseException(e.Message)));
+                    return;
+                }
 
                 // Error is read only after Action has returned, so Action must set it before
                 // finishing.
@@ -49,7 +57,15 @@ namespace DRATEREX.IAP.Promises
         {
             return () =>
             {
-                threadPromise.Action();
+                try
+                {
+                    threadPromise.Action();
+                }
+                catch (Exception e)
+                {
+                    DPBaseThreadManager.QueueOnMainThread(() => threadPromise.Reject(new PromiseException(e.Message)));
+                    return;
+                }
 
                 DPBaseThreadManager.QueueOnMainThread(() =>
                 {
