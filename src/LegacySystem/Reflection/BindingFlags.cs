@@ -11,10 +11,10 @@ namespace LegacySystem.Reflection
         Default = 0,
         Public = 1,
         Instance = 2,
-        InvokeMethod = 3,
+        InvokeMethod = 8,
         NonPublic = 4,
-        Static = 5,
-        FlattenHierarchy = 6,
-        DeclaredOnly = 7
+        Static = 16,
+        FlattenHierarchy = 32,
+        DeclaredOnly = 64
     }
 }

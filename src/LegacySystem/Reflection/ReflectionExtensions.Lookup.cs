@@ -28,8 +28,9 @@ namespace LegacySystem.Reflection
         }
 
         /// <summary>
-        /// The legacy values are plain numbers, not bits (3, 5, 6 and 7 each name one flag), so
-        /// each is mapped as a whole; Public and NonPublic look at instance and static members.
+        /// A single flag is mapped as a whole; Public and NonPublic look at instance and static
+        /// members. A combination maps flag by flag, looking at both when it names neither
+        /// Instance nor Static.
         /// </summary>
         private static System.Reflection.BindingFlags ToSystemFlags(BindingFlags flags)
         {
@@ -51,8 +52,11 @@ namespace LegacySystem.Reflection
                     return System.Reflection.BindingFlags.FlattenHierarchy | System.Reflection.BindingFlags.Public | everyMember;
                 case BindingFlags.DeclaredOnly:
                     return System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Public | everyMember;
-                default:
+                case BindingFlags.Default:
                     return System.Reflection.BindingFlags.Public | everyMember;
+                default:
+                    var systemFlags = (System.Reflection.BindingFlags)Enum.Parse(typeof(System.Reflection.BindingFlags), flags.ToString());
+                    return (systemFlags & everyMember) == 0 ? systemFlags | everyMember : systemFlags;
             }
         }
     }
