@@ -1,4 +1,5 @@
 using System;
+using DRATEREX.Base;
 using UnityEngine;
 
 namespace DRATEREX.Permissions.Platform.Android
@@ -25,15 +26,16 @@ namespace DRATEREX.Permissions.Platform.Android
 			result = null;
 			this.permission = permission;
 			this.callBack = callBack;
+			DPBaseThreadManager.EnsureInstance();
 		}
 
 		// Recepcion del resultado desde la actividad de android
 		public void OnRequestPermissionResult (String result)
 		{
 			this.result = result;
-			// Called from Java, so the callback is handed to the dispatcher instead of being run
-			// here.
-			DPPermissionDispatcherAndroid.Instance.ExecuteOnMainThread(this.ExecuteCallBack);
+			// Called from Java on its own thread, so the callback is queued for the main thread
+			// instead of being run here.
+			DPBaseThreadManager.QueueOnMainThread(this.ExecuteCallBack);
 		}
 
 		void ExecuteCallBack()
