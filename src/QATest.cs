@@ -36,6 +36,7 @@ public class QATest : MonoBehaviour, IInitializeable
         public float timeToLerp;
         public float lerpTimer;
         public int tap;
+        public bool fromDock;
     }
 	
 	public float DragSpeed
@@ -161,6 +162,7 @@ public class QATest : MonoBehaviour, IInitializeable
     List<ItemDraggable> sceneItems;
     
     int errorCounter;
+    int nextTouchId = 2;
     
     string sessionDatePath = string.Empty;
     const string qaPath = "QALogs/";
@@ -177,10 +179,11 @@ public class QATest : MonoBehaviour, IInitializeable
     {
         currentDrags = new List<FakeDragData>();
         finishedDrags = new List<FakeDragData>();
+        nextTouchId = 2;
         
-        // Folder name looks like "day-month-year-hour:minute/", so two sessions started in the
+        // Folder name looks like "day-month-year-hour-minute/", so two sessions started in the
         // same minute share one folder.
-        sessionDatePath = DateTime.Now.Day + "-" + DateTime.Now.Month + "-" + DateTime.Now.Year + "-" + DateTime.Now.Hour + ":" + DateTime.Now.Minute + "/";
+        sessionDatePath = DateTime.Now.Day + "-" + DateTime.Now.Month + "-" + DateTime.Now.Year + "-" + DateTime.Now.Hour + "-" + DateTime.Now.Minute + "/";
         logs = new List<string>();
 
         GetTargetAreas();
@@ -285,7 +288,7 @@ public class QATest : MonoBehaviour, IInitializeable
         {
             // Each error gets its own folder, named by counter and time of day, holding a
             // screenshot and a log excerpt.
-            string path = qaPath + sessionDatePath + "Error" + errorCounter.ToString() + "(" + DateTime.Now.Hour + ":" + DateTime.Now.Minute + ":" + DateTime.Now.Second + ")" ;
+            string path = qaPath + sessionDatePath + "Error" + errorCounter.ToString() + "(" + DateTime.Now.Hour + "-" + DateTime.Now.Minute + "-" + DateTime.Now.Second + ")" ;
             
             logs.Add("----------------------------------------------");
             logs.Add("- ERROR (detailed info path : " + path + "-");
@@ -458,9 +461,10 @@ public class QATest : MonoBehaviour, IInitializeable
                 if ( dragItem.item is Animal && involveDock )
                     Invoke("TryTakeAnimalFromDock", 5f);
 
-                // Each finished touch schedules exactly one new drag, which keeps the number of
+                // Each finished random touch schedules exactly one new drag, which keeps the number of
                 // chains constant.
-                Invoke("DragRandomItem", 1f);
+                if ( !dragItem.fromDock )
+                    Invoke("DragRandomItem", 1f);
             }
             else
             {
@@ -514,6 +518,7 @@ public class QATest : MonoBehaviour, IInitializeable
         {
             var dragItem = new FakeDragData();
             dragItem.item = fromItem;
+            dragItem.fromDock = true;
     
             Debug.Log("Drag " + fromItem.name + " to area : " + targetArea.name);
 
@@ -536,9 +541,9 @@ public class QATest : MonoBehaviour, IInitializeable
                 
             // Touch begins 0.5 world units above the item's pivot.
             Vector2 start = LocalSceneManager.Instance.CameraController.MainCamera.WorldToScreenPoint(fromItem.transform.position.CopyChangeY(fromItem.transform.position.y + 0.5f));
-            // Fake touch ids are negative and start at -2: with no drags in flight the id is -2,
-            // with one it is -3.
-            dragItem.touch = new DPTouch((currentDrags.Count + 2) * -1, TouchPhase.Began, start, Vector2.zero, Time.deltaTime, false, true);
+            // Fake touch ids are negative and start at -2; each new touch takes the next lower id,
+            // so no two touches in flight share one.
+            dragItem.touch = new DPTouch(-nextTouchId++, TouchPhase.Began, start, Vector2.zero, Time.deltaTime, false, true);
             dragItem.touch.touchPosition = start;
             dragItem.touch.deltaPosition = Vector2.zero;
             dragItem.touch.deltaTime = Time.deltaTime;
@@ -574,7 +579,7 @@ public class QATest : MonoBehaviour, IInitializeable
             dragItem.timeToLerp = Vector3.Distance(dragItem.targetPosition, dragItem.item.transform.position) / dragSpeed;
 
             Vector2 start = LocalSceneManager.Instance.CameraController.MainCamera.WorldToScreenPoint(fromItem.transform.position.CopyChangeY(fromItem.transform.position.y + 0.5f));
-            dragItem.touch = new DPTouch((currentDrags.Count + 2) * -1, TouchPhase.Began, start, Vector2.zero, Time.deltaTime, false, true);
+            dragItem.touch = new DPTouch(-nextTouchId++, TouchPhase.Began, start, Vector2.zero, Time.deltaTime, false, true);
             dragItem.touch.touchPosition = start;
             dragItem.touch.deltaPosition = Vector2.zero;
             dragItem.touch.deltaTime = Time.deltaTime;
