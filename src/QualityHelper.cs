@@ -20,7 +20,7 @@ public static class QualityHelper
         QualityLevels qualityLevel = QualityLevels.iOSDefault;
         
         // IOS quality currently use default 
-        qualityLevel = PickQualityForAndroid();
+        if(Application.platform != RuntimePlatform.IPhonePlayer) qualityLevel = PickQualityForAndroid();
 
         // Expensive changes are applied only when the level actually differs.
         if(qualityLevel != GetCurrentQualityLevel()) QualitySettings.SetQualityLevel((int)qualityLevel, true);
