@@ -73,7 +73,7 @@ namespace DRATEREX.Starter2.AndroidNative
                     break;
                 case DPBaseLanguage.Italian:
                     heading = "Perché abbiamo bisogno di questo permesso";
-                    mainText = "L'app richiede questa autorizzazione per poter caricare i dati dei giochi scaricati dalla memoria del dispositivo. Senza tale autorizzazione, l'app potrebbe funzionare correttamente.";
+                    mainText = "L'app richiede questa autorizzazione per poter caricare i dati dei giochi scaricati dalla memoria del dispositivo. Senza tale autorizzazione, l'app potrebbe non funzionare correttamente.";
                     ok = "OK";
                     cancel = "Annulla";
                     break;
