@@ -495,7 +495,7 @@ namespace DRATEREX.Town.Core
             if(goodType && IsFilteredByItemTypeConsumable() && filterSpecificFoodItemType)
             {
                 var foodItem = item.GetComponent<ItemConsumable>();
-                return IsItemFoodTypeAccepted(foodItem.FoodType);
+                return foodItem == null || IsItemFoodTypeAccepted(foodItem.FoodType);
             }
             else
             {
