@@ -123,10 +123,12 @@ namespace DRATEREX.Town.Core
 								var itemDraggable = item as ItemDraggable;
 								if (itemDraggable)
 								{
-									// Returns the result of the first draggable found in an active
-									// area, so later siblings are not checked when that one has
-									// nothing consumable.
-									return ContainsConsumables(itemDraggable);
+									// Any draggable in an active area that has something
+									// consumable qualifies the holder; otherwise siblings are checked.
+									if (ContainsConsumables(itemDraggable))
+									{
+										return true;
+									}
 								}
 							}
 						}

@@ -1,5 +1,6 @@
-// Tests: J20 a book in an animal's hand (it opens, and closes out of it), and its limbs swinging while it is
-// dragged. (Feeding and the instrument in a hand: Street1AnimalTests.)
+// Tests: J20 a book in an animal's hand (it opens, and closes out of it), a tray with food taken at the mouth,
+// and its limbs swinging while it is dragged. (Feeding and the instrument in a hand: Street1AnimalTests.)
+using System.Collections.Generic;
 using DRATEREX.Town;
 using DRATEREX.Town.Core;
 using SVGImporter;
@@ -37,6 +38,32 @@ namespace TownTests
                 Assert.DoesNotContain(book, animal.LeftHandArea.PossessedObjects);
                 Assert.Same(closed, bookArt.vectorGraphics);
                 Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
+            }
+        }
+
+        [Fact]
+        public void TrayWithFoodBehindAToyIsTakenAtTheMouth()
+        {
+            using (AnimalWorld world = new AnimalWorld())
+            {
+                world.MakeFloor();
+                Animal animal = world.MakeAnimal("Animal", new Vector2(0f, -0.5f));
+                ItemDraggable tray = world.Core.MakeItem<ItemDraggable>("Tray", new Vector2(-6f, 0f), (go, i) =>
+                {
+                    go.GetComponent<BoxCollider2D>().size = new Vector2(3f, 1f);
+                    i.Set("ownedAreas", new List<ActionArea> { CorePurposes.Area<ActionAreaAttach>(go, "TrayArea", new Vector3(-5f, 0f, 0f), new Vector2(2f, 1f)) });
+                });
+                ActionAreaAttach trayArea = tray.GetSaveableAreas()[0];
+                ItemDraggable toy = world.Core.MakeItem<ItemDraggable>("Toy", new Vector2(-4f, 3f));
+                ItemConsumable apple = world.Core.MakeItem<ItemConsumable>("Apple", new Vector2(-2f, 3f));
+                world.Core.Drag(new Vector2(-4f, 3f), new Vector2(-5f, 0f));
+                world.Core.Drag(new Vector2(-2f, 3f), new Vector2(-4.5f, 0f));
+                Assert.Equal(new List<SaveableObject> { toy, apple }, trayArea.PossessedObjects);
+
+                // The toy has nothing to eat, the apple behind it has: the tray goes to the mouth and the apple is eaten.
+                Vector3 mouth = animal.GetComponentInChildren<ActionAreaAnimalMouth>().transform.position;
+                world.Core.Drag(new Vector2(-7f, 0f), new Vector2(mouth.x - 1f, mouth.y));
+                Assert.Equal(ObjectState.InActiveAndHiding, apple.CurrentState);
             }
         }
 
