@@ -100,9 +100,10 @@ namespace DRATEREX.Town.Core
 				{
 					InterruptAction(item);
 					// InterruptAction removes the item from possessedObjects, so the index steps
-					// back to avoid skipping the next item; a non-draggable entry stays and is
-					// stepped past.
-					i = i - 1;
+					// back to avoid skipping the next item; a non-draggable entry or a blot stays
+					// and is stepped past.
+					if (!possessedObjects.Contains(item))
+						i = i - 1;
 				}
 			}
 		}
