@@ -112,8 +112,8 @@ namespace DRATEREX.Town.Core
 		{
 			if ((DropItemArea & animalAreaType) != 0)
 			{
-				// Note the inversion: on=true sets InActive and on=false sets Active.
-				animalArea.ToggleArea((!on) ? ObjectState.Active : ObjectState.InActive, true);
+				// on=true sets Active and on=false sets InActive.
+				animalArea.ToggleArea(on ? ObjectState.Active : ObjectState.InActive, true);
 				if (on)
 				{
 					// Removing before adding keeps at most one subscription per area as long as

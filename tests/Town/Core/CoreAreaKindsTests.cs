@@ -144,6 +144,22 @@ namespace TownTests
         }
 
         [Fact]
+        public void House1PortalTurnsTheCalfsHandsOffUntilItLeaves()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                Animal calf = TownTestKit.Animal(AnimalType.ChildPig);
+
+                // In the portal the calf's hands take nothing; taken out, they work again.
+                Assert.Equal(ObjectState.InActive, calf.RightHandArea.CurrentState);
+                TownStartWorld.DragWorld(CorePurposes.CalfTouchPosition, CorePurposes.CalfSlotDropPosition, 2f);
+                Assert.DoesNotContain(calf, TownTestKit.Find<ActionAreaAttach>("CalfPortal").PossessedObjects);
+                Assert.Equal(ObjectState.Active, calf.RightHandArea.CurrentState);
+            }
+        }
+
+        [Fact]
         public void House1ChildAnimalSlotTakesTheCalfOnly()
         {
             using (TownStartWorld town = new TownStartWorld())
