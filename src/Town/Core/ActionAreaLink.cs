@@ -25,8 +25,7 @@ namespace DRATEREX.Town.Core
 		protected ActionAreaLinkRepositionAlignment repositionAlignment;
 
 		/// <summary>
-		/// Copied from the two serialized fields in OnValidate, so it only follows them after an
-		/// inspector change.
+		/// Copied from the two serialized fields in OnValidate and before each link is triggered.
 		/// </summary>
 		protected ActionAreaLinkRepositionSettings repositionSettings;
 
@@ -93,6 +92,8 @@ namespace DRATEREX.Town.Core
 			
 			// Computed once from this area's own settings; a category overrides it only when its
 			// UseRepositionSettings is set.
+			this.repositionSettings.repositionMode = this.repositionMode;
+			this.repositionSettings.repositionAlignment = this.repositionAlignment;
 			Vector2? linkTargetPosition = GetLinkTargetPosition(item.transform.position, this.repositionSettings);
 			if(this.isMultiLinking)
 			{
