@@ -57,14 +57,19 @@ namespace DRATEREX.Town.Core
         {
             if(this.activeFallDownTweens != null)
             {
-                // Killing with completion runs OnFellDown, which removes the entry; the loop
-                // relies on that to shrink the dictionary.
+                // Killing with completion runs OnFellDown, which removes the entry; entries whose
+                // tween was already killed are removed here.
                 while(this.activeFallDownTweens.Values.Count > 0)
                 {
-                    List<Tween> tweens = new List<Tween>(this.activeFallDownTweens.Values);
-                    foreach(Tween tween in tweens)
+                    List<ItemDraggable> fallingItems = new List<ItemDraggable>(this.activeFallDownTweens.Keys);
+                    foreach(ItemDraggable fallingItem in fallingItems)
                     {
-                        tween.Kill(true);
+                        Tween tween;
+                        if(this.activeFallDownTweens.TryGetValue(fallingItem, out tween))
+                        {
+                            tween.Kill(true);
+                            this.activeFallDownTweens.Remove(fallingItem);
+                        }
                     }
                 }
             }
@@ -191,7 +196,7 @@ namespace DRATEREX.Town.Core
                 this.activeItemRedirections.Add(item, settings.swapArea);
             }
             //Do some tween to simulate swap (insert/connect)
-            Vector3 targetPositionInSwapArea = item.transform.parent.InverseTransformPoint(settings.targetPositionInArea.position);
+            Vector3 targetPositionInSwapArea = item.transform.parent.InverseTransformPoint(settings.targetPositionInArea != null ? settings.targetPositionInArea.position : settings.swapArea.transform.position);
             Vector3 toTargetPositionDifference = targetPositionInSwapArea - item.transform.localPosition;
             Sequence tween = DOTween.Sequence();
             tween.Join(item.transform.DOBlendableLocalMoveBy(toTargetPositionDifference, 0.5f));
