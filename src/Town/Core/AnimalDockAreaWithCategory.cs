@@ -60,7 +60,7 @@ namespace DRATEREX.Town.Core
                 }
                 else
                 {
-                    animalsNotInCategory[i].transform.localPosition.CopyChangeY(-8f);
+                    animalsNotInCategory[i].transform.localPosition = animalsNotInCategory[i].transform.localPosition.CopyChangeY(-8f);
                 }
             }
 
@@ -97,7 +97,7 @@ namespace DRATEREX.Town.Core
                 }
                 else
                 {
-                    animalList[i].transform.localPosition.CopyChangeY(targetY);
+                    animalList[i].transform.localPosition = animalList[i].transform.localPosition.CopyChangeY(targetY);
                 }
             }
 
