@@ -63,6 +63,7 @@ namespace DRATEREX.Town.Core
 
 		public void LockToNormal()
 		{
+			KillMoveTween();
 			targetRotation = defaultRotation;
 			locked = true;
 		}
@@ -71,6 +72,7 @@ namespace DRATEREX.Town.Core
 		{
 			if (lockedSleepRotation != -1)
 			{
+				KillMoveTween();
 				targetRotation = Quaternion.Euler(0, 0, lockedSleepRotation);
 				locked = true;
 			}
@@ -80,6 +82,7 @@ namespace DRATEREX.Town.Core
 		{
 			if (lockedSitRotation != -1)
 			{
+				KillMoveTween();
 				targetRotation = Quaternion.Euler(0, 0, lockedSitRotation);
 				locked = true;
 			}
@@ -87,15 +90,17 @@ namespace DRATEREX.Town.Core
 
 		public void LockToStand()
 		{
+			KillMoveTween();
 			targetRotation = Quaternion.Euler(0, 0, dragLimits.moveUpLimit);
 			locked = true;
 		}
 
 		public void LockToSwim()
 		{
+			KillMoveTween();
 			targetRotation = defaultRotation;
 			// Swings the target between the default angle and swimRotation once per second
-			// forever; Unlock kills this tween.
+			// forever; Unlock or another pose lock kills this tween.
 			moveTweener = DOTween.To(() => targetRotation, euler => targetRotation = euler, new Vector3(0, 0, swimRotation), 1f).SetDelay(startDelay).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 			locked = true;
 		}
@@ -112,7 +117,10 @@ namespace DRATEREX.Town.Core
 		public void LockToAngle(float targetAngle)
 		{
 			if (targetAngle > -1)
+			{
+				KillMoveTween();
 				targetRotation = Quaternion.Euler(0, 0, targetAngle);
+			}
 			locked = true;
 		}
 
@@ -120,6 +128,7 @@ namespace DRATEREX.Town.Core
 		{
 			if (swimRotation != -1)
 			{
+				KillMoveTween();
 				targetRotation = Quaternion.Euler(0, 0, swimRotation);
 				locked = true;
 			}
@@ -170,6 +179,15 @@ namespace DRATEREX.Town.Core
 		public void UnlockHold()
 		{
 			holdingItem = false;
+		}
+
+		private void KillMoveTween()
+		{
+			if (moveTweener != null)
+			{
+				moveTweener.Kill();
+				moveTweener = null;
+			}
 		}
 		#endregion
 
