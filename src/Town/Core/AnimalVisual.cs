@@ -116,6 +116,8 @@ namespace DRATEREX.Town.Core {
 		public void SetAnimalType(AnimalType newType) {
 			this.animalType = newType;
 			this.SetBodyParts();
+			this.SetHairParts();
+			this.SetHairPartsColor(true);
 		}
 
 		public AnimalType GetAnimalType() {
@@ -123,10 +125,10 @@ namespace DRATEREX.Town.Core {
 		}
 
 		public void SetCostumeType(AnimalCostumeType newCostumeType, bool fake = false) {
-			this.usingFakeCostume = fake;
 			// A fake costume keeps the previous real costume in costumeBackup, so
 			// GetAnimalCostumeType reports the real one while the fake is shown.
-			this.costumeBackup = fake ? this.costumeType : newCostumeType;
+			this.costumeBackup = fake ? this.GetAnimalCostumeType() : newCostumeType;
+			this.usingFakeCostume = fake;
 			this.costumeType = newCostumeType;
 			this.SetCostumeParts();
 		}
