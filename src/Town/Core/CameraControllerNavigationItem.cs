@@ -83,12 +83,12 @@ namespace DRATEREX.Town.Core
 			if (direction == CameraControllerDirection.None)
 			{
 				// Entering the middle removes the item from the queue; entering an edge puts it in
-				// front. Switching between two edges inserts it again without removing the earlier
-				// entry.
+				// front. Switching between two edges moves its single entry to the front.
 				ItemQueue.Remove(this);
 			}
 			else
 			{
+				ItemQueue.Remove(this);
 				ItemQueue.Insert(0, this);
 			}
 		}
