@@ -39,7 +39,7 @@ namespace DRATEREX.Town.Core
         private void PlayBorderRotateAniamtion()
         {
             // A spin of -720 over 12 seconds is two turns at 60 degrees per second.
-            borderRotateTween = borderAnimation.transform.DOLocalRotate(new Vector3(0, 0, -720), 12f, RotateMode.Fast).SetEase(Ease.Linear);
+            borderRotateTween = borderAnimation.transform.DOLocalRotate(new Vector3(0, 0, -720), 12f, RotateMode.FastBeyond360).SetEase(Ease.Linear);
             borderRotateTween.OnComplete(OnBorderRotateAnimationComplete);
         }
 
