@@ -130,7 +130,7 @@ namespace DRATEREX.Town.Core
 
         private void UpdateRenderOrder()
         {
-            if (fx == null)
+            if (fx == null || (sortingMode == EffectSortingMode.RendererController && sortingRenderer == null))
             {
                 return;
             }
@@ -292,6 +292,9 @@ namespace DRATEREX.Town.Core
         /// </summary>
         public virtual void Stop()
         {
+            InvokeHelper.CancelInvoke(currentInvoke);
+            currentInvoke = null;
+
             if (fx == null)
             {
                 return;
