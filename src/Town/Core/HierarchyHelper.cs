@@ -41,7 +41,7 @@ public static class HierarchyHelper
         if (actionAreas != null)
         {
             // children is only created when the object has saveable areas, so it can be null for
-            // leaves. Code that walks children.Keys depends on it being set.
+            // leaves.
             rootHierarchy.children = new Dictionary<HierarchyData, int>();
 
             for (int j = 0; j < actionAreas.Count; j++)
@@ -75,6 +75,7 @@ public static class HierarchyHelper
             else if (!(animDataToAdd is AnimalSaveData))
                 hierarchyData[animDataToAdd.UniqueId] = animDataToAdd;
         }
+        if (hierarchy.children != null)
         foreach (HierarchyData currentKey in hierarchy.children.Keys)
         {
             GetSaveDataFromHierarchy(currentKey, dataCollection, ref hierarchyData);
@@ -90,6 +91,7 @@ public static class HierarchyHelper
         if (rootHierarchy.dataId == itemId)
             return rootHierarchy;
 
+        if (rootHierarchy.children != null)
         foreach (HierarchyData currentKey in rootHierarchy.children.Keys)
         {
             HierarchyData retreivedHierarchy = GetHierarchyFromId(currentKey, itemId);
@@ -110,7 +112,7 @@ public static class HierarchyHelper
                 hierarchy = newItemHierarchy;
                 return hierarchy;
             }
-            else
+            else if (hierarchy.children != null)
             {
                 // Keys are copied first because the loop removes and re-adds entries, and a
                 // dictionary cannot be changed while it is being enumerated.
@@ -200,7 +202,7 @@ public static class HierarchyHelper
                 if (currentKey.dataId == itemToRemoveID)
                 {
                     if (!removeChildren)
-                        childrenKeys = new List<HierarchyData>(currentKey.children.Keys);
+                        childrenKeys = currentKey.children != null ? new List<HierarchyData>(currentKey.children.Keys) : new List<HierarchyData>();
 
                     hierarchyToRemove = currentKey;
                     break;
@@ -245,6 +247,7 @@ public static class HierarchyHelper
     {
         hierarchyItemData.Remove(hierarchy.dataId);
 
+        if (hierarchy.children != null)
         foreach (HierarchyData currentKey in hierarchy.children.Keys)
         {
             RemoveChildItemData(currentKey, ref hierarchyItemData);
