@@ -142,6 +142,8 @@ namespace DRATEREX.Town.Core
 		void ReturnItem()
 		{
 			LocalSceneManager.Instance.OnScenePreparingSave -= ReturnItem;
+			InvokeHelper.CancelInvoke(returnInvoke);
+			returnInvoke = null;
 			if (parentArea != null)
 			{
 				parentArea.InterruptAction(this);
