@@ -133,13 +133,12 @@ namespace DRATEREX.Town.Core
         public override void Initialize()
         {
             UpdateRaycastLayerMask();
-            // Single-transform mode falls back to this item's own transform; multi-transform mode
-            // instead preallocates one origin per transform, and TryToAttach and
+            // The single raycast transform falls back to this item's own transform in both modes;
+            // multi-transform mode also preallocates one origin per transform, and TryToAttach and
             // GetTargetAreaAtPosition reuse that array without resizing. Changing
             // raycastTransforms after Initialize therefore needs the array rebuilt.
-            if (!raycastMultipleTransforms)
-                raycastTransform = raycastTransform == null ? transform : raycastTransform;
-            else
+            raycastTransform = raycastTransform == null ? transform : raycastTransform;
+            if (raycastMultipleTransforms)
                 raycastOrigins = new Vector2[raycastTransforms.Count];
 
             inputCollider = GetComponent<Collider2D>();
