@@ -57,6 +57,7 @@ namespace DRATEREX.Town.Core
         {
             itemDraggable.OnItemDragStart -= HandleOnItemDragStart;
             itemDraggable.OnItemDragEnd -= HandleOnItemDragEnd;
+            HandleOnItemDragEnd(itemDraggable);
 
             if(itemDraggables.Contains(itemDraggable))
             {
