@@ -25,6 +25,11 @@ namespace DRATEREX.Town.Core
         {
             base.OnDestroy();
             TryKillSequence();
+            if (LocalSceneManager.Instance != null)
+            {
+                LocalSceneManager.Instance.CameraController.OnTryingToMoveCameraFloor -= OnCameraMoveToOtherFloor;
+                LocalSceneManager.Instance.OnSceneInitialized -= OnSceneInitialized;
+            }
         }
 
         private void OnSceneInitialized()
