@@ -184,7 +184,7 @@ namespace DRATEREX.Town.Core
                 draggingEffect.Stop();
 
             if (drippingEffect != null)
-                drippingEffect.Stop();
+                StopDrippingEffect();
 
             if (sparkleEffect != null)
                 sparkleEffect.Stop();
@@ -500,6 +500,8 @@ namespace DRATEREX.Town.Core
             isWrapped = true;
             currentWrapType = wrapType;
 
+            UpdateWrappingSVGSize();
+
             UpdateColliderSize(true);
 
             // A wrap done at runtime reports bySaveData as false, and a wrap from save data
@@ -556,9 +558,11 @@ namespace DRATEREX.Town.Core
                 PlayWrapEffect();
             }
 
-            // The wrapping SVG is cleared without a null check, so it must be assigned before
-            // unwrapping.
-            wrappingSVG.vectorGraphics = null;
+            // The wrapping SVG is cleared only when one is assigned.
+            if(wrappingSVG != null)
+            {
+                wrappingSVG.vectorGraphics = null;
+            }
             isWrapped = false;
 
             UpdateColliderSize(false);
