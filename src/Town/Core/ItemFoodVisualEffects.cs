@@ -31,7 +31,12 @@ namespace DRATEREX.Town.Core
         {
             base.UpdateEffectPositions();
 
-            // combineEffect is used without a null check here, though other places check it.
+            // combineEffect is optional, so it is checked here as in other places.
+            if(combineEffect == null)
+            {
+                return;
+            }
+
             var diffOilWater = steamEffect.transform.localPosition.y - drippingEffect.transform.localPosition.y;
             // The effect sits halfway between the drip and steam heights; with the drip at -1 and
             // steam at 3 it sits at 1.
