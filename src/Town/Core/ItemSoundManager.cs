@@ -14,6 +14,10 @@ namespace DRATEREX.Town.Core
 
 		public string Name { get { return name; } }
 
+		private int id = -1;
+
+		public int Id { get { return id; } }
+
 		SoundWrapper sound;
 
 		public bool IsFinished
@@ -56,7 +60,8 @@ namespace DRATEREX.Town.Core
 			if (sound == null)
 				return -1;
 
-			return sound.source.GetInstanceID();
+			id = sound.source.GetInstanceID();
+			return id;
 		}
 
 		public void Stop()
@@ -148,7 +153,7 @@ namespace DRATEREX.Town.Core
 				// A negative id stops every sound still tracked.
 				if (sampleId >= 0)
 				{
-					if (sampleId.Equals(instances[i].GetHashCode()))
+					if (sampleId.Equals(instances[i].Id))
 						instances[i].Stop();
 				}
 				else
@@ -175,7 +180,7 @@ namespace DRATEREX.Town.Core
 				// A negative id removes every remaining entry without stopping it.
 				if (sampleId >= 0)
 				{
-					if (sampleId.Equals(instances[i].GetHashCode()))
+					if (sampleId.Equals(instances[i].Id))
 						instances.RemoveAt(i);
 				}
 				else
