@@ -202,6 +202,10 @@ namespace DRATEREX.Town.Core{
 			{
 				sceneTypes = _holidaySceneEnumTypes;
 			}
+			else if(GameEnumDictionary.ContainsKey((int)game))
+			{
+				sceneTypes = GameEnumDictionary[(int)game].dictionary;
+			}
 
 			try
 			{
