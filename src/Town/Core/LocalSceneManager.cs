@@ -207,8 +207,8 @@ namespace DRATEREX.Town.Core
             if (!initialized || curruptedScene)
                 return;
 
-            // Orphans are returned to the pool before the save, but they stay in orphanItems and
-            // are still written by SaveOrphanDataToDatabase.
+            // Orphans are returned to the pool before the save, but they stay in orphanItems until
+            // SaveOrphanDataToDatabase has written them.
             CleanOrphanItems();
             //prepare scene for saving
             frontPlan.ReleaseAllDraggedItemDraggables();
@@ -227,6 +227,7 @@ namespace DRATEREX.Town.Core
 
             //save orphan data
             SaveOrphanDataToDatabase(database);
+            orphanItems.Clear();
 
             //save portal data
             SavePortalDataToDatabase(database); ;

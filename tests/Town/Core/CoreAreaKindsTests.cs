@@ -60,6 +60,26 @@ namespace TownTests
             }
         }
     
+        [Fact]
+        public void AFlushedItemHandedOutAgainStaysAfterTheNextSave()
+        {
+            using (TownStartWorld town = new TownStartWorld())
+            {
+                ToHouse1();
+                ItemDraggable sock = TownTestKit.Item<ItemDraggable>(CorePurposes.SockId);
+                TownStartWorld.DragWorld(CorePurposes.SockPosition, CorePurposes.ToiletPosition, 2f);
+
+                // The game losing focus saves the area: the flushed sock goes back to the pool.
+                Engine.SendApplicationMessage("OnApplicationFocus", false);
+                Assert.Same(sock, ItemDraggablePoolManager.Instance.GetItem(sock.ItemId));
+                sock.gameObject.SetActive(true);
+
+                // Handed out again, it stays in the area through the next save.
+                Engine.SendApplicationMessage("OnApplicationFocus", false);
+                Assert.True(sock.gameObject.activeSelf);
+            }
+        }
+
         private static void ToHouse1()
         {
             TownStartWorld.PlayFromStart();
