@@ -237,7 +237,7 @@ namespace DRATEREX.Town.Core
 				}
 
 				// TOUCH
-				if (shouldListenToTouch || shouldListenToTouchEnd || shouldListenToTouchAndRelease)
+				if (shouldListenToTouch || shouldListenToTouchEnd || shouldListenToTouchAndRelease || shouldListenToTouchDrag)
 				{
 					receiver.OnTouch -= HandleOnTouch;
 					receiver.OnTouch += HandleOnTouch;

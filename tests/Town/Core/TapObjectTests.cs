@@ -61,6 +61,34 @@ namespace TownTests
         }
 
         [Fact]
+        public void TappableWithOnlyADragListenerRaisesItOnASlide()
+        {
+            using (CoreWorld world = new CoreWorld())
+            {
+                List<string> events = new List<string>();
+                ObjectTappable tappable = null;
+                Engine.Build(() =>
+                {
+                    GameObject go = new GameObject("Swing");
+                    Touchable(go, new Vector2(2f, 2f));
+                    tappable = TownEditor.Serialize(go.AddComponent<ObjectTappable>());
+                    tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
+                    tappable.Set("dragEventTriggerDistance", 10f);
+                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchDragAction"), h => events.Add("drag"));
+                });
+                tappable.Initialize();
+
+                Input.SimulateTouch(world.Screen(Vector2.zero));
+                Engine.Frame();
+                Input.SimulateMove(world.Screen(new Vector2(0.5f, 0f)));
+                Engine.Frame();
+                Input.SimulateRelease();
+                Engine.Frame();
+                Assert.Equal(new[] { "drag" }, events.ToArray());
+            }
+        }
+
+        [Fact]
         public void TapCheckerTellsATapFromAHoldOrASlide()
         {
             using (CoreWorld world = new CoreWorld())
