@@ -419,7 +419,7 @@ namespace DRATEREX.Town.Core
 #if UNITY_EDITOR
                 bool hasApp = true;
 #else
-                string appURL = TownApplicationLinkerHelper.GetAppURL(LinkerGameGlobalManager.GameName);
+                string appURL = TownApplicationLinkerHelper.GetAppURL(game);
                 
                 bool hasApp = DPApplicationLinkerManager.HasApplicationInstalled(appURL);
 #endif
