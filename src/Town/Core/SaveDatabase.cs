@@ -163,6 +163,8 @@ namespace DRATEREX.Town.Core
           // Move to new scene now
           string oldId = entry.Value.UniqueDataID;
           string newId = AnimalData[entry.Key].UniqueDataID;
+          if (oldSceneId == newSceneId && oldId == newId)
+            continue;
           // Here entry.Value is the incoming default record and AnimalData[entry.Key] is the
           // record already saved. So "old" names the default scene and id the animal comes from,
           // and "new" names the saved id it is renamed to.
@@ -237,7 +239,7 @@ namespace DRATEREX.Town.Core
             {
               Core.HierarchyData hierarchyData = GetSceneHierarchyData(sceneId);
               Dictionary<string, SaveData> itemData = GetSceneItemData(sceneId);
-              HierarchyHelper.RemoveItemFromHierarchy(hierarchyData, data.UniqueId, ref itemData, true);
+              HierarchyHelper.RemoveItemFromHierarchy(hierarchyData, locationdata.UniqueDataID, ref itemData, true);
 
               locationdata.CurrentSceneID = locationId;
             }
@@ -526,7 +528,8 @@ namespace DRATEREX.Town.Core
         {
           Dictionary<string, SaveData> sceneWithDockedanimalItemData = this.GetSceneItemData(AnimalHierarchydata.Value.CurrentSceneID);
           SaveData animalData = null; 
-          sceneWithDockedanimalItemData.TryGetValue(AnimalHierarchydata.Value.UniqueDataID, out animalData);
+          if (sceneWithDockedanimalItemData != null)
+            sceneWithDockedanimalItemData.TryGetValue(AnimalHierarchydata.Value.UniqueDataID, out animalData);
 
           AnimalSaveData animalItemData = animalData as AnimalSaveData;
           if (animalItemData == null)

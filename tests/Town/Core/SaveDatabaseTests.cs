@@ -124,6 +124,25 @@ namespace TownTests
         }
 
         [Fact]
+        public void AnimalSavedInAnotherSceneUnderAnotherIdLeavesItsOldSceneAndKeepsItsId()
+        {
+            using (World world = new World())
+            {
+                SaveDatabase db = SaveKit.House1Database();
+                int house2 = (int)Games.Street + (int)StreetScenes.House2;
+                AnimalSaveData cow = new AnimalSaveData(SaveKit.Item("COW2", 10001, house2, Vector3.zero));
+                cow.LocationId = house2;
+                cow.animalType = AnimalType.Cow;
+                db.SaveScene(SaveKit.Node(house2.ToString(), SaveKit.Node("COW2")), new List<SaveData> { cow });
+
+                Assert.Equal(new List<string> { "BALL" }, SaveKit.ChildIds(db.GetSceneHierarchyData(SaveKit.House1)));
+                Assert.False(db.GetSceneItemData(SaveKit.House1).ContainsKey("COW"));
+                Assert.Same(cow, db.GetSceneItemData(house2)["COW"]);
+                Assert.Equal(house2, db.AnimalData[AnimalType.Cow].CurrentSceneID);
+            }
+        }
+
+        [Fact]
         public void SaveDataManagerStampsTheSignatureWritesTheSharedFileAndReloadsIt()
         {
             using (TownStartWorld town = new TownStartWorld())
