@@ -166,9 +166,9 @@ namespace DRATEREX.Town.Core
 
                         // A static object only takes saved data when it is marked for saving. An
                         // unmarked one keeps its authored state.
-                        if (static_obj.MarkedForSaving())
+                        SaveData data;
+                        if (static_obj.MarkedForSaving() && itemDatabase.TryGetValue(childId, out data))
                         {
-                            SaveData data = itemDatabase[childId];
                             childObject.ApplySaveData(data);
                         }
                     }
