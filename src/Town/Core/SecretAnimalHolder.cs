@@ -145,8 +145,11 @@ namespace DRATEREX.Town.Core {
 		}
 
 		private IEnumerator ShowHint() {
-			yield return new WaitForSeconds(2f);
 			this.showHint = true;
+			yield return new WaitForSeconds(2f);
+			if (!this.showHint) {
+				yield break;
+			}
 			knockEffect.Stop();
 			knockEffect.Play(0f);
 

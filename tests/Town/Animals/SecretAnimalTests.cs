@@ -73,6 +73,8 @@ namespace TownTests
                 Assert.Same(world.Floor.transform, monster.transform.parent);
                 Assert.Equal(2f, monster.transform.position.x, 1);
                 Assert.True(monster.Drag.enabled);
+                // Released before the first hint (2 s), it knocks no more.
+                Assert.False(((EffectController)holder.Get("knockEffect")).isPlaying());
                 Assert.True(world.Core.World.Logged("General_Monster_Unlock") || world.Core.SceneSounds.IsSoundPlaying("General_Monster_Unlock"));
                 Assert.DoesNotContain(world.Core.World.Log, line => line.StartsWith("System."));
             }
