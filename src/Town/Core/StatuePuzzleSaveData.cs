@@ -19,6 +19,7 @@ namespace DRATEREX.Town.Core
         {
             UniqueId = baseData.UniqueId;
             DefaultLocationId = baseData.DefaultLocationId;
+            LocationId = baseData.LocationId;
         }
     }
 }
