@@ -156,7 +156,7 @@ namespace DRATEREX.Town.Core
         {
             this.currentLoop = 0;
             // Backward playback starts from the end, so the reset position depends on direction.
-            this.progress = this.direction ? 0f : this.duration;
+            this.progress = this.direction ? 0f : this.Duration;
 
             if (_isPlaying)
             {
@@ -256,7 +256,7 @@ namespace DRATEREX.Town.Core
 
         public void ResetFrame()
         {
-            this.progress = this.direction ? 0f : this.duration;
+            this.progress = this.direction ? 0f : this.Duration;
             UpdateMesh();
         }
 
