@@ -15,13 +15,14 @@ namespace DRATEREX.Town.Core
         }
 
         /// <summary>
-        /// Picks a random x between the endpoints and interpolates y on the line. A vertical
-        /// segment, where start.x equals end.x, divides by zero.
+        /// Picks a random fraction along the segment and interpolates both x and y from it, so
+        /// vertical segments are handled as well.
         /// </summary>
         public static Vector2 GetRandomPointFromLine(Vector2 start, Vector2 end)
         {
-            float randomNum = UnityEngine.Random.Range(start.x, end.x);
-            float randomNumH = start.y + (end.y - start.y) * (randomNum - start.x) / (end.x - start.x);
+            float t = UnityEngine.Random.Range(0f, 1f);
+            float randomNum = start.x + (end.x - start.x) * t;
+            float randomNumH = start.y + (end.y - start.y) * t;
             return new Vector2(randomNum, randomNumH);
         }
 
