@@ -321,7 +321,7 @@ namespace DRATEREX.Town.Core
                 }
                 // Clamps to what the digits can show: 4 renderers allow up to 9999.
                 number = Mathf.Clamp(number, 0f, Mathf.Pow(10, numberRenders.Length) - 1f);
-                string numberString = number.ToString("0.00");
+                string numberString = number.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 char[] chars = numberString.ToCharArray();
 
                 List<int> numbers = new List<int>();

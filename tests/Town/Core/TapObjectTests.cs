@@ -196,6 +196,31 @@ namespace TownTests
         }
 
         [Fact]
+        public void CashRegisterDisplayShowsItsPriceOnADeviceWithADecimalComma()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            using (CoreWorld world = new CoreWorld("General_CashRegister_Open", "General_CashRegister_Close", "General_Scanner"))
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    ActionAreaAttach coinArea = world.MakeArea<ActionAreaAttach>("CoinArea", new Vector2(3f, -3f), new Vector2(2f, 1f));
+                    ActionAreaAttach scanArea = world.MakeArea<ActionAreaAttach>("ScanArea", new Vector2(-3f, -3f), new Vector2(2f, 1f));
+                    TownCashRegister register = null;
+                    Transform drawer = null;
+                    Engine.Build(() => register = CorePurposes.CashRegister(null, Vector3.zero, coinArea, scanArea, out drawer));
+                    register.Initialize();
+
+                    Assert.Equal("Digit0", register.transform.Find("D1").GetComponent<SVGImporter.SVGRenderer>().vectorGraphics.name);
+                }
+                finally
+                {
+                    System.Globalization.CultureInfo.CurrentCulture = culture;
+                }
+            }
+        }
+
+        [Fact]
         public void TrashbinLidTogglesOnTapAndOpensWhileAnItemHovers()
         {
             using (CoreWorld world = new CoreWorld("OpenLid", "CloseLid", "Destroy"))
