@@ -86,7 +86,10 @@ namespace DRATEREX.Town.Core
             speedData.Append(Mathf.Sign(deltaPosition.x) * deltaPosition.magnitude);
 
             // The averaged per-frame distance is divided by this frame's deltaTime to get a speed.
-            ApplySpeedForTyres(this.speedData.Average() / Time.deltaTime);
+            if (Time.deltaTime > 0f)
+            {
+                ApplySpeedForTyres(this.speedData.Average() / Time.deltaTime);
+            }
 
             previousPosition = vehicleTransform.position;
         }
