@@ -34,7 +34,7 @@ namespace DRATEREX.Town.Core
             if (tyreRender != null)
             {
                 // currently the car is in a zero rotation mechanism
-                radius = tyreRender.bounds.extents.x * 2f;
+                radius = tyreRender.bounds.extents.x;
             }
             else
             {
