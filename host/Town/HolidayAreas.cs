@@ -732,8 +732,7 @@ namespace TownHost.Town
         }
 
         /// <summary>
-        /// The conch: its shell and its sea layer, a renderer on a part the conch keeps hidden (the conch checks
-        /// the water under it only while that part is off); over a sea water area the layer turns 40% opaque.
+        /// The conch: its shell and its sea layer; over a sea water area the layer turns 40% opaque.
         /// </summary>
         public static BeachConchItem Conch()
         {
@@ -742,7 +741,6 @@ namespace TownHost.Town
             GameObject sea = conch.gameObject.Child("Sea");
             SVGRenderer seaArt = sea.AddComponent<SVGRenderer>();
             seaArt.vectorGraphics = SVGAsset.CreatePlaceholder("conch-sea", 0.8f, 0.6f);
-            sea.SetActive(false);
             conch.Set("seaSVG", seaArt);
             return conch;
         }

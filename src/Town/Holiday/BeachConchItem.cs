@@ -59,8 +59,8 @@ public class BeachConchItem : ItemDraggable
 
     private void CheckHooverArea()
     {
-        // Returns early while the sea layer object is active.
-        if (seaSVG.gameObject.activeSelf)
+        // Returns early while the sea layer object is inactive.
+        if (!seaSVG.gameObject.activeSelf)
         {
             return;
         }
