@@ -12,7 +12,7 @@ namespace DRATEREX.Town.Holiday
 
 		protected override void OnItemInPositionInOwnedArea(ActionAreaAttach area, ItemDraggable item)
 		{
-			base.OnItemAttachedToOwnedArea(area, item);
+			base.OnItemInPositionInOwnedArea(area, item);
 
 			// Putting the cover on hides and disables the inner item area, so nothing can go in or
 			// come out.
