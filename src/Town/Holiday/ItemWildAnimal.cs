@@ -294,6 +294,11 @@ namespace DRATEREX.Town.Holiday
 			if (IsPlayingActiveAnimation)
 			{
 				IsPlayingActiveAnimation = false;
+				if (soundID != -1)
+				{
+					ItemSoundManager.Instance.StopCustomItemSound(soundID);
+					soundID = -1;
+				}
 				if (OnActiveAnimationFinished != null)
 				{
 					OnActiveAnimationFinished(this);
@@ -322,6 +327,11 @@ namespace DRATEREX.Town.Holiday
 				case WildAnimalTypes.Ladybug: break;
 				case WildAnimalTypes.Penguin: break;
 				case WildAnimalTypes.Alien: break;
+			}
+			if (soundID != -1)
+			{
+				ItemSoundManager.Instance.StopCustomItemSound(soundID);
+				soundID = -1;
 			}
 			soundID = ItemSoundManager.Instance.PlayCustomItemSound(sound, transform, true);
 		}
