@@ -46,7 +46,8 @@ namespace DRATEREX.Town.Mall
             {
                 InvokeHelper.CancelInvoke(coinNoticeInvoke);
             }
-            coinNotice.ToggleActive(false);
+            if (coinNotice)
+                coinNotice.ToggleActive(false);
             // Runs after the slot is closed and the notice hidden, so the notice cannot reappear
             // over an inserted coin.
             base.OnActionTriggered(itemDraggable);
