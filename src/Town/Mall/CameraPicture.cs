@@ -13,6 +13,7 @@ namespace DRATEREX.Town.Mall
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            ReleasePicture();
             if(printTween != null)
             {
                 // Kill(true) completes the tween first, so DisablePrintEffect still runs.
@@ -47,15 +48,29 @@ namespace DRATEREX.Town.Mall
             printEffectSprite.enabled = false;
         }
 
+        private void ReleasePicture()
+        {
+            if(createdSprite != null)
+            {
+                if(Application.isPlaying) { Destroy(createdSprite); Destroy(createdTexture); }
+                else { DestroyImmediate(createdSprite); DestroyImmediate(createdTexture); }
+            }
+            createdSprite  = null;
+            createdTexture = null;
+        }
+
         private void SetSpriteFromBytes(byte[] bytes)
         {
             picture            = bytes;
+            ReleasePicture();
             // A 1x1 placeholder. LoadImage resizes the texture to the decoded image.
             Texture2D texture2 = new Texture2D(1, 1, TextureFormat.RGB24, false);
             texture2.LoadImage(bytes);
+            createdTexture = texture2;
 
             // The pivot is at the bottom centre, so the photo stands on its base.
-            pictureSprite.sprite = Sprite.Create(texture2, new Rect(0, 0, texture2.width, texture2.height), new Vector2(0.5f, 0));
+            createdSprite = Sprite.Create(texture2, new Rect(0, 0, texture2.width, texture2.height), new Vector2(0.5f, 0));
+            pictureSprite.sprite = createdSprite;
 
         }
 
@@ -119,6 +134,8 @@ namespace DRATEREX.Town.Mall
 
         private byte[] picture;
         private Tween printTween;
+        private Texture2D createdTexture;
+        private Sprite createdSprite;
 
         #endregion
     }
