@@ -144,6 +144,7 @@ namespace DRATEREX.Town.Mall
         private void OnFadeComplete()
         {
             fadeTween = null;
+            LocalSceneManager.Instance.OnScenePreparingSave -= OnScenePrepareSaving;
             if (CurrentArea != null)
             {
                 CurrentArea.InterruptAction(this);
