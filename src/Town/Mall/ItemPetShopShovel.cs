@@ -26,7 +26,8 @@ namespace DRATEREX.Town.Mall
                     if (!poopSlot.IsSlotTaken())
                     {
                         // Detaches the poop from its current area before the slot takes it.
-                        item.CurrentArea.InterruptAction(item);
+                        if (item.CurrentArea != null)
+                            item.CurrentArea.InterruptAction(item);
                         poopSlot.TriggerAction(item, true);
                     }
                 }
