@@ -111,7 +111,10 @@ namespace DRATEREX.Town.Mall{
             }else{
                 InvokeHelper.CancelInvoke(currentInvoke);
 
+                if(sequence != null){sequence.Kill();}
+
                 transform.DOKill();
+                transform.localScale = Vector3.one;
 
                 MoveDown();
             }
