@@ -94,9 +94,9 @@ namespace DRATEREX.Town.Mall
             this.parentAnimal.OnDettachFromDock -= this.TryStartPlaying;
             this.parentAnimal.OnAttachToDock += this.StopPlaying;
             this.parentAnimal.OnDettachFromDock += this.TryStartPlaying;
-            this.parentAnimal.OnAnimalSleep -= this.StopPlaying;
+            this.parentAnimal.OnAnimalSleep -= this.ForceStopPlaying;
             this.parentAnimal.OnAnimalWeekUp -= this.TryStartPlaying;
-            this.parentAnimal.OnAnimalSleep += this.StopPlaying;
+            this.parentAnimal.OnAnimalSleep += this.ForceStopPlaying;
             this.parentAnimal.OnAnimalWeekUp += this.TryStartPlaying;
         }
 
@@ -106,7 +106,7 @@ namespace DRATEREX.Town.Mall
             {
                 this.parentAnimal.OnAttachToDock -= this.StopPlaying;
                 this.parentAnimal.OnDettachFromDock -= this.TryStartPlaying;
-                this.parentAnimal.OnAnimalSleep -= this.StopPlaying;
+                this.parentAnimal.OnAnimalSleep -= this.ForceStopPlaying;
                 this.parentAnimal.OnAnimalWeekUp -= this.TryStartPlaying;
                 this.parentAnimal = null;
             }
@@ -116,7 +116,7 @@ namespace DRATEREX.Town.Mall
         protected override void OnWrapEffectToggled(bool wrapped, bool fromSaveData)
         {
             base.OnWrapEffectToggled(wrapped, fromSaveData);
-            this.StopPlaying();
+            this.ForceStopPlaying();
             this.CleanAnimalEvent();
         }
 
