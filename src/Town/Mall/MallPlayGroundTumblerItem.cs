@@ -61,6 +61,9 @@ namespace DRATEREX.Town.Mall
 			// hand.
 			if(cacheEnumerator != null)
 				InvokeHelper.CancelInvoke(cacheEnumerator);
+			if(soundId >= 0)
+				ItemSoundManager.Instance.StopCustomItemSound(soundId);
+			soundId = -1;
 		}
 
 		public override void OnDetachedFromArea(ActionArea area)
@@ -71,6 +74,10 @@ namespace DRATEREX.Town.Mall
 				InvokeHelper.CancelInvoke(cacheEnumerator);
 			
 			currentAnimation.Stop();
+
+			if(soundId >= 0)
+				ItemSoundManager.Instance.StopCustomItemSound(soundId);
+			soundId = -1;
 
 			this.isTapItem = false;
 			// Clears any tilt left by the shake animation once the tumbler is moved.
@@ -95,6 +102,9 @@ namespace DRATEREX.Town.Mall
 			// tumbler to idle.
 			cacheEnumerator = InvokeHelper.Invoke(() => {
 				currentAnimation.Play(idleAnimationName);
+				if(soundId >= 0)
+					ItemSoundManager.Instance.StopCustomItemSound(soundId);
+				soundId = -1;
 			}, 5);
 		}
 	}

@@ -58,5 +58,17 @@ namespace TownTests
             Assert.True(animation.IsPlaying("PlayGroundTumblerIdle"));
             Assert.False(animation.IsPlaying("PlayGroundTumblerShake"));
         }
+
+        [Fact]
+        public void ATappedTumblersLoopingSoundEndsWhenItSettles()
+        {
+            PetsKit world = new PetsKit("Playground_Tumblr");
+            MallPlayGroundTumblerItem tumbler = MallAreas.MakeTumbler(null, new Vector3(1f, 1f, 0f));
+            tumbler.Initialize();
+
+            world.Tap(1f, 1f);
+            TownTestKit.Wait(6f);
+            Assert.False(world.ItemSounds.IsSoundPlaying("Playground_Tumblr"));
+        }
     }
 }
