@@ -109,8 +109,10 @@ namespace DRATEREX.Town.Pets
         private void PetIntoTheCauldron(ItemDraggable item)
         {
             // Jump height is a random 3..5, with one jump lasting 0.5 seconds.
-            item.transform.DOJump(fallPosition, UnityEngine.Random.Range(3, 6), 1, 0.5f, false).OnComplete(() =>
+            Vector3 itemFallPosition = fallPosition;
+            item.transform.DOJump(itemFallPosition, UnityEngine.Random.Range(3, 6), 1, 0.5f, false).OnComplete(() =>
             {
+                fallPosition = itemFallPosition;
                 PetFallDownGround(item);
             });
 
