@@ -65,6 +65,7 @@ namespace DRATEREX.Town.Pets
             {
                 // Applies the deferred fill now that the potion is open.
                 base.Fill(fillingColor.Value, true);
+                fillingColor = null;
             }
         }
 
