@@ -65,7 +65,7 @@ namespace DRATEREX.Town.Pets
 
         protected override void OnItemInPositionInOwnedArea(ActionAreaAttach area, ItemDraggable item)
         {
-            base.OnItemAttachedToOwnedArea(area, item);
+            base.OnItemInPositionInOwnedArea(area, item);
             if (area == hiddenArea)
             {
                 // Items in the hidden area stay hidden until the puzzle is solved.
