@@ -145,8 +145,8 @@ namespace DRATEREX.Town.Pets
             {
                 roomBaseList.Add(bases[i]);
             }
-			// roomBaseList holds every other room in the stack, and roomChildList this room and
-			// its subtree; GetComponentsInChildren also returns this room, so it appears twice in
+			// roomBaseList holds every room in the stack outside this subtree, and roomChildList this
+			// room and its subtree; GetComponentsInChildren also returns this room, so it appears twice in
 			// roomChildList.
 			roomBaseList.Remove(this);
 
@@ -155,6 +155,7 @@ namespace DRATEREX.Town.Pets
             for (int i = 0; i < bases.Length; i++)
             {
                 roomChildList.Add(bases[i]);
+                roomBaseList.Remove(bases[i]);
             }
         }
 
