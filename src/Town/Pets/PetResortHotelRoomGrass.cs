@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DRATEREX.Town.Core;
 using UnityEngine;
 
@@ -12,6 +13,8 @@ namespace DRATEREX.Town.Pets
         private ActionAreaAttachSlot[] petSlotArea;
         [SerializeField]
         private ActionAreaAttach attachOtherRoomArea;
+
+        private readonly HashSet<ItemDraggable> petsInSlots = new HashSet<ItemDraggable>();
 
         public override void Initialize()
         {
@@ -39,13 +42,19 @@ namespace DRATEREX.Town.Pets
 
         public void OnItemInPosition(ActionArea are, ItemDraggable item)
         {
-            // With several pet slots, one slot emptying reopens the connector even if another slot
+            // With several pet slots, the connector stays closed while any slot
             // still holds a pet.
+            petsInSlots.Add(item);
             attachOtherRoomArea.ToggleArea(ObjectState.InActive, true);
         }
 
         public void OnItemDetached(ActionArea are, ItemDraggable item)
         {
+            petsInSlots.Remove(item);
+            if (petsInSlots.Count > 0)
+            {
+                return;
+            }
             attachOtherRoomArea.ToggleArea(ObjectState.Active, true);
         }
 
