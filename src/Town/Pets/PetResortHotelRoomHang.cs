@@ -97,13 +97,16 @@ namespace DRATEREX.Town.Pets
             switch (roomType)
             {
                 case SpecialRoomTypeEnum.HangTop:
-                    // slotArea is null when the area is a plain room area, so the hang methods get
-                    // a null argument in that case.
+                    // slotArea is null when the area is a plain room area, so HangTopRoom gets a
+                    // null argument in that case and HangSideRoom is skipped.
                     HangTopRoom(slotArea);
                     break;
 
                 case SpecialRoomTypeEnum.HangSide:
-                    HangSideRoom(slotArea);
+                    if (slotArea != null)
+                    {
+                        HangSideRoom(slotArea);
+                    }
                     break;
             }
 
