@@ -1442,7 +1442,7 @@ namespace TownHost.Town
             // The project's draggable-target component on it: a touch on the bowl does not pan the camera.
             parts.BowlTarget = bowl.AddComponent<FirstAidCenterDraggableTarget>().Set("drag", drag);
             parts.Bowl.Set("raycastPoint", point).Set("flourVisual", parts.Flour).Set("maxReference", full).Set("emptyReference", empty)
-                 .Set("maxCount", 2).Set("cupcakeArea", parts.TrayArea).Set("bigCakeArea", parts.BigCakeTray)
+                 .Set("maxCount", 8).Set("cupcakeArea", parts.TrayArea).Set("bigCakeArea", parts.BigCakeTray)
                  .Set("liquidEffect", Effect(bowl, "Pour"));
 
             parts.Oven = StaticId(Make<SaveableObjectStatic>("Oven", floor), "S-OVEN");

@@ -267,7 +267,7 @@ namespace DRATEREX.Town.Pets
         {
             // Each big cake counts as three cupcakes, which matches the flour cost of 3 in the
             // cake mold.
-            return (this.cupcakeArea.PossessedObjects.Count + this.bigCakeArea.PossessedObjects.Count * 3 - this.maxCount) / (float)this.maxCount;
+            return (this.maxCount - this.cupcakeArea.PossessedObjects.Count - this.bigCakeArea.PossessedObjects.Count * 3) / (float)this.maxCount;
         }
 
         /// <summary>
