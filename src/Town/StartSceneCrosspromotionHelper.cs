@@ -58,7 +58,7 @@ namespace DRATEREX.Town
     }
 
     /// <summary>
-    /// Drives both promotion panels together; Setup hides the first one instead of replaying a
+    /// Drives both promotion panels together; Setup hides the first one and then replays the
     /// stored action.
     /// </summary>
     public class CPDeluxeHelper : ITownCPHelper
@@ -71,11 +71,12 @@ namespace DRATEREX.Town
         {
             setup = true;
             CPController.HideCrossPromotionInstant();
+            DoAction(currentAction);
         }
 
         void ITownCPHelper.ChangeAction(CrosspromotionAction action)
         {
-            // An action requested before Setup is stored but not run when Setup happens.
+            // An action requested before Setup is stored and run when Setup happens.
             if (action == currentAction)
                 return;
 
