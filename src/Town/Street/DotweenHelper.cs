@@ -50,8 +50,8 @@ namespace DRATEREX.Town.Street {
 				animation.DOPause();
 			}
 
-			if(resetAfterStop) {
-				// Throws if Stop is called before any Play, since the snapshot is taken in Play.
+			if(resetAfterStop && transformCopy != null) {
+				// Skipped if Stop is called before any Play, since the snapshot is taken in Play.
 				transformCopy.CopyTo(initTargetTransform);
 			}
 		}
