@@ -94,6 +94,7 @@ namespace DRATEREX.Town.Street
             {
                 ToggleArea();
                 ToggleCollider();
+                itemCollider.enabled = true;
             }
             else
             {
