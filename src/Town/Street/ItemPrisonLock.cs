@@ -99,6 +99,10 @@ namespace DRATEREX.Town.Street
                     // mid-shake.
                     keySlot.ToggleArea(ObjectState.Active);
                 });
+                if (onLockFinished != null)
+                {
+                    onLockFinished.Invoke();
+                }
             }
         }
 
