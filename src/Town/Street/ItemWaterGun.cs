@@ -18,6 +18,8 @@ namespace DRATEREX.Town.Street
 
         private int? soundId;
 
+        private int? gunSoundId;
+
         public override Vector3 GetRotationByType(ItemRotationType itemRotationType)
         {
             var rot =  base.GetRotationByType(itemRotationType);
@@ -126,7 +128,10 @@ namespace DRATEREX.Town.Street
 
             effect.Play();
             //直接不管先播放出水效果
-            ItemSoundManager.Instance.PlayCustomItemSound("WaterGun", transform, true);
+            if (!gunSoundId.HasValue)
+            {
+                gunSoundId = ItemSoundManager.Instance.PlayCustomItemSound("WaterGun", transform, true);
+            }
             
             // Only one looping water sound is kept; its id is needed to stop it.
             if(!soundId.HasValue)
@@ -144,6 +149,11 @@ namespace DRATEREX.Town.Street
             {
                 ItemSoundManager.Instance.StopCustomItemSound(soundId.Value);
                 soundId = null;
+            }
+            if (gunSoundId.HasValue)
+            {
+                ItemSoundManager.Instance.StopCustomItemSound(gunSoundId.Value);
+                gunSoundId = null;
             }
         }
     }

@@ -86,5 +86,23 @@ namespace TownTests
                 TownTestKit.Lines(ParkReleaseLines);
             }
         }
+
+        [Fact]
+        public void WaterGunTakenFromTheHandGoesQuiet()
+        {
+            TownTestKit.InArea(Games.Street, StreetScenes.Park, town =>
+            {
+                Animal animal = TownTestKit.Animal(AnimalType.Cat);
+                ItemWaterGun gun = Find<ItemWaterGun>("WaterGun");
+                TownTestKit.Lines(ParkWaterGunLines);
+                Assert.True(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("WaterGun"));
+
+                // Taken out of the hand and put down on the floor: its sounds stop.
+                Vector3 held = gun.transform.position;
+                TownTestKit.DragScreen(TownTestKit.ScreenPoint(Camera.main, held.x, held.y), new Vector2(600f, 300f));
+                Assert.DoesNotContain(gun, animal.RightHandArea.PossessedObjects);
+                Assert.False(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("WaterGun"));
+            });
+        }
     }
 }
