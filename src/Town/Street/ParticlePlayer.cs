@@ -14,10 +14,7 @@ namespace DRATEREX.Town.Street {
 		[SerializeField] private bool clearOnStop = true;
 
 		private ParticleSystem particleInstance;
-		/// <summary>
-		/// Never used.
-		/// </summary>
-		private ParticleSystem particleInstances;
+		private ParticleSystem[] particleInstances;
 		private bool isTogglePlay;
 		private bool isPlaying;
 		private bool initialized;
@@ -35,6 +32,8 @@ namespace DRATEREX.Town.Street {
 			if(particle == null) {
 				particle = GetComponent<ParticleSystem>();
 			}
+
+			particleInstances = new ParticleSystem[particles != null ? particles.Length : 0];
 		}
 
 		public void Play() {
@@ -68,7 +67,9 @@ namespace DRATEREX.Town.Street {
 
 			if(particle != null) {
 				if(isPlaying) {
-					StopParticle(particle);
+					StopParticle(particleInstance != null ? particleInstance : particle);
+				} else if(particleInstance != null) {
+					PlayParticleInstance(particleInstance);
 				} else {
 					PlayParticle(particle, -1);
 				}
@@ -78,7 +79,9 @@ namespace DRATEREX.Town.Street {
 				for(int i = 0; i < particles.Length; i++) {
 					if(particles[i] != null) {
 						if(isPlaying) {
-							StopParticle(particles[i]);
+							StopParticle(particleInstances[i] != null ? particleInstances[i] : particles[i]);
+						} else if(particleInstances[i] != null) {
+							PlayParticleInstance(particleInstances[i]);
 						} else {
 							PlayParticle(particles[i], i);
 						}
@@ -127,6 +130,10 @@ namespace DRATEREX.Town.Street {
                     } else {
                         particles[index] = instance;
                     }
+                } else if (index < 0) {
+                    particleInstance = instance;
+                } else {
+                    particleInstances[index] = instance;
                 }
                 PlayParticleInstance(instance);
 			}
