@@ -110,6 +110,8 @@ namespace DRATEREX.Town.Street
 
 			if (particleInstance != null) {
 				StopParticle (particleInstance);
+			} else {
+				isPlaying = false;
 			}
 		}
 
