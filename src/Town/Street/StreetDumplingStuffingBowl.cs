@@ -47,8 +47,8 @@ namespace DRATEREX.Town.Street
 
 		protected override void OnItemInPositionInOwnedArea (ActionAreaAttach area, ItemDraggable item)
 		{
-			// Calls the attach handler of the base, not the in-position one.
-			base.OnItemAttachedToOwnedArea (area, item);
+			// Calls the in-position handler of the base.
+			base.OnItemInPositionInOwnedArea (area, item);
 			
 			item.ToggleObject (ObjectState.InActiveAndHiding, true);
 			UpdateStuffingScale ();
