@@ -48,6 +48,10 @@ namespace DRATEREX.Town.Street
             animation.Stop();
             particle.Stop();
             animation.transform.localEulerAngles = Vector3.zero;
+            if (soundID != -1)
+            {
+                ItemSoundManager.Instance.StopCustomItemSound(soundID);
+            }
             soundID = -1;
         }
 

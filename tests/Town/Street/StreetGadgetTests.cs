@@ -50,9 +50,11 @@ namespace TownTests
                 Assert.True(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("AlarmClock"));
                 Input.SimulateRelease();
 
-                // The ring sound is one second long: then the clock stops shaking.
+                // The ring sound is one second long: then the clock stops shaking and ringing.
                 Engine.RunFor(1.2f);
                 Assert.False(shake.isPlaying);
+                Engine.RunFor(0.5f);
+                Assert.False(DRATEREX.Town.ItemSoundManager.Instance.IsSoundPlaying("AlarmClock"));
             }
         }
     }
