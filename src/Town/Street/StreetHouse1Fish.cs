@@ -161,7 +161,10 @@ namespace DRATEREX.Town.Street
 			{
 				swimSVG[i].enabled = true;
 			}
-			this.SwimToRandomPosition();
+			if (this.swimTween == null || !this.swimTween.IsActive())
+			{
+				this.SwimToRandomPosition();
+			}
 			isBubbleing = false;
 		}
 
