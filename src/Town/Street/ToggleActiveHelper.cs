@@ -82,14 +82,6 @@ namespace DRATEREX.Town.Street
 				}
 			}
 
-			if (soundName.Length > 0) {
-				if (isStaticItem) {
-					soundID = LocalSceneManager.Instance.SoundPlayer.Play (soundName, transform);
-				} else {
-					soundID = ItemSoundManager.Instance.PlayCustomItemSound (soundName, transform, true);
-				}
-			}
-
 			// A looping sound is only stopped when switching off; switching on lets it keep
 			// playing.
 			if (isLoopSound && !isActive) {
@@ -99,6 +91,15 @@ namespace DRATEREX.Town.Street
 					} else {
 						ItemSoundManager.Instance.StopCustomItemSound (soundID);
 					}
+					soundID = -1;
+				}
+			}
+
+			if (soundName.Length > 0) {
+				if (isStaticItem) {
+					soundID = LocalSceneManager.Instance.SoundPlayer.Play (soundName, transform);
+				} else {
+					soundID = ItemSoundManager.Instance.PlayCustomItemSound (soundName, transform, true);
 				}
 			}
 
