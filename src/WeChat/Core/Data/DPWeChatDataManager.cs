@@ -164,7 +164,8 @@ namespace DRATEREX.WeChat.Core.Data
         private void UpdateWeChatUserDataFromBackendJSON(string json)
         {
             DPWeChatUserData newUserData = new DPWeChatUserData();
-            bool hadCachedUser = _weChatUserData == null;
+            bool hadCachedUser = _weChatUserData != null;
+            bool userWasFollowing = IsUserFollowing();
             bool userDataSet = DPWeChatDataUtils.SetDataFromJSON(ref newUserData, json);
 
             if (!userDataSet)
@@ -175,14 +176,15 @@ namespace DRATEREX.WeChat.Core.Data
             _weChatUserDataVerifiedWithServer = true;
             _weChatUserData = newUserData;
 
-            if (hadCachedUser)
+            if (!hadCachedUser)
             {
-                DPWeChatAnalyticsHelper.SendUserFollowedEvent(_currentPopupShownCount);
+                if (newUserData.IsFollowing)
+                {
+                    DPWeChatAnalyticsHelper.SendUserFollowedEvent(_currentPopupShownCount);
+                }
             }
             else
             {
-                bool userWasFollowing = IsUserFollowing();
-
                 if (!userWasFollowing
                     && newUserData.IsFollowing)
                 {
