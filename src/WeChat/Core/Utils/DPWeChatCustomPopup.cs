@@ -22,13 +22,24 @@ namespace DRATEREX.WeChat.Core.Utils
 
         private bool isShowing;
 
+        private bool isTwoButton;
+
         private void Update()
         {
-            // Escape closes through the one-button close path, so two-button callbacks are not
-            // raised for back.
+            // Escape closes a two-button dialog as a cancel; otherwise it uses the one-button
+            // close path.
             if (Input.GetKeyDown(KeyCode.Escape) && isShowing)
             {
-                Close();
+                if (isTwoButton && _instance == this)
+                {
+                    isShowing = false;
+                    popupUI.OnTwoButtonPopupButtonTapped -= TwoButtonPopupButtonTapped;
+                    ClosePopup(false);
+                }
+                else
+                {
+                    Close();
+                }
             }
         }
 
@@ -52,6 +63,7 @@ namespace DRATEREX.WeChat.Core.Utils
             {
                 _instance.OnTwoButtonPopupClose += callBack;
             }
+            _instance.isTwoButton = true;
             _instance.isShowing = true;
             _instance.ShowTwoButtonPopup();
         }
@@ -86,6 +98,7 @@ namespace DRATEREX.WeChat.Core.Utils
         private void ShowOneButtonPopup()
         {
             _instance.popupUI.AnimateIn();
+            _instance.popupUI.OnOneButtonPopupButtonTapped -= OneButtonPopupButtonTapped;
             _instance.popupUI.OnOneButtonPopupButtonTapped += OneButtonPopupButtonTapped;
         }
 
@@ -98,6 +111,7 @@ namespace DRATEREX.WeChat.Core.Utils
         private void ShowTwoButtonPopup()
         {
             _instance.popupUI.AnimateIn();
+            _instance.popupUI.OnTwoButtonPopupButtonTapped -= TwoButtonPopupButtonTapped;
             _instance.popupUI.OnTwoButtonPopupButtonTapped += TwoButtonPopupButtonTapped;
         }
 
