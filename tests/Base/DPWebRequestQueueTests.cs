@@ -47,5 +47,25 @@ namespace Tests.Base
                 Assert.Equal(70, request.Request.downloadHandler.data.Length);
             }
         }
+
+        [Fact]
+        public void StoppingARunningRequestStartsTheNextPendingOne()
+        {
+            BaseTestSupport.ResetWorld();
+            BackendServer.Start();
+
+            var requests = new List<DPWebRequest>();
+            for (int i = 0; i < 7; i++)
+            {
+                requests.Add(new DPWebRequest(BackendServer.BaseUrl + "static/item.png"));
+            }
+            Assert.Equal(DPWebRequestState.Pending, requests[6].RequestState);
+
+            requests[0].StopRequest();
+
+            Assert.Equal(DPWebRequestState.Cancelled, requests[0].RequestState);
+            Assert.Equal(DPWebRequestState.Running, requests[6].RequestState);
+            Assert.True(BaseTestSupport.RunUntil(() => requests[6].IsCompleted()));
+        }
     }
 }

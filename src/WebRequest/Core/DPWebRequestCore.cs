@@ -88,6 +88,8 @@ namespace DRATEREX.WebRequest.Core
                 StopCoroutine(coroutine);
 
                 _requestRunningDict.Remove(request);
+
+                TryStartNextPendingRequest();
             }
             else
             {
