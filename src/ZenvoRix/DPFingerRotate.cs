@@ -62,9 +62,12 @@ namespace ZenvoRix
                     // Motion against the allowed direction is clamped to zero rather than
                     // subtracted, so backing up never undoes accumulated angle.
                     if (allowedDirection == RotateDirection.Right) deltaAngle = Mathf.Clamp(deltaAngle, 0, deltaAngle);
-                    else if (allowedDirection == RotateDirection.Left) deltaAngle = Mathf.Clamp(deltaAngle, -deltaAngle, 0);
+                    else if (allowedDirection == RotateDirection.Left) deltaAngle = Mathf.Clamp(deltaAngle, deltaAngle, 0);
                 }
                 accumulatedAngle += deltaAngle;
+                // Positions advance every frame so each delta measures the latest step.
+                lastPosition = currentPosition;
+                currentPosition = touch.touchPosition;
                 // All three thresholds must pass together; velocity is signed, so turning left
                 // with a positive minimum velocity never starts the gesture.
                 if (
@@ -82,18 +85,15 @@ namespace ZenvoRix
 
                 if (state == DPGestureState.Began || state == DPGestureState.RecognizedAndStillRecognizing)
                 {
+                    bool justStarted = state == DPGestureState.Began;
                     SetState(DPGestureState.RecognizedAndStillRecognizing);
-                    // Positions advance only once recognized; before that, every frame measures
-                    // against the positions saved at touch down.
-                    lastPosition = currentPosition;
-                    currentPosition = touch.touchPosition;
                     fingerRotateResult.deltaAngle = deltaAngle;
                     fingerRotateResult.accumulatedAngle = accumulatedAngle;
                     fingerRotateResult.rotateDirection = deltaAngle > 0 ? RotateDirection.Right : RotateDirection.Left;
                     // Degrees per second since recognition; if called in the same frame as the
                     // reset above the divisor is zero.
                     fingerRotateResult.rotateValocity = accumulatedAngle / (Time.time - startTime);
-                    if (OnRotateStart != null) OnRotateStart(fingerRotateResult);
+                    if (justStarted && OnRotateStart != null) OnRotateStart(fingerRotateResult);
                 }
             }
         }
@@ -104,7 +104,8 @@ namespace ZenvoRix
             {
                 trackedTouches.Remove(touch);
                 // Lifting the tracked finger always ends the gesture, whether or not it was ever
-                // recognized.
+                // recognized; the end event follows only a started rotation.
+                if (state == DPGestureState.RecognizedAndStillRecognizing && OnRotateEnd != null) OnRotateEnd(fingerRotateResult);
                 SetState(DPGestureState.FailedOrEnded);
             }
         }
