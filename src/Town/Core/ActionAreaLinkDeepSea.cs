@@ -16,6 +16,8 @@ namespace DRATEREX.Town.Core
 			bool success = false;
 			if(!this.isMultiLinking)
 			{
+				this.repositionSettings.repositionMode = this.repositionMode;
+				this.repositionSettings.repositionAlignment = this.repositionAlignment;
 				Vector2? targetPosition = this.GetLinkTargetPosition(item.transform.position, this.repositionSettings);
 				// Assumes the reposition mode yields a position and linkedArea is set, as .Value
 				// and AreaCollider are read without checks.
