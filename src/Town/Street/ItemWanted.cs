@@ -23,6 +23,8 @@ namespace DRATEREX.Town.Street
 
         private Tween printTween;
 
+        private Sprite createdSprite;
+
         public override void Initialize()
         {
             base.Initialize();
@@ -35,6 +37,7 @@ namespace DRATEREX.Town.Street
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            ReleasePicture();
             if (printTween != null)
                 printTween.Kill(true);
         }
@@ -66,11 +69,30 @@ namespace DRATEREX.Town.Street
         private void SetSpriteFromBytes(byte[] bytes)
         {
             picture = bytes;
+            ReleasePicture();
             // The 1x1 size is a placeholder; LoadImage resizes the texture to the decoded image.
             var tex = new Texture2D(1, 1, TextureFormat.RGB24, false);
             tex.LoadImage(bytes);
             // Pivot at the bottom centre, so the picture grows upward from its base.
-            pictureSprite.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0f));
+            createdSprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0f));
+            pictureSprite.sprite = createdSprite;
+        }
+
+        private void ReleasePicture()
+        {
+            if (createdSprite == null)
+                return;
+            if (Application.isPlaying)
+            {
+                Destroy(createdSprite.texture);
+                Destroy(createdSprite);
+            }
+            else
+            {
+                DestroyImmediate(createdSprite.texture);
+                DestroyImmediate(createdSprite);
+            }
+            createdSprite = null;
         }
 
         public override void Reset()
