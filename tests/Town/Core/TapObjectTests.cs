@@ -61,6 +61,34 @@ namespace TownTests
         }
 
         [Fact]
+        public void TappableWithOnlyADragListenerRaisesItOnASlide()
+        {
+            using (CoreWorld world = new CoreWorld())
+            {
+                List<string> events = new List<string>();
+                ObjectTappable tappable = null;
+                Engine.Build(() =>
+                {
+                    GameObject go = new GameObject("Swing");
+                    Touchable(go, new Vector2(2f, 2f));
+                    tappable = TownEditor.Serialize(go.AddComponent<ObjectTappable>());
+                    tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
+                    tappable.Set("dragEventTriggerDistance", 10f);
+                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchDragAction"), h => events.Add("drag"));
+                });
+                tappable.Initialize();
+
+                Input.SimulateTouch(world.Screen(Vector2.zero));
+                Engine.Frame();
+                Input.SimulateMove(world.Screen(new Vector2(0.5f, 0f)));
+                Engine.Frame();
+                Input.SimulateRelease();
+                Engine.Frame();
+                Assert.Equal(new[] { "drag" }, events.ToArray());
+            }
+        }
+
+        [Fact]
         public void TapCheckerTellsATapFromAHoldOrASlide()
         {
             using (CoreWorld world = new CoreWorld())
@@ -164,6 +192,31 @@ namespace TownTests
                 world.DragTo(new Vector2(-6f, 0f), new Vector2(-3f, -3f));
                 Assert.True(world.SceneSounds.IsSoundPlaying("General_Scanner"));
                 world.Release();
+            }
+        }
+
+        [Fact]
+        public void CashRegisterDisplayShowsItsPriceOnADeviceWithADecimalComma()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            using (CoreWorld world = new CoreWorld("General_CashRegister_Open", "General_CashRegister_Close", "General_Scanner"))
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    ActionAreaAttach coinArea = world.MakeArea<ActionAreaAttach>("CoinArea", new Vector2(3f, -3f), new Vector2(2f, 1f));
+                    ActionAreaAttach scanArea = world.MakeArea<ActionAreaAttach>("ScanArea", new Vector2(-3f, -3f), new Vector2(2f, 1f));
+                    TownCashRegister register = null;
+                    Transform drawer = null;
+                    Engine.Build(() => register = CorePurposes.CashRegister(null, Vector3.zero, coinArea, scanArea, out drawer));
+                    register.Initialize();
+
+                    Assert.Equal("Digit0", register.transform.Find("D1").GetComponent<SVGImporter.SVGRenderer>().vectorGraphics.name);
+                }
+                finally
+                {
+                    System.Globalization.CultureInfo.CurrentCulture = culture;
+                }
             }
         }
 
