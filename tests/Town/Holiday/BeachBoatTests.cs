@@ -1,4 +1,4 @@
-// Tests: the beach's boat (issue 13): the host's input lines show the boat can't be dragged while empty, seat the
+// Tests: the beach's boat: the host's input lines show the boat can't be dragged while empty, seat the
 // beach's animal in it (the boat dips), and then drag the boat with its rider.
 using DRATEREX.Town.Core;
 using DRATEREX.Town.Holiday;

@@ -1,4 +1,4 @@
-// Tests: the beach's sightseeing plane (issue 13): an animal seated in it through the host's input lines flies it
+// Tests: the beach's sightseeing plane: an animal seated in it through the host's input lines flies it
 // up (half size) and it can then be dragged about; the conch dropped in the sea water turns its sea layer see-through;
 // a tap on the sand bucket's mouth scoops it full (it tilts to pour and shows its sand).
 using DRATEREX.Town.Core;

@@ -1,4 +1,4 @@
-// Tests (issue 13), driven by the host's input lines: the desert's temple lotus set on its leaf rests in the leaf's
+// Tests, driven by the host's input lines: the desert's temple lotus set on its leaf rests in the leaf's
 // slot (and saves its look), as does the desert's child animal (kept there in a new run); the dirt brush asks for its wipe sound while it moves; the forest pot bubbles once
 // its stove knob is tapped (inspector-wired Toggle(true)) and stops when it is lifted.
 using DRATEREX.Town.Core;

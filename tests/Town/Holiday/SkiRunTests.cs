@@ -1,4 +1,4 @@
-// Tests (issue 13): the mountain's ski run, driven by the host's input lines: a ski with an animal seated, dropped
+// Tests: the mountain's ski run, driven by the host's input lines: a ski with an animal seated, dropped
 // on the run's start, runs (its clip and sound, the ski out of play meanwhile) and ends in the run's bottom slot with
 // its rider; the circle ski put on the rack hangs at the rack's own point for circle skis and takes no rider there.
 using DRATEREX.Town.Core;

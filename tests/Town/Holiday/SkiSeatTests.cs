@@ -1,4 +1,4 @@
-// Tests: the mountain's ski and snowmobile (issue 13): the host's input lines seat the mountain's animal on the
+// Tests: the mountain's ski and snowmobile: the host's input lines seat the mountain's animal on the
 // ski (the ski turns huge and unwrappable, its seat takes no other animal), and on the snowmobile, which then
 // drives with its engine loop while dragged and idles after.
 using DRATEREX.Town.Core;

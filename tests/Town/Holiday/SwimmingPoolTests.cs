@@ -1,4 +1,4 @@
-// Tests (issue 13), driven by the host's input lines: the swimming pool's shake cup filled under the dispenser
+// Tests, driven by the host's input lines: the swimming pool's shake cup filled under the dispenser
 // turns into a shake on a tap of its blender button (inspector-wired FillShake()), which its save data keeps
 // through leaving and re-entering the place; the water gun sprays in the pool animal's hand.
 using DRATEREX.Town.Core;

@@ -1,4 +1,4 @@
-// Tests (issue 13): the forest's flower and branch take only wild animals; the beach's drift bottle takes a folded
+// Tests: the forest's flower and branch take only wild animals; the beach's drift bottle takes a folded
 // map at its own size (not an open one) and shrinks anything else put in to 0.45 until it is taken out; the
 // mountain's penguin holds still at frame 32 of its lively animation while its bubble swells, then goes on.
 using DRATEREX.Town.Core;

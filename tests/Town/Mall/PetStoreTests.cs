@@ -1,4 +1,4 @@
-// Tests: issue 14, the Mall pet store entered as the host enters it (--game Mall --scene PetStore), driven by the
+// Tests: the Mall pet store entered as the host enters it (--game Mall --scene PetStore), driven by the
 // README's input lines: the pet fed pet food at its mouth eats it and poops from its pool (item 20502) 2 s later;
 // the brush carried over the pet grooms it (happy face, the brush's effect) until it is let go.
 using System;

@@ -1,4 +1,4 @@
-// Tests: issue 14, the Mall pet store's other tools, entered as the host enters it (--game Mall --scene PetStore)
+// Tests: the Mall pet store's other tools, entered as the host enters it (--game Mall --scene PetStore)
 // and driven by the README's input lines: the wrapped food opens on a tap; the bubble blower, hair dryer and comb
 // run; toys and the thermometer are held in the pet's mouth; the pet plays with the wool ball; food goes into the
 // bowl and the bowl's food is eaten; the carrier's door lets the pet in; the medicine bag's lid opens on its

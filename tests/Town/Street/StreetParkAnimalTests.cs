@@ -1,4 +1,4 @@
-// Tests: the host's Park holds an animal for the Street purposes that need one (issue 12): the README's input
+// Tests: the host's Park holds an animal for the Street purposes that need one: the README's input
 // lines run as the host runs them, in the scene the host builds: an umbrella opens in the animal's hand, a
 // water gun sprays from its other hand, a toothbrush in the cup cannot be readied while it sits there, a
 // readied toothbrush and toothpaste held at the animal's mouth brush its teeth.

@@ -1,4 +1,4 @@
-// Tests: the Park's car with a seat (issue 12): the README's input lines seat the Park's animal in the car
+// Tests: the Park's car with a seat: the README's input lines seat the Park's animal in the car
 // (the car can be dragged only while someone rides it; its tyres turn while dragged), and a second animal
 // seated pushes the rider off along the arched path (StreetUtils.Get3PointPathFrom2Point) to the ground left
 // of the car; a child sits at the seat's child point.
