@@ -22,15 +22,15 @@ namespace SVGImporter
 			{
 				return;
 			}
-			int num = layers.Length;
-			for (int i = 0; i < num; i++)
+			int layerCount = layers.Length;
+			for (int i = 0; i < layerCount; i++)
 			{
 				if (layers [i].shapes == null)
 				{
 					continue;
 				}
-				int num2 = layers [i].shapes.Length;
-				for (int j = 0; j < num2; j++)
+				int shapeCount = layers [i].shapes.Length;
+				for (int j = 0; j < shapeCount; j++)
 				{
 					int vertexCount = layers [i].shapes [j].vertexCount;
 					for (int k = 0; k < vertexCount; k++)

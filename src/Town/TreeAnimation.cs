@@ -44,16 +44,16 @@ namespace DRATEREX.Town
 		/// </summary>
 		private void StartWaveTween(Transform model, float rotation)
 		{
-			float mod = UnityEngine.Random.Range(0f, 1f) > 0.5f ? 1f : -1f;
+			float direction = UnityEngine.Random.Range(0f, 1f) > 0.5f ? 1f : -1f;
 			
 			// Example: rotation 5 and factor 1.1 give a swing from 5.5 to -5.5 degrees.
-			var targetRotation = mod * rotation * UnityEngine.Random.Range(0.8f, 1.2f);
+			var targetRotation = direction * rotation * UnityEngine.Random.Range(0.8f, 1.2f);
             var duration = UnityEngine.Random.Range(3f, 4f);
 			var randStart = UnityEngine.Random.Range(0f, 0.5f);
 
 			model.transform.eulerAngles = new Vector3(0f, 0f, targetRotation);
-			var tw = model.DORotate(new Vector3(0f, 0f,-targetRotation), duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo).SetDelay(randStart);
-			activeTweeners.Add(tw);
+			var tween = model.DORotate(new Vector3(0f, 0f,-targetRotation), duration).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo).SetDelay(randStart);
+			activeTweeners.Add(tween);
 		}
 		
 	}

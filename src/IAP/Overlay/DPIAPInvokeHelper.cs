@@ -73,10 +73,10 @@ namespace DRATEREX.IAP.Overlay {
         private int GetUniqueID() {
             // The upper bound is exclusive, so ids run from 0 to int.MaxValue - 1, and a collision
             // just draws again.
-            var num = UnityEngine.Random.Range(0, int.MaxValue);
-            while (invokes.ContainsKey(num)) num = UnityEngine.Random.Range(0, int.MaxValue);
+            var id = UnityEngine.Random.Range(0, int.MaxValue);
+            while (invokes.ContainsKey(id)) id = UnityEngine.Random.Range(0, int.MaxValue);
 
-            return num;
+            return id;
         }
     }
 }

@@ -49,11 +49,11 @@ namespace DRATEREX.Starter2.AndroidNative
         /// </summary>
         public void OnDialogPopUpCallBack(string buttonIndex) {
             // A non-numeric string makes Convert throw here and no event is raised.
-            int num = System.Convert.ToInt16(buttonIndex);
+            int buttonNumber = System.Convert.ToInt16(buttonIndex);
             DPAndroidNativePopUpManager.UserResponse state;
             // Only index 0 counts as YES; every other index, including unexpected ones, is
             // treated as NO.
-            if (num == 0)
+            if (buttonNumber == 0)
             {
                 state= DPAndroidNativePopUpManager.UserResponse.YES;
             }

@@ -17,9 +17,9 @@ namespace DRATEREX.Town.Core
 
 		protected Vector2 GetDesiredPositionToInsideRandom()
 		{
-			Vector2 vector = (Vector2)areaCollider.bounds.min;
-			Vector2 vector2 = (Vector2)areaCollider.bounds.max;
-			return new Vector2(UnityEngine.Random.Range(vector.x, vector2.x), UnityEngine.Random.Range(vector.y, vector2.y));
+			Vector2 min = (Vector2)areaCollider.bounds.min;
+			Vector2 max = (Vector2)areaCollider.bounds.max;
+			return new Vector2(UnityEngine.Random.Range(min.x, max.x), UnityEngine.Random.Range(min.y, max.y));
 		}
 
 		/// <summary>

@@ -13,16 +13,16 @@ namespace DRATEREX.Town.Core
 		/// </summary>
 		public Color GetColor(AnimalHairColorType type)
 		{
-			Color ret = Color.white;
+			Color color = Color.white;
 			for (int i = 0; i < hairColors.Length; i++)
 			{
 				if(hairColors[i].type == type)
 				{
-					ret = hairColors[i].color;
+					color = hairColors[i].color;
 					break;
 				}
 			}
-			return ret;
+			return color;
 		}
 
 		[System.Serializable]

@@ -205,7 +205,7 @@ namespace DRATEREX.Town.Core
                 newEffectInstance = Instantiate(fxPrefab.gameObject) as GameObject;
                 // Read before reparenting, because setting parent keeps the world rotation and so
                 // changes localRotation.
-                Quaternion q = newEffectInstance.transform.localRotation; 
+                Quaternion originalLocalRotation = newEffectInstance.transform.localRotation; 
                 newEffectInstance.transform.parent = attachFXpoint;
                 newEffectInstance.transform.localPosition = Vector3.zero;
 
@@ -215,7 +215,7 @@ namespace DRATEREX.Town.Core
                 }
                 else
                 {
-                    newEffectInstance.transform.localRotation = q;
+                    newEffectInstance.transform.localRotation = originalLocalRotation;
                 }
 
                 if (isResetScale)

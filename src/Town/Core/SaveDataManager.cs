@@ -41,12 +41,12 @@ namespace DRATEREX.Town.Core
                 jsonString = SaveDataParseManager.TryParseSaveData(jsonString);
 
                 // Load in object from above file into a savedata object the game can use
-                object a;
-                bool success = DataStorage.LoadObjectFromString(jsonString, typeof(SaveDatabase), out a);
+                object loadedObject;
+                bool success = DataStorage.LoadObjectFromString(jsonString, typeof(SaveDatabase), out loadedObject);
                 if(success)
                 {
                     // Convert from object into usable data structure
-                    saveDatabaseCache = a as SaveDatabase;
+                    saveDatabaseCache = loadedObject as SaveDatabase;
                     // Attempt to clean up game data if our save file is using old naming conventions (For older games)
                     TryCleanOldGameData(saveDatabaseCache);
                 }
@@ -177,12 +177,12 @@ namespace DRATEREX.Town.Core
                 defaultDatabaseCache =  Resources.Load<TextAsset>(defaultDataName + LinkerGameGlobalManager.GameName).text;
             }
 
-            object a;
+            object loadedObject;
             SaveDatabase db = null;
-            bool success = DataStorage.LoadObjectFromString(defaultDatabaseCache, typeof(SaveDatabase), out a);
+            bool success = DataStorage.LoadObjectFromString(defaultDatabaseCache, typeof(SaveDatabase), out loadedObject);
             if (success)
             {
-                db = a as SaveDatabase;
+                db = loadedObject as SaveDatabase;
             }
 
             if (db == null)
@@ -216,7 +216,7 @@ namespace DRATEREX.Town.Core
             Debug.Log("Reading savedata modifier...");
 
             modifierstring = string.Empty;
-            Games g = LinkerGameGlobalManager.GameName;
+            Games game = LinkerGameGlobalManager.GameName;
             try
             {
                 // Load in game metadata from above file.
@@ -224,7 +224,7 @@ namespace DRATEREX.Town.Core
                 try
                 {
                     string[] split = modifierstring.Split('_');
-                    g = (Games)System.Enum.Parse(typeof(Games), split[0], true);
+                    game = (Games)System.Enum.Parse(typeof(Games), split[0], true);
                 }
                 catch (System.Exception)
                 {
@@ -236,7 +236,7 @@ namespace DRATEREX.Town.Core
                 Debug.Log("Failed to load savedata modifier: " + e.ToString());
             }
 
-            return g;
+            return game;
         }
 
 
@@ -266,8 +266,8 @@ namespace DRATEREX.Town.Core
 
         public static bool IsDataModifiedOutside()
         {
-            Games g = LoadDataModifier();
-            return (g != LinkerGameGlobalManager.GameName);
+            Games savedGame = LoadDataModifier();
+            return (savedGame != LinkerGameGlobalManager.GameName);
         }
 
         public static bool IsFinishSaveData()
@@ -290,8 +290,8 @@ namespace DRATEREX.Town.Core
         private static string GetSavePath()
         {
             
-            string s = DPApplicationLinkerManager.GetSharedFolderPath(groupIdentifier);   
-            string wholePath = s + "/" + saveDataName;
+            string sharedFolderPath = DPApplicationLinkerManager.GetSharedFolderPath(groupIdentifier);   
+            string wholePath = sharedFolderPath + "/" + saveDataName;
             Debug.Log(wholePath);
             return wholePath;
         }
@@ -304,8 +304,8 @@ namespace DRATEREX.Town.Core
         private static string GetModifierSavePath()
         {
 
-            string s = DPApplicationLinkerManager.GetSharedFolderPath(groupIdentifier);
-            string wholePath = s + "/" + saveDataModifierName;
+            string sharedFolderPath = DPApplicationLinkerManager.GetSharedFolderPath(groupIdentifier);
+            string wholePath = sharedFolderPath + "/" + saveDataModifierName;
             Debug.Log(wholePath);
             return wholePath;
         }

@@ -76,11 +76,11 @@ namespace DRATEREX.Town.Core {
 		
 		private void CheckAnimal() {
 			foreach (SaveableObject possessed in this.holdAnimalArea.PossessedObjects) {
-				Animal a = possessed as Animal;
-				if (a != null && a.IsHidden) {
+				Animal animal = possessed as Animal;
+				if (animal != null && animal.IsHidden) {
 					// Only the first hidden animal found becomes the secret one.
-					a.ToggleObject(ObjectState.InActive, true);
-					this.secretAnimal = a;
+					animal.ToggleObject(ObjectState.InActive, true);
+					this.secretAnimal = animal;
 					break;
 				}
 			}

@@ -214,9 +214,9 @@ namespace DRATEREX.Town.Core
 
         private void UpdateWhiteMaskAlpha(float alpha)
         {
-            var temp = whiteMask.color;
-            temp.a = alpha;
-            whiteMask.color = temp;
+            var color = whiteMask.color;
+            color.a = alpha;
+            whiteMask.color = color;
         }
 
         private Vector3 GetCameraReferencePosition(int gameIndex)

@@ -61,16 +61,16 @@ namespace DRATEREX.Town.Core
             return result;
         }
 
-        public static void RandomArray<T>(T[] ar)
+        public static void RandomArray<T>(T[] array)
         {
-            for (int i = 0; i < ar.Length; ++i)
+            for (int i = 0; i < array.Length; ++i)
             {
-                var temp = ar[i];
+                var temp = array[i];
                 // Fisher–Yates shuffle: index i swaps with a uniformly chosen index in [i,
                 // Length), so each permutation is equally likely.
-                var randomIndex = UnityEngine.Random.Range(i, ar.Length);
-                ar[i] = ar[randomIndex];
-                ar[randomIndex] = temp;
+                var randomIndex = UnityEngine.Random.Range(i, array.Length);
+                array[i] = array[randomIndex];
+                array[randomIndex] = temp;
             }
         }
         //寻找点到多边形边缘的最近点**********************************************************
@@ -83,11 +83,11 @@ namespace DRATEREX.Town.Core
             float distance = float.MaxValue;
             for (int k = 0; k < length; k++)
             {
-                Vector2[] ver = poly.GetPath(k);
-                Vector2[] verTransform = new Vector2[ver.Length];
+                Vector2[] vertices = poly.GetPath(k);
+                Vector2[] verTransform = new Vector2[vertices.Length];
                 for (int i = 0; i < verTransform.Length; i++)
                 {
-                    verTransform[i] = poly.transform.TransformPoint(ver[i]);
+                    verTransform[i] = poly.transform.TransformPoint(vertices[i]);
                 }
                 if (k == 0)		// 如果是第一个path的话，那么需要用Vector2.Distance()来初始化。
                 {

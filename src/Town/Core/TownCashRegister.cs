@@ -356,8 +356,8 @@ namespace DRATEREX.Town.Core
                     }
                     else
                     {
-                        int num = int.Parse(c.ToString());
-                        numbers.Add(num);
+                        int digit = int.Parse(c.ToString());
+                        numbers.Add(digit);
                     }
                     charIndex++;
                 }

@@ -15,26 +15,26 @@ namespace DRATEREX.Town.Holiday
 
         public override bool Consume()
         {
-            bool val = base.Consume();
+            bool consumed = base.Consume();
 
-            if(val)
+            if(consumed)
             {
                 otherSVG.color = Color.white;
             }
 
-            return val;
+            return consumed;
         }
 
 		public override bool Fill(Color c, bool playSound = true)
 		{
-            bool val = base.Fill(c, playSound);
+            bool filled = base.Fill(c, playSound);
 
-			if(val)					
+			if(filled)					
 			{
 				otherSVG.color = c;
 			}
 
-			return val;
+			return filled;
 		}
 	}
 }

@@ -228,8 +228,8 @@ namespace DRATEREX.Town.Holiday
                 itemAttachSoundIDDic.Remove(instID);
             }
 
-            int nId = LocalSceneManager.Instance.SoundPlayer.Play("Mountains_HockeyRink_Hockey", transform);
-            itemAttachSoundIDDic[instID] = nId;
+            int soundId = LocalSceneManager.Instance.SoundPlayer.Play("Mountains_HockeyRink_Hockey", transform);
+            itemAttachSoundIDDic[instID] = soundId;
         }
 
         private bool CanItemBePush(ItemDraggable item)

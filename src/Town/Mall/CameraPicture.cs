@@ -64,12 +64,12 @@ namespace DRATEREX.Town.Mall
             picture            = bytes;
             ReleasePicture();
             // A 1x1 placeholder. LoadImage resizes the texture to the decoded image.
-            Texture2D texture2 = new Texture2D(1, 1, TextureFormat.RGB24, false);
-            texture2.LoadImage(bytes);
-            createdTexture = texture2;
+            Texture2D texture = new Texture2D(1, 1, TextureFormat.RGB24, false);
+            texture.LoadImage(bytes);
+            createdTexture = texture;
 
             // The pivot is at the bottom centre, so the photo stands on its base.
-            createdSprite = Sprite.Create(texture2, new Rect(0, 0, texture2.width, texture2.height), new Vector2(0.5f, 0));
+            createdSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0));
             pictureSprite.sprite = createdSprite;
 
         }

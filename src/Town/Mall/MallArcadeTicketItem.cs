@@ -106,9 +106,9 @@ namespace DRATEREX.Town.Mall {
             // A ticket that lands in this ticket's slot records this ticket as its holder. Our
             // slot then falls back to the child's slot, so a drop can pass down the chain.
             if (item is MallArcadeTicketItem) {
-                MallArcadeTicketItem item2 = item as MallArcadeTicketItem;
-                item2.ParentHolder = transform;
-                ticketSlot.SetFallbackArea(item2.TicketSlot);
+                MallArcadeTicketItem childTicket = item as MallArcadeTicketItem;
+                childTicket.ParentHolder = transform;
+                ticketSlot.SetFallbackArea(childTicket.TicketSlot);
             }
         }
 

@@ -38,7 +38,7 @@ namespace DRATEREX.Town.Mall
 
 		private Vector3 specialDirectorScale = new Vector3(-1f, 1f, 1f);
 
-		private Vector3 normalDirestorScale = new Vector3(1, 1, 1);
+		private Vector3 normalDirectorScale = new Vector3(1, 1, 1);
 
 		/// <summary>
 		/// Call this once the item is placed; the current position becomes the home position, which
@@ -94,7 +94,7 @@ namespace DRATEREX.Town.Mall
 				}
 				else
 				{
-					this.transform.GetChild(0).localScale = normalDirestorScale;
+					this.transform.GetChild(0).localScale = normalDirectorScale;
 				}
 			}
 			else
@@ -105,7 +105,7 @@ namespace DRATEREX.Town.Mall
 				}
 				else
 				{
-					this.transform.GetChild(0).localScale = normalDirestorScale;
+					this.transform.GetChild(0).localScale = normalDirectorScale;
 				}
 			}
 		}

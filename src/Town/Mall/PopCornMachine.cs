@@ -65,8 +65,8 @@ namespace DRATEREX.Town.Mall{
 
         List<GameObject> activePrefab = new List<GameObject>();
 
-        string machineSound1 = "Theater_PopcornMachine";
-        string machineSound2 = "Theater_PopcornPop";
+        string machineSound = "Theater_PopcornMachine";
+        string popSound = "Theater_PopcornPop";
 
         /* -!- MACHINE FUNCTIONS -!- */
         public int positionIndex = 3;
@@ -82,8 +82,8 @@ namespace DRATEREX.Town.Mall{
                 StopCoroutine(SpawnPopcornCoroutine);
                 SpawnPopcornCoroutine = null;
 
-                LocalSceneManager.Instance.SoundPlayer.Stop(machineSound1, -1f);
-                LocalSceneManager.Instance.SoundPlayer.Stop(machineSound2, -1f);
+                LocalSceneManager.Instance.SoundPlayer.Stop(machineSound, -1f);
+                LocalSceneManager.Instance.SoundPlayer.Stop(popSound, -1f);
             }
         }
 
@@ -112,8 +112,8 @@ namespace DRATEREX.Town.Mall{
             if(PopCornPool.PossessedObjects.Count > 0){
                 SetParticleState(true);
 
-                LocalSceneManager.Instance.SoundPlayer.Play(machineSound1, transform);
-                LocalSceneManager.Instance.SoundPlayer.Play(machineSound2, transform);
+                LocalSceneManager.Instance.SoundPlayer.Play(machineSound, transform);
+                LocalSceneManager.Instance.SoundPlayer.Play(popSound, transform);
             }
 
             while(true){

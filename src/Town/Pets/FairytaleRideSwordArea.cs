@@ -13,11 +13,11 @@ namespace DRATEREX.Town.Pets
             base.OnItemPositioned(itemDraggable);
             // Flips the sword 180 degrees so it sits blade-down in the slot.
             itemDraggable.transform.localEulerAngles = new Vector3(0,0,180);
-            var temp = itemDraggable.transform.localPosition;
+            var localPosition = itemDraggable.transform.localPosition;
             // Raises the item 4 units after positioning, so the flipped sword lines up with the
             // slot.
-            temp.y += 4;
-            itemDraggable.transform.localPosition = temp;
+            localPosition.y += 4;
+            itemDraggable.transform.localPosition = localPosition;
         }
     }
 }

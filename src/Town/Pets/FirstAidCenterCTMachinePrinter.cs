@@ -110,8 +110,8 @@ namespace DRATEREX.Town.Pets
                 // matches.
                 if (item is ItemWildAnimal)
                 {
-                    var temp = (ItemWildAnimal)item;
-                    switch (temp.WildAnimalType)
+                    var wildAnimal = (ItemWildAnimal)item;
+                    switch (wildAnimal.WildAnimalType)
                     {
                         case WildAnimalTypes.Butterfly1:
                         case WildAnimalTypes.Butterfly2:
@@ -127,10 +127,10 @@ namespace DRATEREX.Town.Pets
                 }
                 else if (item is ItemPet)
                 {
-                    var temp = (ItemPet)item;
+                    var pet = (ItemPet)item;
                     // Matching is on the lowercased enum name, so the order of the checks decides
                     // which film wins when a name holds more than one keyword.
-                    string name = temp.PetVisual.GetPetType().ToString().ToLower();
+                    string name = pet.PetVisual.GetPetType().ToString().ToLower();
                     if (name.Contains("bird"))
                     {
                         filmType = FilmType.Bird;

@@ -40,7 +40,7 @@ namespace DRATEREX.Town.Pets
             }
         }
 
-        public void OnItemInPosition(ActionArea are, ItemDraggable item)
+        public void OnItemInPosition(ActionArea area, ItemDraggable item)
         {
             // With several pet slots, the connector stays closed while any slot
             // still holds a pet.
@@ -48,7 +48,7 @@ namespace DRATEREX.Town.Pets
             attachOtherRoomArea.ToggleArea(ObjectState.InActive, true);
         }
 
-        public void OnItemDetached(ActionArea are, ItemDraggable item)
+        public void OnItemDetached(ActionArea area, ItemDraggable item)
         {
             petsInSlots.Remove(item);
             if (petsInSlots.Count > 0)

@@ -58,10 +58,10 @@ namespace DRATEREX.Town.Pets
 		public override void ApplySaveData(SaveData data)
 		{
 			base.ApplySaveData(data);
-			PetResortPetBoxSaveData se = data as PetResortPetBoxSaveData;
+			PetResortPetBoxSaveData saveData = data as PetResortPetBoxSaveData;
 			// Assumes the saved data was written by GetSaveData of this class; another type gives
 			// null here.
-			isOpen = se.isOpen;
+			isOpen = saveData.isOpen;
 			SetBoxState(isOpen);
 		}
 

@@ -37,10 +37,10 @@ namespace DRATEREX.Town.Street
             if (paperIndex < 0)
             {
                 // The upper bound is exclusive, so the index stays within papersSVG.
-                int index1 = UnityEngine.Random.Range(0, papersSVG.Length);
+                int randomIndex = UnityEngine.Random.Range(0, papersSVG.Length);
 
-                SetPaperSVG(index1);
-                paperIndex = index1;
+                SetPaperSVG(randomIndex);
+                paperIndex = randomIndex;
             }
         }
 

@@ -112,8 +112,8 @@ namespace DRATEREX.Town.Street
 					bubbleImg.color = v;
 				}, 0f, 0.5f).SetDelay(0.5f);
 				// Later bubbles grow larger; with 3 bubbles the scales are 1/3, 1/2 and 1.
-				float num = 1f / (float)(bubbleSVG.Length - i);
-				bubbleSVGTween[i] = bubbleImg.transform.DOScale(new Vector3(num, num, num), 1f);
+				float scale = 1f / (float)(bubbleSVG.Length - i);
+				bubbleSVGTween[i] = bubbleImg.transform.DOScale(new Vector3(scale, scale, scale), 1f);
 				if (i == bubbleSVG.Length - 1)
 				{
 					this.bubbleSVGTween[i].OnComplete(this.OnBubbleFinish);
@@ -146,8 +146,8 @@ namespace DRATEREX.Town.Street
 			for (int i = 0; i < bubbleSVG.Length; i++)
 			{
 				bubbleSVG[i].transform.DOKill(false);
-				var o = bubbleSVG[i].color;
-				bubbleSVG[i].color = new Color(o.r, o.g, o.b, 1);
+				var color = bubbleSVG[i].color;
+				bubbleSVG[i].color = new Color(color.r, color.g, color.b, 1);
 				bubbleSVG[i].enabled = false;
 				bubbleSVG[i].transform.localPosition = this.bubbleOriginalPos;
 				bubbleSVG[i].transform.localScale = bubbleOriginalScale;
@@ -208,9 +208,9 @@ namespace DRATEREX.Town.Street
 		private void Blink()
 		{
 			this.blinkAnim.Restart();
-			float num = UnityEngine.Random.Range(1f, 5f);
+			float blinkDelay = UnityEngine.Random.Range(1f, 5f);
 			// Reschedules itself every 1 to 5 seconds for the object's lifetime.
-			base.Invoke("Blink", num);
+			base.Invoke("Blink", blinkDelay);
 		}
 
 		public void Feed()
