@@ -23,8 +23,7 @@ namespace DRATEREX.Deploy.Runtime
 
 		public bool TryGetValue (string key, out string val)
 		{
-			bool ret = dictionary.TryGetValue(key, out val);
-			return ret;
+			return dictionary.TryGetValue(key, out val);
 		}
 
 		/// <summary>

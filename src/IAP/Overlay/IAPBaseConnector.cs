@@ -116,8 +116,7 @@ namespace DRATEREX.IAP.Overlay
 
         public IAPBasePurchaseError PurchaseItem(string itemID)
         {
-            var purchaseError = _iapBase.Purchase(itemID);
-            return purchaseError;
+            return _iapBase.Purchase(itemID);
         }
 
         private void IAPBase_OnPurchaseSucceed(IAPVendorData iapItemData)
@@ -173,8 +172,7 @@ namespace DRATEREX.IAP.Overlay
 
         public bool HasPurchasedItem(string itemID)
         {
-            var isPurchased = _iapBase.IsPurchased(itemID);
-            return isPurchased;
+            return _iapBase.IsPurchased(itemID);
         }
 
         public bool CurrentPlatformUsesBackendPrices()
@@ -188,8 +186,7 @@ namespace DRATEREX.IAP.Overlay
 
         public List<string> GetHiddenItemIDs()
         {
-            var currentHiddenItems = _iapBase.GetHiddenItemIDs();
-            return currentHiddenItems;
+            return _iapBase.GetHiddenItemIDs();
         }
 
         public void SaveUpdatedHiddenItems(List<string> updatedHiddenItems)

@@ -65,7 +65,7 @@ namespace DRATEREX.Town.Core
             {
                 // Assumes every possessed object is an ItemDraggable; any other type would throw
                 // on this foreach cast.
-                ToggleCookingOnItem((ItemDraggable)item, canCook);
+                ToggleCookingOnItem(item, canCook);
             }
         }
 

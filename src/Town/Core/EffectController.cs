@@ -202,7 +202,7 @@ namespace DRATEREX.Town.Core
         {
             if (newEffectInstance == null && fxPrefab != null)
             {
-                newEffectInstance = Instantiate(fxPrefab.gameObject) as GameObject;
+                newEffectInstance = Instantiate(fxPrefab.gameObject);
                 // Read before reparenting, because setting parent keeps the world rotation and so
                 // changes localRotation.
                 Quaternion originalLocalRotation = newEffectInstance.transform.localRotation; 

@@ -29,7 +29,7 @@ namespace DRATEREX.Town.Core
             // instance already exists.
             if (instance == null && !TownLoader.IsLoading())
             {
-                GameObject maskPrefab = GameObject.Instantiate(Resources.Load<GameObject>("FocusOnObjectHelper")) as GameObject;
+                GameObject maskPrefab = GameObject.Instantiate(Resources.Load<GameObject>("FocusOnObjectHelper"));
                 maskPrefab.transform.position = Vector3.zero;
                 instance = maskPrefab.GetComponent<FocusOnObjectHelper>();
                 instance.Initialize();

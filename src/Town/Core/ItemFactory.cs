@@ -12,16 +12,14 @@ namespace DRATEREX.Town.Core
             // Builds GameItems/Game/Scene/Item, dropping the item segment if empty and both
             // segments if the scene is empty.
             string resourcePath = $"GameItems/{game}{(string.IsNullOrEmpty(scene) ? string.Empty : $"/{scene}{(string.IsNullOrEmpty(item) ? string.Empty : $"/{item}")}")}";
-			T obj = ResourceManager.GetObject<T> (resourcePath);
-			return obj;
+			return ResourceManager.GetObject<T> (resourcePath);
 		}
 
 		public static T InstantiateItem<T>(int itemId) where T:MonoBehaviour
 		{
 			T itemObject = LoadItemResource<T> (itemId);
 			if (itemObject != null) {
-				T item = Object.Instantiate (itemObject);
-				return item;		
+				return Object.Instantiate (itemObject);
 			}
 			return null;
 		}

@@ -154,29 +154,25 @@ namespace DRATEREX.Town.Core{
 			}
 			// Time grows with the square root of distance, so long moves are not proportionally
 			// slower: 30 units at MoveSpeed 30 takes 1 s, 120 units takes 2 s.
-			float time = Mathf.Sqrt(Vector2.Distance(fromPosition, toPosition) / speed);
-			return time;
+			return Mathf.Sqrt(Vector2.Distance(fromPosition, toPosition) / speed);
 		}
 
 		public static float GetMoveTime(Vector2 fromPosition, Vector2 toPosition)
 		{
-			float time = Mathf.Sqrt (Vector2.Distance (fromPosition, toPosition) / MoveSpeed);
-			return time;
+			return Mathf.Sqrt (Vector2.Distance (fromPosition, toPosition) / MoveSpeed);
 		}
 
 		private static float GetBounceStrength(float fallTime)
 		{
 			// Result always lies in [0.35, 1]; falls of 0.35 s or longer bounce at full strength.
-			float bounceStrength = Mathf.Clamp (fallTime / BounceFactor, BounceFactor, 1);
-			return bounceStrength;
+			return Mathf.Clamp (fallTime / BounceFactor, BounceFactor, 1);
 		}
 
 		private static float GetScaleTime(Vector2 fromScale, Vector2 toScale)
 		{
 			// Only x and y of the scales are compared, since the Vector3 scales convert to
 			// Vector2.
-			float time = Mathf.Sqrt(Vector2.Distance(fromScale, toScale) / ScaleSpeed);
-			return time;
+			return Mathf.Sqrt(Vector2.Distance(fromScale, toScale) / ScaleSpeed);
 		}
 	}
 }

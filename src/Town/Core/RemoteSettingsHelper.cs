@@ -114,8 +114,7 @@ namespace DRATEREX.Town.Core
         public static int TryGetTownSeasonVersion()
         {
             // -1 when the key is missing.
-            var version = RemoteSettings.GetInt("TownSeasonVersion", -1);
-            return version;
+            return RemoteSettings.GetInt("TownSeasonVersion", -1);
         }
 
         private static bool TryConvertStringToTownSeason (string seasonString, out TownSeason season )
@@ -142,20 +141,17 @@ namespace DRATEREX.Town.Core
         public static bool TryGetShowIAPButton()
         {
             // Missing key defaults to showing the button.
-            var show = RemoteSettings.GetBool("ShowIAPButton", true);
-            return show;
+            return RemoteSettings.GetBool("ShowIAPButton", true);
         }
 
         public static bool TryGetHolidayShowAtlantisAndDesert()
         {
-            var show = RemoteSettings.GetBool("ShowAtlantisAndDesert", false);
-            return show;
+            return RemoteSettings.GetBool("ShowAtlantisAndDesert", false);
         }
 
         public static int TryGetHolidayShowAtlantisAndDesertVersion()
         {
-            var version = RemoteSettings.GetInt("ShowAtlantisAndDesertVersion", -1);
-            return version;
+            return RemoteSettings.GetInt("ShowAtlantisAndDesertVersion", -1);
         }
     }
 }

@@ -124,8 +124,7 @@ public class SortedRaycaster
 			}
 		}
 
-		bool result = targets.Count > 0;
-		return result;
+		return targets.Count > 0;
 	}
 
     private static bool RaycastAllTargets<T>(
@@ -172,8 +171,7 @@ public class SortedRaycaster
             }
         }
 
-        bool result = targets.Count > 0;
-        return result;
+        return targets.Count > 0;
     }
 
 
