@@ -707,7 +707,7 @@ namespace DRATEREX.Town.Core
             int orderShift = 0;
 
             if (itemsSortingShiftingSettings.isSortingShiftingEnabled) {
-                orderShift = itemsSortingShiftingSettings.sortingOrderLevelsToShift * 70;
+                orderShift = itemsSortingShiftingSettings.sortingOrderLevelsToShift * SortedRendererStaticValues.SortingOrderDistancePerLevel;
             }
 
             return orderShift;

@@ -392,7 +392,7 @@ namespace DRATEREX.Town.Core
                             // Each item gets a band 70 orders above the one before it, leaving
                             // room for the item's own renderers; e.g. base 10, shift 0: orders 10,
                             // 80, 150.
-                            sortedObjectList[i].sortingProxy.SetSortingLayerValueAndOrder(SortingLayer.GetLayerValueFromID(itemsSortingRendererSettings.sortingRenderer.sortingLayerID), itemsSortingRendererSettings.sortingRenderer.sortingOrder + itemsSortingRendererSettings.sortingOrderOffset - GetSortingOrderShift() + (i * 70));
+                            sortedObjectList[i].sortingProxy.SetSortingLayerValueAndOrder(SortingLayer.GetLayerValueFromID(itemsSortingRendererSettings.sortingRenderer.sortingLayerID), itemsSortingRendererSettings.sortingRenderer.sortingOrder + itemsSortingRendererSettings.sortingOrderOffset - GetSortingOrderShift() + (i * SortedRendererStaticValues.SortingOrderDistancePerLevel));
                         }
                         break;
                     case ActionAreaSortingMode.ExternalSortingProxy:
@@ -402,7 +402,7 @@ namespace DRATEREX.Town.Core
                         // Iterate the list of items that was just sorted, to set the new values on each of the items
                         for (int i = 0; i < sortedObjectList.Count; i++)
                         {
-                            sortedObjectList[i].sortingProxy.SetSortingLayerValueAndOrder(itemsExternalSortingProxySettings.externalSortingProxy.GetSortingLayerValue(), itemsExternalSortingProxySettings.externalSortingProxy.GetOrderInLayer() + itemsExternalSortingProxySettings.sortingOrderOffset - GetSortingOrderShift() + (i * 70));
+                            sortedObjectList[i].sortingProxy.SetSortingLayerValueAndOrder(itemsExternalSortingProxySettings.externalSortingProxy.GetSortingLayerValue(), itemsExternalSortingProxySettings.externalSortingProxy.GetOrderInLayer() + itemsExternalSortingProxySettings.sortingOrderOffset - GetSortingOrderShift() + (i * SortedRendererStaticValues.SortingOrderDistancePerLevel));
                         }
                         break;
                 }

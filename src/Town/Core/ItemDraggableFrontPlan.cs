@@ -22,7 +22,7 @@ namespace DRATEREX.Town.Core
         /// Cap for the relative level before it is scaled by 70 in SetProperSortingAndLayer, so
         /// orderInLayer never exceeds 466 * 70 = 32620.
         /// </summary>
-        const int frontPlanAvailableSortingOrderLevelCount = 466;
+        const int frontPlanAvailableSortingOrderLevelCount = SortedRendererStaticValues.SortingOrderLevelCount;
 
         List<ItemDraggable> itemDraggables = new List<ItemDraggable>();
         List<ItemDraggable> itemDraggablesInUse = new List<ItemDraggable>();
@@ -118,7 +118,7 @@ namespace DRATEREX.Town.Core
         {
             // Multiplying by 70 leaves a gap of orders, so each item's own renderers can sit
             // between neighbours without overlapping.
-            int orderInLayer = GetNonOverlappingOrderLevel(relativeOrderLevel) * 70;
+            int orderInLayer = GetNonOverlappingOrderLevel(relativeOrderLevel) * SortedRendererStaticValues.SortingOrderDistancePerLevel;
 
             itemDraggable.SetSortingLayerValueAndOrder(frontPlanLayerValue, orderInLayer);
         }
