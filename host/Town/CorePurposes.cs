@@ -570,8 +570,6 @@ namespace TownHost.Town
             sceneAreas.Add(seaBed);
             ActionAreaLinkDeepSea deepSea = Area<ActionAreaLinkDeepSea>(core, "DeepSeaLink", DeepSeaLinkPosition, new Vector2(0.8f, 1f), (go, a) =>
                 a.Set("linkedArea", seaBed).Set("repositionMode", ActionAreaLinkRepositionMode.ToInside));
-            // (the inspector copies the reposition fields into the settings the link reads)
-            typeof(ActionAreaLink).GetMethod("OnValidate", Any).Invoke(deepSea, null);
             init.Add(deepSea);
 
             // A portal that strips an animal's hands: the calf, a rattle in its right hand, starts in a filler that
