@@ -21,24 +21,34 @@ namespace TownTests
             return go.AddComponent<DPRaycastReceiver>();
         }
 
+        /// <summary>A 2 x 2 tappable at the origin, its inspector events wired by <paramref name="wire"/>, initialized.</summary>
+        private static ObjectTappable Tappable(string name, Action<ObjectTappable> wire)
+        {
+            ObjectTappable tappable = null;
+            Engine.Build(() =>
+            {
+                GameObject go = new GameObject(name);
+                Touchable(go, new Vector2(2f, 2f));
+                tappable = TownEditor.Serialize(go.AddComponent<ObjectTappable>());
+                tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
+                wire(tappable);
+            });
+            tappable.Initialize();
+            return tappable;
+        }
+
         [Fact]
         public void TappableRaisesItsInspectorEventsOnTouchAndOnTap()
         {
             using (CoreWorld world = new CoreWorld())
             {
                 List<string> events = new List<string>();
-                ObjectTappable tappable = null;
-                Engine.Build(() =>
+                ObjectTappable tappable = Tappable("Mailbox", t =>
                 {
-                    GameObject go = new GameObject("Mailbox");
-                    Touchable(go, new Vector2(2f, 2f));
-                    tappable = TownEditor.Serialize(go.AddComponent<ObjectTappable>());
-                    tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
-                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchAction"), h => events.Add("touch"));
-                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchAndReleaseAction"), h => events.Add("tap"));
-                    UnityEventTools.AddPersistentListener((DPTouchEvent)tappable.Get("TouchUpAction"), t => events.Add("up"));
+                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)t.Get("TouchAction"), h => events.Add("touch"));
+                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)t.Get("TouchAndReleaseAction"), h => events.Add("tap"));
+                    UnityEventTools.AddPersistentListener((DPTouchEvent)t.Get("TouchUpAction"), u => events.Add("up"));
                 });
-                tappable.Initialize();
 
                 world.Tap(Vector2.zero);
                 Assert.Equal(new[] { "touch", "tap", "up" }, events.ToArray());
@@ -66,17 +76,11 @@ namespace TownTests
             using (CoreWorld world = new CoreWorld())
             {
                 List<string> events = new List<string>();
-                ObjectTappable tappable = null;
-                Engine.Build(() =>
+                Tappable("Swing", t =>
                 {
-                    GameObject go = new GameObject("Swing");
-                    Touchable(go, new Vector2(2f, 2f));
-                    tappable = TownEditor.Serialize(go.AddComponent<ObjectTappable>());
-                    tappable.Set("sortingMode", Enum.ToObject(typeof(ObjectTappable).GetNestedType("ObjectTappableSortingMode", System.Reflection.BindingFlags.NonPublic), 0));
-                    tappable.Set("dragEventTriggerDistance", 10f);
-                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)tappable.Get("TouchDragAction"), h => events.Add("drag"));
+                    t.Set("dragEventTriggerDistance", 10f);
+                    UnityEventTools.AddPersistentListener((DPRaycastHitEvent)t.Get("TouchDragAction"), h => events.Add("drag"));
                 });
-                tappable.Initialize();
 
                 Input.SimulateTouch(world.Screen(Vector2.zero));
                 Engine.Frame();
