@@ -33,8 +33,7 @@ namespace DRATEREX.WeChat.Core.Utils
                 if (isTwoButton && _instance == this)
                 {
                     isShowing = false;
-                    popupUI.OnTwoButtonPopupButtonTapped -= TwoButtonPopupButtonTapped;
-                    ClosePopup(false);
+                    TwoButtonPopupButtonTapped(false);
                 }
                 else
                 {
