@@ -346,13 +346,13 @@ namespace DRATEREX.WeChat
 
             _isOnScreen = true;
 
-            // Only the OK choice clears the on-screen flag and opens the app.
+            // Either choice clears the on-screen flag; only OK opens the app.
             DPWeChatCustomPopup.ShowTwoButton(popupData.PopupDescriptionText, popupData.PopupOKText, popupData.PopupCloseText, shouldOpenWeChat =>
             {
+                CustomPopup_OnPopupClosed();
+
                 if (shouldOpenWeChat)
                 {
-                    CustomPopup_OnPopupClosed();
-                    
                     _platformHelperManager.OpenWeChat();
                 }
             });

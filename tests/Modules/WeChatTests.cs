@@ -130,6 +130,14 @@ namespace TownTests.Modules
                 Assert.Equal("Follow us on WeChat for a gift.", offer.txt_Message.text);
                 offer.TwoButtonPopupButtonTapped(true);
                 Assert.Contains("OpenWeChat", AndroidStandIns.WeChatHelper.Calls);
+
+                // Authorized again, the offer comes again; Cancel closes it, and the module is off screen.
+                Engine.RunFor(1f);
+                AndroidStandIns.WeChatHelper.TestUserConfirms("o-user-1");
+                Assert.True(BaseTestSupport.RunUntil(() => weChat.IsModuleOnScreen()), "the offer did not come again");
+                Engine.RunFor(1f);
+                Object.FindObjectOfType<DPWeChatCustomPopupUI>().TwoButtonPopupButtonTapped(false);
+                Assert.False(weChat.IsModuleOnScreen());
             }
         }
 
