@@ -65,11 +65,10 @@ namespace DRATEREX.IAP.Overlay
             _iapBase.OnSetupWasSuccessful += HandleOnSetupWasSuccessful;
             _iapBase.OnSetupWasUnsuccessful += HandleOnSetupWasUnsuccessful;
 
-            _iapBase.Setup(itemDatabase);
-
-            // Set after IAPBase.Setup returns, so a setup that completes synchronously resets this
-            // to false first and is then left marked as still being set up.
+            // Set before IAPBase.Setup, so a setup that completes synchronously clears it again.
             _isBeingSetup = true;
+
+            _iapBase.Setup(itemDatabase);
 
             return _setupIAPBaseConnectorPromise;
         }
