@@ -269,10 +269,12 @@ namespace DRATEREX.Town.Core
                 }
                 else
                 {
-                    // Closing drops any drag in progress so no finger keeps scrolling a hidden
-                    // shelf.
+                    // Closing drops any drag in progress, with its move and up listeners, so no
+                    // finger keeps scrolling a hidden shelf.
                     isTouched = false;
                     touchFingerId = -1;
+                    DPInput.Instance.OnTouching -= OnTouching;
+                    DPInput.Instance.OnTouchUp -= OnTouchUp;
                     InvokeHelper.CancelInvoke(dockGoDownInvoke);
                 }
 
@@ -367,15 +369,15 @@ namespace DRATEREX.Town.Core
         }
 
         /// <summary>
-        /// Sets isAnimating so the dock button can't toggle mid-transition. The flag is cleared
-        /// only by the area's callback, so with a plain AnimalDockArea it stays set.
+        /// With a category-aware area, sets isAnimating so the dock button can't toggle
+        /// mid-transition; the area's callback clears it. A plain AnimalDockArea leaves it as it is.
         /// </summary>
         private void ChangeAreaCategory(AnimalCategory category, bool withTween = true)
         {
-            isAnimating = true;
             var animalAreaWithCategory = animalDockArea as AnimalDockAreaWithCategory;
             if (animalAreaWithCategory != null)
             {
+                isAnimating = true;
                 animalAreaWithCategory.ChangeCategory(category);
                 // Animals stay inactive while they slide and become active again when the move
                 // finishes.
