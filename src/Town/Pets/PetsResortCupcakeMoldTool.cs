@@ -60,8 +60,8 @@ namespace DRATEREX.Town.Pets
 				cakeArea.OnItemDetached -= OnItemDetached;
 			}
 
-			// BakeCupCakeAnimation removes itself on the first frame change, so this covers a
-			// mould destroyed before any frame fired.
+			// BakeCupCakeAnimation removes itself at frame 6, so this covers a mould destroyed
+			// before that frame fired.
 			bakeAnimation.OnFrameChange.RemoveListener(BakeCupCakeAnimation);
 		}
 
@@ -133,12 +133,11 @@ namespace DRATEREX.Town.Pets
 
 		private void BakeCupCakeAnimation(StreetSVGAnimator SVGAnimation, int frameIndex)
 		{
-			// Only the first frame change after Restart is handled, so the +5 applies only if that
-			// frame has index 6.
-			SVGAnimation.OnFrameChange.RemoveListener(BakeCupCakeAnimation);
-
+			// Frames before 6 are passed over; at frame 6 the +5 applies once and the listener
+			// goes.
 			if(frameIndex == 6)
 			{
+				SVGAnimation.OnFrameChange.RemoveListener(BakeCupCakeAnimation);
 				bakeCupCakeSVG.sortingOrder += 5;
 			}
 		}
