@@ -52,11 +52,9 @@ namespace DRATEREX.Town.Street
 
 			    if (!item.Equals(default(FoodManager.FoodItemData)))
 			    {
-				    // This runs before the null check below, so a null foodSVGs throws here.
-				    FoodColor = item.foodSVGs[0].foodColor;
-
 				    if (item.foodSVGs != null)
 				    {
+					    FoodColor = item.foodSVGs[0].foodColor;
 					    foodSVGAsset = item.foodSVGs[0].foodSVG;
 				    }
 			    }
