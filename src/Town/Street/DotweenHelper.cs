@@ -30,8 +30,8 @@ namespace DRATEREX.Town.Street {
 		}
 
 		public void Play() {
-			// Snapshot of this transform's pose, used by Stop to reset initTargetTransform.
-			transformCopy = new TransformCopy(transform);
+			// Snapshot of initTargetTransform's pose, used by Stop to reset it.
+			transformCopy = new TransformCopy(initTargetTransform);
 			if(initParamFromTransform != null) {
 				// The tweens start only after the target has rotated to the preset rotation over
 				// initDuration.
