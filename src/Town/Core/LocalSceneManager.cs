@@ -96,6 +96,8 @@ namespace DRATEREX.Town.Core
 
         public bool DontLoadData { get { return dontLoadData; } }
 
+        public bool Initialized { get { return initialized; } }
+
         public List<ItemBase> ActiveItems { get { return activeItems; } }
 
         public ZenvoRix.SoundPlayer SoundPlayer { get { return soundPlayer; } }

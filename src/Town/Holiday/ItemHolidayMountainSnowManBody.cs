@@ -28,6 +28,8 @@ namespace DRATEREX.Town.Holiday
                 // handler twice.
                 LocalSceneManager.Instance.OnSceneInitialized -= OnSceneInited;
                 LocalSceneManager.Instance.OnSceneInitialized += OnSceneInited;
+                // A body made after the scene has initialized gets no event.
+                if (LocalSceneManager.Instance.Initialized) OnSceneInited();
             }
         }
 

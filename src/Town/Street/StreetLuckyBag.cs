@@ -32,6 +32,8 @@ namespace DRATEREX.Town.Street {
             {
                 LocalSceneManager.Instance.OnSceneInitialized -= OnSceneInited;
                 LocalSceneManager.Instance.OnSceneInitialized += OnSceneInited;
+                // A bag made after the scene has initialized gets no event.
+                if (LocalSceneManager.Instance.Initialized) OnSceneInited();
             }
         }
 

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Linq;
 using DRATEREX.Town.Core;
+using DRATEREX.Town.Street;
 using TownHost.Town;
 using UnityEngine;
 using Xunit;
@@ -63,6 +64,8 @@ namespace TownTests
                 TownTestKit.Tap(QATestPanel.ButtonPoint(1));
                 TownTestKit.Tap(QATestPanel.ButtonPoint(0));
                 Assert.True(LocalSceneManager.Instance.ActiveItems.Count(i => i.gameObject.activeInHierarchy) > items);
+                // The spawned lucky bag, empty, stands open as one that the area loads does.
+                Assert.False(UnityEngine.Object.FindObjectOfType<StreetLuckyBag>().transform.Find("Closed").gameObject.activeSelf);
 
                 TownTestKit.Tap(QATestPanel.ButtonPoint(0));
                 TownTestKit.Tap(QATestPanel.ButtonPoint(0));
