@@ -79,6 +79,7 @@ namespace DRATEREX.Town.Core
 				// sorting consistent.
 				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0);
 				transform.localScale = Vector3.one;
+				OnItemPositioned(itemDraggable);
 			}
 
 			SortInArea(itemDraggable, targetPosition);

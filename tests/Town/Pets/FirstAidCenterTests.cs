@@ -58,6 +58,13 @@ namespace TownTests
             injector.ApplySaveData(saved);
             Assert.Equal(-1f, piston.localPosition.x, 2);
             Assert.Equal(Color.red, water.color);
+
+            // Put straight on a treatment point (no move tween, as the scene's restore puts it), the filled syringe injects.
+            ActionAreaForTreatment treatment = PetsAreas.Area<ActionAreaForTreatment>("Treatment", null, new Vector3(0f, 2f, 0f), new Vector2(1f, 1f));
+            treatment.Set("attachPoint", treatment.transform);
+            treatment.Initialize();
+            Assert.True(treatment.ForceTriggerAction(injector));
+            Assert.True(effect.isPlaying());
         }
     }
 }
